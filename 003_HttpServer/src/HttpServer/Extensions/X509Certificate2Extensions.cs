@@ -1,0 +1,65 @@
+using BosMonClasses.HttpsUtils;
+
+namespace HttpServer.Extensions
+{
+    using System.Collections.Generic;
+    using BosMonClasses.Shared.Security;
+
+    /// <summary>
+    /// Adds extensions for the <see cref="System.Security.Cryptography.X509Certificates.X509Certificate2"/> class.
+    /// </summary>
+    public static class X509Certificate2Extensions
+    {
+        /// <summary>
+        /// Recursively collects every value that follows the delimiter, up to the next comma. A
+        /// comma is appended to the delimiter if it lacks one. Null data returns null, and data
+        /// without the delimiter returns an empty list. For example, "CN=a,O=b,CN=c" with "CN="
+        /// gives ["a", "c"].
+        /// </summary>
+        public static List<string> Parse(string data, string delimiter)
+        {
+            if (data == null)
+            {
+                return null;
+            }
+
+            if (!delimiter.EndsWith(",")) 
+                delimiter += ",";
+
+            if (!data.Contains(delimiter))
+            {
+                return new List<string>();
+            }
+
+            var result = new List<string>();
+            var startIndex = data.IndexOf(delimiter) + delimiter.Length;
+            var delimeterIndex = data.IndexOf(',', startIndex) - startIndex;
+
+            // An empty value right after the delimiter ends parsing, and it also drops any values
+            // already found.
+            if (delimeterIndex == 0)
+            {
+                return new List<string>();
+            }
+            
+            if (delimeterIndex > 0)
+            {
+                result.Add(data.Substring(startIndex, delimeterIndex));
+                // The remainder starts at the comma, so the next search can match a delimiter
+                // placed after it.
+                var subResult = Parse(data.Substring(startIndex + delimeterIndex), delimiter);
+                if (subResult != null)
+                {
+                    result.AddRange(subResult);
+                }
+            }
+            else
+            {
+                // There is no further comma, so the value runs to the end of the string.
+                result.Add(data.Substring(startIndex));
+            }
+
+            return result;
+        }
+    }
+}

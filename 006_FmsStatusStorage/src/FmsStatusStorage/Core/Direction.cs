@@ -1,0 +1,16 @@
+using FmsStatusStorage.Events;
+using BosMon.Data.Processors;
+using BosMon.Log;
+using BosMon.Data.Events;
+using BosMon.Classes;
+using BosMon.Data;
+using BosMon.Data.Descriptions;
+using BosMon.Exceptions;
+
+namespace FmsStatusStorage.Core
+{
+    /// <summary>
+    /// FromVehicle is zero and therefore the default value.
+    /// </summary>
+    public enum Direction : int { FromVehicle = 0, ToVehicle }
+}

@@ -1,0 +1,7 @@
+internal interface IAdvanceable
+{
+	/// <summary>
+	/// Moves to the next value.
+	/// </summary>
+	void Advance();
+}

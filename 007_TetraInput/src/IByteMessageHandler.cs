@@ -1,0 +1,9 @@
+internal interface IByteMessageHandler
+{
+	/// <summary>
+	/// Handler selected by a byte, which receives the matching data.
+	/// </summary>
+	byte GetByte();
+
+	void Receive(BitStream data);
+}

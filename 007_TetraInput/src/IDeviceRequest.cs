@@ -1,0 +1,19 @@
+using TetraInput.Models;
+
+/// <summary>
+/// Single device command with a timeout and an OperationStatus result.
+/// </summary>
+internal interface IDeviceRequest : IATBase
+{
+	int GetStatusCode();
+
+	void SetStatusCode(int statusCode);
+
+	string GetName();
+
+	void SetTimeout(long timeout);
+
+	OperationStatus Submit(string command);
+
+	OperationStatus GetResult();
+}

@@ -1,0 +1,7 @@
+internal interface IMessageSink
+{
+	/// <summary>
+	/// Target for incoming message data delivered as a bit stream.
+	/// </summary>
+	void Receive(BitStream data);
+}

@@ -1,0 +1,26 @@
+using System.Runtime.CompilerServices;
+using BosMon.Utils;
+using TetraInput.Models.Enums;
+
+
+internal sealed class LevelTag : OperationBase
+{
+	public LevelTag(bn level) : base(false)
+	{
+		this.level = level;
+	}
+
+	[SpecialName]
+	public override string __n2a9beaac4569e6f40530d7d7()
+	{
+		return StringTable.GetString2(444651838);
+	}
+
+	public override string GetVersion()
+	{
+		// The level is inserted as its underlying integer, not its enum name.
+		return string.Format(StringTable.GetString2(444651801), (int)this.level);
+	}
+
+	public readonly bn level;
+}

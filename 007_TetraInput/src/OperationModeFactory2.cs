@@ -1,0 +1,78 @@
+using System;
+
+using TetraInput.Models;
+
+internal sealed class OperationModeFactory2 : OperationModeBase
+{
+    public override string Describe()
+    {
+        return StringTable.GetString2(444658582);
+    }
+
+    public override IDeviceSession CreateStandbyState()
+    {
+        return new SerialNumberCommand();
+    }
+
+    public override IDeviceSession CreateActiveState()
+    {
+        return new ItsiInfo();
+    }
+
+    public override IDeviceSession CreatePttState()
+    {
+        return new AiModeMessage(false);
+    }
+
+    public override IDeviceSession CreateDmoState()
+    {
+        return new OptaInfo();
+    }
+
+    public override IDeviceSession GetNextState()
+    {
+        // The next state is always a new ToggleOption with fixed arguments.
+        return new ToggleOption(true, false);
+    }
+
+    /// <summary>
+    /// Always false, so this mode is never offered as allowed.
+    /// </summary>
+    public override bool IsAllowed()
+    {
+        return false;
+    }
+
+    public override IDeviceSession Create6BitModeInstance(OPERATION_MODE mode)
+    {
+        // Always builds the state with trace writing turned off.
+        return new OperationModeState(mode, false);
+    }
+
+    public override string BuildCommand(string modeDescription, string modeDetails)
+    {
+        // Only the SSI part of modeDescription is returned, and modeDetails is ignored.
+        string shortString = TetraInput.Utils.TsiUtils.GetSsi(modeDescription);
+
+        return shortString;
+    }
+
+    public override IDeviceSession CreateOffState()
+    {
+        return new BatteryStatusMessage();
+    }
+
+    /// <summary>
+    /// Caps the window at 118, e.g. 200 gives 118 and 50 stays 50.
+    /// </summary>
+    public override int Adjust(int window)
+    {
+        int value = Math.Min(window, 118);
+        return value;
+    }
+
+    public override bool DisplayPerformanceInformations()
+    {
+        return true;
+    }
+}

@@ -1,0 +1,21 @@
+/// <summary>
+/// Fixed label whose name and code both come from the string table.
+/// </summary>
+internal sealed class ResourceLabel : NamedItemBase
+{
+	public override string Name
+	{
+		get
+		{
+			return StringTable.GetString2(444648506);
+		}
+	}
+
+	protected override string Code
+	{
+		get
+		{
+			return StringTable.GetString2(444647572);
+		}
+	}
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Predstavlja kratak zapis koji nosi samo naziv i opis.
+/// </summary>
+internal sealed class ShortLogRecord : NamedItemBase
+{
+    /// <inheritdoc/>
+    public override string Name => StringTable.GetString2(444648669);
+
+    /// <inheritdoc/>
+    protected override string Description => StringTable.GetString2(444647562);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Contract for components that can rebuild their state on request.
+/// </summary>
+internal interface IReloadable
+{
+	void Reload();
+}

@@ -1,0 +1,7 @@
+internal interface ISequence<T> : ISourceProvider
+{
+    /// <summary>
+    /// Returns a value source rather than an IEnumerator.
+    /// </summary>
+    IValueSource<T> GetEnumerator();
+}

@@ -1,0 +1,7 @@
+internal interface ISourceProvider
+{
+    /// <summary>
+    /// Returns the resettable value that backs this provider.
+    /// </summary>
+    IResettableValue GetSource();
+}

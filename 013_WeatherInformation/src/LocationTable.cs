@@ -1,0 +1,85 @@
+using BosMon.Exceptions;
+using BosMon.Utils;
+using System.Collections.Generic;
+
+/// <summary>
+/// The collection of weather warning cells.
+/// </summary>
+internal sealed class LocationTable
+{
+	/// <summary>
+	/// Owned CSV record set; LoadEntries asks it for the category of each row.
+	/// </summary>
+	private CsvRecordSet provider;
+
+	private Dictionary<string, CellInfo> cells = new Dictionary<string, CellInfo>();
+
+	public LocationTable(CsvRecordSet provider)
+	{
+		bool flag = provider == null;
+		if (flag) {
+			throw new BosMonArgumentNullException();
+		}
+		this.provider = provider;
+	}
+
+	public CsvRecordSet GetProvider()
+	{
+		return this.provider;
+	}
+
+	public CellInfo this[string key] {
+		get {
+			CellInfo result;
+			bool flag = this.cells.TryGetValue(key, out result);
+			if (flag) {
+				return result;
+			}
+			return null;
+		}
+	}
+
+	/// <summary>
+	/// The code must be non-null and exactly five characters. It is compared with characters 1 to 5
+	/// of each nine-character key, so the first key character is ignored. The first match in
+	/// enumeration order wins, and no match returns null.
+	/// </summary>
+	public CellInfo FindByCode(string code)
+	{
+		bool flag = code.Length != 5;
+		if (flag) {
+			throw new BosMonArgumentException();
+		}
+		foreach (KeyValuePair<string, CellInfo> keyValuePair in cells) {
+			bool flag2 = keyValuePair.Key.Substring(1, 5) != code;
+			if (!flag2) {
+				return keyValuePair.Value;
+			}
+		}
+		return null;
+	}
+
+	public void LoadEntries(CSVReader reader)
+	{
+		// Reloading replaces every earlier entry.
+		this.cells.Clear();
+		for (;;) {
+			List<string> list = reader.ReadRow();
+			bool flag = list == null;
+			if (flag) {
+				break;
+			}
+			// A row is kept only with at least two fields, a nine-character code, a non-empty
+			// name, and a code starting with neither '#' nor '8'. Other rows are skipped silently.
+			bool flag2 = list.Count >= 2 && list[0].Length == 9 && list[1].Length > 0 && list[0][0] != '#' && list[0][0] != '8';
+			if (flag2) {
+				// The first three characters of the code select the category.
+				string key = list[0].Substring(0, 3);
+				ConfigCategory category = provider.awd(key);
+				CellInfo cellInfo = new CellInfo(list[0], category, list[1]);
+				category.pj(cellInfo);
+				cells.Add(list[0], cellInfo);
+			}
+		}
+	}
+}

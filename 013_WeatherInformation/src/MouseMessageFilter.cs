@@ -1,0 +1,44 @@
+using System.Security.Permissions;
+using System.Windows.Forms;
+
+internal sealed class MouseMessageFilter : IMessageFilter
+{
+	private IPreviewKeyFilter target;
+
+	public MouseMessageFilter(IPreviewKeyFilter target)
+	{
+		this.target = target;
+	}
+
+	public IPreviewKeyFilter GetTarget()
+	{
+		return this.target;
+	}
+
+	public void SetTarget(IPreviewKeyFilter target)
+	{
+		this.target = target;
+	}
+
+	/// <summary>
+	/// With no target, every message passes through. Only messages inside the two inclusive ranges
+	/// reach the target, and its result decides whether dispatch stops.
+	/// </summary>
+	public bool PreFilterMessage(ref Message message)
+	{
+		bool flag = this.GetTarget() == null;
+		if (flag) {
+			return false;
+		}
+		bool flag2 = (message.Msg >= 512 && message.Msg <= 525) || (message.Msg >= 160 && message.Msg <= 172);
+		if (flag2) {
+			UIPermission permission = new UIPermission(UIPermissionWindow.AllWindows);
+			// Throws a SecurityException when the caller lacks permission for all windows.
+			permission.Demand();
+			// This is null when the handle belongs to no managed control.
+			Control control = Control.FromChildHandle(message.HWnd);
+			return this.GetTarget().FilterPreviewKey(control, (WindowMessage)message.Msg, message.WParam.ToInt64(), message.LParam.ToInt64());
+		}
+		return false;
+	}
+}

@@ -1,0 +1,13 @@
+namespace XPTable.Themes
+{
+	/// <summary>
+	/// Numbering starts at 1, so the default value 0 names no state.
+	/// </summary>
+	internal enum UpDownState
+	{
+		Normal = 1,
+		Hot = 2,
+		Pressed = 3,
+		Disabled = 4,
+	}
+}

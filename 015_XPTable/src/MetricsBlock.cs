@@ -1,0 +1,8 @@
+internal struct MetricsBlock
+{
+    public int Left;
+    public int Top;
+    public int Right;
+    public int Bottom;
+    public int Spacing;
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Runtime.InteropServices;
+
+internal abstract class NativeMethods
+{
+	[DllImport("User32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Auto, SetLastError = true)]
+	internal static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
+	[DllImport("User32.dll", EntryPoint = "TrackMouseEvent", CharSet = CharSet.Auto, SetLastError = true)]
+	internal static extern bool TrackMouseEvent(NativeHeader eventTrack);
+
+	[DllImport("User32.dll", EntryPoint = "PostMessage", CharSet = CharSet.Auto, SetLastError = true)]
+	internal static extern IntPtr PostMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
+	[DllImport("User32.dll", EntryPoint = "MessageBeep", CharSet = CharSet.Auto, SetLastError = true)]
+	internal static extern bool MessageBeep(int type);
+
+	[DllImport("User32.dll", EntryPoint = "NotifyWinEvent", CharSet = CharSet.Auto, SetLastError = true)]
+	internal static extern void NotifyWinEvent(int winEvent, IntPtr hWnd, int objectType, int objectId);
+
+	[DllImport("User32.dll", EntryPoint = "ScrollWindow", CharSet = CharSet.Auto, SetLastError = true)]
+	internal static extern bool ScrollWindow(IntPtr hWnd, int xAmount, int yAmount, ref EdgeRectangle rect, ref EdgeRectangle clipRect);
+
+	[DllImport("User32.dll", EntryPoint = "keybd_event", CharSet = CharSet.Auto, SetLastError = true)]
+	internal static extern void KeybdEvent(byte virtualKey, byte scanCode, KeyEventFlags flags, int extraInfo);
+
+	[DllImport("User32.dll", EntryPoint = "PeekMessage", CharSet = CharSet.Auto, SetLastError = true)]
+	internal static extern bool PeekMessage(ref NativeMessage msg, IntPtr hWnd, int filterMin, int filterMax, int remove);
+
+	[DllImport("User32.dll", EntryPoint = "TranslateMessage", CharSet = CharSet.Auto, SetLastError = true)]
+	internal static extern bool TranslateMessage(ref NativeMessage msg);
+
+	[DllImport("User32.dll", EntryPoint = "DispatchMessage", CharSet = CharSet.Auto, SetLastError = true)]
+	internal static extern int DispatchMessage(ref NativeMessage msg);
+
+	[DllImport("User32.dll", EntryPoint = "keybd_event")]
+	private static extern void KeybdEvent(byte virtualKey, byte scanCode, uint flags, UIntPtr extraInfo);
+
+	[DllImport("User32.dll", EntryPoint = "MapVirtualKey")]
+	private static extern int MapVirtualKey(uint code, uint mapType);
+
+	[DllImport("User32.dll", EntryPoint = "VkKeyScan")]
+	private static extern short VkKeyScan(char key);
+
+	/// <summary>
+	/// Simulates one press and release of the key that types this character, through the
+	/// system-wide keyboard input.
+	/// </summary>
+	internal static void SendKeyPress(char key)
+	{
+		// Only the low byte is the virtual-key code; the high byte holds shift-state bits, which
+		// are dropped, so no modifier key is pressed. A character with no key gives -1, which
+		// masks to 0xFF.
+		short virtualKey = (short)(VkKeyScan(key) & 0xFF);
+		short scanCode = (short)MapVirtualKey(key, 0u);
+		// Flags 0 then 2 send key-down then key-up; without the second call the key stays held.
+		KeybdEvent((byte)virtualKey, (byte)scanCode, 0u, UIntPtr.Zero);
+		KeybdEvent((byte)virtualKey, (byte)scanCode, 2u, UIntPtr.Zero);
+	}
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Specifies the algorithm used to sort table rows.
+/// </summary>
+internal enum SortAlgorithm
+{
+    AutoSort = 0,
+    HeapSort = 1,
+    InsertionSort = 2,
+    MergeSort = 3,
+    ShellSort = 4,
+}

@@ -1,0 +1,8 @@
+namespace BosMon.DBManagement
+{
+    public interface IDBManager
+    {
+        IBosMonDBDrivers Drivers { get; }
+        IBosMonDBConfigurations Configurations { get; }
+    }
+}

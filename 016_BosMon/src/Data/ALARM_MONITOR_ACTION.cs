@@ -1,0 +1,12 @@
+namespace BosMon.Data
+{
+    /// <summary>
+    /// Tells an alarm monitor to show an alarm, reset its display, or do nothing.
+    /// </summary>
+    public enum ALARM_MONITOR_ACTION
+    {
+        None,
+        Reset,
+        Show,
+    }
+}

@@ -1,0 +1,10 @@
+using System.Drawing;
+namespace BosMon.Data.Descriptions
+{
+    public interface IDescriptionWithColors : IDescription
+    {
+        Color ForeColor { get; }
+
+        Color BackColor { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace BosMon.Data.Descriptions
+{
+    public interface IDescriptionWithLocation : IDescription
+    {
+
+        string Location { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BosMon.Data.Descriptions
+{
+    public interface IDescriptionWithParent : IDescription
+    {
+        IDescription Parent { get; set; }
+    }
+}

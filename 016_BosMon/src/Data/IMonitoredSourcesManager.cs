@@ -1,0 +1,12 @@
+namespace BosMon.Data
+{
+    /// <summary>
+    /// Access to standard sources and groups.
+    /// </summary>
+    public interface IMonitoredSourcesManager
+    {
+        IMonitoredSourceCollection Sources { get; }
+
+        IMonitoredGroupCollection Groups { get; }
+    }
+}

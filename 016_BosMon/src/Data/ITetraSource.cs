@@ -1,0 +1,8 @@
+namespace BosMon.Data
+{
+    public interface ITetraSource
+    {
+        int Id { get; }
+        string SourceDescription { get; }
+    }
+}

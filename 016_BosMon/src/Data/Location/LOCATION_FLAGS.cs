@@ -1,0 +1,15 @@
+using System;
+
+namespace BosMon.Data.Location
+{
+    /// <summary>
+    /// Values are bits and can be combined; test them with HasFlag.
+    /// </summary>
+    [Flags]
+    public enum LOCATION_FLAGS : UInt32
+    {
+        Exact = 0x01,
+        Approximate = 0x02,
+        Guessed = 0x04,
+    }
+}

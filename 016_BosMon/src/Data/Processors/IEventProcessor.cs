@@ -1,0 +1,9 @@
+using System;
+
+namespace BosMon.Data.Processors
+{
+    public interface IEventProcessor : IDisposable
+    {
+        string Name { get; }
+    }
+}

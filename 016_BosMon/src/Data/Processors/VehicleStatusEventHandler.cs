@@ -1,0 +1,6 @@
+namespace BosMon.Data.Processors {
+	/// <summary>
+	/// Handler signature for events that carry a vehicle status in VehicleStatusEventArgs.
+	/// </summary>
+	public delegate void VehicleStatusEventHandler(object sender, VehicleStatusEventArgs e);
+}

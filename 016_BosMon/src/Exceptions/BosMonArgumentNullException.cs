@@ -1,0 +1,41 @@
+using System;
+
+namespace BosMon.Exceptions
+{
+    /// <summary>
+    /// The exception that is thrown when an argument is null.
+    /// </summary>
+    public class BosMonArgumentNullException : BosMonInternalException
+    {
+        /// <summary>
+        /// Initializes a new instance of the
+        /// <see cref="BosMonArgumentNullException"/> class.
+        /// </summary>
+        public BosMonArgumentNullException()
+        { }
+
+        /// <summary>
+        /// Initializes a new instance of the
+        /// <see cref="BosMonArgumentNullException"/> class with a specified
+        /// error message.
+        /// </summary>
+        /// <param name="message">The message that describes the error.</param>
+        public BosMonArgumentNullException(string message)
+                : base(message)
+        { }
+
+        /// <summary>
+        /// Initializes a new instance of the
+        /// <see cref="BosMonArgumentNullException"/> class with a specified
+        /// error message and a reference to the inner exception that
+        /// is the cause of this exception.
+        /// </summary>
+        /// <param name="message">The error message that explains
+        /// the reason for the exception.</param>
+        /// <param name="inner">The exception that is the cause of the current exception.
+        /// </param>
+        public BosMonArgumentNullException(string message, Exception inner)
+                     : base(message, inner)
+        { }
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+
+namespace BosMon.Exceptions
+{
+    /// <summary>
+    /// The exception that is thrown when an exception
+    /// occurs in BosMon.
+    /// </summary>
+    public class BosMonInternalException : BosMonException
+    {
+        /// <summary>
+        /// Initializes a new instance of the
+        /// <see cref="BosMonInternalException"/> class.
+        /// </summary>
+        public BosMonInternalException()
+        { }
+
+        /// <summary>
+        /// Initializes a new instance of the
+        /// <see cref="BosMonInternalException"/> class with a specified
+        /// error message.
+        /// </summary>
+        /// <param name="message">The message that describes the error.</param>
+        public BosMonInternalException(string message)
+                : base(message)
+        { }
+
+        /// <summary>
+        /// Initializes a new instance of the
+        /// <see cref="BosMonInternalException"/> class with a specified
+        /// error message and a reference to the inner exception that
+        /// is the cause of this exception.
+        /// </summary>
+        /// <param name="message">The error message that explains
+        /// the reason for the exception.</param>
+        /// <param name="inner">The exception that is the cause of the current exception.
+        /// </param>
+        public BosMonInternalException(string message, Exception inner)
+                     : base(message, inner)
+        { }
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+
+namespace BosMon.Exceptions
+{
+    /// <summary>
+    /// The exception that is thrown when the use of resource
+    /// is outside of the license terms.
+    /// </summary>
+    public class BosMonLicenseException : BosMonException
+    {
+        /// <summary>
+        /// Initializes a new instance of the
+        /// <see cref="BosMonLicenseException"/> class.
+        /// </summary>
+        public BosMonLicenseException()
+        { }
+
+        /// <summary>
+        /// Initializes a new instance of the
+        /// <see cref="BosMonLicenseException"/> class with a specified
+        /// error message.
+        /// </summary>
+        /// <param name="message">The message that describes the error.</param>
+        public BosMonLicenseException(string message)
+                : base(message)
+        { }
+
+        /// <summary>
+        /// Initializes a new instance of the
+        /// <see cref="BosMonLicenseException"/> class with a specified
+        /// error message and a reference to the inner exception that
+        /// is the cause of this exception.
+        /// </summary>
+        /// <param name="message">The error message that explains
+        /// the reason for the exception.</param>
+        /// <param name="inner">The exception that is the cause of the current exception.
+        /// </param>
+        public BosMonLicenseException(string message, Exception inner)
+                     : base(message, inner)
+        { }
+    }
+}

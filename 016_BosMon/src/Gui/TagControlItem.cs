@@ -1,0 +1,18 @@
+using BosMon.Exceptions;
+using System.Windows.Forms;
+
+namespace BosMon.Gui
+{
+	public class TagControlItem
+	{
+		public TagControlItem(string text)
+		{
+			// Text is required because the control sorts and measures items by it.
+			this.Text = text ?? throw new BosMonArgumentNullException(nameof(text));
+		}
+
+		public string Text { get; }
+
+		public object Tag { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace BosMon.Gui
+{
+    /// <summary>
+    /// Adds no members; every behaviour comes from WaitDialogItem.
+    /// </summary>
+    public class WaitDialogOpener : WaitDialogItem
+    {
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Reflection;
+
+namespace BosMon.Utils
+{
+	public enum MessageType
+	{
+		EventInfo,
+		EventAlert,
+		Message
+	}
+
+	[Obsolete]
+	public enum LogSeverity
+	{
+		/// <summary>
+		/// Numbers do not follow declaration order: Trace 8 and Debug 9 sit above Info 7, and Fatal
+		/// is lowest at 4.
+		/// </summary>
+		Trace = 8,
+		Debug = 9,
+		Info = 7,
+		Warning = 6,
+		Error = 5,
+		Fatal = 4,
+	}
+}

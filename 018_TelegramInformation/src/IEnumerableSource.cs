@@ -1,0 +1,7 @@
+/// <summary>
+/// Opens a fresh untyped cursor over the underlying records.
+/// </summary>
+internal interface IEnumerableSource
+{
+    IRecordEnumerator OpenCursor();
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// A cursor-style enumerator where Current is a method, not a property.
+/// </summary>
+internal interface IRecordEnumerator
+{
+    bool MoveNext();
+    object Current();
+    void Reset();
+}

@@ -1,0 +1,14 @@
+namespace TelegramInformation
+{
+    /// <summary>
+    /// Modules are started and stopped explicitly and identified by ModuleId.
+    /// </summary>
+    public interface ISearchProvider
+    {
+        int ModuleId { get; }
+
+        void Start();
+
+        void Stop();
+    }
+}

@@ -1,0 +1,9 @@
+namespace TelegramInformation
+{
+	/// <summary>
+	/// Adds nothing; everything it does is inherited from StreetDictionary.
+	/// </summary>
+	internal class StreetDictionaryCSV : StreetDictionary
+	{
+	}
+}

@@ -1,0 +1,4 @@
+/// <exclude />
+internal sealed class UnsupportedRequest : ServiceRequest
+{
+}

@@ -1,0 +1,19 @@
+using System.Windows.Forms;
+using BosMon.Prefs;
+using BosMon.Gui;
+using BosMon.Exceptions;
+using BosMon;
+using MiscWindows;
+using TetraInput.Models;
+using TetraInput;
+
+internal sealed class MdiFormConfigurationList : BosMonConfigurationList<MdiFormConfiguration>
+{
+	/// <summary>
+	/// Builds each window configuration entry on the storage backend it is given.
+	/// </summary>
+	private static MdiFormConfiguration NewEntry(IBosMonConfigurationStorage backend)
+	{
+		return new MdiFormConfiguration(backend);
+	}
+}

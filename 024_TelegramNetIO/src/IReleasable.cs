@@ -1,0 +1,7 @@
+/// <summary>
+/// Release is the single cleanup call used by typed cursors.
+/// </summary>
+internal interface IReleasable
+{
+    void Release();
+}

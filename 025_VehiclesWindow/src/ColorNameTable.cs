@@ -1,0 +1,36 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+/// <summary>
+/// Maps list positions to KnownColor values stored as bytes; the table must be assigned before
+/// either method is called.
+/// </summary>
+internal static class ColorNameTable
+{
+	public static byte[] ColorIndexTable;
+
+	public static KnownColor GetKnownColorAt(int index)
+	{
+		bool flag = index >= ColorNameTable.ColorIndexTable.Length;
+		if (flag)
+		{
+			throw new ArgumentOutOfRangeException();
+		}
+		return (KnownColor)ColorNameTable.ColorIndexTable[index];
+	}
+
+	public static int GetIndexOfColor(KnownColor color)
+	{
+		for (int i = 0; i < ColorNameTable.ColorIndexTable.Length; i++)
+		{
+			bool flag = (byte)color == ColorNameTable.ColorIndexTable[i];
+			if (flag)
+			{
+				return i;
+			}
+		}
+		// Colours absent from the table throw rather than returning a sentinel index.
+		throw new ArgumentOutOfRangeException();
+	}
+}

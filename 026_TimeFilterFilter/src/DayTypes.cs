@@ -1,0 +1,12 @@
+using System;
+
+namespace TimeFilter.Filter
+{
+    public enum DayTypes
+    {        
+        DayOfYear,
+        DayOfWeek,
+        DayOfMonth,
+        WeekDayOfMonth
+    }
+}

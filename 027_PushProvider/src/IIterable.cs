@@ -1,0 +1,10 @@
+using System.Reflection.Emit;
+
+
+/// <summary>
+/// Source of an untyped iterator.
+/// </summary>
+internal interface IIterable
+{
+   IIterator GetIterator();
+}

@@ -1,0 +1,54 @@
+/// <summary>
+/// Sorts ascending by Compare, using 1-based heap node numbers over the 0-based item list.
+/// </summary>
+internal sealed class HeapSorter : SorterBase
+{
+	public override void Sort()
+	{
+		
+		if (this.GetList() == null)
+		{
+			return;
+		}
+		int count = this.GetList().Items.Count;
+		// Builds a max-heap bottom-up from the last parent node down to the root, node 1.
+		int num = count / 2;
+		while (num > 0)
+		{
+			this.SiftDown(num, count);
+			num--;
+		}
+		// Moves the largest item to the end of the unsorted part and shrinks it by one; with one
+		// item or none this still swaps index 0 with count - 1.
+		do
+		{
+			this.Swap(0, count - 1);
+			count--;
+			this.SiftDown(1, count);
+		}
+		while (count > 1);
+	}
+	
+	private void SiftDown(int node, int size)
+	{
+		bool flag = true;
+		while (node <= size / 2 & flag)
+		{
+			// Left child of node n is 2n; for node 3 that is 6, held at index 5.
+			int num = node + node;
+			if (num < size && this.Compare(this.GetList().Items[num - 1], this.GetList().Items[num]) < 0)
+			{
+				num++;
+			}
+			if (this.Compare(this.GetList().Items[node - 1], this.GetList().Items[num - 1]) >= 0)
+			{
+				flag = false;
+			}
+			else
+			{
+				this.Swap(node - 1, num - 1);
+				node = num;
+			}
+		}
+	}
+}

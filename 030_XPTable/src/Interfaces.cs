@@ -1,0 +1,155 @@
+using System;
+using System.Drawing;
+
+internal interface CellEditor
+{
+	bool TryStartEdit(CellItem item, TileModel model, XPTable.Models.CellPos position, Rectangle bounds, bool userInitiated);
+	void BeginEdit();
+	void CommitEdit();
+	void CancelEdit();
+}
+
+internal interface ISelectionFilter
+{
+	bool CanExecute();
+	bool Accepts(CellItem item);
+	void Apply(CellMouseArgs e);
+}
+
+internal interface ConfigSnapshot : BosMon.Prefs.IBosMonConfigurationTemplate
+{
+	int InstanceId();
+	/// <summary>
+	/// Each setting is a getter and setter overload pair sharing one name. Only Storage below is a
+	/// property.
+	/// </summary>
+	void InstanceId(int value);
+	string DeviceName();
+	void DeviceName(string value);
+	string HostAddress();
+	void HostAddress(string value);
+	BosMon.Prefs.IBosMonConfigurationStorage Storage
+	{
+		get;
+		set;
+	}
+	bool IsEnabled();
+	void IsEnabled(bool value);
+}
+
+internal interface ITypedCollection<T> : IEditorProvider
+{
+	ITypedEditor<T> GetEnumerator();
+}
+
+internal interface IOutputSink
+{
+	void ShowMessage(string message);
+	void AddTelegramReceived(EventHandler<BosMon.Data.TelegramEventArgs> handler);
+	void RemoveTelegramReceived(EventHandler<BosMon.Data.TelegramEventArgs> handler);
+	void Connect();
+}
+
+/// <summary>
+/// Besides Open, Close and Reload, implementers must provide the ITelegramSource and
+/// IObservableItem members and Dispose.
+/// </summary>
+internal interface ISettingsHolder : BosMon.Data.ITelegramSource, BosMon.Collections.IObservableItem, IDisposable
+{
+	ConfigSnapshot GetConfiguration();
+	void Open();
+	void Close();
+	void Reload();
+}
+
+internal interface IDropTargetValidator
+{
+	/// <summary>
+	/// The coordinates are long, so int values passed by callers widen implicitly.
+	/// </summary>
+	bool CanDrop(System.Windows.Forms.Control control, DropInfo info, long x, long y);
+}
+
+internal interface IRowValidator
+{
+	bool Accepts(ChannelItem item);
+}
+
+internal interface IEditorValue
+{
+	bool HasValue();
+	object GetValue();
+	void Commit();
+}
+
+internal interface ITypedEditor<T> : IEditorValue, IResettable
+{
+	/// <summary>
+	/// The new keyword hides IEditorValue.GetValue, so calls through an IEditorValue reference
+	/// still reach the untyped object overload. Implementers supply both.
+	/// </summary>
+	new T GetValue();
+}
+
+internal interface IRowPainter
+{
+	void Paint(Graphics g, ChannelItem item, Rectangle bounds);
+}
+
+/// <summary>
+/// Implementers also carry every CellRenderer member and must implement Dispose.
+/// </summary>
+internal interface CellRenderer2 : CellRenderer, IDisposable
+{
+	void AddColumnListener(CellPaintArgs e);
+	void AddRowListener(ItemInvalidateArgs e);
+	void RemoveRowListener(ItemInvalidateArgs e);
+	void AddCellListener(KeyDownArgs e);
+	void RemoveCellListener(KeyDownArgs e);
+	void AddNodeListener(MouseArgs e);
+	void RemoveNodeListener(MouseArgs e);
+	void AddReleaseListener(MouseArgs e);
+	void AddMoveListener(MouseArgs e);
+	void AddFocusListener(MouseArgs e);
+	void AddClickListener(MouseArgs e);
+	void AddRefreshListener(MouseArgs e);
+	int MeasureHeight(Graphics g, CellItem item);
+}
+
+internal interface IGridModelObserver : CellRenderer
+{
+	/// <summary>
+	/// Unlike the other listener methods, this takes the whole GridModel rather than an event args
+	/// object.
+	/// </summary>
+	void AddModelListener(GridModel model);
+	void AddItemListener(CellMouseArgs e);
+	void RemoveItemListener(CellMouseArgs e);
+	void AddItemReleasedListener(CellMouseArgs e);
+	void AddItemMovedListener(CellMouseArgs e);
+	void AddItemRemovedListener(CellMouseArgs e);
+	void AddItemClickedListener(CellMouseArgs e);
+	void AddItemAddedListener(CellMouseArgs e);
+	ItemRange GetRange(int start, int end);
+}
+
+internal interface IResettable
+{
+	void Reset();
+}
+
+internal interface IEditorProvider
+{
+	IEditorValue GetEditor();
+}
+
+internal interface IDragOverChecker
+{
+	bool CanDropOver(System.Windows.Forms.Control control, DropInfo info, long x, long y);
+}
+
+internal interface IDataEventSink
+{
+	void OnNodeAdded(object sender, MouseArgs e);
+	void OnNodeRemoved(object sender, MouseArgs e);
+}

@@ -1,0 +1,43 @@
+/// <summary>
+/// Plain holder pairing an account row with a status entry, name and enabled flag. The setters
+/// accept null and validate nothing.
+/// </summary>
+internal sealed class ResponseRow
+{
+	private GridRow account;
+	private ResponseStatusEntry status;
+	private string name;
+	private bool enabled;
+	public GridRow GetAccount()
+	{
+		return account;
+	}
+	public void SetAccount(GridRow row)
+	{
+		account = row;
+	}
+	public ResponseStatusEntry GetStatus()
+	{
+		return status;
+	}
+	public void SetStatus(ResponseStatusEntry entry)
+	{
+		status = entry;
+	}
+	public string GetName()
+	{
+		return name;
+	}
+	public void SetName(string text)
+	{
+		name = text;
+	}
+	public bool IsEnabled()
+	{
+		return enabled;
+	}
+	public void SetEnabled(bool value)
+	{
+		enabled = value;
+	}
+}

@@ -1,0 +1,108 @@
+using BosMon.Collections;
+using ResponseManager;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+
+class ResponseStatusCollection : IResponseStatuses, IEnumerable<IResponseStatus>, INotifyListChanged<IResponseStatus>, IObservableItem<IResponseStatus>, IAvailableResponseStatuses
+{
+    protected ResponseStatusCollection() => GetItems().CollectionChanged += avl;
+    private readonly LockedObservableDictionary<int, IResponseStatus> avh = new LockedObservableDictionary<int, IResponseStatus>();
+    
+    public ResponseStatusCollection(IEnumerable<ResponseStatusEntry> a) 
+    { 
+        // ReplaceAll runs before the handler is attached, so filling the collection here raises no
+        // events and hooks no per-item handlers.
+        ReplaceAll(a); 
+        GetItems().CollectionChanged += avl;
+    }
+
+    public ResponseStatusCollection(int a) 
+    {
+        // Slot 0 is the default entry of type None, and the loop fills keys 1 to a-1, so a value
+        // of 3 gives keys 0, 1 and 2; any value of 1 or less leaves only slot 0.
+        GetItems()[0] = new ResponseStatusEntry(0, RESPONSE_STATUS_TYPE.None, StringTable.bhu(1770926012), Color.Transparent);
+        for (int i = 1; i < a; i++) 
+            GetItems().Add(i, new ResponseStatusEntry(i));
+        GetItems().CollectionChanged += avl;
+    }
+
+    protected LockedObservableDictionary<int, IResponseStatus> GetItems() => avh;
+
+    public event NotifyListChangedEventHandler<IResponseStatus> OnModified;
+    public event ItemModifiedEventHandler<IResponseStatus> ObservableItemModifiedEvent;
+
+    public IResponseStatus this[int a] => GetItems()[a];
+
+    public bool TryGetValue(int a, out IResponseStatus i) => GetItems().TryGetValue(a, out i);
+
+    public int Count => GetItems().Count;
+
+    private void avl(object a, NotifyCollectionChangedEventArgs<KeyValuePair<int, IResponseStatus>> i)
+    {
+        // Item handlers are unhooked before new ones are hooked, so on Replace the outgoing entry
+        // stops forwarding edits before the incoming one starts.
+        if (i.Action == NotifyCollectionChangedAction.Remove || i.Action == NotifyCollectionChangedAction.Reset || i.Action == NotifyCollectionChangedAction.Replace)
+            if (i.OldItems != null)
+                foreach(KeyValuePair<int, IResponseStatus> c in i.OldItems)
+                    c.Value.ObservableItemModifiedEvent -= avm;
+        if (i.Action == NotifyCollectionChangedAction.Add || i.Action == NotifyCollectionChangedAction.Replace)
+            if (i.NewItems != null)
+                foreach (KeyValuePair<int, IResponseStatus> c in i.NewItems)
+                    c.Value.ObservableItemModifiedEvent += avm;
+        // Only the first old or new item is reported for Remove, Add and Replace, so a change
+        // event carrying several items reaches OnModified as a single entry.
+        if (i.Action == NotifyCollectionChangedAction.Remove)
+            OnModified?.Invoke(this, new NotifyListChangedEventArgs<IResponseStatus>(NotifyListChangedAction.Remove, i.OldItems[0].Value));
+        else if (i.Action == NotifyCollectionChangedAction.Add)
+            OnModified?.Invoke(this, new NotifyListChangedEventArgs<IResponseStatus>(NotifyListChangedAction.Add, i.NewItems[0].Value));
+        else if (i.Action == NotifyCollectionChangedAction.Reset)
+            OnModified?.Invoke(this, new NotifyListChangedEventArgs<IResponseStatus>(NotifyListChangedAction.Reset, i.OldItems.Select(x => x.Value).ToArray()));
+        else if (i.Action == NotifyCollectionChangedAction.Replace)
+            OnModified?.Invoke(this, new NotifyListChangedEventArgs<IResponseStatus>(NotifyListChangedAction.Replace, i.OldItems[0].Value, i.NewItems[0].Value));
+    }
+
+    /// <summary>
+    /// Edits to a single entry are passed on with this collection as the sender.
+    /// </summary>
+    private void avm(object a, ItemModifiedEventArgs<IResponseStatus> i) => ObservableItemModifiedEvent?.Invoke(this, i);
+
+    public IEnumerable<IResponseStatus> Get(IEnumerable<int> a)
+    {
+        foreach (var i in a)
+            yield return GetItems()[i];
+    }
+
+    public bool Exists(int a) => GetItems().TryGetValue(a, out var _);
+
+    /// <summary>
+    /// Each entry is stored under its own Value, so two entries with the same Value cannot both be
+    /// added.
+    /// </summary>
+    public void ReplaceAll(IEnumerable<IResponseStatus> a)
+    {
+        GetItems().Clear();
+        foreach (var i in a)
+            GetItems().Add(i.Value, (ResponseStatusEntry)i);
+    }
+
+    /// <summary>
+    /// Entries of type None or Ignore are left out, so the default slot 0 is never listed as
+    /// enabled.
+    /// </summary>
+    public IEnumerable<IResponseStatus> GetAllEnabled() => GetItems().Values.Where(a =>
+    {
+        if (a.StatusType != RESPONSE_STATUS_TYPE.None)
+            return a.StatusType != RESPONSE_STATUS_TYPE.Ignore;
+        return false;
+    });
+
+    public IEnumerable<IResponseStatus> GetAllAvailable() => GetItems().Values;
+
+    public IEnumerator<IResponseStatus> GetEnumerator() => GetItems().Values.GetEnumerator();
+
+    System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetItems().Values.GetEnumerator();
+
+    public static int TotalCount;
+}

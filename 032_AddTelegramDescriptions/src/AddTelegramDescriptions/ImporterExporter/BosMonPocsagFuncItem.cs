@@ -1,0 +1,13 @@
+namespace AddTelegramDescriptions.ImporterExporter
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class BosMonPocsagFuncItem
+    {
+        public BosMonPocsagFuncItem()
+        {
+
+        }
+    }
+}

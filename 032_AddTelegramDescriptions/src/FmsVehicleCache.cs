@@ -1,0 +1,104 @@
+using BosMon.Data.Descriptions;
+using BosMon.Exceptions;
+using System;
+using DescriptionsModifiedEventArgs = AddTelegramDescriptions.DescriptionsModifiedEventArgs;
+
+sealed class FmsVehicleCache : DescriptionStore2<FmsFzgDescription>
+{
+    DescriptionCollectionBase authority;
+
+    public FmsVehicleCache(DescriptionCollectionBase authority)
+    {
+        if(authority == null)
+        {
+            throw new BosMonArgumentNullException();
+        }
+
+        this.authority = authority;
+    }
+
+    public uint ParseFleetKey(string s)
+    {
+        try
+        {
+            // Only the first eight characters count; shorter strings throw
+            // ArgumentOutOfRangeException, which is wrapped.
+            uint result = System.Convert.ToUInt32(s.Substring(0, 8), 16);
+            return result;
+        }
+        catch (Exception e)
+        {
+            if(e is ArgumentException || e is ArgumentOutOfRangeException|| e is FormatException || e is OverflowException)
+            {
+                throw new BosMonInternalException("unknownAdress", e);
+            }
+            else
+            {
+                throw;
+            }
+        }
+    }
+
+    public override uint GetKey(FmsFzgDescription value)
+    {
+        return ParseFleetKey(value.Address);
+    }
+
+    public override FmsFzgDescription Get(uint key)
+    {
+        using (Guard.Enter())
+        {
+            FmsFzgDescription desc;
+            if (GetItems().TryGetValue(key, out desc))
+            {
+                return desc;
+            }
+        }
+
+        // Created outside the lock, so a concurrent creation ends up merged through ReplaceBy.
+        return SetItem(key, new FmsFzgDescription(NumericText.FormatHexPaddedUInt(key, 8)));
+    }
+
+    public override FmsFzgDescription SetItem(uint key, FmsFzgDescription item)
+    {
+        if (item == null)
+        {
+            throw new BosMonArgumentNullException();
+        }
+
+        Guard.Acquire();
+        bool isLocked = true;
+        try
+        {
+            if (!GetItems().ContainsKey(key))
+            {
+                // Looking up the upper 16 bits in the primary collection creates the parent entry
+                // there first, if missing.
+                authority.GetPrimaryCollection().Get(key >> 16);
+                GetItems().Add(key, item);
+                item.ItemModified += OnItemModified;
+                // The lock is dropped before notifying, so listeners can reenter.
+                Guard.Release();
+                isLocked = false;
+                NotifyModified(item, new DescriptionsModifiedEventArgs
+                    (DescriptionsModifiedEventArgs.ACTIONS.Add));
+            }
+            else
+            {
+                Guard.Release();
+                isLocked = false;
+                GetItems()[key].ReplaceBy(item);
+            }
+        }
+        catch(Exception)
+        {
+            if (isLocked)
+            {
+                Guard.Release();
+            }
+            throw;
+        }
+
+        return item;
+    }
+}

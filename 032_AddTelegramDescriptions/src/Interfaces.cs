@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.Data;
+
+internal interface IItemProvider {
+  List<IRecord> GetItems();
+  int GetItemCount();
+}
+
+internal interface IDatabaseAccess {
+  string GetTableName();
+  string GetKeyColumn();
+  string GetSelectCommand();
+  IDbDataParameter[] CreateParameters(IDbCommand command);
+  string[] GetColumnNames();
+  T ReadRecord<T>(IDataReader reader);
+  void Open(BosMon.DBManagement.IBosMonDbConnection connection);
+  void BindValue<T>(IDbDataParameter[] parameters, T value);
+}
+
+/// <summary>
+/// IRecord and INamedEntry are inherited along several paths but still count once. An implementer
+/// supplies each of their members a single time.
+/// </summary>
+internal interface IExtendedEntry : IDescribedEntry, INamedEntry, IRecord {
+  string GetLabel();
+}
+
+internal interface IRecordSource {
+  IValueHolder GetValueEnumerator();
+}
+
+internal interface INamedEntry : IRecord {
+  string GetName();
+  string GetCode();
+  string GetDescription();
+}
+
+internal interface IDescribedEntry : INamedEntry, IRecord {
+  string GetTitle();
+}
+
+internal interface ICounter {
+  int GetFirstIndex();
+  int GetLastIndex();
+}
+
+internal interface IResettable {
+  void Reset();
+}
+
+internal interface IEnumerableSource<T> : IRecordSource {
+  IValueEnumerator<T> GetEnumerator();
+}
+
+internal interface IItemStore {
+  List<IRecord> GetItems();
+  int GetItemCount2();
+  void SetTableName(string tableName);
+}
+
+internal interface IValueHolder {
+  bool HasValue();
+  object GetValue();
+  void Release();
+}
+
+internal interface IRunnable {
+  void Start();
+  void Stop();
+  bool IsRunning();
+}
+
+internal interface IValueEnumerator<T> : IValueHolder, IResettable {
+  /// <summary>
+  /// new hides the object-typed IValueHolder.GetValue. Calls through IValueHolder get object and
+  /// calls through this interface get T, so an implementer must provide both.
+  /// </summary>
+  new T GetValue();
+}

@@ -1,0 +1,50 @@
+using BosMon.Data.Descriptions;
+using BosMon.Data.Telegrams;
+
+/// <summary>
+/// Resolves an FMS, SDS or plain status telegram into a vehicle description paired with its status
+/// description.
+/// </summary>
+sealed class VehicleStatusResolver
+{
+    public readonly DescriptionContext Source;
+    public readonly StatusDescriptionCacheBase Statuses;
+
+    public VehicleStatusResolver( DescriptionContext context, StatusDescriptionCacheBase statuses )
+    {
+        if( context == null )
+            throw new BosMon.Exceptions.BosMonArgumentNullException( "set" );
+        if( statuses == null )
+            throw new BosMon.Exceptions.BosMonArgumentNullException( "center" );            
+        Source = context;
+        Statuses = statuses;
+    }
+
+    public VehicleWithStatusDescription ResolveVehicleStatus( FmsTelegram telegram )
+    {
+        var vehicle = Source.Descriptions.GetOrEmpty( telegram.Address );
+        // The FMS status key combines address, status and direction, so the same status number can
+        // carry different texts per vehicle and per direction.
+        var status = Statuses.secondaryCache.Get( Statuses.secondaryCache.ComputeKey( telegram.Address, (uint) telegram.Status, telegram.GetDirection() == FmsTelegram.Direction.In? StatusDescription.DIRECTION.In: StatusDescription.DIRECTION.Out ) );         
+        VehicleWithStatusDescription description = new VehicleWithStatusDescription( vehicle, status );
+        return description;	
+    }
+
+    public VehicleWithStatusDescription ResolveVehicleStatus( SdsStatusTelegram telegram )
+    {
+        var vehicle = Source.LocationDescriptions.GetOrEmpty( telegram.Address );
+        // SDS statuses are keyed by status text only and always looked up as incoming.
+        var status = Statuses.primaryCache.Get( Statuses.primaryCache.ComputeKey( telegram.Status.ToString(), StatusDescription.DIRECTION.In ) );
+        VehicleWithStatusDescription description = new VehicleWithStatusDescription ( vehicle, status );        
+        return description;	
+    }
+    
+    public VehicleWithStatusDescription ResolveVehicleStatus( StatusTelegram telegram )
+    {
+        // A vehicle description is created from the address rather than looked up.
+        var vehicle = Source.CreateVehicleDescription( telegram.Address );
+        var status = Statuses.Get( Statuses.EncodeKey( telegram.Status, telegram.Direction == StatusTelegram.DIRECTION.In?  StatusDescription.DIRECTION.In: StatusDescription.DIRECTION.Out ) );
+        VehicleWithStatusDescription description = new VehicleWithStatusDescription( vehicle, status );
+        return description;	
+    }
+}

@@ -1,0 +1,32 @@
+using HttpServer;
+using Unosquare.Net;
+
+namespace HttpPages.Channels
+{
+    /// <summary>
+    /// Binds a channel context to the WebSocket connection it serves; the context stays settable so
+    /// it can be attached after construction.
+    /// </summary>
+    public class WsChannelContext<T> : GenericChannelContext<IBosMonWebSocketListenerContext, T>, IWsChannelContext, IHttpChannelContext
+        where T : GenericChannelArguments
+    {
+        private WebSocketContext webSocketContext;
+
+
+        /// <summary>
+        /// Plain pass-through property with no validation, so null is accepted and returned as is.
+        /// </summary>
+        public WebSocketContext WebSocketContext
+        {
+            get
+            {
+                return this.webSocketContext;
+            }
+
+            set
+            {
+                this.webSocketContext = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace PelneNor
+{
+    public interface IPocsagTranslationTable
+    {
+        string Get(byte c);
+    }
+}

@@ -1,0 +1,12 @@
+namespace PelneNor.RangeAlarm
+{
+    public class RangeAlarmEvent
+    {
+        public readonly string Message;
+
+        public RangeAlarmEvent(string message)
+        {
+            Message = message;
+        }
+    }
+}

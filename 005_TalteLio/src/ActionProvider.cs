@@ -6,7 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using BosMon;
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 using BosMon.Data.Telegrams;
 using BosMon.Data.Variables;
 using BosMon.Exceptions;

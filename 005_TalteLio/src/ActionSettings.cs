@@ -2,6 +2,7 @@ using BosMon.Data.Telegrams;
 using BosMon.Data.Variables;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using TalteLio.Models;
 using System;
 using System.Linq;

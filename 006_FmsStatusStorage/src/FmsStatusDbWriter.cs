@@ -126,7 +126,7 @@ sealed partial class FmsStatusDbWriter : FmsStatusStoreBase
         }
         catch( Exception ex )
         {
-            BosMon.Utils.BosMonLog.WriteLine( BosMon.Utils.LogSeverity.Error, StringResolver.Resolve( 579937733 ), StringResolver.Resolve( 579937772 ), StringResolver.Resolve( 579937682 ) + ex.ToString() );
+            BosMon.Log.BosMonLog.WriteLine( BosMon.Log.LogSeverity.Error, StringResolver.Resolve( 579937733 ), StringResolver.Resolve( 579937772 ), StringResolver.Resolve( 579937682 ) + ex.ToString() );
         }
 
         if( !bOk )
@@ -352,7 +352,7 @@ sealed partial class FmsStatusDbWriter : FmsStatusStoreBase
             }
         }
 
-        if( EXCEEDTEST_COUNT > 0 ) BosMon.Utils.BosMonLog.WriteLine( BosMon.Utils.LogSeverity.Error, StringResolver.Resolve( 579937733 ), StringResolver.Resolve( 579936607 ), StringResolver.Resolve( 579936589 ) + EXCEEDTEST_COUNT.ToString() + StringResolver.Resolve( 579936639 ) );
+        if( EXCEEDTEST_COUNT > 0 ) BosMon.Log.BosMonLog.WriteLine( BosMon.Log.LogSeverity.Error, StringResolver.Resolve( 579937733 ), StringResolver.Resolve( 579936607 ), StringResolver.Resolve( 579936589 ) + EXCEEDTEST_COUNT.ToString() + StringResolver.Resolve( 579936639 ) );
     }
 
     protected override void OnStatusChanged( object sender, FmsStatusEventArgs e )
@@ -456,7 +456,7 @@ sealed partial class FmsStatusDbWriter : FmsStatusStoreBase
                 }
                 catch( Exception ex )
                 {
-                    BosMon.Utils.BosMonLog.WriteLine( BosMon.Utils.LogSeverity.Critical, StringResolver.Resolve( 579937733 ), StringResolver.Resolve( 579936515 ), string.Concat( StringResolver.Resolve( 579936559 ), ex.Message, StringResolver.Resolve( 579936719 ), ex.StackTrace ) );
+                    BosMon.Log.BosMonLog.WriteLine( BosMon.Log.LogSeverity.Critical, StringResolver.Resolve( 579937733 ), StringResolver.Resolve( 579936515 ), string.Concat( StringResolver.Resolve( 579936559 ), ex.Message, StringResolver.Resolve( 579936719 ), ex.StackTrace ) );
                     BosMon.Gui.BosMonErrorBox.Show( string.Concat( StringResolver.Resolve( 579936704 ), ex.Message ) );
                 }
             }
@@ -508,7 +508,7 @@ sealed partial class FmsStatusDbWriter : FmsStatusStoreBase
                         }
                         catch( Exception exc1 )
                         {
-                            BosMon.Utils.BosMonLog.WriteLine( BosMon.Utils.LogSeverity.Critical, StringResolver.Resolve( 579937733 ), StringResolver.Resolve( 579936659 ), string.Concat( StringResolver.Resolve( 579936698 ), exc1.Message ) );
+                            BosMon.Log.BosMonLog.WriteLine( BosMon.Log.LogSeverity.Critical, StringResolver.Resolve( 579937733 ), StringResolver.Resolve( 579936659 ), string.Concat( StringResolver.Resolve( 579936698 ), exc1.Message ) );
                             if( bIsSourceRestart ) BosMon.Gui.BosMonErrorBox.Show( exc1 );
                             else GetHost().GetPluginHost().ProtocolMessage( string.Concat( StringResolver.Resolve( 579936341 ), exc1.Message ) );
                         }
@@ -534,7 +534,7 @@ sealed partial class FmsStatusDbWriter : FmsStatusStoreBase
                     }
                     catch( Exception exc2 )
                     {
-                        BosMon.Utils.BosMonLog.WriteLine( BosMon.Utils.LogSeverity.Critical, StringResolver.Resolve( 579937733 ), StringResolver.Resolve( 579936659 ), string.Concat( StringResolver.Resolve( 579936285 ), exc2.Message ) );
+                        BosMon.Log.BosMonLog.WriteLine( BosMon.Log.LogSeverity.Critical, StringResolver.Resolve( 579937733 ), StringResolver.Resolve( 579936659 ), string.Concat( StringResolver.Resolve( 579936285 ), exc2.Message ) );
                         try { connection.Close(); connection = null; }
                         catch( Exception ) { }
                     }
@@ -545,7 +545,7 @@ sealed partial class FmsStatusDbWriter : FmsStatusStoreBase
         }
         catch( Exception exc1 )
         {
-            BosMon.Utils.BosMonLog.WriteLine( BosMon.Utils.LogSeverity.Critical, StringResolver.Resolve( 579937733 ), StringResolver.Resolve( 579936659 ), string.Concat( StringResolver.Resolve( 579937682 ), exc1.Message ) );
+            BosMon.Log.BosMonLog.WriteLine( BosMon.Log.LogSeverity.Critical, StringResolver.Resolve( 579937733 ), StringResolver.Resolve( 579936659 ), string.Concat( StringResolver.Resolve( 579937682 ), exc1.Message ) );
             return;
         }
         finally

@@ -1,6 +1,7 @@
 using BosMon.Data.Processors;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using FmsStatusStorage;
 using FmsStatusStorage.Events;
 using FmsStatusStorage.Core;

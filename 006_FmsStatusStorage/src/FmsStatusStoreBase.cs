@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using AddTelegramDescriptions;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using FmsStatusStorage;
 using FmsStatusStorage.Core;
 using FmsStatusStorage.Events;

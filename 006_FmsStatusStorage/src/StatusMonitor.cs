@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using BosMon.Utils;
+using BosMon.Log;
 using FmsStatusStorage;
 using FmsStatusStorage.Core;
 using FmsStatusStorage.Events;

@@ -1,5 +1,5 @@
 using System.Linq;
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 using BosMon.Prefs;
 using BosMon.UserManagement;
 using BosMon.Utils;

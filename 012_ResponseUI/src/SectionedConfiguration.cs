@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using BosMon.Exceptions;
 using BosMon.Prefs;
 using BosMon.Utils;
+using BosMon.Log;
 
 internal sealed class SectionedConfiguration : BosMonConfiguration
 {

@@ -134,7 +134,7 @@ internal sealed class WebBrowserPlugin {
 
     private BrowserMdiForm CreateForm(AccessTagConfiguration c, bool showOptionsDialogOnFirstShow)
     {
-        global::BosMon.Utils.BosMonLog.WriteLine(global::BosMon.Utils.LogSeverity.INFORMATION, ResourceStringLoader.DecodeString(-151790504), ResourceStringLoader.DecodeString(-151790081), ResourceStringLoader.DecodeString(-151790202));
+        global::BosMon.Log.BosMonLog.WriteLine(global::BosMon.Log.LogSeverity.INFORMATION, ResourceStringLoader.DecodeString(-151790504), ResourceStringLoader.DecodeString(-151790081), ResourceStringLoader.DecodeString(-151790202));
         // The title must be unique before the constructor runs, because the form registers its
         // pages under it.
         this.SetUniqueTitle(c);

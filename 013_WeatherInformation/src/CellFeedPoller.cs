@@ -1,8 +1,9 @@
 using BosMon;
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 using BosMon.Collections;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using BosMon.Xml;
 using System;
 using System.Collections.Generic;

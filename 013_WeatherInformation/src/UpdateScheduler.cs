@@ -1,7 +1,8 @@
 using System;
 using System.Linq;
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 using BosMon.Utils;
+using BosMon.Log;
 using BosMon;
 using WeatherInformation;
 using System.Windows.Forms;

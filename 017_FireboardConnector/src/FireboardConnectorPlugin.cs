@@ -1,5 +1,5 @@
 using BosMon;
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 using BosMon.Data.Serialization;
 using BosMon.Data.Telegrams;
 using BosMon.Data.Variables;

@@ -1,4 +1,4 @@
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 using BosMon.Data.Location;
 using BosMon.Data.Telegrams;
 using BosMon.Data.Variables;

@@ -3,6 +3,7 @@ using BosMon;
 using BosMon.Collections;
 using BosMon.Data;
 using BosMon.Utils;
+using BosMon.Log;
 using System;
 using System.Collections.Generic;
 using System.Net;

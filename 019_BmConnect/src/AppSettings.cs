@@ -4,6 +4,7 @@ using System;
 using System.Net.Sockets;
 using BosMon.Prefs;
 using BosMon.Utils;
+using BosMon.Log;
 
 #endregion
 

@@ -11,6 +11,7 @@ using BosMon.Exceptions;
 using BosMon.Gui;
 using BosMon.Plugins;
 using BosMon.Utils;
+using BosMon.Log;
 
 internal sealed class BmConnectController
 {

@@ -11,6 +11,7 @@ using BosMon.Data;
 using BosMon.Exceptions;
 using BosMon.Threading;
 using BosMon.Utils;
+using BosMon.Log;
 
 /// <summary>
 /// Links one relay WebSocket channel to the host program. Outgoing requests are queued and sent one

@@ -4,6 +4,7 @@ using System;
 using System.Threading;
 using BosMon.Gui;
 using BosMon.Utils;
+using BosMon.Log;
 
 #endregion
 

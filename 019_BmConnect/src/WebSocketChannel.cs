@@ -4,6 +4,7 @@ using System.Threading;
 using BosMon.Collections;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using WebSocketSharp;
 
 /// <summary>

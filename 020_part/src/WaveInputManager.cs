@@ -6,6 +6,7 @@ using BosMon.Exceptions;
 using BosMon.Gui;
 using BosMon.Plugins;
 using BosMon.Utils;
+using BosMon.Log;
 using PelneNor;
 using WaveInput;
 

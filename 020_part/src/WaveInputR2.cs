@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 
 using BosMon;
 using BosMon.Utils;
+using BosMon.Log;
 using BosMon.Exceptions;
 using BosMon.Prefs;
 

@@ -5,6 +5,7 @@ using BosMon;
 using BosMon.Prefs;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using BosMon.Gui;
 using TelegramFilter.Filter;
 

@@ -1,6 +1,7 @@
 using BosMon;
 using BosMon.Data.Telegrams;
 using BosMon.Utils;
+using BosMon.Log;
 using BosMon.Xml;
 using System;
 using System.Data;

@@ -9,6 +9,7 @@ using BosMon.Data.Processors;
 using BosMon.Exceptions;
 using BosMon.Gui;
 using BosMon.Utils;
+using BosMon.Log;
 
 using TelegramFilter.Filter;
 

@@ -8,6 +8,7 @@ using BosMon.Data;
 using BosMon.Exceptions;
 using BosMon.DBManagement;
 using BosMon.Utils;
+using BosMon.Log;
 using BosMon.Data.Serialization;
 using BosMon.Data.Telegrams;
 using TelegramFilter.Filter;

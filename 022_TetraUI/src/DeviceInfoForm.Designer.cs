@@ -36,8 +36,8 @@ sealed partial class DeviceInfoForm
 		this.m_ListView = new BosMon.Gui.BosMonListView();
 		this.m_ListView_Header_Parameter = new System.Windows.Forms.ColumnHeader();
 		this.m_ListView_Header_Values = new System.Windows.Forms.ColumnHeader();
-		this.m_BatteryStatusBar = new BosMon.Gui.BosMonVerticalProgressBar();
-		this.m_SignalStrengthBar = new BosMon.Gui.BosMonVerticalProgressBar();
+		this.m_BatteryStatusBar = new DorvoTor.Gui.DorvoTorVerticalProgressBar();
+		this.m_SignalStrengthBar = new DorvoTor.Gui.DorvoTorVerticalProgressBar();
 		this.m_Bat_Label = new System.Windows.Forms.Label();
 		this.m_SigLabel = new System.Windows.Forms.Label();
 		this.m_Timer = new System.Windows.Forms.Timer(this.components);
@@ -216,8 +216,8 @@ sealed partial class DeviceInfoForm
 	private BosMon.Gui.BosMonListView m_ListView;
 	private System.Windows.Forms.ColumnHeader m_ListView_Header_Parameter;
 	private System.Windows.Forms.ColumnHeader m_ListView_Header_Values;
-	private BosMon.Gui.BosMonVerticalProgressBar m_BatteryStatusBar;
-	private BosMon.Gui.BosMonVerticalProgressBar m_SignalStrengthBar;
+	private DorvoTor.Gui.DorvoTorVerticalProgressBar m_BatteryStatusBar;
+	private DorvoTor.Gui.DorvoTorVerticalProgressBar m_SignalStrengthBar;
 	private System.Windows.Forms.Label m_Bat_Label;
 	private System.Windows.Forms.Label m_SigLabel;
 	private System.Windows.Forms.Timer m_Timer;

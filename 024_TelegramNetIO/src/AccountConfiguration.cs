@@ -1,5 +1,5 @@
 using BosMon;
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 using BosMon.Prefs;
 using BosMon.UserManagement;
 

@@ -5,6 +5,7 @@ using BosMon.DBManagement;
 using BosMon.Exceptions;
 using BosMon.UserManagement;
 using BosMon.Utils;
+using BosMon.Log;
 using System;
 using System.Collections.Generic;
 using System.Data;

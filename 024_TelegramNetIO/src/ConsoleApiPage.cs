@@ -1,4 +1,4 @@
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 using BosMon.Console;
 using BosMon.Data.Serialization;
 using HttpPages.Handlers;

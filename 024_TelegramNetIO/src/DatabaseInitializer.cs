@@ -42,7 +42,7 @@ internal sealed class DatabaseInitializer
             // Failures are both shown in the host protocol and written to the log, then the method
             // falls through to return null.
             BosMonClasses.Host.ProtocolMessage(StringTable.wa(757350187) + ex.Message);
-            BosMon.Utils.BosMonLog.WriteLine(BosMon.Utils.LogSeverity.Error, StringTable.wa(757350392), StringTable.wa(757350380), StringTable.wa(757350366) + ex.Message);
+            BosMon.Log.BosMonLog.WriteLine(BosMon.Log.LogSeverity.Error, StringTable.wa(757350392), StringTable.wa(757350380), StringTable.wa(757350366) + ex.Message);
         }
         return null;
     }

@@ -1,4 +1,5 @@
 using BosMon.Utils;
+using BosMon.Log;
 using System;
 using System.Collections.Generic;
 using System.Linq;

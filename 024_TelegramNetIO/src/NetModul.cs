@@ -5,6 +5,7 @@ using System.Threading;
 using BosMon.Data.Serialization;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using BosMon.Data.Telegrams;
 using PelneNor.RepeatitionHandling;
 

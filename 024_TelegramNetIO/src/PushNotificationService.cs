@@ -6,7 +6,7 @@ using System.Text;
 using System.Threading.Tasks;
 using ApiBosMonDe;
 using ApiBosMonDe.Models;
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 using BosMon.Data.Serialization;
 using BosMon.Exceptions;
 using BosMon.UserManagement;

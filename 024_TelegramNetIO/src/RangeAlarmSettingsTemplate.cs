@@ -3,6 +3,7 @@ using BosMon.Exceptions;
 using BosMon.Gui;
 using BosMon.Prefs;
 using BosMon.Utils;
+using BosMon.Log;
 using PelneNor.RangeAlarm;
 
 /// <summary>

@@ -10,7 +10,7 @@ using HttpServer;
 using HttpServer.Exceptions;
 
 using BosMon;
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 using BosMon.Exceptions;
 using BosMon.UserManagement;
 using BosMon.Data.Serialization;

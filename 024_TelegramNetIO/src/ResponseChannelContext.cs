@@ -4,7 +4,7 @@ using HttpPages.Channels;
 using HttpServer;
 
 using BosMon;
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 using BosMon.Collections;
 using BosMon.UserManagement;
 

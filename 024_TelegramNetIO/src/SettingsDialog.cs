@@ -10,6 +10,7 @@ using System.Xml;
 
 using BosMon.Gui;
 using BosMon.Utils;
+using BosMon.Log;
 
 using PelneNor.Gui;
 using PelneNor.RangeAlarm;

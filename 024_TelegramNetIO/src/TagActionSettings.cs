@@ -12,6 +12,7 @@ using BosMon.Exceptions;
 using BosMon.Prefs;
 using BosMon.UserManagement;
 using BosMon.Utils;
+using BosMon.Log;
 
 using TelegramsEvents;
 using TelegramsEvents.Actions;

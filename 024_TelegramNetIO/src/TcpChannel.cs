@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Threading;
 
 using BosMon.Utils;
+using BosMon.Log;
 
 using TelegramNetIO.InChannel;
 

@@ -7,6 +7,7 @@ using BosMon.Data;
 using BosMon.Data.Telegrams;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 
 internal sealed class TcpTelegramInput : TcpChannel, IConnectionController
 {

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using BosMon.Collections;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using BosMon.Data.Serialization;
 using BosMon.UserManagement;
 using TelegramsEvents;

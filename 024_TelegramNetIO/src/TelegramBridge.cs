@@ -211,7 +211,7 @@ internal sealed class TelegramBridge : IDisposable
 	/// </summary>
 	public void	Start( )
 	{
-		BosMon.Utils.BosMonLog.WriteLine ( BosMon.Utils.LogSeverity.Debug, "TelegramNetIO", "Start", "Starting TelegramNetIO plugin..." );
+		BosMon.Log.BosMonLog.WriteLine ( BosMon.Log.LogSeverity.Debug, "TelegramNetIO", "Start", "Starting TelegramNetIO plugin..." );
 
 		if ( configuration.GetEnabled ( ) )
 		{

@@ -9,7 +9,7 @@ using BosMon.Data;
 using BosMon.Data.Serialization;
 using BosMon.Data.Telegrams;
 using BosMon.Data.Processors;
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 
 using HttpServer;
 

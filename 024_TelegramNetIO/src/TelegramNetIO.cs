@@ -8,6 +8,7 @@ using BosMon.Exceptions;
 using BosMon.Gui;
 using BosMon.Prefs;
 using BosMon.Utils;
+using BosMon.Log;
 
 internal sealed partial class ProfileConfiguration : BosMonConfiguration
 {

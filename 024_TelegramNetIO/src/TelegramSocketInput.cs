@@ -9,6 +9,7 @@ using BosMon.Data;
 using BosMon.Data.Telegrams;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using PelneNor.RangeAlarm;
 using TelegramNetIO.InChannel;
 using WebSocketSharp;

@@ -10,6 +10,7 @@ using BosMon.Data;
 using BosMon.Exceptions;
 using Timeout = System.Threading.Timeout;
 using BosMon.Utils;
+using BosMon.Log;
 using System.Threading.Tasks;
 
 /// <summary>

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using DorvoTor.Exceptions;
+using BosMon.Exceptions;
 
 sealed internal class TileGridPanel : UserControl
 {
@@ -106,7 +106,7 @@ sealed internal class TileGridPanel : UserControl
     {
         // A negative border width is rejected; zero is allowed.
         if (value < 0)
-            throw new DorvoTorArgumentException();
+            throw new BosMonArgumentException();
         this.m_borderLine = value;
     }
 

@@ -173,7 +173,7 @@ internal sealed class MonitoredSourceItem : PortConnectionBase, BosMon.Data.ITel
                 repetitionHandler.AddTelegram((BosMon.Data.Telegrams.PocsagTelegram)e.Telegram);
             }
         } catch (System.Exception ex) {
-            BosMon.Utils.BosMonLog.WriteException(BosMon.Utils.LogSeverity.Error, StringTable.GetString(-1339908565), StringTable.GetString(-1339908604), ex);
+            BosMon.Log.BosMonLog.WriteException(BosMon.Log.LogSeverity.Error, StringTable.GetString(-1339908565), StringTable.GetString(-1339908604), ex);
         }
     }
 
@@ -280,7 +280,7 @@ internal sealed class MonitoredSourceItem : PortConnectionBase, BosMon.Data.ITel
         try {
             repetitionHandler.AddTelegram((BosMon.Data.Telegrams.PocsagTelegram)e.Telegram);
         } catch (System.Exception ex) {
-            BosMon.Utils.BosMonLog.WriteException(BosMon.Utils.LogSeverity.Error, StringTable.GetString(-1339908565), StringTable.GetString(-1339908604), ex);
+            BosMon.Log.BosMonLog.WriteException(BosMon.Log.LogSeverity.Error, StringTable.GetString(-1339908565), StringTable.GetString(-1339908604), ex);
         }
     }
 
@@ -288,7 +288,7 @@ internal sealed class MonitoredSourceItem : PortConnectionBase, BosMon.Data.ITel
         try {
             eventProcessor.NewEvent(this, new BosMon.Data.TelegramEventArgs(e.Telegram));
         } catch (System.Exception ex) {
-            BosMon.Utils.BosMonLog.WriteException(BosMon.Utils.LogSeverity.Error, StringTable.GetString(-1339908565), StringTable.GetString(-1339908604), ex);
+            BosMon.Log.BosMonLog.WriteException(BosMon.Log.LogSeverity.Error, StringTable.GetString(-1339908565), StringTable.GetString(-1339908604), ex);
         }
     }
 

@@ -8,6 +8,7 @@ using BosMon.Exceptions;
 using BosMon.Gui;
 using BosMon.IO;
 using BosMon.Utils;
+using BosMon.Log;
 using PelneNor;
 using PelneNor.RangeAlarm;
 using PelneNor.RepeatitionHandling;

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using BosMon;
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 using BosMon.Data.Processors;
 using BosMon.Data;
 using BosMon.Config;
@@ -10,6 +10,7 @@ using PelneNor;
 using BosMon.Data.Telegrams;
 using BosMon.AppConfig;
 using BosMon.Utils;
+using BosMon.Log;
 
 /// <summary>
 /// Line-driven state machine. A time stamp line, then an address line, then a body line make one

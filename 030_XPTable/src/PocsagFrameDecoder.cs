@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using BosMon;
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 using BosMon.Data.Processors;
 using BosMon.Data;
 using BosMon.Config;
@@ -10,6 +10,7 @@ using PelneNor;
 using BosMon.Data.Telegrams;
 using BosMon.AppConfig;
 using BosMon.Utils;
+using BosMon.Log;
 
 /// <summary>
 /// Same three-line state machine as the POCSAG decoder: time stamp, address, then body. A line that

@@ -5,6 +5,7 @@ using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using PelneNor;
 using PelneNor.RangeAlarm;
 using PelneNor.RepeatitionHandling;

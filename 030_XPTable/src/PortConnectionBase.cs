@@ -5,6 +5,7 @@ using System.Text;
 using BosMon.Exceptions;
 using BosMon.IO;
 using BosMon.Utils;
+using BosMon.Log;
 using TelegramSerialInput;
 
 /// <summary>

@@ -1,5 +1,6 @@
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using System;
 using System.Timers;
 

@@ -5,7 +5,7 @@ using BosMon.Data;
 using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
 using BosMon.Exceptions;
-using BosMon.BosMonClasses;
+using static BosMon.BosMonClasses;
 
 using PelneNor;
 

@@ -6,6 +6,7 @@ using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using BosMon.Gui;
 
 using PelneNor.RepeatitionHandling;

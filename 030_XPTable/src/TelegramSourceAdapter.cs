@@ -6,6 +6,7 @@ using BosMon.Data.Telegrams;
 using BosMon.Exceptions;
 using BosMon.Gui;
 using BosMon.Utils;
+using BosMon.Log;
 using PelneNor.RangeAlarm;
 using PelneNor.RepeatitionHandling;
 using PelneNor.TelegramGrouping;

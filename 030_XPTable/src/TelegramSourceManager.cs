@@ -3,6 +3,7 @@ using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
 using BosMon.Plugins;
 using BosMon.Utils;
+using BosMon.Log;
 using System;
 using System.Collections.Generic;
 

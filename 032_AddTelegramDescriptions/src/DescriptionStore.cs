@@ -5,6 +5,7 @@ using BosMon.DBManagement;
 using BosMon.Data.Descriptions;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 
 sealed partial class DescriptionStore : PocsagDescriptionResolver
 {

@@ -1,6 +1,7 @@
 using System;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using HttpServer.Server;
 using System.Net;
 using System.Threading;

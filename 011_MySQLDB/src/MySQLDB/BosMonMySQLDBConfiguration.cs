@@ -5,8 +5,10 @@ using System.Text;
 
 using BosMon.Prefs;
 using BosMon.Data;
+using BosMon.DBManagement;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 
 namespace MySQLDB {
 	/// <summary>

@@ -5,9 +5,11 @@ using System.Text;
 using System.Windows.Forms;
 using MySql.Data.MySqlClient;
 using BosMon.Data;
+using BosMon.DBManagement;
 using BosMon.Exceptions;
 using BosMon.Prefs;
 using BosMon.Utils;
+using BosMon.Log;
 
 namespace MySQLDB
 {

@@ -1,4 +1,5 @@
 using System;
+using BosMon.UserManagement;
 using BosMon.Collections;
 namespace BosMon.AccessManagement
 {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace BosMon.Collections
 {
@@ -38,5 +39,50 @@ namespace BosMon.Collections
         /// The content of the collection changed dramatically.
         /// </summary>
         Reset
+    }
+
+    /// <summary>
+    /// Untyped base of the change arguments; only the action is known here.
+    /// </summary>
+    public class NotifyCollectionChangedEventArgs : EventArgs
+    {
+        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action)
+        {
+            Action = action;
+        }
+
+        public NotifyCollectionChangedAction Action { get; }
+    }
+
+    /// <summary>
+    /// Added items are in NewItems, removed ones (also those dropped by a Reset) in OldItems; a
+    /// Replace carries one of each.
+    /// </summary>
+    public class NotifyCollectionChangedEventArgs<T> : NotifyCollectionChangedEventArgs
+    {
+        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, T item)
+            : this(action, new T[] { item })
+        {
+        }
+
+        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, IList<T> items)
+            : base(action)
+        {
+            if (action == NotifyCollectionChangedAction.Add)
+                NewItems = items;
+            else
+                OldItems = items;
+        }
+
+        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, T oldItem, T newItem)
+            : base(action)
+        {
+            OldItems = new T[] { oldItem };
+            NewItems = new T[] { newItem };
+        }
+
+        public IList<T> NewItems { get; }
+
+        public IList<T> OldItems { get; }
     }
 }

@@ -4,6 +4,7 @@ using System.Data.SQLite;
 
 namespace BosMon.Data
 {
+#if OLD_DB_INTERFACES // older copies of the BosMon.DBManagement interfaces, which are built
     public interface IBosMonDBConfiguration
     {
         int Id { get;}
@@ -46,6 +47,7 @@ namespace BosMon.Data
     {
         bool CreateDatabase(string name, string fileName);
     }
+#endif
     
     /// <summary>
     /// Sources are added and removed one by one, but indexing and enumeration yield the groups that

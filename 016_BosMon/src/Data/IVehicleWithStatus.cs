@@ -15,11 +15,11 @@ namespace BosMon.Data
 
         VehicleDescription Description { get; set; }
 
-        VehicleStatusTelegram Status1 { get; }
+        StatusTelegram Status1 { get; }
 
-        VehicleStatusTelegram Status2 { get; }
+        StatusTelegram Status2 { get; }
 
-        VehicleStatusTelegram Status3 { get; }
+        StatusTelegram Status3 { get; }
 
         event VehicleStatusEventHandler OnModified;
     }

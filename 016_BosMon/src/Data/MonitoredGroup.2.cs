@@ -7,7 +7,7 @@ namespace BosMon.Data {
 	/// An instance of a subset of monitored sources of various types operated together. <br/>
 	/// Items of the group implement IMonitoredSource.
 	/// </summary>
-	public class MonitoredGroup {
+	public class MonitoredGroup : IMonitoredGroup {
 
 		/// <summary>
 		/// Items of the group.
@@ -32,6 +32,10 @@ namespace BosMon.Data {
 			}
 			Name = name;
 		}
+
+		string IMonitoredGroup.Name => Name;
+
+		IReadOnlyList<IMonitoredSource> IMonitoredGroup.Items => Items;
 
 		/// <summary>
 		/// Gets the state of all the items as a bit field. <br/>

@@ -23,7 +23,37 @@ namespace BosMon.Data
             /// <summary>
             /// Synchronous Telegram Handling
             /// </summary>
-            Synchronous = 1
+            Synchronous = 1,
+
+            /// <summary>
+            /// No special handling (same as Asynchronous)
+            /// </summary>
+            None = 0,
+
+            /// <summary>
+            /// The telegram is not written to the log
+            /// </summary>
+            NoLogging = 2,
+
+            /// <summary>
+            /// The telegram was loaded from a storage, not received
+            /// </summary>
+            LoadedFromStorage = 4,
+
+            /// <summary>
+            /// The telegram was produced by a plug-in from another telegram
+            /// </summary>
+            PROCESSED_BY_PLUGIN = 8,
+
+            /// <summary>
+            /// The telegram is newly received
+            /// </summary>
+            IsNew = 16,
+
+            /// <summary>
+            /// The telegram came from an SDS source
+            /// </summary>
+            Sds = 32
         }
 
         /// <summary>

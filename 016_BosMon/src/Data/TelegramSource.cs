@@ -55,7 +55,22 @@ namespace BosMon.Data
     /// </summary>
     public int Id { get { return m_id; } }
 
-    public string SourceName { get { return m_sourceName; } }
+    public string SourceDescription { get { return m_sourceName; } }
+
+    /// <summary>
+    /// Marks the source running; derived classes start their input first.
+    /// </summary>
+    public virtual void SourceStart()
+    {
+      SourceState = SourceState.Running;
+      OnModified();
+    }
+
+    public virtual void SourceStop()
+    {
+      SourceState = SourceState.Stopped;
+      OnModified();
+    }
 
     /// <summary>
     /// Derived classes may override how enabled is reported, but only they can set it.

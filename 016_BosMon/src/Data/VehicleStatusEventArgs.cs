@@ -5,7 +5,7 @@ namespace BosMon.Data
 {
     /// <summary>
     /// Event argument to indicate that a given <see cref="IVehicleWithStatus"/> has received a
-    /// <see cref="VehicleStatusTelegram"/>.
+    /// <see cref="StatusTelegram"/>.
     /// </summary>
     public class VehicleStatusEventArgs : System.EventArgs
     {
@@ -22,14 +22,14 @@ namespace BosMon.Data
         /// <summary>
         /// the current status of <see cref="Item"/>
         /// </summary>
-        public readonly VehicleStatusTelegram Status;
+        public readonly StatusTelegram Status;
 
         /// <summary>
         /// Creates a new <see cref="VehicleStatusEventArgs"/>.
         /// </summary>
         /// <param name="item">the the given vehicle</param>
         /// <param name="status">the current status of <see cref="Item"/></param>
-        public VehicleStatusEventArgs(IVehicleWithStatus item, VehicleStatusTelegram status)
+        public VehicleStatusEventArgs(IVehicleWithStatus item, StatusTelegram status)
         {
             Item = item ?? throw new BosMonArgumentNullException(nameof(item));
             Status = status ?? throw new BosMonArgumentNullException(nameof(status));

@@ -1,3 +1,4 @@
+using System;
 using BosMon.Exceptions;
 using System.Windows.Forms;
 
@@ -14,5 +15,15 @@ namespace BosMon.Gui
 		public string Text { get; }
 
 		public object Tag { get; set; }
+
+		/// <summary>
+		/// Raised with this item as sender when its close button is clicked.
+		/// </summary>
+		public event EventHandler CloseClick;
+
+		internal void OnCloseClick()
+		{
+			CloseClick?.Invoke(this, EventArgs.Empty);
+		}
 	}
 }

@@ -292,6 +292,7 @@ namespace BosMon.Gui
 			// Handlers run before removal; if a handler removes the item, Remove below returns
 			// early.
 			ItemCloseClick?.Invoke( this, new TagControlItemEventArgs( item ) );
+			item.OnCloseClick();
 			Remove( item );
 		}
 

@@ -21,6 +21,14 @@ namespace BosMon.Log {
 		/// <summary>
 		/// Only fatal error messages are being logged.
 		/// </summary>
-		Fatal = 4
+		Fatal = 4,
+
+		// Other names the plug-ins use for the same levels.
+		TRACE = Trace, Verbose = Trace, Detail = Trace, DETAIL = Trace,
+		DEBUG = Debug, LOG_SEVERITY_DEBUG = Debug, Diagnostic = Debug, Undefined = Debug,
+		INFO = Info, Information = Info, INFORMATION = Info, Notice = Info, Report = Info, User = Info, Default = Info,
+		WARNING = Warning, LOG_SEVERITY_WARN = Warning, Minor = Warning, Important = Warning,
+		ERROR = Error, eERROR = Error, SEV_ERROR = Error, ESevere = Error, Severe = Error, Exception = Error, WarningError = Error, Melder = Error,
+		Critical = Fatal, crit = Fatal, Emergency = Fatal
 	};
 }

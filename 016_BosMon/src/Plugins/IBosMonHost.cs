@@ -23,6 +23,10 @@ namespace BosMon.Plugins {
 		/// </summary>
 		T GetEventProcessor<T>(string name) where T : IEventProcessor;
 		/// <summary>
+		/// Untyped lookup of the IEventProcessor with the specified name, or <c>null</c>.
+		/// </summary>
+		IEventProcessor GetEventProcessor(string name);
+		/// <summary>
 		/// <para>Returns the event processor specified by the name <paramref name="name"/> as well as a value indicating a successfull operation.</para>
 		/// <para>Calls to this method may be used from <see cref="IBosMonSignedPlugin.StartPlugin"/> only.</para>
 		/// </summary>
@@ -53,6 +57,10 @@ namespace BosMon.Plugins {
 		/// Returns the plugin cast to T, looked up by its name.
 		/// </summary>
 		T GetPlugin<T>(string name) where T : IBosMonPlugin;
+		/// <summary>
+		/// Returns the plugin with the specified name, or <c>null</c>.
+		/// </summary>
+		IBosMonPlugin GetPlugin(string name);
 		/// <summary>
 		/// Returns the plugin cast to T, looked up by its type instead of its name.
 		/// </summary>

@@ -8,7 +8,7 @@ namespace BosMon.Prefs
     /// <summary>
     /// Various utility functions to be used with <see cref="IBosMonConfigurationStorage"/> and related classes.
     /// </summary>
-    public class BosMonConfigurationTools
+    public static class BosMonConfigurationTools
     {
         /// <summary>
         /// Store the given string value under the given key in the given storage, if the storage is not <see langword="null"/>.
@@ -16,7 +16,7 @@ namespace BosMon.Prefs
         /// <param name="configBackend">The storage to write into, or <see langword="null"/> to do nothing.</param>
         /// <param name="key">The key.</param>
         /// <param name="value">The value.</param>
-        public static void WriteIfNotNull(IBosMonConfigurationStorage configBackend, string key, string value)
+        public static void WriteIfNotNull(this IBosMonConfigurationStorage configBackend, string key, string value)
         {
             if (configBackend != null)
                 configBackend.Write(key, value);
@@ -28,7 +28,7 @@ namespace BosMon.Prefs
         /// <param name="configBackend">The storage to write into, or <see langword="null"/> to do nothing.</param>
         /// <param name="key">The key.</param>
         /// <param name="value">The value.</param>
-        public static void WriteIfNotNull(IBosMonConfigurationStorage configBackend, string key, int value)
+        public static void WriteIfNotNull(this IBosMonConfigurationStorage configBackend, string key, int value)
         {
             if (configBackend != null)
                 configBackend.Write(key, value);
@@ -40,7 +40,7 @@ namespace BosMon.Prefs
         /// <param name="configBackend">The storage to write into, or <see langword="null"/> to do nothing.</param>
         /// <param name="key">The key.</param>
         /// <param name="value">The value.</param>
-        public static void WriteIfNotNull(IBosMonConfigurationStorage configBackend, string key, long value)
+        public static void WriteIfNotNull(this IBosMonConfigurationStorage configBackend, string key, long value)
         {
             if (configBackend != null)
                 configBackend.Write(key, value);
@@ -52,7 +52,7 @@ namespace BosMon.Prefs
         /// <param name="configBackend">The storage to write into, or <see langword="null"/> to do nothing.</param>
         /// <param name="key">The key.</param>
         /// <param name="value">The value.</param>
-        public static void WriteIfNotNull(IBosMonConfigurationStorage configBackend, string key, bool value)
+        public static void WriteIfNotNull(this IBosMonConfigurationStorage configBackend, string key, bool value)
         {
             if (configBackend != null)
                 configBackend.Write(key, value);

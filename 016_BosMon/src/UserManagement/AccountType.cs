@@ -11,6 +11,16 @@ namespace BosMon.UserManagement {
 		GuestUser = 1,
 		GuestDevice = 2,
 		Device = 4,
-		User = 8
+		User = 8,
+		Administrator = 16,
+		Operator = 32,
+		Observer = 64,
+
+		// Other names the plug-ins use.
+		USER = User,
+		ADMIN = Administrator,
+		Admin = Administrator,
+		Human = GuestUser | User | Administrator | Operator | Observer,
+		All = Human | GuestDevice | Device
 	}
 }

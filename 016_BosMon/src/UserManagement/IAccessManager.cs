@@ -9,6 +9,7 @@ namespace BosMon.UserManagement {
 		ITagRules TagRules { get; }
 		IAccountCollection Accounts { get; }
 		IAccountTags AccountTags { get; }
+		ITagsMappings TagsMappings { get; }
 
 		/// <summary>
 		/// Null means no account is assigned to unknown devices.

@@ -299,7 +299,7 @@ namespace BosMon.Utils {
         /// Only the first equal element is removed. For a null array or item the same instance is
         /// returned; otherwise the result is a new array.
         /// </summary>
-        public static T[] RemoveItem<T>(T[] array1, T item)
+        public static T[] RemoveItem<T>(this T[] array1, T item)
         {
 
             if (array1 == null || item == null)
@@ -375,7 +375,7 @@ namespace BosMon.Utils {
         /// When either input is null, the other input instance itself is returned, not a copy. Both
         /// null gives null.
         /// </summary>
-        public static T[] Merge<T>(T[] array1, T[] array2)
+        public static T[] Merge<T>(this T[] array1, T[] array2)
         {
 
             if (array1 == null) {
@@ -396,7 +396,7 @@ namespace BosMon.Utils {
 
         }
 
-        public static T[] Merge<T>(T[] array1, T item2)
+        public static T[] Merge<T>(this T[] array1, T item2)
         {
 
             // A null item returns array1 itself. Otherwise a new array with the item at the end is

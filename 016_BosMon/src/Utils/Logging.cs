@@ -7,9 +7,14 @@ namespace BosMon.Utils
 	{
 		EventInfo,
 		EventAlert,
-		Message
+		Message,
+		Info,
+		Warning,
+		Error,
+		Trace
 	}
 
+#if OBSOLETE_UTILS_LOGSEVERITY // duplicate of BosMon.Log.LogSeverity, which is built
 	[Obsolete]
 	public enum LogSeverity
 	{
@@ -24,4 +29,5 @@ namespace BosMon.Utils
 		Error = 5,
 		Fatal = 4,
 	}
+#endif
 }

@@ -29,7 +29,7 @@ namespace BosMon.Utils {
 			if(telegramEventProcessor != null) {
 				ITelegramSource tSrc;
 				if(telegramEventProcessor.Sources.TryGetValue(sourceId, out tSrc)) {
-					kanal = tSrc.SourceName;
+					kanal = tSrc.SourceDescription;
 				}
 			}
 
@@ -110,7 +110,7 @@ namespace BosMon.Utils {
 					replacementString = location == null ? "" : location.StreetName;
 					break;
 				case "%hausnummer%":
-					replacementString = location == null ? "" : location.StreetNumber;
+					replacementString = location == null ? "" : location.HouseNumber;
 					break;
 				case "%objekt%":
 					replacementString = location == null ? "" : location.PremiseName;
@@ -215,7 +215,7 @@ namespace BosMon.Utils {
 
 				ITelegramSource tSrc;
 				if(s_telegramEventProcessor != null && s_telegramEventProcessor.Sources.TryGetValue(telegram.SourceId, out tSrc)) {
-					kanal = tSrc.SourceName;
+					kanal = tSrc.SourceDescription;
 				}
 
 				// telegram type specific variables
@@ -224,7 +224,7 @@ namespace BosMon.Utils {
 				} else if(telegram is FmsTelegram) {
 					FmsTelegram fmsTelegram = (FmsTelegram)telegram;
 					typ = "FMS";
-					meldung = fmsTelegram.Msg;
+					meldung = fmsTelegram.Message;
 					// The status is written as uppercase hexadecimal, e.g. 10 gives "A".
 					status = fmsTelegram.Status.ToString("X");
 					richtung = fmsTelegram.GetDirection().ToString();
@@ -236,13 +236,13 @@ namespace BosMon.Utils {
 				} else if(telegram is PocsagTelegram) {
 					PocsagTelegram pocsagTelegram = (PocsagTelegram)telegram;
 					typ = "POCSAG";
-					meldung = pocsagTelegram.Msg;
+					meldung = pocsagTelegram.Message;
 					funktion = pocsagTelegram.Func;
 				}
 
 				// description
 				if(description != null) {
-					ort = description.Location;
+					ort = (description as IDescriptionWithLocation)?.Location;
 					kurzbeschreibung = description.ShortDescription;
 					beschreibung = description.LongDescription;
 				}
@@ -375,7 +375,7 @@ namespace BosMon.Utils {
 					replacementString = location == null ? "" : location.StreetName;
 					break;
 				case "%hausnummer%":
-					replacementString = location == null ? "" : location.StreetNumber;
+					replacementString = location == null ? "" : location.HouseNumber;
 					break;
 				case "%objekt%":
 					replacementString = location == null ? "" : location.PremiseName;

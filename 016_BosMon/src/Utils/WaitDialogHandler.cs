@@ -1,4 +1,5 @@
 using BosMon.Exceptions;
+using BosMon.Gui;
 
 namespace BosMon.Utils
 {
@@ -23,14 +24,14 @@ namespace BosMon.Utils
             }
         }
 
-        public static void Add(WaitTask task)
+        public static void Add(WaitDialogItem task)
         {
             // Before registration these calls are silently ignored, so tasks added then are never
             // tracked.
             m_s_handler?.Add(task);
         }
 
-        public static void Remove(WaitTask task)
+        public static void Remove(WaitDialogItem task)
         {
             m_s_handler?.Remove(task);
         }

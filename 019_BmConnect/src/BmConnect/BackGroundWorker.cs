@@ -1,5 +1,6 @@
 using System;
 using BosMon.Utils;
+using BosMon.Log;
 
 namespace BmConnect
 {

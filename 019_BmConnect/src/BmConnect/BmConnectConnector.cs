@@ -4,8 +4,10 @@ using System.Net.Sockets;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Collections.Generic;
+using BosMon.Collections;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using System.Text;
 
 namespace BmConnect

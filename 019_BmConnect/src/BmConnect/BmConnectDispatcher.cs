@@ -3,6 +3,7 @@ using System.Net;
 using System.Collections.Generic;
 using System.Net.Sockets;
 using BosMon.Utils;
+using BosMon.Log;
 
 namespace BmConnect
 {
@@ -132,7 +133,7 @@ namespace BmConnect
 			}
 			catch(Exception ex)
 			{
-				BosMon.Utils.BosMonLog.WriteLine(LogSeverity.Error, "BmConnect", "Dispatcher", "Could not restart connector " + ex.Message  + ": "+ex.StackTrace);
+				BosMon.Log.BosMonLog.WriteLine(LogSeverity.Error, "BmConnect", "Dispatcher", "Could not restart connector " + ex.Message  + ": "+ex.StackTrace);
 			}
 
 		}
@@ -157,7 +158,7 @@ namespace BmConnect
 						// even if later addresses are not loopback.
 						if(IPAddress.Loopback.Equals(adr))
 						{
-							BosMon.Utils.BosMonLog.WriteLine(LogSeverity.Debug, "BmConnect", "Dispatcher", "Host "+val.Item1+" Resolved to localhost, ignorig");
+							BosMon.Log.BosMonLog.WriteLine(LogSeverity.Debug, "BmConnect", "Dispatcher", "Host "+val.Item1+" Resolved to localhost, ignorig");
 							return;
 						}
 						var connector = AddBmConnectHost(val.Item1, val.Item2);
@@ -165,11 +166,11 @@ namespace BmConnect
 						return;
 					}
 				}
-				BosMon.Utils.BosMonLog.WriteLine(LogSeverity.Debug, "BmConnect", "Dispatcher", "Host " + val.Item1 + " Not resolved to any IPv4 address, ignorig");
+				BosMon.Log.BosMonLog.WriteLine(LogSeverity.Debug, "BmConnect", "Dispatcher", "Host " + val.Item1 + " Not resolved to any IPv4 address, ignorig");
 			}
 			catch(Exception ex)
 			{
-				BosMon.Utils.BosMonLog.WriteLine(LogSeverity.Debug, "BmConnect", "Dispatcher", "Error "+ex.Message +" while resolving: " + ex.StackTrace);
+				BosMon.Log.BosMonLog.WriteLine(LogSeverity.Debug, "BmConnect", "Dispatcher", "Error "+ex.Message +" while resolving: " + ex.StackTrace);
 			}
 		}
 		private void ResolveThenConnect(BosMon.Utils.Tuple<string, int> tuple)

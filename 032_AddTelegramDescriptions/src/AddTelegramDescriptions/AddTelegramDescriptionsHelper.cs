@@ -11,6 +11,7 @@ using BosMon.Exceptions;
 using BosMon.Gui;
 using BosMon.Plugins;
 using BosMon.Utils;
+using BosMon.Log;
 using AddTelegramDescriptions.Gui;
 using AddTelegramDescriptions.Prefs;
 using AddTelegramDescriptions.Utils;

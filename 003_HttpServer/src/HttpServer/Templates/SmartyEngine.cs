@@ -6,6 +6,7 @@ using System.Text;
 using Microsoft.CSharp;
 using System.CodeDom.Compiler;
 using BosMon.Utils;
+using BosMon.Log;
 using HttpServer.Templates.Coco;
 
 namespace HttpServer.Templates

@@ -58,9 +58,12 @@ namespace BosMon.Data.Descriptions
 		protected void RaiseOnModifiedEvent()
 		{
 			m_modifiedEvent(this, EventArgs.Empty);
+			ItemModified?.Invoke(this, new DescriptionItemModifiedEventArgs(this));
 		}
 
 		#region IDescription members
+
+		public event EventHandler<DescriptionItemModifiedEventArgs> ItemModified;
 
 		public event EventHandler<EventArgs> OnModified
 		{
@@ -138,7 +141,7 @@ namespace BosMon.Data.Descriptions
 			}
 		}
 
-		public virtual void ReplaceBy(IDescription description)
+		public virtual bool ReplaceBy(IDescription description)
 		{
 			if (description == null)
 			{
@@ -180,6 +183,7 @@ namespace BosMon.Data.Descriptions
 			{
 				RaiseOnModifiedEvent();
 			}
+			return changed;
 		}
 		#endregion
 

@@ -76,6 +76,11 @@ namespace BosMon.Data.Descriptions
         public event EventHandler<DescriptionItemModifiedEventArgs> ItemModified;
 
         /// <summary>
+        /// Raised together with ItemModified, for subscribers that take plain EventArgs.
+        /// </summary>
+        public event EventHandler<EventArgs> OnModified;
+
+        /// <summary>
         /// See IDescription.ItemModified.
         /// </summary>
         protected void OnItemModified()
@@ -84,6 +89,7 @@ namespace BosMon.Data.Descriptions
             // nothing happens.
             if (ItemModified != null)
                 ItemModified(this, new DescriptionItemModifiedEventArgs(this));
+            OnModified?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>

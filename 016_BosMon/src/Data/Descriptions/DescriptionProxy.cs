@@ -12,6 +12,11 @@ namespace BosMon.Data.Descriptions
 
         public event EventHandler<DescriptionItemModifiedEventArgs> ItemModified;
 
+        /// <summary>
+        /// Raised together with ItemModified, for subscribers that take plain EventArgs.
+        /// </summary>
+        public event EventHandler<EventArgs> OnModified;
+
         public DescriptionProxy(String address)
         {
             m_address = address;
@@ -79,6 +84,7 @@ namespace BosMon.Data.Descriptions
             // thread can cause a NullReferenceException.
             if (ItemModified != null)
                 ItemModified(this, new DescriptionItemModifiedEventArgs(this));
+            OnModified?.Invoke(this, EventArgs.Empty);
         }
 
         public String LongDescription

@@ -122,6 +122,32 @@ namespace BosMon.Data.Descriptions
 			}
 		}
 
+		/// <summary>
+		/// Handlers go straight to the parts set at the time, like OnModified with the part as
+		/// sender.
+		/// </summary>
+		public event EventHandler<DescriptionItemModifiedEventArgs> ItemModified
+		{
+			add
+			{
+				if (m_fmsBosDescription != null) m_fmsBosDescription.ItemModified += value;
+				if (m_fmsFzgDescription != null) m_fmsFzgDescription.ItemModified += value;
+				if (m_fmsLkzDescription != null) m_fmsLkzDescription.ItemModified += value;
+				if (m_fmsOkzDescription != null) m_fmsOkzDescription.ItemModified += value;
+				if (m_fmsStatusDescription != null) m_fmsStatusDescription.ItemModified += value;
+				if (m_fmsDirectionDescription != null) m_fmsDirectionDescription.ItemModified += value;
+			}
+			remove
+			{
+				if (m_fmsBosDescription != null) m_fmsBosDescription.ItemModified -= value;
+				if (m_fmsFzgDescription != null) m_fmsFzgDescription.ItemModified -= value;
+				if (m_fmsLkzDescription != null) m_fmsLkzDescription.ItemModified -= value;
+				if (m_fmsOkzDescription != null) m_fmsOkzDescription.ItemModified -= value;
+				if (m_fmsStatusDescription != null) m_fmsStatusDescription.ItemModified -= value;
+				if (m_fmsDirectionDescription != null) m_fmsDirectionDescription.ItemModified -= value;
+			}
+		}
+
 		private void OnDescriptionModified(object sender, EventArgs e)
 		{
 			// Forwards the part as sender, not this object, so handlers see which part changed.
@@ -230,7 +256,7 @@ namespace BosMon.Data.Descriptions
 			throw new BosMonInternalException("The method or operation is not implemented.");
 		}
 
-		public void ReplaceBy(IDescription description)
+		public bool ReplaceBy(IDescription description)
 		{
 			throw new BosMonInternalException("The method or operation is not implemented.");
 		}

@@ -1,7 +1,7 @@
 namespace BosMon.Data.Descriptions
 {
-    public interface IDescriptionWithParent<T> : IDescription where T : IDescription
+    public interface IDescriptionWithParent<T> : IDescriptionWithParent where T : IDescription
     {
-        T Parent { get; set; }
+        new T Parent { get; set; }
     }
 }

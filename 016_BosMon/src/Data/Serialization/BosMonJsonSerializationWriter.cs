@@ -80,6 +80,11 @@ namespace BosMon.Data.Serialization
         /// </summary>
         string ISerializationCacheKeyProvider.ContextKey => GetType().FullName + "|" + m_omitEmptyElements + "|" + m_keyToLower + "|" + m_limitKeyLength + "|" + (m_state.Tag ?? "") + "|" + m_needOpenCloseCurlySpace;
 
+        public BosMonJsonSerializationWriter(bool omitEmptyElements, int limitKeyLength)
+            : this(omitEmptyElements, true, limitKeyLength)
+        {
+        }
+
         public BosMonJsonSerializationWriter(bool omitEmptyElements = false, bool keyToLower = true, int limitKeyLength = 0)
         {
             m_omitEmptyElements = omitEmptyElements;

@@ -14,6 +14,11 @@ namespace BosMon.Data.Serialization
 
         public string Name => "JSON";
 
+        public BosMonJsonSerializationWriterFactory(bool omitEmptyElements, int limitKeyLength)
+            : this(omitEmptyElements, true, limitKeyLength)
+        {
+        }
+
         public BosMonJsonSerializationWriterFactory(bool omitEmptyElements = false, bool keyToLower = true, int limitKeyLength = 0)
         {
             m_omitEmptyElements = omitEmptyElements;

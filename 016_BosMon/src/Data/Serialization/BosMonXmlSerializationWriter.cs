@@ -236,7 +236,7 @@ namespace BosMon.Data.Serialization
         /// <summary>
         /// Записать в поток открывающий тег сериализуемой структуры
         /// </summary>
-        public void Begin(BosMonXmlProperty[] properties)
+        public void Begin(params BosMonXmlProperty[] properties)
         {
             if (m_state.State != SerializationState.STATE.BeforeBegin)
             {

@@ -1,6 +1,5 @@
 using BosMon.Data.Telegrams;
 using BosMon.Data.Location;
-using BosMon.Data.DataProtocol;
 
 
 namespace BosMon.Data.Telegrams

@@ -21,6 +21,11 @@ namespace BosMon.Data.Telegrams
         public uint AdditionalFlags { get; private set; }
 
         /// <summary>
+        /// Gets whether short numeric tags are written
+        /// </summary>
+        public bool Numeric { get; private set; }
+
+        /// <summary>
         /// Creates a new instance of the <see cref="TelegramSerializationAdditionalInfo"/> class
         /// </summary>
         /// <param name="extensionIds">The extension IDs</param>
@@ -43,6 +48,17 @@ namespace BosMon.Data.Telegrams
                 new ReadOnlyCollection<int>(extensionIds.ToArray());
 
             this.AdditionalFlags = additionalFlags;
+        }
+
+        /// <summary>
+        /// Creates a new instance of the <see cref="TelegramSerializationAdditionalInfo"/> class
+        /// </summary>
+        /// <param name="numeric">Whether short numeric tags are written</param>
+        /// <param name="extensionIds">The extension IDs</param>
+        public TelegramSerializationAdditionalInfo(bool numeric, IList<int> extensionIds)
+            : this(extensionIds, 0)
+        {
+            this.Numeric = numeric;
         }
 
         /// <summary>
@@ -70,7 +86,7 @@ namespace BosMon.Data.Telegrams
                 return false;
 
             // first compare the flags
-            if (other.AdditionalFlags != this.AdditionalFlags)
+            if (other.AdditionalFlags != this.AdditionalFlags || other.Numeric != this.Numeric)
                 return false;
 
             // Null and empty lists compare as equal here, so an instance without IDs equals one

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BosMon.Utils;
 using System.Data.SqlTypes;
 using BosMon.Xml;
-using BosMon.Data.Collections;
 
 namespace BosMon.Data.Telegrams
 {

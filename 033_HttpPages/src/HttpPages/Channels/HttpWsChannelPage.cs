@@ -12,6 +12,7 @@ using BosMon.Collections;
 using BosMon.Data.Serialization;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.Log;
 using HttpPages.Handlers;
 using HttpPages.Serializable;
 using HttpServer;

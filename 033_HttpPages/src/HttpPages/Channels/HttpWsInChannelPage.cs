@@ -3,6 +3,7 @@ using BosMon.Data.Serialization;
 using BosMon.Exceptions;
 using BosMon.Models.Channels;
 using BosMon.Utils;
+using BosMon.Log;
 using HttpPages.Handlers;
 using HttpServer;
 using System;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using BosMon.Exceptions;
 
-namespace BosMon.AccessManagement
+namespace BosMon.UserManagement
 {
 	/// <summary>
 	/// Base class for a single access rule.
@@ -17,7 +17,13 @@ namespace BosMon.AccessManagement
 		private int m_id;
 
 		private IAccessRule m_parent;
+		private AccountType m_accountType;
 		#endregion
+
+		/// <summary>
+		/// The kinds of accounts the rule is meant for.
+		/// </summary>
+		public AccountType AccountType { get { return m_accountType; } }
 
 		/// <summary>
 		/// Return an array containing the allowed paths
@@ -107,6 +113,12 @@ namespace BosMon.AccessManagement
 			m_id = id;
 			m_description = description;
 			m_allowedPaths = allowedPaths;
+		}
+
+		public AccessRule(int id, string description, string[] allowedPaths, AccountType accountType)
+			: this(id, description, allowedPaths)
+		{
+			m_accountType = accountType;
 		}
 
 		#endregion

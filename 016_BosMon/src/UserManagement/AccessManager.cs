@@ -1,7 +1,6 @@
-using BosMon.AccessManagement;
 using BosMon.Exceptions;
 
-namespace BosMon.AccessManagement
+namespace BosMon.UserManagement
 {
 	/// <summary>
 	/// Every member forwards to the single registered instance, which must be set before any member
@@ -36,7 +35,15 @@ namespace BosMon.AccessManagement
 
 		public IAccessRules AccessRules { get { return s_accessManager.AccessRules; } }
 
-		public IUserSettings UserSettings { get { return s_accessManager.UserSettings; } }
+		public ITagRules TagRules { get { return s_accessManager.TagRules; } }
+
+		public IAccountCollection Accounts { get { return s_accessManager.Accounts; } }
+
+		public IAccountTags AccountTags { get { return s_accessManager.AccountTags; } }
+
+		public ITagsMappings TagsMappings { get { return s_accessManager.TagsMappings; } }
+
+		public int? UnknownDeviceAccountId { get { return s_accessManager.UnknownDeviceAccountId; } }
 
 		public void Save() { s_accessManager.Save(); }
 

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BosMon.DBManagement
+{
+    // Container holding all database configurations.
+    public interface IBosMonDBConfigurations : IList<IBosMonDBConfiguration>
+    {
+    }
+}

@@ -1,0 +1,35 @@
+using System.Windows.Forms;
+
+namespace BosMon.Gui
+{
+	/// <summary>
+	/// Message boxes of the program; the overloads match MessageBox.Show.
+	/// </summary>
+	public static class BosMonMessageBox
+	{
+		public static DialogResult Show(string text)
+		{
+			return MessageBox.Show(text);
+		}
+
+		public static DialogResult Show(string text, string caption)
+		{
+			return MessageBox.Show(text, caption);
+		}
+
+		public static DialogResult Show(string text, string caption, MessageBoxButtons buttons)
+		{
+			return MessageBox.Show(text, caption, buttons);
+		}
+
+		public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+		{
+			return MessageBox.Show(text, caption, buttons, icon);
+		}
+
+		public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
+		{
+			return MessageBox.Show(text, caption, buttons, icon, defaultButton);
+		}
+	}
+}

@@ -1,0 +1,148 @@
+// Stand-in for the host program (the original is missing): the MDI main window.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+
+using BosMon.Console;
+using BosMon.Data.Serialization;
+
+namespace StandInHost {
+	/// <summary>
+	/// Main menu, status strip, MDI area and a console (output box, command line below it).
+	/// A command line reads "group name arg1 arg2 ...".
+	/// </summary>
+	public class MainForm : Form {
+		private readonly HostApplication m_host;
+		public readonly MenuStrip MenuBar = new MenuStrip();
+		public readonly StatusStrip Status = new StatusStrip();
+		public readonly TextBox ConsoleOutput = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill };
+		public readonly TextBox ConsoleInput = new TextBox { Dock = DockStyle.Bottom };
+		private readonly ToolStripMenuItem m_windowMenu = new ToolStripMenuItem("Window");
+
+		public MainForm(HostApplication host) {
+			m_host = host;
+			Text = "Host";
+			IsMdiContainer = true;
+			Size = new Size(1024, 768);
+			ToolStripMenuItem file = new ToolStripMenuItem("File");
+			file.DropDownItems.Add("Preferences...", null, (s, e) => ShowPreferences());
+			file.DropDownItems.Add("Databases...", null, (s, e) => m_host.ShowEditDatabasesDialog());
+			file.DropDownItems.Add("Exit", null, (s, e) => Close());
+			MenuBar.Items.Add(file);
+			MenuBar.Items.Add(m_windowMenu);
+			MenuBar.MdiWindowListItem = m_windowMenu;
+			MainMenuStrip = MenuBar;
+
+			Panel console = new Panel { Dock = DockStyle.Bottom, Height = 160 };
+			console.Controls.Add(ConsoleOutput);
+			console.Controls.Add(ConsoleInput);
+			ConsoleInput.KeyDown += (s, e) => {
+				if (e.KeyCode == Keys.Enter) {
+					e.SuppressKeyPress = true;
+					string line = ConsoleInput.Text;
+					ConsoleInput.Clear();
+					RunCommand(line);
+				}
+			};
+			Controls.Add(console);
+			Controls.Add(Status);
+			Controls.Add(MenuBar);
+		}
+
+		/// <summary>Runs a typed command through the console manager and shows its result.</summary>
+		public async void RunCommand(string line) {
+			string[] parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length < 2) {
+				return;
+			}
+			WriteLine("> " + line);
+			try {
+				ConsoleResult result = await m_host.GetConsoleHandler().ExecuteMethodAsync(parts[0], parts[1], parts.Skip(2).ToArray(), CancellationToken.None);
+				WriteLine(ResultText(result));
+			} catch (Exception ex) {
+				WriteLine(ex.Message);
+			}
+		}
+
+		public static string ResultText(ConsoleResult result) {
+			if (result == null) {
+				return string.Empty;
+			}
+			BosMonJsonSerializationWriter writer = new BosMonJsonSerializationWriter();
+			result.GetSerializedData(writer, null);
+			return writer.GetWritten();
+		}
+
+		/// <summary>Appends a line to the console output (from any thread).</summary>
+		public void WriteLine(string text) {
+			if (InvokeRequired) {
+				BeginInvoke(new Action<string>(WriteLine), text);
+				return;
+			}
+			ConsoleOutput.AppendText(text + Environment.NewLine);
+		}
+
+		/// <summary>Adds the item to the top-level menu of that name (made when missing).</summary>
+		public void AddMenuItem(string menuName, ToolStripMenuItem item) {
+			ToolStripMenuItem top = MenuBar.Items.OfType<ToolStripMenuItem>().FirstOrDefault(m => m.Text == menuName);
+			if (top == null) {
+				top = new ToolStripMenuItem(menuName);
+				MenuBar.Items.Insert(MenuBar.Items.IndexOf(m_windowMenu), top);
+			}
+			top.DropDownItems.Add(item);
+		}
+
+		public void RemoveMenuItem(ToolStripItem item) {
+			ToolStripItem owner = item.OwnerItem;
+			if (item.Owner != null) {
+				item.Owner.Items.Remove(item);
+			}
+			ToolStripMenuItem top = owner as ToolStripMenuItem;
+			if (top != null && top.Owner == MenuBar && !top.HasDropDownItems && top != m_windowMenu && top.Text != "File") {
+				MenuBar.Items.Remove(top);
+			}
+		}
+
+		/// <summary>One dialog: the registered config pages in a tree (by path), the selected page beside it.</summary>
+		public void ShowPreferences() {
+			using (Form dlg = new Form { Text = "Preferences", Size = new Size(900, 600), StartPosition = FormStartPosition.CenterParent }) {
+				TreeView tree = new TreeView { Dock = DockStyle.Left, Width = 250, HideSelection = false };
+				Panel page = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
+				foreach (Tuple<string, string, UserControl> p in m_host.ConfigPages) {
+					TreeNodeCollection nodes = tree.Nodes;
+					foreach (string part in (p.Item1 ?? string.Empty).Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries)) {
+						TreeNode n = nodes.Cast<TreeNode>().FirstOrDefault(x => x.Text == part && x.Tag == null) ?? nodes.Add(part);
+						nodes = n.Nodes;
+					}
+					nodes.Add(new TreeNode(p.Item2) { Tag = p.Item3 });
+				}
+				tree.AfterSelect += (s, e) => {
+					page.Controls.Clear();
+					UserControl c = e.Node.Tag as UserControl;
+					if (c != null) {
+						c.Dock = DockStyle.Fill;
+						page.Controls.Add(c);
+					}
+				};
+				Button ok = new Button { Text = "OK", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+				dlg.Controls.Add(page);
+				dlg.Controls.Add(tree);
+				dlg.Controls.Add(ok);
+				dlg.AcceptButton = ok;
+				tree.ExpandAll();
+				dlg.ShowDialog(this);
+				page.Controls.Clear();
+			}
+		}
+
+		protected override void OnFormClosing(FormClosingEventArgs e) {
+			base.OnFormClosing(e);
+			if (!e.Cancel) {
+				m_host.Stop();
+			}
+		}
+	}
+}

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 using BosMon.Console;
@@ -53,7 +54,7 @@ namespace StandInHost {
 		}
 
 		/// <summary>Runs a typed command through the console manager and shows its result.</summary>
-		public async void RunCommand(string line) {
+		public async Task RunCommand(string line) {
 			string[] parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if (parts.Length < 2) {
 				return;
@@ -71,9 +72,7 @@ namespace StandInHost {
 			if (result == null) {
 				return string.Empty;
 			}
-			BosMonJsonSerializationWriter writer = new BosMonJsonSerializationWriter();
-			result.GetSerializedData(writer, null);
-			return writer.GetWritten();
+			return new BosMonJsonSerializationWriter().Serialize(result);
 		}
 
 		/// <summary>Appends a line to the console output (from any thread).</summary>

@@ -1,0 +1,49 @@
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using BosMon.Console;
+using BosMon.Data;
+using Xunit;
+
+namespace Tests.Host {
+	public class HostTests {
+		[Fact]
+		public void SettingsSavedByOneHostAreReadByTheNext() {
+			using (var host = TestHost.Create(false)) {
+				host.Settings.GetSection("HostTests").Write("Answer", 42);
+			}
+			using (var host = TestHost.Create(false)) {
+				Assert.Equal(42, host.Settings.GetSection("HostTests").ReadInteger("Answer"));
+			}
+		}
+
+		[Fact]
+		public async Task TypedConsoleCommandShowsItsResult() {
+			using (var host = TestHost.Create(false)) {
+				host.GetConsoleHandler().AddMethod("test", "echo", "echoes", (args, ct) => Task.FromResult<ConsoleResult>(new ConsoleResultAsString(true, string.Join("+", args))));
+				await host.MainForm.RunCommand("test echo a b");
+				Application.DoEvents();
+				Assert.Contains("a+b", host.MainForm.ConsoleOutput.Text);
+				await host.MainForm.RunCommand("test missing");
+				Application.DoEvents();
+				Assert.DoesNotContain("a+b", host.MainForm.ConsoleOutput.Lines[host.MainForm.ConsoleOutput.Lines.Length - 2]);
+			}
+		}
+
+		[Fact]
+		public void MonitoredSourceStartsAndStopsThroughTheManager() {
+			using (var host = TestHost.Create(false)) {
+				var source = new MonitoredSource(4711, "source", "group");
+				source.OnStartRequested += (s, e) => source.SourceState = SourceState.Running;
+				source.OnStopRequested += (s, e) => source.SourceState = SourceState.Stopped;
+				IMonitoredSourceCollection sources = MonitoredSourcesManager.GetInstance().Sources;
+				sources.Add(source);
+				Assert.True(sources.TryGetValue(4711, out IMonitoredSource found));
+				found.SourceStart();
+				Assert.Equal(MonitoredSourcesState.Running, sources.GetItemsState());
+				found.SourceStop();
+				Assert.Equal(SourceState.Stopped, found.SourceState);
+				sources.Remove(source);
+			}
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+using System.IO;
+using StandInHost;
+
+namespace Tests {
+	/// <summary>Creates host stand-ins the way the program does; all hosts of the test run share one settings folder.</summary>
+	public static class TestHost {
+		public static readonly string AppData = Path.Combine(Path.GetTempPath(), "host-tests-" + Guid.NewGuid().ToString("N"));
+		public static readonly string PluginFolder = AppDomain.CurrentDomain.BaseDirectory;
+
+		/// <summary>A host; with <paramref name="loadPlugins"/> it loads and starts every plug-in beside the tests.</summary>
+		public static HostApplication Create(bool loadPlugins) {
+			string folder = loadPlugins ? PluginFolder : Directory.CreateDirectory(Path.Combine(AppData, "no-plugins")).FullName;
+			HostApplication host = new HostApplication(folder, AppData);
+			host.Start();
+			return host;
+		}
+	}
+}

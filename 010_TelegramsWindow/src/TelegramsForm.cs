@@ -1097,7 +1097,7 @@ internal sealed partial class TelegramsForm : BosMonMdiForm, ITelegramsWindow, I
         {
             return new SdsTelegramRow(this.configuration, this.GetVehicleWithStatusStyle(telegram), sdsTelegram);
         }
-        if (telegram is VehicleStatusTelegram vehicleStatusTelegram)
+        if (telegram is StatusTelegram vehicleStatusTelegram)
         {
             return new VehicleStatusRow(this.configuration, this.GetVehicleWithStatusStyle(telegram), vehicleStatusTelegram);
         }

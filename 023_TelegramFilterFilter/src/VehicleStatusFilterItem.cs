@@ -14,7 +14,7 @@ namespace TelegramFilter.Filter
     /// Filter rule for vehicle status telegrams. It adds status and direction patterns to the base
     /// address, location and description patterns.
     /// </summary>
-    public class VehicleStatusFilterItem : GenericTypeFilterItem<VehicleStatusTelegram>
+    public class VehicleStatusFilterItem : GenericTypeFilterItem<StatusTelegram>
     {
         protected const string CFG_STATUS = "status";
         protected const string CFG_DIRECTION = "direction";
@@ -87,9 +87,9 @@ namespace TelegramFilter.Filter
         /// The direction is reduced to "1" for Switch and "0" for any other value before matching.
         /// The direction pattern must therefore be written against those two digits.
         /// </summary>
-        public bool IsDirectionMatching(VehicleStatusTelegram.DIRECTION direction)
+        public bool IsDirectionMatching(StatusTelegram.DIRECTION direction)
         {
-            return IsRegexMatching(m_direction, (direction == VehicleStatusTelegram.DIRECTION.Switch) ? "1" : "0");
+            return IsRegexMatching(m_direction, (direction == StatusTelegram.DIRECTION.Switch) ? "1" : "0");
         }
         public bool IsStatusMatching(string status)
         {
@@ -100,7 +100,7 @@ namespace TelegramFilter.Filter
         /// Overload for callers that already hold the address, direction, status and description.
         /// It applies the same checks in the same order as the telegram overload.
         /// </summary>
-        public bool IsMatching(string address, VehicleStatusTelegram.DIRECTION direction, string status, IDescriptionWithLocation description)
+        public bool IsMatching(string address, StatusTelegram.DIRECTION direction, string status, IDescriptionWithLocation description)
         {
             if (false == IsAddressMatching(address)) return false;
             // Direction and status are checked here only when they are not match-all, because
@@ -117,7 +117,7 @@ namespace TelegramFilter.Filter
 
             return true;
         }
-        public override bool IsMatching(VehicleStatusTelegram telegram)
+        public override bool IsMatching(StatusTelegram telegram)
         {
             if (null == telegram) throw new BosMonArgumentNullException();
 

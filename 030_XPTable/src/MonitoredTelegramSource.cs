@@ -94,7 +94,7 @@ internal sealed class MonitoredTelegramSource : PortConnectionBase, ITelegramSou
 
 	protected override void OnReconnecting()
 	{
-		BosMonTcpClient tcpClient = TcpLink;
+		BosMonAsyncTcpClient tcpClient = TcpLink;
 		setMonitoredSourceState(SourceState.eStarting);
 		if (tcpClient != null)
 		{

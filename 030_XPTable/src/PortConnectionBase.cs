@@ -15,7 +15,7 @@ internal abstract class PortConnectionBase : IDisposable
 {
 	//the port of the actual communication
 	protected SerialPort ComPort = null;
-	protected BosMonTcpClient TcpLink = null;
+	protected BosMonAsyncTcpClient TcpLink = null;
 
 	/// <summary>
 	/// internal reference to the parent input that owns this port
@@ -497,7 +497,7 @@ internal abstract class PortConnectionBase : IDisposable
 					{
 						throw new BosMonInternalException("invalid port string");
 					}
-					TcpLink = new BosMonTcpClient(ip, port);
+					TcpLink = new BosMonAsyncTcpClient(ip, port);
 					TcpLink.AutoReconnectDelay = 30000;
 					TcpLink.ConnectionChangedEvent += new ConnectionChangedEventHandler(OnTcpConnectionChanged);
 					TcpLink.DataReceivedEvent += new DataReceivedEventHandler(OnTcpDataReceived);
@@ -562,7 +562,7 @@ internal abstract class PortConnectionBase : IDisposable
 	{
 		try
 		{
-			BosMonTcpClient bosMonTcpClient = (BosMonTcpClient)sender;
+			BosMonAsyncTcpClient bosMonTcpClient = (BosMonAsyncTcpClient)sender;
 			BosMonLog.WriteLine(LogSeverity.Info, "SerialInput", "serialPort_ErrorReceived", "Error receiving data from " + e.Error.ToString() + ": " + bosMonTcpClient.Hostname);
 		}
 		catch (Exception ex)

@@ -413,9 +413,9 @@ internal sealed class GroupedTelegramSource : MonitoredTelegramSource {
 				Flags,
 				SourceId,
 				null);
-		} else if (Telegram is VehicleStatusTelegram) {
-			VehicleStatusTelegram Telegram2 = (VehicleStatusTelegram)Telegram;
-			aTelegram = new VehicleStatusTelegram (
+		} else if (Telegram is StatusTelegram) {
+			StatusTelegram Telegram2 = (StatusTelegram)Telegram;
+			aTelegram = new StatusTelegram (
 				CurrentTimestamp,
 				Telegram2.Address,
 				Telegram2.Direction,

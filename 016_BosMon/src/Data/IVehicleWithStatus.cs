@@ -21,6 +21,6 @@ namespace BosMon.Data
 
         StatusTelegram Status3 { get; }
 
-        event VehicleStatusEventHandler OnModified;
+        event VehicleStatusEvenHandler OnModified;
     }
 }

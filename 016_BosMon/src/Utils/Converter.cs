@@ -52,6 +52,10 @@ namespace BosMon.Utils {
             return int.Parse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture);
         }
 
+        public static int HexToInt(char hex) {
+            return HexToInt(hex.ToString());
+        }
+
         /// <summary>
         /// Converts pairs of hexadecimal digits to bytes.
         /// </summary>

@@ -43,12 +43,20 @@ namespace BosMon.Utils {
             return ConvertToUnixTimestampMilli(ticks, isUtc) / 1000;
         }
 
+        public static long ConvertToUnixTimestamp(DateTime time, bool isUtc = false) {
+            return ConvertToUnixTimestamp(time.Ticks, isUtc);
+        }
+
         /// <summary>
         /// Converts ticks (UTC if <paramref name="isUtc"/>, else local time) to milliseconds since 1970-01-01 UTC.
         /// </summary>
         public static long ConvertToUnixTimestampMilli(long ticks, bool isUtc = false) {
             DateTime time = new DateTime(ticks, isUtc ? DateTimeKind.Utc : DateTimeKind.Local);
             return (long) (time.ToUniversalTime() - UnixEpoch).TotalMilliseconds;
+        }
+
+        public static long ConvertToUnixTimestampMilli(DateTime time, bool isUtc = false) {
+            return ConvertToUnixTimestampMilli(time.Ticks, isUtc);
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace BmConnect
 		private List<BmConnectConnector>	m_connectors = new List<BmConnectConnector>();
 		private List<BmConnectRemoteClientHandler> m_virtualClients = new List<BmConnectRemoteClientHandler>();
 		private BmConnectPluginHelper		m_helper;
-		private List<BosMon.Utils.Tuple<string,int>> m_hosts = new List<BosMon.Utils.Tuple<string,int>>();
+		private List<System.Tuple<string,int>> m_hosts = new List<System.Tuple<string,int>>();
 
 		#region members
 		public string UserName { get { return m_username; } set { m_username = value; } }
@@ -35,7 +35,7 @@ namespace BmConnect
 		#endregion
 
 		#region construction - destruction
-		public BmConnectDispatcher(BosMon.Utils.Tuple<string,int>[] hosts)
+		public BmConnectDispatcher(System.Tuple<string,int>[] hosts)
 		{
 			m_hosts.AddRange(hosts);
  
@@ -144,7 +144,7 @@ namespace BmConnect
 		{
 			try
 			{
-				var val = (BosMon.Utils.Tuple<string, int>)ar.AsyncState;
+				var val = (System.Tuple<string, int>)ar.AsyncState;
 				var ent = Dns.EndGetHostEntry(ar);
 
 				foreach(var adr in ent.AddressList)
@@ -173,7 +173,7 @@ namespace BmConnect
 				BosMon.Log.BosMonLog.WriteLine(LogSeverity.Debug, "BmConnect", "Dispatcher", "Error "+ex.Message +" while resolving: " + ex.StackTrace);
 			}
 		}
-		private void ResolveThenConnect(BosMon.Utils.Tuple<string, int> tuple)
+		private void ResolveThenConnect(System.Tuple<string, int> tuple)
 		{
 			Dns.BeginGetHostEntry(tuple.Item1, OnResolve, tuple);
 		}

@@ -126,9 +126,9 @@ namespace BmConnect
                 throw new BosMonInternalException("Old instance still running");
 
             // Empty host entries from the stored list are passed on as they are.
-            BosMon.Utils.Tuple<String, int>[] hosts = new BosMon.Utils.Tuple<String, int>[m_configuration.Hosts.Length];
+            System.Tuple<String, int>[] hosts = new System.Tuple<String, int>[m_configuration.Hosts.Length];
             for (int i = 0; i < m_configuration.Hosts.Length; ++i)
-                hosts[i] = new BosMon.Utils.Tuple<String, int>(m_configuration.Hosts[i], m_configuration.HostsPort);
+                hosts[i] = new System.Tuple<String, int>(m_configuration.Hosts[i], m_configuration.HostsPort);
 
             m_dispatcher = new BmConnectDispatcher(hosts);
             m_dispatcher.ClientHostname = hostname;

@@ -42,7 +42,7 @@ namespace VehicleLocationManager.Models
         /// <summary>
         /// Loaded VehicleStatusItem during Action.
         /// </summary>
-        public VehicleStatusTelegram StatusItem;
+        public StatusTelegram StatusItem;
 
         /// <summary>
         /// Ctor of Class StorageEventArgs. Stores action internaly.
@@ -67,7 +67,7 @@ namespace VehicleLocationManager.Models
         /// <param name="item">
         /// Loaded VehicleStatusItem during Action.
         /// </param>
-        public StorageEventArgs(StorageEventArgs.STORAGE_EVENT action, VehicleStatusTelegram item)
+        public StorageEventArgs(StorageEventArgs.STORAGE_EVENT action, StatusTelegram item)
         {
             // Action is readonly and fixed here, while StatusItem stays a public field that
             // handlers can still replace after construction.

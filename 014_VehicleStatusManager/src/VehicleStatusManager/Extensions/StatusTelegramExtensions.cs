@@ -11,7 +11,7 @@ namespace VehicleStatusManager.Extensions
         /// <summary>
         /// Returns the status type
         /// </summary>
-        public static STATUS_TYPE GetStatusType(this VehicleStatusTelegram statusTelegram)
+        public static STATUS_TYPE GetStatusType(this StatusTelegram statusTelegram)
         {
             // The "is" pattern fails when the entry is absent-as-null or of another type, so
             // either case falls through to UNKNOWN.

@@ -467,15 +467,15 @@ internal sealed class BosMonSettings : BosMon.Prefs.BosMonConfiguration
             return Merge(base.BoolVariables, new TKeyVal<bool>[10]
             {
                 new TKeyVal<bool>("UseRX", true),
-                new TKeyVal<bool>("PortReconnect", defvalue: false),
-                new TKeyVal<bool>("SQLEnabled", defvalue: false),
-                new TKeyVal<bool>("IsNotLinkedWithRig", defvalue: false),
-                new TKeyVal<bool>("ShowThisTab", defvalue: false),
-                new TKeyVal<bool>("ShowTESALine", defvalue: false),
-                new TKeyVal<bool>("ShowMainLineInApp", defvalue: true),
-                new TKeyVal<bool>("UseRelaxedNarrowOccupationRule", defvalue: false),
-                new TKeyVal<bool>("AnswerToAck", defvalue: true),
-                new TKeyVal<bool>("UseGPS", defvalue: false)
+                new TKeyVal<bool>("PortReconnect", val: false),
+                new TKeyVal<bool>("SQLEnabled", val: false),
+                new TKeyVal<bool>("IsNotLinkedWithRig", val: false),
+                new TKeyVal<bool>("ShowThisTab", val: false),
+                new TKeyVal<bool>("ShowTESALine", val: false),
+                new TKeyVal<bool>("ShowMainLineInApp", val: true),
+                new TKeyVal<bool>("UseRelaxedNarrowOccupationRule", val: false),
+                new TKeyVal<bool>("AnswerToAck", val: true),
+                new TKeyVal<bool>("UseGPS", val: false)
             });
         }
     }

@@ -17,6 +17,7 @@ namespace BosMon {
             AppData = 0x1,
             AppExec = 0x2,
             BackupData = 0x4,
+            Server = AppExec | AppData,
 
         }
 

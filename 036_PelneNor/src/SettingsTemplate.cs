@@ -365,7 +365,7 @@ internal sealed class SettingsTemplate : IBosMonConfigurationTemplate
 			{
 				for (int i = 0; i < num; i++)
 				{
-					array[i] = new TKeyVal<bool>("Config" + i, defaultValue: false);
+					array[i] = new TKeyVal<bool>("Config" + i, val: false);
 				}
 
 				return array;

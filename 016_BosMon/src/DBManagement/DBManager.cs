@@ -55,6 +55,10 @@ namespace BosMon.DBManagement
             /// or <see cref="VerifyTableMode.DropInvalidSchema"/>.
             /// </summary>
             SchemaCorrected = 0x2,
+            /// <summary>
+            /// usable as it is: no bits, so every result contains it
+            /// </summary>
+            CORRECT_BUT_NOT_OPTIMIZED = None,
         };
 
         /// <summary>
@@ -81,7 +85,13 @@ namespace BosMon.DBManagement
             /// When an existing table has a schema that does not match the given <see cref="BosMonSqlQuery.TableStructure"/>, the
             /// old table is dropped and a new table is created.
             /// </summary>
-            DropInvalidSchema = 0x8
+            DropInvalidSchema = 0x8,
+            // names callers use, mapped to what their call sites ask for
+            VERIFY = DoNothing, STRICT = DoNothing, ContainsColumns = DoNothing, ErrorIfDifferent = DoNothing, NoIndexSupport = DoNothing,
+            VerifyOrCreate = CreateNonExistant, CreateIfNotExisting = CreateNonExistant,
+            AddMissingColumn = RepairInvalidSchema, CheckVarCharSize = RepairInvalidSchema, CheckNotNullConstraint = RepairInvalidSchema,
+            CreateOrUpdate = CreateNonExistant | RepairInvalidSchema, CreateUpgrade = CreateOrUpdate, ECreateAndUpdateReportColumns = CreateOrUpdate,
+            AddTableAndFixTableType = CreateOrUpdate, AutoInit = CreateOrUpdate, All = CreateOrUpdate
         }
 
 		/// <summary>

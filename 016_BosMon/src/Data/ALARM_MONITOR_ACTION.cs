@@ -8,5 +8,6 @@ namespace BosMon.Data
         None,
         Reset,
         Show,
+        Idle = Reset, ALARM_MONITOR_ACTION__NO_ALARM = Reset, TelegramDisplay = Show, ALARM_MONITOR__ACTION_ACTIVE = Show,
     }
 }

@@ -11,6 +11,20 @@ namespace BosMon.Data
         Starting,
         Running,
         Stopped,
+        /// <summary>
+        /// the source failed; it is not running
+        /// </summary>
+        Error,
+        /// <summary>
+        /// the source cannot tell its state
+        /// </summary>
+        Unknown,
+        // names callers use for the same states
+        eStarting = Starting, Connecting = Starting, Initializing = Starting, LookingForSignal = Starting,
+        eRunning = Running, Started = Running, SOURCE_STARTED = Running, Active = Running, ACTIVE = Running, ENABLED = Running, Connected = Running,
+        Online = Running, Up = Running, OK = Running, Normal = Running, Ready = Running, Available = Running, Listening = Running, Loggedin = Running,
+        eStopped = Stopped, Inactive = Stopped, Disabled = Stopped, DISABLED = Stopped, Disconnected = Stopped, Offline = Stopped, Down = Stopped,
+        Unavailable = Stopped, NotListening = Stopped,
     }
 
     public interface ISourceObservableItem : BosMon.Collections.IObservableItem

@@ -10,6 +10,7 @@ namespace BosMon.Data
         Starting,
         Running,
         Stopped,
+        Idle = Stopped,
     }
 
     /// <summary>

@@ -23,6 +23,8 @@ namespace BosMon.IO {
 		/// <summary>
 		/// The connection is closed, BosMon aims to establish a new connection after a certain amount of time.
 		/// </summary>
-		DisconnectedReconnecting
+		DisconnectedReconnecting,
+		// names callers use for the same states
+		connected = Connected, listening = Connecting, disconnected = Disconnected, remote_disconnected = DisconnectedReconnecting, Failed = DisconnectedReconnecting
 	}
 }

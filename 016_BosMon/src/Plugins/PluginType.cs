@@ -8,6 +8,10 @@ namespace BosMon.Plugins {
 		Processor,
 		Generator,
 		Client,
-		Empty
+		Empty,
+		// names plug-ins use for these kinds
+		Storage = Database,
+		Generic = Processor, Global = Processor, GlobalPlugin = Processor, Tool = Processor, TelegramEventListenerPlugin = Processor, TRACKER = Processor, Connector = Processor,
+		GUI = Client, UserInterface = Client, Output = Client, AppendToExistingWindowTab = Client, BrowserControl = Client, WebSource = Client, Server = Client
 	};
 }

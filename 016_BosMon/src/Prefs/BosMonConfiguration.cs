@@ -54,8 +54,14 @@ namespace BosMon.Prefs
             if (storage == null)
                 return;
             storage.ApplyTemplate(this);
+            PrepareConfiguration();
             ReadConfiguration();
         }
+
+        /// <summary>
+        /// Runs once the storage is bound, before the values are read (e.g. to move keys of an older layout).
+        /// </summary>
+        protected virtual void PrepareConfiguration() { }
 
         public virtual void ReadConfiguration() { }
 
@@ -73,6 +79,14 @@ namespace BosMon.Prefs
         protected TKeyVal<T>[] Merge<T>(params TKeyVal<T>[][] arrays)
         {
             return arrays.Where(a => a != null).SelectMany(a => a).ToArray();
+        }
+
+        /// <summary>
+        /// Appends single entries to a template array.
+        /// </summary>
+        protected TKeyVal<T>[] Merge<T>(TKeyVal<T>[] first, params TKeyVal<T>[] items)
+        {
+            return Merge(new[] { first, items });
         }
 
         #region storage helpers
@@ -105,6 +119,7 @@ namespace BosMon.Prefs
         protected string ReadString(string key, string defaultVal) { return m_storage.ReadString(key, defaultVal); }
         protected int ReadInteger(string key) { return m_storage.ReadInteger(key); }
         protected int ReadInteger(string key, int defaultVal) { return m_storage.ReadInteger(key, defaultVal); }
+        protected int? ReadNullableInteger(string key) { return m_storage.ReadNullableInteger(key); }
         protected int[] ReadIntegerArray(string key) { return m_storage.ReadIntegerArray(key); }
         protected long ReadLong(string key) { return m_storage.ReadLong(key); }
         protected long ReadLong(string key, long defaultVal) { return m_storage.ReadLong(key, defaultVal); }

@@ -53,6 +53,16 @@ namespace BosMon.Prefs
         }
 
         /// <summary>
+        /// For lists that create their items by overriding <see cref="CreateNewConfiguation"/>.
+        /// </summary>
+        protected BosMonConfigurationList() { SectionName = "Item"; NumSectionsName = "Num"; }
+
+        /// <summary>
+        /// Creates one item bound to the given section.
+        /// </summary>
+        protected virtual T CreateNewConfiguation(IBosMonConfigurationStorage cs) { return CreateElementAction(cs); }
+
+        /// <summary>
         /// Create the list and read items form the given storage backend.
         /// </summary>
         /// <param name="storage">The storage backend.</param>
@@ -90,7 +100,7 @@ namespace BosMon.Prefs
                 // the new item starts empty.
                 if (SectionExists(itemName))
                     RemoveSection(itemName);
-                item = CreateElementAction(AddSection(itemName));
+                item = CreateNewConfiguation(AddSection(itemName));
                 m_list.Add(item);
                 // The count is written after every addition, keeping the stored number equal to
                 // the list length.
@@ -254,7 +264,7 @@ namespace BosMon.Prefs
                 try
                 {
                     section = GetSection(SectionName + i);
-                    var item = CreateElementAction(section);
+                    var item = CreateNewConfiguation(section);
                     m_list.Add(item);
                 }
                 catch (Exception ex)

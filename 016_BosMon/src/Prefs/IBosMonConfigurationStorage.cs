@@ -48,7 +48,7 @@ namespace BosMon.Prefs {
 		long ReadLong(string key, long defaultVal);
 		bool ReadBoolean(string key);
 		bool[] ReadBooleanArray(string key);
-		bool ReadBoolean(string key, bool defaultVal);
+		bool ReadBoolean(string key, bool defaultValue);
 
 		void Write(string key, string value);
 		void Write(string key, bool value);

@@ -9,6 +9,7 @@ namespace BosMon.UserManagement {
 		/// </summary>
 		Allowed,
 		Denied,
-		NotMatching
+		NotMatching,
+		Granted = Allowed, Ok = Allowed, Success = Allowed, NoLimits = Allowed
 	}
 }

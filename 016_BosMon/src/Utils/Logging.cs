@@ -11,7 +11,11 @@ namespace BosMon.Utils
 		Info,
 		Warning,
 		Error,
-		Trace
+		Trace,
+		// names callers use for the same types
+		Normal = Message, Standard = Message, Protocol = Message,
+		INFO = Info, Information = Info, INFORMATION = Info, Status = Info,
+		WARN = Warning, ERROR = Error, FAILURE = Error
 	}
 
 #if OBSOLETE_UTILS_LOGSEVERITY // duplicate of BosMon.Log.LogSeverity, which is built

@@ -72,7 +72,8 @@ namespace BosMon.Data.Descriptions
             /// enum as a number.
             /// </summary>
             FROM_VEHICLE = 0,
-            TO_VEHICLE = 1
+            TO_VEHICLE = 1,
+            FMS_TO_RIC = TO_VEHICLE, RIC_TO_FMS = FROM_VEHICLE, OUTGOING = FROM_VEHICLE
         }
 
         /// <summary>

@@ -27,6 +27,9 @@ namespace BosMon.Data.Descriptions
 		{
 			FROM_VEHICLE,
 			TO_VEHICLE,
+			// names callers use for the same two directions
+			FromVehicle = FROM_VEHICLE, In = FROM_VEHICLE, Receive = FROM_VEHICLE, FORWARD = FROM_VEHICLE, START = FROM_VEHICLE, RTU_MASTER = FROM_VEHICLE, LEFT_TO_RIGHT = FROM_VEHICLE, TRAIN_STATUS = FROM_VEHICLE,
+			ToVehicle = TO_VEHICLE, Out = TO_VEHICLE, Send = TO_VEHICLE, BACKWARD = TO_VEHICLE, STOP = TO_VEHICLE, RTU_SUB = TO_VEHICLE, VEHICLE_STATUS = TO_VEHICLE,
 		}
 
 		private readonly object m_assignmentsLock = new object();

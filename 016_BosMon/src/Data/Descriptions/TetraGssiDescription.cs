@@ -14,7 +14,9 @@ namespace BosMon.Data.Descriptions
 		{
 			DMO,
 			TMO,
-			Unknown
+			Unknown,
+			PIN,
+			GROUP = TMO, COMMUNICATION_GROUP = TMO, CONVERSATION_GROUP = DMO
 		}
 
 		public const int ADDRESS_LEN = 8;

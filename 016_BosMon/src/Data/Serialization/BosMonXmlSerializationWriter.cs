@@ -50,7 +50,11 @@ namespace BosMon.Data.Serialization
         {
             None = 0,
             ShortenEmptyElements,
-            OmitEmptyElements
+            OmitEmptyElements,
+            // names callers use: empty elements as <a></a>, as <a/>, or left out
+            NONE = None, NoneAsNull = None, FULL_END_TAG = None, PREFIX_AND_SUFFIX = None,
+            SELF_CLOSING_TAG_INCLUDED_IN_START_TAG = ShortenEmptyElements, EMPTY_TAGS = ShortenEmptyElements, NO_SPACE = ShortenEmptyElements, WRITE_EMPTY_ELEMENTS_NO_START = ShortenEmptyElements,
+            OMIT = OmitEmptyElements, EMPTY_ELEMENT_OPTIONS_SKIP = OmitEmptyElements
         }
 
         public EMPTY_ELEMENT_OPTIONS EmptyElementOptions

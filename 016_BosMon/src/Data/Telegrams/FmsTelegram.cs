@@ -19,7 +19,8 @@ namespace BosMon.Data.Telegrams
         public enum Direction : int
         {
             FromVehicle = 0,
-            ToVehicle = 1
+            ToVehicle = 1,
+            From = FromVehicle, In = FromVehicle, Input = FromVehicle, MobileToBase = FromVehicle, RECEIVED = FromVehicle
         }
 
         private readonly byte m_status;

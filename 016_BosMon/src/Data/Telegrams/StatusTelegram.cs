@@ -10,7 +10,10 @@ namespace BosMon.Data.Telegrams
         public enum DIRECTION : int
         {
             FromVehicle = 0,
-            ToVehicle = 1
+            ToVehicle = 1,
+            // names callers use for the same two directions
+            FROM_VEHICLE = FromVehicle, IN = FromVehicle, In = FromVehicle, INCOMING = FromVehicle, RECEIVED = FromVehicle, FromTrain = FromVehicle, GoingFrom = FromVehicle,
+            TO_VEHICLE = ToVehicle, OUT = ToVehicle, SENT = ToVehicle, ToTrain = ToVehicle, GoingTo = ToVehicle
         }
 
         // flags

@@ -76,7 +76,7 @@ internal sealed partial class ActionProvider : IActionProvider, IDisposable {
                         body.LocationCity = loc.LocalityName;
                         // A missing street name or number becomes empty, so the street can end up
                         // as just a space.
-                        body.LocationStreet = (loc.StreetName ?? string.Empty) + " " + (loc.StreetNumber ?? string.Empty);
+                        body.LocationStreet = (loc.StreetName ?? string.Empty) + " " + (loc.HouseNumber ?? string.Empty);
                     }
                     Host.ProtocolMessage($"Дзвінок на {abonent.GetIdentifier()}.");
                     // A failure for one group is logged and the loop goes on, so the other groups

@@ -100,8 +100,8 @@ internal sealed class VehicleStatusRecord : IBosMonSerializable
         long ticks = new DateTime(aLocalTicks, DateTimeKind.Local).ToUniversalTime().Ticks;
         // The newer of status time and position time wins, so a fresh position fix moves the
         // reported timestamp forward.
-        if (aPosition != null && aPosition.UtcTimestamp > ticks)
-            ticks = aPosition.UtcTimestamp;
+        if (aPosition != null && aPosition.Timestamp > ticks)
+            ticks = aPosition.Timestamp;
 
         return ticks;
     }

@@ -8,5 +8,9 @@ namespace BosMon.Data
         IMonitoredSourceCollection Sources { get; }
 
         IMonitoredGroupCollection Groups { get; }
+
+        void Add(IMonitoredSource item);
+
+        bool Remove(IMonitoredSource item);
     }
 }

@@ -21,7 +21,7 @@ namespace BosMon.Plugins {
 		/// <summary>
 		/// Returns the IEventProcessor instance with the specified name or <c>null</c>.
 		/// </summary>
-		T GetEventProcessor<T>(string name) where T : IEventProcessor;
+		T GetEventProcessor<T>(string name = null) where T : IEventProcessor;
 		/// <summary>
 		/// Untyped lookup of the IEventProcessor with the specified name, or <c>null</c>.
 		/// </summary>

@@ -40,5 +40,20 @@ namespace BosMon.UserManagement
         string SerialNumber { get; set; }
 
         bool PushRegistered { get; set; }
+
+        /// <summary>
+        /// Second key the device's push payloads are transformed with.
+        /// </summary>
+        string PasswordAdditional { get; }
+
+        /// <summary>
+        /// Volume of the alert tones on the device.
+        /// </summary>
+        int RingToneVolume { get; }
+
+        /// <summary>
+        /// Whether an alarm of the given system is critical (flash) on this device.
+        /// </summary>
+        bool IsCritical(int systemId);
     }
 }

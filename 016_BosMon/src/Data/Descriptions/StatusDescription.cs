@@ -21,6 +21,7 @@ namespace BosMon.Data.Descriptions
 			TalkRequest,
 			Extended,
 			Ignore,
+			UNKNOWN,
 		}
 
 		public enum DIRECTION

@@ -11,5 +11,6 @@ namespace BosMon.Data.Location
         Exact = 0x01,
         Approximate = 0x02,
         Guessed = 0x04,
+        EXACT_MATCH = Exact, APPROXIMATE = Approximate, PARTIAL_MATCH = Guessed,
     }
 }

@@ -24,6 +24,15 @@ namespace BosMon.Data.Telegrams
         public const uint FLAG_IS_AUTO_GENERATED = 2;
         public const uint FLAG_IS_MANUAL_GENERATED = 4;
         public const uint FLAG_IS_INITIAL_VALUE = 8;
+        /// <summary>
+        /// Flags of statuses made up by the program, not received (high bits, apart from the ones above).
+        /// </summary>
+        [System.Flags]
+        public enum FLAGS : uint
+        {
+            SYNTETIC_INTERPOLATED_ENTRY = 0x10000000,
+            SYNTETIC_CLOCK_SYNC_POINT = 0x20000000
+        }
 
         // variables
         private ushort m_status;

@@ -17,6 +17,8 @@ namespace BosMon {
             AppData = 0x1,
             AppExec = 0x2,
             BackupData = 0x4,
+            /// <summary>The server's files: program folder, overridden from AppData.</summary>
+            Server = AppData | AppExec,
 
         }
 

@@ -125,6 +125,18 @@ namespace BosMon
 				m_pageList.Items[0].Selected = true;
 		}
 
+		/// <summary>
+		/// Shows the page with the given title.
+		/// </summary>
+		public void SelectItem(string title)
+		{
+			foreach (ListViewItem listItem in m_pageList.Items)
+			{
+				if (((PreferencesItem)listItem.Tag).Title == title)
+					listItem.Selected = true;
+			}
+		}
+
 		private void ShowItem(PreferencesItem item)
 		{
 			foreach (PreferencesItem other in m_items)

@@ -10,6 +10,9 @@ namespace BosMon.Gui {
 		/// <summary>The main window has the neither <see cref="Maximized"/> nor <see cref="Minimized"/> state.</summary>
 		Normal,
 		/// <summary>Thew main window is fullscreen.</summary>
-		Fullscreen
+		Fullscreen,
+		// Names used by older callers.
+		Maximize = Maximized, Restore = Normal, FullScreen = Fullscreen,
+		ewMax = Maximized, ewNormal = Normal, ewFullscreen = Fullscreen
 	}
 }

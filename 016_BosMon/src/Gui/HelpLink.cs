@@ -27,6 +27,19 @@ namespace BosMon.Gui
 		}
 
 		/// <summary>
+		/// Kind of the help page; the pages are HTML.
+		/// </summary>
+		public enum Type
+		{
+			HTML
+		}
+
+		public static HelpLink CreateFromIdentifier(string identifier, string context, Type type)
+		{
+			return new HelpLink(identifier, context, null);
+		}
+
+		/// <summary>
 		/// Opens the topic with the system's viewer; a failure is shown, not thrown.
 		/// </summary>
 		public void Visit()

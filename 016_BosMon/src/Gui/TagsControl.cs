@@ -28,8 +28,8 @@ namespace BosMon.Gui
 		// Assets:
 		// Clearallrequests_8816.png
 		// Clearallrequests_8816_bw.png
-		static readonly Image s_closeImage = Resources.Clearallrequests_8816;
-		static readonly Image s_closeImageInactive = Resources.Clearallrequests_8816_bw;
+		static readonly Image s_closeImage = Properties.Resources.Clearallrequests_8816;
+		static readonly Image s_closeImageInactive = Properties.Resources.Clearallrequests_8816_bw;
 
 		private readonly List<TagControlItem> m_items = new List<TagControlItem>();
 

@@ -1,4 +1,4 @@
-namespace Ralvalio.Forms
+namespace BosMon.Gui
 {
 	using System;
 	using System.Windows.Forms;
@@ -10,7 +10,7 @@ namespace Ralvalio.Forms
 	/// never thinner than 2.
 	/// </summary>
 	[Description("A horizontal rule.")]
-	sealed internal class HorizRule : RuleControlBase
+	sealed public class HorizRule : RuleControlBase
 	{
 		int fixedHeight = 2; // at least this...
 		public HorizRule()

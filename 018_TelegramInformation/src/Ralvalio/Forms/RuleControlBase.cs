@@ -1,4 +1,4 @@
-namespace Ralvalio.Forms
+namespace BosMon.Gui
 {
 	using System.Windows.Forms;
 	using System.Drawing;
@@ -9,7 +9,7 @@ namespace Ralvalio.Forms
 	/// property grid only and still work from code.
 	/// </summary>
 	[Description("Base class for rule controls (like HorizRule and VertRule).")]
-	abstract internal class RuleControlBase : Control
+	abstract public class RuleControlBase : Control
 	{
 		#region Browsable(false)
 		[Browsable(false)]

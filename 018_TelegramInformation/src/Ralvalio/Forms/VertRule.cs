@@ -1,4 +1,4 @@
-namespace Ralvalio.Forms
+namespace BosMon.Gui
 {
 	using System;
 	using System.Windows.Forms;
@@ -9,7 +9,7 @@ namespace Ralvalio.Forms
 	/// Sits at a fixed width of at least 2 pixels, or follows its bounds when FixedWidth is -1.
 	/// </summary>
 	[Description("A vertical rule.")]
-	internal class VertRule : RuleControlBase
+	public class VertRule : RuleControlBase
 	{
 		int fixedWidth = 2; // at least this...
 

@@ -588,11 +588,11 @@ internal sealed class MySqlDbConnection : DbConnection, IBosMonDbConnection
                     res.Add(new DbColumnInfo(
                         Convert.ToString(reader[MySqlDatabaseDriver.DBColumnNameField]),
                         Convert.ToString(reader[MySqlDatabaseDriver.DBColumnTypeField]),
-                        string.Equals(Convert.ToString(reader[MySqlDatabaseDriver.DBColumnNullableField]), MySqlDatabaseDriver.DBBooleanPositive,
-                        StringComparison.OrdinalIgnoreCase),
                         (Convert.ToString(reader[MySqlDatabaseDriver.DBColumnKeyField]).IndexOf(MySqlDatabaseDriver.DBKeyFlagPrimaryKey,
                         StringComparison.OrdinalIgnoreCase) >= 0),
                         string.Equals(Convert.ToString(reader[MySqlDatabaseDriver.DBColumnExtraField]), MySqlDatabaseDriver.DBExtraFlagAutoIncrement,
+                        StringComparison.OrdinalIgnoreCase),
+                        !string.Equals(Convert.ToString(reader[MySqlDatabaseDriver.DBColumnNullableField]), MySqlDatabaseDriver.DBBooleanPositive,
                         StringComparison.OrdinalIgnoreCase),
                         reader[MySqlDatabaseDriver.DBColumnDefaultField] as string));
                 }

@@ -13,6 +13,18 @@ using MySQLDB;
 using MySqlConnector;
 
 internal sealed class MySqlDatabaseDriver : IBosMonDBDriver, IBosMonConfigurationTemplate {
+	public const string GetLastInsertedIdQuery = "SELECT LAST_INSERT_ID();";
+	public const string GetTableExistsQuery = "SELECT COUNT(*) FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = " + DbParameterNames.TableName + ";";
+	public const string GetTableColumnInfoQuery = "SELECT COLUMN_NAME, COLUMN_TYPE, IS_NULLABLE, COLUMN_KEY, EXTRA, COLUMN_DEFAULT FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = " + DbParameterNames.TableName + " ORDER BY ORDINAL_POSITION;";
+	public const string DBColumnNameField = "COLUMN_NAME";
+	public const string DBColumnTypeField = "COLUMN_TYPE";
+	public const string DBColumnNullableField = "IS_NULLABLE";
+	public const string DBColumnKeyField = "COLUMN_KEY";
+	public const string DBColumnExtraField = "EXTRA";
+	public const string DBColumnDefaultField = "COLUMN_DEFAULT";
+	public const string DBBooleanPositive = "YES";
+	public const string DBKeyFlagPrimaryKey = "PRI";
+	public const string DBExtraFlagAutoIncrement = "auto_increment";
 	private static readonly IReadOnlyDictionary<string, string> placeholders = new Dictionary<string, string> { { LocalizedStrings.hh(-517926401), LocalizedStrings.hh(-517926436) }, { LocalizedStrings.hh(-517926469), LocalizedStrings.hh(-517926505) } };
 	private List<DatabaseConfiguration> databases = new List<DatabaseConfiguration>();
 	private MySQLDBPlugin plugin;

@@ -208,15 +208,47 @@ namespace StandInHost {
 		public IBosMonDBDriver GetDBDriver(string name) { return GetDBDrivers().FirstOrDefault(d => d.Name == name); }
 		public bool ExistsDBDriver(string name) { return GetDBDriver(name) != null; }
 
-		/// <summary>Lists the registered databases; double-click edits one.</summary>
+		/// <summary>Lists the registered databases; adds one through the chosen driver, edits or removes the selected one.</summary>
 		public void ShowEditDatabasesDialog() {
-			using (Form dlg = new Form { Text = "Databases", StartPosition = FormStartPosition.CenterParent }) {
-				ListBox list = new ListBox { Dock = DockStyle.Fill, DisplayMember = "Name" };
-				list.Items.AddRange(GetDatabases());
-				list.DoubleClick += (s, e) => (list.SelectedItem as IBosMonDBConfiguration)?.Edit();
-				dlg.Controls.Add(list);
+			using (Form dlg = CreateDatabasesDialog()) {
 				dlg.ShowDialog(MainForm);
 			}
+		}
+
+		/// <summary>The databases dialog: the list, a driver choice and the buttons Add, Edit, Remove.</summary>
+		public Form CreateDatabasesDialog() {
+			Form dlg = new Form { Text = "Databases", StartPosition = FormStartPosition.CenterParent };
+			ListBox list = new ListBox { Name = "Databases", Dock = DockStyle.Fill };
+			FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
+			ComboBox drivers = new ComboBox { Name = "Drivers", DropDownStyle = ComboBoxStyle.DropDownList };
+			drivers.Items.AddRange(GetDBDrivers());
+			if (drivers.Items.Count > 0) {
+				drivers.SelectedIndex = 0;
+			}
+			System.Action refresh = () => {
+				list.Items.Clear();
+				list.Items.AddRange(GetDatabases());
+			};
+			System.Action<string, System.Action<IBosMonDBConfiguration>> button = (text, action) => {
+				Button b = new Button { Name = text, Text = text };
+				b.Click += (s, e) => {
+					IBosMonDBConfiguration db = list.SelectedItem as IBosMonDBConfiguration;
+					if (db != null || text == "Add") {
+						Try(text, () => action(db));
+						refresh();
+					}
+				};
+				buttons.Controls.Add(b);
+			};
+			buttons.Controls.Add(drivers);
+			button("Add", db => (drivers.SelectedItem as IBosMonDBDriver)?.CreateDatabase());
+			button("Edit", db => db.Edit());
+			button("Remove", db => db.Driver.RemoveDatabase(db));
+			list.DoubleClick += (s, e) => ((Button)buttons.Controls["Edit"]).PerformClick();
+			refresh();
+			dlg.Controls.Add(list);
+			dlg.Controls.Add(buttons);
+			return dlg;
 		}
 
 		// observer items: each keeps the time of its last Alive call

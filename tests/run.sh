@@ -3,6 +3,8 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 runner="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
-export MONO_IOMAP=all
+export MONO_IOMAP=all PATH="$PATH:/usr/sbin"
+# MariaDB for the database tests, unless one is given by BM_MYSQL_HOST/PORT/DATABASE/USER/PASSWORD
+if [ -z "${BM_MYSQL_HOST:-}" ] && command -v mariadbd >/dev/null; then source ./mariadb.sh; fi
 if [ -z "${DISPLAY:-}" ]; then x="xvfb-run -a"; else x=""; fi
 $x mono "$runner" bin/Tests.dll -noshadow -parallel none "$@"

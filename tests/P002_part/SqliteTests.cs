@@ -1,0 +1,82 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using BosMon.DBManagement;
+using Xunit;
+
+namespace Tests.P002_part {
+	public class SqliteTests {
+		private static readonly string[] Structure = { "id", DBManager.BOSMON_INT_PRIMARY_KEY_AUTO_INCREMENT, "name", "INTEGER" };
+		private static readonly string[] Altered = { "id", DBManager.BOSMON_INT_PRIMARY_KEY_AUTO_INCREMENT, "name", "TEXT", "note", "TEXT" };
+
+		private static IBosMonDBConfiguration Create(StandInHost.HostApplication host, string name) {
+			var driver = (IBosMonSQLiteDbDriver)host.GetDBDriver("SQLite");
+			Assert.True(driver.CreateDatabase(name, name + ".db"));
+			return host.GetDatabases().Single(d => d.Name == name);
+		}
+
+		private static object Scalar(IBosMonDbConnection conn, string sql) {
+			using (IDbCommand cmd = conn.CreateCommand()) {
+				cmd.CommandText = sql;
+				return cmd.ExecuteScalar();
+			}
+		}
+
+		[Fact]
+		public void ConfiguredDatabaseCreatesAltersWritesAndReadsATableThroughDBManager() {
+			using (var host = TestHost.Create(true)) {
+				using (IBosMonDbConnection conn = Create(host, "sqlite-job").GetConnection()) {
+					conn.Open();
+					Assert.Equal(DBManager.VERIFY_TABLE_STRUCTURE_RESULT.DatabaseCreated, DBManager.VerifyTableStructure(conn, "t", Structure, DBManager.VerifyTableMode.CreateNonExistant));
+					Scalar(conn, "INSERT INTO t (name) VALUES (7)");
+					Assert.Equal(1, conn.GetLastInsertedId(null));
+
+					// name changes type (table rebuilt), note is added; rows and the id sequence survive
+					Assert.Equal(DBManager.VERIFY_TABLE_STRUCTURE_RESULT.SchemaCorrected, DBManager.VerifyTableStructure(conn, "t", Altered, DBManager.VerifyTableMode.RepairInvalidSchema));
+					var columns = conn.GetColumns("t");
+					Assert.Equal(new[] { "INTEGER", "TEXT", "TEXT" }, columns.Select(c => c.Type).ToArray());
+					Assert.True(columns[0].IsPrimaryKey && columns[0].IsAutoIncrement);
+					Scalar(conn, "INSERT INTO t (name, note) VALUES ('x', 'y')");
+					Assert.Equal(2, conn.GetLastInsertedId(null));
+					Assert.Equal("7", Scalar(conn, "SELECT name FROM t WHERE id = 1"));
+					Assert.Equal(DBManager.VERIFY_TABLE_STRUCTURE_RESULT.None, DBManager.VerifyTableStructure(conn, "t", Altered, DBManager.VerifyTableMode.DoNothing));
+				}
+			}
+		}
+
+		[Fact]
+		public void ConfigurationsPersistAcrossRestartsAndTheHostDialogRemovesThem() {
+			int id;
+			using (var host = TestHost.Create(true)) {
+				id = Create(host, "sqlite-kept").Id;
+			}
+			using (var host = TestHost.Create(true)) {
+				IBosMonDBConfiguration db = host.GetDatabase(id);
+				Assert.Equal("sqlite-kept", db.Name);
+				using (Form dlg = host.CreateDatabasesDialog()) {
+					dlg.Show();
+					var list = (ListBox)dlg.Controls["Databases"];
+					list.SelectedItem = db;
+					((Button)dlg.Controls.OfType<FlowLayoutPanel>().Single().Controls["Remove"]).PerformClick();
+					Assert.DoesNotContain(db, list.Items.Cast<object>());
+				}
+				Assert.False(host.ExistsDatabase(id));
+			}
+			using (var host = TestHost.Create(true)) {
+				Assert.False(host.ExistsDatabase(id));
+			}
+		}
+
+		[Fact]
+		public void MissingTableIsNotCreatedWithoutTheFlag() {
+			using (var host = TestHost.Create(true)) {
+				using (IBosMonDbConnection conn = Create(host, "sqlite-missing").GetConnection()) {
+					conn.Open();
+					Assert.Throws<BosMon.Exceptions.BosMonNotFoundException>(() => DBManager.VerifyTableStructure(conn, "none", Structure, DBManager.VerifyTableMode.DoNothing));
+					Assert.False(conn.TableExists("none"));
+				}
+			}
+		}
+	}
+}

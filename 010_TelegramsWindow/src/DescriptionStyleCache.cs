@@ -52,7 +52,7 @@ internal static class DescriptionStyleCache
 		AddTelegramDescriptionsPlugin.OnAction -= OnAction;
 	}
 
-	private static void OnStatusModified(object? sender, DescriptionModifiedEventArgs a)
+	private static void OnStatusModified(object? sender, DescriptionsModifiedEventArgs a)
 	{
 		IDescriptionWithColors? descr = sender as IDescriptionWithColors;
 		if (descr == null)

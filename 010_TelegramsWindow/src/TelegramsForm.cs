@@ -1387,7 +1387,7 @@ internal sealed partial class TelegramsForm : BosMonMdiForm, ITelegramsWindow, I
         }
     }
 
-    private void AddTelegramDescriptionsPluginChanged(object sender, DescriptionModifiedEventArgs _e)
+    private void AddTelegramDescriptionsPluginChanged(object sender, DescriptionsModifiedEventArgs _e)
     {
         // Ignored while descriptions are being edited; the STOP action handles the update. Also
         // ignored during shutdown or before the handle exists, since BeginInvoke needs a handle.
@@ -1951,5 +1951,5 @@ internal sealed partial class TelegramsForm : BosMonMdiForm, ITelegramsWindow, I
 
     private delegate void DescriptionsActionHandler(object sender, DescriptionsActionEventArgs e);
 
-    private delegate void DescriptionModifiedHandler(object sender, DescriptionModifiedEventArgs e);
+    private delegate void DescriptionModifiedHandler(object sender, DescriptionsModifiedEventArgs e);
 }

@@ -7,7 +7,9 @@ namespace AddTelegramDescriptions {
     Running,
     Refreshing,
     Loading,
-    Storing
+    Storing,
+    Importing,
+    EDITING
   }
 }
 

@@ -168,22 +168,22 @@ namespace HttpPages.Handlers
 			}
 		}
 
-		private sealed class DescriptionModifiedRelay : RelayBase<DescriptionModifiedEventArgs>
+		private sealed class DescriptionModifiedRelay : RelayBase<DescriptionsModifiedEventArgs>
 		{
 			protected override void OnFirstSubscribed()
 			{
 				AddTelegramDescriptionsPlugin.OnVehicleModified += HandleVehicleModified;
 			}
 
-			private void HandleVehicleModified(object sender, DescriptionModifiedEventArgs e)
+			private void HandleVehicleModified(object sender, DescriptionsModifiedEventArgs e)
 			{
 				// A delete of an empty description changes nothing on the map, so it is dropped
 				// before reaching any connection.
-				if (e.Action == DescriptionModifiedEventArgs.ACTIONS.Delete && e.Description.IsEmpty())
+				if (e.Action == DescriptionsModifiedEventArgs.ACTIONS.Delete && e.Description.IsEmpty())
 				{
 					return;
 				}
-				RaiseEvent(new EventPayload<DescriptionModifiedEventArgs>(e));
+				RaiseEvent(new EventPayload<DescriptionsModifiedEventArgs>(e));
 			}
 
 			protected override void OnLastUnsubscribed()
@@ -559,7 +559,7 @@ namespace HttpPages.Handlers
 			}
 		}
 
-		private async void OnDescriptionModified(object sender, EventPayload<DescriptionModifiedEventArgs> e)
+		private async void OnDescriptionModified(object sender, EventPayload<DescriptionsModifiedEventArgs> e)
 		{
 			try
 			{

@@ -422,7 +422,7 @@ sealed class AddTelegramDescriptionsController : IDisposable
         {
             if (tetraTalkingData.CallingParty != null)
             {
-                TetraIssiDescription desc = this.tetraIssiProvider.LocationDescriptions.GetFull(tetraTalkingData.CallingParty);
+                TetraIssiDescription desc = this.tetraIssiProvider.LocationDescriptions.GetByIssiText(tetraTalkingData.CallingParty);
 
                 // The short text goes into its own slot; the called party gets only the full
                 // description.

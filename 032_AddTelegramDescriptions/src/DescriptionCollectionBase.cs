@@ -1,3 +1,4 @@
+using AddTelegramDescriptions;
 abstract class DescriptionCollectionBase
 {
     private readonly FmsOkzCache _okzCache;
@@ -79,18 +80,18 @@ abstract class DescriptionCollectionBase
     /// </summary>
     public void AddDescriptionsModifiedHandler(System.EventHandler<AddTelegramDescriptions.DescriptionsModifiedEventArgs> handler)
     {
-        _bosTable.bfg(handler);
-        _directions.bfg(handler);
-        _lkzCache.bfg(handler);
-        _okzCache.bfg(handler);
+        _bosTable.AddModifiedHandler(handler);
+        _directions.AddModifiedHandler(handler);
+        _lkzCache.AddModifiedHandler(handler);
+        _okzCache.AddModifiedHandler(handler);
     }
 
     public void RemoveDescriptionsModifiedHandler(System.EventHandler<AddTelegramDescriptions.DescriptionsModifiedEventArgs> handler)
     {
-        _bosTable.bfh(handler);
-        _directions.bfh(handler);
-        _lkzCache.bfh(handler);
-        _okzCache.bfh(handler);
+        _bosTable.RemoveModifiedHandler(handler);
+        _directions.RemoveModifiedHandler(handler);
+        _lkzCache.RemoveModifiedHandler(handler);
+        _okzCache.RemoveModifiedHandler(handler);
     }
 
     /// <summary>

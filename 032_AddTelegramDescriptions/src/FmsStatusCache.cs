@@ -43,7 +43,7 @@ sealed class FmsStatusCache : DescriptionStore2<FmsStatusDescription>
         FmsStatusDescription fd = null;
         // Only 12 bits form a key; higher bits of the caller's value are ignored.
         l &= 0x00000FFF;
-        using (Guard.Lock())
+        using (Guard.AcquireReadLock())
         {
             if (GetItems().TryGetValue(l, out fd))
             {
@@ -68,7 +68,7 @@ sealed class FmsStatusCache : DescriptionStore2<FmsStatusDescription>
 
         // The lock is released before NotifyModified and ReplaceBy so that handlers run outside
         // it; bLocked records whether the catch still owns the lock.
-        Guard.Enter();
+        Guard.EnterWrite();
         bLocked = true;
         try
         {
@@ -76,13 +76,13 @@ sealed class FmsStatusCache : DescriptionStore2<FmsStatusDescription>
             {
                 GetItems().Add(l, d);
                 d.ItemModified += OnItemModified;
-                Guard.Exit();
+                Guard.ExitWrite();
                 bLocked = false;
                 NotifyModified(d, new DescriptionsModifiedEventArgs(DescriptionsModifiedEventArgs.ACTIONS.Add));
             }
             else if (!(d == null))
             {
-                Guard.Exit();
+                Guard.ExitWrite();
                 bLocked = false;
                 // An existing entry is updated in place, yet the argument, not the stored entry,
                 // is returned.
@@ -92,7 +92,7 @@ sealed class FmsStatusCache : DescriptionStore2<FmsStatusDescription>
         catch (Exception)
         {
             if (bLocked)
-                Guard.Exit();
+                Guard.ExitWrite();
             throw;
         }
 

@@ -46,7 +46,7 @@ sealed class FmsVehicleCache : DescriptionStore2<FmsFzgDescription>
 
     public override FmsFzgDescription Get(uint key)
     {
-        using (Guard.Enter())
+        using (Guard.AcquireReadLock())
         {
             FmsFzgDescription desc;
             if (GetItems().TryGetValue(key, out desc))
@@ -66,7 +66,7 @@ sealed class FmsVehicleCache : DescriptionStore2<FmsFzgDescription>
             throw new BosMonArgumentNullException();
         }
 
-        Guard.Acquire();
+        Guard.EnterWrite();
         bool isLocked = true;
         try
         {
@@ -78,14 +78,14 @@ sealed class FmsVehicleCache : DescriptionStore2<FmsFzgDescription>
                 GetItems().Add(key, item);
                 item.ItemModified += OnItemModified;
                 // The lock is dropped before notifying, so listeners can reenter.
-                Guard.Release();
+                Guard.ExitWrite();
                 isLocked = false;
                 NotifyModified(item, new DescriptionsModifiedEventArgs
                     (DescriptionsModifiedEventArgs.ACTIONS.Add));
             }
             else
             {
-                Guard.Release();
+                Guard.ExitWrite();
                 isLocked = false;
                 GetItems()[key].ReplaceBy(item);
             }
@@ -94,7 +94,7 @@ sealed class FmsVehicleCache : DescriptionStore2<FmsFzgDescription>
         {
             if (isLocked)
             {
-                Guard.Release();
+                Guard.ExitWrite();
             }
             throw;
         }

@@ -19,7 +19,7 @@ abstract class GenericDescriptionCache : DescriptionStore2<LocatedDescription>
 
     public override LocatedDescription Get(uint key)
     {
-        using (Guard.Enter())
+        using (Guard.AcquireReadLock())
         {
             LocatedDescription desc;
             if (GetItems().TryGetValue(key, out desc))

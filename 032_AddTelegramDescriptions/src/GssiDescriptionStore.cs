@@ -44,7 +44,7 @@ internal abstract class GssiDescriptionStore : DescriptionStore2<TetraGssiDescri
     /// </summary>
     public override TetraGssiDescription Get(uint address)
     {
-        using (Guard.ReadLock())
+        using (Guard.AcquireReadLock())
         {
             if (GetItems().TryGetValue(address, out TetraGssiDescription gssiDescription))
             {
@@ -69,7 +69,7 @@ internal abstract class GssiDescriptionStore : DescriptionStore2<TetraGssiDescri
 
         // The lock is released before notifying or calling ReplaceBy so that handlers can take the
         // lock again; releaseLock prevents a second Unlock in the catch block.
-        Guard.Lock();
+        Guard.EnterWrite();
         bool releaseLock = true;
 
         try
@@ -78,13 +78,13 @@ internal abstract class GssiDescriptionStore : DescriptionStore2<TetraGssiDescri
             {
                 GetItems().Add(address, gssiDescription);
                 gssiDescription.ItemModified += OnItemModified;
-                Guard.Unlock();
+                Guard.ExitWrite();
                 releaseLock = false;
                 NotifyModified(gssiDescription, new AddTelegramDescriptions.DescriptionsModifiedEventArgs(AddTelegramDescriptions.DescriptionsModifiedEventArgs.ACTIONS.Add));
             }
             else
             {
-                Guard.Unlock();
+                Guard.ExitWrite();
                 releaseLock = false;
                 // An existing entry keeps its identity and takes over the new contents, so the
                 // stored object and its handler stay the same.
@@ -95,7 +95,7 @@ internal abstract class GssiDescriptionStore : DescriptionStore2<TetraGssiDescri
         {
             if (releaseLock)
             {
-                Guard.Unlock();
+                Guard.ExitWrite();
             }
 
             throw;

@@ -65,7 +65,7 @@ internal sealed class PocsagAddressCache : DescriptionStore2<BosMon.Data.Descrip
 	public override BosMon.Data.Descriptions.PocsagAddressDescription Get(uint address)
 	{
 		uint baseAddress = address & 0xFFFFFFF0u;
-		using (Guard.axp())
+		using (Guard.AcquireReadLock())
 		{
 			BosMon.Data.Descriptions.PocsagAddressDescription found;
 			if (GetItems().TryGetValue(address, out found))
@@ -103,7 +103,7 @@ internal sealed class PocsagAddressCache : DescriptionStore2<BosMon.Data.Descrip
 		// The guard is released before the change notification is raised or ReplaceBy is called,
 		// so handlers run outside it; the flag makes sure it is released only once if an exception
 		// occurs.
-		Guard.axq();
+		Guard.EnterWrite();
 		bool locked = true;
 		try
 		{
@@ -111,13 +111,13 @@ internal sealed class PocsagAddressCache : DescriptionStore2<BosMon.Data.Descrip
 			{
 				GetItems().Add(address, description);
 				((BosMon.Data.Descriptions.Description<BosMon.Data.Descriptions.PocsagAddressDescription>)description).ItemModified += new System.EventHandler<BosMon.Data.Descriptions.DescriptionItemModifiedEventArgs>(OnItemModified);
-				Guard.axs();
+				Guard.ExitWrite();
 				locked = false;
 				NotifyModified(description, new AddTelegramDescriptions.DescriptionsModifiedEventArgs(AddTelegramDescriptions.DescriptionsModifiedEventArgs.ACTIONS.Add));
 			}
 			else
 			{
-				Guard.axs();
+				Guard.ExitWrite();
 				locked = false;
 				((BosMon.Data.Descriptions.Description<BosMon.Data.Descriptions.PocsagAddressDescription>)GetItems()[address]).ReplaceBy((BosMon.Data.Descriptions.IDescription)description);
 			}
@@ -126,7 +126,7 @@ internal sealed class PocsagAddressCache : DescriptionStore2<BosMon.Data.Descrip
 		{
 			if (locked)
 			{
-				Guard.axs();
+				Guard.ExitWrite();
 			}
 			throw;
 		}

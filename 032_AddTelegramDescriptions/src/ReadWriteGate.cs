@@ -1,3 +1,4 @@
+using AddTelegramDescriptions;
 using System;
 
 /// <summary>

@@ -8,7 +8,7 @@ sealed class StatusCache : DescriptionStore2<StatusDescriptionProxy>
     public override StatusDescriptionProxy Get(UInt32 l)
     {
         StatusDescriptionProxy td;
-        using (Guard.Lock())
+        using (Guard.AcquireReadLock())
         {
             if (GetItems().TryGetValue(l, out td))
             {
@@ -26,7 +26,7 @@ sealed class StatusCache : DescriptionStore2<StatusDescriptionProxy>
 
         // The lock is dropped before notifying or replacing so callbacks run unlocked; finally
         // releases it only if that has not happened yet.
-        Guard.Enter();
+        Guard.EnterWrite();
         Boolean bLocked = true;
         try
         {
@@ -34,13 +34,13 @@ sealed class StatusCache : DescriptionStore2<StatusDescriptionProxy>
             {
                 GetItems().Add(l, d);
                 d.ItemModified += OnItemModified;
-                Guard.Exit();
+                Guard.ExitWrite();
                 bLocked = false;
                 NotifyModified(d, new DescriptionsModifiedEventArgs(DescriptionsModifiedEventArgs.ACTIONS.Add));
             }
             else
             {
-                Guard.Exit();
+                Guard.ExitWrite();
                 bLocked = false;
                 GetItems()[l].ReplaceBy(d);
             }
@@ -48,7 +48,7 @@ sealed class StatusCache : DescriptionStore2<StatusDescriptionProxy>
         finally
         {
             if (bLocked)
-                Guard.Exit();
+                Guard.ExitWrite();
         }
 
         return d;

@@ -12,7 +12,7 @@ sealed class StatusDescriptionCache : DescriptionStore2<StatusProxy>
 
     public override StatusProxy Get(uint key)
     {
-        using (Guard.Enter())
+        using (Guard.AcquireReadLock())
         {
             StatusProxy desc;
             // An exact entry wins only when it is not empty.
@@ -54,7 +54,7 @@ sealed class StatusDescriptionCache : DescriptionStore2<StatusProxy>
             throw new BosMonArgumentNullException();
         }
 
-        Guard.Acquire();
+        Guard.EnterWrite();
         bool isLocked = true;
         try
         {
@@ -65,14 +65,14 @@ sealed class StatusDescriptionCache : DescriptionStore2<StatusProxy>
                 // subscription of the stored entry.
                 item.ItemModified += OnItemModified;
                 // The lock is released before notifying, so handlers may call back into the cache.
-                Guard.Release();
+                Guard.ExitWrite();
                 isLocked = false;
                 NotifyModified(item, new DescriptionsModifiedEventArgs
                     (DescriptionsModifiedEventArgs.ACTIONS.Add));
             }
             else
             {
-                Guard.Release();
+                Guard.ExitWrite();
                 isLocked = false;
                 // The stored instance is kept and updated from item, yet the argument itself is
                 // returned.
@@ -83,7 +83,7 @@ sealed class StatusDescriptionCache : DescriptionStore2<StatusProxy>
         {
             if (isLocked)
             {
-                Guard.Release();
+                Guard.ExitWrite();
             }
         }
         return item;

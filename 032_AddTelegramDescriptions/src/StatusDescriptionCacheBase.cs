@@ -58,7 +58,7 @@ abstract class StatusDescriptionCacheBase : DescriptionStore2<StatusDescription>
 	{
 		// The guard covers only the lookup. The new empty entry is stored by SetItem after the
 		// guard is released.
-		using (Guard.axp ())
+		using (Guard.AcquireReadLock())
 		{
 			if (GetItems ().TryGetValue (k, out StatusDescription description))
 			{

@@ -39,7 +39,7 @@ sealed class TetraStatusStore : DescriptionStore2<TetraStatusDescription>
     if (aKey > 65535) {
       throw new BosMonArgumentException();
     }
-    using (Guard.axp()) {
+    using (Guard.AcquireReadLock()) {
       if (GetItems().TryGetValue(aKey, out TetraStatusDescription description))
       {
         return description;
@@ -64,19 +64,19 @@ sealed class TetraStatusStore : DescriptionStore2<TetraStatusDescription>
     }
     // Tracks whether the lock is held so the catch releases it only once.
     bool locked = false;
-    Guard.axq();
+    Guard.EnterWrite();
     locked = true;
     try {
       if (!GetItems().ContainsKey(aKey)) {
         GetItems().Add(aKey, aDescription);
         aDescription.ItemModified += OnItemModified;
         // The lock is released before notifying, so handlers can call back into the store.
-        Guard.axs();
+        Guard.ExitWrite();
         locked = false;
         NotifyModified(aDescription, new DescriptionsModifiedEventArgs(DescriptionsModifiedEventArgs.ACTIONS.Add));
       }
       else {
-        Guard.axs();
+        Guard.ExitWrite();
         locked = false;
         // An existing entry is updated in place; the new object is returned but not stored or
         // subscribed.
@@ -85,7 +85,7 @@ sealed class TetraStatusStore : DescriptionStore2<TetraStatusDescription>
     }
     catch (Exception) {
       if (locked) {
-        Guard.axs();
+        Guard.ExitWrite();
       }
       throw;
     }

@@ -22,7 +22,7 @@ sealed class VehicleStatusResolver
 
     public VehicleWithStatusDescription ResolveVehicleStatus( FmsTelegram telegram )
     {
-        var vehicle = Source.Descriptions.GetOrEmpty( telegram.Address );
+        var vehicle = Source.Descriptions.GetByVehicleText( telegram.Address );
         // The FMS status key combines address, status and direction, so the same status number can
         // carry different texts per vehicle and per direction.
         var status = Statuses.secondaryCache.Get( Statuses.secondaryCache.ComputeKey( telegram.Address, (uint) telegram.Status, telegram.GetDirection() == FmsTelegram.Direction.In? StatusDescription.DIRECTION.In: StatusDescription.DIRECTION.Out ) );         
@@ -32,7 +32,7 @@ sealed class VehicleStatusResolver
 
     public VehicleWithStatusDescription ResolveVehicleStatus( SdsStatusTelegram telegram )
     {
-        var vehicle = Source.LocationDescriptions.GetOrEmpty( telegram.Address );
+        var vehicle = Source.LocationDescriptions.GetByIssiText( telegram.Address );
         // SDS statuses are keyed by status text only and always looked up as incoming.
         var status = Statuses.primaryCache.Get( Statuses.primaryCache.ComputeKey( telegram.Status.ToString(), StatusDescription.DIRECTION.In ) );
         VehicleWithStatusDescription description = new VehicleWithStatusDescription ( vehicle, status );        

@@ -488,7 +488,7 @@ internal sealed partial class VehicleStore : DescriptionContext
         // be loaded before FMS rows.
         if (GetItems().TryGetValue(fileId, out vehicle))
         {
-            FmsFzgDescription fmsVehicle = Descriptions.pa(address);
+            FmsFzgDescription fmsVehicle = Descriptions.GetByVehicleText(address);
             vehicle.AddDescription(fmsVehicle, true);
             return fmsVehicle;
         }
@@ -530,7 +530,7 @@ internal sealed partial class VehicleStore : DescriptionContext
         // A NULL vehicle reference produces an ISSI that is not attached to any vehicle.
         UInt32? fileId = DataReaderFieldExtensions.IsFieldNull(dr, ResourceStrings.GetString(401553148), typeForceByte) ? null : (UInt32?)DataReaderFieldExtensions.GetIntField(dr, ResourceStrings.GetString(401553148), typeForceByte);
 
-        TetraIssiDescription tetraIssiDescription = LocationDescriptions.oy(tetraAddr);
+        TetraIssiDescription tetraIssiDescription = LocationDescriptions.GetByIssiText(tetraAddr);
 
         if (fileId.HasValue)
         {

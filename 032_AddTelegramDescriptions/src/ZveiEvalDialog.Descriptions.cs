@@ -70,7 +70,7 @@ internal abstract class ZveiDescriptionRepository : DescriptionStore2<ZveiDescri
 	/// </summary>
 	public override ZveiDescription Get(uint key)
 	{
-		using (Guard.Acquire())
+		using (Guard.AcquireReadLock())
 		{
 			if (GetItems().TryGetValue(key, out var value))
 			{

@@ -1,7 +1,6 @@
 using System;
 using BosMon.Exceptions;
 using BosMon.Data.Descriptions;
-using BosMon.Data.Readers;
 using BosMon.Log;
 using BosMon.Utils;
 namespace AddTelegramDescriptions {
@@ -24,7 +23,7 @@ namespace AddTelegramDescriptions {
 		}
 
 		public override FmsFzgDescription Get(uint key) {
-			using (Guard.AcquireRead()) {
+			using (Guard.AcquireReadLock()) {
 				FmsFzgDescription found;
 				if (GetItems().TryGetValue(key, out found)) return found;
 			}

@@ -1,7 +1,6 @@
 using System;
 using BosMon.Exceptions;
 using BosMon.Data.Descriptions;
-using BosMon.Data.Readers;
 using BosMon.Log;
 using BosMon.Utils;
 namespace AddTelegramDescriptions {
@@ -37,7 +36,7 @@ namespace AddTelegramDescriptions {
 		/// </summary>
 		public override FmsOkzDescription Get(uint key) {
 			if (key > ushort.MaxValue) throw new BosMonArgumentException();
-			using (Guard.AcquireRead()) {
+			using (Guard.AcquireReadLock()) {
 				FmsOkzDescription found;
 				if (GetItems().TryGetValue(key, out found)) return found;
 			}

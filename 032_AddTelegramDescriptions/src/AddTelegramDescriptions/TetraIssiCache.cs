@@ -23,7 +23,7 @@ namespace AddTelegramDescriptions {
 		}
 
 		public override TetraIssiDescription Get(uint key) {
-			using (Guard.AcquireRead()) {
+			using (Guard.AcquireReadLock()) {
 				TetraIssiDescription found;
 				if (GetItems().TryGetValue(key, out found)) return found;
 			}

@@ -13,7 +13,7 @@ namespace BosMon.Data.Telegrams
         /// Object type names, as the filters write them in front of their fields.
         /// </summary>
         public const string OBJECT_SDS = "SDS";
-        public const string OBJECT_STATUS = "STATUS";
+        public const string OBJECT_STATUS = "VEHICLESTATUS";
 
         /// <summary>
         /// Type codes returned by Type.

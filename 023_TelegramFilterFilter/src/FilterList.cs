@@ -26,7 +26,15 @@ namespace TelegramFilter.Filter
 			False = 2,
 			NothingWithOnlyNegated = 17,
 			NothingWithOnlyPositive = 18,
-			Nothing = 19
+			Nothing = 19,
+			// The names the consumers use for the same results: a positive rule matched (True), no rule
+			// matched while the list holds only negated rules (NothingWithOnlyNegated), the list is empty (Empty).
+			TRUE = True, MATCH = True, MATCHED = True, INCLUDED = True, ALLOW = True, T_TRUE = True, Definitly = True,
+			StrgMatch = True, PRE_FILTER = True, MATCH_RECEIVED = True, NEGATIVE_POSITIVE = True,
+			MATCH_END = NothingWithOnlyNegated, ALL_MATCHED = NothingWithOnlyNegated, BACK_TO_DEFAULT_ALLOW = NothingWithOnlyNegated,
+			T_DEFAULT = NothingWithOnlyNegated, FirstPossible = NothingWithOnlyNegated, StrgMatchAll = NothingWithOnlyNegated,
+			TELEGRAM_TYPE = NothingWithOnlyNegated, MATCH_SENT = NothingWithOnlyNegated, NEGATIVE_NEUTRAL = NothingWithOnlyNegated,
+			NONE = Empty, NO = Empty, MISSING = Empty, T_NOT_SETTED = Empty, CONTINUE_MATCHING = Empty, AT_LEAST_ONE_MATCHED = Empty
 		}
 
 		private IBosMonConfigurationStorage storage;

@@ -41,6 +41,11 @@ namespace TelegramFilter.Filter
             m_message = DEFAULT_REGEX_STRING;
             m_sdsType = SDSTYPE.Message;
         }
+        public SdsFilterItem(IBosMonConfigurationStorage storage)
+            : base(storage)
+        {
+        }
+
         /// <summary>
         /// Parses the output of ToSerializedString. Exactly ten fields are required, in the same
         /// order as they are written there.

@@ -28,6 +28,11 @@ namespace TelegramFilter.Filter
             m_status = DEFAULT_REGEX_STRING;
             m_direction = DEFAULT_REGEX_STRING;
         }
+        public VehicleStatusFilterItem(IBosMonConfigurationStorage storage)
+            : base(storage)
+        {
+        }
+
         /// <summary>
         /// Parses the output of ToSerializedString. Exactly eight fields are required, in the order
         /// they are written there.
@@ -89,7 +94,7 @@ namespace TelegramFilter.Filter
         /// </summary>
         public bool IsDirectionMatching(StatusTelegram.DIRECTION direction)
         {
-            return IsRegexMatching(m_direction, (direction == StatusTelegram.DIRECTION.Switch) ? "1" : "0");
+            return IsRegexMatching(m_direction, (direction == StatusTelegram.DIRECTION.ToVehicle) ? "1" : "0");
         }
         public bool IsStatusMatching(string status)
         {
@@ -125,7 +130,7 @@ namespace TelegramFilter.Filter
 
             if (m_direction != DEFAULT_REGEX_STRING && false == IsDirectionMatching(telegram.Direction)) return false;
 
-            if (m_status != DEFAULT_REGEX_STRING && false == IsStatusMatching(telegram.Status)) return false;
+            if (m_status != DEFAULT_REGEX_STRING && false == IsStatusMatching(telegram.Status.ToString())) return false;
 
             // A missing or differently typed extension leaves every description field matched as
             // an empty string.

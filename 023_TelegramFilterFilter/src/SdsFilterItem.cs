@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using BosMon.Prefs;
 using BosMon.Data.Telegrams;
 using BosMon.Data.Descriptions;
-using BosMon.Data.Extensions;
 using BosMon.Exceptions;
 
 using AddTelegramDescriptions;

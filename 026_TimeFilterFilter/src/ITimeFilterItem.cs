@@ -35,11 +35,11 @@ namespace TimeFilter.Filter
 		/// <summary>
 		/// Each range only takes part in a check while its matching Enable switch is on.
 		/// </summary>
-		Tuple Day { get; set; }
-		Tuple Month { get; set; }
-		Tuple Week { get; set; }
-		Tuple Hour { get; set; }
-		Tuple Minute { get; set; }
+		Tuple<int, int> Day { get; set; }
+		Tuple<int, int> Month { get; set; }
+		Tuple<int, int> Week { get; set; }
+		Tuple<int, int> Hour { get; set; }
+		Tuple<int, int> Minute { get; set; }
 
 		DayTypes DayType { get; set; }
 		WeekTypes WeekType { get; set; }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using BosMon.Prefs;
 using BosMon.Data.Telegrams;
 using BosMon.Data.Descriptions;
-using BosMon.Data.Extensions;
 using BosMon.Exceptions;
 
 using AddTelegramDescriptions;
@@ -41,6 +40,11 @@ namespace TelegramFilter.Filter
             m_message = DEFAULT_REGEX_STRING;
             m_sdsType = SDSTYPE.Message;
         }
+        public SdsFilterItem(IBosMonConfigurationStorage storage)
+            : base(storage)
+        {
+        }
+
         /// <summary>
         /// Parses the output of ToSerializedString. Exactly ten fields are required, in the same
         /// order as they are written there.

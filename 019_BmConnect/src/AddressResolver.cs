@@ -251,7 +251,7 @@ internal sealed class AddressResolver : IBmConnectUPnPHandler
     public void AddTcpMapping(int externalPort, int internalPort, IPAddress localIp, string description)
     {
         // The description becomes the token. It is used as the source's name and its UID.
-        SessionToken portMap = new SessionToken(SessionOwner.Tcp, internalPort, externalPort);
+        SessionToken portMap = new SessionToken(SessionOwner.Tcp, internalPort, externalPort, 0);
         portMap.SetToken(description);
 
         MappingSource mapping = new MappingSource(portMap, this);

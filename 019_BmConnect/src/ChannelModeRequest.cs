@@ -40,7 +40,7 @@ internal sealed class ChannelModeRequest : ServiceRequest
 
         // Any mode other than TCP is sent as UDP.
         WriteElement(writer, ReqRes.Req.Protocol,
-                     (Mode == SessionOwner.TCP ? Constants.PROTO_TCP : Constants.PROTO_UDP));
+                     (Mode == SessionOwner.Tcp ? Constants.PROTO_TCP : Constants.PROTO_UDP));
 
         // Flush before reading the StringBuilder, otherwise buffered writer output is missing from
         // the body.

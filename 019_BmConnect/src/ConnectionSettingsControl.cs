@@ -1,4 +1,5 @@
 using BmConnect;
+using TelegramNetIO;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using BmConnect;
+using TelegramNetIO;
 
 /// <summary>
 /// One TCP link to a device. Byte counters change through Interlocked because read and write

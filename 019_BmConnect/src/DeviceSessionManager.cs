@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using WebSocketSharp;
 using BmConnect;
+using TelegramNetIO;
 using BosMon.Collections;
 using BosMon.Data;
 using BosMon.Exceptions;
@@ -501,7 +502,7 @@ internal sealed class DeviceSessionManager : IBmConnectHandler, IDisposable
 				IPEndPoint endPoint = value.GetLocalEndPoint();
 				if (endPoint != null && endPoint.Port == port)
 				{
-					ipAddress = value.Address;
+					ipAddress = value.RemoteAddress;
 					return true;
 				}
 			}
@@ -739,7 +740,7 @@ internal sealed class DeviceSessionManager : IBmConnectHandler, IDisposable
 		logHandler?.Invoke(this, 0u, "Clearing callmaps...");
 		foreach (KeyValuePair<uint, DeviceConnection> item in connections)
 		{
-			item.Value.Close();
+			item.Value.CloseStream();
 		}
 	}
 
@@ -782,17 +783,17 @@ internal sealed class DeviceSessionManager : IBmConnectHandler, IDisposable
 	/// </summary>
 	private void AddConnection(DeviceConnection connection)
 	{
-		connection.AddReceiveClosed(OnReceiveClosed);
-		connection.AddSendClosed(OnSendClosed);
-		connection.AddDataAvailable(OnConnectionData);
+		connection.AddDisconnected(OnReceiveClosed);
+		connection.AddDisconnected(OnSendClosed);
+		connection.AddDataReceived(OnConnectionData);
 		connections.Add(connection.ConnectionId, connection);
 	}
 
 	private void RemoveConnection(DeviceConnection connection)
 	{
-		connection.RemoveReceiveClosed(OnReceiveClosed);
-		connection.RemoveSendClosed(OnSendClosed);
-		connection.RemoveDataAvailable(OnConnectionData);
+		connection.RemoveDisconnected(OnReceiveClosed);
+		connection.RemoveDisconnected(OnSendClosed);
+		connection.RemoveDataReceived(OnConnectionData);
 		connections.Remove(connection.ConnectionId);
 	}
 
@@ -908,7 +909,7 @@ internal sealed class DeviceSessionManager : IBmConnectHandler, IDisposable
 				// The request is stored before Open, so a close event raised during Open can still
 				// answer it.
 				pendingReplies.Add(connection.ConnectionId, e.Result);
-				connection.Open(GetRemoteEndPoint());
+				connection.BeginConnect(GetRemoteEndPoint());
 				break;
 			}
 			case "WRD":
@@ -923,7 +924,7 @@ internal sealed class DeviceSessionManager : IBmConnectHandler, IDisposable
 					// "OK" for a stream the server ended itself.
 					pendingReplies.Remove(value.ConnectionId);
 					logHandler?.Invoke(this, key, "Listening off!");
-					value.Close();
+					value.CloseStream();
 				}
 				break;
 			}
@@ -1016,7 +1017,7 @@ internal sealed class DeviceSessionManager : IBmConnectHandler, IDisposable
 			if (e.Data.GetKind() == 1 && connections.TryGetValue(e.Data.GetId(), out connection))
 			{
 				logHandler?.Invoke(this, connection.ConnectionId, "RTP-Data (" + e.Data.GetPayload().Length + ") ");
-				connection.ProcessData(e.Data.GetPayload());
+				connection.Write(e.Data.GetPayload());
 			}
 		}
 		catch (Exception exception)

@@ -25,7 +25,7 @@ internal sealed class EndpointRequest : ServiceRequest
     this.endPoint = endPoint;
   }
 
-  public override WebRequest CreateRequest(out byte[] body)
+  public override WebRequest GetWebRequest(out byte[] body)
   {
     // The url is a fixed prefix, the endpoint text and the path joined as given, with no separator
     // added.

@@ -47,7 +47,7 @@ internal sealed class IpCommands : ConsoleBase
 
         // Either address may come back null; each is printed only when present, so the list can be
         // empty and still reports success.
-        intface.UriFilter().GetExternalIP(out ip4addr, out ip6addr);
+        intface.UriFilter().DetectPublicAddresses(out ip4addr, out ip6addr);
 
         if (ip4addr != null)
         {

@@ -14,7 +14,7 @@ internal sealed class NullWebRequestCreator : ServiceRequest
     /// <param name="postData">the data to post with the request.</param>
     /// <returns>a <see cref="WebRequest"/> to use.</returns>
     /// <exception cref="System.NotSupportedException">if called.</exception>
-    public override WebRequest CreateWebRequest(out byte[] postData)
+    public override WebRequest GetWebRequest(out byte[] postData)
     {
         // Every call throws, so callers must never ask this service request for a web request.
         throw new NotSupportedException();

@@ -17,7 +17,7 @@ internal sealed class ProfileRequest : ServiceRequest
   /// Writes an empty element, the session slot and an owner flag chosen by whether the owner value
   /// is zero.
   /// </summary>
-  public override WebRequest CreateRequest(out byte[] body)
+  public override WebRequest GetWebRequest(out byte[] body)
   {
     StringBuilder builder = new StringBuilder(256);
     XmlWriter writer = CreateXmlWriter(builder);

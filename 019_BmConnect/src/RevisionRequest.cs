@@ -16,7 +16,7 @@ internal sealed class RevisionRequest : ServiceRequest
   /// <summary>
   /// Builds the XML payload holding only the revision number and wraps it in a SOAP request.
   /// </summary>
-  public override WebRequest CreateRequest(out byte[] body)
+  public override WebRequest GetWebRequest(out byte[] body)
   {
     StringBuilder builder = new StringBuilder(128);
     XmlWriter writer = CreateXmlWriter(builder);

@@ -20,7 +20,14 @@ internal abstract class ServiceRequest
 
     protected RequestOptions Context;
 
-    public abstract WebRequest GetWebRequest(out byte[] outData);
+    public virtual WebRequest GetWebRequest(out byte[] outData)
+    {
+        throw new NotSupportedException();
+    }
+
+    protected ServiceRequest()
+    {
+    }
 
     protected ServiceRequest(RequestOptions context)
     {

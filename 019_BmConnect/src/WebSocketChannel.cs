@@ -428,7 +428,7 @@ internal sealed class WebSocketChannel : IDisposable
         {
             wr = new PendingRequest()
             {
-                id = req.SeqNo,
+                id = req.Id,
                 deadlineTicks = now + (millisec_timeout * 10000L),
                 request = req,
                 callback = callback
@@ -506,7 +506,7 @@ internal sealed class WebSocketChannel : IDisposable
     /// </summary>
     /// <param name="sender"></param>
     /// <param name="e"></param>
-    private void onMessageReceived(object sender, MessageEventArgs e)
+    private void onMessageReceived(object sender, WebSocketSharp.MessageEventArgs e)
     {
         ServerMessage response;
         try
@@ -524,7 +524,7 @@ internal sealed class WebSocketChannel : IDisposable
                         // already timed out, are ignored.
                         foreach (PendingRequest wr in this.waitingForResponseMessages)
                         {
-                            if (wr.id == response.SeqNo)
+                            if (wr.id == response.Id)
                             {
                                 ReplyEventArgs r = new ReplyEventArgs(wr.request, response);
                                 // The per-request callback runs before the shared OnResponse

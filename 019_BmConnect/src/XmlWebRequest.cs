@@ -16,7 +16,7 @@ sealed class XmlWebRequest : ServiceRequest
         localAddress = address;
     }
 
-    public override WebRequest CreateRequest(out byte[] request)
+    public override WebRequest GetWebRequest(out byte[] request)
     {
         // The invariant culture keeps slot and rank free of locale-specific formatting.
         var culture = CultureInfo.InvariantCulture;

@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the device discovery services.
+/// </summary>
+internal abstract class DiscoveryServiceBase
+{
+}

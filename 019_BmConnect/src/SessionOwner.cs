@@ -1,0 +1,8 @@
+/// <summary>
+/// Protocol of a port mapping.
+/// </summary>
+internal enum SessionOwner
+{
+    Tcp,
+    Udp
+}

@@ -110,6 +110,22 @@ internal sealed class AppSettings :
         storage.Write(Constants.OPT_RETRY_DELAY_LARGE, value);
     }
 
+    /// <summary>
+    /// Page that answers with this machine's public addresses.
+    /// </summary>
+    public string GetPublicIpUrl()
+    {
+        return storage.ReadString(Constants.OPT_PUBLIC_IP_URL);
+    }
+
+    /// <summary>
+    /// Address the SSDP searches for the router go to.
+    /// </summary>
+    public string GetSsdpAddress()
+    {
+        return storage.ReadString(Constants.OPT_SSDP_ADDRESS);
+    }
+
     private void CheckSettings()
     {
         // When the store holds the OPT_LIST_OF_SERVERS key, the server list is reset to the
@@ -199,6 +215,8 @@ internal sealed class AppSettings :
                 new TKeyVal<string>(
                     Constants.OPT_DNS_PROVIDERS_LIST,
                     string.Empty),
+                new TKeyVal<string>(Constants.OPT_PUBLIC_IP_URL, "http://checkip.dyndns.org/"),
+                new TKeyVal<string>(Constants.OPT_SSDP_ADDRESS, "239.255.255.250"),
             };
         }
     }

@@ -15,6 +15,7 @@ using BosMon.Log;
 
 internal sealed class BmConnectController
 {
+    internal const string TargetReq = "GetSpecificPortMappingEntry";
     private PeriodicNotifier notifier = new PeriodicNotifier();
     private ConnectionSettingsControl configPage;
     private IBosMonHost host;
@@ -35,6 +36,8 @@ internal sealed class BmConnectController
         notifier = new PeriodicNotifier();
         settings = new AppSettings(plugin.ConfigurationStorage);
         ipDetector = new PublicIpDetector(string.Empty);
+        ipDetector.SetUrl(settings.GetPublicIpUrl());
+        Resources.WsdMulticast = settings.GetSsdpAddress();
         resolver = new AddressResolver(settings.GetTimeoutMs(), settings.GetRefreshIntervalMs());
         ipCommands = new IpCommands(this);
         ipCommands.RegisterMethods();
@@ -319,6 +322,7 @@ internal sealed class BmConnectController
         configPage = null;
     }
 
+#if BMCONNECT_DEBUG_FORM // MainForm, the debug window it opens, is not built (see the README); nothing calls this
     private void RegisterMenuItem()
     {
         menuItem = new ToolStripMenuItem(LiteralStore.ahk(-1923395415));
@@ -328,4 +332,5 @@ internal sealed class BmConnectController
         };
         host.RegisterMenuItem(MenuItemLocation.File, menuItem);
     }
+#endif
 }

@@ -26,6 +26,11 @@ internal sealed class PublicIpDetector
     /// </summary>
     private string surl = "http://checkip.dyndns.org/";
 
+    public void SetUrl(string url)
+    {
+        surl = url;
+    }
+
     /// <summary>
     /// The key argument is not stored or used.
     /// </summary>

@@ -1,0 +1,130 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using BmConnect;
+using StandInRemote;
+using Xunit;
+
+namespace Tests.P019_BmConnect {
+	public class BmConnectTests {
+		private static int FreePort() {
+			var l = new TcpListener(IPAddress.Loopback, 0); l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop(); return port;
+		}
+
+		private static void Until(Func<bool> done, int seconds = 15) {
+			for (int i = 0; i < seconds * 20 && !done(); i++) { Application.DoEvents(); Thread.Sleep(50); }
+			Assert.True(done());
+		}
+
+		/// <summary>Settings of the plug-in, written before a host starts it.</summary>
+		private static void Settings(params (string key, string value)[] values) {
+			using (var host = TestHost.Create(false)) {
+				foreach (var v in values) host.Settings.GetSection("BmConnect").Write(v.key, v.value);
+			}
+		}
+
+		[Fact]
+		public void RelayedClientReachesLocalListenerAndBack() {
+			var local = new TcpListener(IPAddress.Loopback, 0); local.Start();
+			using (var relay = new RelayServer(FreePort()))
+			using (var host = TestHost.Create(true)) {
+				// Built as the controller builds each configured server's session.
+				var session = new DeviceSessionManager("relay", new WebSocketChannel(new WebSocketClient(relay.Url)));
+				session.SetRemoteEndPoint((IPEndPoint)local.LocalEndpoint);
+				session.SetDeviceProfile(new DeviceProfile());
+				session.StartSession();
+				Until(() => session.GetConnectionState() == TelegramNetIO.ConnectionStates.ONLINE);
+				Assert.Equal(new[] { "CRE", "MAC", "RAM" }, relay.Requests.Take(3));
+				Assert.True(session.SetAcmeChallengeAsync("token", "key").Wait(10000));
+				Assert.Contains("SAC", relay.Requests);
+
+				using (var remote = new TcpClient()) {
+					remote.Connect(IPAddress.Loopback, relay.PublicPort);
+					remote.GetStream().Write(new byte[] { 1, 2, 3 }, 0, 3);
+					TcpClient accepted = local.AcceptTcpClient();
+					byte[] got = new byte[3];
+					Assert.Equal(3, accepted.GetStream().Read(got, 0, 3));
+					Assert.Equal(new byte[] { 1, 2, 3 }, got);
+					int port = ((IPEndPoint)accepted.Client.RemoteEndPoint).Port;
+					Assert.True(session.TryGetAddressByPort(port, out IPAddress client));
+					Assert.True(IPAddress.IsLoopback(client));
+					accepted.GetStream().Write(new byte[] { 9, 8 }, 0, 2);
+					byte[] back = new byte[2];
+					remote.ReceiveTimeout = 10000;
+					Assert.Equal(2, remote.GetStream().Read(back, 0, 2));
+					Assert.Equal(new byte[] { 9, 8 }, back);
+				}
+				session.Dispose();
+			}
+			local.Stop();
+		}
+
+		[Fact]
+		public void AcmeChallengeFailsWhileNotConnected() {
+			using (var host = TestHost.Create(true)) {
+				var session = new DeviceSessionManager("none", new WebSocketChannel(new WebSocketClient("ws://127.0.0.1:" + FreePort() + "/relay")));
+				Assert.False(session.IsConnected);
+				Assert.ThrowsAny<Exception>(() => session.SetAcmeChallengeAsync("t", "k").Wait(5000));
+				session.Dispose();
+			}
+		}
+
+		[Fact]
+		public void PortMappingRequestReachesRouter() {
+			using (var router = new Router(FreePort())) {
+				Settings(("SsdpAddress", "127.0.0.1"), ("UPnPSearchMs", "1000"));
+				using (var host = TestHost.Create(true)) {
+					IBmConnectUPnPHandler upnp = BmConnectPlugin.GetInstance().GetUPnPHandler();
+					upnp.Start();
+					upnp.AddTcpMapping(8080, 8080, null, "Web");
+					Until(() => router.Requests.Count > 0);
+					Assert.True(upnp.IsAvailable());
+					Assert.Contains("8080", router.Requests[0]);
+					upnp.Stop();
+					Assert.False(upnp.IsRunning);
+				}
+			}
+		}
+
+		[Fact]
+		public async Task ConsoleCommandShowsPublicAddress() {
+			using (var router = new Router(FreePort())) {
+				Settings(("PublicIpUrl", router.BaseUrl + "ip"));
+				using (var host = TestHost.Create(true)) {
+					await host.MainForm.RunCommand("bmconnect ip");
+					Application.DoEvents();
+					Assert.Contains("IP Address: " + Router.PublicAddress, host.MainForm.ConsoleOutput.Text);
+				}
+			}
+		}
+
+		[Fact]
+		public async Task ExternalAddressCommandNeedsRouter() {
+			using (var host = TestHost.Create(true)) {
+				await host.MainForm.RunCommand("bmconnect extip ip");
+				Application.DoEvents();
+				Assert.Contains("UPnP not available", host.MainForm.ConsoleOutput.Text);
+			}
+		}
+
+		[Fact]
+		public void SettingsPageSavesEnableAndShowsStatus() {
+			using (var host = TestHost.Create(true)) {
+				var page = (ConnectionSettingsControl)host.ConfigPages.Single(p => p.Item3 is ConnectionSettingsControl).Item3;
+				var box = (CheckBox)page.GetType().GetField("enabledCheckBox", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
+				box.Checked = true;
+				page.SaveSettings();
+				Assert.True(host.Settings.GetSection("BmConnect").ReadBoolean("Enabled"));
+				page.GetType().GetMethod("OnShowStatusButtonClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(page, new object[] { null, EventArgs.Empty });
+				Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is StatusWindow && f.Visible);
+				box.Checked = false;
+				page.SaveSettings();
+			}
+		}
+	}
+}

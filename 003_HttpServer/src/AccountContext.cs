@@ -18,6 +18,9 @@ internal sealed class AccountContext
     public enum AuthEventKind
     {
         Login,
-        Logout
+        Logout,
+        Success = Login,
+        Authorized = Login,
+        Failure = Logout
     }
 }

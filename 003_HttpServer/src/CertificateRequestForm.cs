@@ -1,3 +1,4 @@
+using HttpServer;
 #nullable enable
 
 using System;

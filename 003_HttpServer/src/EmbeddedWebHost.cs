@@ -329,4 +329,45 @@ internal sealed class EmbeddedWebHost : WebServer2
     SetUrl(address);
     SetBoundPort(listenPort);
   }
+
+  /// <summary>
+  /// Stops the HTTP server and waits until it has stopped.
+  /// </summary>
+  public void StopListen()
+  {
+    StopAndWait(GetHttpServer);
+  }
+
+  public void StopListenSecure()
+  {
+    StopAndWait(GetHttpsServer);
+  }
+
+  public void StopListenAdmin()
+  {
+    StopAndWait(GetAdminServer);
+  }
+
+  /// <summary>
+  /// Stops the servers that serve a certificate (HTTPS and relay), before a certificate is loaded again.
+  /// </summary>
+  public void Stop()
+  {
+    StopListenSecure();
+    GetAdminServer()?.Dispose();
+  }
+
+  void StopAndWait(Func<WebServer> slot)
+  {
+    WebServer server = slot();
+    if (server == null)
+    {
+      return;
+    }
+    server.Dispose();
+    for (int i = 0; i < 500 && slot() == server; i++)
+    {
+      Thread.Sleep(10);
+    }
+  }
 }

@@ -42,7 +42,7 @@ class SessionStore : SessionStoreBase
         {
             text = Guid.NewGuid().ToString();
         }
-        HttpServer.Session.IHttpSession httpSession = new WebSession(text);
+        HttpServer.Session.IHttpSession httpSession = new HttpServer.WebSession(text);
         lock(this.sessions)
         {
             // Dictionary.Add throws on a duplicate id, so Create with an existing id fails rather
@@ -95,6 +95,7 @@ class WebSocketHandler : HttpServer.IBosMonWebSocket
         byte[] buffer = Encoding.UTF8.GetBytes(message);
         await this.Context.WebSocket.SendAsync(buffer, Opcode.Text, cancellationToken).ConfigureAwait(false);
     }
+    public bool IsOpen => this.Context.WebSocket.IsOpen;
     public async Task<bool> SendWebSocketPingAsync(CancellationToken cancellationToken)
     {
         // The cancellation token is accepted for the interface but not passed to the ping.

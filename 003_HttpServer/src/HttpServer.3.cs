@@ -37,7 +37,9 @@ internal static class StringResolver
 
 	private static int state;
 
+#if HIDDEN_STRING_RESOURCE
 	private static StringResolver.ResourceStreamReader reader;
+#endif
 
 	private static short keyLength;
 
@@ -67,8 +69,14 @@ internal static class StringResolver
 		{
 			return text;
 		}
+#if HIDDEN_STRING_RESOURCE
 		return StringResolver.ResolveCore(id, true);
+#else
+		return "S" + id;
+#endif
 	}
+
+#if HIDDEN_STRING_RESOURCE // the encrypted string resource and its key parts (AssemblyVerifier, SequenceFactory) are not in the source: each id stands for itself (PLAN.md)
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private static string ResolveCore(int id, bool cacheResult)
@@ -511,6 +519,8 @@ internal static class StringResolver
 			return array;
 		}
 	}
+
+#endif
 }
 
 internal sealed class SessionData : ObservableItem<SessionData>, IHttpSession

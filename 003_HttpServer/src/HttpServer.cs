@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using System.Web;
 using Unosquare.Labs.EmbedIO;
 using Unosquare.Labs.EmbedIO.Constants;
-using Unosquare.Labs.EmbedIO.Modules;
 using Unosquare.Net;
 using BmConnect;
 using BosMon.Utils;
@@ -50,7 +49,7 @@ sealed class CookieAuthHandler : LookupScope
             return "BasicAuthModule";
         }
     }
-    public bool? TryAuthenticate(HttpListenerRequest req)
+    public bool? TryAuthenticate(Unosquare.Net.HttpListenerRequest req)
     {
         try
         {
@@ -89,6 +88,7 @@ sealed class CookieAuthHandler : LookupScope
         }
     }
 }
+#if EMBEDDED_ASSEMBLIES // loads assemblies packed into this one; nothing calls Register, and the packages are files in out/
 static partial class AssemblyResolver
 {
     readonly static Assembly current = typeof(AssemblyResolver).Assembly;
@@ -170,6 +170,7 @@ static partial class AssemblyResolver
         }
     }
 }
+#endif
 sealed class ApplicationSettings : BosMonConfiguration
 {
     string[] httpUserList = new string[0];
@@ -326,7 +327,7 @@ sealed class PortAuthModule : WebModuleBase
     {
         AddHandler(ModuleMap.AnyPath, HttpVerbs.Any, async (context, cancel) =>
         {
-            var c = SessionLookup.GetItem(context.Request.RemoteEndPoint.Port, null);
+            var c = SessionLookup.Find(context.Request.RemoteEndPoint.Port, null);
             if (c == null || c.GetASettings()?.Id != id)
             {
                 context.Response.StatusCode = (int)HttpStatusCode.Unauthorized;

@@ -15,12 +15,12 @@ internal sealed class PortOrHeaderAuthModule : WebModuleBase
         base.AddHandler(StringResolver.Resolve(-712210923), HttpVerbs.Any, async (Unosquare.Net.HttpListenerContext context, CancellationToken cancellationToken) =>
         {
             // Pega os dados do cliente na conexão
-            SessionLookup.SessionEntry session = SessionLookup.vd(context.Request.RemoteEndPoint.Port, null);
+            SessionLookup.SessionEntry session = SessionLookup.Find(context.Request.RemoteEndPoint.Port, null);
 
             // Lê o cabeçalho de autenticação
             string headerValue = context.Request.Headers[headerName];
             // Conexão local/servidor, liberada!
-            if (session != null && session.xd()?.Id == exemptPort)
+            if (session != null && session.GetASettings()?.Id == exemptPort)
                 return false;
 
             // Verifica se o token esta inválido

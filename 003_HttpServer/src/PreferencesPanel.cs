@@ -1,3 +1,4 @@
+using HttpServer;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -938,7 +939,7 @@ internal sealed class PreferencesPanel : UserControl, IPreferencesUserControl
         {
             try
             {
-                File.Delete(controller.GetSettings().GetSectionStore().GetStorePath());
+                File.Delete(controller.GetSettings().GetSectionStore().GetDataFilePath());
             }
             catch (Exception ex)
             {

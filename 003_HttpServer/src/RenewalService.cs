@@ -211,7 +211,7 @@ internal sealed class RenewalService
         }
 
         // True when the certificate expires within the given number of days, i.e. it is ready to renew.
-        return CertificateDates.GetRemainingDays(certificate.GetExpirationDateString()) <= days;
+        return CertificateDates.DifferenceInDaysFromNow(certificate.GetExpirationDateString()) <= days;
     }
 
     /// <summary>

@@ -46,7 +46,10 @@ internal sealed class ServerConfiguration : IBosMonConfigurationTemplate
     public enum DatabaseMode
     {
         None = 0,
-        Default = 1
+        Default = 1,
+        Internal = Default,
+        Database = 2,
+        Persistent = Database
     }
 
     /// <summary>

@@ -11,6 +11,11 @@ using HttpServer;
 internal class WebServer2 : IBosMonWebServer
 {
     /// <summary>
+    /// The path of the module that takes the WebSocket upgrades: every path.
+    /// </summary>
+    public const string INTERNAL_PATH = Unosquare.Labs.EmbedIO.ModuleMap.AnyPath;
+
+    /// <summary>
     /// Raised when the server has started or stopped.
     /// </summary>
     public EventHandler<ServerStateEventArgs> StateChanged;

@@ -2,8 +2,6 @@ namespace HttpServer
 {
     using BosMon;
     using BosMon.Exceptions;
-    using BosMonClasses.HttpsUtils;
-    using BosMonClasses.Shared.Http;
     using Unosquare.Net;
     using System.Threading.Tasks;
 

@@ -1,4 +1,3 @@
-using BosMonClasses.Shared.Http;
 using System.Collections.Generic;
 
 namespace HttpServer

@@ -1,6 +1,3 @@
-using BosMonClasses.Network;
-using BosMonClasses.Security.MixedMode;
-using BosMonClasses.Utilities;
 using HttpServer.Extensions;
 using System;
 using System.Collections.Concurrent;
@@ -31,7 +28,8 @@ namespace HttpServer {
         public enum STATE
         { 
             Started,
-            Stopped
+            Stopped,
+            STARTED = Started
         }
     }
 }

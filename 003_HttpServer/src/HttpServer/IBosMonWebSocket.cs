@@ -21,6 +21,7 @@ namespace HttpServer
 		/// The result reports whether the ping went through.
 		/// </summary>
 		Task<bool> SendWebSocketPingAsync( CancellationToken ct );
+		bool IsOpen { get; }
 		/// <summary>
 		/// Without arguments the socket closes with CloseStatusCode.Undefined and no reason.
 		/// </summary>

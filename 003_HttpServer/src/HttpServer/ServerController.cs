@@ -332,7 +332,7 @@ namespace HttpServer
                         cert = LoadCertificateFromFile(this._cfg_storage.GetCertificateName(), registration.Serial, true, true, false);
                     }
 
-                    int daysUntilExpire = CertificateDates.CalculateExpiryDateOfCertificate(cert.GetExpirationDateString());
+                    int daysUntilExpire = CertificateDates.DifferenceInDaysFromNow(cert.GetExpirationDateString());
 
                     // If the Certificate is expired
                     if (daysUntilExpire < 0)
@@ -358,7 +358,7 @@ namespace HttpServer
                     BmConnect.IBmConnectHandler bm_connect_hnd;
                     BmConnect.BmConnectPlugin.GetInstance().TryGetBmConnectHandler(0, out bm_connect_hnd);
 
-                    this._secure_web_server.SetEnabled(true);
+                    this._secure_web_server.SetAuthenticationEnabled(true);
 
                     if (this._cfg_storage.GetServerEnabled())
                     {
@@ -407,7 +407,7 @@ namespace HttpServer
         {
             try
             {
-                this._secure_web_server.SetEnabled(true);
+                this._secure_web_server.SetAuthenticationEnabled(true);
 
                 if (this._cfg_storage.GetHttpEnabled() && !this._secure_web_server.GetIsRunning())
                 {
@@ -444,7 +444,7 @@ namespace HttpServer
                     if (this._cfg_storage.GetShowDetailedErrors())
                     {
                         X509Certificate cert = new X509Certificate2(this._cfg_storage.GetHostName(), string.Empty);
-                        int daysUntilExpire = CertificateDates.CalculateExpiryDateOfCertificate(cert.GetExpirationDateString());
+                        int daysUntilExpire = CertificateDates.DifferenceInDaysFromNow(cert.GetExpirationDateString());
 
                         if (daysUntilExpire < 0)
                         {
@@ -683,7 +683,7 @@ namespace HttpServer
         {
             if (this._host_main_frm.InvokeRequired)
             {
-                this._host_main_frm.Invoke(new Action(UpdateWebServerStatus));
+                this._host_main_frm.Invoke(new System.Action(UpdateWebServerStatus));
                 return;
             }
 
@@ -762,7 +762,7 @@ namespace HttpServer
                 this._external_module_controller_popup.Show(main_window);
             }
         }
-        private const string statusHttp = "Webserver";
+        internal const string statusHttp = "Webserver";
         private const string statusHttpsError = "Secure webserver not started! Error: ";
 
         #endregion module controller popup and end

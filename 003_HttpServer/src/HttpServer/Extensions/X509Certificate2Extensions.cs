@@ -1,15 +1,22 @@
-using BosMonClasses.HttpsUtils;
 
 namespace HttpServer.Extensions
 {
     using System.Collections.Generic;
-    using BosMonClasses.Shared.Security;
 
     /// <summary>
     /// Adds extensions for the <see cref="System.Security.Cryptography.X509Certificates.X509Certificate2"/> class.
     /// </summary>
     public static class X509Certificate2Extensions
     {
+        /// <summary>
+        /// The first value of a subject field (e.g. "O="), or null.
+        /// </summary>
+        public static string GetField(this System.Security.Cryptography.X509Certificates.X509Certificate2 certificate, string field)
+        {
+            List<string> values = Parse(certificate.Subject, field);
+            return values != null && values.Count > 0 ? values[0] : null;
+        }
+
         /// <summary>
         /// Recursively collects every value that follows the delimiter, up to the next comma. A
         /// comma is appended to the delimiter if it lacks one. Null data returns null, and data

@@ -1026,7 +1026,7 @@ internal sealed class PreferencesPanel : UserControl, IPreferencesUserControl
     private void InitializeComponent()
     {
         this.components = new System.ComponentModel.Container();
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PreferencesPanel));
+        System.ComponentModel.ComponentResourceManager resources = new MissingResourceManager(typeof(PreferencesPanel));
         this.toolTip = new System.Windows.Forms.ToolTip(this.components);
         this.lblSecurity = new System.Windows.Forms.Label();
         this.chkEnableUPnP = new System.Windows.Forms.CheckBox();

@@ -40,7 +40,7 @@ namespace Tests.P003_HttpServer {
 				catch (WebException e) when (e.Response != null) { return (HttpWebResponse)e.Response; }
 			});
 			while (!t.IsCompleted) { System.Windows.Forms.Application.DoEvents(); Thread.Sleep(10); }
-			return t.Result;
+			return t.GetAwaiter().GetResult();
 		}
 
 		/// <summary>GET; returns status and body (also for error statuses).</summary>

@@ -108,7 +108,7 @@ internal sealed class GroupedTelegramSource : MonitoredTelegramSource {
 		WriteIfNotNull(ResourceStrings.GetString(1302180625), Enabled);
 	}
 
-	public override ITelegramInputProvider Provider { get { return GetSourceSettings().GetInputProvider(); } }
+	public override ITelegramInputProvider Provider { get { return GetSourceSettings().GetSimulatorProvider(); } }
 
 
 	public AGGREGATE_MODE GetAggregateMode() { return _AggregateMode; }
@@ -227,7 +227,7 @@ internal sealed class GroupedTelegramSource : MonitoredTelegramSource {
 							// The wait runs on the background worker. SourceStop sets
 							// _NewSourceEvent, which ends every pending wait without a timeout, so
 							// deferred telegrams are discarded instead of being forwarded.
-							GetSourceSettings().GetBackgroundWorker().Wait(_NewSourceEvent, HopTimeout * 1000,
+							GetSourceSettings().GetWorker().Wait(_NewSourceEvent, HopTimeout * 1000,
 								new BackgroundWorkerCallback(_NewSourceEvent_Waiting),
 								new DeferredTelegram(Route.Source, Route.Entry, e.Telegram));
 							break;
@@ -257,7 +257,7 @@ internal sealed class GroupedTelegramSource : MonitoredTelegramSource {
 						}
 						int convertedHopTimeout = Route.Entry.GetBaudRate();
 						if (convertedHopTimeout > 0) {
-							GetSourceSettings().GetBackgroundWorker().Wait(_NewSourceEvent, convertedHopTimeout * 1000,
+							GetSourceSettings().GetWorker().Wait(_NewSourceEvent, convertedHopTimeout * 1000,
 								new BackgroundWorkerCallback(_NewSourceEvent_Waiting),
 								new DeferredTelegram(Route.Source, Route.Entry, e.Telegram));
 							break;

@@ -173,13 +173,13 @@ internal sealed partial class PocsagWaveDecoder : SourceConfiguration
 	}
 
 	[SpecialName]
-	public override uint __n40542ebded163d4f1fda33ae()
+	public override uint GetModuleId()
 	{
 		return channelId;
 	}
 
 	public PocsagWaveDecoder()
-		: base(isInverting: true)
+		: base(enumFlag: true)
 	{
 		groupingConfiguration = new TelegramGroupingConfiguration();
 		rangeAlarmConfiguration = new RangeAlarmConfiguration();
@@ -187,7 +187,7 @@ internal sealed partial class PocsagWaveDecoder : SourceConfiguration
 	}
 
 	public PocsagWaveDecoder(IBosMonConfigurationStorage storage)
-		: base(storage, isInverting: true)
+		: base(storage, enumFlag: true)
 	{
 		groupingConfiguration = new TelegramGroupingConfiguration(storage.GetSection("TelegramGrouping"));
 		rangeAlarmConfiguration = new RangeAlarmConfiguration(storage.GetSection("RangeAlarm"));
@@ -235,7 +235,7 @@ internal sealed partial class PocsagWaveDecoder : SourceConfiguration
 	public float ReadSignalLevel()
 	{
 		uint pvValue = 0u;
-		int num = PlatformInterop.ProtectMemory((uint)GetState(), __n40542ebded163d4f1fda33ae(), 6u, ref pvValue);
+		int num = PlatformInterop.ProtectMemory((uint)GetState(), GetModuleId(), 6u, ref pvValue);
 		if (num < 0)
 		{
 			throw new BosMonInternalException("IQDemodPlugin.GetSpecificSoundcardStatistics: Error while querying the correlation level, status=" + num);
@@ -278,22 +278,22 @@ internal sealed partial class PocsagWaveDecoder : SourceConfiguration
 			base.RestoreDuration();
 			// Demodulator parameters can be set only after the wave source exists; a negative
 			// status means it is not ready.
-			num = PlatformInterop.GetProcessInfo((uint)GetState(), __n40542ebded163d4f1fda33ae());
+			num = PlatformInterop.GetProcessInfo((uint)GetState(), GetModuleId());
 			if (num >= 0)
 			{
-				if ((num = PlatformInterop.AllocateMemory((uint)GetState(), __n40542ebded163d4f1fda33ae(), 3u, isInverting ? 1u : 0u)) < 0)
+				if ((num = PlatformInterop.AllocateMemory((uint)GetState(), GetModuleId(), 3u, isInverting ? 1u : 0u)) < 0)
 				{
 					throw new BosMonInternalException("DemodWave, error while setting demodulator parameter, status=" + num);
 				}
-				if ((num = PlatformInterop.AllocateMemory((uint)GetState(), __n40542ebded163d4f1fda33ae(), 1u, ToFunctionBits(messageFunction))) < 0)
+				if ((num = PlatformInterop.AllocateMemory((uint)GetState(), GetModuleId(), 1u, ToFunctionBits(messageFunction))) < 0)
 				{
 					throw new BosMonInternalException("DemodWave, error while setting demodulator parameter, status=" + num);
 				}
-				if ((num = PlatformInterop.AllocateMemory((uint)GetState(), __n40542ebded163d4f1fda33ae(), 4u, (uint)characterTolerance)) < 0)
+				if ((num = PlatformInterop.AllocateMemory((uint)GetState(), GetModuleId(), 4u, (uint)characterTolerance)) < 0)
 				{
 					throw new BosMonInternalException("DemodWave, error while setting demodulator parameter, status=" + num);
 				}
-				if ((num = PlatformInterop.AllocateMemory((uint)GetState(), __n40542ebded163d4f1fda33ae(), 5u, autoScan ? 1u : 0u)) < 0)
+				if ((num = PlatformInterop.AllocateMemory((uint)GetState(), GetModuleId(), 5u, autoScan ? 1u : 0u)) < 0)
 				{
 					throw new BosMonInternalException("DemodWave, error while setting demodulator parameter, status=" + num);
 				}
@@ -451,7 +451,7 @@ internal sealed partial class PocsagWaveDecoder : SourceConfiguration
 		try
 		{
 			// Batches for other channels are ignored; the channel id comes from the baud rate.
-			if (args.clearMask != __n40542ebded163d4f1fda33ae())
+			if (args.clearMask != GetModuleId())
 			{
 				return;
 			}

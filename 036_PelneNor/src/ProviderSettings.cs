@@ -4,6 +4,14 @@ using BosMon.Prefs;
 
 internal sealed class ProviderSettings : MonitoredTelegramSource
 {
+	public ProviderSettings()
+	{
+	}
+
+	public ProviderSettings(IBosMonConfigurationStorage storage) : base(storage)
+	{
+	}
+
 	public override void ReadConfiguration()
 	{
 		// Loading fails unless the stored password equals the value that WriteConfiguration

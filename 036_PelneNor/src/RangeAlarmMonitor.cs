@@ -28,7 +28,7 @@ sealed class RangeAlarmMonitor : IRangeAlarmHandler
     Queue<TimedTelegram> m_telegramQueue = new Queue<TimedTelegram>();
 
     string[] m_addresses;
-    readonly Func<long> m_timeGetter = () => Clock.ElapsedTicks;
+    readonly Func<long> m_timeGetter = Clock.ElapsedTicks;
 
     int m_alarmTimeout;
     int m_numNeedTelegrams;

@@ -10,7 +10,7 @@ using PelneNor.RepeatitionHandling;
 /// Binds a storage node to typed settings; every setter writes through to storage at once, and
 /// sub-configurations live in child sections named "Config0", "Config1", and so on.
 /// </summary>
-internal sealed class SettingsTemplate : IBosMonConfigurationTemplate
+internal sealed partial class SettingsTemplate : IBosMonConfigurationTemplate
 {
 	private IBosMonConfigurationStorage storage;
 	private int deviceId;

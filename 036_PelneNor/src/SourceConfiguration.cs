@@ -90,7 +90,7 @@ internal abstract class SourceConfiguration : BosMonConfiguration, ITelegramSour
         WriteConfiguration();
     }
 
-    public virtual uint WaveSrcType()
+    public virtual uint GetModuleId()
     {
         return 0;
     }

@@ -147,7 +147,7 @@ internal sealed class TelegramSourceDialog2 : Form
 		// Any mode other than the two handled cases shows the first combo entry.
 		switch (this.instance.GetAggregateMode())
 		{
-			case GroupedTelegramSource.AGGREGATE_MODE.Disabled:
+			case GroupedTelegramSource.AGGREGATE_MODE.Aggregate:
 				this.aggregateCombo.SelectedIndex = 0;
 				break;
 			case GroupedTelegramSource.AGGREGATE_MODE.Redundancy:

@@ -111,9 +111,9 @@ internal sealed partial class WaveSourceSettingsDialog : Form
 		if(cboMessageFunction.SelectedIndex == 0)
 			demodWaveItem.SetMessageFunction(PocsagWaveDecoder.MessageFunction.Numeric);
 		else if(cboMessageFunction.SelectedIndex == 1)
-			demodWaveItem.SetMessageFunction(PocsagWaveDecoder.MessageFunction.Alphanumeric);
+			demodWaveItem.SetMessageFunction(PocsagWaveDecoder.MessageFunction.Alpha);
 		else if(cboMessageFunction.SelectedIndex == 2)
-			demodWaveItem.SetMessageFunction(PocsagWaveDecoder.MessageFunction.Both);
+			demodWaveItem.SetMessageFunction(PocsagWaveDecoder.MessageFunction.Auto);
 
 		// Baudrate
 		if(cboBaudRate.SelectedIndex == 2)
@@ -180,9 +180,9 @@ internal sealed partial class WaveSourceSettingsDialog : Form
 	{
 		if(demodWaveItem.GetMessageFunction() == PocsagWaveDecoder.MessageFunction.Numeric)
 			cboMessageFunction.SelectedIndex = 0;
-		else if(demodWaveItem.GetMessageFunction() == PocsagWaveDecoder.MessageFunction.Alphanumeric)
+		else if(demodWaveItem.GetMessageFunction() == PocsagWaveDecoder.MessageFunction.Alpha)
 			cboMessageFunction.SelectedIndex = 1;
-		else if(demodWaveItem.GetMessageFunction() == PocsagWaveDecoder.MessageFunction.Both)
+		else if(demodWaveItem.GetMessageFunction() == PocsagWaveDecoder.MessageFunction.Auto)
 			cboMessageFunction.SelectedIndex = 2;
 		else
 			throw new BosMonInternalException(ResourceStrings.GetString(1302174875));

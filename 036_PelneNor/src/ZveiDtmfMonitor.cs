@@ -52,7 +52,7 @@ sealed class ZveiDtmfMonitor : SourceConfiguration
 
     #region [Rest of] Methods
 
-    public override uint GetTelegramTypeMask()
+    public override uint GetModuleId()
     {
         return 65535u;
     }
@@ -268,13 +268,13 @@ sealed class ZveiDtmfMonitor : SourceConfiguration
                             // delay is emitted with an empty DTMF.
                             long currentTime = Clock.ElapsedTicks();
                             if (m_zveiTelegram1 != null &&
-                                m_tickTelegram1 + (this.GetReceiver().GetController().GetSourceRegistry().GetDtmfDelayMilliseconds()) * (1000 * 10) < currentTime)
+                                m_tickTelegram1 + (this.GetReceiver().GetSession().GetSourceRegistry().GetDtmfDelayMilliseconds()) * (1000 * 10) < currentTime)
                             {
                                 OnZveiDtmfTelegram(m_zveiTelegram1.Address, string.Empty, m_zveiTelegram1.Flags, m_zveiTelegram1.SourceId);
                                 m_zveiTelegram1 = null;
                             }
                             if (m_zveiTelegram2 != null &&
-                                m_tickTelegram2 + (this.GetReceiver().GetController().GetSourceRegistry().GetDtmfDelayMilliseconds()) * (1000 * 10) < currentTime)
+                                m_tickTelegram2 + (this.GetReceiver().GetSession().GetSourceRegistry().GetDtmfDelayMilliseconds()) * (1000 * 10) < currentTime)
                             {
                                 OnZveiDtmfTelegram(m_zveiTelegram2.Address, string.Empty, m_zveiTelegram2.Flags, m_zveiTelegram2.SourceId);
                                 m_zveiTelegram2 = null;
@@ -381,7 +381,7 @@ sealed class ZveiDtmfMonitor : SourceConfiguration
     private void RegisterTelegramProducers()
     {
         this.settings += new ModuleEventHandler(OnTelegramEvent);
-        foreach(SourceConfiguration producer in this.GetReceiver().GetTelegramProcessors())
+        foreach(SourceConfiguration producer in this.GetReceiver().GetDetectors())
         {
             if (!(producer is ZveiReceiver))
             {
@@ -395,7 +395,7 @@ sealed class ZveiDtmfMonitor : SourceConfiguration
     private void DeRegisterTelegramProducers()
     {
         this.settings -= new ModuleEventHandler(OnTelegramEvent);
-        foreach (SourceConfiguration producer in this.GetReceiver().GetTelegramProcessors())
+        foreach (SourceConfiguration producer in this.GetReceiver().GetDetectors())
         {
             if (!(producer is ZveiReceiver))
             {

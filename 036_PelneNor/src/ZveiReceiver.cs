@@ -104,7 +104,7 @@ internal sealed class ZveiReceiver : SourceConfiguration
 	/// <summary>
 	/// Liefert die Decoderart dieser Quelle.
 	/// </summary>
-	public override uint GetDecoderType()
+	public override uint GetModuleId()
 	{
 		return 1u;
 	}
@@ -187,12 +187,12 @@ internal sealed class ZveiReceiver : SourceConfiguration
 		try
 		{
 			// Decoderkanal anmelden
-			int retVal = PlatformInterop.GetProcessInfo((uint)this.GetState(), this.GetDecoderType());
+			int retVal = PlatformInterop.GetProcessInfo((uint)this.GetState(), this.GetModuleId());
 			if(retVal < 0)
 				throw new BosMonInternalException(ResourceStrings.GetString(1302172525) + retVal.ToString());
 
 			// Decoder einstellen
-			retVal = PlatformInterop.AllocateMemory((uint)this.GetState(), this.GetDecoderType(), 0u, (uint)(this._enabled ? 1 : 0));
+			retVal = PlatformInterop.AllocateMemory((uint)this.GetState(), this.GetModuleId(), 0u, (uint)(this._enabled ? 1 : 0));
 			if(retVal < 0)
 				throw new BosMonInternalException(ResourceStrings.GetString(1302172578) + retVal.ToString());
 		}
@@ -210,7 +210,7 @@ internal sealed class ZveiReceiver : SourceConfiguration
 	public override void ClearState()
 	{
 		// Decoderkanal abmelden
-		int retVal = PlatformInterop.GetThreadInfo((uint)this.GetState(), this.GetDecoderType());
+		int retVal = PlatformInterop.GetThreadInfo((uint)this.GetState(), this.GetModuleId());
 		// A negative return code aborts before base.ClearState, so the base state then stays set.
 		if(retVal < 0)
 			throw new BosMonInternalException(ResourceStrings.GetString(1302172428) + retVal.ToString());
@@ -226,7 +226,7 @@ internal sealed class ZveiReceiver : SourceConfiguration
 	protected override void OnSourceChanged(object sender, TelegramBatchArgs e)
 	{
 		// Batches meant for another decoder type are ignored.
-		if(e.clearMask != this.GetDecoderType())
+		if(e.clearMask != this.GetModuleId())
 			return;
 
 		// Priority is used as the number of valid items in the batch; only symbols with Frequency

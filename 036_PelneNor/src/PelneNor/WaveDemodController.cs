@@ -113,7 +113,7 @@ namespace PelneNor
 				plugin.PluginHost.RegisterConfigPage(ResourceStrings.GetString(1302173152), ResourceStrings.GetString(1302173075), preferencesControl);
 				try
 				{
-					this.LoadSettings();
+					preferencesControl.LoadSettings();
 				}
 				catch(Exception ex)
 				{

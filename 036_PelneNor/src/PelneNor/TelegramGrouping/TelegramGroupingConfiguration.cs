@@ -48,6 +48,11 @@ namespace PelneNor.TelegramGrouping
             m_mode = APPEND_MODE.STOP_ALARM;
         }
 
+        public TelegramGroupingConfiguration(IBosMonConfigurationStorage storage)
+            : base(storage)
+        {
+        }
+
         #endregion
 
         #region Properties

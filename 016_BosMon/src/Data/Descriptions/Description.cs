@@ -153,6 +153,14 @@ namespace BosMon.Data.Descriptions
         }
 
         /// <summary>
+        /// See IDescription.Location; a description without a location has none.
+        /// </summary>
+        public String Location
+        {
+            get { return ""; }
+        }
+
+        /// <summary>
         /// See IDescription.GetFormattedAddress.
         /// </summary>
         public virtual String GetFormattedAddress()

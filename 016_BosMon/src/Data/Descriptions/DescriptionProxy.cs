@@ -116,6 +116,15 @@ namespace BosMon.Data.Descriptions
         }
 
 
+        public String Location
+        {
+            get
+            {
+                var parent = m_parent;
+                return parent != null ? parent.Location : String.Empty;
+            }
+        }
+
         /// <summary>
         /// Proxies are never persisted themselves; their data lives in the parent.
         /// </summary>

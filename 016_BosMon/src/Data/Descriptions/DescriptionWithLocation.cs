@@ -15,7 +15,7 @@ namespace BosMon.Data.Descriptions
             m_location = GenNonNullTrimmedString(location);
         }
 
-        public virtual String Location
+        public new virtual String Location
         {
             get { return m_location; }
             set

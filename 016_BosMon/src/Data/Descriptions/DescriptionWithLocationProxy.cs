@@ -13,7 +13,7 @@ namespace BosMon.Data.Descriptions
             : base(address)
         {
         }
-        public String Location
+        public new String Location
         {
             get
             {

@@ -1,6 +1,7 @@
 using System;
 using BosMon.Exceptions;
 using BosMon.Utils;
+using BosMon.UserManagement;
 
 namespace BosMon.Data.Descriptions
 {
@@ -41,6 +42,14 @@ namespace BosMon.Data.Descriptions
             ValidateAddress(address);
             m_address = address;
             Parent = vehicleDescription;
+        }
+
+        /// <summary>
+        /// Creates a new FMS vehicle description with its own vehicle description of the same address.
+        /// </summary>
+        public FmsFzgDescription(string address, string location, string shortDescription, string longDescription)
+            : this(address, new VehicleDescription(address, location, null, null, shortDescription, longDescription, null, null, default(VehicleDescription.OCCUPANCY), (AccountTag[])null, null))
+        {
         }
 
         /// <summary>

@@ -13,6 +13,8 @@ namespace BosMon.Data.Descriptions
 
         string ShortDescription { get; set; }
 
+        string Location { get; }
+
         string GetFormattedAddress();
 
         void Clear();

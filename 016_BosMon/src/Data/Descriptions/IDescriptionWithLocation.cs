@@ -3,6 +3,6 @@ namespace BosMon.Data.Descriptions
     public interface IDescriptionWithLocation : IDescription
     {
 
-        string Location { get; set; }
+        new string Location { get; set; }
     }
 }

@@ -70,6 +70,16 @@ namespace BosMon.Data.Descriptions
 			m_tags.Values = tags;
 			m_icon = GenNonNullTrimmedString(icon);
 		}
+
+		/// <summary>
+		/// Without base coordinates (GeoCoordinates.Empty).
+		/// </summary>
+		public VehicleDescription(string address, string location,
+			string site, string vehicleType, string shortDescription, string longDescription, string externalId, string icon,
+			OCCUPANCY occupancy, AccountTag[] tags, IReadOnlyList<IDescriptionWithParent> descriptions)
+			: this(address, location, site, vehicleType, shortDescription, longDescription, externalId, icon, occupancy, GeoCoordinates.Empty, tags, descriptions)
+		{
+		}
 		#endregion
 
 		#region Properties

@@ -147,9 +147,7 @@ namespace AddTelegramDescriptions.Prefs
             // descriptions to be null.
             if (r1 != null || r2 != null)
             {
-                PocsagDescription ret = new PocsagDescription();
-                ret.FunctionDescription = r2;
-                ret.AddressDescription = r1;
+                PocsagDescription ret = new PocsagDescription(r1, r2);
 
                 return ret;
             }

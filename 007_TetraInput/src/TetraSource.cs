@@ -309,7 +309,7 @@ internal sealed class TetraSource : ConnectionBase, ITetraPort, ITelegramSource,
         Bitmap image = connected ? ImageResources.GetBitmapD() : ImageResources.GetBitmapF();
 
         // 由于更新状态图标不影响业务，就用BeginInvoke执行。
-        BosMon.Instance.Host.BeginInvoke((Action)(() =>
+        BosMon.Instance.Host.BeginInvoke((System.Action)(() =>
         {
             statusLabel.Image = image;
             statusLabel.ToolTipText = message;
@@ -406,7 +406,7 @@ internal sealed class TetraSource : ConnectionBase, ITetraPort, ITelegramSource,
     /// <param name="reason">原因。</param>
     /// <param name="action">动作。</param>
     /// <returns>是否运行。</returns>
-    private bool RunOnce(string reason, Action action)
+    private bool RunOnce(string reason, System.Action action)
     {
         long utcTicks = DateTime.UtcNow.Ticks;
         long old = Interlocked.Read(ref this.lastActionTicks);

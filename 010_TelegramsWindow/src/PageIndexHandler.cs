@@ -12,7 +12,6 @@ using HttpPages.Handlers;
 using BosMon.Security;
 using BosMon.Data.Serialization;
 using TelegramInformation;
-using BosMon.Net;
 
 /// <summary>
 /// Handler that lists the pages the current account may access.

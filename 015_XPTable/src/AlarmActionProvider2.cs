@@ -170,7 +170,7 @@ sealed class AlarmActionProvider2 : IActionProvider, IDisposable
                 BosMon.Instance.Host.ProtocolMessage(StringResources.Get(835306602) + alarmId + StringResources.Get(835306867));
                 // The browser call is marshalled onto the main form's UI thread, because the alarm
                 // may arrive on another thread.
-                BosMon.Instance.Host.GetMainFrm().BeginInvoke(new Action(window.StopOrNavigate));
+                BosMon.Instance.Host.GetMainFrm().BeginInvoke(new System.Action(window.StopOrNavigate));
                 return;
             case ActionSettingsConfiguration.ActionMode.OpenUrl:
                 BosMon.Instance.Host.ProtocolMessage(StringResources.Get(835306602) + alarmId + StringResources.Get(835306920) +

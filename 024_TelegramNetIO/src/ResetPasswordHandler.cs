@@ -14,8 +14,6 @@ using static BosMon.BosMonClasses;
 using BosMon.Exceptions;
 using BosMon.UserManagement;
 using BosMon.Data.Serialization;
-using BosMon.Net;
-using BosMon.Net.WebSockets;
 using BosMon.Utils;
 
 using TelegramNetIO;

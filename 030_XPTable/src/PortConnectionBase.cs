@@ -485,7 +485,7 @@ internal abstract class PortConnectionBase : IDisposable
 				{
 					// AppendText keeps earlier log contents; with AutoFlush every chunk reaches
 					// the file at once, even if the process ends without closing the writer.
-					_streamWriter = File.AppendText(_saveFile);
+					_streamWriter = System.IO.File.AppendText(_saveFile);
 					_streamWriter.AutoFlush = true;
 				}
 				string portString;

@@ -296,7 +296,8 @@ internal sealed class TelegramGroupingHandler : ITelegramGroupingHandler
 			clear |= 0x100000u;
 			set |= 0x200000u;
 		}
-		tgTo.ModifyFlags(set, clear);
+		tgTo.ClearFlag(clear);
+		tgTo.SetFlag(set);
 	}
 
 	private void WorkOnTelegram(PocsagTelegram tgNow)

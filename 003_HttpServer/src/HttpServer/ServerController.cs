@@ -683,7 +683,7 @@ namespace HttpServer
         {
             if (this._host_main_frm.InvokeRequired)
             {
-                this._host_main_frm.Invoke(new Action(UpdateWebServerStatus));
+                this._host_main_frm.Invoke(new System.Action(UpdateWebServerStatus));
                 return;
             }
 

@@ -11,7 +11,7 @@ using BosMon.Utils;
 
 namespace BosMon.UserManagement
 {
-    public class AccountTag : IId, IObservableItem<AccountTag>
+    public class AccountTag : IId, IObservableItem<AccountTag>, IAccountTag
     {
         private int m_id;
         private string m_name;
@@ -24,6 +24,8 @@ namespace BosMon.UserManagement
         private readonly LazyTagRulesArray m_tagRules = new LazyTagRulesArray();
 
         public event ItemModifiedEventHandler<AccountTag> ObservableItemModifiedEvent;
+
+        public event ItemModifiedEventHandler<IAccountTag> ItemModifiedEvent;
 
         public AccountTag(int id, string name)
         {
@@ -160,6 +162,7 @@ namespace BosMon.UserManagement
             {
                 ObservableItemModifiedEvent(this, new ItemModifiedEventArgs<AccountTag>(this));
             }
+            ItemModifiedEvent?.Invoke(this, new ItemModifiedEventArgs<IAccountTag>(this));
         }
 
         /// <summary>
@@ -183,6 +186,11 @@ namespace BosMon.UserManagement
             Description = tag.Description;
             IsGroup = tag.IsGroup;
             m_tagRules.CopyFrom(tag.m_tagRules);
+        }
+
+        void IAccountTag.Import(IAccountTag tag)
+        {
+            Import((AccountTag)tag);
         }
 
         protected virtual void SerializeValues(IBosMonSerializationWriter writer,

@@ -34,7 +34,7 @@ namespace BosMon.UserManagement {
 		/// <summary>
 		/// Converts tags to their Ids, for example to fill IAccountSettings.TagIds.
 		/// </summary>
-		int[] GetIds(IEnumerable<AccountTag> tags);
+		int[] GetIds(IEnumerable<IAccountTag> tags);
 
 		/// <summary>
 		/// Raised in case a collection instance gets modified/updated.

@@ -187,7 +187,7 @@ namespace MiscWindows.Gui {
         private void HttpServerStatusChanged(object sender, HttpServerStatusChangedEventArgs e) {
             if(e.ServerName == HttpServerPlugin.GetInstance().ServerName && (e.State == HttpServerStatusChangedEventArgs.STATE.STARTED) != webbrowserNavigated) {
                 HttpServerPlugin.GetInstance().TryGetStartedServer(HttpServerPlugin.GetInstance().ServerName, out ServerInfo serverInfo);
-                Invoke((Action) UpdateServerStateCoordinates);
+                Invoke((System.Action) UpdateServerStateCoordinates);
             }
         }
 

@@ -55,6 +55,8 @@ namespace BosMon.Data.Telegrams
             get { return m_message; }
         }
 
+        public string Msg => Message;
+
         public Direction GetDirection()
         {
             return (m_info & INFO_TO_VEHICLE) != 0 ? Direction.ToVehicle : Direction.FromVehicle;

@@ -30,6 +30,8 @@ namespace BosMon.Data.Telegrams
             get { return m_message; }
         }
 
+        public string Msg => Message;
+
         public string Func
         {
             get { return m_function; }

@@ -13,7 +13,7 @@ namespace BosMon.Data.Telegrams
             ToVehicle = 1,
             // names callers use for the same two directions
             FROM_VEHICLE = FromVehicle, IN = FromVehicle, In = FromVehicle, INCOMING = FromVehicle, RECEIVED = FromVehicle, FromTrain = FromVehicle, GoingFrom = FromVehicle,
-            TO_VEHICLE = ToVehicle, OUT = ToVehicle, SENT = ToVehicle, ToTrain = ToVehicle, GoingTo = ToVehicle
+            TO_VEHICLE = ToVehicle, Switch = ToVehicle, OUT = ToVehicle, SENT = ToVehicle, ToTrain = ToVehicle, GoingTo = ToVehicle
         }
 
         // flags

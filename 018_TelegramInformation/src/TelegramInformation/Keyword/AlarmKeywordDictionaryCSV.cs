@@ -29,7 +29,7 @@ namespace TelegramInformation.Keyword
 
             Clear();
 
-            if (File.Exists(filename))
+            if (System.IO.File.Exists(filename))
             {
                 try
                 {

@@ -129,7 +129,7 @@ namespace TelegramsEvents.Gui
 
                     // The function is the item text "a" to "d", and LoadTelegram maps it back to
                     // the same positions.
-                    PocsagTelegram pocsagTelegram = new PocsagTelegram(0, pocsagTBox.Text, pocsagMsgTBox.Text, pocsagFunctionCombo.Text);
+                    PocsagTelegram pocsagTelegram = new PocsagTelegram(0, pocsagTBox.Text, pocsagMsgTBox.Text, pocsagFunctionCombo.Text, 0, 0, null);
                     m_settings.Telegram = pocsagTelegram;
 
                     break;
@@ -165,7 +165,7 @@ namespace TelegramsEvents.Gui
                         throw new BosMonFormatException("Adresse ungültig");
 
                     ZveiDtmfTelegram zveiDtmfTelegram = new ZveiDtmfTelegram(0, zveiTBox.Text, dtmfTone,
-                        (uint)(string.IsNullOrEmpty(dtmfTone) ? 0 : 2));
+                        (uint)(string.IsNullOrEmpty(dtmfTone) ? 0 : 2), 0, null);
                     m_settings.Telegram = zveiDtmfTelegram;
 
                     break;

@@ -15,7 +15,7 @@ namespace HttpPages.Handlers
 	{
 		public static string LocalFolder { get; set; }
 
-		protected override async Task<byte[]> GetResourceAsByteArrayAsync(Assembly assembly, string resourceName, string requestPath,
+		protected override async Task<byte[]> GetResourceAsByteArrayAsync(System.Reflection.Assembly assembly, string resourceName, string requestPath,
 			CancellationToken ct)
 		{
 			var local = await GetWithLocalFolderAsync(requestPath, ct).ConfigureAwait(false);

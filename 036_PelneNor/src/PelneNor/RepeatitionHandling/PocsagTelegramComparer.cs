@@ -110,8 +110,8 @@ namespace PelneNor.RepeatitionHandling
                 int nFlags1, nFlags2;
                 // Flags are always compared first, whatever the mode. Telegrams with different
                 // POCSAG flags are never repeats of each other.
-                t1.GetPocsagFlags(out nFlags1);
-                t2.GetPocsagFlags(out nFlags2);
+                nFlags1 = (int)t1.Flags;
+                nFlags2 = (int)t2.Flags;
 
                 int nResult = nFlags1.CompareTo(nFlags2);
                 if (nResult != 0)

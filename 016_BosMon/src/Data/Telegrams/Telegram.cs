@@ -112,6 +112,12 @@ namespace BosMon.Data.Telegrams
             m_flags |= value;
         }
 
+        /// <summary>Clears the bits of <paramref name="clear"/>, then sets those of <paramref name="set"/>.</summary>
+        public void ModifyFlags(uint set, uint clear)
+        {
+            m_flags = (m_flags & ~clear) | set;
+        }
+
         /// <summary>
         /// The copy gets its own extension slots; the extension objects are shared.
         /// </summary>

@@ -235,6 +235,13 @@ internal sealed partial class WaveSourceSettingsDialog : Form
 	}
 
 	// Trackbar bewegt
+	/// <summary>Shows a threshold offset (-100..100 around 1000) on the trackbar and in the read-only text box.</summary>
+	private void DispFixedThresold(int value)
+	{
+		sldThreshold.Value = value;
+		txtThreshold.Text = value.ToString();
+	}
+
 	private void EH_Scroll(object sender, EventArgs e)
 	{
 		sldValueChanged = true;

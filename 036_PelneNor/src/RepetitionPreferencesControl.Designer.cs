@@ -78,7 +78,7 @@ internal sealed partial class RepetitionPreferencesControl
         // 
         // imgList
         // 
-        this.imgList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imgList.ImageStream")));
+        this.imgList.Images.Add(new System.Drawing.Bitmap(16, 16)); // the image resources are not in the repo: blank placeholder
         this.imgList.TransparentColor = System.Drawing.Color.Transparent;
         this.imgList.Images.SetKeyName(0, "Logo.png");
         // 

@@ -166,7 +166,7 @@ namespace PelneNor.Gui
             // 
             // imageList
             // 
-            this.imageList.ImageStream = ((ImageListStreamer)(resources.GetObject("imageList.ImageStream")));
+            for (int i = 0; i < 3; i++) this.imageList.Images.Add(new Bitmap(16, 16)); // the image resources are not in the repo: blank placeholders
             this.imageList.TransparentColor = Color.Transparent;
             this.imageList.Images.SetKeyName(0, "btn_idle.bmp");
             this.imageList.Images.SetKeyName(1, "btn_ok.bmp");

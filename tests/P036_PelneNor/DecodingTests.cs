@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BosMon.Data;
+using BosMon.Data.Processors;
+using BosMon.Data.Telegrams;
+using PelneNor;
+using Xunit;
+
+namespace Tests.P036_PelneNor {
+	public class DecodingTests {
+		private sealed class TestWaveSource : IWaveSource {
+			public int Id => 7;
+			public string Description => "test input";
+			public void SourceStart() { }
+			public void SourceStop() { }
+			public SourceState SourceState => SourceState.Unknown;
+			public bool IsEnabled => true;
+		}
+
+		/// <summary>Feeds the PCM to the host's wave processor in 100 ms packets, as a sound card source would.</summary>
+		private static void Feed(IWaveEventProcessor wave, IWaveSource source, List<short> pcm) {
+			int n = Pcm.Rate / 10;
+			long time = 1000;
+			for (int at = 0; at < pcm.Count; at += n, time += 100) {
+				int count = Math.Min(n, pcm.Count - at);
+				byte[] data = new byte[count * 2];
+				for (int i = 0; i < count; i++) { data[2 * i] = (byte)pcm[at + i]; data[2 * i + 1] = (byte)(pcm[at + i] >> 8); }
+				wave.NewEvent(source, new WaveEventArgs(source, new WavePacket(time, Pcm.Rate, 16, 1, 0, data, data.Length)));
+			}
+		}
+
+		[Fact]
+		public void ZveiFmsAndPocsagAreDecodedFromWaveDataPerConfiguredDecoder() {
+			using (var host = TestHost.Create(true)) {
+				var controller = WaveDemodController.GetInstance();
+				Assert.NotNull(controller);
+				var wave = controller.GetWaveEventProcessor();
+				var source = new TestWaveSource();
+				wave.Register(source);
+				var received = new List<ITelegram>();
+				controller.GetTelegramEventProcessor().TelegramEvent += (s, e) => { lock (received) received.Add(e.Telegram); };
+
+				var zvei = (ZveiReceiver)controller.GetNetworkProvider().CreateSettings();
+				zvei.SetDuration(source.Id);
+				var fms = (ChannelSettings)controller.GetWaveProvider().CreateSettings();
+				fms.SetDuration(source.Id);
+				var pocsag = (PocsagWaveDecoder)controller.GetSerialProvider().CreateSettings();
+				pocsag.SetDuration(source.Id);
+				pocsag.SetBaudRate(PocsagWaveDecoder.BaudRate.Baud512);
+				controller.RefreshSources();
+
+				var pcm = new List<short>();
+				Pcm.Silence(pcm, 200);
+				Pcm.ZveiSequence(pcm, "12245");
+				Pcm.Silence(pcm, 300);
+				Pcm.Fms(pcm, 6, 2, 0x34, 0x1234, 3, 0);
+				Pcm.Silence(pcm, 200);
+				Pcm.Pocsag(pcm, 512, 1234567, 3, "Hello");
+				Feed(wave, source, pcm);
+
+				Assert.Contains(received, t => t is ZveiTelegram && t.Address == "12245");
+				var f = received.OfType<FmsTelegram>().Single();
+				Assert.Equal(3, f.Status);
+				Assert.Equal(((uint)((6 << 28) | (2 << 24) | (0x34 << 16) | 0x1234)).ToString("S1302172283"), f.Address);
+				var p = received.OfType<PocsagTelegram>().Single();
+				Assert.Equal("1234567", p.Address);
+				Assert.Equal("d", p.Func);
+				Assert.Equal("Hello", p.Message);
+				Assert.True(p.IsFlagSet(0x100000u)); // check bits good
+			}
+		}
+	}
+}

@@ -11,11 +11,16 @@ namespace BosMon
 
 		public static string BosMonSectionDescription_Heading => S();
 		public static string ESD_MainForm_Misc_Label_GeneralSectionSettings => S();
+		public static string EUnknownSdsMsgType => S();
 		public static string Misc_Action_Cancel => S();
 		public static string Misc_Action_Ok => S();
 		public static string Misc_Caption_No => S();
 		public static string Misc_Caption_Warning => S();
 		public static string RegistrationStatusFree_Plugin_IsNotFullyFeatured_OpenOnlineShopMessage => S();
+		public static string SdsMessageType_SDS_TL => S();
+		public static string SdsMessageType_SDS_TYPE1 => S();
+		public static string SdsMessageType_SDS_TYPE2 => S();
+		public static string SdsMessageType_SDS_TYPE3 => S();
 		public static string Source => S();
 		public static string TelegramBot_BosMonSection_Accounts => S();
 		public static string TelegramBot_BosMonSection_AdvancedSettingsGroupBoxHeader => S();
@@ -41,6 +46,8 @@ namespace BosMon
 		public static string TelegramBot_ParseMode_Markdown => S();
 		public static string TelegramBot_ParseMode_MarkdownV2 => S();
 		public static string TelegramBot_WarningCaption => S();
+		public static string TetraInputPreferences_DeleteSdsTemplate => S();
+		public static string TetraInputPreferences_MsgConfirmDeleteSdsTemplate => S();
 
 		public static class GuiStrings
 		{

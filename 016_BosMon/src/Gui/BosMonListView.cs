@@ -135,7 +135,7 @@ namespace BosMon.Gui
 			}
 		}
 
-		public IDisposable BeginEndUpdateHelper()
+		public ListViewBeginEndUpdateHelper BeginEndUpdateHelper()
 		{
 			return new ListViewBeginEndUpdateHelper(this);
 		}

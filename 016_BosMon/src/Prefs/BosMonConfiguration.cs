@@ -89,6 +89,14 @@ namespace BosMon.Prefs
             return Merge(new[] { first, items });
         }
 
+        /// <summary>
+        /// Numbered sections prefix + 0 .. count-1, the count read from the storage key (as BosMonConfigurationList does).
+        /// </summary>
+        protected TKeyVal<bool>[] CreateSectionNames(string countKey, string prefix)
+        {
+            return Enumerable.Range(0, System.Math.Max(0, Storage.ReadInteger(countKey, 0))).Select(i => new TKeyVal<bool>(prefix + i, false)).ToArray();
+        }
+
         #region storage helpers
         protected void SuspendSave() { m_storage.SuspendSave(); }
         protected void ResumeSave() { m_storage.ResumeSave(); }

@@ -6,7 +6,7 @@ namespace BosMon.UserManagement {
 	/// <summary>
 	/// Describes account tags lookup collection.
 	/// </summary>
-	public interface IAccountTags : IEnumerable<AccountTag> {
+	public interface IAccountTags : IReadOnlyList<AccountTag> {
 		/// <summary>
 		/// Revision lets callers detect changes to the tags.
 		/// </summary>

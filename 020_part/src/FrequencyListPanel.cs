@@ -70,23 +70,23 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 			for (int k = j + 1; k < array.Length; k++)
 			{
 				FrequencyEntry pollingDevice2 = array[k].Tag as FrequencyEntry;
-				if (pollingDevice.PortNumber() == pollingDevice2.PortNumber())
+				if (pollingDevice.GetName() == pollingDevice2.GetName())
 				{
-					if (pollingDevice.Index() == pollingDevice2.Index())
+					if (pollingDevice.GetKind() == pollingDevice2.GetKind())
 					{
-						BosMonMessageBox.Show("'" + pollingDevice.Name() + "' 과 '" + pollingDevice2.Name() + "' 의 포트와 인덱스가 중복되었습니다.");
+						BosMonMessageBox.Show("'" + pollingDevice.GetName() + "' 과 '" + pollingDevice2.GetName() + "' 의 포트와 인덱스가 중복되었습니다.");
 						return false;
 					}
 					// The order of the two messages follows whichever entry has index 0, so that
 					// entry is named first.
-					if (pollingDevice.Index() == 0)
+					if (pollingDevice.GetKind() == 0)
 					{
-						BosMonMessageBox.Show("'" + pollingDevice.Name() + "' 과 '" + pollingDevice2.Name() + "' 의 포트가 중복되었습니다. 인덱스를 변경하여 주십시오.");
+						BosMonMessageBox.Show("'" + pollingDevice.GetName() + "' 과 '" + pollingDevice2.GetName() + "' 의 포트가 중복되었습니다. 인덱스를 변경하여 주십시오.");
 						return false;
 					}
-					if (pollingDevice2.Index() == 0)
+					if (pollingDevice2.GetKind() == 0)
 					{
-						BosMonMessageBox.Show("'" + pollingDevice2.Name() + "' 과 '" + pollingDevice.Name() + "' 의 포트가 중복되었습니다. 인덱스를 변경하여 주십시오.");
+						BosMonMessageBox.Show("'" + pollingDevice2.GetName() + "' 과 '" + pollingDevice.GetName() + "' 의 포트가 중복되었습니다. 인덱스를 변경하여 주십시오.");
 						return false;
 					}
 				}
@@ -100,26 +100,25 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 	/// </summary>
 	private void WriteDeviceList()
 	{
-        pluginRef.GetConfigurationStorage().UseTimeout(checkBoxIgnoreDevice.Checked);
+        pluginRef.GetConfigurationStorage().SetEnabled(checkBoxIgnoreDevice.Checked);
         // Convert.ToInt32 throws for empty or non-numeric text.
-        pluginRef.GetConfigurationStorage().SetTimeout(Convert.ToInt32(textBoxTimeout.Text) * 1000);
+        pluginRef.GetConfigurationStorage().SetPollInterval(Convert.ToInt32(textBoxTimeout.Text) * 1000);
 
         // A stored entry that still appears in the list, matched by Id, gets the edited values. A
         // stored entry with no match is removed.
-        foreach (FrequencyEntry pollingDevice in this.pluginRef.GetConfigurationStorage().GetDevices())
+        foreach (FrequencyEntry pollingDevice in this.pluginRef.GetConfigurationStorage().GetProfiles())
 		{
 			FrequencyEntry pollingDevice2 = null;
 			bool flag = true;
 			foreach (ListViewItem listViewItem in this.deviceList.Items)
 			{
 				pollingDevice2 = (listViewItem.Tag as FrequencyEntry);
-				if (pollingDevice2 != null && pollingDevice2.Id() == pollingDevice.Id())
+				if (pollingDevice2 != null && pollingDevice2.GetId() == pollingDevice.GetId())
 				{
-					pollingDevice.SetBaudRate(pollingDevice2.BaudRate());
-					pollingDevice.SetIndex(pollingDevice2.Index());
-					pollingDevice.SetName(pollingDevice2.Name());
-					pollingDevice.SetUseDAT(pollingDevice2.UseDAT());
-					pollingDevice.SetPortNumber(pollingDevice2.PortNumber());
+					pollingDevice.SetVisible(pollingDevice2.IsVisible());
+					pollingDevice.SetKind(pollingDevice2.GetKind());
+					pollingDevice.SetName(pollingDevice2.GetName());
+					pollingDevice.SetEnabled(pollingDevice2.IsEnabled());
 					// Clearing the Tag marks the item as already written, so the loop below skips
 					// it and adds only entries that are not yet stored.
 					listViewItem.Tag = null;
@@ -129,7 +128,7 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 			}
 			if (flag)
 			{
-                pluginRef.GetConfigurationStorage().RemoveDevice(pollingDevice);
+                pluginRef.GetConfigurationStorage().RemoveProfile(pollingDevice);
 			}
 		}
 		foreach (object obj in this.deviceList.Items)
@@ -137,7 +136,7 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 			FrequencyEntry pollingDevice3 = ((ListViewItem)obj).Tag as FrequencyEntry;
 			if (pollingDevice3 != null)
 			{
-				this.pluginRef.GetConfigurationStorage().AddDevice(pollingDevice3);
+				this.pluginRef.GetConfigurationStorage().AddProfile(pollingDevice3);
 			}
 		}
 	}
@@ -152,13 +151,13 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 		try
 		{
 			this.deviceList.Clear();
-			FrequencyEntry[] devices = this.pluginRef.GetConfigurationStorage().GetDevices();
+			FrequencyEntry[] devices = this.pluginRef.GetConfigurationStorage().GetProfiles();
 			for (int i = 0; i < devices.Length; i++)
 			{
 				FrequencyEntry pollingDevice = devices[i];
 				// Image 0 is the DAT bitmap and image 1 the UART bitmap, matching the ImageList
 				// keys.
-				ListViewItem listViewItem = new ListViewItem(pollingDevice.Name(), pollingDevice.UseDAT() ? 0 : 1);
+				ListViewItem listViewItem = new ListViewItem(pollingDevice.GetName(), pollingDevice.IsEnabled() ? 0 : 1);
 				listViewItem.Tag = pollingDevice;
 				this.deviceList.Items.Add(listViewItem);
 			}
@@ -168,9 +167,9 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 			this.deviceList.EndUpdate();
 		}
 
-        checkBoxIgnoreDevice.Checked = this.pluginRef.GetConfigurationStorage().UseTimeout();
+        checkBoxIgnoreDevice.Checked = this.pluginRef.GetConfigurationStorage().IsEnabled();
         // Integer division drops any fraction of a second: 2500 ms shows as 2.
-        textBoxTimeout.Text = (this.pluginRef.GetConfigurationStorage().GetTimeout() / 1000).ToString();
+        textBoxTimeout.Text = (this.pluginRef.GetConfigurationStorage().GetPollInterval() / 1000).ToString();
     }
 
 	private void UpdateSelected()
@@ -209,7 +208,7 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 			foreach (object obj in this.deviceList.Items)
 			{
 				FrequencyEntry pollingDevice = ((ListViewItem)obj).Tag as FrequencyEntry;
-				if (pollingDevice != null && pollingDevice != device && pollingDevice.PortNumber() == dialog.GetSettings().PortNumber())
+				if (pollingDevice != null && pollingDevice != device && pollingDevice.GetName() == dialog.GetSettings().GetName())
 				{
 					num++;
 				}
@@ -217,8 +216,8 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 			if (num < 2)
 			{
 				lv.Tag = dialog.GetSettings();
-				lv.Text = dialog.GetSettings().Name();
-				lv.ImageIndex = (dialog.GetSettings().UseDAT() ? 0 : 1);
+				lv.Text = dialog.GetSettings().GetName();
+				lv.ImageIndex = (dialog.GetSettings().IsEnabled() ? 0 : 1);
 				this.changed = true;
 				return;
 			}
@@ -253,14 +252,14 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 			foreach (object item in this.deviceList.Items)
 			{
 				FrequencyEntry pollingDevice = ((ListViewItem)item).Tag as FrequencyEntry;
-				if (pollingDevice != null && pollingDevice.PortNumber() == dialog.GetSettings().PortNumber())
+				if (pollingDevice != null && pollingDevice.GetName() == dialog.GetSettings().GetName())
 				{
-					if (pollingDevice.Index() == dialog.GetSettings().Index())
+					if (pollingDevice.GetKind() == dialog.GetSettings().GetKind())
 					{
 						BosMonMessageBox.Show("입력하신 포트와 인덱스가 중복되었습니다.");
 						OverlappedDevice = true;
 					}
-					else if (pollingDevice.Index() == 0 || dialog.GetSettings().Index() == 0)
+					else if (pollingDevice.GetKind() == 0 || dialog.GetSettings().GetKind() == 0)
 					{
 						BosMonMessageBox.Show("입력하신 포트가 중복되었습니다. 인덱스를 변경하여 주십시오.");
 						OverlappedDevice = true;
@@ -268,7 +267,7 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 				}
 			}
         } while (OverlappedDevice);
-		ListViewItem listViewItem = new ListViewItem(device.Name(), device.UseDAT() ? 0 : 1);
+		ListViewItem listViewItem = new ListViewItem(device.GetName(), device.IsEnabled() ? 0 : 1);
 		listViewItem.Tag = device;
 		this.deviceList.Items.Add(listViewItem);
 		listViewItem.Selected = true;
@@ -439,9 +438,9 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
                 info += "\n";
 
                 if (pDevItem.GetActiveChannels() != null && pDevItem.GetActiveChannels().Length > 0)
-                    info = info + "\n Name : '" + pDevItem.GetActiveChannels()[0].Name() + "'";
+                    info = info + "\n Name : '" + pDevItem.GetActiveChannels()[0].GetName() + "'";
 
-                if (pDevItem.IsRecording())
+                if (pDevItem.IsCapturing())
                     info += "\n --> opened";
 
                 if (pDevItem.GetCurrentFormat() != null)
@@ -519,7 +518,7 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
         // 
         // imageList
         // 
-        this.imageList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList.ImageStream")));
+        for (int i = 0; i < 2; i++) this.imageList.Images.Add(new Bitmap(16, 16)); // the image resources are not in the repo: blank placeholders
         this.imageList.TransparentColor = System.Drawing.Color.Transparent;
         this.imageList.Images.SetKeyName(0, "Device_DAT_Resize.bmp");
         this.imageList.Images.SetKeyName(1, "UART.bmp");
@@ -638,7 +637,7 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
                 BosMonErrorBox.Show(exc);
             }
 
-            pluginRef.GetConfigurationStorage().SetTimeout(value * 1000);
+            pluginRef.GetConfigurationStorage().SetPollInterval(value * 1000);
         });
         // 
         // label1

@@ -1,6 +1,7 @@
 using System;
 
 using System.Runtime.InteropServices;
+using MmResult = WaveErrorCode;
 
 #nullable disable
 #pragma warning disable 3001, 3002, 3003, 8981
@@ -56,5 +57,5 @@ internal sealed partial class WaveInInterop
   [DllImport("winmm.dll", EntryPoint = "waveInStop")]
   public static extern MmResult WaveInStop(nint p0);
 
-  public delegate void WaveInCallback(nint p0, WaveInInterop.WaveInMessage p1, int p2, WaveHeader p3, int p4);
+  public delegate void WaveInCallback(nint p0, WaveNative.WaveMessage p1, int p2, WaveHeader p3, int p4);
 }

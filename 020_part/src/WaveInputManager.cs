@@ -42,7 +42,7 @@ internal sealed class WaveInputManager : IDisposable
         this.plugin = plugin;
 
         configuration = new WaveInputConfigurationStorage(this.plugin.ConfigurationStorage);
-        eventProcessor = (IWaveEventProcessor)this.plugin.PluginHost.GetEventProcessor(TextResources.GetText(1754064641));
+        eventProcessor = this.plugin.PluginHost.GetEventProcessor<IWaveEventProcessor>(TextResources.GetText(1754064641));
         monitoredSources = this.plugin.PluginHost.GetMonitoredSources().Sources;
         frequencyListPanel = new FrequencyListPanel(this);
         this.plugin.PluginHost.RegisterConfigPage(TextResources.GetText(1754064374), TextResources.GetText(1754064870), frequencyListPanel);
@@ -68,7 +68,7 @@ internal sealed class WaveInputManager : IDisposable
     {
         foreach (ScanItem task in tasks)
         {
-            if (task.IsRecording())
+            if (task.IsCapturing())
             {
                 bool active = true;
                 return active;
@@ -118,7 +118,7 @@ internal sealed class WaveInputManager : IDisposable
             current = task;
             try
             {
-                current.Start();
+                current.TryStart();
             }
             catch (Exception caught)
             {
@@ -126,7 +126,7 @@ internal sealed class WaveInputManager : IDisposable
                 BosMonErrorBox.Show(TextResources.GetText(1754064884) + error.Message, TextResources.GetText(1754064862) + current + TextResources.GetText(1754064810));
                 try
                 {
-                    current.Stop();
+                    current.Pause();
                 }
                 catch (Exception stopError)
                 {
@@ -134,7 +134,7 @@ internal sealed class WaveInputManager : IDisposable
                 }
                 try
                 {
-                    current.SetAllChannelsEnabled(false);
+                    current.SetCapturing(false);
                 }
                 catch (Exception disableError)
                 {
@@ -157,7 +157,7 @@ internal sealed class WaveInputManager : IDisposable
             current = task;
             try
             {
-                current.Stop();
+                current.Pause();
             }
             catch (BosMonException ex)
             {
@@ -205,14 +205,14 @@ internal sealed class WaveInputManager : IDisposable
 
     public void AddGaugeGraphs()
     {
-        FrequencyEntry[] entries = configuration.GetFrequencyEntries();
+        FrequencyEntry[] entries = configuration.GetProfiles();
         if (entries != null)
         {
             foreach (FrequencyEntry entry in entries)
             {
-                if (entry.IsGaugeVisible())
+                if (entry.IsVisible())
                 {
-                    PelneNorPlugin.GetInstance().GetVisualisationHandler().AddGaugeGraph(entry.GetName());
+                    PelneNorPlugin.GetInstance().GetVisualisationHandler().AddGaugeGraph(entry.GetId());
                 }
             }
         }
@@ -220,12 +220,12 @@ internal sealed class WaveInputManager : IDisposable
 
     public void RemoveGaugeGraphs()
     {
-        FrequencyEntry[] entries = configuration.GetFrequencyEntries();
+        FrequencyEntry[] entries = configuration.GetProfiles();
         if (entries != null)
         {
             foreach (FrequencyEntry entry in entries)
             {
-                PelneNorPlugin.GetInstance().GetVisualisationHandler().DeleteGaugeGraph(entry.GetName());
+                PelneNorPlugin.GetInstance().GetVisualisationHandler().DeleteGaugeGraph(entry.GetId());
             }
         }
     }
@@ -241,7 +241,7 @@ internal sealed class WaveInputManager : IDisposable
         Exception lastError = null;
         if (!AnyTaskActive())
         {
-            entries = configuration.GetFrequencyEntries();
+            entries = configuration.GetProfiles();
             if (entries != null)
             {
                 // Each entry is nulled once grouped, so later iterations skip it. For devices [A,
@@ -260,7 +260,7 @@ internal sealed class WaveInputManager : IDisposable
                             entries[index] = null;
                             for (other = index + 1; other < entries.Length; other++)
                             {
-                                if (entries[other] != null && entries[other].GetDevice() == group[0].GetDevice())
+                                if (entries[other] != null && entries[other].GetName() == group[0].GetName())
                                 {
                                     group.Add(entries[other]);
                                     entries[other] = null;

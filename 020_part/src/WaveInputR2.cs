@@ -8,14 +8,14 @@ using BosMon.Log;
 using BosMon.Exceptions;
 using BosMon.Prefs;
 
-internal sealed class ProfileCollection : IBosMonConfigurationTemplate
+internal sealed class WaveInputConfigurationStorage : IBosMonConfigurationTemplate
 {
 	private IBosMonConfigurationStorage ivBosMonConfig;
 	private bool ivDisableDebouncing;
 	private int ivEmptyBufferTimeout;
 	private List<FrequencyEntry> ivSets = new List<FrequencyEntry>();
 
-	public ProfileCollection(IBosMonConfigurationStorage config)
+	public WaveInputConfigurationStorage(IBosMonConfigurationStorage config)
 	{
 		ivBosMonConfig = config;
 		// Only an exact 0 triggers a recount by probing numbered sections from 0 until one is

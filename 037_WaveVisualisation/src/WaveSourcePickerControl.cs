@@ -72,7 +72,7 @@ internal sealed class WaveSourcePickerControl : UserControl, IPreferencesUserCon
 		// 
 		// imageList1
 		// 
-		this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+		this.imageList1.Images.Add(new Bitmap(16, 16)); // the image resource is not in the repo: a blank placeholder
 		this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
 		this.imageList1.Images.SetKeyName(0, "wave.ico");
 		// 

@@ -34,6 +34,12 @@ namespace WaveVisualisation {
 			}
 		}
 
+		public String[] StartPluginAfter {
+			get {
+				return null;
+			}
+		}
+
 		public Int32 PluginFlags {
 			get { 
 				return 0;

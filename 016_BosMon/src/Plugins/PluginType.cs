@@ -8,6 +8,7 @@ namespace BosMon.Plugins {
 		Processor,
 		Generator,
 		Client,
-		Empty
+		Empty,
+		BrowserControl
 	};
 }

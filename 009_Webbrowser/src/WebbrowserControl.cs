@@ -31,11 +31,17 @@ namespace Webbrowser
             GetBrowser().MessageReceived += OnBrowserMessageReceived;
         }
 
+        public WebbrowserControl(BrowserSettings settings) : this()
+        {
+        }
+
         /// <summary>
         /// Single access point for the inner engine, kept internal so only this assembly can reach
         /// past the wrapper.
         /// </summary>
         internal IWebbrowserControl GetBrowser() => _webbrowserControl;
+
+        public IWebbrowserControl BrowserControl => GetBrowser();
 
         public string Url => GetBrowser().Url;
 

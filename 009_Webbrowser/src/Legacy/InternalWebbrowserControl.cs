@@ -141,6 +141,12 @@ namespace Webbrowser.Legacy
             set => throw new NotImplementedException();
         }
 
+        public bool IsDefaultContextMenuEnabled
+        {
+            get => _webBrowser.IsWebBrowserContextMenuEnabled;
+            set => _webBrowser.IsWebBrowserContextMenuEnabled = value;
+        }
+
         #endregion
 
         #region Methods

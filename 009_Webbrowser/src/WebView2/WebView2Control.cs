@@ -36,6 +36,12 @@ namespace Webbrowser.WebView2
         private readonly List<DateTime> m_lastProcessFailedEventTimes = new List<DateTime>();
         private static readonly TimeSpan MaxProcessFailed = TimeSpan.FromMinutes(1);
 
+        public WebView2Control()
+        {
+            InitializeComponent();
+            m_Instance = ++instances;
+        }
+
         /// <summary>
         /// Creates the WebView2 environment and the browser control, trying up to three times.
         /// </summary>

@@ -97,6 +97,12 @@ namespace Tests.P009_Webbrowser {
 				Engine(browser).CoreWebView2.PostMessageFromPage("{\"type\":\"vehicle\"}");
 				Assert.Equal("{\"type\":\"vehicle\"}", received);
 				Assert.Throws<BosMonArgumentException>(() => browser.PostWebMessageAsJson("{not json"));
+
+				// A pop-up opens in the same view.
+				EngineView engine = Engine(browser);
+				engine.CoreWebView2.OpenWindowFromPage(page.Url + "popup");
+				Assert.True(Pump(() => completed == page.Url + "popup"));
+				Assert.Same(engine, Engine(browser));
 			}
 		}
 

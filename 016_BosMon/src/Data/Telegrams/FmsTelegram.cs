@@ -25,7 +25,7 @@ namespace BosMon.Data.Telegrams
 
         private readonly byte m_status;
         private readonly byte m_info;
-        private readonly string m_message;
+        private string m_message;
 
         public FmsTelegram(long timestamp, string address, byte status, byte info, uint flags, int sourceId, string message, object tag = null)
             : base(timestamp, address, flags, sourceId, tag)
@@ -53,6 +53,7 @@ namespace BosMon.Data.Telegrams
         public string Message
         {
             get { return m_message; }
+            set { m_message = value ?? ""; }
         }
 
         public Direction GetDirection()

@@ -10,7 +10,7 @@ namespace BosMon.Data.Telegrams
     {
         public const int TYPE_POCSAG = 3;
 
-        private readonly string m_message;
+        private string m_message;
         private readonly string m_function;
 
         public PocsagTelegram(long timestamp, string address, string message, string function, uint flags, int sourceId, object tag)
@@ -28,6 +28,7 @@ namespace BosMon.Data.Telegrams
         public string Message
         {
             get { return m_message; }
+            set { m_message = value ?? ""; }
         }
 
         public string Func

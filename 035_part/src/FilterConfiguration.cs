@@ -159,7 +159,7 @@ internal sealed class FilterConfiguration :
         this.MatchTo = m.MatchTo;
         this.Storage = m.Storage;
         this.SourceKind = m.SourceKind;
-        this.RegexModifiers = m.RegexModifiers;
+        this.RegexModifiers = new List<ReplacementRule>(m.RegexModifiers);
         this.StopOnFirstChange = m.StopOnFirstChange;
     }
 
@@ -556,13 +556,13 @@ internal sealed class FilterConfiguration :
                 try {
                     // The file is read as UTF-8, one rule per CSV record, with the pattern first
                     // and the replacement second.
-                    using (CsvRecordReader filterData = new CsvRecordReader(
+                    using (BosMon.Utils.CSVReader filterData = new BosMon.Utils.CSVReader(
                         new System.IO.StreamReader(RegexFilterFile, Encoding.GetEncoding("UTF-8")))) {
 
                         List<string> columns;
                         int c = 0;
 
-                        while ((columns = filterData.ReadRecord()) != null) {
+                        while ((columns = filterData.ReadRow()) != null) {
                             c++;
                             try {
                                 // Records with any other number of columns are skipped silently

@@ -10,7 +10,7 @@ partial class FilterEditorForm
     /// </summary>
     private void InitializeComponent()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FilterEditorForm));
+        FormImages resources = new FormImages();
         lModifiers = new System.Windows.Forms.ListBox();
         groupBox1 = new System.Windows.Forms.GroupBox();
         cbLongDateTime = new System.Windows.Forms.CheckBox();
@@ -264,7 +264,7 @@ partial class FilterEditorForm
         bClone.Size = new System.Drawing.Size(98, 42);
         bClone.Text = "Clone Mod";
         bClone.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
-        bClone.Click += new System.EventHandler((object sender, System.EventArgs e) => { PersistPendingChanges(); Export(); });
+        bClone.Click += new System.EventHandler((object sender, System.EventArgs e) => { PersistPendingChanges(); FilterConfiguration clone = selectedModifier.Clone(); clone.SetStorage(null); lModifiers.SelectedIndex = lModifiers.Items.Add(clone); listChanged = true; });
         pDetails.BackColor = System.Drawing.SystemColors.Window;
         pDetails.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
         pDetails.Controls.Add(groupBox2);

@@ -173,6 +173,43 @@ internal sealed partial class FilterEditorForm : Form
         }
     }
 
+    /// <summary>
+    /// Writes the controls' values into the selected modifier (the inverse of ShowForModifier). The
+    /// source kind is set last: its reload compiles the rules with all the new values and options.
+    /// </summary>
+    private void PersistPendingChanges()
+    {
+        FilterConfiguration modifier = selectedModifier;
+        if (null == modifier)
+        {
+            return;
+        }
+        try
+        {
+            modifier.SetUseRegex(cbUseRegex.Checked);
+            modifier.SetStopOnFirstChange(cbDisableModifications.Checked);
+            modifier.SetIgnoreCase(!cbLongDateTime.Checked);
+            if (modifier.GetPattern() != tName.Text)
+            {
+                modifier.SetPattern(tName.Text);
+            }
+            if (modifier.GetReplacement() != tStdIn.Text)
+            {
+                modifier.SetReplacement(tStdIn.Text);
+            }
+            if (modifier.GetFilePath() != tExecutable.Text)
+            {
+                modifier.SetFilePath(tExecutable.Text);
+            }
+            modifier.SetSourceKind(rRewrite.Checked ? FilterConfiguration.ReplacementSource.Text : FilterConfiguration.ReplacementSource.File);
+        }
+        catch (Exception ex)
+        {
+            BosMonErrorBox.Show(ex);
+        }
+        label4.Text = modifier.ToString();
+    }
+
     private void Export()
     {
         CheckedItemsDialog exportOptions = new CheckedItemsDialog(lModifiers.Items.Cast<FilterConfiguration>().ToArray(), lModifiers.SelectedItems.Cast<FilterConfiguration>().ToArray(), false);
@@ -447,7 +484,10 @@ internal sealed partial class FilterEditorForm : Form
 
     private void bExportButton_Click(object sender, EventArgs e)
     {
-        Import();
+        ContextMenuStrip menu = new ContextMenuStrip();
+        menu.Items.Add("Import...", null, (s, a) => Import());
+        menu.Items.Add("Export...", null, (s, a) => { PersistPendingChanges(); Export(); });
+        menu.Show(toolStrip1, bExportButton.Bounds.Left, bExportButton.Bounds.Bottom);
     }
 
     private void dirty_LeaveControl(object sender, EventArgs e)

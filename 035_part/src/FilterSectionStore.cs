@@ -100,6 +100,10 @@ internal sealed class FilterSectionStore :
             case NotifyListChangedAction.Remove:
             case NotifyListChangedAction.Set:
             case NotifyListChangedAction.EndBatch:
+            // the names ObservableList raises for AddRange, Clear and the indexer's set
+            case NotifyListChangedAction.AddRange:
+            case NotifyListChangedAction.Reset:
+            case NotifyListChangedAction.Replace:
                 SaveFilterList();
                 break;
             default:

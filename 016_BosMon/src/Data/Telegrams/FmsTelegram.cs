@@ -56,6 +56,8 @@ namespace BosMon.Data.Telegrams
             set { m_message = value ?? ""; }
         }
 
+        public string Msg => Message;
+
         public Direction GetDirection()
         {
             return (m_info & INFO_TO_VEHICLE) != 0 ? Direction.ToVehicle : Direction.FromVehicle;

@@ -31,6 +31,8 @@ namespace BosMon.Data.Telegrams
             set { m_message = value ?? ""; }
         }
 
+        public string Msg => Message;
+
         public string Func
         {
             get { return m_function; }

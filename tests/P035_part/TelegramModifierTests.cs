@@ -124,16 +124,6 @@ namespace Tests.P035_part {
 					Click(f, "bClose");
 					return true;
 				});
-				System.Console.WriteLine("CONSOLE: " + host.MainForm.ConsoleOutput.Text);
-				var bf = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public;
-				object plugin = host.GetPlugin("TelegramModifier");
-				object module = plugin.GetType().GetField("m_module", bf).GetValue(plugin);
-				var mods = (System.Collections.IEnumerable)module.GetType().GetField("Modifiers", bf).GetValue(module);
-				foreach (object m in mods) {
-					System.Console.WriteLine("MOD " + m + " -> " + m.GetType().GetMethod("Apply").Invoke(m, new object[] { "Fire at b12" }) + " match " + ((FilterList)m.GetType().GetMethod("GetFilterList").Invoke(m, null)).Matching(Pocsag("7712345", "x")));
-				}
-				host.Settings.Save();
-				System.Console.WriteLine(File.ReadAllText(Path.Combine(TestHost.AppData, "settings.xml")));
 				// the first rule that changes the text ends the rules of a modifier
 				Assert.Equal("FIRE at b12", Send(host, Pocsag("7712345", "Fire at b12")));
 				Assert.Equal("fire at building 12", Send(host, Pocsag("7712345", "fire at b12")));
@@ -195,11 +185,11 @@ namespace Tests.P035_part {
 
 		/// <summary>What the Import/Export button's menu items run (the menu itself is a pop-up the test cannot reach).</summary>
 		private static void ExportFrom(Form f) {
-			f.BeginInvoke((Action)(() => f.GetType().GetMethod("Export", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(f, null)));
+			f.BeginInvoke((Action)(() => { try { f.GetType().GetMethod("Export", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(f, null); } catch (Exception ex) { System.Console.WriteLine(ex); } }));
 		}
 
 		private static void ImportFrom(Form f) {
-			f.BeginInvoke((Action)(() => f.GetType().GetMethod("Import", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(f, null)));
+			f.BeginInvoke((Action)(() => { try { f.GetType().GetMethod("Import", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(f, null); } catch (Exception ex) { System.Console.WriteLine(ex); } }));
 		}
 
 		private static bool CheckAll(Form f) {

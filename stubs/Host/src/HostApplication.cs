@@ -62,6 +62,7 @@ namespace StandInHost {
 			string settingsFile = Path.Combine(BosMonEnvironment.AppDataPath, "settings.xml");
 			try { BosMonEnvironment.IsFirstStart = !File.Exists(settingsFile); } catch (BosMonArgumentException) { }
 			Settings = new XmlConfigurationStorage(settingsFile);
+			BosMonConfigurationFactory.Factory = new ConfigurationFactory();
 
 			// The core's holders take one instance per process; a second host shares them.
 			try { MonitoredSourcesManager.SetInstance(new MonitoredSources()); } catch (BosMonInternalException) { }

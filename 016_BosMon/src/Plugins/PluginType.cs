@@ -9,6 +9,9 @@ namespace BosMon.Plugins {
 		Generator,
 		Client,
 		Empty,
-		BrowserControl
+		// names plug-ins use for these kinds
+		Storage = Database,
+		Generic = Processor, Global = Processor, GlobalPlugin = Processor, Tool = Processor, TelegramEventListenerPlugin = Processor, TRACKER = Processor, Connector = Processor,
+		GUI = Client, UserInterface = Client, Output = Client, AppendToExistingWindowTab = Client, BrowserControl = Client, WebSource = Client, Server = Client
 	};
 }

@@ -21,12 +21,16 @@ namespace BosMon.Data.Descriptions
 			TalkRequest,
 			Extended,
 			Ignore,
+			UNKNOWN,
 		}
 
 		public enum DIRECTION
 		{
 			FROM_VEHICLE,
 			TO_VEHICLE,
+			// names callers use for the same two directions
+			FromVehicle = FROM_VEHICLE, In = FROM_VEHICLE, Receive = FROM_VEHICLE, FORWARD = FROM_VEHICLE, START = FROM_VEHICLE, RTU_MASTER = FROM_VEHICLE, LEFT_TO_RIGHT = FROM_VEHICLE, TRAIN_STATUS = FROM_VEHICLE,
+			ToVehicle = TO_VEHICLE, Out = TO_VEHICLE, Send = TO_VEHICLE, BACKWARD = TO_VEHICLE, STOP = TO_VEHICLE, RTU_SUB = TO_VEHICLE, VEHICLE_STATUS = TO_VEHICLE,
 		}
 
 		private readonly object m_assignmentsLock = new object();
@@ -49,6 +53,14 @@ namespace BosMon.Data.Descriptions
 			m_foreColor = foreColor;
 			m_backColor = backColor;
 			SetDescriptions(descriptions);
+		}
+
+		/// <summary>
+		/// Without a status type the status is a basic one.
+		/// </summary>
+		public StatusDescription(string address, DIRECTION direction, string shortDescription, string longDescription, Color foreColor, Color backColor, IReadOnlyList<IDescriptionWithParent> descriptions)
+			: this(address, direction, STATUS_TYPE.Basic, shortDescription, longDescription, foreColor, backColor, descriptions)
+		{
 		}
 
 		protected override void ValidateAddress(string address)

@@ -19,12 +19,13 @@ namespace BosMon.Data.Telegrams
         public enum Direction : int
         {
             FromVehicle = 0,
-            ToVehicle = 1
+            ToVehicle = 1,
+            From = FromVehicle, In = FromVehicle, Input = FromVehicle, MobileToBase = FromVehicle, RECEIVED = FromVehicle
         }
 
         private readonly byte m_status;
         private readonly byte m_info;
-        private readonly string m_message;
+        private string m_message;
 
         public FmsTelegram(long timestamp, string address, byte status, byte info, uint flags, int sourceId, string message, object tag = null)
             : base(timestamp, address, flags, sourceId, tag)
@@ -52,7 +53,10 @@ namespace BosMon.Data.Telegrams
         public string Message
         {
             get { return m_message; }
+            set { m_message = value ?? ""; }
         }
+
+        public string Msg => Message;
 
         public Direction GetDirection()
         {

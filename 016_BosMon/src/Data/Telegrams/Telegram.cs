@@ -13,7 +13,7 @@ namespace BosMon.Data.Telegrams
         /// Object type names, as the filters write them in front of their fields.
         /// </summary>
         public const string OBJECT_SDS = "SDS";
-        public const string OBJECT_STATUS = "STATUS";
+        public const string OBJECT_STATUS = "VEHICLESTATUS";
 
         /// <summary>
         /// Type codes returned by Type.
@@ -110,6 +110,12 @@ namespace BosMon.Data.Telegrams
         public void SetFlag(uint value)
         {
             m_flags |= value;
+        }
+
+        /// <summary>Clears the bits of <paramref name="clear"/>, then sets those of <paramref name="set"/>.</summary>
+        public void ModifyFlags(uint set, uint clear)
+        {
+            m_flags = (m_flags & ~clear) | set;
         }
 
         /// <summary>

@@ -142,13 +142,13 @@ sealed class AddTelegramDescriptionsController : IDisposable
     /// </summary>
     public void ApplyTelegramAddressFormatter()
     {
-        if (this.settings.Order() == ConfigurationTemplate.SortOrder2.None)
+        if (this.settings.Order == ConfigurationTemplate.SortOrder2.None)
         {
             StatusTelegram.TelegramAddressFormatter = null;
             return;
         }
 
-        if (this.settings.Order() == ConfigurationTemplate.SortOrder2.Alternative)
+        if (this.settings.Order == ConfigurationTemplate.SortOrder2.Alternative)
         {
             StatusTelegram.TelegramAddressFormatter = new TelegramAddressFormatter2();
         }
@@ -274,11 +274,11 @@ sealed class AddTelegramDescriptionsController : IDisposable
 
         // An empty label skips the database; a failure to open it is logged and Start continues
         // with no database.
-        if (!string.IsNullOrEmpty(this.settings.Label()))
+        if (!string.IsNullOrEmpty(this.settings.Label))
         {
             try
             {
-                this.descriptionDatabase = new ScriptHost(this.settings.Label());
+                this.descriptionDatabase = new ScriptHost(this.settings.Label);
             }
             catch (Exception ex)
             {
@@ -317,7 +317,7 @@ sealed class AddTelegramDescriptionsController : IDisposable
         this.AttachProcessor();
 
         // A timeout of zero or less disables the initial refresh.
-        if (this.settings.TimeoutSeconds() > 0)
+        if (this.settings.TimeoutSeconds > 0)
         {
             this.RefreshDescriptions();
         }
@@ -361,7 +361,7 @@ sealed class AddTelegramDescriptionsController : IDisposable
 
     public void RefreshDescriptions()
     {
-        this.stateManager.RefreshDescriptions(this.settings.TimeoutSeconds());
+        this.stateManager.RefreshDescriptions(this.settings.TimeoutSeconds);
     }
 
     public void ResetStateCache()

@@ -7,12 +7,14 @@ using BosMon.Utils;
 /// <summary>
 /// Manager for application settings.
 /// </summary>
-internal sealed class ConfigurationTemplate : IBosMonConfigurationTemplate
+internal sealed partial class ConfigurationTemplate : IBosMonConfigurationTemplate
 {
 	public enum SortOrder2
 	{
 		Ascending = 0,
 		Descending = 1,
+		None = 2,
+		Alternative = 3,
 	}
 
 	public enum DisplayMode
@@ -144,14 +146,14 @@ internal sealed class ConfigurationTemplate : IBosMonConfigurationTemplate
 			// Tags are resolved lazily from the stored ids, because the host access manager is
 			// needed to map them.
 			if (accountTags == null)
-				accountTags = Instance.Host.GetAccessManager().AccountTags.Get(accountTagIds);
+				accountTags = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<IAccountTag>(Instance.Host.GetAccessManager().AccountTags.Get(accountTagIds)));
 
 			return accountTags;
 		}
 		set
 		{
 			accountTags = value;
-			accountTagIds = Instance.Host.GetAccessManager().AccountTags.GetIds(accountTags);
+			accountTagIds = Instance.Host.GetAccessManager().AccountTags.GetIds(System.Linq.Enumerable.OfType<AccountTag>(accountTags));
 			// Only ids are persisted, joined by the separator, mirroring the comma split in
 			// ReadVariables.
 			store.Write(ResourceStrings.GetString(401555794), ArrayEx.Concat(ResourceStrings.GetString(401563007), accountTagIds));

@@ -99,7 +99,7 @@ abstract class DescriptionCollectionBase
     /// </summary>
     public bool CanSave()
     {
-        return _bosTable.__nb6a66cd9288d5ab83c58251e();
+        return _bosTable.IsRunning();
     }
 
     public virtual void ClearCollections()

@@ -119,6 +119,29 @@ abstract class DescriptionStore2<T> where T : IDescription
 			return items.Values.Where(d => withEmpty || !d.IsEmpty()).ToArray();
 	}
 
+	public T[] ToArray()
+	{
+		return ToArray(true);
+	}
+
+	/// <summary>Resumes the change events after <see cref="Stop"/> (a reload in place).</summary>
+	public void Start()
+	{
+		running = true;
+	}
+
+	/// <summary>Holds the change events back while the store is reloaded in place.</summary>
+	public void Stop()
+	{
+		running = false;
+	}
+
+	public bool IsRunning()
+	{
+		return running;
+	}
+	private volatile bool running = true;
+
 	public void AddModifiedHandler(EventHandler<DescriptionsModifiedEventArgs> handler)
 	{
 		ModifiedEvent += handler;
@@ -153,6 +176,7 @@ abstract class DescriptionStore2<T> where T : IDescription
 			lock (modifiedKeys) modifiedKeys.Add(GetKey(t));
 		modified = true;
 		e.Description = item;
-		ModifiedEvent?.Invoke(item, e);
+		if (running)
+			ModifiedEvent?.Invoke(item, e);
 	}
 }

@@ -65,7 +65,7 @@ abstract partial class PocsagDescriptionResolver : IRunnable
         return pocsagAddress.Modified || pocsagFunction.Modified;
     }
 
-    public bool IsAnyModified()
+    public bool IsRunning()
     {
         // True while either cache is running.
         return pocsagAddress.IsRunning() || pocsagFunction.IsRunning();

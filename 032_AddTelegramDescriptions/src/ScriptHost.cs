@@ -44,7 +44,7 @@ sealed class ScriptHost
         // The user code is inserted into the wrapper template in place of the placeholder.
         // Compiler positions in error messages therefore refer to the combined source.
         string source = ResourceStrings.GetString(401553829).Replace(ResourceStrings.GetString(401570100), code);
-        results = AssemblyLoader.CompilerHost.CompileAssembly(provider, parameters, new string[] { source });
+        results = provider.CompileAssemblyFromSource(parameters, new string[] { source });
         // All compiler errors are collected as "number, separator, text" lines. They are logged
         // once and thrown together as one exception.
         if (results.Errors.HasErrors)

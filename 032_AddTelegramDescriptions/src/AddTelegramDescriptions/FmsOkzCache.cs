@@ -60,7 +60,7 @@ namespace AddTelegramDescriptions {
 				if (!GetItems().ContainsKey(key)) {
 					// Makes sure the parent entry keyed by the high byte exists first, for example
 					// key 0x1A2B looks up 0x1A.
-					owner.GetParentStore().Get(key >> 8);
+					owner.GetSecondaryCollection().Get(key >> 8);
 					GetItems().Add(key, description);
 					description.ItemModified += OnItemModified;
 					// The write lock is released before notifying so handlers can re-enter the

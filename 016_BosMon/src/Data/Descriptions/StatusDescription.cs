@@ -45,6 +45,12 @@ namespace BosMon.Data.Descriptions
 		private Color m_foreColor;
 		private Color m_backColor;
 
+		/// <summary>A basic status (the form the description stores build).</summary>
+		public StatusDescription(string address, DIRECTION direction, string shortDescription, string longDescription, Color foreColor, Color backColor, IReadOnlyList<IDescriptionWithParent> descriptions)
+			: this(address, direction, STATUS_TYPE.Basic, shortDescription, longDescription, foreColor, backColor, descriptions)
+		{
+		}
+
 		public StatusDescription(string address, DIRECTION direction, STATUS_TYPE statusType, string shortDescription, string longDescription, Color foreColor, Color backColor, IReadOnlyList<IDescriptionWithParent> descriptions)
 			: base(address, shortDescription, longDescription)
 		{

@@ -47,7 +47,7 @@ internal abstract class DescriptionContext : DescriptionStore2<VehicleDescriptio
 	/// <summary>The vehicle of an address; an empty one is stored for an unknown address.</summary>
 	public VehicleDescription CreateVehicleDescription(string address)
 	{
-		VehicleDescription vehicle = new VehicleDescription(address, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default(VehicleDescription.OCCUPANCY), null, (int[])null, null);
+		VehicleDescription vehicle = new VehicleDescription(address, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default(VehicleDescription.OCCUPANCY), default(BosMon.Data.Location.GeoCoordinates), (int[])null, null);
 		return Get(GetKey(vehicle)) ?? SetItem(GetKey(vehicle), vehicle);
 	}
 

@@ -347,4 +347,14 @@ sealed partial class DescriptionStore : PocsagDescriptionResolver
     {
         GetAddressCache().Remove(_addr);
     }
+
+    void ReadAndApplyAddressBook(IBosMonDbConnection _conn, bool _merge)
+    {
+        GetAddressCache().LoadRows(DbHelper.QueryRows(_conn, GetOwner().GetSettings().GetTablenamePocsagAddressBook(), DbHelper.EvenIndexed(_pocsagAddressBookMinColumns), AssemblePocsagAddressDescriptionFromDataReader), _merge);
+    }
+
+    void ReadAndApplyFunctionBook(IBosMonDbConnection _conn, bool _merge)
+    {
+        GetFunctionCache().LoadRows(DbHelper.QueryRows(_conn, GetOwner().GetSettings().GetTablenamePocsagFunctionBook(), DbHelper.EvenIndexed(_pocsagFunctionBookMinColumns), AssemblePocsagFunctionDescriptionFromDataReader), _merge);
+    }
 }

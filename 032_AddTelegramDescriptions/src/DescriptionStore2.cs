@@ -119,6 +119,23 @@ abstract class DescriptionStore2<T> where T : IDescription
 			return items.Values.Where(d => withEmpty || !d.IsEmpty()).ToArray();
 	}
 
+	/// <summary>Takes the rows read from the database over: a full load replaces the contents, a merge
+	/// updates in place and drops the descriptions the table no longer has; the store is then unmodified.</summary>
+	public void LoadRows(IEnumerable<T> rows, bool merge)
+	{
+		if (!merge)
+			Clear();
+		HashSet<uint> read = new HashSet<uint>();
+		foreach (T row in rows) {
+			read.Add(GetKey(row));
+			SetItem(GetKey(row), row);
+		}
+		if (merge)
+			foreach (uint key in GetItems().Keys.Where(k => !read.Contains(k)).ToArray())
+				Remove(key);
+		Modified = false;
+	}
+
 	public T[] ToArray()
 	{
 		return ToArray(true);

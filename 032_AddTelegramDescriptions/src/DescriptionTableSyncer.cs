@@ -170,13 +170,13 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
             // DescriptionSource.Fms and goes to secondaryCache.
             if (type == 1)
             {
-                StatusDescriptionProxy description = primaryCache.Get(primaryCache.yz(address, status.Direction));
+                StatusDescriptionProxy description = primaryCache.Get(primaryCache.ComputeKey(address, status.Direction));
                 status.AddDescription(description, true);
                 return description;
             }
             if (type == 2)
             {
-                StatusProxy description = secondaryCache.Get(secondaryCache.xj(address, status.Direction));
+                StatusProxy description = secondaryCache.Get(secondaryCache.BuildKey(address, status.Direction));
                 status.AddDescription(description, true);
                 return description;
             }
@@ -389,5 +389,21 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
     {
         Sds = 1,
         Fms = 2,
+    }
+
+    /// <summary>Reads the statuses (merge: in place).</summary>
+    private void ue(IBosMonDbConnection connection, bool merge)
+    {
+        if (!merge)
+            Clear();
+        foreach (StatusEntry entry in DbHelper.QueryRows(connection, DataSource.GetSettings().azw(), DbHelper.EvenIndexed(StatusColumns), ReadStatusEntry))
+            SetItem(entry.Key, entry.Description);
+        Modified = false;
+    }
+
+    /// <summary>Reads the status texts; ReadDescription hangs each under its status as it is read.</summary>
+    private void uf(IBosMonDbConnection connection, bool merge)
+    {
+        System.Linq.Enumerable.Count(DbHelper.QueryRows(connection, DataSource.GetSettings().azy(), DbHelper.EvenIndexed(descriptionColumns), ReadDescription));
     }
 }

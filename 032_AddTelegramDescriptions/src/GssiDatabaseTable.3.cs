@@ -158,4 +158,10 @@ internal sealed partial class GssiDatabaseTable : GssiDescriptionStore
 	{
 		bool result = this.containedKeys.Remove(item.Key);
 	}
+
+	/// <summary>Reads the groups from the table (merge: in place).</summary>
+	private void EnsureStructure(IBosMonDbConnection conn, bool merge)
+	{
+		LoadRows(DbHelper.QueryRows(conn, this.Table.GetSettings().azx(), DbHelper.EvenIndexed(this.columns), ReadDescription), merge);
+	}
 }

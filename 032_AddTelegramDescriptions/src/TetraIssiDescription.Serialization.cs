@@ -10,6 +10,15 @@ using BosMon.Utils;
 /// </summary>
 internal sealed class LocatedDescription : DescriptionWithLocation<LocatedDescription>, IDescription, ITelegramExtension, IBosMonSerializable
 {
+	public LocatedDescription(string address) : this(address, string.Empty, string.Empty, string.Empty)
+	{
+	}
+
+	public LocatedDescription(string address, string location, string shortDescription, string longDescription)
+		: base(address, location, shortDescription, longDescription)
+	{
+	}
+
 	protected override void ValidateAddress(string value)
 	{
 		if (value == null)

@@ -598,4 +598,38 @@ internal sealed partial class VehicleStore : DescriptionContext
     }
 
     #endregion
+
+    /// <summary>Reads the vehicles and remembers the row id of each (the FMS and TETRA rows refer to it).</summary>
+    private void LoadVehicleData(IBosMonDbConnection connection, bool merge)
+    {
+        fileIds.Clear();
+        LoadRows(DbHelper.QueryRows(connection, Context.GetSettings().azn(), DbHelper.EvenIndexed(VehicleColumns), ReadVehicle), merge);
+    }
+
+    private VehicleDescription ReadVehicle(IDataReader reader, ColumnMap columns)
+    {
+        VehicleDescription vehicle = new VehicleDescription(
+            DataReaderFieldExtensions.GetStringField(reader, ResourceStrings.GetString(401558618), columns),
+            DataReaderFieldExtensions.GetStringField(reader, ResourceStrings.GetString(401558559), columns),
+            DataReaderFieldExtensions.GetStringField(reader, ResourceStrings.GetString(401553000), columns),
+            DataReaderFieldExtensions.GetStringField(reader, ResourceStrings.GetString(401558321), columns),
+            DataReaderFieldExtensions.GetStringField(reader, ResourceStrings.GetString(401558750), columns),
+            DataReaderFieldExtensions.GetStringField(reader, ResourceStrings.GetString(401569349), columns),
+            DataReaderFieldExtensions.GetStringField(reader, ResourceStrings.GetString(401552925), columns),
+            DataReaderFieldExtensions.GetStringField(reader, ResourceStrings.GetString(401552908), columns),
+            default(VehicleDescription.OCCUPANCY), default(BosMon.Data.Location.GeoCoordinates),
+            ArrayEx.ExplodeInt(',', DataReaderFieldExtensions.GetStringField(reader, ResourceStrings.GetString(401564444), columns)), null);
+        fileIds[GetKey(vehicle)] = (uint)DataReaderFieldExtensions.GetIntField(reader, ResourceStrings.GetString(401558388), columns);
+        return vehicle;
+    }
+
+    private void LoadFmsVehicleData(IBosMonDbConnection connection, bool merge)
+    {
+        DbHelper.QueryRows(connection, Context.GetSettings().azo(), DbHelper.EvenIndexed(fmsColumns), AddFmsVehicle).Count();
+    }
+
+    private void LoadTetraData(IBosMonDbConnection connection, bool merge)
+    {
+        DbHelper.QueryRows(connection, Context.GetSettings().azp(), DbHelper.EvenIndexed(tetraColumns), AddSingleTetra).Count();
+    }
 }

@@ -214,4 +214,9 @@ sealed partial class ZveiDescriptionStore : ZveiDescriptionRepository
 	{
 		Remove (key);
 	}
+
+	private void LoadInternal (IBosMonDbConnection conn, bool merge)
+	{
+		LoadRows (DbHelper.QueryRows (conn, GetContext ().GetSettings ().baa (), DbHelper.EvenIndexed (columns), FieldsToObject), merge);
+	}
 }

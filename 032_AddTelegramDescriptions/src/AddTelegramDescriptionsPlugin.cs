@@ -43,18 +43,93 @@ namespace AddTelegramDescriptions {
 
 		/// <summary>Raised when a status description is added, changed or deleted.</summary>
 		public static event EventHandler<DescriptionsModifiedEventArgs> OnStatusModified;
-		// TEMPORARY (first commit, so that other parts can build against the statics): the bodies
-		// move to AddTelegramDescriptionsPlugin.Lookup.cs once the controller builds.
-		public static AddTelegramDescriptionsState AddTelegramDescriptionsState { get { throw new NotImplementedException(); } }
-		public static FmsDescription Get(uint key, uint status, uint info) { throw new NotImplementedException(); }
-		public static TetraIssiDescription GetTetraIssiDescription(string issi) { throw new NotImplementedException(); }
-		public static TetraGssiDescription GetTetraGssiDescription(string gssi) { throw new NotImplementedException(); }
-		public static TetraGssiDescription[] GetTetraGssiDescriptions(bool withEmpty) { throw new NotImplementedException(); }
-		public static VehicleDescription GetVehicleDescription(string address) { throw new NotImplementedException(); }
-		public static VehicleDescription[] GetVehicleDescriptions(bool withEmpty) { throw new NotImplementedException(); }
-		public static StatusDescription GetStatusDescription(string status, StatusDescription.DIRECTION direction) { throw new NotImplementedException(); }
-		public static StatusDescription[] GetStatusDescriptions(bool withEmpty) { throw new NotImplementedException(); }
-		public static bool AddDescription(ITelegram telegram) { throw new NotImplementedException(); }
-		public static void SaveRecords(bool foreground, bool wait) { throw new NotImplementedException(); }
+		AddTelegramDescriptionsController controller;
+
+		public override void InitializePlugin() {
+			base.InitializePlugin();
+			controller = new AddTelegramDescriptionsController(this);
+			controller.AddDescriptionsActionListener((s, e) => OnAction?.Invoke(s, e));
+			controller.AddDescriptionsModifiedHandler((s, e) => OnModified?.Invoke(s, e));
+			controller.GetTetraIssiProvider().AddModifiedHandler((s, e) => OnVehicleModified?.Invoke(s, e));
+			controller.GetDescriptionRegistry().AddModifiedHandler((s, e) => OnStatusModified?.Invoke(s, e));
+		}
+
+		public override void StartPlugin() {
+			base.StartPlugin();
+			controller.Start();
+		}
+
+		public override void StopPlugin() {
+			base.StopPlugin();
+			controller.Stop();
+		}
+
+		static AddTelegramDescriptionsController Controller { get { return AddTelegramDescriptionsController.GetInstance(); } }
+
+		public static AddTelegramDescriptionsState AddTelegramDescriptionsState {
+			get { return Controller == null ? AddTelegramDescriptionsState.None : Controller.GetState(); }
+		}
+
+		/// <summary>The FMS descriptions of an address (8 hex digits: BOS, country, place, vehicle) and status.</summary>
+		public static FmsDescription Get(uint key, uint status, uint info) {
+			if (Controller == null)
+				return null;
+			FmsDescription description = new FmsDescription();
+			description.FmsBosDescription = Controller.GetViewModel().GetTertiaryCollection().Get(key >> 28);
+			description.FmsLkzDescription = Controller.GetViewModel().GetSecondaryCollection().Get(key >> 24);
+			description.FmsOkzDescription = Controller.GetViewModel().GetPrimaryCollection().Get(key >> 16);
+			description.FmsFzgDescription = Controller.GetTetraIssiProvider().Descriptions.Get(key);
+			description.FmsDirectionDescription = Controller.GetViewModel().GetQuaternaryCollection().Get(info);
+			return description;
+		}
+
+		public static TetraIssiDescription GetTetraIssiDescription(string issi) {
+			return Controller?.GetTetraIssiProvider().LocationDescriptions.GetByIssiText(issi);
+		}
+
+		public static TetraGssiDescription GetTetraGssiDescription(string gssi) {
+			return Controller?.GetTetraGssiProvider().GetByAddressText(gssi);
+		}
+
+		public static TetraGssiDescription[] GetTetraGssiDescriptions(bool withEmpty) {
+			return Controller == null ? new TetraGssiDescription[0] : Controller.GetTetraGssiProvider().ToArray(withEmpty);
+		}
+
+		public static VehicleDescription GetVehicleDescription(string address) {
+			return Controller?.GetTetraIssiProvider().CreateVehicleDescription(address);
+		}
+
+		public static VehicleDescription[] GetVehicleDescriptions(bool withEmpty) {
+			return Controller == null ? new VehicleDescription[0] : Controller.GetTetraIssiProvider().ToArray(withEmpty);
+		}
+
+		public static StatusDescription GetStatusDescription(string status, StatusDescription.DIRECTION direction) {
+			return Controller?.GetDescriptionRegistry().Get(Controller.GetDescriptionRegistry().EncodeKey(status, direction));
+		}
+
+		public static StatusDescription[] GetStatusDescriptions(bool withEmpty) {
+			return Controller == null ? new StatusDescription[0] : Controller.GetDescriptionRegistry().ToArray(withEmpty);
+		}
+
+		/// <summary>Attaches the descriptions of a telegram (as on the pre-event); false without the plug-in.</summary>
+		public static bool AddDescription(ITelegram telegram) {
+			if (Controller == null || telegram == null)
+				return false;
+			Controller.DescribeTelegram(telegram);
+			return true;
+		}
+
+		/// <summary>Saves the changed descriptions; in the background unless foreground, waiting for it if wait.</summary>
+		public static void SaveRecords(bool foreground, bool wait) {
+			if (Controller == null)
+				return;
+			if (foreground) {
+				Controller.ApplyDescriptionState(true, true);
+				return;
+			}
+			System.Threading.Tasks.Task task = System.Threading.Tasks.Task.Run(() => Controller.ApplyDescriptionState(true, true));
+			if (wait)
+				task.Wait();
+		}
 	}
 }

@@ -1,0 +1,70 @@
+using System.Linq;
+using AddTelegramDescriptions;
+using BosMon.Data;
+using BosMon.Data.Descriptions;
+using BosMon.Data.Processors;
+using BosMon.Data.Telegrams;
+using Xunit;
+
+namespace Tests.P032_AddTelegramDescriptions {
+	public class DescriptionsTests {
+		static ITelegram Process(StandInHost.HostApplication host, ITelegram telegram) {
+			host.GetEventProcessor<ITelegramEventProcessor>(null).NewEvent(host, new TelegramEventArgs(telegram));
+			return telegram;
+		}
+
+		/// <summary>Job 1: the description edited for a POCSAG address comes with the next telegram of that address.</summary>
+		[Fact]
+		public void PocsagTelegramGetsTheDescriptionOfItsAddress() {
+			using (var host = TestHost.Create(true)) {
+				var first = Process(host, new PocsagTelegram(0, "1234567", "a", "1", 0, 0, null));
+				var description = (PocsagDescription)first.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex];
+				description.AddressDescription.ShortDescription = "Wache 1";
+				var second = Process(host, new PocsagTelegram(0, "1234567", "b", "1", 0, 0, null));
+				Assert.Equal("Wache 1", ((PocsagDescription)second.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex]).AddressDescription.ShortDescription);
+			}
+		}
+
+		/// <summary>Job 1: an FMS telegram gets the vehicle description stored for its address.</summary>
+		[Fact]
+		public void FmsTelegramGetsTheVehicleOfItsAddress() {
+			using (var host = TestHost.Create(true)) {
+				var first = Process(host, new FmsTelegram(0, "12345678", 2, 0, 0, 0, null));
+				var description = (VehicleWithStatusDescription)first.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex];
+				Assert.NotNull(description);
+				var second = Process(host, new FmsTelegram(0, "12345678", 3, 0, 0, 0, null));
+				Assert.Same(description.VehicleDescription, ((VehicleWithStatusDescription)second.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex]).VehicleDescription);
+			}
+		}
+
+		/// <summary>Rule: a telegram described already by another handler is left as it is.</summary>
+		[Fact]
+		public void DescribedTelegramIsLeftAlone() {
+			using (var host = TestHost.Create(true)) {
+				var telegram = new PocsagTelegram(0, "7654321", "a", "1", 0, 0, null);
+				var other = new PocsagDescription(new PocsagAddressDescription("7654321"), null);
+				telegram.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex] = other;
+				Assert.Same(other, Process(host, telegram).Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex]);
+			}
+		}
+
+		/// <summary>Job 5: a changed description raises OnModified with the description.</summary>
+		[Fact]
+		public void ChangedDescriptionRaisesModified() {
+			using (var host = TestHost.Create(true)) {
+				DescriptionsModifiedEventArgs seen = null;
+				System.EventHandler<DescriptionsModifiedEventArgs> handler = (s, e) => seen = e;
+				AddTelegramDescriptionsPlugin.OnModified += handler;
+				try {
+					var telegram = Process(host, new PocsagTelegram(0, "1111111", "a", "1", 0, 0, null));
+					var description = ((PocsagDescription)telegram.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex]).AddressDescription;
+					description.ShortDescription = "Neu";
+					Assert.Equal(DescriptionsModifiedEventArgs.ACTIONS.Modify, seen.Action);
+					Assert.Same(description, seen.Description);
+				} finally {
+					AddTelegramDescriptionsPlugin.OnModified -= handler;
+				}
+			}
+		}
+	}
+}

@@ -119,6 +119,46 @@ abstract class DescriptionStore2<T> where T : IDescription
 			return items.Values.Where(d => withEmpty || !d.IsEmpty()).ToArray();
 	}
 
+	/// <summary>Takes the rows read from the database over: a full load replaces the contents, a merge
+	/// updates in place and drops the descriptions the table no longer has; the store is then unmodified.</summary>
+	public void LoadRows(IEnumerable<T> rows, bool merge)
+	{
+		if (!merge)
+			Clear();
+		HashSet<uint> read = new HashSet<uint>();
+		foreach (T row in rows) {
+			read.Add(GetKey(row));
+			SetItem(GetKey(row), row);
+		}
+		if (merge)
+			foreach (uint key in GetItems().Keys.Where(k => !read.Contains(k)).ToArray())
+				Remove(key);
+		Modified = false;
+	}
+
+	public T[] ToArray()
+	{
+		return ToArray(true);
+	}
+
+	/// <summary>Resumes the change events after <see cref="Stop"/> (a reload in place).</summary>
+	public void Start()
+	{
+		running = true;
+	}
+
+	/// <summary>Holds the change events back while the store is reloaded in place.</summary>
+	public void Stop()
+	{
+		running = false;
+	}
+
+	public bool IsRunning()
+	{
+		return running;
+	}
+	private volatile bool running = true;
+
 	public void AddModifiedHandler(EventHandler<DescriptionsModifiedEventArgs> handler)
 	{
 		ModifiedEvent += handler;
@@ -153,6 +193,7 @@ abstract class DescriptionStore2<T> where T : IDescription
 			lock (modifiedKeys) modifiedKeys.Add(GetKey(t));
 		modified = true;
 		e.Description = item;
-		ModifiedEvent?.Invoke(item, e);
+		if (running)
+			ModifiedEvent?.Invoke(item, e);
 	}
 }

@@ -3,6 +3,8 @@
 /// </summary>
 internal sealed class AddressListLoader : ChunkedFileReader
 {
+	public AddressListLoader() : base(323) { }
+
 	protected override void ProcessChunk(string chunk)
 	{
 		// Each chunk becomes exactly one record; no chunk is skipped.

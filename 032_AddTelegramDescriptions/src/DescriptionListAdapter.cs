@@ -4,7 +4,12 @@ using BosMon.Data.Descriptions;
 
 sealed class DescriptionListAdapter : DescriptionListController<IDescription>
 {
-  protected override ListViewItem __n8a00022c387110fdedd4acb1(IDescription aDescription)
+  public DescriptionListAdapter(BosMon.Gui.BosMonListView listView, AddTelegramDescriptions.Prefs.IDescriptionRecords<IDescription> records, DESCRIPTION_PARTS parts, System.Action onCreate, System.Action onActivate, System.Action onDelete, bool includeEmpty)
+    : base(listView, records, parts, onCreate, onActivate, onDelete, includeEmpty, false)
+  {
+  }
+
+  protected override ListViewItem CreateListViewItemFromTelegramDescription(IDescription aDescription)
   {
     // The cast throws if the list holds anything other than a StatusDescription.
     StatusDescription description = (StatusDescription) aDescription;
@@ -13,7 +18,7 @@ sealed class DescriptionListAdapter : DescriptionListController<IDescription>
     var item = new ListViewItem(new string[5] {
           description.GetFormattedAddress(),
           description.GetFormattedDirection(),
-          description.Descriptions.Length.ToString(),
+          description.Descriptions.Count.ToString(),
           description.ShortDescription,
           description.LongDescription
           }) { Tag = description };
@@ -33,7 +38,7 @@ sealed class DescriptionListAdapter : DescriptionListController<IDescription>
 
     aListViewItem.SubItems[0].Text = description.GetFormattedAddress();
     aListViewItem.SubItems[1].Text = description.GetFormattedDirection();
-    aListViewItem.SubItems[2].Text = description.Descriptions.Length.ToString();
+    aListViewItem.SubItems[2].Text = description.Descriptions.Count.ToString();
     aListViewItem.SubItems[3].Text = description.ShortDescription;
     aListViewItem.SubItems[4].Text = description.LongDescription;
     aListViewItem.BackColor = (!description.BackColor.IsEmpty ? description.BackColor : Color.FromKnownColor(KnownColor.Window));

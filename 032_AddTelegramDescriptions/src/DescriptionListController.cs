@@ -20,12 +20,12 @@ internal partial class DescriptionListController<T> where T : IDescription
     public readonly Action onActivate;
     public readonly Action onDelete;
     public readonly AddTelegramDescriptions.Prefs.IDescriptionRecords<T> records;
-    public DescriptionFilterHandler descriptionFilter;
+    public DESCRIPTION_PARTS descriptionFilter;
     public string currentFilter;
     public readonly bool useLocation;
     public bool isModified;
 
-    public DescriptionListController(BosMonListView listView, AddTelegramDescriptions.Prefs.IDescriptionRecords<T> records, DescriptionFilterHandler descriptionFilter, Action onCreate, Action onActivate, Action onDelete, bool includeEmpty, bool useLocation)
+    public DescriptionListController(BosMonListView listView, AddTelegramDescriptions.Prefs.IDescriptionRecords<T> records, DESCRIPTION_PARTS descriptionFilter, Action onCreate, Action onActivate, Action onDelete, bool includeEmpty, bool useLocation)
     {
         this.listView = listView;
         this.includeEmpty = includeEmpty;
@@ -58,13 +58,13 @@ internal partial class DescriptionListController<T> where T : IDescription
     /// <summary>
     /// Tags are joined with a separator; null or empty input gives an empty string.
     /// </summary>
-    protected static string JoinAccountNames(IAccountTag[] tags)
+    protected static string JoinAccountNames(AccountTag[] tags)
     {
         string result = string.Empty;
 
         if (tags != null)
         {
-            foreach (IAccountTag tag in tags)
+            foreach (AccountTag tag in tags)
             {
                 if (result.Length > 0)
                 {
@@ -281,7 +281,7 @@ internal partial class DescriptionListController<T> where T : IDescription
     /// Each column except the last takes the wider of its header and its content; the last is
     /// fitted to its header only.
     /// </summary>
-    public virtual void ResizeColumns()
+    public virtual void UpdateView()
     {
         using (var resizer = new ListViewBeginEndUpdateHelper(listView))
         {

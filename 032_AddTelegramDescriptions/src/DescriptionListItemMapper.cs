@@ -6,7 +6,12 @@ using BosMon.Data.Descriptions;
 /// </summary>
 internal sealed class DescriptionListItemMapper : DescriptionListController<IDescription>
 {
-	protected override ListViewItem ModelToView(IDescription obj)
+	public DescriptionListItemMapper(BosMon.Gui.BosMonListView listView, AddTelegramDescriptions.Prefs.IDescriptionRecords<IDescription> records, DESCRIPTION_PARTS parts, System.Action onCreate, System.Action onActivate, System.Action onDelete, bool includeEmpty)
+		: base(listView, records, parts, onCreate, onActivate, onDelete, includeEmpty, false)
+	{
+	}
+
+	protected override ListViewItem CreateListViewItemFromTelegramDescription(IDescription obj)
 	{
 		// Only TetraIssiDescription instances may be passed; any other type throws
 		// InvalidCastException.

@@ -10,7 +10,7 @@ using BosMon.Data.Descriptions;
 /// reader/writer gate; a change of a stored description marks the store modified and is passed on
 /// to the modified handlers with the description as sender.
 /// </summary>
-abstract class DescriptionStore2<T> where T : IDescription
+abstract partial class DescriptionStore2<T> where T : IDescription
 {
 	private readonly Dictionary<uint, T> items = new Dictionary<uint, T>();
 

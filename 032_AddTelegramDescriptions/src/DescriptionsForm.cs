@@ -547,7 +547,7 @@ internal sealed partial class DescriptionsForm : Form
 		using (new ListViewBeginEndUpdateHelper(StatusListView))
 		{
 			foreach (ListViewItem item in StatusListView.Items)
-				item.SubItems[2].Text = ((StatusDescription)item.Tag).Descriptions.Length.ToString();
+				item.SubItems[2].Text = ((StatusDescription)item.Tag).Descriptions.Count.ToString();
 		}
 	}
 
@@ -895,7 +895,7 @@ internal sealed partial class DescriptionsForm : Form
 			}
 
 			// Exports are always written as UTF-8.
-			aProvider.Save(aDialog.FileName, Encoding.UTF8);
+			aProvider.WriteFile(aDialog.FileName, Encoding.UTF8);
 			BosMonMessageBox.Show(String.Concat(ResourceStrings.GetString(401570202), aProvider.GetItemCount().ToString(), ResourceStrings.GetString(401570229)));
 		}
 	}
@@ -1154,7 +1154,7 @@ internal sealed partial class DescriptionsForm : Form
 				// list instead of a null reference.
 				IEnumerable<IDescriptionWithParent> children = (issis ?? Enumerable.Empty<IDescriptionWithParent>()).Concat(gssis ?? Enumerable.Empty<IDescriptionWithParent>());
 
-				StatusDescription desc = new StatusDescription(r.FirstText(), direction, r.ThirdText(), r.FourthText(), r.ForeColor(), r.BackColor(), children.ToArray());
+				StatusDescription desc = new StatusDescription(r.FirstText(), direction, default(StatusDescription.STATUS_TYPE), r.ThirdText(), r.FourthText(), r.ForeColor(), r.BackColor(), children.ToArray());
 				descs.Add(desc);
 			}
 			catch (BosMonArgumentException ex)
@@ -1192,7 +1192,7 @@ internal sealed partial class DescriptionsForm : Form
 
 				IEnumerable<IDescriptionWithParent> children = (issis ?? Enumerable.Empty<IDescriptionWithParent>()).Concat(vehicles ?? Enumerable.Empty<IDescriptionWithParent>());
 
-				VehicleDescription desc = new VehicleDescription(r.GetColumn1(), r.GetColumn2(), r.GetColumn3(), r.GetColumn4(), r.GetColumn5(), r.GetColumn6(), r.GetColumn7(), r.GetColumn8(), new VehicleDescription.OCCUPANCY(r.GetOccupancy()), accountTags.Get(r.GetTags()?.Split(new char[] { ',' })), children.ToArray());
+				VehicleDescription desc = new VehicleDescription(r.GetColumn1(), r.GetColumn2(), r.GetColumn3(), r.GetColumn4(), r.GetColumn5(), r.GetColumn6(), r.GetColumn7(), r.GetColumn8(), new VehicleDescription.OCCUPANCY(r.GetOccupancy()), default(BosMon.Data.Location.GeoCoordinates), accountTags.Get(r.GetTags()?.Split(new char[] { ',' })), children.ToArray());
 				descs.Add(desc);
 			}
 			catch (BosMonArgumentException)
@@ -1669,7 +1669,7 @@ internal sealed partial class DescriptionsForm : Form
 				.SelectMany(aDescriptions => aDescriptions);
 			// The child sequence is enumerated here, while the other vehicles are still intact and
 			// before their rows are removed.
-			target.AddDescriptions(children, true);
+			target.AddDescriptions(children.ToArray(), true);
 
 			holder.listView.BeginUpdate();
 			try
@@ -1777,7 +1777,7 @@ internal sealed partial class DescriptionsForm : Form
 			{
 				// Reads the resource as UTF-8. The reader is disposed before the records are
 				// imported.
-				statuses.SetTableName(rs, Encoding.UTF8);
+				statuses.ReadFrom(rs, Encoding.UTF8);
 			}
 		}
 

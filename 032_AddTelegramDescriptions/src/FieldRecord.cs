@@ -1,9 +1,25 @@
+using System;
+using System.Collections.Generic;
+using BosMon.Data.Descriptions;
 /// <summary>
 /// Zusammenfassung für FieldRecord.
 /// </summary>
 sealed class FieldRecord
   : QuotedList
 {
+    public FieldRecord(TetraIssiDescription description)
+        : base(5, description.Address, description.Opta, description.Location, description.ShortDescription, description.LongDescription)
+    {
+    }
+
+    /// <summary>Address and OPTA are required; the remaining fields may be left out.</summary>
+    public FieldRecord(List<string> parameters)
+        : base(5, parameters)
+    {
+        if (parameters.Count < 2)
+            throw new ArgumentOutOfRangeException(nameof(parameters));
+    }
+
     /// <summary>
     /// Liefert das erste Feld.
     /// </summary>

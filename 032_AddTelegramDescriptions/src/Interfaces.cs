@@ -4,6 +4,7 @@ using System.Data;
 internal interface IItemProvider {
   List<IRecord> GetItems();
   int GetItemCount();
+  void WriteFile(string fileName, System.Text.Encoding encoding);
 }
 
 internal interface IDatabaseAccess {
@@ -30,7 +31,7 @@ internal interface IRecordSource {
 }
 
 internal interface INamedEntry : IRecord {
-  string GetName();
+  string GetAddress();
   string GetCode();
   string GetDescription();
 }

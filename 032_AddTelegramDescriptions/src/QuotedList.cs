@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 class QuotedList : IRecord
 {
-    const string NONAME = "none";
+    const string NONAME = "\"\"";
 
     /// <summary>
     /// Always holds exactly the size given to the constructor; slots beyond the supplied input stay
@@ -34,7 +34,7 @@ class QuotedList : IRecord
 
     public override string ToString()
     {
-        string result = "Pattern=";
+        string result = ",";
         return BosMon.Utils.ArrayEx.Concat(result, ToStringParams(), false);
     }
 

@@ -53,7 +53,7 @@ internal sealed class ReportRecord : IDescribedEntry, INamedEntry, IRecord
         this.description = description;
     }
 
-    public string GetId() => uid;
+    public string GetAddress() => uid;
 
     public string GetCode() => code;
 

@@ -6,6 +6,8 @@ using BosMon.Exceptions;
 sealed class StatusLoader
   : ChunkedFileReader
 {
+    public StatusLoader() : base(515) { }
+
     /// <summary>
     /// Liest den Inhalt einer Beschreibung.
     /// </summary>

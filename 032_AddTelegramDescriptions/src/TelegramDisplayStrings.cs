@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using BosMon.Data.Descriptions;
 using System.Drawing;
 
 /// <summary>
@@ -6,6 +9,22 @@ using System.Drawing;
 /// </summary>
 sealed class TelegramDisplayStrings : QuotedList
 {
+    /// <summary>Columns: address, direction, short, long, fore and back colour, the GSSI and the ISSI addresses.</summary>
+    public TelegramDisplayStrings(StatusDescription description)
+        : base(8, description.Address,
+            description.Direction == StatusDescription.DIRECTION.FromVehicle ? ResourceStrings.GetString(401570318) : description.Direction.ToString(),
+            description.ShortDescription, description.LongDescription,
+            ColorTranslator.ToHtml(description.ForeColor), ColorTranslator.ToHtml(description.BackColor),
+            string.Join(",", description.Descriptions.OfType<StatusProxy>().Select(d => d.Address)),
+            string.Join(",", description.Descriptions.OfType<StatusDescriptionProxy>().Select(d => d.Address)))
+    {
+    }
+
+    public TelegramDisplayStrings(List<string> parameters)
+        : base(8, parameters[0], parameters[1], parameters[2], parameters[3], parameters[4], parameters[5], parameters.Count > 6 ? parameters[6] : null, parameters.Count > 7 ? parameters[7] : null)
+    {
+    }
+
     public string FirstText()
     {
         return Items[0];

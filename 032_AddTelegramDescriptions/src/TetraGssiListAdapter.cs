@@ -3,7 +3,12 @@ using BosMon.Data.Descriptions;
 
 internal sealed class TetraGssiListAdapter : DescriptionListController<IDescription>
 {
-    protected override ListViewItem CreateListViewItem(IDescription description)
+    public TetraGssiListAdapter(BosMon.Gui.BosMonListView listView, AddTelegramDescriptions.Prefs.IDescriptionRecords<IDescription> records, DESCRIPTION_PARTS parts, System.Action onCreate, System.Action onActivate, System.Action onDelete, bool includeEmpty)
+        : base(listView, records, parts, onCreate, onActivate, onDelete, includeEmpty, false)
+    {
+    }
+
+    protected override ListViewItem CreateListViewItemFromTelegramDescription(IDescription description)
     {
         TetraGssiDescription gssi = (TetraGssiDescription)description;
         // Four columns in this order: address, mode, short and long description. UpdateItem writes

@@ -3,7 +3,12 @@ using BosMon.Data.Descriptions;
 
 internal sealed class VehicleListAdapter : DescriptionListController<IDescription>
 {
-    protected override ListViewItem CreateListViewItem(IDescription description)
+    public VehicleListAdapter(BosMon.Gui.BosMonListView listView, AddTelegramDescriptions.Prefs.IDescriptionRecords<IDescription> records, DESCRIPTION_PARTS parts, System.Action onCreate, System.Action onActivate, System.Action onDelete, bool includeEmpty)
+        : base(listView, records, parts, onCreate, onActivate, onDelete, includeEmpty, false)
+    {
+    }
+
+    protected override ListViewItem CreateListViewItemFromTelegramDescription(IDescription description)
     {
         VehicleDescription vehicle = (VehicleDescription)description;
         // Nine columns; UpdateItem writes the same indices, so adding or moving a column means
@@ -12,7 +17,7 @@ internal sealed class VehicleListAdapter : DescriptionListController<IDescriptio
         columns[0] = vehicle.Address;
         // This column shows how many descriptions the vehicle has, for example 3, not their text.
         // Descriptions must not be null here.
-        columns[1] = vehicle.Descriptions.Length.ToString();
+        columns[1] = vehicle.Descriptions.Count.ToString();
         columns[2] = vehicle.Location;
         columns[3] = vehicle.Site;
         columns[4] = vehicle.ShortDescription;
@@ -30,7 +35,7 @@ internal sealed class VehicleListAdapter : DescriptionListController<IDescriptio
         VehicleDescription vehicle = (VehicleDescription)description;
         // Assumes the item was built by CreateListViewItem and so has all nine sub-items.
         item.SubItems[0].Text = vehicle.Address;
-        item.SubItems[1].Text = vehicle.Descriptions.Length.ToString();
+        item.SubItems[1].Text = vehicle.Descriptions.Count.ToString();
         item.SubItems[2].Text = vehicle.Location;
         item.SubItems[3].Text = vehicle.Site;
         item.SubItems[4].Text = vehicle.ShortDescription;

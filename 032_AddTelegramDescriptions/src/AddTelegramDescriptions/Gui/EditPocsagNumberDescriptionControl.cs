@@ -24,7 +24,7 @@ namespace AddTelegramDescriptions.Gui
             // POCSAG addresses hold at most 8 characters; CompleteAddress pads shorter input to
             // this same width.
             numberTBox.MaxLength = 8;
-            helpProvider.SetHelpString( numberTBox, HelpTexts.POCSAGNUMBERENTRY );
+            helpProvider.SetHelpString( numberTBox, EditDescriptionRecordsHelpTexts.PocsagNumberDescriptionControlNumberTBox );
             // POCSAG numbers also carry a location text, which CreateNewItem passes into the new
             // description.
             m_useLocation = true;
@@ -70,7 +70,7 @@ namespace AddTelegramDescriptions.Gui
                 return s;
 
             // add partial wildcards
-            if( AddressCharacters.IsWildcard( s[s.Length - 1] ) )
+            if( CharClassifier.IsDecimalDigit( s[s.Length - 1] ) )
                 s += "*";
 
             // Left padding with zeros gives a fixed width, e.g. "1234" becomes "00001234".
@@ -109,7 +109,7 @@ namespace AddTelegramDescriptions.Gui
         /// <returns>True, if the character is valid.</returns>
         protected override bool IsAddressKeyAllowed( char keyChar )
         {
-            if( AddressCharacters.IsHexChar( keyChar ) )
+            if( CharClassifier.IsHexDigit( keyChar ) )
                 return true;
 
             // Control characters such as backspace must pass, or editing inside the box would be

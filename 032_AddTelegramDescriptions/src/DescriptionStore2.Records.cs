@@ -15,11 +15,6 @@ abstract partial class DescriptionStore2<T> : IDescriptionRecords<T>
 		return GetKey((T)description);
 	}
 
-	public T[] ToArray()
-	{
-		return ToArray(true);
-	}
-
 	public void Remove(IDescription description)
 	{
 		Remove((T)description);

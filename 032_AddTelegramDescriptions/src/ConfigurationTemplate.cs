@@ -15,12 +15,20 @@ internal sealed partial class ConfigurationTemplate : IBosMonConfigurationTempla
 		Descending = 1,
 		None = 2,
 		Alternative = 3,
+		// the crawl modes of the preferences dialog
+		OnlyCurrent = Ascending,
+		Recursive = Descending,
 	}
 
 	public enum DisplayMode
 	{
 		Compact = 0,
 		Standard = 1,
+		// the apply modes of the preferences dialog (None: TETRA ISSI descriptions are not applied)
+		None = Compact,
+		UnknownOnly = Standard,
+		KnownAndUnknown = 2,
+		AccountTags = 3,
 	}
 
 	/// <summary>

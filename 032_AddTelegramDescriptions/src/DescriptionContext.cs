@@ -17,8 +17,50 @@ internal abstract class DescriptionContext : DescriptionStore2<VehicleDescriptio
 
 	private readonly Dictionary<string, uint> keys = new Dictionary<string, uint>();
 
+	private readonly AddTelegramDescriptionsController controller;
+
 	protected DescriptionContext(AddTelegramDescriptionsController controller)
 	{
+		this.controller = controller;
+	}
+
+	/// <summary>The descriptions window edits the vehicles: their change events are held back until it closes (it saves then).</summary>
+	public void BeginModification()
+	{
+		Stop();
+	}
+
+	public void EndModification()
+	{
+		Start();
+	}
+
+	/// <summary>
+	/// Runs the preferences' script for an ISSI (address and OPTA in; short, long description, location and OPTA out)
+	/// and takes its result over as the apply mode says: None applies nothing, UnknownOnly only to an ISSI without
+	/// descriptions (so does unknownOnly), the other modes to every ISSI. overwrite: a value the script leaves empty
+	/// clears the ISSI's; else the ISSI keeps it. False when nothing was applied.
+	/// </summary>
+	public bool ApplyTetraIssiDescription(TetraIssiDescription issi, bool overwrite, bool unknownOnly)
+	{
+		ScriptHost script = controller.GetDescriptionDatabase();
+		ConfigurationTemplate.DisplayMode mode = controller.GetSettings().Mode;
+		if (script == null || mode == ConfigurationTemplate.DisplayMode.None)
+			return false;
+		if ((unknownOnly || mode == ConfigurationTemplate.DisplayMode.UnknownOnly) && !string.IsNullOrEmpty(issi.ShortDescription + issi.LongDescription))
+			return false;
+		string shortText = issi.ShortDescription, longText = issi.LongDescription, location = issi.Location, opta = issi.Opta, v5 = null, v6 = null, v7 = null, v8 = null;
+		BosMon.UserManagement.IAccountTag[] tags = null;
+		bool done = script.IsLoaded()
+			? script.TryRunExtended(issi.Address, issi.Opta, ref shortText, ref longText, ref location, ref opta, ref v5, ref v6, ref v7, ref v8, ref tags)
+			: script.TryRunBasic(issi.Opta, ref shortText, ref longText, ref location, ref opta, ref v5, ref v6, ref v7, ref v8, ref tags);
+		if (!done)
+			return false;
+		if (overwrite || !string.IsNullOrEmpty(shortText)) issi.ShortDescription = shortText;
+		if (overwrite || !string.IsNullOrEmpty(longText)) issi.LongDescription = longText;
+		if (overwrite || !string.IsNullOrEmpty(location)) issi.Location = location;
+		if (overwrite || !string.IsNullOrEmpty(opta)) issi.Opta = opta;
+		return true;
 	}
 
 	public abstract int GetDescriptionCount();

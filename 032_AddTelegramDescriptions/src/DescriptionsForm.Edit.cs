@@ -48,31 +48,31 @@ internal sealed partial class DescriptionsForm
 
 	private void EditFmsBos(ListViewItem aItem)
 	{
-		this.EditDescription<FmsBosDescription>(2, aItem, mParent.GetViewModel().GetFmsBosRecords(),
+		this.EditDescription<FmsBosDescription>(2, aItem, mParent.GetViewModel().GetTertiaryCollection(),
 			d => new EditDescriptionGenericControl<FmsBosDescription>(d, d != null, false, (a, l, s, t) => new FmsBosDescription(a, s, t)));
 	}
 
 	private void EditFmsLkz(ListViewItem aItem)
 	{
-		this.EditDescription<FmsLkzDescription>(3, aItem, mParent.GetViewModel().GetFmsLkzRecords(),
+		this.EditDescription<FmsLkzDescription>(3, aItem, mParent.GetViewModel().GetSecondaryCollection(),
 			d => new EditDescriptionGenericControl<FmsLkzDescription>(d, false, false, (a, l, s, t) => new FmsLkzDescription(a, s, t)));
 	}
 
 	private void EditFmsOkz(ListViewItem aItem)
 	{
-		this.EditDescription<FmsOkzDescription>(4, aItem, mParent.GetViewModel().GetFmsOkzRecords(),
+		this.EditDescription<FmsOkzDescription>(4, aItem, mParent.GetViewModel().GetPrimaryCollection(),
 			d => new EditDescriptionGenericControl<FmsOkzDescription>(d, false, false, (a, l, s, t) => new FmsOkzDescription(a, s, t)));
 	}
 
 	private void EditPocsagAddress(ListViewItem aItem)
 	{
-		this.EditDescription<PocsagAddressDescription>(5, aItem, mParent.GetPocsagProvider().GetAddressRecords(),
+		this.EditDescription<PocsagAddressDescription>(5, aItem, mParent.GetPocsagProvider().GetAddressCache(),
 			d => new EditDescriptionGenericControl<PocsagAddressDescription>(d, false, true, (a, l, s, t) => new PocsagAddressDescription(a, l, s, t)));
 	}
 
 	private void EditPocsagFunction(ListViewItem aItem)
 	{
-		this.EditDescription<PocsagFunctionDescription>(6, aItem, mParent.GetPocsagProvider().GetFunctionRecords(),
+		this.EditDescription<PocsagFunctionDescription>(6, aItem, mParent.GetPocsagProvider().GetFunctionCache(),
 			d => new EditDescriptionGenericControl<PocsagFunctionDescription>(d, d != null, false, (a, l, s, t) => new PocsagFunctionDescription(a, s, t)));
 	}
 

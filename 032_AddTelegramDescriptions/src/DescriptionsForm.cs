@@ -201,7 +201,7 @@ internal sealed partial class DescriptionsForm : Form
 				this.DeleteSelected<StatusDescription>(mDescriptionControls[sSelectedIndex], mParent.GetDescriptionRegistry());
 			},
 			false));
-		mDescriptionControls.Insert(2, new DescriptionListController<IDescription>(this.FmsBosListView, mParent.GetViewModel().GetFmsBosRecords(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.EDIT,
+		mDescriptionControls.Insert(2, new DescriptionListController<IDescription>(this.FmsBosListView, mParent.GetViewModel().GetTertiaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.EDIT,
 			delegate ()
 			{
 				this.EditFmsBos(null);
@@ -213,10 +213,10 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetFmsBosRecords());
+				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetTertiaryCollection());
 			},
 			true, false));
-		mDescriptionControls.Insert(3, new DescriptionListController<IDescription>(this.FmsLkzListView, mParent.GetViewModel().GetFmsLkzRecords(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
+		mDescriptionControls.Insert(3, new DescriptionListController<IDescription>(this.FmsLkzListView, mParent.GetViewModel().GetSecondaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
 			delegate ()
 			{
 				this.EditFmsLkz(null);
@@ -228,10 +228,10 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetFmsLkzRecords());
+				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetSecondaryCollection());
 			},
 			false, false));
-		mDescriptionControls.Insert(4, new DescriptionListController<IDescription>(this.FmsOkzListView, mParent.GetViewModel().GetFmsOkzRecords(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
+		mDescriptionControls.Insert(4, new DescriptionListController<IDescription>(this.FmsOkzListView, mParent.GetViewModel().GetPrimaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
 			delegate ()
 			{
 				this.EditFmsOkz(null);
@@ -243,10 +243,10 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetFmsOkzRecords());
+				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetPrimaryCollection());
 			},
 			false, false));
-		mDescriptionControls.Insert(5, new DescriptionListController<IDescription>(this.PocsagAddressListView, mParent.GetPocsagProvider().GetAddressRecords(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
+		mDescriptionControls.Insert(5, new DescriptionListController<IDescription>(this.PocsagAddressListView, mParent.GetPocsagProvider().GetAddressCache(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
 			delegate ()
 			{
 				this.EditPocsagAddress(null);
@@ -258,10 +258,10 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<PocsagAddressDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetAddressRecords());
+				this.DeleteSelected<PocsagAddressDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetAddressCache());
 			},
 			false, true));
-		mDescriptionControls.Insert(6, new DescriptionListController<IDescription>(this.PocsagFunctionsListView, mParent.GetPocsagProvider().GetFunctionRecords(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.EDIT,
+		mDescriptionControls.Insert(6, new DescriptionListController<IDescription>(this.PocsagFunctionsListView, mParent.GetPocsagProvider().GetFunctionCache(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.EDIT,
 			delegate ()
 			{
 				this.EditPocsagFunction(null);
@@ -273,7 +273,7 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<PocsagFunctionDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetFunctionRecords());
+				this.DeleteSelected<PocsagFunctionDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetFunctionCache());
 			},
 			true, false));
 		mDescriptionControls.Insert(7, new TetraGssiListAdapter(this.TetraGssiListView, mParent.GetTetraGssiProvider(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
@@ -332,7 +332,7 @@ internal sealed partial class DescriptionsForm : Form
 		mParent.GetTetraIssiProvider().BeginModification();
 		mParent.ResetStateCache();
 
-		if (mParent.GetSettings().GetActiveCount() > 0)
+		if (mParent.GetSettings().TimeoutSeconds > 0)
 			mParent.SetDescriptionsVisible(true);
 
 		SearchBox.Text = sLastSearchText;
@@ -642,19 +642,19 @@ internal sealed partial class DescriptionsForm : Form
 				this.DeleteSelected<ZveiDescription>(mDescriptionControls[sSelectedIndex], mParent.GetZveiProvider());
 				return;
 			case 2:
-				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetFmsBosRecords());
+				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetTertiaryCollection());
 				return;
 			case 3:
-				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetFmsLkzRecords());
+				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetSecondaryCollection());
 				return;
 			case 4:
-				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetFmsOkzRecords());
+				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetPrimaryCollection());
 				return;
 			case 5:
-				this.DeleteSelected<PocsagAddressDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetAddressRecords());
+				this.DeleteSelected<PocsagAddressDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetAddressCache());
 				return;
 			case 6:
-				this.DeleteSelected<PocsagFunctionDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetFunctionRecords());
+				this.DeleteSelected<PocsagFunctionDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetFunctionCache());
 				return;
 			case 7:
 				this.DeleteSelected<TetraGssiDescription>(mDescriptionControls[sSelectedIndex], mParent.GetTetraGssiProvider());
@@ -684,7 +684,7 @@ internal sealed partial class DescriptionsForm : Form
 		// the form closes through the window frame rather than BTN_CLOSE.
 		mParent.GetTetraIssiProvider().EndModification();
 		mParent.ApplyDescriptionState(true, false);
-		if (mParent.GetSettings().GetActiveCount() > 0)
+		if (mParent.GetSettings().TimeoutSeconds > 0)
 			mParent.RefreshDescriptions();
 	}
 
@@ -851,16 +851,16 @@ internal sealed partial class DescriptionsForm : Form
 		switch (aIndex)
 		{
 			case 2:
-				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetFmsBosRecords().ToArray()));
+				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetTertiaryCollection().ToArray()));
 				return;
 			case 3:
-				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetFmsLkzRecords().ToArray()));
+				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetSecondaryCollection().ToArray()));
 				return;
 			case 4:
-				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetFmsOkzRecords().ToArray()));
+				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetPrimaryCollection().ToArray()));
 				return;
 			case 5:
-				this.HandleFileExport(sfd, DescriptionCollection<IDescriptionWithLocation>.FromLocatedDescriptions(mParent.GetPocsagProvider().GetAddressRecords().ToArray()));
+				this.HandleFileExport(sfd, DescriptionCollection<IDescriptionWithLocation>.FromLocatedDescriptions(mParent.GetPocsagProvider().GetAddressCache().ToArray()));
 				return;
 			case 9:
 				this.HandleFileExport(sfd, DescriptionCollection<IDescriptionWithLocation>.FromLocatedDescriptions(mParent.GetZveiProvider().ToArray()));
@@ -1147,8 +1147,8 @@ internal sealed partial class DescriptionsForm : Form
 				// The Select is deferred and only runs at children.ToArray() below. Lookup
 				// failures are therefore raised inside this try block. Empty entries between
 				// commas are dropped, and a null column gives no children.
-				IEnumerable<StatusDescriptionProxy> issis = r.SeventhText()?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)?.Select(aKey => mParent.GetDescriptionRegistry().StatusProxies.Get(mParent.GetDescriptionRegistry().StatusProxies.ComputeKey(aKey, direction)));
-				IEnumerable<StatusProxy> gssis = r.SixthText()?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)?.Select(aKey => mParent.GetDescriptionRegistry().StatusDescriptions.Get(mParent.GetDescriptionRegistry().StatusDescriptions.BuildKey(aKey, direction)));
+				IEnumerable<StatusDescriptionProxy> issis = r.SeventhText()?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)?.Select(aKey => mParent.GetDescriptionRegistry().primaryCache.Get(mParent.GetDescriptionRegistry().primaryCache.ComputeKey(aKey, direction)));
+				IEnumerable<StatusProxy> gssis = r.SixthText()?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)?.Select(aKey => mParent.GetDescriptionRegistry().secondaryCache.Get(mParent.GetDescriptionRegistry().secondaryCache.BuildKey(aKey, direction)));
 
 				// The ?? Empty fallbacks turn missing ISSI or GSSI columns into an empty child
 				// list instead of a null reference.
@@ -1733,7 +1733,7 @@ internal sealed partial class DescriptionsForm : Form
 	{
 		// Applying ISSI descriptions makes no sense while the ISSI mode is still at its default
 		// value, so the user is told and nothing is changed.
-		if (mParent.GetSettings().GetIssiMode() == default)
+		if (mParent.GetSettings().Mode == default)
 		{
 			BosMonMessageBox.Show(ResourceStrings.GetString(401564720), ResourceStrings.GetString(401568573), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			return;

@@ -278,7 +278,7 @@ internal sealed class PreferencesDialog : BosMonPreferencesDialog2
     IAccountTag[] alreadyAddedTags = alreadyAdded.Select(a => (IAccountTag)a.Tag).ToArray();
 
     var dlg = new EditTagsDlg();
-    dlg.Tags = alreadyAddedTags;
+    dlg.Tags = alreadyAddedTags.OfType<AccountTag>().ToArray();
 
     // The chips are replaced only on OK. A cancelled editor leaves the current chips unchanged.
     if (dlg.ShowDialog() == DialogResult.OK)
@@ -370,11 +370,11 @@ internal sealed class PreferencesDialog : BosMonPreferencesDialog2
         }
         else if (item.IsAdded())
         {
-          accountTags.Add(item.Modified);
+          accountTags.Add((AccountTag)item.Modified);
         }
         else if (item.IsRemoved())
         {
-          accountTags.Remove(item.Original);
+          accountTags.Remove((AccountTag)item.Original);
         }
       }
 

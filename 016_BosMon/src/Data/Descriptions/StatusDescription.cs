@@ -61,14 +61,6 @@ namespace BosMon.Data.Descriptions
 			SetDescriptions(descriptions);
 		}
 
-		/// <summary>
-		/// Without a status type the status is a basic one.
-		/// </summary>
-		public StatusDescription(string address, DIRECTION direction, string shortDescription, string longDescription, Color foreColor, Color backColor, IReadOnlyList<IDescriptionWithParent> descriptions)
-			: this(address, direction, STATUS_TYPE.Basic, shortDescription, longDescription, foreColor, backColor, descriptions)
-		{
-		}
-
 		protected override void ValidateAddress(string address)
 		{
 			if (address == null)

@@ -17,10 +17,10 @@ namespace Tests.P032_AddTelegramDescriptions {
 		[Fact]
 		public void PocsagTelegramGetsTheDescriptionOfItsAddress() {
 			using (var host = TestHost.Create(true)) {
-				var first = Process(host, new PocsagTelegram(0, "1234567", "a", "1", 0, 0, null));
+				var first = Process(host, new PocsagTelegram(0, "1234567", "Text a", "a", 0, 0, null));
 				var description = (PocsagDescription)first.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex];
 				description.AddressDescription.ShortDescription = "Wache 1";
-				var second = Process(host, new PocsagTelegram(0, "1234567", "b", "1", 0, 0, null));
+				var second = Process(host, new PocsagTelegram(0, "1234567", "Text b", "a", 0, 0, null));
 				Assert.Equal("Wache 1", ((PocsagDescription)second.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex]).AddressDescription.ShortDescription);
 			}
 		}
@@ -41,8 +41,8 @@ namespace Tests.P032_AddTelegramDescriptions {
 		[Fact]
 		public void DescribedTelegramIsLeftAlone() {
 			using (var host = TestHost.Create(true)) {
-				var telegram = new PocsagTelegram(0, "7654321", "a", "1", 0, 0, null);
-				var other = new PocsagDescription(new PocsagAddressDescription("7654321"), null);
+				var telegram = new PocsagTelegram(0, "7654321", "Text a", "a", 0, 0, null);
+				var other = new PocsagDescription(new PocsagAddressDescription("7654321a"), null);
 				telegram.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex] = other;
 				Assert.Same(other, Process(host, telegram).Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex]);
 			}
@@ -56,7 +56,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 				System.EventHandler<DescriptionsModifiedEventArgs> handler = (s, e) => seen = e;
 				AddTelegramDescriptionsPlugin.OnModified += handler;
 				try {
-					var telegram = Process(host, new PocsagTelegram(0, "1111111", "a", "1", 0, 0, null));
+					var telegram = Process(host, new PocsagTelegram(0, "1111111", "Text a", "a", 0, 0, null));
 					var description = ((PocsagDescription)telegram.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex]).AddressDescription;
 					description.ShortDescription = "Neu";
 					Assert.Equal(DescriptionsModifiedEventArgs.ACTIONS.Modify, seen.Action);

@@ -1349,7 +1349,7 @@ internal sealed partial class DescriptionsForm : Form
 		ofd.CheckFileExists = true;
 		ofd.Filter = ResourceStrings.GetString(401570110);
 
-		this.HandleFileImport<LocatedRecord>(ofd, DescriptionCollection<IDescription>.FromDescriptions(null), this.HandleZveiImport);
+		this.HandleFileImport<LocatedRecord>(ofd, DescriptionCollection<IDescriptionWithLocation>.FromLocatedDescriptions(null), this.HandleZveiImport);
 	}
 
 	private void MenuImportCsvStatus_Click(object aSender, EventArgs aE)
@@ -1799,7 +1799,7 @@ internal sealed partial class DescriptionsForm : Form
 	private void InitializeComponent()
 	{
 		this.components = new Container();
-		ComponentResourceManager resources = new ComponentResourceManager(typeof(DescriptionsForm));
+		FormImages resources = new FormImages();
 		ListViewGroup listViewGroup1 = new ListViewGroup(ResourceStrings.GetString(401565361), HorizontalAlignment.Left);
 		ListViewGroup listViewGroup2 = new ListViewGroup(ResourceStrings.GetString(401565345), HorizontalAlignment.Left);
 		ListViewGroup listViewGroup3 = new ListViewGroup(ResourceStrings.GetString(401565355), HorizontalAlignment.Left);
@@ -1942,7 +1942,7 @@ internal sealed partial class DescriptionsForm : Form
 		// 
 		// ImageListContainer
 		// 
-		this.ImageListContainer.ImageStream = (ImageListStreamer)resources.GetObject(ResourceStrings.GetString(401565682));
+		resources.GetImageStream(ResourceStrings.GetString(401565682), this.ImageListContainer, 2);
 		this.ImageListContainer.TransparentColor = Color.Transparent;
 		this.ImageListContainer.Images.SetKeyName(0, ResourceStrings.GetString(401565585));
 		this.ImageListContainer.Images.SetKeyName(1, ResourceStrings.GetString(401565570));

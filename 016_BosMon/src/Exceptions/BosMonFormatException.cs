@@ -6,7 +6,7 @@ namespace BosMon.Exceptions
     /// The exception that is thrown when the format of an argument is
     /// invalid, or when a composite format string is not well formed.
     /// </summary>
-    public class BosMonFormatException : BosMonException
+    public class BosMonFormatException : BosMonArgumentException
     {
         /// <summary>
         /// Initializes a new instance of the

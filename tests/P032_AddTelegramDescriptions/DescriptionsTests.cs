@@ -66,5 +66,37 @@ namespace Tests.P032_AddTelegramDescriptions {
 				}
 			}
 		}
+
+		/// <summary>Job 3: the telegram's description expands in a text through the variables manager.</summary>
+		[Fact]
+		public void VariableExpandsTheDescription() {
+			using (var host = TestHost.Create(true)) {
+				var telegram = Process(host, new PocsagTelegram(0, "2222222", "Text", "a", 0, 0, null));
+				((PocsagDescription)telegram.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex]).AddressDescription.ShortDescription = "Wache 2";
+				// the factory is registered under its hidden name's stand-in
+				var variables = BosMon.Data.Variables.VariablesCollectionManager.GetInstance().CreateVariablesCollection("S401568835", telegram);
+				Assert.Equal("Alarm Wache 2", variables.ReplaceVariables("Alarm %shrt%"));
+			}
+		}
+
+		/// <summary>Job 2: with a database chosen, the tables are created at the next start; loading stops at the hidden SQL, logged, and the descriptions run on.</summary>
+		[Fact]
+		public void ChosenDatabaseGetsTheTablesAtStart() {
+			int id;
+			using (var host = TestHost.Create(true)) {
+				Assert.True(((BosMon.DBManagement.IBosMonSQLiteDbDriver)host.GetDBDriver("SQLite")).CreateDatabase("descriptions", "descriptions.db"));
+				id = host.GetDatabases().Single(d => d.Name == "descriptions").Id;
+				host.Plugins.Single(p => p.PluginName == "AddTelegramDescriptions").ConfigurationStorage.Write("databaseId", id);
+			}
+			using (var host = TestHost.Create(true)) {
+				using (var conn = host.GetDatabase(id).GetConnection()) {
+					conn.Open();
+					Assert.True(conn.TableExists("FmsBosRecords"));
+					Assert.True(conn.TableExists("FmsStatusRecords"));
+				}
+				Assert.Equal(AddTelegramDescriptionsState.Running, AddTelegramDescriptionsPlugin.AddTelegramDescriptionsState);
+				Assert.NotNull(Process(host, new FmsTelegram(0, "87654321", 2, 0, 0, 0, null)).Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex]);
+			}
+		}
 	}
 }

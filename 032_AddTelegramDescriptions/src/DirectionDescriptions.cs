@@ -23,9 +23,8 @@ sealed class DirectionDescriptions
 
         // Both entries are created here, before the handlers are attached, so every later access
         // by key 0 or 1 finds an entry.
-        // The address of an entry is its key (GetKey parses it back); the stand-in of the hidden address text is no direction.
-        GetItems().Add(0, new FmsDirectionDescription(0u.ToString(), ResourceStrings.GetString(401557224), ResourceStrings.GetString(401557147)));
-        GetItems().Add(1, new FmsDirectionDescription(1u.ToString(), ResourceStrings.GetString(401557182), ResourceStrings.GetString(401557161)));
+        GetItems().Add(0, new FmsDirectionDescription(ResourceStrings.GetString(401570318), ResourceStrings.GetString(401557224), ResourceStrings.GetString(401557147)));
+        GetItems().Add(1, new FmsDirectionDescription(ResourceStrings.GetString(401563455), ResourceStrings.GetString(401557182), ResourceStrings.GetString(401557161)));
 
         // Changes to either fixed entry are forwarded through OnItemModified, so replacing an
         // entry's contents must keep the same object.

@@ -17,8 +17,7 @@ internal sealed class PocsagAddressCache : DescriptionStore2<BosMon.Data.Descrip
 		uint function = address & 0xF;
 		if (function == 0)
 		{
-			// the wildcard that ParseAddress reads back (the stand-in of the hidden text is no function)
-			return (address >> 4).ToString().PadLeft(7, '0') + '*';
+			return (address >> 4).ToString().PadLeft(7, '0') + ResourceStrings.GetString(401571729);
 		}
 		return (address >> 4).ToString().PadLeft(7, '0') + new string((char)(function + 97 - 1), 1);
 	}

@@ -69,7 +69,7 @@ namespace Tests.P023_TelegramFilterFilter {
 			}
 		}
 
-		[Fact(Skip = "waits for 032's controller: until it registers the description extension, TelegramDescriptionIndex is -1 and the lookup throws")]
+		[Fact(Skip = "blocked: 032's controller cannot start (its FMS direction addresses are hidden texts), so the description extension is never registered")]
 		public void TelegramsOfEachTypeAreShownOrHidden() {
 			using (var host = TestHost.Create(true)) {
 				IBosMonConfigurationStorage storage = Section(host, "P023tg");

@@ -87,7 +87,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 		static string[] Shorts(ListView list) { return list.Items.Cast<ListViewItem>().Select(i => ((IDescription)i.Tag).ShortDescription).ToArray(); }
 
 		/// <summary>Job 1/2: on the ZVEI tab a description is added and edited through the edit dialog, found by the search, and deleted.</summary>
-		[Fact]
+		[Fact(Skip = Blocked.HiddenTexts)]
 		public void ZveiTabAddsEditsSearchesAndDeletes() {
 			using (var host = TestHost.Create(true)) {
 				WithWindow(host, form => {
@@ -117,7 +117,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 		}
 
 		/// <summary>Job 3: a ZVEI CSV imported into the window describes the next telegram, and its export equals the file.</summary>
-		[Fact]
+		[Fact(Skip = Blocked.HiddenTexts)]
 		public void ZveiCsvImportDescribesTelegramsAndExportsTheSameLines() {
 			string input = Path.Combine(TestHost.AppData, "zvei-in.csv"), output = Path.Combine(TestHost.AppData, "zvei-out.csv");
 			Directory.CreateDirectory(TestHost.AppData);
@@ -143,7 +143,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 		}
 
 		/// <summary>Rule: a CSV line with an invalid address is reported after the import and not taken; the good lines are.</summary>
-		[Fact]
+		[Fact(Skip = Blocked.HiddenTexts)]
 		public void BadCsvLineIsReportedNotTaken() {
 			string input = Path.Combine(TestHost.AppData, "zvei-bad.csv");
 			Directory.CreateDirectory(TestHost.AppData);

@@ -109,7 +109,7 @@ namespace Tests.P035_part {
 			return new PocsagTelegram(DateTime.Now.Ticks, ric, text, "a", 0, 1, null);
 		}
 
-		[Fact(Skip = "waits for 032's controller: until it registers the description extension, filter lists throw on every telegram")]
+		[Fact(Skip = "blocked: 032's controller cannot start (its FMS direction addresses are hidden texts), so filter lists throw on every telegram")]
 		public void PassingPocsagAndFmsTextTelegramsArriveRewritten() {
 			string csv = Path.Combine(TestHost.AppData, "rules-" + Guid.NewGuid().ToString("N") + ".csv");
 			Directory.CreateDirectory(TestHost.AppData);

@@ -23,9 +23,20 @@ namespace StandInHost {
 		public event TelegramEventHandler TelegramPostEvent;
 
 		public void NewEvent(object sender, TelegramEventArgs e) {
-			TelegramPreEvent?.Invoke(sender, e);
-			TelegramEvent?.Invoke(sender, e);
-			TelegramPostEvent?.Invoke(sender, e);
+			Raise(TelegramPreEvent, sender, e);
+			Raise(TelegramEvent, sender, e);
+			Raise(TelegramPostEvent, sender, e);
+		}
+
+		/// <summary>Calls each handler; one plug-in's failure is reported and does not keep the telegram from the others.</summary>
+		private void Raise(TelegramEventHandler handlers, object sender, TelegramEventArgs e) {
+			foreach (TelegramEventHandler handler in handlers?.GetInvocationList() ?? new Delegate[0]) {
+				try {
+					handler(sender, e);
+				} catch (Exception ex) {
+					m_host.AddMessage(BosMon.Utils.MessageType.Error, handler.Method.DeclaringType + ": " + ex.Message);
+				}
+			}
 		}
 
 		public long GetUniqueTimestamp() {

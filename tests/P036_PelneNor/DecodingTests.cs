@@ -9,8 +9,8 @@ using Xunit;
 
 namespace Tests.P036_PelneNor {
 	public class DecodingTests {
-		private sealed class TestWaveSource : IWaveSource {
-			public int Id => 7;
+		internal sealed class TestWaveSource : IWaveSource {
+			public int Id { get; set; } = 7;
 			public string Description => "test input";
 			public void SourceStart() { }
 			public void SourceStop() { }
@@ -19,7 +19,7 @@ namespace Tests.P036_PelneNor {
 		}
 
 		/// <summary>Feeds the PCM to the host's wave processor in 100 ms packets, as a sound card source would.</summary>
-		private static void Feed(IWaveEventProcessor wave, IWaveSource source, List<short> pcm) {
+		internal static void Feed(IWaveEventProcessor wave, IWaveSource source, List<short> pcm) {
 			int n = Pcm.Rate / 10;
 			long time = 1000;
 			for (int at = 0; at < pcm.Count; at += n, time += 100) {

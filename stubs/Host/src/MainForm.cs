@@ -105,7 +105,7 @@ namespace StandInHost {
 			}
 		}
 
-		/// <summary>One dialog: the registered config pages in a tree (by path), the selected page beside it.</summary>
+		/// <summary>One dialog: the registered config pages in a tree (by path), the selected page beside it; OK saves the pages.</summary>
 		public void ShowPreferences() {
 			using (Form dlg = new Form { Text = "Preferences", Size = new Size(900, 600), StartPosition = FormStartPosition.CenterParent }) {
 				TreeView tree = new TreeView { Dock = DockStyle.Left, Width = 250, HideSelection = false };
@@ -132,7 +132,11 @@ namespace StandInHost {
 				dlg.Controls.Add(ok);
 				dlg.AcceptButton = ok;
 				tree.ExpandAll();
-				dlg.ShowDialog(this);
+				if (dlg.ShowDialog(this) == DialogResult.OK) {
+					foreach (BosMon.Gui.IPreferencesUserControl c in m_host.ConfigPages.Select(p => p.Item3).OfType<BosMon.Gui.IPreferencesUserControl>()) {
+						c.SaveSettings();
+					}
+				}
 				page.Controls.Clear();
 			}
 		}

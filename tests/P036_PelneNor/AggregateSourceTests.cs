@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests.P036_PelneNor {
 	/// <summary>The aggregate source (GroupedTelegramSource) made through its provider, its slots on a ZVEI and an FMS decoder.</summary>
 	public class AggregateSourceTests {
-		private sealed class Setup {
+		private sealed class Setup : IDisposable {
 			public WaveDemodController Controller = WaveDemodController.GetInstance();
 			public ITelegramSource A, B;
 			public GroupedTelegramSource Group;
@@ -41,6 +41,11 @@ namespace Tests.P036_PelneNor {
 			}
 
 			public string[] Addresses() { lock (Out) return Out.Select(t => t.Address).ToArray(); }
+
+			/// <summary>Deletes the groups as the source list does (they leave the host's monitored sources).</summary>
+			public void Dispose() {
+				foreach (var g in Controller.GetTelegramEventProcessor().Sources.ToArray().OfType<GroupedTelegramSource>()) Controller.GetSimulatorProvider().DeleteSettings(g);
+			}
 		}
 
 		private static SourceEntry Slot(FilterItem rule = null, int delaySeconds = 0) {
@@ -52,9 +57,9 @@ namespace Tests.P036_PelneNor {
 
 		[Fact]
 		public void AggregateForwardsTelegramsOfItsSlotsUnderItsOwnIdThroughEachSlotsFilter() {
-			using (TestHost.Create(true)) {
-				// a list of only hiding rules lets other telegrams pass; one showing rule holds back all it does not match
-				var s = new Setup(GroupedTelegramSource.AGGREGATE_MODE.Aggregate, Slot(new PocsagFilterItem(false, "*", null, null, null)), Slot(new PocsagFilterItem(true, "*", null, null, null)));
+			using (TestHost.Create(true))
+			// a list of only hiding rules lets other telegrams pass; one showing rule holds back all it does not match
+			using (var s = new Setup(GroupedTelegramSource.AGGREGATE_MODE.Aggregate, Slot(new PocsagFilterItem(false, "*", null, null, null)), Slot(new PocsagFilterItem(true, "*", null, null, null)))) {
 				s.Send(s.A, "11111");
 				s.Send(s.B, "22222");
 				s.Send(s.A, "99999");
@@ -65,8 +70,8 @@ namespace Tests.P036_PelneNor {
 
 		[Fact]
 		public void RedundancyTakesALaterSlotOnlyWhileTheEarlierSourceIsDown() {
-			using (TestHost.Create(true)) {
-				var s = new Setup(GroupedTelegramSource.AGGREGATE_MODE.Aggregate, Slot(), Slot());
+			using (TestHost.Create(true))
+			using (var s = new Setup(GroupedTelegramSource.AGGREGATE_MODE.Aggregate, Slot(), Slot())) {
 				var first = (GroupedTelegramSource)s.Controller.GetSimulatorProvider().CreateSettings();
 				first.SetSourceSlots(new[] { Slot() });
 				first.GetSourceSlots()[0].SetSourceId(s.A.Id);
@@ -89,8 +94,8 @@ namespace Tests.P036_PelneNor {
 
 		[Fact]
 		public void SlotDelayHoldsTelegramsBackAndStoppingDropsThem() {
-			using (TestHost.Create(true)) {
-				var s = new Setup(GroupedTelegramSource.AGGREGATE_MODE.Aggregate, Slot(null, 1), Slot());
+			using (TestHost.Create(true))
+			using (var s = new Setup(GroupedTelegramSource.AGGREGATE_MODE.Aggregate, Slot(null, 1), Slot())) {
 				s.Send(s.A, "11111");
 				Assert.Empty(s.Addresses());
 				Thread.Sleep(1600);

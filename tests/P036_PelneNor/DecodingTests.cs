@@ -70,5 +70,28 @@ namespace Tests.P036_PelneNor {
 				Assert.True(p.IsFlagSet(0x100000u)); // check bits good
 			}
 		}
+
+		[Fact]
+		public void PocsagDecodersAt1200And2400BdShareOneInput() {
+			using (var host = TestHost.Create(true)) {
+				var c = WaveDemodController.GetInstance();
+				var source = new TestWaveSource { Id = 11 };
+				c.GetWaveEventProcessor().Register(source);
+				var received = new List<ITelegram>();
+				c.GetTelegramEventProcessor().TelegramEvent += (s, e) => { lock (received) received.Add(e.Telegram); };
+				foreach (var rate in new[] { PocsagWaveDecoder.BaudRate.Baud1200, PocsagWaveDecoder.BaudRate.Baud2400 }) {
+					var p = (PocsagWaveDecoder)c.GetSerialProvider().CreateSettings();
+					p.SetDuration(source.Id);
+					p.SetBaudRate(rate);
+				}
+				c.RefreshSources();
+				var pcm = new List<short>();
+				Pcm.Silence(pcm, 200);
+				Pcm.Pocsag(pcm, 1200, 1111111, 0, "One");
+				Pcm.Pocsag(pcm, 2400, 1222222, 1, "Two");
+				Feed(c.GetWaveEventProcessor(), source, pcm);
+				Assert.Equal(new[] { "1111111:One", "1222222:Two" }, received.OfType<PocsagTelegram>().Select(t => t.Address + ":" + t.Message));
+			}
+		}
 	}
 }

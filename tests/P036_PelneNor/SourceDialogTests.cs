@@ -74,6 +74,7 @@ namespace Tests.P036_PelneNor {
 				Pcm.Pocsag(pcm, 1200, 1234567, 3, "Hello");
 				DecodingTests.Feed(c.GetWaveEventProcessor(), input, pcm);
 				Assert.Contains(received, t => t is PocsagTelegram && t.Address == "1234567" && t.SourceId == pocsag.Id);
+				gp.DeleteSettings(group);
 			}
 		}
 	}

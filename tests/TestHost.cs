@@ -8,8 +8,12 @@ namespace Tests {
 		public static readonly string AppData = Path.Combine(Path.GetTempPath(), "host-tests-" + Guid.NewGuid().ToString("N"));
 		public static readonly string PluginFolder = AppDomain.CurrentDomain.BaseDirectory;
 
-		/// <summary>A host; with <paramref name="loadPlugins"/> it loads and starts every plug-in beside the tests.</summary>
-		public static HostApplication Create(bool loadPlugins) {
+		/// <summary>A host; with <paramref name="loadPlugins"/> it loads and starts every plug-in beside the tests.
+		/// It starts from empty settings unless <paramref name="keepSettings"/> (a restart of the program).</summary>
+		public static HostApplication Create(bool loadPlugins, bool keepSettings = false) {
+			if (!keepSettings) {
+				File.Delete(Path.Combine(Directory.CreateDirectory(AppData).FullName, "settings.xml"));
+			}
 			string folder = loadPlugins ? PluginFolder : Directory.CreateDirectory(Path.Combine(AppData, "no-plugins")).FullName;
 			HostApplication host = new HostApplication(folder, AppData);
 			host.Start();

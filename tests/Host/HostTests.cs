@@ -11,7 +11,7 @@ namespace Tests.Host {
 			using (var host = TestHost.Create(false)) {
 				host.Settings.GetSection("HostTests").Write("Answer", 42);
 			}
-			using (var host = TestHost.Create(false)) {
+			using (var host = TestHost.Create(false, keepSettings: true)) {
 				Assert.Equal(42, host.Settings.GetSection("HostTests").ReadInteger("Answer"));
 			}
 		}

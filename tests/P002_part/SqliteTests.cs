@@ -51,7 +51,7 @@ namespace Tests.P002_part {
 			using (var host = TestHost.Create(true)) {
 				id = Create(host, "sqlite-kept").Id;
 			}
-			using (var host = TestHost.Create(true)) {
+			using (var host = TestHost.Create(true, keepSettings: true)) {
 				IBosMonDBConfiguration db = host.GetDatabase(id);
 				Assert.Equal("sqlite-kept", db.Name);
 				using (Form dlg = host.CreateDatabasesDialog()) {

@@ -56,7 +56,7 @@ namespace Tests.P011_MySQLDB {
 			using (var host = TestHost.Create(true)) {
 				id = Configure(host, "mysql-job", Env("PASSWORD")).Id;
 			}
-			using (var host = TestHost.Create(true)) {
+			using (var host = TestHost.Create(true, keepSettings: true)) {
 				IBosMonDBConfiguration db = host.GetDatabase(id);
 				using (IBosMonDbConnection conn = Connect(db, Env("PASSWORD"))) {
 					conn.Open();

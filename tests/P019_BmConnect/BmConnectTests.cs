@@ -23,7 +23,7 @@ namespace Tests.P019_BmConnect {
 
 		/// <summary>Settings of the plug-in, written before a host starts it.</summary>
 		private static void Settings(params (string key, string value)[] values) {
-			using (var host = TestHost.Create(false)) {
+			using (var host = TestHost.Create(false, keepSettings: true)) {
 				foreach (var v in values) host.Settings.GetSection("BmConnect").Write(v.key, v.value);
 			}
 		}
@@ -32,7 +32,7 @@ namespace Tests.P019_BmConnect {
 		public void RelayedClientReachesLocalListenerAndBack() {
 			var local = new TcpListener(IPAddress.Loopback, 0); local.Start();
 			using (var relay = new RelayServer(FreePort()))
-			using (var host = TestHost.Create(true)) {
+			using (var host = TestHost.Create(true, keepSettings: true)) {
 				// Built as the controller builds each configured server's session.
 				var session = new DeviceSessionManager("relay", new WebSocketChannel(new WebSocketClient(relay.Url)));
 				session.SetRemoteEndPoint((IPEndPoint)local.LocalEndpoint);
@@ -66,7 +66,7 @@ namespace Tests.P019_BmConnect {
 
 		[Fact]
 		public void AcmeChallengeFailsWhileNotConnected() {
-			using (var host = TestHost.Create(true)) {
+			using (var host = TestHost.Create(true, keepSettings: true)) {
 				var session = new DeviceSessionManager("none", new WebSocketChannel(new WebSocketClient("ws://127.0.0.1:" + FreePort() + "/relay")));
 				Assert.False(session.IsConnected);
 				Assert.ThrowsAny<Exception>(() => session.SetAcmeChallengeAsync("t", "k").Wait(5000));
@@ -78,7 +78,7 @@ namespace Tests.P019_BmConnect {
 		public void PortMappingRequestReachesRouter() {
 			using (var router = new Router(FreePort())) {
 				Settings(("SsdpAddress", "127.0.0.1"), ("UPnPSearchMs", "1000"));
-				using (var host = TestHost.Create(true)) {
+				using (var host = TestHost.Create(true, keepSettings: true)) {
 					IBmConnectUPnPHandler upnp = BmConnectPlugin.GetInstance().GetUPnPHandler();
 					upnp.Start();
 					upnp.AddTcpMapping(8080, 8080, null, "Web");
@@ -95,7 +95,7 @@ namespace Tests.P019_BmConnect {
 		public async Task ConsoleCommandShowsPublicAddress() {
 			using (var router = new Router(FreePort())) {
 				Settings(("PublicIpUrl", router.BaseUrl + "ip"));
-				using (var host = TestHost.Create(true)) {
+				using (var host = TestHost.Create(true, keepSettings: true)) {
 					await host.MainForm.RunCommand("bmconnect ip");
 					Application.DoEvents();
 					Assert.Contains("IP Address: " + Router.PublicAddress, host.MainForm.ConsoleOutput.Text);
@@ -105,7 +105,7 @@ namespace Tests.P019_BmConnect {
 
 		[Fact]
 		public async Task ExternalAddressCommandNeedsRouter() {
-			using (var host = TestHost.Create(true)) {
+			using (var host = TestHost.Create(true, keepSettings: true)) {
 				await host.MainForm.RunCommand("bmconnect extip ip");
 				Application.DoEvents();
 				Assert.Contains("UPnP not available", host.MainForm.ConsoleOutput.Text);
@@ -114,7 +114,7 @@ namespace Tests.P019_BmConnect {
 
 		[Fact]
 		public void SettingsPageSavesEnableAndShowsStatus() {
-			using (var host = TestHost.Create(true)) {
+			using (var host = TestHost.Create(true, keepSettings: true)) {
 				var page = (ConnectionSettingsControl)host.ConfigPages.Single(p => p.Item3 is ConnectionSettingsControl).Item3;
 				var box = (CheckBox)page.GetType().GetField("enabledCheckBox", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
 				box.Checked = true;

@@ -19,7 +19,7 @@ namespace Tests.P020_part {
 				new WaveInputConfigurationStorage(host.Settings.GetSection("WaveInput")).AddProfile(entry);
 			}
 			Environment.SetEnvironmentVariable("WAVEIN_FILE", Sound.Wav(pcm));
-			return TestHost.Create(true);
+			return TestHost.Create(true, keepSettings: true);
 		}
 
 		private static void Remove(StandInHost.HostApplication host, int id) {

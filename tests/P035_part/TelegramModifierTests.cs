@@ -156,7 +156,7 @@ namespace Tests.P035_part {
 				});
 				Assert.Equal("uno", Send(host, Pocsag("1234567", "one")));
 			}
-			using (var host = TestHost.Create(true)) {
+			using (var host = TestHost.Create(true, keepSettings: true)) {
 				List<string[]> seen = new List<string[]>();
 				WithEditor(host,
 					f => { seen.Add(Listed(f)); List(f).SelectedIndex = 0; ExportFrom(f); return true; },
@@ -170,7 +170,7 @@ namespace Tests.P035_part {
 				Assert.Equal(expected, seen[0]);
 				Assert.Equal(expected, seen[1]);
 			}
-			using (var host = TestHost.Create(true)) {
+			using (var host = TestHost.Create(true, keepSettings: true)) {
 				string[] listed = null;
 				WithEditor(host, f => { listed = Listed(f); Click(f, "bClose"); return true; });
 				Assert.Equal(expected, listed);

@@ -97,7 +97,7 @@ sealed class ZveiDtmfMonitor : SourceConfiguration
     }
     /// <summary>
     /// A symbol is emitted only when the same frequency shows in consecutive sample counts, and the
-    /// first sighting only records it. Example: frequency 17 at counts 40 and 41 emits "A" at 41.
+    /// first sighting only records it. Example: frequency 17 at counts 40 and 41 emits "a" at 41.
     /// Because the start moves to the current count after each emission, a symbol held over 40, 41
     /// and 42 emits at both 41 and 42.
     /// </summary>
@@ -119,20 +119,21 @@ sealed class ZveiDtmfMonitor : SourceConfiguration
             string strMessage;
             switch (frame.Frequency)
             {
+                // The tone letters ZveiDtmfTelegram accepts (a-e); '*' is the E tone.
                 case 16:
-                    strMessage = "*";
+                    strMessage = DtmfTelegram.CIVIL3ALARM;
                     break;
                 case 17:
-                    strMessage = "A";
+                    strMessage = DtmfTelegram.FIREALARM;
                     break;
                 case 18:
-                    strMessage = "B";
+                    strMessage = DtmfTelegram.TESTALARM;
                     break;
                 case 19:
-                    strMessage = "C";
+                    strMessage = DtmfTelegram.CIVIL1ALARM;
                     break;
                 case 20:
-                    strMessage = "D";
+                    strMessage = DtmfTelegram.CIVIL2ALARM;
                     break;
                 // A frequency outside 16..20, such as 15, gives a null message, and that null is
                 // still passed on.

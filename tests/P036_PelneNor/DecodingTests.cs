@@ -72,6 +72,34 @@ namespace Tests.P036_PelneNor {
 		}
 
 		[Fact]
+		public void ZveiSequenceFollowedByDtmfKeyGivesCombinedTelegram() {
+			using (var host = TestHost.Create(true)) {
+				var c = WaveDemodController.GetInstance();
+				var source = new TestWaveSource { Id = 12 };
+				c.GetWaveEventProcessor().Register(source);
+				var received = new List<ITelegram>();
+				c.GetTelegramEventProcessor().TelegramEvent += (s, e) => { lock (received) received.Add(e.Telegram); };
+				((ZveiReceiver)c.GetNetworkProvider().CreateSettings()).SetDuration(source.Id);
+				c.RefreshSources();
+				var pcm = new List<short>();
+				Pcm.Silence(pcm, 200);
+				Pcm.ZveiSequence(pcm, "23456");
+				Pcm.Silence(pcm, 100);
+				Pcm.Dtmf(pcm, 'A', 400);
+				Pcm.Silence(pcm, 200);
+				Feed(c.GetWaveEventProcessor(), source, pcm);
+				ZveiDtmfTelegram t = null;
+				for (int i = 0; i < 50 && t == null; i++) {
+					System.Threading.Thread.Sleep(100);
+					lock (received) t = received.OfType<ZveiDtmfTelegram>().FirstOrDefault();
+				}
+				Assert.NotNull(t);
+				Assert.Equal("23456", t.Address);
+				Assert.Equal(DtmfTelegram.FIREALARM, t.DtmfTone);
+			}
+		}
+
+		[Fact]
 		public void PocsagDecodersAt1200And2400BdShareOneInput() {
 			using (var host = TestHost.Create(true)) {
 				var c = WaveDemodController.GetInstance();

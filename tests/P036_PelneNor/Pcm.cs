@@ -18,6 +18,13 @@ namespace Tests.P036_PelneNor {
 			}
 		}
 
+		/// <summary>A DTMF key held for <paramref name="ms"/> ms: its row and column tones added.</summary>
+		public static void Dtmf(List<short> o, char key, int ms) {
+			const string keys = "123A456B789C*0#D";
+			double row = new[] { 697, 770, 852, 941 }[keys.IndexOf(key) / 4], col = new[] { 1209, 1336, 1477, 1633 }[keys.IndexOf(key) % 4];
+			for (int i = 0; i < Rate * ms / 1000; i++) o.Add((short)(4000 * (Math.Sin(2 * Math.PI * row * i / Rate) + Math.Sin(2 * Math.PI * col * i / Rate))));
+		}
+
 		/// <summary>FMS telegram: 12 one-bits, sync 0001, then BOS, land, place, vehicle (16), status, BST, direction, TKI (2), 7 CRC bits, stop bit; nibbles LSB first.</summary>
 		public static void Fms(List<short> o, int bos, int land, int ort, int kfz, int status, int direction) {
 			var bits = new List<int>();

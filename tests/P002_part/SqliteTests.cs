@@ -68,6 +68,43 @@ namespace Tests.P002_part {
 			}
 		}
 
+		/// <summary>Fills the SQLite driver's own dialog, opened by a button of the host's databases dialog, and presses OK.</summary>
+		private static void FillSqliteDialog(Control hostDialog, string button, string name, string file) {
+			P036_PelneNor.Ui.Show<Form, bool>(() => { ((Button)hostDialog.Controls.OfType<FlowLayoutPanel>().Single().Controls[button]).PerformClick(); return true; }, d => {
+				d.Controls["Name"].Text = name;
+				d.Controls["FileName"].Text = file;
+				((Button)d.AcceptButton).PerformClick();
+			}, d => d.Text == "SQLite");
+		}
+
+		[Fact]
+		public void HostDialogAddsAndEditsThroughTheDriversDialogAndTheConfigurationPersists() {
+			int id;
+			using (var host = TestHost.Create(true)) {
+				using (Form dlg = host.CreateDatabasesDialog()) {
+					dlg.Show();
+					var drivers = (ComboBox)dlg.Controls.OfType<FlowLayoutPanel>().Single().Controls["Drivers"];
+					drivers.SelectedItem = host.GetDBDriver("SQLite");
+					FillSqliteDialog(dlg, "Add", "sqlite-added", "added.db");
+					var list = (ListBox)dlg.Controls["Databases"];
+					IBosMonDBConfiguration db = list.Items.Cast<IBosMonDBConfiguration>().Single(d => d.Name == "sqlite-added");
+					id = db.Id;
+					list.SelectedItem = db;
+					FillSqliteDialog(dlg, "Edit", "sqlite-edited", "edited.db");
+				}
+				Assert.Equal("sqlite-edited", host.GetDatabase(id).Name);
+			}
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				IBosMonDBConfiguration db = host.GetDatabase(id);
+				Assert.Equal("sqlite-edited", db.Name);
+				using (IBosMonDbConnection conn = db.GetConnection()) {
+					conn.Open();
+					Assert.Equal(DBManager.VERIFY_TABLE_STRUCTURE_RESULT.DatabaseCreated, DBManager.VerifyTableStructure(conn, "t", Structure, DBManager.VerifyTableMode.CreateNonExistant));
+				}
+				Assert.True(System.IO.File.Exists(System.IO.Path.Combine(TestHost.AppData, "edited.db")));
+			}
+		}
+
 		[Fact]
 		public void MissingTableIsNotCreatedWithoutTheFlag() {
 			using (var host = TestHost.Create(true)) {

@@ -6,12 +6,12 @@ using System.Windows.Forms;
 namespace Tests.P036_PelneNor {
 	/// <summary>Drives the plug-in's modal dialogs as a user would.</summary>
 	internal static class Ui {
-		/// <summary>Runs <paramref name="show"/> (which opens a modal dialog); once a <typeparamref name="T"/> shows, <paramref name="act"/> fills it in.</summary>
-		public static R Show<T, R>(Func<R> show, Action<T> act) where T : Form {
+		/// <summary>Runs <paramref name="show"/> (which opens a modal dialog); once a <typeparamref name="T"/> (that <paramref name="match"/>es) shows, <paramref name="act"/> fills it in.</summary>
+		public static R Show<T, R>(Func<R> show, Action<T> act, Func<T, bool> match = null) where T : Form {
 			Exception error = null;
 			var timer = new Timer { Interval = 50 };
 			timer.Tick += (s, e) => {
-				T dlg = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+				T dlg = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (match == null || match(f)));
 				if (dlg == null) return;
 				timer.Stop();
 				try { act(dlg); } catch (Exception ex) { error = ex; dlg.Close(); }

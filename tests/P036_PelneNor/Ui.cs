@@ -10,8 +10,15 @@ namespace Tests.P036_PelneNor {
 		public static R Show<T, R>(Func<R> show, Action<T> act, Func<T, bool> match = null) where T : Form {
 			Exception error = null;
 			var timer = new Timer { Interval = 50 };
+			DateTime giveUp = DateTime.UtcNow.AddSeconds(20);
 			timer.Tick += (s, e) => {
 				T dlg = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (match == null || match(f)));
+				if (dlg == null && DateTime.UtcNow > giveUp) {
+					// the expected dialog never showed: close whatever is modal, so the test fails instead of hanging
+					timer.Stop();
+					error = new TimeoutException(typeof(T).Name + " did not show");
+					Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible)?.Close();
+				}
 				if (dlg == null) return;
 				timer.Stop();
 				try { act(dlg); } catch (Exception ex) { error = ex; dlg.Close(); }

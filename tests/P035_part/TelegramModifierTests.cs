@@ -85,7 +85,7 @@ namespace Tests.P035_part {
 		}
 
 		/// <summary>Adds a modifier and fills its controls as the user would.</summary>
-		private static void Add(Form f, bool fromFile, string from, string to, string file, bool regex, bool matchCase) {
+		private static void Add(Form f, bool fromFile, string from, string to, string file, bool regex, bool matchCase, bool stopOnFirst = true) {
 			Click(f, "bAdd");
 			Find<RadioButton>(f, "rRewrite").Checked = !fromFile;
 			Find<RadioButton>(f, "rExecute").Checked = fromFile;
@@ -94,6 +94,13 @@ namespace Tests.P035_part {
 			Find<TextBox>(f, "tExecutable").Text = file;
 			Find<CheckBox>(f, "cbUseRegex").Checked = regex;
 			Find<CheckBox>(f, "cbLongDateTime").Checked = matchCase;
+			Find<CheckBox>(f, "cbDisableModifications").Checked = stopOnFirst;
+		}
+
+		private static string Csv(string text) {
+			string csv = Path.Combine(Directory.CreateDirectory(TestHost.AppData).FullName, "rules-" + Guid.NewGuid().ToString("N") + ".csv");
+			File.WriteAllText(csv, text, Encoding.UTF8);
+			return csv;
 		}
 
 		private static string[] Listed(Form f) {
@@ -133,6 +140,51 @@ namespace Tests.P035_part {
 				Assert.Equal("X b12", Send(host, new FmsTelegram(DateTime.Now.Ticks, "12345678", 3, 0, 2, 1, "a.B b12")));
 				// FMS without the text flag stays as it is
 				Assert.Equal("a.b", Send(host, new FmsTelegram(DateTime.Now.Ticks, "12345678", 3, 0, 0, 1, "a.b")));
+			}
+		}
+
+		[Fact]
+		public void WithoutFilterListPocsagAndFmsTextTelegramsArriveRewrittenByCsvRules() {
+			string regex = Csv("Fire,FIRE\n\"b(\\d+)\",\"building $1\"\nodd,record,three\n");
+			string plain = Csv("a.b,X\nand,&\n");
+			using (var host = TestHost.Create(true)) {
+				WithEditor(host, f => {
+					// 1: regex rules, case sensitive, stop at the first rule that changes the text
+					Add(f, true, "", "", regex, true, true);
+					// 2: plain rules, any case, every rule
+					Add(f, true, "", "", plain, false, false, stopOnFirst: false);
+					Click(f, "bClose");
+					return true;
+				});
+				Assert.Equal("FIRE at b12", Send(host, Pocsag("1234567", "Fire at b12")));
+				Assert.Equal("fire at building 12", Send(host, Pocsag("1234567", "fire at b12")));
+				Assert.Equal("X & axb", Send(host, Pocsag("1234567", "A.b and axb")));
+				// a record of three fields is no rule
+				Assert.Equal("odd", Send(host, Pocsag("1234567", "odd")));
+				Assert.Equal("X building 7", Send(host, new FmsTelegram(DateTime.Now.Ticks, "12345678", 3, 0, 2, 1, "a.B b7")));
+				// FMS without the text flag stays as it is
+				Assert.Equal("a.b", Send(host, new FmsTelegram(DateTime.Now.Ticks, "12345678", 3, 0, 0, 1, "a.b")));
+			}
+		}
+
+		[Fact]
+		public void AtStartABadRegexOrMissingRulesFileIsReportedAndTheRulesBeforeItStay() {
+			string first = Csv("one,1\ntwo,2\n"), second = Csv("three,3\n");
+			using (var host = TestHost.Create(true)) {
+				WithEditor(host, f => {
+					Add(f, true, "", "", first, true, false, stopOnFirst: false);
+					Add(f, true, "", "", second, true, false);
+					Click(f, "bClose");
+					return true;
+				});
+				Assert.Equal("1 2 3", Send(host, Pocsag("1234567", "one two three")));
+			}
+			File.WriteAllText(first, "one,1\n\"(\",x\ntwo,2\n");
+			File.Delete(second);
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				Assert.Equal("1 two three", Send(host, Pocsag("1234567", "one two three")));
+				Assert.Contains("Syntax error regex: 2", host.MainForm.ConsoleOutput.Text);
+				Assert.Contains(second + " not found", host.MainForm.ConsoleOutput.Text);
 			}
 		}
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -28,6 +29,26 @@ namespace Tests.P019_BmConnect {
 			}
 		}
 
+		/// <summary>A client of the relay's public port sends bytes to the local listener and gets an answer.</summary>
+		private static void RoundTrip(RelayServer relay, TcpListener local, DeviceSessionManager session) {
+			using (var remote = new TcpClient()) {
+				remote.Connect(IPAddress.Loopback, relay.PublicPort);
+				remote.GetStream().Write(new byte[] { 1, 2, 3 }, 0, 3);
+				TcpClient accepted = local.AcceptTcpClient();
+				byte[] got = new byte[3];
+				Assert.Equal(3, accepted.GetStream().Read(got, 0, 3));
+				Assert.Equal(new byte[] { 1, 2, 3 }, got);
+				int port = ((IPEndPoint)accepted.Client.RemoteEndPoint).Port;
+				Assert.True(session.TryGetAddressByPort(port, out IPAddress client));
+				Assert.True(IPAddress.IsLoopback(client));
+				accepted.GetStream().Write(new byte[] { 9, 8 }, 0, 2);
+				byte[] back = new byte[2];
+				remote.ReceiveTimeout = 10000;
+				Assert.Equal(2, remote.GetStream().Read(back, 0, 2));
+				Assert.Equal(new byte[] { 9, 8 }, back);
+			}
+		}
+
 		[Fact]
 		public void RelayedClientReachesLocalListenerAndBack() {
 			var local = new TcpListener(IPAddress.Loopback, 0); local.Start();
@@ -43,25 +64,71 @@ namespace Tests.P019_BmConnect {
 				Assert.True(session.SetAcmeChallengeAsync("token", "key").Wait(10000));
 				Assert.Contains("SAC", relay.Requests);
 
-				using (var remote = new TcpClient()) {
-					remote.Connect(IPAddress.Loopback, relay.PublicPort);
-					remote.GetStream().Write(new byte[] { 1, 2, 3 }, 0, 3);
-					TcpClient accepted = local.AcceptTcpClient();
-					byte[] got = new byte[3];
-					Assert.Equal(3, accepted.GetStream().Read(got, 0, 3));
-					Assert.Equal(new byte[] { 1, 2, 3 }, got);
-					int port = ((IPEndPoint)accepted.Client.RemoteEndPoint).Port;
-					Assert.True(session.TryGetAddressByPort(port, out IPAddress client));
-					Assert.True(IPAddress.IsLoopback(client));
-					accepted.GetStream().Write(new byte[] { 9, 8 }, 0, 2);
-					byte[] back = new byte[2];
-					remote.ReceiveTimeout = 10000;
-					Assert.Equal(2, remote.GetStream().Read(back, 0, 2));
-					Assert.Equal(new byte[] { 9, 8 }, back);
-				}
+				RoundTrip(relay, local, session);
 				session.Dispose();
 			}
 			local.Stop();
+		}
+
+		[Fact]
+		public void SessionReconnectsAfterDropAndForwardsAgain() {
+			var local = new TcpListener(IPAddress.Loopback, 0); local.Start();
+			using (var relay = new RelayServer(FreePort()))
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				var session = new DeviceSessionManager("relay", new WebSocketChannel(new WebSocketClient(relay.Url)));
+				session.SetRemoteEndPoint((IPEndPoint)local.LocalEndpoint);
+				session.SetDeviceProfile(new DeviceProfile());
+				session.StartSession();
+				Until(() => session.GetConnectionState() == TelegramNetIO.ConnectionStates.ONLINE);
+				relay.Drop();
+				Until(() => session.GetConnectionState() != TelegramNetIO.ConnectionStates.ONLINE);
+				// The session waits 60 s before it connects again and repeats the handshake.
+				Until(() => session.GetConnectionState() == TelegramNetIO.ConnectionStates.ONLINE, 90);
+				Assert.Equal(new[] { "CRE", "MAC", "RAM", "CRE", "MAC", "RAM" }, relay.Requests);
+				RoundTrip(relay, local, session);
+				session.Dispose();
+			}
+			local.Stop();
+		}
+
+		/// <summary>A self-signed certificate with its private key.</summary>
+		private static X509Certificate2 MakeCertificate(string name) {
+			var random = new Org.BouncyCastle.Security.SecureRandom();
+			var generator = new Org.BouncyCastle.Crypto.Generators.RsaKeyPairGenerator();
+			generator.Init(new Org.BouncyCastle.Crypto.KeyGenerationParameters(random, 2048));
+			var keys = generator.GenerateKeyPair();
+			var builder = new Org.BouncyCastle.X509.X509V3CertificateGenerator();
+			var subject = new Org.BouncyCastle.Asn1.X509.X509Name("CN=" + name);
+			builder.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.ValueOf(DateTime.Now.Ticks));
+			builder.SetIssuerDN(subject);
+			builder.SetSubjectDN(subject);
+			builder.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+			builder.SetNotAfter(DateTime.UtcNow.AddDays(1));
+			builder.SetPublicKey(keys.Public);
+			var certificate = builder.Generate(new Org.BouncyCastle.Crypto.Operators.Asn1SignatureFactory("SHA256WITHRSA", keys.Private, random));
+			var store = new Org.BouncyCastle.Pkcs.Pkcs12StoreBuilder().Build();
+			store.SetKeyEntry(name, new Org.BouncyCastle.Pkcs.AsymmetricKeyEntry(keys.Private), new[] { new Org.BouncyCastle.Pkcs.X509CertificateEntry(certificate) });
+			using (var stream = new System.IO.MemoryStream()) {
+				store.Save(stream, "pw".ToCharArray(), random);
+				return new X509Certificate2(stream.ToArray(), "pw", X509KeyStorageFlags.Exportable);
+			}
+		}
+
+		[Fact(Skip = "blocked: WebSocketClient installs its client-certificate selection only for URLs starting with a hidden text, so over wss:// it presents no certificate (websocket-sharp's default selection returns none)")]
+		public void SessionConnectsOverWssWithClientCertificate() {
+			X509Certificate2 client = MakeCertificate("bmconnect-client");
+			using (var relay = new RelayServer(FreePort(), MakeCertificate("relay"), client))
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				// As the controller builds it: the client certificate is set on the socket before the channel.
+				var socket = new WebSocketClient(relay.Url);
+				socket.SetCertificate(client);
+				var session = new DeviceSessionManager("relay", new WebSocketChannel(socket));
+				session.SetDeviceProfile(new DeviceProfile());
+				session.StartSession();
+				Until(() => session.GetConnectionState() == TelegramNetIO.ConnectionStates.ONLINE);
+				Assert.Equal("CN=bmconnect-client", relay.ClientCertificate);
+				session.Dispose();
+			}
 		}
 
 		[Fact]

@@ -1,10 +1,12 @@
 // Stand-in for the remote relay server of 019_BmConnect: accepts the client's WebSocket, answers
 // each request with "ACK", and relays each TCP client of its public port to it (ERD, binary
-// frames: kind 1, 4-byte id, payload).
+// frames: kind 1, 4-byte id, payload). Given certificates, it serves wss and admits only the client
+// that presents the expected client certificate.
 using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using SimpleJson = BosMon.Utils.SimpleJson;
 using WebSocketSharp;
@@ -20,17 +22,35 @@ namespace StandInRemote {
 		/// <summary>Labels of the requests the client sent.</summary>
 		public readonly List<string> Requests = new List<string>();
 
-		public RelayServer(int port) {
-			m_server = new WebSocketServer(IPAddress.Loopback, port, false);
+		/// <summary>Subject of the client certificate the last TLS client presented ("none" without one).</summary>
+		public string ClientCertificate;
+
+		public RelayServer(int port, X509Certificate2 serverCertificate = null, X509Certificate2 clientCertificate = null) {
+			m_server = new WebSocketServer(IPAddress.Loopback, port, serverCertificate != null);
+			if (serverCertificate != null) {
+				m_server.SslConfiguration.ServerCertificate = serverCertificate;
+				m_server.SslConfiguration.ClientCertificateRequired = true;
+				m_server.SslConfiguration.ClientCertificateValidationCallback = (sender, certificate, chain, errors) => {
+					ClientCertificate = certificate?.Subject ?? "none";
+					return certificate != null && certificate.GetCertHashString() == clientCertificate.GetCertHashString();
+				};
+			}
 			m_server.AddWebSocketService<Session>("/relay", () => new Session(this));
 			m_server.Start();
 			m_public.Start();
 			new Thread(Accept) { IsBackground = true }.Start();
 		}
 
-		public string Url { get { return "ws://127.0.0.1:" + m_server.Port + "/relay"; } }
+		public string Url { get { return (m_server.IsSecure ? "wss" : "ws") + "://127.0.0.1:" + m_server.Port + "/relay"; } }
 		public int PublicPort { get { return ((IPEndPoint)m_public.LocalEndpoint).Port; } }
 		public bool Connected { get { return m_session != null; } }
+
+		/// <summary>Drops the client's connection, as a relay restart or a network failure would.</summary>
+		public void Drop() {
+			Session session = m_session;
+			m_session = null;
+			session.Context.WebSocket.Close(CloseStatusCode.Away);
+		}
 
 		private void Accept() {
 			try {

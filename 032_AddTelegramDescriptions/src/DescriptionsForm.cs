@@ -201,7 +201,7 @@ internal sealed partial class DescriptionsForm : Form
 				this.DeleteSelected<StatusDescription>(mDescriptionControls[sSelectedIndex], mParent.GetDescriptionRegistry());
 			},
 			false));
-		mDescriptionControls.Insert(2, new DescriptionListController<IDescription>(this.FmsBosListView, mParent.GetViewModel().GetFmsBosRecords(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.EDIT,
+		mDescriptionControls.Insert(2, new DescriptionListController<IDescription>(this.FmsBosListView, mParent.GetViewModel().GetTertiaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.EDIT,
 			delegate ()
 			{
 				this.EditFmsBos(null);
@@ -213,10 +213,10 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetFmsBosRecords());
+				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetTertiaryCollection());
 			},
 			true, false));
-		mDescriptionControls.Insert(3, new DescriptionListController<IDescription>(this.FmsLkzListView, mParent.GetViewModel().GetFmsLkzRecords(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
+		mDescriptionControls.Insert(3, new DescriptionListController<IDescription>(this.FmsLkzListView, mParent.GetViewModel().GetSecondaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
 			delegate ()
 			{
 				this.EditFmsLkz(null);
@@ -228,10 +228,10 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetFmsLkzRecords());
+				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetSecondaryCollection());
 			},
 			false, false));
-		mDescriptionControls.Insert(4, new DescriptionListController<IDescription>(this.FmsOkzListView, mParent.GetViewModel().GetFmsOkzRecords(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
+		mDescriptionControls.Insert(4, new DescriptionListController<IDescription>(this.FmsOkzListView, mParent.GetViewModel().GetPrimaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
 			delegate ()
 			{
 				this.EditFmsOkz(null);
@@ -243,10 +243,10 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetFmsOkzRecords());
+				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetPrimaryCollection());
 			},
 			false, false));
-		mDescriptionControls.Insert(5, new DescriptionListController<IDescription>(this.PocsagAddressListView, mParent.GetPocsagProvider().GetAddressRecords(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
+		mDescriptionControls.Insert(5, new DescriptionListController<IDescription>(this.PocsagAddressListView, mParent.GetPocsagProvider().GetAddressCache(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
 			delegate ()
 			{
 				this.EditPocsagAddress(null);
@@ -258,10 +258,10 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<PocsagAddressDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetAddressRecords());
+				this.DeleteSelected<PocsagAddressDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetAddressCache());
 			},
 			false, true));
-		mDescriptionControls.Insert(6, new DescriptionListController<IDescription>(this.PocsagFunctionsListView, mParent.GetPocsagProvider().GetFunctionRecords(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.EDIT,
+		mDescriptionControls.Insert(6, new DescriptionListController<IDescription>(this.PocsagFunctionsListView, mParent.GetPocsagProvider().GetFunctionCache(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.EDIT,
 			delegate ()
 			{
 				this.EditPocsagFunction(null);
@@ -273,7 +273,7 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<PocsagFunctionDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetFunctionRecords());
+				this.DeleteSelected<PocsagFunctionDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetFunctionCache());
 			},
 			true, false));
 		mDescriptionControls.Insert(7, new TetraGssiListAdapter(this.TetraGssiListView, mParent.GetTetraGssiProvider(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
@@ -332,7 +332,7 @@ internal sealed partial class DescriptionsForm : Form
 		mParent.GetTetraIssiProvider().BeginModification();
 		mParent.ResetStateCache();
 
-		if (mParent.GetSettings().GetActiveCount() > 0)
+		if (mParent.GetSettings().TimeoutSeconds > 0)
 			mParent.SetDescriptionsVisible(true);
 
 		SearchBox.Text = sLastSearchText;
@@ -547,7 +547,7 @@ internal sealed partial class DescriptionsForm : Form
 		using (new ListViewBeginEndUpdateHelper(StatusListView))
 		{
 			foreach (ListViewItem item in StatusListView.Items)
-				item.SubItems[2].Text = ((StatusDescription)item.Tag).Descriptions.Length.ToString();
+				item.SubItems[2].Text = ((StatusDescription)item.Tag).Descriptions.Count.ToString();
 		}
 	}
 
@@ -642,19 +642,19 @@ internal sealed partial class DescriptionsForm : Form
 				this.DeleteSelected<ZveiDescription>(mDescriptionControls[sSelectedIndex], mParent.GetZveiProvider());
 				return;
 			case 2:
-				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetFmsBosRecords());
+				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetTertiaryCollection());
 				return;
 			case 3:
-				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetFmsLkzRecords());
+				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetSecondaryCollection());
 				return;
 			case 4:
-				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetFmsOkzRecords());
+				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetPrimaryCollection());
 				return;
 			case 5:
-				this.DeleteSelected<PocsagAddressDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetAddressRecords());
+				this.DeleteSelected<PocsagAddressDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetAddressCache());
 				return;
 			case 6:
-				this.DeleteSelected<PocsagFunctionDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetFunctionRecords());
+				this.DeleteSelected<PocsagFunctionDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetFunctionCache());
 				return;
 			case 7:
 				this.DeleteSelected<TetraGssiDescription>(mDescriptionControls[sSelectedIndex], mParent.GetTetraGssiProvider());
@@ -684,7 +684,7 @@ internal sealed partial class DescriptionsForm : Form
 		// the form closes through the window frame rather than BTN_CLOSE.
 		mParent.GetTetraIssiProvider().EndModification();
 		mParent.ApplyDescriptionState(true, false);
-		if (mParent.GetSettings().GetActiveCount() > 0)
+		if (mParent.GetSettings().TimeoutSeconds > 0)
 			mParent.RefreshDescriptions();
 	}
 
@@ -851,16 +851,16 @@ internal sealed partial class DescriptionsForm : Form
 		switch (aIndex)
 		{
 			case 2:
-				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetFmsBosRecords().ToArray()));
+				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetTertiaryCollection().ToArray()));
 				return;
 			case 3:
-				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetFmsLkzRecords().ToArray()));
+				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetSecondaryCollection().ToArray()));
 				return;
 			case 4:
-				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetFmsOkzRecords().ToArray()));
+				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetPrimaryCollection().ToArray()));
 				return;
 			case 5:
-				this.HandleFileExport(sfd, DescriptionCollection<IDescriptionWithLocation>.FromLocatedDescriptions(mParent.GetPocsagProvider().GetAddressRecords().ToArray()));
+				this.HandleFileExport(sfd, DescriptionCollection<IDescriptionWithLocation>.FromLocatedDescriptions(mParent.GetPocsagProvider().GetAddressCache().ToArray()));
 				return;
 			case 9:
 				this.HandleFileExport(sfd, DescriptionCollection<IDescriptionWithLocation>.FromLocatedDescriptions(mParent.GetZveiProvider().ToArray()));
@@ -895,7 +895,7 @@ internal sealed partial class DescriptionsForm : Form
 			}
 
 			// Exports are always written as UTF-8.
-			aProvider.Save(aDialog.FileName, Encoding.UTF8);
+			aProvider.WriteFile(aDialog.FileName, Encoding.UTF8);
 			BosMonMessageBox.Show(String.Concat(ResourceStrings.GetString(401570202), aProvider.GetItemCount().ToString(), ResourceStrings.GetString(401570229)));
 		}
 	}
@@ -1147,14 +1147,14 @@ internal sealed partial class DescriptionsForm : Form
 				// The Select is deferred and only runs at children.ToArray() below. Lookup
 				// failures are therefore raised inside this try block. Empty entries between
 				// commas are dropped, and a null column gives no children.
-				IEnumerable<StatusDescriptionProxy> issis = r.SeventhText()?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)?.Select(aKey => mParent.GetDescriptionRegistry().StatusProxies.Get(mParent.GetDescriptionRegistry().StatusProxies.ComputeKey(aKey, direction)));
-				IEnumerable<StatusProxy> gssis = r.SixthText()?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)?.Select(aKey => mParent.GetDescriptionRegistry().StatusDescriptions.Get(mParent.GetDescriptionRegistry().StatusDescriptions.BuildKey(aKey, direction)));
+				IEnumerable<StatusDescriptionProxy> issis = r.SeventhText()?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)?.Select(aKey => mParent.GetDescriptionRegistry().primaryCache.Get(mParent.GetDescriptionRegistry().primaryCache.ComputeKey(aKey, direction)));
+				IEnumerable<StatusProxy> gssis = r.SixthText()?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)?.Select(aKey => mParent.GetDescriptionRegistry().secondaryCache.Get(mParent.GetDescriptionRegistry().secondaryCache.BuildKey(aKey, direction)));
 
 				// The ?? Empty fallbacks turn missing ISSI or GSSI columns into an empty child
 				// list instead of a null reference.
 				IEnumerable<IDescriptionWithParent> children = (issis ?? Enumerable.Empty<IDescriptionWithParent>()).Concat(gssis ?? Enumerable.Empty<IDescriptionWithParent>());
 
-				StatusDescription desc = new StatusDescription(r.FirstText(), direction, r.ThirdText(), r.FourthText(), r.ForeColor(), r.BackColor(), children.ToArray());
+				StatusDescription desc = new StatusDescription(r.FirstText(), direction, default(StatusDescription.STATUS_TYPE), r.ThirdText(), r.FourthText(), r.ForeColor(), r.BackColor(), children.ToArray());
 				descs.Add(desc);
 			}
 			catch (BosMonArgumentException ex)
@@ -1192,7 +1192,7 @@ internal sealed partial class DescriptionsForm : Form
 
 				IEnumerable<IDescriptionWithParent> children = (issis ?? Enumerable.Empty<IDescriptionWithParent>()).Concat(vehicles ?? Enumerable.Empty<IDescriptionWithParent>());
 
-				VehicleDescription desc = new VehicleDescription(r.GetColumn1(), r.GetColumn2(), r.GetColumn3(), r.GetColumn4(), r.GetColumn5(), r.GetColumn6(), r.GetColumn7(), r.GetColumn8(), new VehicleDescription.OCCUPANCY(r.GetOccupancy()), accountTags.Get(r.GetTags()?.Split(new char[] { ',' })), children.ToArray());
+				VehicleDescription desc = new VehicleDescription(r.GetColumn1(), r.GetColumn2(), r.GetColumn3(), r.GetColumn4(), r.GetColumn5(), r.GetColumn6(), r.GetColumn7(), r.GetColumn8(), new VehicleDescription.OCCUPANCY(r.GetOccupancy()), default(BosMon.Data.Location.GeoCoordinates), accountTags.Get(r.GetTags()?.Split(new char[] { ',' })), children.ToArray());
 				descs.Add(desc);
 			}
 			catch (BosMonArgumentException)
@@ -1349,7 +1349,7 @@ internal sealed partial class DescriptionsForm : Form
 		ofd.CheckFileExists = true;
 		ofd.Filter = ResourceStrings.GetString(401570110);
 
-		this.HandleFileImport<LocatedRecord>(ofd, DescriptionCollection<IDescription>.FromDescriptions(null), this.HandleZveiImport);
+		this.HandleFileImport<LocatedRecord>(ofd, DescriptionCollection<IDescriptionWithLocation>.FromLocatedDescriptions(null), this.HandleZveiImport);
 	}
 
 	private void MenuImportCsvStatus_Click(object aSender, EventArgs aE)
@@ -1669,7 +1669,7 @@ internal sealed partial class DescriptionsForm : Form
 				.SelectMany(aDescriptions => aDescriptions);
 			// The child sequence is enumerated here, while the other vehicles are still intact and
 			// before their rows are removed.
-			target.AddDescriptions(children, true);
+			target.AddDescriptions(children.ToArray(), true);
 
 			holder.listView.BeginUpdate();
 			try
@@ -1733,7 +1733,7 @@ internal sealed partial class DescriptionsForm : Form
 	{
 		// Applying ISSI descriptions makes no sense while the ISSI mode is still at its default
 		// value, so the user is told and nothing is changed.
-		if (mParent.GetSettings().GetIssiMode() == default)
+		if (mParent.GetSettings().Mode == default)
 		{
 			BosMonMessageBox.Show(ResourceStrings.GetString(401564720), ResourceStrings.GetString(401568573), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			return;
@@ -1777,7 +1777,7 @@ internal sealed partial class DescriptionsForm : Form
 			{
 				// Reads the resource as UTF-8. The reader is disposed before the records are
 				// imported.
-				statuses.SetTableName(rs, Encoding.UTF8);
+				statuses.ReadFrom(rs, Encoding.UTF8);
 			}
 		}
 
@@ -1799,7 +1799,7 @@ internal sealed partial class DescriptionsForm : Form
 	private void InitializeComponent()
 	{
 		this.components = new Container();
-		ComponentResourceManager resources = new ComponentResourceManager(typeof(DescriptionsForm));
+		FormImages resources = new FormImages();
 		ListViewGroup listViewGroup1 = new ListViewGroup(ResourceStrings.GetString(401565361), HorizontalAlignment.Left);
 		ListViewGroup listViewGroup2 = new ListViewGroup(ResourceStrings.GetString(401565345), HorizontalAlignment.Left);
 		ListViewGroup listViewGroup3 = new ListViewGroup(ResourceStrings.GetString(401565355), HorizontalAlignment.Left);
@@ -1942,7 +1942,7 @@ internal sealed partial class DescriptionsForm : Form
 		// 
 		// ImageListContainer
 		// 
-		this.ImageListContainer.ImageStream = (ImageListStreamer)resources.GetObject(ResourceStrings.GetString(401565682));
+		resources.GetImageStream(ResourceStrings.GetString(401565682), this.ImageListContainer, 2);
 		this.ImageListContainer.TransparentColor = Color.Transparent;
 		this.ImageListContainer.Images.SetKeyName(0, ResourceStrings.GetString(401565585));
 		this.ImageListContainer.Images.SetKeyName(1, ResourceStrings.GetString(401565570));

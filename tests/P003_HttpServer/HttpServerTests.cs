@@ -2,10 +2,12 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using BosMon.UserManagement;
 using HttpServer;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
@@ -171,6 +173,43 @@ namespace Tests.P003_HttpServer {
 				Assert.NotEqual(200, (int)resp.StatusCode);
 				resp.Close();
 				Assert.Equal("root:wrong", asked);
+				server.StopListen();
+				Pump();
+			}
+		}
+
+		/// <summary>Status of a GET with the user:password log-in cookie.</summary>
+		private static int CookieGet(string url, string userPassword) {
+			var req = (HttpWebRequest)WebRequest.Create(url);
+			req.Timeout = 10000;
+			req.Headers.Add("Cookie", CustomHtmlErrorWebserver.CookieNameBasicAuthUserPwd + "=" + userPassword);
+			using (HttpWebResponse resp = Response(req))
+				return (int)resp.StatusCode;
+		}
+
+		[Fact]
+		public void CookieLogInChecksTheHostsAccountAndItsAccessRules() {
+			using (var host = TestHost.Create(true)) {
+				host.AccessManager.Accounts.Add(new StandInHost.Account(1, "operator", "secret", AccountType.User));
+				host.AccessManager.Save();
+			}
+			// a restart: the account comes from the settings file
+			using (var host = TestHost.Create(true, true)) {
+				new AccessRule(-3001, "probe", new[] { "/probe/*" }, AccountType.User).Register();
+				var plugin = HttpServerPlugin.GetInstance();
+				var server = (EmbeddedWebHost)plugin.PublicWebserver;
+				RegisterProbe(server);
+				server.SetAuthenticationEnabled(true);
+				// the account check the controller hands its servers (its own start builds the address from hidden texts)
+				var lookup = (AccountLookupHandler)typeof(ServerController).GetMethod("_AuthEvalFunc", BindingFlags.NonPublic | BindingFlags.Instance)
+					.CreateDelegate(typeof(AccountLookupHandler), plugin.Controller);
+				int port = FreePort();
+				server.Listen("http://127.0.0.1:" + port + "/", port, lookup);
+				Until(() => server.GetIsRunning());
+				string url = "http://127.0.0.1:" + port;
+				Assert.Equal(401, CookieGet(url + "/probe/", "operator:wrong"));
+				Assert.Equal(200, CookieGet(url + "/probe/", "operator:secret"));
+				Assert.Equal(403, CookieGet(url + "/secret/", "operator:secret"));
 				server.StopListen();
 				Pump();
 			}

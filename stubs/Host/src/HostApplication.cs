@@ -44,8 +44,9 @@ namespace StandInHost {
 		public readonly XmlConfigurationStorage Settings;
 		public readonly List<IBosMonPlugin> Plugins = new List<IBosMonPlugin>();
 		public readonly List<Tuple<string, string, UserControl>> ConfigPages = new List<Tuple<string, string, UserControl>>();
-		/// <summary>No implementation of these is in the parts yet: null until one is set.</summary>
+		/// <summary>The accounts (<see cref="AccountManager"/>, also <c>AccessManager.Instance</c>), read from the settings at start.</summary>
 		public IAccessManager AccessManager { get; set; }
+		/// <summary>No implementation of these is in the parts yet: null until one is set.</summary>
 		public IAddressManager AddressManager { get; set; }
 		public IPerspectiveCollection Perspectives { get; set; }
 
@@ -68,6 +69,9 @@ namespace StandInHost {
 			try { MonitoredSourcesManager.SetInstance(new MonitoredSources()); } catch (BosMonInternalException) { }
 			try { VariablesCollectionManager.SetInstance(new VariablesManager()); } catch (BosMonInternalException) { }
 			try { TelegramExtensionManager.SetInstance(new TelegramExtensions()); } catch (BosMonInternalException) { }
+			try { BosMon.UserManagement.AccessManager.Instance = new AccountManager(); } catch (BosMonInternalException) { }
+			AccessManager = BosMon.UserManagement.AccessManager.Instance;
+			((AccountManager)AccessManager).Load(Settings.GetSection("AccessManager"));
 			m_objects["TelegramExtensionManager"] = TelegramExtensionManager.GetInstance();
 			m_objects["VariablesCollectionManager"] = VariablesCollectionManager.GetInstance();
 			m_objects["MonitoredSourcesManager"] = MonitoredSourcesManager.GetInstance();

@@ -1,6 +1,4 @@
-using System;
 using BosMon.Data.Telegrams;
-using BosMon.Exceptions;
 using BosMon.Prefs;
 
 namespace TelegramFilter.Filter
@@ -8,7 +6,7 @@ namespace TelegramFilter.Filter
     /// <summary>
     /// Filter rule for FMS telegrams: address, location and description patterns.
     /// </summary>
-    public class FmsFilterItem : GenericTypeFilterItem<FmsTelegram>
+    public class FmsFilterItem : AddressFilterItem<FmsTelegram>
     {
         public const string FILTER_TYPE = "FMS";
 
@@ -27,53 +25,17 @@ namespace TelegramFilter.Filter
         {
         }
 
-        /// <summary>
-        /// Parses the output of ToSerializedString: type, show, address, location, short and long description.
-        /// </summary>
         public FmsFilterItem(string from)
             : base()
         {
-            string[] fields = Split(from);
-            if (fields.Length != 6) throw new BosMonFormatException();
-            if (false == fields[0].Equals(FILTER_TYPE, StringComparison.OrdinalIgnoreCase))
-                throw new BosMonArgumentException();
-            m_show = !(fields[1] == "0" || fields[1] == "False");
-            m_address = fields[2];
-            m_location = fields[3];
-            m_shortDescription = fields[4];
-            m_description = fields[5];
+            Parse(from);
         }
+
+        protected override string FilterType => FILTER_TYPE;
 
         public override object Clone()
         {
             return new FmsFilterItem(m_show, Address, Location, ShortDescription, Description);
-        }
-
-        public override bool IsMatching(FmsTelegram telegram)
-        {
-            if (null == telegram) throw new BosMonArgumentNullException();
-            return IsMatching(telegram.Address, GetDescription(telegram));
-        }
-
-        public override string ToSerializedString()
-        {
-            return FIELD_START_CHARACTER + FILTER_TYPE + FIELD_SEPERATING_CHARACTER
-                + (m_show ? "1" : "0") + FIELD_SEPERATING_CHARACTER
-                + m_address + FIELD_SEPERATING_CHARACTER
-                + m_location + FIELD_SEPERATING_CHARACTER
-                + m_shortDescription + FIELD_SEPERATING_CHARACTER
-                + m_description;
-        }
-
-        public override string ToString()
-        {
-            return FILTER_TYPE + TelegramFilter.FILTER_SHOW_PREFIX + (m_show ? string.Empty : TelegramFilter.FILTER_HIDE_TEXT) + base.ToString();
-        }
-
-        public override void WriteConfiguration()
-        {
-            base.WriteConfiguration();
-            Storage.Write(CFG_OBJTYPE, FILTER_TYPE);
         }
     }
 }

@@ -49,17 +49,22 @@ namespace Tests.P019_BmConnect {
 			}
 		}
 
+		/// <summary>A relay session built as the controller builds each configured server's session, once it is online.</summary>
+		private static DeviceSessionManager StartOnline(RelayServer relay, TcpListener local) {
+			var session = new DeviceSessionManager("relay", new WebSocketChannel(new WebSocketClient(relay.Url)));
+			session.SetRemoteEndPoint((IPEndPoint)local.LocalEndpoint);
+			session.SetDeviceProfile(new DeviceProfile());
+			session.StartSession();
+			Until(() => session.GetConnectionState() == TelegramNetIO.ConnectionStates.ONLINE);
+			return session;
+		}
+
 		[Fact]
 		public void RelayedClientReachesLocalListenerAndBack() {
 			var local = new TcpListener(IPAddress.Loopback, 0); local.Start();
 			using (var relay = new RelayServer(FreePort()))
 			using (var host = TestHost.Create(true, keepSettings: true)) {
-				// Built as the controller builds each configured server's session.
-				var session = new DeviceSessionManager("relay", new WebSocketChannel(new WebSocketClient(relay.Url)));
-				session.SetRemoteEndPoint((IPEndPoint)local.LocalEndpoint);
-				session.SetDeviceProfile(new DeviceProfile());
-				session.StartSession();
-				Until(() => session.GetConnectionState() == TelegramNetIO.ConnectionStates.ONLINE);
+				var session = StartOnline(relay, local);
 				Assert.Equal(new[] { "CRE", "MAC", "RAM" }, relay.Requests.Take(3));
 				Assert.True(session.SetAcmeChallengeAsync("token", "key").Wait(10000));
 				Assert.Contains("SAC", relay.Requests);
@@ -75,11 +80,7 @@ namespace Tests.P019_BmConnect {
 			var local = new TcpListener(IPAddress.Loopback, 0); local.Start();
 			using (var relay = new RelayServer(FreePort()))
 			using (var host = TestHost.Create(true, keepSettings: true)) {
-				var session = new DeviceSessionManager("relay", new WebSocketChannel(new WebSocketClient(relay.Url)));
-				session.SetRemoteEndPoint((IPEndPoint)local.LocalEndpoint);
-				session.SetDeviceProfile(new DeviceProfile());
-				session.StartSession();
-				Until(() => session.GetConnectionState() == TelegramNetIO.ConnectionStates.ONLINE);
+				var session = StartOnline(relay, local);
 				relay.Drop();
 				Until(() => session.GetConnectionState() != TelegramNetIO.ConnectionStates.ONLINE);
 				// The session waits 60 s before it connects again and repeats the handshake.

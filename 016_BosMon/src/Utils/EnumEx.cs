@@ -8,7 +8,7 @@ namespace BosMon.Utils {
     public static class EnumEx {
 
         public static bool TryParse<T>(string text, out T value) where T : struct {
-            return Enum.TryParse(text, true, out value) && Enum.IsDefined(typeof(T), value) || IsFlags(typeof(T)) && Enum.TryParse(text, true, out value);
+            return Enum.TryParse(text, true, out value) && (Enum.IsDefined(typeof(T), value) || IsFlags(typeof(T)));
         }
 
         public static bool TryParse(Type enumType, string text, out object value) {

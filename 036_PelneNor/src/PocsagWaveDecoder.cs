@@ -246,7 +246,7 @@ internal sealed partial class PocsagWaveDecoder : SourceConfiguration
 
 	public override string GetStringValue()
 	{
-		return "PelneNor";
+		return ResourceStrings.GetString(1302171755);
 	}
 
 	public override string ToString()

@@ -31,6 +31,7 @@ internal sealed class ProviderSettings : MonitoredTelegramSource
 			// Written after the base write, so saving always stores the value that
 			// ReadConfiguration expects.
 			Storage.Write("Password", "1337");
+			Storage.Write(ResourceStrings.GetString(1302172635), ResourceStrings.GetString(1302171344));
 		}
 	}
 

@@ -158,7 +158,7 @@ internal sealed partial class SettingsTemplate : IBosMonConfigurationTemplate
 
 			// The class tag chooses the object type. Sections with an unknown tag, or whose
 			// construction throws, are collected for removal rather than aborting the load.
-			string text2 = section.ReadString("strClass", string.Empty);
+			string text2 = section.ReadString(ResourceStrings.GetString(1302172635), string.Empty);
 			try
 			{
 				if (text2 == ResourceStrings.GetString(1302171755))

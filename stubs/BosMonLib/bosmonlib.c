@@ -5,7 +5,8 @@
  *   module 1      ZVEI tones (kinds 0-9 digits, 10: 2800 Hz, 11: 810 Hz, 12: 2600 Hz repeat, 13: 970 Hz) and DTMF
  *                 keys # * A B C D (kinds 15-20), Goertzel over 10 ms blocks;
  *   module 2      FMS: FFSK 1200 Bd (1200 Hz = 1, 1800 Hz = 0), 12 one-bits and the sync bits 0001, then 48 bits
- *                 handed on as 6 byte symbols, last byte first (no CRC check);
+ *                 (40 data bits, 7 check bits, stop bit) handed on as 6 byte symbols, last byte first; the check
+ *                 bits are the CRC of the data bits by x^7+x^6+x^5+x^2+1, a frame that fails it is dropped;
  *   module 4/8/16 POCSAG NRZ baseband at 512/1200/2400 Bd: sync codeword, batches of 16 codewords; an address gives
  *                 the symbols 0x80000000|RIC, function, check (0 = BCH and parity good), a message codeword its 20
  *                 data bits; a message's symbols are handed on when it is complete.
@@ -78,6 +79,13 @@ static void toneBlock(Channel *c, long end) {
 	if (key && c->dtmfBlocks >= 2 && !c->dtmfEmitted) { put(&c->q[0], key, ms(c, end), 2); c->dtmfEmitted = 1; }
 }
 
+/* the 40 data bits and 7 check bits of an FMS frame (first bit first) divide by the generator without remainder */
+static int fmsCheckOk(const uint8_t *b) {
+	unsigned r = 0;
+	for (int k = 0; k < 47; k++) { r = (r << 1) | ((b[k / 8] >> (7 - k % 8)) & 1); if (r & 0x80) r ^= 0xE5; }
+	return r == 0;
+}
+
 /* FFSK: energy of 1200 and 1800 Hz over the last bit (18 samples), bit clock resynchronised on every change */
 static void fmsSample(Channel *c, double x, long at) {
 	double w = 2 * M_PI * at / SR, v[4] = { x * cos(w * 1200), x * sin(w * 1200), x * cos(w * 1800), x * sin(w * 1800) };
@@ -92,7 +100,7 @@ static void fmsSample(Channel *c, double x, long at) {
 	if (!c->fsync) { if ((c->freg & 0xFFFF) == 0xFFF1) { c->fsync = 1; c->fbits = 0; memset(c->fbytes, 0, 6); } return; }
 	if (sym) c->fbytes[c->fbits / 8] |= 0x80 >> (c->fbits % 8);
 	if (++c->fbits == 48) {
-		for (int i = 5; i >= 0; i--) put(&c->q[1], c->fbytes[i], ms(c, at), i == 5 ? 1 : 0);
+		if (fmsCheckOk(c->fbytes)) for (int i = 5; i >= 0; i--) put(&c->q[1], c->fbytes[i], ms(c, at), i == 5 ? 1 : 0);
 		c->fsync = 0; c->freg = 0;
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using BosMon.Data;
 using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
@@ -68,6 +69,56 @@ namespace Tests.P036_PelneNor {
 				Assert.Equal("d", p.Func);
 				Assert.Equal("Hello", p.Message);
 				Assert.True(p.IsFlagSet(0x100000u)); // check bits good
+			}
+		}
+
+		[Fact]
+		public void DecoderSectionWrittenThroughItsDialogIsLoadedAtTheNextStartAndDecodes() {
+			var source = new TestWaveSource { Id = 13 };
+			using (var host = TestHost.Create(true)) {
+				var c = WaveDemodController.GetInstance();
+				c.GetWaveEventProcessor().Register(source);
+				var provider = c.GetSerialProvider();
+				var created = provider.CreateSettings();
+				Assert.Equal(DialogResult.OK, Ui.Show<WaveSourceSettingsDialog, DialogResult>(() => provider.EditSettings(created), d => {
+					Ui.Get<ComboBox>(d, "cboWaveSource").SelectedIndex = 0;
+					Ui.Get<ComboBox>(d, "cboBaudRate").SelectedIndex = 1;
+					Ui.Click(d, "btnOk");
+				}));
+			}
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				var c = WaveDemodController.GetInstance();
+				var decoder = c.GetSourceRegistry().GetMainSections().OfType<PocsagWaveDecoder>().Single();
+				Assert.Equal(PocsagWaveDecoder.BaudRate.Baud1200, decoder.GetBaudRate());
+				c.GetWaveEventProcessor().Register(source);
+				c.RefreshSources();
+				var received = new List<ITelegram>();
+				c.GetTelegramEventProcessor().TelegramEvent += (s, e) => { lock (received) received.Add(e.Telegram); };
+				var pcm = new List<short>();
+				Pcm.Silence(pcm, 200);
+				Pcm.Pocsag(pcm, 1200, 1234567, 3, "Hello");
+				Feed(c.GetWaveEventProcessor(), source, pcm);
+				Assert.Contains(received, t => t is PocsagTelegram && t.Address == "1234567" && t.SourceId == decoder.Id);
+			}
+		}
+
+		/// <summary>FMS frames whose check bits fail are dropped: a minute of noise gives none, a frame after it decodes.</summary>
+		[Fact]
+		public void NoiseGivesNoFmsTelegramWhileAnFmsFrameDecodes() {
+			using (var host = TestHost.Create(true)) {
+				var c = WaveDemodController.GetInstance();
+				var source = new TestWaveSource { Id = 14 };
+				c.GetWaveEventProcessor().Register(source);
+				var received = new List<ITelegram>();
+				c.GetTelegramEventProcessor().TelegramEvent += (s, e) => { lock (received) received.Add(e.Telegram); };
+				((ChannelSettings)c.GetWaveProvider().CreateSettings()).SetDuration(source.Id);
+				c.RefreshSources();
+				var pcm = new List<short>();
+				var random = new Random(3); // noise in which the decoder finds a sync and a frame after it
+				for (int i = 0; i < Pcm.Rate * 60; i++) pcm.Add((short)random.Next(-8000, 8000));
+				Pcm.Fms(pcm, 6, 2, 0x34, 0x1234, 3, 0);
+				Feed(c.GetWaveEventProcessor(), source, pcm);
+				Assert.Equal(3, received.OfType<FmsTelegram>().Single().Status);
 			}
 		}
 

@@ -25,7 +25,7 @@ namespace Tests.P036_PelneNor {
 			for (int i = 0; i < Rate * ms / 1000; i++) o.Add((short)(4000 * (Math.Sin(2 * Math.PI * row * i / Rate) + Math.Sin(2 * Math.PI * col * i / Rate))));
 		}
 
-		/// <summary>FMS telegram: 12 one-bits, sync 0001, then BOS, land, place, vehicle (16), status, BST, direction, TKI (2), 7 CRC bits, stop bit; nibbles LSB first.</summary>
+		/// <summary>FMS telegram: 12 one-bits, sync 0001, then BOS, land, place, vehicle (16), status, BST, direction, TKI (2), 7 CRC bits (first bit first), stop bit; nibbles LSB first.</summary>
 		public static void Fms(List<short> o, int bos, int land, int ort, int kfz, int status, int direction) {
 			var bits = new List<int>();
 			for (int i = 0; i < 12; i++) bits.Add(1);
@@ -34,7 +34,10 @@ namespace Tests.P036_PelneNor {
 			Lsb(bos, 4); Lsb(land, 4); Lsb(ort >> 4, 4); Lsb(ort & 0xF, 4);
 			for (int nib = 3; nib >= 0; nib--) Lsb((kfz >> (4 * nib)) & 0xF, 4);
 			Lsb(status, 4); bits.Add(0); bits.Add(direction); Lsb(0, 2);
-			Lsb(0, 7); bits.Add(1);
+			int crc = 0; // the 40 data bits divided by x^7+x^6+x^5+x^2+1
+			for (int i = 16; i < bits.Count + 7; i++) { crc = crc << 1 | (i < bits.Count ? bits[i] : 0); if ((crc & 0x80) != 0) crc ^= 0xE5; }
+			for (int i = 6; i >= 0; i--) bits.Add((crc >> i) & 1);
+			bits.Add(1);
 			double phase = 0;
 			double t = o.Count;
 			foreach (int b in bits) {

@@ -422,7 +422,7 @@ internal sealed partial class AddressSearchProvider : PluginBase, TelegramInform
 				location.Coordinates = coordinates;
 			}
 			location = ParseLocation(fastXMLDocument, location);
-			store?.AddLocation(text, location);
+			store?.SetLocation(text, location);
 		}
 		return location;
 	}

@@ -13,7 +13,8 @@ internal sealed class ConfigurationSetting : BosMonConfiguration
     {
         Rules,
         Pattern,
-        Script
+        Script,
+        Builder = Rules // the profile editor's name
     }
 
     public sealed class Rule

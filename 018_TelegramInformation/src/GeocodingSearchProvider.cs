@@ -25,7 +25,9 @@ internal sealed class GeocodingSearchProvider : PluginBase, ILocationSearchProvi
     {
         None = 0,
         Database = 1,
-        Cache = 2
+        Cache = 2,
+        LinkRaw = Database, // the settings dialog's names
+        LinkEntities = Cache
     }
 
     private enum LookupOutcome
@@ -564,7 +566,7 @@ internal sealed class GeocodingSearchProvider : PluginBase, ILocationSearchProvi
             // asked again next time.
             if (Store != null && Result != null)
             {
-                Store.StoreLocation(Query, Result);
+                Store.SetLocation(Query, Result);
             }
             return Result;
         }
@@ -585,7 +587,7 @@ internal sealed class GeocodingSearchProvider : PluginBase, ILocationSearchProvi
     {
         // The stored provider id must match this module's id, otherwise the configuration belongs
         // to something else and is rejected before any value is read.
-        if (Storage.ReadInteger("PROVIDER_ID") != ModuleId) throw new BosMon.Exceptions.BosMonFormatException();
+        if (Storage.ReadInteger(StringLookup.GetString(-1907471979)) != ModuleId) throw new BosMon.Exceptions.BosMonFormatException();
         base.ReadConfiguration();
         RetryCount = Storage.ReadInteger("S4_TELEGRAM_USER_TYPE_INDEX");
         ApiKey = Storage.ReadString("API_KEY");

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 
-using BosMon.Telegrams;
 using BosMon;
-using BosMon.Messages;
-using BosMon.Wrappers;
-using BosMon.Data.Stations;
 using BosMon.Data.Location;
 using BosMon.Prefs;
 using BosMon.Log;

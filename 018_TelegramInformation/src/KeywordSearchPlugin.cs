@@ -17,6 +17,10 @@ using BosMon.Utils;
 /// </summary>
 internal sealed class KeywordSearchPlugin : PluginBase, IKeywordSearchProvider, TelegramInformation.ISearchProvider
 {
+	public KeywordSearchPlugin( IBosMonConfigurationStorage storage ) : base( ComputeUid(), storage )
+	{
+	}
+
 	public static int ComputeUid()
 	{
 		return Misc.CreateUID( StringLookup.GetString( -1907472328 ) );

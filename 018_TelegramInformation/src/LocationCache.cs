@@ -92,14 +92,11 @@ internal sealed class LocationCache
     /// <summary>
     /// ruft die Anzahl der Datensätze ab
     /// </summary>
-    public override int Count
+    public override int Count()
     {
-        get
-        {
             lock(this.locations)
             {
                 return locations.Count;
             }
-        }
     }
 }

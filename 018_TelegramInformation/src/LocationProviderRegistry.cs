@@ -22,7 +22,7 @@ internal sealed class LocationProviderRegistry
     {
         foreach (ILocationSearchProvider locationSearchProvider in _locationSearchProviderManager)
         {
-            if (locationSearchProvider.Id != locationSearchProviderId)
+            if (locationSearchProvider.ModuleId != locationSearchProviderId)
             {
                 continue;
             }
@@ -36,7 +36,7 @@ internal sealed class LocationProviderRegistry
     {
         foreach (ILocationSearchProvider locationSearchProviderFound in _locationSearchProviderManager)
         {
-            if (locationSearchProviderFound.Id != locationSearchProviderId)
+            if (locationSearchProviderFound.ModuleId != locationSearchProviderId)
             {
                 continue;
             }

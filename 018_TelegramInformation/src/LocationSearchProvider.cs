@@ -79,7 +79,7 @@ internal sealed class LocationSearchProvider : PluginBase, ILocationSearchProvid
     {
         // A stored version differing from the provider id rejects the whole configuration before
         // the filename is read.
-        if (Storage.ReadInteger("settingsVersion") != ComputeProviderId()) {
+        if (Storage.ReadInteger(StringLookup.GetString(-1907471979)) != ComputeProviderId()) {
             throw new BosMonFormatException();
         }
 

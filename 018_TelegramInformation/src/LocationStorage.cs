@@ -34,6 +34,10 @@ internal sealed class LocationStorage : BosMonSqlStorage<LocationStorage.Entry>,
         .SetWhere("Id")
         .Build();
 
+    public LocationStorage(IBosMonDBConfiguration dbConfiguration) : base(dbConfiguration, query)
+    {
+    }
+
     protected override Entry GetItem(MappedDataReader reader)
     {
         int id = reader.GetInt32("Id");
@@ -104,7 +108,7 @@ internal sealed class LocationStorage : BosMonSqlStorage<LocationStorage.Entry>,
         return false;
     }
 
-    public void Add(string key, Location location)
+    public void SetLocation(string key, Location location)
     {
         if (key == null)
         {
@@ -129,9 +133,9 @@ internal sealed class LocationStorage : BosMonSqlStorage<LocationStorage.Entry>,
         return null;
     }
 
-    public int Count
+    public int Count()
     {
-        get { return 0; }
+        return 0;
     }
 
     /// <summary>

@@ -1,13 +1,7 @@
-using BosMon.Messages;
-using BosMon.Data.Stations;
 using BosMon.Data.Location;
 using BosMon.Exceptions;
 using BosMon;
 using BosMon.Log;
-using BosMon.Telegrams;
-using BosMon.Wrappers;
-using BosMon.Configreader;
-using BosMon.Web;
 using System.Net.Http;
 using System.Windows.Forms;
 using BosMon.Prefs;

@@ -1,0 +1,15 @@
+using System.CodeDom.Compiler;
+
+/// <summary>
+/// Compiles the profiles' scripts (ScriptRunner).
+/// </summary>
+internal static class AssemblyLocator
+{
+    public static class CodeCompiler
+    {
+        public static CompilerResults km(CodeDomProvider provider, CompilerParameters parameters, string[] sources)
+        {
+            return provider.CompileAssemblyFromSource(parameters, sources);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Accessor of the part's hidden texts; the texts are not in the repo, so each id stands in as "S" + id.
+/// </summary>
+internal static class StringLookup
+{
+    public static string GetString(int id)
+    {
+        return "S" + id;
+    }
+}

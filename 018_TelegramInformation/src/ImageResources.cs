@@ -18,7 +18,7 @@ internal sealed class ImageResources {
     /// </summary>
     internal static ResourceManager GetResourceManager() {
         if (object.ReferenceEquals(resourceMan, null)) {
-            resourceMan = new ResourceManager("NordeDor.Properties.Resources", typeof(ImageResources).Assembly);
+            resourceMan = new PlaceholderImages("NordeDor.Properties.Resources", typeof(ImageResources).Assembly);
         }
         return resourceMan;
     }

@@ -767,7 +767,7 @@ internal sealed class LocationSettingsControl : UserControl, IPreferencesUserCon
     /// </summary>
     private void InitializeComponent()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(LocationSettingsControl));
+        System.Resources.ResourceManager resources = new PlaceholderImages(typeof(LocationSettingsControl).FullName, typeof(LocationSettingsControl).Assembly);
         this.linkLabelMapquestApiKey = new System.Windows.Forms.LinkLabel();
         this.bExampleTest = new System.Windows.Forms.Button();
         this.label1 = new System.Windows.Forms.Label();

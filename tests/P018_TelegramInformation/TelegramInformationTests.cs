@@ -69,7 +69,8 @@ namespace Tests.P018_TelegramInformation {
 		}
 
 		/// <summary>Jobs 4 and 1: a profile made in the profile editor on the config page is kept, and a POCSAG text it matches gets
-		/// the keywords extension (the location search runs too); a text it does not match gets nothing.</summary>
+		/// the keywords extension (the location search runs too); a text it does not match gets nothing, nor does any text while
+		/// the work is limited to chosen sources and none is chosen.</summary>
 		[Fact]
 		public void ProfileFromTheEditorIsKeptAndMatchesPocsagTelegrams() {
 			using (var host = TestHost.Create(true)) {
@@ -82,6 +83,10 @@ namespace Tests.P018_TelegramInformation {
 				Assert.True(((BosMon.Gui.IPreferencesUserControl)page).SaveSettings());
 				Assert.IsType<TelegramAlarmKeywords>(Send(host, "FEUER Hauptstrasse 12").Extensions[TelegramInformationPlugin.TelegramKeywordsIndex]);
 				Assert.Null(Send(host, "Probealarm").Extensions[TelegramInformationPlugin.TelegramKeywordsIndex]);
+				// limited to the chosen telegram sources, of which none is chosen: nothing is worked on
+				F<CheckBox>(page, "cbShowControls").Checked = true;
+				((BosMon.Gui.IPreferencesUserControl)page).SaveSettings();
+				Assert.Null(Send(host, "FEUER Hauptstrasse 12").Extensions[TelegramInformationPlugin.TelegramKeywordsIndex]);
 			}
 			using (var host = TestHost.Create(true, keepSettings: true)) {
 				Assert.Equal("^FEUER", Controller.GetInstance().GetSettingsStore().GetSections().Single().GetPattern());

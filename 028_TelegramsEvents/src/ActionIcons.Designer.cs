@@ -3,7 +3,7 @@
 /// </summary>
 [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-internal sealed class ActionIcons {
+internal sealed partial class ActionIcons {
     
     private static global::System.Resources.ResourceManager resourceMan;
     
@@ -14,7 +14,7 @@ internal sealed class ActionIcons {
     /// </summary>
     internal static global::System.Resources.ResourceManager GetResourceManager() {
         if (object.ReferenceEquals(resourceMan, null)) {
-            global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager(StringResolver.GetString(-1844646749), typeof(ActionIcons).Assembly);
+            global::System.Resources.ResourceManager temp = new BlankImageResources(StringResolver.GetString(-1844646749), typeof(ActionIcons).Assembly);
             resourceMan = temp;
         }
         return resourceMan;

@@ -24,7 +24,11 @@ internal sealed class AlarmEventBinder : IDisposable
         m_Processor = BosMon.Instance.Host.GetEventProcessor<ITelegramProcessedEventProcessor>("Timers");
         m_Provider2 = BosMon.Instance.Host.GetEventProcessor<ITelegramEventProcessor>("EVENT_PROCESSED_SOURCES");
 
-        m_Processor.TelegramProcessedEvent += OnProcessedEvent;
+        // the telegrams window (010) provides this processor; without it this second source stays silent
+        if (m_Processor != null)
+        {
+            m_Processor.TelegramProcessedEvent += OnProcessedEvent;
+        }
     }
     
     /// <summary>
@@ -58,7 +62,7 @@ internal sealed class AlarmEventBinder : IDisposable
     
     public ITelegramProcessedSource[] GetProcessedSources()
     {
-        return m_Processor.Sources;
+        return m_Processor != null ? m_Processor.Sources : new ITelegramProcessedSource[0];
     }
     
     /// <summary>
@@ -88,7 +92,7 @@ internal sealed class AlarmEventBinder : IDisposable
         // The variables collection is built at most once per telegram and only if some enabled
         // setting lists the source, then shared by every action fired.
         IVariablesCollection c = null;
-        foreach (AlarmSettings setting in m_Provider.GetAlarmSettingsStore().GetAll())
+        foreach (AlarmSettings setting in m_Provider.GetAlarmSettingsStore().GetSections())
         {
             if (!setting.Enabled)
             {
@@ -105,7 +109,7 @@ internal sealed class AlarmEventBinder : IDisposable
                     c = new RootContainerVariablesCollection(e.Telegram, new DateTime(e.Telegram.Timestamp), AlarmEventSubscriber.BuildDescription(e.Telegram), GetSource(e.Telegram));
                 }
                 
-                m_Provider.GetEventProcessor().OnAction(this, new TelegramsEvents.AlarmEventArgs(setting, new object[] { c, e.Telegram }));
+                m_Provider.GetEventProcessor().EnqueueAlarm(this, new TelegramsEvents.AlarmEventArgs(setting, new object[] { c, e.Telegram }));
             }
         }
     }

@@ -139,6 +139,15 @@ internal sealed class AlarmEventProcessor : TelegramsEvents.IAlarmEventProcessor
         this.RemoveAlarmQueueChangedHandler(observer);
     }
 
+    /// <summary>
+    /// Raised on the worker after each pass (about every 500 ms while subscribed): the action queues run on it.
+    /// </summary>
+    public event EventHandler<EventArgs> Tick
+    {
+        add { this.SubscribeProcessing(value); }
+        remove { this.UnsubscribeProcessing(value); }
+    }
+
     public TelegramsEvents.AlarmEvent GetAlarm(int id)
     {
         return this.m_AlarmEvents[id];
@@ -218,7 +227,7 @@ internal sealed class AlarmEventProcessor : TelegramsEvents.IAlarmEventProcessor
     public void UpdateActiveRules()
     {
         bool flag = false;
-        foreach (AlarmSettings alarmSettings in this.m_TelegramsEvents.GetAlarmSettingsStore().GetItems())
+        foreach (AlarmSettings alarmSettings in this.m_TelegramsEvents.GetAlarmSettingsStore().GetSections())
         {
             if (alarmSettings.Enabled && alarmSettings.GetExcludedTimeFilter().Count > 0)
             {
@@ -246,7 +255,7 @@ internal sealed class AlarmEventProcessor : TelegramsEvents.IAlarmEventProcessor
         // 600,000,000 ticks of 100 ns make one minute, so this stores the minute number. Storing
         // it before the rules run means each minute fires at most once, even if an action throws.
         this.m_TimerTickTime = currentTime.Ticks / 600000000L;
-        foreach (AlarmSettings alarmSettings in this.m_TelegramsEvents.GetAlarmSettingsStore().GetItems())
+        foreach (AlarmSettings alarmSettings in this.m_TelegramsEvents.GetAlarmSettingsStore().GetSections())
         {
             if (alarmSettings.Enabled && alarmSettings.GetExcludedTimeFilter().Count > 0 && alarmSettings.GetExcludedTimeFilter().IsExactMatching(currentTime))
             {

@@ -219,7 +219,7 @@ internal sealed class AlarmEventSubscriber : IDisposable
 		// telegram however many settings match.
 		BosMon.Data.Variables.IVariablesCollection variables = null;
 
-		foreach( AlarmSettings curSetting in m_controller.GetAlarmSettingsStore().GetAlarmSettings() )
+		foreach( AlarmSettings curSetting in m_controller.GetAlarmSettingsStore().GetSections() )
 		{
 			if( curSetting.Enabled == false )
 			{
@@ -259,7 +259,7 @@ internal sealed class AlarmEventSubscriber : IDisposable
 					variables = new BosMon.Data.Variables.RootContainerVariablesCollection( e.Telegram, new System.DateTime( e.Telegram.Timestamp ), BuildDescription( e.Telegram ), GetSourceDescription( e.Telegram ) );
 				}
 
-				m_controller.GetEventProcessor().ExecuteActions( this, new TelegramsEvents.AlarmEventArgs( curSetting, new object[] { variables, e.Telegram } ) );
+				m_controller.GetEventProcessor().EnqueueAlarm( this, new TelegramsEvents.AlarmEventArgs( curSetting, new object[] { variables, e.Telegram } ) );
 			}
 		}
 	}

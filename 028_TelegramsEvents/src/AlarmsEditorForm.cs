@@ -130,7 +130,7 @@ sealed partial class AlarmsEditorForm : Form
         if (this.selectedAlarm != null)
         {
             this.clbEventSourcesList.Items.Clear();
-            foreach (ITelegramProcessedSource source in controller.GetMessageBus().GetTelegramSources())
+            foreach (ITelegramProcessedSource source in controller.GetMessageBus().GetProcessedSources())
             {
                 ListViewItem item = new ListViewItem(source.SourceDescription);
                 item.Tag = source;
@@ -312,7 +312,7 @@ sealed partial class AlarmsEditorForm : Form
         try
         {
             lvAlarmsList.Items.Clear();
-            foreach (AlarmSettings alarm in this.controller.GetAlarmSettingsStore().GetAlarms())
+            foreach (AlarmSettings alarm in this.controller.GetAlarmSettingsStore().GetSections())
             {
                 if (this.filterString.Length <= 0 || HasSatisfyingText(filterString, alarm))
                 {
@@ -725,7 +725,7 @@ sealed partial class AlarmsEditorForm : Form
             }
 
             // The alarms are removed from the store before their rows are removed from the list.
-            controller.GetAlarmSettingsStore().RemoveAlarms(alarms);
+            controller.GetAlarmSettingsStore().RemoveSection(alarms);
 
             for (index = 0; index < items.Length; index++)
             {
@@ -796,7 +796,7 @@ sealed partial class AlarmsEditorForm : Form
         AlarmSettings copy = new AlarmSettings(alarm);
         // The copy's description is the original description with a fixed prefix added in front.
         copy.SetDescription(StringResolver.GetString(-1844662098) + alarm.Description);
-        controller.GetAlarmSettingsStore().AddAlarm(copy);
+        controller.GetAlarmSettingsStore().AddSection(copy);
         AddAlarmListViewItem(copy, true);
         return copy;
     }
@@ -815,7 +815,7 @@ sealed partial class AlarmsEditorForm : Form
             selected[i] = (AlarmSettings)this.lvAlarmsList.SelectedItems[i].Tag;
         }
 
-        ItemSelectionDialog selectAlarmsForm = new ItemSelectionDialog(controller.GetAlarmSettingsStore().GetAlarms(), false, selected);
+        ItemSelectionDialog selectAlarmsForm = new ItemSelectionDialog(controller.GetAlarmSettingsStore().GetSections(), false, selected);
         if (selectAlarmsForm.ShowDialog() == DialogResult.OK)
         {
             SaveFileDialog sfd = new SaveFileDialog();
@@ -903,7 +903,7 @@ sealed partial class AlarmsEditorForm : Form
                     // An imported alarm is detached from the file's storage before it is added to
                     // the store.
                     alarm.SetStorage(null);
-                    controller.GetAlarmSettingsStore().AddAlarm(alarm);
+                    controller.GetAlarmSettingsStore().AddSection(alarm);
                     AddAlarmListViewItem(alarm, true);
                 }
 
@@ -1080,7 +1080,7 @@ sealed partial class AlarmsEditorForm : Form
             // the variables' timestamp.
             PayloadTelegram telegram = new PayloadTelegram(DateTime.Now.Ticks, StringResolver.GetString(-1844670712), StringResolver.GetString(-1844659324));
             RootContainerVariablesCollection variables = new RootContainerVariablesCollection(telegram, new DateTime(telegram.Timestamp), telegram.Payload, StringResolver.GetString(-1844670662));
-            controller.GetEventProcessor().ProcessAlarm(this, new AlarmEventArgs(this.selectedAlarm, new object[] { variables, telegram }));
+            controller.GetEventProcessor().EnqueueAlarm(this, new AlarmEventArgs(this.selectedAlarm, new object[] { variables, telegram }));
         }
     }
 
@@ -1280,7 +1280,7 @@ sealed partial class AlarmsEditorForm : Form
     {
         // The new alarm is created by the store, then enabled and named, before it is shown and
         // selected.
-        AlarmSettings am = this.controller.GetAlarmSettingsStore().CreateAlarm();
+        AlarmSettings am = this.controller.GetAlarmSettingsStore().CreateSection();
         am.SetEnabled(true);
         am.SetDescription("Nový blank telegram");
         AddAlarmListViewItem(am, true);

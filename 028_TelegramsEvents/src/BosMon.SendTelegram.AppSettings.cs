@@ -7,7 +7,10 @@ internal sealed class AppSettings : BosMonConfiguration
 		None = 0,
 		Empty = 1,
 		Full = 2,
-		Unvalued = 3
+		Unvalued = 3,
+		// the mail page (ServerSettingsControl) and the SMTP client (MailNotifier) name the same four modes
+		Auto = Empty, StartTls = Full, SslOnConnect = Unvalued,
+		Both = Empty, StationKey = Full, LocalKey = Unvalued
 	}
 
 	/// <summary>

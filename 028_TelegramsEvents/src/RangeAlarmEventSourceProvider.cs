@@ -10,6 +10,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using TelegramsEvents;
 using TelegramsEvents.EventSources;
+using TelegramsEvents.Gui;
 using TelegramsEvents.Prefs;
 
 /// <summary>
@@ -20,7 +21,7 @@ internal sealed class RangeAlarmEventSourceProvider : IEventSourceProvider
 {
     IRangeAlarmEventProcessor m_rangeAlarmEventProcessor;
     TelegramsPluginController m_controller;
-    List<EventSourceSettings> m_settings = new List<EventSourceSettings>();
+    List<RangeAlarmEventSourceSettings> m_settings = new List<RangeAlarmEventSourceSettings>();
 
     public RangeAlarmEventSourceProvider()
     {
@@ -59,14 +60,14 @@ internal sealed class RangeAlarmEventSourceProvider : IEventSourceProvider
     {
         IEventSourceSettings l_settings = settings;
         // Direct cast. Settings created by another provider throw InvalidCastException.
-        SourceSelectionForm2 l_form = new SourceSelectionForm2((EventSourceSettings)l_settings);
+        EditRangeAlarmEventDlg l_form = new EditRangeAlarmEventDlg((RangeAlarmEventSourceSettings)l_settings);
 
         return l_form.ShowDialog();
     }
 
     public IEventSourceSettings CreateEventSource(IAlarmSettings alarmSettings)
     {
-        EventSourceSettings settings = new EventSourceSettings(alarmSettings);
+        RangeAlarmEventSourceSettings settings = new RangeAlarmEventSourceSettings(this, alarmSettings);
 
         // Settings built fresh or read from storage are both tracked. The lock guards the list
         // against concurrent add and remove.
@@ -80,7 +81,7 @@ internal sealed class RangeAlarmEventSourceProvider : IEventSourceProvider
 
     public IEventSourceSettings CreateEventSource(IAlarmSettings alarmSettings, IBosMonConfigurationStorage storage)
     {
-        EventSourceSettings settings = new EventSourceSettings(alarmSettings, storage);
+        RangeAlarmEventSourceSettings settings = new RangeAlarmEventSourceSettings(this, alarmSettings, storage);
 
         lock (m_settings)
         {
@@ -95,7 +96,7 @@ internal sealed class RangeAlarmEventSourceProvider : IEventSourceProvider
         lock (m_settings)
         {
             // Removing an instance that is not tracked does nothing.
-            m_settings.Remove((EventSourceSettings)j_settings);
+            m_settings.Remove((RangeAlarmEventSourceSettings)j_settings);
         }
     }
 
@@ -122,11 +123,11 @@ internal sealed class RangeAlarmEventSourceProvider : IEventSourceProvider
         // Out of range fires only on a transition from in range, so repeated out-of-range reports
         // do not fire again. Any in-range report counts as going in, whatever the last state was.
         // All other states return without firing.
-        if (l_eventArgs.State == RANGE_ALARM_STATE.OUT_RANGE && l_eventArgs.LastState == RANGE_ALARM_STATE.IN_RANGE)
+        if (l_eventArgs.State == RANGE_ALARM_STATE.Failed && l_eventArgs.LastState == RANGE_ALARM_STATE.Ok)
         {
             wentOut = true;
         }
-        else if (l_eventArgs.State == RANGE_ALARM_STATE.IN_RANGE)
+        else if (l_eventArgs.State == RANGE_ALARM_STATE.Ok)
         {
             wentIn = true;
         }
@@ -162,19 +163,19 @@ internal sealed class RangeAlarmEventSourceProvider : IEventSourceProvider
         // One variables collection is built per event and shared by every matching alarm.
         IVariablesCollection l_als = new RootContainerVariablesCollection(new RangeAlarmEvent(l_description), DateTime.Now, l_description, l_telegramSourceName);
 
-        foreach (EventSourceSettings settings in m_settings)
+        foreach (RangeAlarmEventSourceSettings settings in m_settings)
         {
             if (settings.AlarmSettings.Enabled)
             {
-                // Going out needs GetLogEvents and going in needs GetNotifyOnEvent. && binds
-                // tighter than ||.
-                if (wentOut && settings.GetLogEvents() || wentIn && settings.GetNotifyOnEvent())
+                // Going out (the range alarm raised) needs ExecuteWhenRaised and going in (withdrawn)
+                // needs ExecuteWhenWithDrawn. && binds tighter than ||.
+                if (wentOut && settings.ExecuteWhenRaised || wentIn && settings.ExecuteWhenWithDrawn)
                 {
                     // With the id filter on, a null list lets nothing through. Otherwise the
                     // handler's source id must be in the list.
-                    if (settings.GetHasIdFilter())
+                    if (settings.LimitChannels)
                     {
-                        int[] telegramSourceIds = settings.GetAllowedIds();
+                        int[] telegramSourceIds = settings.Channels;
 
                         if (telegramSourceIds == null || Array.IndexOf(telegramSourceIds, l_rangeAlarm.TelegramSourceId) < 0)
                         {
@@ -184,7 +185,7 @@ internal sealed class RangeAlarmEventSourceProvider : IEventSourceProvider
 
                     // Additional data holds, in this order, the variables, the telegram source and
                     // the monitored source. The last two may be null.
-                    m_controller.GetEventProcessor().FireAlarm(this, new AlarmEventArgs(settings.AlarmSettings, new object[] { l_als, l_telegramSource, l_monitoredSource }));
+                    m_controller.GetEventProcessor().EnqueueAlarm(this, new AlarmEventArgs(settings.AlarmSettings, new object[] { l_als, l_telegramSource, l_monitoredSource }));
                 }
             }
         }

@@ -57,7 +57,7 @@ internal sealed class SendMessageForm : Form
             try
             {
                 // The token cancels after 5000 ms, which bounds how long the send is awaited.
-                await core.GetWorkerSession().SendTelegramSMS(
+                await core.GetWorkerSession().SendMailAsync(
                     core.GetAlarmSettingsStore().GetAlarmSettings().GetListenAddress(),
                     passTb.Text,
                     StringResolver.GetString(-1844659342),
@@ -205,7 +205,7 @@ internal sealed class SendMessageForm : Form
         this.groupBox1.RotationSpeed = 100;
         this.groupBox1.Size = new Size(36, 23);
         this.groupBox1.SpokeThickness = 2;
-        this.groupBox1.Style = LoadingIndicator.IndicatorStyle.Default;
+        this.groupBox1.Style = LoadingIndicator.IndicatorStyle.Custom;
         this.groupBox1.TabIndex = 6;
         this.groupBox1.Text = StringResolver.GetString(-1844659705);
         this.groupBox1.Visible = false;

@@ -15,8 +15,10 @@ using BosMon.Plugins;
 using BosMon.Prefs;
 using BosMon.UserManagement;
 using BosMon.Utils;
+#if HTTP_PAGES
 using HttpPages.Handlers;
 using HttpServer;
+#endif
 using TelegramsEvents;
 using TelegramsEvents.Actions;
 using TelegramsEvents.EventSources;
@@ -28,7 +30,9 @@ internal sealed class TelegramsPluginController : IDisposable
     private ToolStripMenuItem alarmsMenuItem;
     private PluginConfigTemplate configTemplate;
     private ServerSettingsControl settingsControl;
+#if HTTP_PAGES
     private HttpHandler httpHandler;
+#endif
     private AccessRule accessRule;
     private static TelegramsPluginController current;
     private TelegramsEvents.TelegramsEventsPlugin plugin;
@@ -40,7 +44,9 @@ internal sealed class TelegramsPluginController : IDisposable
     private AlarmEventProcessor eventProcessor;
     private MailNotifier workerSession;
     private StatusIndicator statusIndicator;
+#if HTTP_PAGES
     private IBosMonWsControllerFactory[] wsControllerFactories;
+#endif
 
     public TelegramsPluginController(TelegramsEvents.TelegramsEventsPlugin plugin)
     {
@@ -81,8 +87,10 @@ internal sealed class TelegramsPluginController : IDisposable
         eventProcessor = new AlarmEventProcessor(this);
         // eventProcessor must be assigned on the line above, because its Name is read here.
         this.plugin.PluginHost.RegisterEventProcessor(GetEventProcessor().Name, eventProcessor);
+#if HTTP_PAGES
         // httpHandler must exist before RebuildWebHandlers registers paths on it.
         httpHandler = new HttpHandler();
+#endif
         RefreshWebHandlers();
     }
 
@@ -523,6 +531,7 @@ internal sealed class TelegramsPluginController : IDisposable
 
     public void RebuildWebHandlers()
     {
+#if HTTP_PAGES
         // All previously registered endpoints are torn down first, so a rebuild never stacks
         // duplicates. A failure on one factory is logged and the rest are still unregistered.
         IBosMonWsControllerFactory[] array = wsControllerFactories;
@@ -595,6 +604,7 @@ internal sealed class TelegramsPluginController : IDisposable
         wsControllerFactories = list.ToArray();
         // Hands the new hubs to the shared provider only after all endpoints are registered.
         handlerActionProvider.SetHandlers(list2.ToArray());
+#endif
     }
 
     public void Dispose()

@@ -1,0 +1,10 @@
+/// <summary>
+/// Accessor of the part's hidden texts. The texts are not in the source: each id stands in as "S" + id.
+/// </summary>
+internal static class StringResolver
+{
+    public static string GetString(int id)
+    {
+        return "S" + id;
+    }
+}

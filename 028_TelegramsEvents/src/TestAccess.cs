@@ -1,0 +1,2 @@
+// The tests reach the controller, the alarm store and the editor.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]

@@ -14,7 +14,7 @@ internal sealed partial class ActionIcons {
     /// </summary>
     internal static global::System.Resources.ResourceManager GetResourceManager() {
         if (object.ReferenceEquals(resourceMan, null)) {
-            global::System.Resources.ResourceManager temp = new BlankImageResources(StringResolver.GetString(-1844646749), typeof(ActionIcons).Assembly);
+            global::System.Resources.ResourceManager temp = new BlankImageResources(typeof(ActionIcons));
             resourceMan = temp;
         }
         return resourceMan;

@@ -15,14 +15,18 @@ internal sealed partial class ActionIcons
     internal static Bitmap GetDeleteIcon() => Blank();
     internal static Bitmap GetUpIcon() => Blank();
     internal static Bitmap GetDownIcon() => Blank();
+}
 
-    /// <summary>The resources behind the generated accessors: every image is a blank bitmap.</summary>
-    private sealed class BlankImageResources : System.Resources.ResourceManager
+/// <summary>
+/// The resources of the part's images and forms (not in the source): every image is a blank bitmap.
+/// </summary>
+internal sealed class BlankImageResources : System.ComponentModel.ComponentResourceManager
+{
+    public BlankImageResources(System.Type type) : base(type)
     {
-        public BlankImageResources(string baseName, System.Reflection.Assembly assembly) : base(baseName, assembly)
-        {
-        }
-
-        public override object GetObject(string name, System.Globalization.CultureInfo culture) => Blank();
     }
+
+    public override object GetObject(string name) => new Bitmap(16, 16);
+
+    public override object GetObject(string name, System.Globalization.CultureInfo culture) => new Bitmap(16, 16);
 }

@@ -100,7 +100,7 @@ partial class AlarmsEditorForm
     private void InitializeComponent()
     {
         this.components = new System.ComponentModel.Container();
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AlarmsEditorForm));
+        System.ComponentModel.ComponentResourceManager resources = new BlankImageResources(typeof(AlarmsEditorForm));
         this.imageList1 = new System.Windows.Forms.ImageList(this.components);
         this.btnSelectSources = new System.Windows.Forms.Button();
         this.cbRepeat = new System.Windows.Forms.CheckBox();

@@ -1,0 +1,33 @@
+using System.Linq;
+using System.Windows.Forms;
+using Tests.P036_PelneNor;
+using Xunit;
+
+namespace Tests.P028_TelegramsEvents {
+	public class EditorTests {
+		/// <summary>Opens the alarm editor from the View menu and runs <paramref name="act"/> on it.</summary>
+		internal static void WithEditor(StandInHost.HostApplication host, System.Action<Form> act) {
+			ToolStripItem item = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripItem>())
+				.Single(i => i.Text == "Список телеграмм");
+			Ui.Show<Form, bool>(() => { item.PerformClick(); return true; }, act, f => f.GetType().Name == "AlarmsEditorForm");
+		}
+
+		[Fact]
+		public void AlarmAddedInTheEditorIsThereAfterRestart() {
+			using (var host = CountingProvider.Start(out var provider)) {
+				WithEditor(host, f => {
+					Ui.Get<ToolStripButton>(f, "tsbAddAlarm").PerformClick();
+					Ui.Get<TextBox>(f, "tbDescription").Text = "Editor alarm";
+					Ui.Get<TextBox>(f, "tbWaitingTime").Text = "5";
+					Ui.Get<ToolStripButton>(f, "tsbClose").PerformClick();
+				});
+			}
+			using (var host = CountingProvider.Start(out var provider, keepSettings: true)) {
+				AlarmSettings alarm = Alarms.Controller.GetAlarmSettingsStore().GetSections().Single();
+				Assert.Equal("Editor alarm", alarm.Description);
+				Assert.Equal(5000, alarm.GetRetryCount());
+				Assert.True(alarm.Enabled);
+			}
+		}
+	}
+}

@@ -29,5 +29,14 @@ namespace Tests.P028_TelegramsEvents {
 				Assert.True(alarm.Enabled);
 			}
 		}
+
+		[Fact(Skip = "blocked: AlarmSettings reads each action's and event source's provider id under hidden keys (StringResolver -1844668745, "
+			+ "-1844669320) that no settings class writes (they write actionId/sourceId), so after a restart an alarm has no actions or event sources")]
+		public void AlarmActionsAreThereAfterRestart() {
+			using (var host = CountingProvider.Start(out var provider))
+				Alarms.Create(provider, "With action", 0);
+			using (var host = CountingProvider.Start(out var provider, keepSettings: true))
+				Assert.Single(Alarms.Controller.GetAlarmSettingsStore().GetSections().Single().GetActions());
+		}
 	}
 }

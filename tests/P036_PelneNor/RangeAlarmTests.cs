@@ -39,7 +39,7 @@ namespace Tests.P036_PelneNor {
 				Assert.True(Until(() => states.Contains(RANGE_ALARM_STATE.Failed)));
 
 				ToolStripItem icon = null;
-				Assert.True(Until(() => (icon = host.MainForm.Status.Items.OfType<ToolStripStatusLabel>().FirstOrDefault(i => i.ToolTipText.StartsWith("S1302179945"))) != null));
+				Assert.True(Until(() => (icon = host.MainForm.Status.Items.OfType<ToolStripStatusLabel>().FirstOrDefault(i => (i.ToolTipText ?? "").StartsWith("S1302179945"))) != null));
 				icon.PerformClick();
 				var overview = Application.OpenForms.OfType<RangeAlarmOverviewFrm>().Single();
 				var row = Ui.Get<ListView>(overview, "LVW_ALARM_OVERVIEW").Items.Cast<ListViewItem>().Single();

@@ -7,13 +7,6 @@ using Xunit;
 
 namespace Tests.P028_TelegramsEvents {
 	public class EditorTests {
-		/// <summary>Opens the alarm editor from the View menu and runs <paramref name="act"/> on it.</summary>
-		internal static void WithEditor(StandInHost.HostApplication host, System.Action<Form> act) {
-			ToolStripItem item = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripItem>())
-				.Single(i => i.Text == "Список телеграмм");
-			Ui.Show<Form, bool>(() => { item.PerformClick(); return true; }, act, f => f.GetType().Name == "AlarmsEditorForm");
-		}
-
 		/// <summary>Runs each step on the form on top, in turn, while <paramref name="open"/> shows its modal dialogs; a step returns false to wait.</summary>
 		internal static void Steps(System.Action open, params Func<Form, bool>[] steps) {
 			int step = 0;
@@ -41,11 +34,11 @@ namespace Tests.P028_TelegramsEvents {
 		[Fact]
 		public void AlarmAddedInTheEditorIsThereAfterRestart() {
 			using (var host = CountingProvider.Start(out var provider)) {
-				WithEditor(host, f => {
+				Steps(() => Item(host).PerformClick(), f => {
 					Ui.Get<ToolStripButton>(f, "tsbAddAlarm").PerformClick();
 					Ui.Get<TextBox>(f, "tbDescription").Text = "Editor alarm";
 					Ui.Get<TextBox>(f, "tbWaitingTime").Text = "5";
-					Ui.Get<ToolStripButton>(f, "tsbClose").PerformClick();
+					return Click(f, "tsbClose");
 				});
 			}
 			using (var host = CountingProvider.Start(out var provider, keepSettings: true)) {
@@ -59,9 +52,7 @@ namespace Tests.P028_TelegramsEvents {
 		[Fact]
 		public void ActionsAreAddedFromTheAttachedProvidersAndTheTestAlarmRunsThem() {
 			using (var host = CountingProvider.Start(out var provider)) {
-				ToolStripItem item = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripItem>())
-					.Single(i => i.Text == "Список телеграмм");
-				Steps(() => item.PerformClick(),
+				Steps(() => Item(host).PerformClick(),
 					f => {
 						Ui.Get<ToolStripButton>(f, "tsbAddAlarm").PerformClick();
 						Ui.Get<TextBox>(f, "tbDescription").Text = "Tested";
@@ -77,20 +68,70 @@ namespace Tests.P028_TelegramsEvents {
 					f => {
 						if (f.GetType().Name != "AlarmsEditorForm") return false;
 						Assert.Equal(1, Ui.Get<ListView>(f, "lvEvents").Items.Count);
-						f.BeginInvoke((System.Action)(() => Ui.Get<ToolStripButton>(f, "tsbTestAlarm").PerformClick()));
-						return true;
+						return Click(f, "tsbTestAlarm");
 					},
 					f => f.Text == "S-1844670622" && Press(f, "Yes"),
-					f => {
-						if (f.GetType().Name != "AlarmsEditorForm") return false;
-						Ui.Get<ToolStripButton>(f, "tsbClose").PerformClick();
-						return true;
-					});
+					f => f.GetType().Name == "AlarmsEditorForm" && Click(f, "tsbClose"));
 				Assert.True(Alarms.Until(() => provider.Count == 1));
 				Assert.Equal("Tested", provider.Runs[0].AlarmSettings.Description);
 				Assert.NotNull(provider.Runs[0].GetAdditionalData<BosMon.Data.Telegrams.ITelegram>());
 				Assert.IsType<CountingAction>(Alarms.Controller.GetAlarmSettingsStore().GetSections().Single().GetActions().Single());
 			}
+		}
+
+		[Fact]
+		public void ExportedAlarmsImportIntoAnotherSetup() {
+			string file = System.IO.Path.Combine(System.IO.Directory.CreateDirectory(TestHost.AppData).FullName, "alarms-" + Guid.NewGuid().ToString("N") + ".ini");
+			using (var host = CountingProvider.Start(out var provider)) {
+				AlarmSettings alarm = Alarms.Create(provider, "Exported", 7000);
+				alarm.GetExcludedTimeFilter().Add(new TimeFilter.Filter.TimeFilterItem { EnableHour = true, Hour = Tuple.Create(6, 6) });
+				Steps(() => Item(host).PerformClick(),
+					f => Click(f, "tsbSelectedToFile"),
+					f => f is ItemSelectionDialog && CheckAll(f),
+					f => FileDialog(f, file),
+					f => f.Text == "Uložení dokončeno." && Press(f, "OK"),
+					f => f.GetType().Name == "AlarmsEditorForm" && Click(f, "tsbClose"));
+			}
+			using (var host = CountingProvider.Start(out var provider)) {
+				Steps(() => Item(host).PerformClick(),
+					f => Click(f, "tsbSelectedFromFile"),
+					f => FileDialog(f, file),
+					f => f is ItemSelectionDialog && Press(f, "OK"),
+					f => f.GetType().Name == "AlarmsEditorForm" && Click(f, "tsbClose"));
+				AlarmSettings alarm = Alarms.Controller.GetAlarmSettingsStore().GetSections().Single();
+				Assert.Equal("Exported", alarm.Description);
+				Assert.Equal(7000, alarm.GetRetryCount());
+				Assert.Equal(6, alarm.GetExcludedTimeFilter().Cast<TimeFilter.Filter.TimeFilterItem>().Single().Hour.Item1);
+			}
+			using (var host = CountingProvider.Start(out var provider, keepSettings: true))
+				Assert.Single(Alarms.Controller.GetAlarmSettingsStore().GetSections().Single().GetExcludedTimeFilter());
+		}
+
+		private static ToolStripItem Item(StandInHost.HostApplication host) => host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>()
+			.SelectMany(m => m.DropDownItems.OfType<ToolStripItem>()).Single(i => i.Text == "Список телеграмм");
+
+		/// <summary>Clicks a tool-strip button of the editor once its modal loop runs again.</summary>
+		private static bool Click(Form f, string button) {
+			f.BeginInvoke((System.Action)(() => Ui.Get<ToolStripButton>(f, button).PerformClick()));
+			return true;
+		}
+
+		private static bool CheckAll(Form f) {
+			CheckedListBox list = All(f).OfType<CheckedListBox>().Single();
+			for (int i = 0; i < list.Items.Count; i++)
+				list.SetItemChecked(i, true);
+			return Press(f, "OK");
+		}
+
+		/// <summary>Types the path into Mono's file dialog and presses its Open/Save button.</summary>
+		private static bool FileDialog(Form f, string path) {
+			ComboBox name = All(f).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox));
+			Button ok = All(f).OfType<Button>().FirstOrDefault(b => b.Text.Contains("Open") || b.Text.Contains("Save"));
+			if (name == null || ok == null)
+				return false;
+			name.Text = path;
+			ok.PerformClick();
+			return true;
 		}
 
 		[Fact(Skip = "blocked: AlarmSettings reads each action's and event source's provider id under hidden keys (StringResolver -1844668745, "

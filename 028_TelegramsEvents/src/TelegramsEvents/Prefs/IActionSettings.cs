@@ -32,12 +32,14 @@ namespace TelegramsEvents.Prefs
         protected ActionSettings(string name, IAlarmSettings alarmSettings)
         {
             m_name = name;
+            Description = name;
             AlarmSettings = alarmSettings;
         }
 
         public virtual string Name => m_name;
 
-        public virtual string Description => m_name;
+        /// <summary>The action's description: its name until a derived class sets another.</summary>
+        public virtual string Description { get; protected set; }
 
         public int Id { get; } = BosMon.Utils.Misc.CreateUID();
 

@@ -73,9 +73,11 @@ internal sealed class BosMonSettings : BosMonConfiguration
 	{
 		base.ReadConfiguration();
 
-		// Only cachem, telexpirationsecs and the source sections are loaded here.
 		this.m_cacheId = this.ReadInteger("cachem");
 		this.m_tpsExpiration = this.ReadInteger("telexpirationsecs");
+		this.m_pruneInterval = this.ReadInteger("preenint");
+		this.m_resetTimers = this.ReadBoolean("reset");
+		this.m_rxTelegramSources = ArrayEx.ExplodeInt(',', this.ReadString("SourceIds"));
 		this.m_sources = new SectionList(this.GetSection("VEHICLESOURCEENTRIES"));
 		if (this.m_tpsExpiration < 0) this.m_tpsExpiration = 0;
 	}

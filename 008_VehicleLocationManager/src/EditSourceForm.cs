@@ -34,7 +34,7 @@ sealed partial class EditSourceForm : Form
 			this._lvTelegramFilter.Items.Clear();
 			// Lists every telegram source of the host and checks the ones already selected for
 			// this configuration.
-			this._lvTelegramFilter.Items.AddRange(BosMon.Instance.Host.GetEventProcessor<ITelegramEventProcessor>(Names.TelegramEventProcessor)
+			this._lvTelegramFilter.Items.AddRange(BosMon.Instance.Host.GetEventProcessor<ITelegramEventProcessor>(PluginInfo.EventProcessorIdentifier)
 				.Sources.Where(x => x is BosMon.Data.ITelegramSource).Select(MakeItem).ToArray());
 		}
 	}

@@ -202,7 +202,7 @@ internal sealed class LocationTelegramSource : ILocationTelegramSource, ITelegra
     /// </summary>
     private void SubscribeToTelegramProcessor()
     {
-        _ = eventProcessor.Sources.Add(this);
+        eventProcessor.Sources.Add(this);
     }
 
     private void UnSubscribeToTelegramProcessor()

@@ -32,7 +32,7 @@ internal sealed class VehicleLocationController : IDisposable
 
 		// Order matters: settings and input sources must exist before the store is built, and the
 		// store before the position processor that receives it.
-		this.m_telProcessor = BosMon.Instance.Host.GetEventProcessor<ITelegramEventProcessor>(EventProcessors.Telegram);
+		this.m_telProcessor = BosMon.Instance.Host.GetEventProcessor<ITelegramEventProcessor>(PluginInfo.EventProcessorIdentifier);
 		this.m_config = new BosMonSettings(parent.ConfigurationStorage);
 		this.m_telegramSourceProvider = new TelegramSourceProvider(this);
 		this.m_telegramSourceProvider.Register();
@@ -65,17 +65,21 @@ internal sealed class VehicleLocationController : IDisposable
 		// The store is rebuilt only when the configured source limit no longer matches the id of
 		// the open in-memory database; otherwise the existing store is kept.
 		if (this.m_database is QueuedPositionSource db && db.GetMemoryDatabase().Id == this.m_config.GetSourceLimit()) return;
+		// Without a configured database the positions are kept in memory only, in the one store.
+		BosMon.DBManagement.IBosMonDBConfiguration dbcfg = BosMon.Instance.Host.GetDatabase(this.m_config.GetSourceLimit());
+		if (dbcfg == null && this.m_database != null && !(this.m_database is QueuedPositionSource)) return;
 
 		// The old store is disposed before the replacement is opened, so two stores never coexist
 		// for the same processor.
 		this.m_database?.Dispose();
 		this.m_database = null;
-		this.m_database = db = new QueuedPositionSource(this, BosMon.Instance.Host.GetDatabase(this.m_config.GetSourceLimit()));
+		this.m_database = dbcfg == null ? new PositionStorage(this) : new QueuedPositionSource(this, dbcfg);
 
-		db.CreateTables();
+		(this.m_database as QueuedPositionSource)?.CreateTables();
+		if (this.m_registered) this.m_database.Start();
 		// During construction the processor does not exist yet, so the null check skips this;
 		// later rebuilds hand the new store to the running processor.
-		this.m_posEventProcessor?.SetStore(db);
+		this.m_posEventProcessor?.SetStore(this.m_database);
 	}
 
 	private void RegisterOptionsUi()
@@ -95,6 +99,7 @@ internal sealed class VehicleLocationController : IDisposable
 
 		this.m_telProcessor.TelegramEvent += this.OnTelegramReceived;
 		this.m_registered = true;
+		this.m_database.Start();
 
 		// Sources start only after the handler is attached, so no telegram from them arrives
 		// before it can be received.
@@ -107,6 +112,7 @@ internal sealed class VehicleLocationController : IDisposable
 		{
 			this.m_telProcessor.TelegramEvent -= this.OnTelegramReceived;
 			foreach (var t in this.m_telegramSourceProvider.GetSettings()) t.Stop();
+			this.m_database.Stop();
 
 			this.m_registered = false;
 		}

@@ -427,7 +427,7 @@ internal sealed class StalePositionCleaner
 /// Position storage that registers itself as a monitored source with the host; positions are meant
 /// to pass through a queue signalled by _autoEvent.
 /// </summary>
-internal sealed class QueuedPositionSource : PositionStorage
+internal sealed partial class QueuedPositionSource : PositionStorage
 {
     #region Fields
     /// <summary>Database configuration.</summary>

@@ -58,6 +58,13 @@ internal sealed partial class QueuedPositionSource
 		base.Stop();
 	}
 
+	/// <summary>A replaced store leaves the host's source list.</summary>
+	protected override void Dispose2(bool disposing)
+	{
+		base.Dispose2(disposing);
+		BosMon.Instance.Host.GetMonitoredSources().Sources.Remove(_monitoredSource);
+	}
+
 	protected override void OnPositionModified(object sender, EventArgs e)
 	{
 		_queue.Enqueue(new PositionItem((Position)sender));

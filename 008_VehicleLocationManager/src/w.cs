@@ -479,8 +479,8 @@ internal sealed partial class QueuedPositionSource : PositionStorage
 		// _settings.
 		_settings = controller.GetConfiguration();
 		_monitoredSource = new MonitoredSource(BosMon.Utils.Misc.CreateUID(StringTable.gr(-264616544)), StringTable.gr(-264616561), StringTable.gr(-264616555), SourceState.Running, true, false);
-		// Registers a new monitored source with the host on every construction; nothing in this
-		// class removes it again.
+		// Registers a new monitored source with the host on every construction; disposing the
+		// store removes it again.
 		BosMon.Instance.Host.GetMonitoredSources().Sources.Add(_monitoredSource);
 	}
 	#endregion

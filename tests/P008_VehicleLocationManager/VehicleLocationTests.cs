@@ -14,7 +14,26 @@ using BosMon.Xml;
 using Xunit;
 
 namespace Tests.P008_VehicleLocationManager {
-	public class VehicleLocationTests {
+	public class VehicleLocationTests : IDisposable {
+		private readonly List<IMonitoredSource> m_monitored = Monitored();
+
+		private static List<IMonitoredSource> Monitored() {
+			List<IMonitoredSource> list = new List<IMonitoredSource>();
+			try {
+				foreach (IMonitoredSource s in MonitoredSourcesManager.GetInstance().Sources)
+					list.Add(s);
+			} catch (BosMon.Exceptions.BosMonIllegalStateException) {
+				// no host made yet
+			}
+			return list;
+		}
+
+		/// <summary>The plug-in's sources stay in the process-wide list after it stops (one host a program, many a test run).</summary>
+		public void Dispose() {
+			foreach (IMonitoredSource s in Monitored().Except(m_monitored))
+				MonitoredSourcesManager.GetInstance().Sources.Remove(s);
+		}
+
 		private const string Blocked032 = "blocked: the base coordinates come from 032's vehicle descriptions, and 032 cannot start here (its FMS direction addresses are hidden texts)";
 		private const string BlockedColumns = "blocked: the positions table's column types (QueuedPositionSource.Fields) are hidden texts; their stand-ins are no SQL type, so the table cannot be created";
 		private const string BlockedNames = "blocked from the start: no part registers the extensions 008 reads as \"SdsLocation\" and \"VehicleExtensionDescription\" (018 and 032 name theirs by hidden texts; 032 cannot start)";
@@ -104,8 +123,26 @@ namespace Tests.P008_VehicleLocationManager {
 			return (T)parent.Controls.Find(name, true).First();
 		}
 
+		/// <summary>A location source added on the host's source list and named in its dialog.</summary>
+		private static ITelegramInputProvider AddSource(StandInHost.HostApplication host, out ITelegramSource source) {
+			ITelegramInputProvider provider = Telegrams(host).Provider.Single(p => p.Name == "VLMAN");
+			ITelegramSource created = source = provider.CreateSettings();
+			DialogResult result = WithDialog(() => provider.EditSettings(created), f => {
+				Find<TextBox>(f, "_tbSourceName").Text = "gps";
+				Find<Button>(f, "_btnOk").PerformClick();
+			});
+			Assert.Equal(DialogResult.OK, result);
+			return provider;
+		}
+
 		[Fact(Skip = BlockedNames)]
 		public void AnSdsLocationTelegramMovesTheVehicleFromTheStart() {
+			using (var host = TestHost.Create(true)) {
+				AddSource(host, out _);
+				// 032 describes ISSI 00002001 as a radio of vehicle V1
+				Telegrams(host).NewEvent(host, new TelegramEventArgs(new SdsLocationTelegram(host.GetUniqueTimestamp(), "00002001", "00009999", 0, 5, new GeoCoordinates(50, 8), null)));
+				Assert.True(Positions(host).TryGetPosition("V1", out _));
+			}
 		}
 
 		[Fact]
@@ -118,13 +155,7 @@ namespace Tests.P008_VehicleLocationManager {
 						extensions.Add(new ExtensionSlot(name));
 					}
 				}
-				ITelegramInputProvider provider = Telegrams(host).Provider.Single(p => p.Name == "VLMAN");
-				ITelegramSource source = provider.CreateSettings();
-				DialogResult result = WithDialog(() => provider.EditSettings(source), f => {
-					Find<TextBox>(f, "_tbSourceName").Text = "gps";
-					Find<Button>(f, "_btnOk").PerformClick();
-				});
-				Assert.Equal(DialogResult.OK, result);
+				ITelegramInputProvider provider = AddSource(host, out ITelegramSource source);
 				Assert.Contains(source, Telegrams(host).Sources);
 
 				VehicleDescription vehicle = new VehicleDescription("V1", "", "", "", "", "", "", "", default(VehicleDescription.OCCUPANCY), GeoCoordinates.Empty, new int[0], new IDescriptionWithParent[0]);
@@ -179,10 +210,37 @@ namespace Tests.P008_VehicleLocationManager {
 
 		[Fact(Skip = BlockedColumns)]
 		public void PositionsAreStoredInTheDatabaseAndReloadedAtTheNextStart() {
+			using (var host = TestHost.Create(true)) {
+				Assert.True(((IBosMonSQLiteDbDriver)host.GetDBDriver("SQLite")).CreateDatabase("vlm2", "vlm2.db"));
+				SourceSettingsControl page = Page(host);
+				Find<ComboBox>(page, "cb_dbServer").SelectedItem = host.GetDatabases().Single(d => d.Name == "vlm2");
+				Assert.True(page.SaveSettings());
+				Locate(host, "1001", 50, 8);
+				Locate(host, "1001", 50.5, 8.5);
+			}
+			using (var host = TestHost.Create(true, true)) {
+				Assert.True(Positions(host).TryGetPosition("1001", out Position p));
+				Assert.Equal(new GeoCoordinates(50.5, 8.5), p.Coordinates);
+			}
 		}
 
 		[Fact(Skip = Blocked032)]
 		public void AStalePositionIsResetToTheVehiclesBaseCoordinates() {
+			using (var host = TestHost.Create(true)) {
+				// retention and poll interval one second, resetting on
+				BosMon.Prefs.IBosMonConfigurationStorage settings = host.Settings.GetSection("S-264615514");
+				settings.Write("preenint", 1);
+				settings.Write("telexpirationsecs", 1);
+				settings.Write("reset", true);
+			}
+			using (var host = TestHost.Create(true, true)) {
+				// 032 describes vehicle V1 with base coordinates (52, 9)
+				Locate(host, "V1", 50, 8);
+				System.Threading.Thread.Sleep(3500);
+				Assert.True(Positions(host).TryGetPosition("V1", out Position p));
+				Assert.Equal(new GeoCoordinates(52, 9), p.Coordinates);
+				Assert.True(p.IsFlagSet(1));
+			}
 		}
 	}
 }

@@ -3,7 +3,7 @@ using System.Data;
 using System.Threading;
 using BosMon.Data.Location;
 using BosMon.DBManagement;
-using BosMon.Log;
+using BosMon.Utils;
 using VehicleLocationManager;
 using VehicleLocationManager.Models;
 
@@ -20,7 +20,7 @@ internal sealed partial class QueuedPositionSource
 
 	public IBosMonDBConfiguration GetMemoryDatabase() => _dbcfg;
 
-	/// <summary>Creates the table where it is missing; a failure is logged and leaves the store in memory.</summary>
+	/// <summary>Creates the table where it is missing; a failure is reported and leaves the store in memory.</summary>
 	public void CreateTables()
 	{
 		try
@@ -33,7 +33,7 @@ internal sealed partial class QueuedPositionSource
 		}
 		catch (Exception ex)
 		{
-			BosMonLog.WriteException(LogSeverity.Error, nameof(QueuedPositionSource), nameof(CreateTables), ex);
+			Report(nameof(CreateTables), ex);
 		}
 	}
 
@@ -84,10 +84,16 @@ internal sealed partial class QueuedPositionSource
 			{
 				nextClean = DateTime.UtcNow.AddSeconds(_settings.GetPollInterval());
 				try { cleaner.RemoveStalePositions(); }
-				catch (Exception ex) { BosMonLog.WriteException(LogSeverity.Error, nameof(QueuedPositionSource), nameof(Work), ex); }
+				catch (Exception ex) { Report(nameof(Work), ex); }
 			}
 		}
 		StoreQueued();
+	}
+
+	/// <summary>Database errors go to the host's messages; the positions stay in memory.</summary>
+	private static void Report(string method, Exception ex)
+	{
+		BosMon.Instance.Host.AddMessage(MessageType.Error, nameof(QueuedPositionSource) + "." + method + ": " + ex.Message);
 	}
 
 	private IBosMonDbConnection Open()
@@ -123,7 +129,7 @@ internal sealed partial class QueuedPositionSource
 		}
 		catch (Exception ex)
 		{
-			BosMonLog.WriteException(LogSeverity.Error, nameof(QueuedPositionSource), nameof(Load), ex);
+			Report(nameof(Load), ex);
 		}
 		RaiseStorageEvent(this, new StorageEventArgs(StorageEventArgs.STORAGE_EVENT.LoadingFinished));
 		SetState(StorageState.Running);
@@ -155,7 +161,7 @@ internal sealed partial class QueuedPositionSource
 		}
 		catch (Exception ex)
 		{
-			BosMonLog.WriteException(LogSeverity.Error, nameof(QueuedPositionSource), nameof(StoreQueued), ex);
+			Report(nameof(StoreQueued), ex);
 		}
 		SetState(StorageState.Running);
 	}

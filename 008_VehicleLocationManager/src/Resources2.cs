@@ -37,6 +37,14 @@ internal sealed class Resources2
 
 	internal static Bitmap GetBitmap()
 	{
-		return (Bitmap)GetResourceManager().GetObject(StringTable.gr(-264613907), resourceCulture);
+		// The image resource is not in the source: a blank placeholder stands in for it.
+		try
+		{
+			return (Bitmap)GetResourceManager().GetObject(StringTable.gr(-264613907), resourceCulture);
+		}
+		catch (MissingManifestResourceException)
+		{
+			return new Bitmap(16, 16);
+		}
 	}
 }

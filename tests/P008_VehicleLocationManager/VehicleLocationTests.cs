@@ -47,8 +47,8 @@ namespace Tests.P008_VehicleLocationManager {
 			return host.GetEventProcessor<IPositionEventProcessor>("position_processor");
 		}
 
-		private static void Locate(StandInHost.HostApplication host, string address, double lat, double lon) {
-			Telegrams(host).NewEvent(host, new TelegramEventArgs(new LocationTelegram(host.GetUniqueTimestamp(), address, 0, 1, new GeoCoordinates(lat, lon))));
+		private static void Locate(StandInHost.HostApplication host, string address, double lat, double lon, int sourceId = 1) {
+			Telegrams(host).NewEvent(host, new TelegramEventArgs(new LocationTelegram(host.GetUniqueTimestamp(), address, 0, sourceId, new GeoCoordinates(lat, lon))));
 		}
 
 		[Fact]
@@ -175,6 +175,7 @@ namespace Tests.P008_VehicleLocationManager {
 				});
 				sds(51);
 				Assert.Equal(50, p.Coordinates.Latitude);
+				Assert.DoesNotContain("LocationTelegramSource", host.MainForm.ConsoleOutput.Text);
 			}
 		}
 
@@ -185,24 +186,33 @@ namespace Tests.P008_VehicleLocationManager {
 		}
 
 		[Fact]
-		public void TheConfigPageKeepsDatabaseAndResetIntervalAcrossARestartAndPositionsStayInMemory() {
+		public void TheConfigPageKeepsDatabaseSourcesAndResetIntervalAcrossARestartAndPositionsStayInMemory() {
 			var host = TestHost.Create(true);
+			int sourceId;
 			try {
 				var driver = (IBosMonSQLiteDbDriver)host.GetDBDriver("SQLite");
 				Assert.True(driver.CreateDatabase("vlm", "vlm.db"));
+				AddSource(host, out ITelegramSource source);
+				sourceId = source.Id;
 				SourceSettingsControl page = Page(host);
 				Find<ComboBox>(page, "cb_dbServer").SelectedItem = host.GetDatabases().Single(d => d.Name == "vlm");
+				CheckedListBox sources = Find<CheckedListBox>(page, "clb_vehicles");
+				sources.SetItemChecked(sources.Items.Cast<NamedValue>().ToList().FindIndex(v => v.Tag == source), true);
 				Find<BosMonSectionCheckBox>(page, "cb_enabled").Checked = true;
 				Find<ComboBox>(page, "cb_interval").SelectedItem = "30 minuter";
 				Assert.True(page.SaveSettings());
-				Locate(host, "1001", 50, 8);
-				Assert.True(Positions(host).TryGetPosition("1001", out _));
+				// only the chosen source moves vehicles; the database's table cannot be made (see BlockedColumns), positions stay in memory
+				Locate(host, "1001", 50, 8, 1);
+				Locate(host, "1002", 50, 8, sourceId);
+				Assert.False(Positions(host).TryGetPosition("1001", out _));
+				Assert.True(Positions(host).TryGetPosition("1002", out _));
 			} finally {
 				host.Dispose();
 			}
 			using (host = TestHost.Create(true, true)) {
 				SourceSettingsControl page = Page(host);
 				Assert.Equal("vlm", ((IBosMonDBConfiguration)Find<ComboBox>(page, "cb_dbServer").SelectedItem).Name);
+				Assert.Equal(sourceId, ((ITelegramSource)Find<CheckedListBox>(page, "clb_vehicles").CheckedItems.Cast<NamedValue>().Single().Tag).Id);
 				Assert.True(Find<BosMonSectionCheckBox>(page, "cb_enabled").Checked);
 				Assert.Equal("30 minuter", Find<ComboBox>(page, "cb_interval").Text);
 			}
@@ -227,11 +237,17 @@ namespace Tests.P008_VehicleLocationManager {
 		[Fact(Skip = Blocked032)]
 		public void AStalePositionIsResetToTheVehiclesBaseCoordinates() {
 			using (var host = TestHost.Create(true)) {
-				// retention and poll interval one second, resetting on
+				// the cleaner runs in the database store's worker: a database and resetting chosen on the page
+				Assert.True(((IBosMonSQLiteDbDriver)host.GetDBDriver("SQLite")).CreateDatabase("vlm3", "vlm3.db"));
+				SourceSettingsControl page = Page(host);
+				Find<ComboBox>(page, "cb_dbServer").SelectedItem = host.GetDatabases().Single(d => d.Name == "vlm3");
+				Find<BosMonSectionCheckBox>(page, "cb_enabled").Checked = true;
+				Find<ComboBox>(page, "cb_interval").SelectedItem = "15 minuter";
+				Assert.True(page.SaveSettings());
+				// retention and poll interval one second
 				BosMon.Prefs.IBosMonConfigurationStorage settings = host.Settings.GetSection("S-264615514");
 				settings.Write("preenint", 1);
 				settings.Write("telexpirationsecs", 1);
-				settings.Write("reset", true);
 			}
 			using (var host = TestHost.Create(true, true)) {
 				// 032 describes vehicle V1 with base coordinates (52, 9)

@@ -24,7 +24,7 @@ internal sealed class TelegramFilterSettingsControl : UserControl, IPreferencesU
 		mPluginSettings = mMonitor.GetSettings();
 		// This is null if the plugin is missing or of another type. Database methods then throw,
 		// and the constructor shows no message.
-		m_tgram_filter_plugin = mMonitor.GetPlugin().PluginHost.GetPlugin( "Telegram Filter" ) as TelegramFilterPlugin;
+		m_tgram_filter_plugin = mMonitor.GetPlugin().PluginHost.GetPlugin( TelegramStoragePlugin.FilterPluginID ) as TelegramFilterPlugin;
 		InitializeComponent();
 	}
 

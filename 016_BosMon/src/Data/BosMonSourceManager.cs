@@ -25,6 +25,7 @@ namespace BosMon.Data
         Online = Running, Up = Running, OK = Running, Normal = Running, Ready = Running, Available = Running, Listening = Running, Loggedin = Running,
         eStopped = Stopped, Inactive = Stopped, Disabled = Stopped, DISABLED = Stopped, Disconnected = Stopped, Offline = Stopped, Down = Stopped,
         Unavailable = Stopped, NotListening = Stopped,
+        IDLE = Stopped, SYNCING = Starting, IN_SYNC = Running,
     }
 
     public interface ISourceObservableItem : BosMon.Collections.IObservableItem

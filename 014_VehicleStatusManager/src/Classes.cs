@@ -11,7 +11,6 @@ using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
 using BosMon.Exceptions;
 using BosMon.Gui;
-using BosMon.Gui.Plugins;
 using BosMon.Prefs;
 using BosMon.Utils;
 using TelegramFilter;
@@ -281,7 +280,7 @@ internal sealed class StatusForwarder {
 
             if (status != null) {
                 // Hat der Fahrzeugcode überhaupt Statusse?
-                IDescriptionWithParent[] vstatus = status.VehicleDescription.Descriptions;
+                IReadOnlyList<IDescriptionWithParent> vstatus = status.VehicleDescription.Descriptions;
                 // Only the first FMS vehicle code description is used; a vehicle with none is not
                 // forwarded.
                 IDescriptionWithParent codeOfVehicle = vstatus.Where(x => x is FmsFzgDescription).FirstOrDefault();
@@ -547,6 +546,9 @@ internal sealed partial class NullStatusHandler : VehicleStatusTracker {
 	/// </summary>
 	public NullStatusHandler(VehicleStatusService service) : this(service, null) {
         SetStorageState(StorageState.Running);
+    }
+
+    public NullStatusHandler(VehicleStatusService service, VehicleStatusTracker source) : base(service, source) {
     }
 
     public override void Initialize() {

@@ -6,6 +6,8 @@ using BosMon.Prefs;
 /// </summary>
 internal sealed class ConfigurationList : BosMonConfigurationList<AppConfiguration>
 {
+    public ConfigurationList(IBosMonConfigurationStorage storage) { LoadStorage(storage); }
+
     /// <inheritdoc/>
     protected override AppConfiguration CreateNewConfiguation(IBosMonConfigurationStorage cs)
     {

@@ -51,7 +51,7 @@ internal sealed class StatusMonitor
         {
             while (running)
             {
-                VehicleWithStatus[] array = service.GetVehicleRegistry().GetVehicles();
+                VehicleWithStatus[] array = service.GetVehicleRegistry().GetAllVehicles();
                 ProcessVehicles(array, 0, service, processor, settings);
                 wakeEvent.WaitOne(60000);
             }
@@ -81,7 +81,7 @@ internal sealed class StatusMonitor
 
     public static void RaiseStaleStatusEvents(IEnumerable<VehicleWithStatus> vehicles, VehicleStatusProcessor processor, int source, MonitorSettings settings)
     {
-        long num = DateTime.Now.Ticks - settings.GetIntervalMs() * 10000;
+        long num = DateTime.Now.Ticks - settings.GetIntervalMs() * 10000L;
         uint num2 = 2u;
         foreach (VehicleWithStatus item in vehicles)
         {
@@ -105,7 +105,7 @@ internal sealed class StatusMonitor
         state.Source = service;
         state.BatchLimit = 10;
         state.LoadingRaised = false;
-        long num = DateTime.Now.Ticks - settings.GetIntervalMs() * 10000;
+        long num = DateTime.Now.Ticks - settings.GetIntervalMs() * 10000L;
         uint num2 = 2u;
         state.Pending = new List<Tuple<VehicleWithStatus, StatusTelegram>>(state.BatchLimit);
         try
@@ -143,6 +143,14 @@ internal sealed class StatusMonitor
             return thread.IsAlive;
         }
         return false;
+    }
+
+    /// <summary>
+    /// Resets now every status older than the interval to its default (the config page's Reset button).
+    /// </summary>
+    public void Reset()
+    {
+        ProcessVehicles(service.GetVehicleRegistry().GetAllVehicles(), 0, service, processor, settings);
     }
 
     public void WakeMonitor()

@@ -72,6 +72,10 @@ internal sealed partial class TelegramStorage2 : VehicleStatusTracker
 
     private readonly BosMon.Data.MonitoredSource monitoredSource;
 
+    public TelegramStorage2(VehicleStatusService plugin, IBosMonDBConfiguration cfg) : this(plugin, cfg, null)
+    {
+    }
+
     // --------------------------------------------------------------------
     public TelegramStorage2(VehicleStatusService plugin, IBosMonDBConfiguration cfg, VehicleStatusTracker owner) : base(plugin, owner)
     {
@@ -581,12 +585,12 @@ internal sealed partial class TelegramStorage2 : VehicleStatusTracker
     }
 
     // ------------------------------------------------------------------
-    public override void PluginStop()
+    public override void Subscribe()
     {
         if (cfg == null)
             throw new BosMonInternalException("Database config must not be null! This is an internal BosMon error!");
 
-        base.PluginStop();
+        base.Subscribe();
         // Starts the worker without the initial load.
         DoStart(false);
     }

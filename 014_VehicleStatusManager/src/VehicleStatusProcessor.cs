@@ -90,6 +90,26 @@ internal sealed class VehicleStatusProcessor : IVehicleStatusEventProcessor
         NewEvent(sender, target);
     }
 
+    /// <summary>
+    /// Raises only the change event, for the starting statuses a new vehicle was created with (they are already
+    /// its statuses, so nothing is applied). A handler's exception is logged.
+    /// </summary>
+    public void RaiseInitialStatus(object sender, VehicleStatusEventArgs arguments)
+    {
+        try
+        {
+            StatusChangedEvent?.Invoke(sender, arguments);
+        }
+        catch (Exception e)
+        {
+            BosMonLog.WriteException(LogSeverity.Error, "VehicleStatusEventProcessor::RaiseInitialStatus", "StatusChangedEvent", e);
+        }
+    }
+
+    public IVehicleWithStatus GetVehicle(string address) => _root.GetVehicleRegistry().GetOrCreateVehicle(address, null, null);
+
+    public IVehicleWithStatus[] GetVehicles() => _root.GetVehicleRegistry().GetAllVehicles();
+
     public long GetUniqueTimestamp()
     {
         return BosMon.Instance.Host.GetUniqueTimestamp();

@@ -10,7 +10,10 @@ namespace VehicleStatusManager
 
         Loading,
 
-        Storing
+        Storing,
+
+        // name callers use for the same state
+        Importing = Loading
     }
 
     /// <summary>

@@ -10,7 +10,11 @@ namespace VehicleStatusManager.Core
             None,
             Loading,
             LoadingFinished,
-            Store
+            Store,
+            // names callers use for the same events
+            ImportStarted = Loading,
+            ImportFinished = LoadingFinished,
+            VEHICLE_STORED = Store
         }
 
         public readonly STORAGE_EVENT Action;

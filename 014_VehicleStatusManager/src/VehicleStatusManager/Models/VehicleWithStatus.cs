@@ -180,6 +180,14 @@ namespace VehicleStatusManager.Models
             }
         }
 
+        /// <summary>
+        /// A vehicle here keeps two statuses (from and to the vehicle); there is no third.
+        /// </summary>
+        public StatusTelegram Status3
+        {
+            get { return null; }
+        }
+
         public override string ToString()
         {
             return Address;

@@ -11,6 +11,10 @@ internal sealed partial class DefaultStatusStorage : FmsStatusStoreBase
 	{
 		SetState(StorageState.Running);
 	}
+
+	public DefaultStatusStorage(StatusStorageCoordinator coordinator, FmsStatusStoreBase previous) : base(coordinator, previous)
+	{
+	}
 	#endregion
 
 	public override void Initialize()

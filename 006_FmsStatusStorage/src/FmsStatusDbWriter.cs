@@ -1,4 +1,5 @@
 using System;
+using FmsStatusStorage;
 using System.Data;
 using System.Data.Common;
 using System.Threading;
@@ -50,6 +51,10 @@ sealed partial class FmsStatusDbWriter : FmsStatusStoreBase
     /// <param name="gateway">Экземпляр класса хранилища, создавшего данный объект.</param>
     /// <param name="Configuration">Конфигурация подключения к базе данных.</param>
     /// <param name="next">Следующий объект в конвейерной обработке входного потока информации.</param>
+    public FmsStatusDbWriter( StatusStorageCoordinator gateway, IBosMonDBConfiguration Configuration ) : this( gateway, Configuration, null )
+    {
+    }
+
     public FmsStatusDbWriter( StatusStorageCoordinator gateway, IBosMonDBConfiguration Configuration, FmsStatusStoreBase next ) :
         base( gateway, next )
     {
@@ -219,7 +224,7 @@ sealed partial class FmsStatusDbWriter : FmsStatusStoreBase
 
         string safe_tableName = m_Settings.GetProfileName();
         string safe_address = EscapeSqlLiteral( address );
-        if( FmsStatus.GetDirection() == FmsStatusDescription.EDirection.MS2BS )
+        if( FmsStatus.GetDirection() == Direction.FromVehicle )
         {
             SQLCOMMAND_UPDATE = string.Concat( new[] { StringResolver.Resolve( 579937512 ), safe_tableName, StringResolver.Resolve( 579937439 ), timestamp.ToString(), StringResolver.Resolve( 579937409 ), FmsStatus.Status.ToString(), StringResolver.Resolve( 579937452 ), FmsStatus.Flags.ToString(), StringResolver.Resolve( 579938142 ), safe_address, StringResolver.Resolve( 579938119 ) } );
             SQLCOMMAND_INSERT = string.Concat( new[] { StringResolver.Resolve( 579938168 ), safe_tableName, StringResolver.Resolve( 579938148 ), safe_address, StringResolver.Resolve( 579938085 ), timestamp.ToString(), StringResolver.Resolve( 579938270 ), FmsStatus.Status.ToString(), StringResolver.Resolve( 579938270 ), FmsStatus.Flags.ToString(), StringResolver.Resolve( 579938262 ) } );
@@ -338,13 +343,13 @@ sealed partial class FmsStatusDbWriter : FmsStatusStoreBase
 
                         if( timeMS2BS != 0 )
                         {
-                            item = new FmsStatusItem( timeMS2BS, statusMS2BS, (byte)FmsStatusDescription.EDirection.MS2BS, flagsMS2BS, null );
+                            item = new FmsStatusItem( timeMS2BS, statusMS2BS, FmsStatusItem.INFO_DIRECTION_FROM_VEHICLE, flagsMS2BS, null );
                             pstatus.Append( item );
                         }
 
                         if( timeBS2MS != 0 )
                         {
-                            item = new FmsStatusItem( timeBS2MS, statusBS2MS, (byte)FmsStatusDescription.EDirection.BS2MS, flagsBS2MS, null );
+                            item = new FmsStatusItem( timeBS2MS, statusBS2MS, FmsStatusItem.INFO_DIRECTION_TO_VEHICLE, flagsBS2MS, null );
                             pstatus.Append( item );
                         }
                     }
@@ -364,7 +369,7 @@ sealed partial class FmsStatusDbWriter : FmsStatusStoreBase
 
         if( ( e.Status.Flags & 2u ) > 0 ) return;
         bool bStore = false;
-        if( e.Status.GetDirection() == FmsStatusDescription.EDirection.MS2BS ) bStore = !StatusStorageCoordinator.GetPrimaryCodeFilter()[e.Status.Status];
+        if( e.Status.GetDirection() == Direction.FromVehicle ) bStore = !StatusStorageCoordinator.GetPrimaryCodeFilter()[e.Status.Status];
         else bStore = !StatusStorageCoordinator.GetSecondaryCodeFilter()[e.Status.Status];
         if( bStore )
         {

@@ -155,11 +155,11 @@ internal abstract class FmsStatusStoreBase
         // The key is written back as eight upper-case hex digits, matching the form
         // ParseSerialNumber reads.
         result = new FmsStatus(a_serialNumber.ToString("X8"), fmsStatusElementDescription);
-        ((FmsStatus) result).qj(new FmsStatusItem(DateTime.Now.Ticks,
-            (byte) host.GetConfiguration().gf(), 0,
+        ((FmsStatus) result).Append(new FmsStatusItem(DateTime.Now.Ticks,
+            (byte) host.GetConfiguration().GetPrimaryLevel(), 0,
             134217730u, null));
-        ((FmsStatus) result).qj(new FmsStatusItem(DateTime.Now.Ticks,
-            (byte) host.GetConfiguration().gh(), 2,
+        ((FmsStatus) result).Append(new FmsStatusItem(DateTime.Now.Ticks,
+            (byte) host.GetConfiguration().GetSecondaryLevel(), 2,
             134217730u, null));
         dictionary = statuses;
         lock (dictionary)

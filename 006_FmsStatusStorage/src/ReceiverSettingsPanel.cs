@@ -1,4 +1,5 @@
 using System;
+using FmsStatusStorage;
 using System.Windows.Forms;
 using BosMon.Data;
 using BosMon.DBManagement;
@@ -539,7 +540,7 @@ internal sealed class ReceiverSettingsPanel : System.Windows.Forms.UserControl, 
       m_bChanged = true;
       // The stored interval is overwritten with 1 before the sync task is triggered.
       m_settings.SetRefreshInterval(1);
-      m_parent.GetSyncTask().jh();
+      m_parent.GetSyncTask().Wake();
     }
     catch (Exception ex)
     {

@@ -69,18 +69,18 @@ internal sealed class StatusMonitor
 			if (fmsStatus.Status1.Status != (byte)config.GetPrimaryLevel() && fmsStatus.Status1.Timestamp < num2 && (config.GetIgnoredCodes() == null || Array.IndexOf(config.GetIgnoredCodes(), (int)fmsStatus.Status1.Status) < 0))
 			{
 				// Slot 0 is the primary status; the secondary check below uses slot 2.
-				fmsStatus.AddNewItem(new FmsStatusItem(num, (byte)config.GetPrimaryLevel(), 0, size, null));
+				fmsStatus.Append(new FmsStatusItem(num, (byte)config.GetPrimaryLevel(), 0, size, null));
 			}
 			if (fmsStatus.Status2.Status != (byte)config.GetSecondaryLevel() && fmsStatus.Status2.Timestamp < num2 && (config.GetMutedCodes() == null || Array.IndexOf(config.GetMutedCodes(), (int)fmsStatus.Status2.Status) < 0))
 			{
-				fmsStatus.AddNewItem(new FmsStatusItem(num, (byte)config.GetSecondaryLevel(), 2, size, null));
+				fmsStatus.Append(new FmsStatusItem(num, (byte)config.GetSecondaryLevel(), 2, size, null));
 			}
 		}
 	}
 
 	private void ExecuteTest()
 	{
-		IFmsStatus[] all = _cache.GetStatusRecorder().GetAll();
+		IFmsStatus[] all = _cache.GetStatusRecorder().GetAllStatuses();
 		DateTime @new = DateTime.Now;
 		long num = @new.Ticks - _config.GetRefreshInterval() * 10000L;
 		uint size = 2u;

@@ -1,4 +1,5 @@
 using System;
+using FmsStatusStorage;
 
 using BosMon.Data;
 using BosMon.Data.Telegrams;

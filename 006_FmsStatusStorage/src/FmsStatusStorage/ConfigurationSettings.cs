@@ -82,9 +82,9 @@ namespace FmsStatusStorage
 
         private int[] sourceIds;
 
-        private int[] primaryCodes;
+        private int[] primaryCodes = new int[0];
 
-        private int[] secondaryCodes;
+        private int[] secondaryCodes = new int[0];
 
         private int[] ignoredCodes;
 

@@ -1,8 +1,6 @@
 using System;
 using BosMon.Data;
 using BosMon.Data.Descriptions;
-using BosMon.Data.Events;
-using BosMon.Data.Storages;
 using BosMon.Exceptions;
 using BosMon.Log;
 using BosMon.Plugins;

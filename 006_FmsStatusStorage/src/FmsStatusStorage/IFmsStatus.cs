@@ -1,6 +1,5 @@
 using System;
 using BosMon.Data.Descriptions;
-using BosMon.Data.Storages;
 using FmsStatusStorage.Core;
 using FmsStatusStorage.Events;
 

@@ -66,9 +66,9 @@ namespace FmsStatusStorage
         /// Static and shared by all instances. ConfigurationSettings reads these filters to seed
         /// empty code lists.
         /// </summary>
-        private static bool[] primaryCodeFilter;
+        private static bool[] primaryCodeFilter = new bool[16];
 
-        private static bool[] secondaryCodeFilter;
+        private static bool[] secondaryCodeFilter = new bool[16];
 
         public StatusStorageCoordinator(FmsStatusStoragePlugin plugin)
         {
@@ -258,7 +258,7 @@ namespace FmsStatusStorage
                 ReleaseStatusRecorder();
                 CreateStatusRecorder();
                 statusRecorder.Initialize();
-                statusRecorder.Load();
+                statusRecorder.Attach();
             }
 
             // The monitor is stopped unconditionally and restarted only when sync is on, so a
@@ -286,7 +286,7 @@ namespace FmsStatusStorage
 
                 // The telegram processor is required. The descriptions plugin may be missing,
                 // since the cast yields null.
-                ITelegramEventProcessor tePrc = plugin.PluginHost.GetEventProcessor("NewTelegramEvent") as ITelegramEventProcessor;
+                ITelegramEventProcessor tePrc = plugin.PluginHost.GetEventProcessor<ITelegramEventProcessor>("NewTelegramEvent");
 
                 telegramProcessor = tePrc;
 
@@ -308,7 +308,7 @@ namespace FmsStatusStorage
                 RegisterEventProcessor();
                 RegisterConfigPage();
                 statusRecorder.Initialize();
-                statusRecorder.Load();
+                statusRecorder.Attach();
 
                 telegramProcessor.TelegramEvent += OnTelegram;
 

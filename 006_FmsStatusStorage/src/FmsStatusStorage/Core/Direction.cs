@@ -1,8 +1,6 @@
 using FmsStatusStorage.Events;
 using BosMon.Data.Processors;
 using BosMon.Log;
-using BosMon.Data.Events;
-using BosMon.Classes;
 using BosMon.Data;
 using BosMon.Data.Descriptions;
 using BosMon.Exceptions;

@@ -493,8 +493,8 @@ namespace FmsStatusStorage
                 }
             }
 
-            // A missing description leaves the status description null.
-            FmsDescription description = (FmsDescription)e.Telegram.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex];
+            // A missing description leaves the status description null (so does a missing descriptions plug-in: no slot).
+            FmsDescription description = AddTelegramDescriptionsPlugin.TelegramDescriptionIndex < 0 ? null : (FmsDescription)e.Telegram.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex];
             FmsStatusDescription statusDescription = description != null ? description.FmsStatusDescription : null;
 
             uint flags = 0;

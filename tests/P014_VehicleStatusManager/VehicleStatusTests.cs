@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BosMon.Data;
+using BosMon.Data.Processors;
+using BosMon.Data.Telegrams;
+using VehicleStatusManager;
+using Xunit;
+
+namespace Tests.P014_VehicleStatusManager {
+	public class VehicleStatusTests {
+		private static readonly ushort Three = StatusTelegram.StatusFromString("3");
+
+		private static void Send(StandInHost.HostApplication host, ITelegram telegram) {
+			host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor").NewEvent(host, new TelegramEventArgs(telegram));
+		}
+
+		private static StatusTelegram Status(string address, long timestamp) {
+			return new StatusTelegram(timestamp, address, StatusTelegram.DIRECTION.FROM_VEHICLE, 0u, 0, Three, null);
+		}
+
+		/// <summary>Job 1: a status telegram on the telegram processor makes the vehicle, sets its status (read by other parts
+		/// through the plug-in's statics and the host's status processor) and raises the change event.</summary>
+		[Fact]
+		public void StatusTelegramUpdatesTheRegistryAndRaisesTheEvent() {
+			using (var host = TestHost.Create(true)) {
+				IVehicleStatusEventProcessor processor = host.GetEventProcessor<IVehicleStatusEventProcessor>("status_processor");
+				List<VehicleStatusEventArgs> changes = new List<VehicleStatusEventArgs>();
+				processor.StatusChangedEvent += (s, e) => changes.Add(e);
+
+				Send(host, Status("FL-1", DateTime.Now.Ticks));
+
+				IVehicleWithStatus vehicle = VehicleStatusManagerPlugin.GetVehicles().Single(v => v.Address == "FL-1");
+				Assert.Equal(Three, vehicle.Status1.Status);
+				Assert.Same(vehicle, processor.GetVehicle("FL-1"));
+				Assert.Contains(changes, e => e.Item == vehicle && e.Status.Status == Three);
+				Assert.Equal(StorageState.Running, VehicleStatusManagerPlugin.StorageState);
+			}
+		}
+
+		/// <summary>A repeat of the same status changes nothing; a cancelled pre-event keeps the status.</summary>
+		[Fact]
+		public void RepeatedOrCancelledStatusChangesNothing() {
+			using (var host = TestHost.Create(true)) {
+				IVehicleStatusEventProcessor processor = host.GetEventProcessor<IVehicleStatusEventProcessor>("status_processor");
+				Send(host, Status("FL-2", DateTime.Now.Ticks));
+				int changes = 0;
+				processor.StatusChangedEvent += (s, e) => changes++;
+				Send(host, Status("FL-2", DateTime.Now.Ticks));
+				Assert.Equal(0, changes);
+
+				processor.PreStatusChangedEvent += (s, e) => e.Cancel = true;
+				Send(host, new StatusTelegram(DateTime.Now.Ticks, "FL-2", StatusTelegram.DIRECTION.FROM_VEHICLE, 0u, 0, StatusTelegram.StatusFromString("4"), null));
+				Assert.Equal(Three, processor.GetVehicle("FL-2").Status1.Status);
+				Assert.Equal(0, changes);
+			}
+		}
+
+		/// <summary>Job 1 (stale-status reset), through the config page's Reset button (the same pass the worker makes each minute
+		/// when the reset is on): a status older than the interval goes back to the default status, auto-generated.</summary>
+		[Fact]
+		public void StaleStatusIsResetToTheDefault() {
+			using (var host = TestHost.Create(true)) {
+				Send(host, Status("FL-3", DateTime.Now.AddHours(-2).Ticks));
+				IVehicleWithStatus vehicle = VehicleStatusManagerPlugin.GetVehicle("FL-3");
+				Assert.Equal(Three, vehicle.Status1.Status);
+
+				// the page keeps its Reset button hidden: its click is raised directly
+				UserControl page = host.ConfigPages.Single(p => p.Item3.GetType().Name == "TelegramPreferencesControl").Item3;
+				Button reset = (Button)page.GetType().GetField("resetButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+				typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(reset, new object[] { EventArgs.Empty });
+
+				Assert.Equal(0, vehicle.Status1.Status);
+				Assert.True(vehicle.Status1.IsFlagSet(StatusTelegram.FLAG_IS_AUTO_GENERATED));
+			}
+		}
+
+		[Fact(Skip = "blocked: the status table's SQL (insert/update S582220390, S582220144, S582220525, S582219799, select S582221599) and its table and column names (S582220362, S582220546 ...) are hidden texts")]
+		public void StoredStatusesReload() {
+		}
+
+		[Fact(Skip = "blocked: the status table source and the forwarding of status changes as FMS telegrams read the vehicle and status descriptions that 032 attaches (extension DescriptionWithStatusExtension); 032 cannot start here (hidden direction addresses)")]
+		public void StatusTableSourceAndForwarding() {
+		}
+	}
+}

@@ -355,17 +355,17 @@ internal sealed partial class TelegramPreferencesControl : UserControl, IPrefere
 	}
 
 	/// <summary>
-	/// Takes milliseconds, truncates to whole minutes, and shows whole hours as "h". For example,
-	/// 3600000 gives 60 min, shown as "1 h", and 900000 gives "15 min". Values under one minute,
-	/// including 0, give "0 h".
+	/// Takes milliseconds, truncates to whole minutes, and shows whole hours in hours, in the form of
+	/// the interval box's items. For example, 3600000 gives "1 hour" and 900000 gives "15 minutes".
+	/// Values under one minute, including 0, give "0 hour".
 	/// </summary>
 	private string FormatInterval(int a)
 	{
 		a /= 60000;
 
 		if (a % 60 == 0)
-			return (a / 60) + " h";
-		return a + " min";
+			return (a / 60) + " hour";
+		return a + " minutes";
 	}
 
 	private int ParseInterval(string a)
@@ -373,7 +373,7 @@ internal sealed partial class TelegramPreferencesControl : UserControl, IPrefere
 		int factor = 0;
 		a = a.ToLower();
 
-		if (a.EndsWith(" minute(s)"))
+		if (a.EndsWith(" minutes"))
 		{
 			a = a.Substring(0, a.Length - 8);
 			factor = 60000;
@@ -390,7 +390,7 @@ internal sealed partial class TelegramPreferencesControl : UserControl, IPrefere
 		}
 		else if (a.EndsWith(" hour"))
 		{
-			a = a.Substring(0, a.Length - 7);
+			a = a.Substring(0, a.Length - 5);
 			factor = 3600000;
 		}
 		else

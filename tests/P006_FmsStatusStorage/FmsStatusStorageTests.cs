@@ -65,6 +65,7 @@ namespace Tests.P006_FmsStatusStorage {
 				Send(host, DateTime.Now.AddMinutes(-2).Ticks, 3, 0);
 
 				UserControl page = host.ConfigPages.Single(p => p.Item3.GetType().Name == "ReceiverSettingsPanel").Item3;
+				((BosMon.Gui.IPreferencesUserControl)page).LoadSettings();
 				Button test = (Button)page.GetType().GetField("m_btnTestRefresh", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
 				typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(test, new object[] { EventArgs.Empty });
 

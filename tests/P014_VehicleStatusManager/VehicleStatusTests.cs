@@ -69,7 +69,8 @@ namespace Tests.P014_VehicleStatusManager {
 
 				// the page keeps its Reset button hidden: its click is raised directly
 				UserControl page = host.ConfigPages.Single(p => p.Item3.GetType().Name == "TelegramPreferencesControl").Item3;
-				Button reset = (Button)page.GetType().GetField("resetButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+				((BosMon.Gui.IPreferencesUserControl)page).LoadSettings();
+				Button reset = Field<Button>(page, "resetButton");
 				typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(reset, new object[] { EventArgs.Empty });
 
 				Assert.Equal(0, vehicle.Status1.Status);
@@ -77,12 +78,44 @@ namespace Tests.P014_VehicleStatusManager {
 			}
 		}
 
+		/// <summary>Job 1 (status table source): the plug-in's input provider on the host's source list makes a source, its dialog
+		/// (SourceFilterDialog) names it, it runs, and it is there again after a restart.</summary>
+		[Fact]
+		public void StatusTableSourceIsMadeNamedAndKept() {
+			using (var first = TestHost.Create(true)) {
+				ITelegramEventProcessor telegrams = first.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor");
+				ITelegramInputProvider provider = telegrams.Provider.Single(p => p.GetType().Name == "TelegramSourceProvider");
+				ITelegramSource source = provider.CreateSettings();
+				Timer timer = new Timer { Interval = 50 };
+				timer.Tick += (s, e) => {
+					Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+					if (dialog != null) {
+						timer.Stop();
+						Field<TextBox>(dialog, "descriptionTextBox").Text = "Table 1";
+						Field<Button>(dialog, "okButton").PerformClick();
+					}
+				};
+				timer.Start();
+				Assert.Equal(DialogResult.OK, provider.EditSettings(source));
+				Assert.IsAssignableFrom<IStatusTelegramSource>(source);
+				Assert.Equal(SourceState.Running, source.SourceState);
+			}
+			using (var host = TestHost.Create(true, true)) {
+				ITelegramSource source = host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor").Sources.Single(s => s.SourceDescription.StartsWith("Table 1"));
+				Assert.Equal(SourceState.Running, source.SourceState);
+			}
+		}
+
+		private static T Field<T>(object o, string name) {
+			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+		}
+
 		[Fact(Skip = "blocked: the status table's SQL (insert/update S582220390, S582220144, S582220525, S582219799, select S582221599) and its table and column names (S582220362, S582220546 ...) are hidden texts")]
 		public void StoredStatusesReload() {
 		}
 
-		[Fact(Skip = "blocked: the status table source and the forwarding of status changes as FMS telegrams read the vehicle and status descriptions that 032 attaches (extension DescriptionWithStatusExtension); 032 cannot start here (hidden direction addresses)")]
-		public void StatusTableSourceAndForwarding() {
+		[Fact(Skip = "blocked: the status table source's status telegrams and the forwarding of status changes as FMS telegrams read the vehicle and status descriptions that 032 attaches (extension DescriptionWithStatusExtension); 032 cannot start here (hidden direction addresses)")]
+		public void StatusTableTelegramsAndForwarding() {
 		}
 	}
 }

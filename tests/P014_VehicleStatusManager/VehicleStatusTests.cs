@@ -79,13 +79,15 @@ namespace Tests.P014_VehicleStatusManager {
 		}
 
 		/// <summary>Job 1 (status table source): the plug-in's input provider on the host's source list makes a source, its dialog
-		/// (SourceFilterDialog) names it, it runs, and it is there again after a restart.</summary>
+		/// (SourceFilterDialog) names it, it runs, and it is there again after a restart until it is deleted. (The plug-in leaves
+		/// its sources among the process's monitored sources when it stops; they are disposed here for the other tests.)</summary>
 		[Fact]
 		public void StatusTableSourceIsMadeNamedAndKept() {
+			ITelegramSource source;
 			using (var first = TestHost.Create(true)) {
 				ITelegramEventProcessor telegrams = first.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor");
 				ITelegramInputProvider provider = telegrams.Provider.Single(p => p.GetType().Name == "TelegramSourceProvider");
-				ITelegramSource source = provider.CreateSettings();
+				source = provider.CreateSettings();
 				Timer timer = new Timer { Interval = 50 };
 				timer.Tick += (s, e) => {
 					Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
@@ -100,9 +102,13 @@ namespace Tests.P014_VehicleStatusManager {
 				Assert.IsAssignableFrom<IStatusTelegramSource>(source);
 				Assert.Equal(SourceState.Running, source.SourceState);
 			}
+			source.GetType().GetMethod("Dispose").Invoke(source, null);
 			using (var host = TestHost.Create(true, true)) {
-				ITelegramSource source = host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor").Sources.Single(s => s.SourceDescription.StartsWith("Table 1"));
+				ITelegramEventProcessor telegrams = host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor");
+				source = telegrams.Sources.Single(s => s.SourceDescription.StartsWith("Table 1"));
 				Assert.Equal(SourceState.Running, source.SourceState);
+				source.Provider.DeleteSettings(source);
+				Assert.DoesNotContain(source, telegrams.Sources);
 			}
 		}
 

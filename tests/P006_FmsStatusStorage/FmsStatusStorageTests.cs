@@ -43,7 +43,7 @@ namespace Tests.P006_FmsStatusStorage {
 
 		/// <summary>Job 2: with the no-response check and the report on (settings file), a status older than the interval falls back
 		/// to the no-response status (the page's hidden test button wakes the check), and that change is sent on as an FMS
-		/// telegram of the configured source.</summary>
+		/// telegram of the configured source. A vehicle whose status is on the exempt list keeps it.</summary>
 		[Fact]
 		public void SilentVehicleGetsTheNoResponseStatusWhichIsSentOn() {
 			using (var first = TestHost.Create(true)) {
@@ -52,6 +52,7 @@ namespace Tests.P006_FmsStatusStorage {
 				settings.Write("ExecuteOnce", true);
 				settings.Write("TimerInterval", 77);
 				settings.Write("UpdateCorrectStateForEvents", 1);
+				settings.Write("ExcludeAddressesList", "4");
 			}
 			using (var host = TestHost.Create(true, true)) {
 				FmsTelegram sent = null;
@@ -62,6 +63,7 @@ namespace Tests.P006_FmsStatusStorage {
 						done.Set();
 					}
 				};
+				Telegrams(host).NewEvent(host, new TelegramEventArgs(new FmsTelegram(DateTime.Now.AddMinutes(-2).Ticks, "12345679", 4, 0, 0u, 0, string.Empty)));
 				Send(host, DateTime.Now.AddMinutes(-2).Ticks, 3, 0);
 
 				UserControl page = host.ConfigPages.Single(p => p.Item3.GetType().Name == "ReceiverSettingsPanel").Item3;
@@ -70,7 +72,9 @@ namespace Tests.P006_FmsStatusStorage {
 				typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(test, new object[] { EventArgs.Empty });
 
 				Assert.True(done.WaitOne(5000));
-				Assert.Equal(2, host.GetEventProcessor<IFmsStatusEventProcessor>("StatusChangeEvent").GetStatus("12345678").Status1.Status);
+				IFmsStatusEventProcessor processor = host.GetEventProcessor<IFmsStatusEventProcessor>("StatusChangeEvent");
+				Assert.Equal(2, processor.GetStatus("12345678").Status1.Status);
+				Assert.Equal(4, processor.GetStatus("12345679").Status1.Status);
 				Assert.Equal("12345678", sent.Address);
 				Assert.Equal(2, sent.Status);
 			}

@@ -58,6 +58,24 @@ namespace Tests.P014_VehicleStatusManager {
 			}
 		}
 
+		/// <summary>A status on the ignore list (settings) still raises the change event, but the vehicle keeps its status.</summary>
+		[Fact]
+		public void IgnoredStatusKeepsTheStoredStatus() {
+			using (var first = TestHost.Create(true)) {
+				first.Plugins.OfType<VehicleStatusManagerPlugin>().Single().ConfigurationStorage.Write("ignoreStatusesFromVehicle", new int[] { StatusTelegram.StatusFromString("5") });
+			}
+			using (var host = TestHost.Create(true, true)) {
+				IVehicleStatusEventProcessor processor = host.GetEventProcessor<IVehicleStatusEventProcessor>("status_processor");
+				Send(host, Status("FL-4", DateTime.Now.Ticks));
+				int changes = 0;
+				processor.StatusChangedEvent += (s, e) => changes++;
+				Send(host, new StatusTelegram(DateTime.Now.Ticks, "FL-4", StatusTelegram.DIRECTION.FROM_VEHICLE, 0u, 0, StatusTelegram.StatusFromString("5"), null));
+				Assert.Equal(1, changes);
+				Assert.Equal(Three, processor.GetVehicle("FL-4").Status1.Status);
+				Assert.Equal(new ushort[] { StatusTelegram.StatusFromString("5") }, VehicleStatusManagerPlugin.IgnoreFromVehicleStates);
+			}
+		}
+
 		/// <summary>Job 1 (stale-status reset), through the config page's Reset button (the same pass the worker makes each minute
 		/// when the reset is on): a status older than the interval goes back to the default status, auto-generated.</summary>
 		[Fact]

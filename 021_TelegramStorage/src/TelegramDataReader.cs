@@ -30,13 +30,13 @@ internal static class TelegramDataReader
 
         try
         {
-            DateTime timestamp = Misc.ConvertFromUnixTimestamp((int)reader[idxs.Timestamp], false);
+            DateTime timestamp = Misc.ConvertFromUnixTimestamp(Convert.ToInt64(reader[idxs.Timestamp]), false);
             long ticks = timestamp.Ticks;
-            int type = (int)reader[idxs.Type];
-            int id = (int)reader[idxs.Id];
-            // The column holds a signed int. Casting through int keeps its bit pattern, so a
-            // negative stored value turns into a uint with the high bit set.
-            uint flags = (uint)(int)reader[idxs.Flags];
+            int type = Convert.ToInt32(reader[idxs.Type]);
+            int id = Convert.ToInt32(reader[idxs.Id]);
+            // The column holds a signed integer (32 bit in MySQL, 64 bit in SQLite). The cast keeps
+            // its low 32 bits, so a negative stored value turns into a uint with the high bit set.
+            uint flags = unchecked((uint)Convert.ToInt64(reader[idxs.Flags]));
             string RICs = reader[idxs.Addresses] as string;
             string text = reader[idxs.Text] as string;
             string plugins = reader[idxs.Extensions] as string;

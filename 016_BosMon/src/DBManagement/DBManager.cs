@@ -87,8 +87,8 @@ namespace BosMon.DBManagement
             /// </summary>
             DropInvalidSchema = 0x8,
             // names callers use, mapped to what their call sites ask for
-            VERIFY = DoNothing, STRICT = DoNothing, ContainsColumns = DoNothing, ErrorIfDifferent = DoNothing, NoIndexSupport = DoNothing,
-            VerifyOrCreate = CreateNonExistant, CreateIfNotExisting = CreateNonExistant,
+            VERIFY = DoNothing, ContainsColumns = DoNothing, ErrorIfDifferent = DoNothing, NoIndexSupport = DoNothing,
+            VerifyOrCreate = CreateNonExistant, CreateIfNotExisting = CreateNonExistant, STRICT = CreateNonExistant,
             AddMissingColumn = RepairInvalidSchema, CheckVarCharSize = RepairInvalidSchema, CheckNotNullConstraint = RepairInvalidSchema,
             CreateOrUpdate = CreateNonExistant | RepairInvalidSchema, CreateUpgrade = CreateOrUpdate, ECreateAndUpdateReportColumns = CreateOrUpdate,
             AddTableAndFixTableType = CreateOrUpdate, AutoInit = CreateOrUpdate, All = CreateOrUpdate

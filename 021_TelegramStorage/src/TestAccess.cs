@@ -1,0 +1,2 @@
+// The tests (tests/P021_TelegramStorage) drive the config pages and the monitor.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]

@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using BosMon.Data;
+using BosMon.Data.Processors;
+using BosMon.Data.Telegrams;
+using BosMon.DBManagement;
+using StandInHost;
+using TelegramStorage.Cache;
+using Xunit;
+
+namespace Tests.P021_TelegramStorage {
+	public class TelegramStorageTests {
+		private static T Field<T>(object o, string name) {
+			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+		}
+
+		private static T Page<T>(HostApplication host) where T : UserControl, BosMon.Gui.IPreferencesUserControl {
+			T page = host.ConfigPages.Select(p => p.Item3).OfType<T>().Single();
+			page.LoadSettings();
+			return page;
+		}
+
+		/// <summary>On the storage page, as a user: the database, storing on, reloading on (all), saved.</summary>
+		private static void ChooseDatabase(HostApplication host, IBosMonDBConfiguration db) {
+			var page = Page<TelegramFilterSettingsControl>(host);
+			Field<ComboBox>(page, "cbDatabases").SelectedItem = db;
+			Field<CheckBox>(page, "chkNotify").Checked = true;
+			Field<CheckBox>(page, "chkAutoReload").Checked = true;
+			Field<RadioButton>(page, "radLoadAll").Checked = true;
+			Assert.True(page.SaveSettings());
+			WaitForStore();
+		}
+
+		/// <summary>Until the database thread has connected and waits for telegrams (it drops those queued before).</summary>
+		private static void WaitForStore() {
+			TelegramMonitor monitor = TelegramMonitor.GetInstance();
+			WaitFor(() => monitor.GetWorker()?.GetConnected() == true && (Field<Thread>(monitor, "fDbThread").ThreadState & ThreadState.WaitSleepJoin) != 0);
+		}
+
+		private static void Raise(HostApplication host, params ITelegram[] telegrams) {
+			var processor = (ITelegramEventProcessor)host.GetEventProcessor("TelegramEventProcessor");
+			foreach (ITelegram t in telegrams) {
+				processor.NewEvent(host, new TelegramEventArgs(t));
+			}
+		}
+
+		private static ITelegram Pocsag(int minutesAgo, string address, string text) {
+			return new PocsagTelegram(DateTime.Now.AddMinutes(-minutesAgo).Ticks, address, text, "a", 0, 3, null);
+		}
+
+		private static List<ITelegram> Cached(int num, TelegramCache.ORDER order) {
+			var list = new List<ITelegram>();
+			TelegramCache.GetAsync(num, null, order, (t, c) => { list.Add(t); return Task.FromResult(true); }, CancellationToken.None).Wait();
+			return list;
+		}
+
+		private static void WaitFor(Func<bool> condition) {
+			for (int i = 0; i < 200 && !condition(); i++) {
+				Application.DoEvents();
+				Thread.Sleep(50);
+			}
+			Assert.True(condition());
+		}
+
+		private static long Count(IBosMonDBConfiguration db, string table) {
+			using (IBosMonDbConnection conn = db.GetConnection()) {
+				conn.Open();
+				using (IDbCommand cmd = conn.CreateCommand()) {
+					cmd.CommandText = "SELECT COUNT(*) FROM " + table;
+					return Convert.ToInt64(cmd.ExecuteScalar());
+				}
+			}
+		}
+
+		[Fact]
+		public void TelegramsAreStoredInSqliteReadBackByTheCacheAndReloadedAtTheNextStart() {
+			IBosMonDBConfiguration db;
+			using (var host = TestHost.Create(true)) {
+				db = ((IBosMonSQLiteDbDriver)host.GetDBDriver("SQLite")).CreateDatabase("storage", "storage.db") ? host.GetDatabases().Single(d => d.Name == "storage") : null;
+				ChooseDatabase(host, db);
+				Raise(host, Pocsag(3, "1000001", "first"), Pocsag(2, "1000002", "second"), Pocsag(1, "1000003", "third"));
+				WaitFor(() => { try { return Count(db, "S1490389661") == 3; } catch (Exception) { return false; } });
+				Assert.Equal(new[] { "1000003", "1000002" }, Cached(2, TelegramCache.ORDER.FROM_END).Select(t => t.Address));
+				Assert.Equal(new[] { "first", "second", "third" }, Cached(3, TelegramCache.ORDER.FROM_BEGIN).Select(t => ((PocsagTelegram)t).Msg));
+			}
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				WaitFor(() => Cached(10, TelegramCache.ORDER.ASCENDING).Count == 3);
+				List<ITelegram> reloaded = Cached(10, TelegramCache.ORDER.ASCENDING);
+				Assert.Equal(new[] { "1000001", "1000002", "1000003" }, reloaded.Select(t => t.Address));
+				Assert.All(reloaded, t => Assert.True((t.Flags & 0x10000000u) != 0));
+				Assert.Equal(3, Count(host.GetDatabase(db.Id), "S1490389661"));
+			}
+		}
+	}
+}

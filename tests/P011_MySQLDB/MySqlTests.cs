@@ -8,10 +8,10 @@ using Xunit;
 namespace Tests.P011_MySQLDB {
 	/// <summary>Against the MariaDB server that tests/run.sh starts (address in BM_MYSQL_*).</summary>
 	public class MySqlTests {
-		private static string Env(string name) { return Environment.GetEnvironmentVariable("BM_MYSQL_" + name) ?? throw new InvalidOperationException("BM_MYSQL_" + name + " is not set: run tests/run.sh"); }
+		internal static string Env(string name) { return Environment.GetEnvironmentVariable("BM_MYSQL_" + name) ?? throw new InvalidOperationException("BM_MYSQL_" + name + " is not set: run tests/run.sh"); }
 
 		/// <summary>Adds a database through the driver's own dialog, filled in and confirmed as a user would.</summary>
-		private static IBosMonDBConfiguration Configure(StandInHost.HostApplication host, string name, string password) {
+		internal static IBosMonDBConfiguration Configure(StandInHost.HostApplication host, string name, string password) {
 			IBosMonDBDriver driver = host.GetDBDrivers().Single(d => d.GetType().Name == "MySqlDatabaseDriver");
 			var timer = new Timer { Interval = 100 };
 			timer.Tick += (s, e) => {
@@ -37,7 +37,7 @@ namespace Tests.P011_MySQLDB {
 		/// The driver's connection, its connection string set from BM_MYSQL_*: the driver builds its own from hidden
 		/// texts (LocalizedStrings.hh ids), which stand in as "S" + id and are no valid connection string (see README).
 		/// </summary>
-		private static IBosMonDbConnection Connect(IBosMonDBConfiguration db, string password) {
+		internal static IBosMonDbConnection Connect(IBosMonDBConfiguration db, string password) {
 			IBosMonDbConnection conn = db.GetConnection();
 			conn.ConnectionString = $"Server={Env("HOST")};Port={Env("PORT")};Database={Env("DATABASE")};User ID={Env("USER")};Password={password}";
 			return conn;

@@ -11,6 +11,7 @@ using BosMon.Data;
 using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
 using BosMon.DBManagement;
+using BosMon.Plugins;
 using StandInHost;
 using TelegramStorage.Cache;
 using Xunit;
@@ -96,6 +97,52 @@ namespace Tests.P021_TelegramStorage {
 				Assert.Equal(new[] { "1000001", "1000002", "1000003" }, reloaded.Select(t => t.Address));
 				Assert.All(reloaded, t => Assert.True((t.Flags & 0x10000000u) != 0));
 				Assert.Equal(3, Count(host.GetDatabase(db.Id), "S1490389661"));
+			}
+		}
+
+		/// <summary>
+		/// The MySQL driver's configuration with the connection string set from BM_MYSQL_* on each connection: the driver
+		/// builds its own from hidden texts (see README, 011).
+		/// </summary>
+		private sealed class MySqlAtTestServer : IBosMonDBConfiguration {
+			private readonly IBosMonDBConfiguration m_db;
+			public MySqlAtTestServer(IBosMonDBConfiguration db) { m_db = db; }
+			public int Id => m_db.Id;
+			public string Name => m_db.Name;
+			public string Description => m_db.Description;
+			public IBosMonDBDriver Driver => m_db.Driver;
+			public IBosMonDbConnection GetConnection() { return P011_MySQLDB.MySqlTests.Connect(m_db, P011_MySQLDB.MySqlTests.Env("PASSWORD")); }
+			public bool Edit() { return m_db.Edit(); }
+			public event BosMon.Collections.ItemModifiedEventHandler<IBosMonDBConfiguration> ItemModifiedEvent { add { } remove { } }
+		}
+
+		[Fact]
+		public void TelegramsAreStoredInMariaDbAndReloadedWhenThePluginStartsAgain() {
+			using (var host = TestHost.Create(true)) {
+				IBosMonDBConfiguration configured = P011_MySQLDB.MySqlTests.Configure(host, "mysql-storage", P011_MySQLDB.MySqlTests.Env("PASSWORD"));
+				var db = new MySqlAtTestServer(configured);
+				host.UnRegisterDatabase(configured);
+				host.RegisterDatabase(db);
+				// made beforehand: the store's column type "Varchar" has no length, which MariaDB refuses in CREATE TABLE
+				using (IBosMonDbConnection conn = db.GetConnection()) {
+					conn.Open();
+					foreach (string sql in new[] { "DROP TABLE IF EXISTS S1490389661", "CREATE TABLE S1490389661 (TelegramType INT, UnixTimestamp INT, SourceId INT, Flags INT, Address VARCHAR(64), Msg VARCHAR(1024), Extensions VARCHAR(4096))" }) {
+						using (IDbCommand cmd = conn.CreateCommand()) {
+							cmd.CommandText = sql;
+							cmd.ExecuteNonQuery();
+						}
+					}
+				}
+				ChooseDatabase(host, db);
+				Raise(host, Pocsag(2, "2000001", "one"), Pocsag(1, "2000002", "two"));
+				WaitFor(() => Count(db, "S1490389661") == 2);
+
+				IBosMonPlugin plugin = host.GetPlugin("TelegramStorage");
+				plugin.StopPlugin();
+				Assert.Empty(Cached(10, TelegramCache.ORDER.ASCENDING));
+				plugin.StartPlugin();
+				WaitFor(() => Cached(10, TelegramCache.ORDER.DESC).Count == 2);
+				Assert.Equal(new[] { "two", "one" }, Cached(10, TelegramCache.ORDER.DESC).Select(t => ((PocsagTelegram)t).Msg));
 			}
 		}
 	}

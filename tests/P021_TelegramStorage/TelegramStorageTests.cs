@@ -36,13 +36,13 @@ namespace Tests.P021_TelegramStorage {
 			Field<CheckBox>(page, "chkAutoReload").Checked = true;
 			Field<RadioButton>(page, "radLoadAll").Checked = true;
 			Assert.True(page.SaveSettings());
-			WaitForStore();
+			WaitForThread(true);
 		}
 
-		/// <summary>Until the database thread has connected and waits for telegrams (it drops those queued before).</summary>
-		private static void WaitForStore() {
+		/// <summary>Until the database thread (connected to the database) waits for telegrams: it drops those queued before.</summary>
+		private static void WaitForThread(bool connected) {
 			TelegramMonitor monitor = TelegramMonitor.GetInstance();
-			WaitFor(() => monitor.GetWorker()?.GetConnected() == true && (Field<Thread>(monitor, "fDbThread").ThreadState & ThreadState.WaitSleepJoin) != 0);
+			WaitFor(() => (!connected || monitor.GetWorker()?.GetConnected() == true) && (Field<Thread>(monitor, "fDbThread").ThreadState & ThreadState.WaitSleepJoin) != 0);
 		}
 
 		private static void Raise(HostApplication host, params ITelegram[] telegrams) {
@@ -144,6 +144,49 @@ namespace Tests.P021_TelegramStorage {
 				WaitFor(() => Cached(10, TelegramCache.ORDER.DESC).Count == 2);
 				Assert.Equal(new[] { "two", "one" }, Cached(10, TelegramCache.ORDER.DESC).Select(t => ((PocsagTelegram)t).Msg));
 			}
+		}
+
+		private static IBosMonDBConfiguration Sqlite(HostApplication host, string name) {
+			Assert.True(((IBosMonSQLiteDbDriver)host.GetDBDriver("SQLite")).CreateDatabase(name, name + ".db"));
+			return host.GetDatabases().Single(d => d.Name == name);
+		}
+
+		[Fact]
+		public void StopAndStartOfTheMonitoredSourceCloseAndReopenTheDatabase() {
+			using (var host = TestHost.Create(true)) {
+				IBosMonDBConfiguration db = Sqlite(host, "storage-source");
+				ChooseDatabase(host, db);
+				var source = Field<BosMon.Data.MonitoredSource>(TelegramMonitor.GetInstance(), "fMonitoredSource");
+				Assert.Equal(BosMon.Data.SourceState.IN_SYNC, source.SourceState);
+
+				source.SourceStop();
+				WaitFor(() => source.SourceState == BosMon.Data.SourceState.IDLE);
+				Raise(host, Pocsag(2, "3000001", "while stopped"));
+				source.SourceStart();
+				WaitFor(() => source.SourceState == BosMon.Data.SourceState.IN_SYNC);
+				Raise(host, Pocsag(1, "3000002", "after start"));
+				WaitFor(() => Count(db, "S1490389661") == 1);
+			}
+		}
+
+		[Fact]
+		public void TelegramsAreWrittenToTheTextLogSetOnThePage() {
+			string file = Path.Combine(TestHost.AppData, "telegrams.log");
+			File.Delete(file);
+			using (var host = TestHost.Create(true)) {
+				var page = Page<TelegramFilterSettingsControl>(host);
+				Field<TextBox>(page, "txtExportPath").Text = file;
+				Field<CheckBox>(page, "chkLogging").Checked = true;
+				Assert.True(page.SaveSettings());
+				WaitForThread(false);
+				Raise(host, Pocsag(2, "4000001", "logged"), new FmsTelegram(DateTime.Now.Ticks, "12345678", 10, 5, 0, 3, "fms text", null));
+				WaitFor(() => Field<BosMon.Collections.LockFreeQueue<ITelegram>>(TelegramMonitor.GetInstance(), "fTelegramQueue").Count == 0);
+			}
+			string[] lines = File.ReadAllLines(file);
+			Assert.Equal(2, lines.Length);
+			// the separators and the date format are hidden texts ("S" + id)
+			Assert.EndsWith(string.Join("S1490392793", "4", "3", "0", "4000001", "logged", "a") + "S1490392737", lines[0]);
+			Assert.EndsWith(string.Join("S1490392793", "1", "3", "0", "12345678a5", "fms text") + "S1490392787", lines[1]);
 		}
 	}
 }

@@ -54,8 +54,7 @@ internal sealed partial class CacheSettingsControl : UserControl, BosMon.Gui.IPr
       for (int i = 0; i < databases.Length; i++)
       {
         // A stored id below zero means no database is chosen; the loop then leaves num at 0, so
-        // the first entry is preselected, and with an empty list SelectedIndex is set to 0 on an
-        // empty combo box.
+        // the first entry is preselected; an empty list gets no selection.
         if (this.myPreferences.GetTimeout() >= 0 && databases[i].Id == this.myPreferences.GetTimeout())
         {
           num = i;
@@ -69,7 +68,7 @@ internal sealed partial class CacheSettingsControl : UserControl, BosMon.Gui.IPr
     }
     // Selecting after EndUpdate raises SelectedIndexChanged, which sets hasChanged; LoadSettings
     // clears it again afterwards.
-    this.cmbDatase.SelectedIndex = num;
+    this.cmbDatase.SelectedIndex = databases.Length > 0 ? num : -1;
   }
 
   private void DatabseIndexChanged()

@@ -188,5 +188,60 @@ namespace Tests.P021_TelegramStorage {
 			Assert.EndsWith(string.Join("S1490392793", "4", "3", "0", "4000001", "logged", "a") + "S1490392737", lines[0]);
 			Assert.EndsWith(string.Join("S1490392793", "1", "3", "0", "12345678a5", "fms text") + "S1490392787", lines[1]);
 		}
+
+		private static IEnumerable<string> Texts(List<ITelegram> telegrams) {
+			return telegrams.Select(t => ((PocsagTelegram)t).Msg);
+		}
+
+		[Fact]
+		public void CachePageSetsTheMemoryCacheSizeAndTurnsTheCacheOff() {
+			using (var host = TestHost.Create(true)) {
+				var page = Page<CacheSettingsControl>(host);
+				Field<TextBox>(page, "txtBufferSize").Text = "2";
+				Assert.True(page.SaveSettings());
+				Raise(host, Pocsag(3, "5000001", "a"), Pocsag(1, "5000002", "c"), Pocsag(2, "5000003", "b"));
+				Assert.Equal(new[] { "b", "c" }, Texts(Cached(10, TelegramCache.ORDER.ASCENDING)));
+				var since = new List<ITelegram>();
+				TelegramCache.GetAsync(DateTime.Now.AddSeconds(-90).Ticks, new[] { 3 }, TelegramCache.ORDER.FROM_BEGINNING, (t, c) => { since.Add(t); return Task.FromResult(true); }, CancellationToken.None).Wait();
+				Assert.Equal(new[] { "c" }, Texts(since));
+
+				page.LoadSettings();
+				Field<ComboBox>(page, "cmbCacheMode").SelectedIndex = 0;
+				Assert.True(page.SaveSettings());
+				Raise(host, Pocsag(0, "5000004", "d"));
+				Assert.Empty(Cached(10, TelegramCache.ORDER.DESC));
+			}
+		}
+
+		[Fact(Skip = "the database cache's SQL (SqlTelegramStore, StringTable.Get(1490388546) and the others) is a hidden text")]
+		public void DatabaseCacheReadsTheStoredTelegrams() {
+			using (var host = TestHost.Create(true)) {
+				IBosMonDBConfiguration db = Sqlite(host, "storage-cache");
+				ChooseDatabase(host, db);
+				var page = Page<CacheSettingsControl>(host);
+				Field<ComboBox>(page, "cmbCacheMode").SelectedIndex = 1;
+				Field<ComboBox>(page, "cmbDatase").SelectedItem = db;
+				Assert.True(page.SaveSettings());
+				Raise(host, Pocsag(2, "6000001", "one"), Pocsag(1, "6000002", "two"));
+				WaitFor(() => Count(db, "S1490389661") == 2);
+				Assert.Equal(new[] { "two", "one" }, Texts(Cached(10, TelegramCache.ORDER.DESC)));
+			}
+		}
+
+		[Fact(Skip = "filter lists match through 032's description slot, which 032 cannot register here (its FMS direction addresses are hidden texts)")]
+		public void ABlockedAddressIsNotLogged() {
+			string file = Path.Combine(TestHost.AppData, "blocked.log");
+			using (var host = TestHost.Create(true)) {
+				var page = Page<TelegramFilterSettingsControl>(host);
+				Field<TextBox>(page, "txtExportPath").Text = file;
+				Field<CheckBox>(page, "chkLogging").Checked = true;
+				TelegramMonitor.GetInstance().GetSettings().GetBlockList().Add(new TelegramFilter.Filter.PocsagFilterItem(false, "7000001", null, null, null)); // show off: negated
+				Assert.True(page.SaveSettings());
+				WaitForThread(false);
+				Raise(host, Pocsag(2, "7000001", "blocked"), Pocsag(1, "7000002", "logged"));
+				WaitFor(() => Field<BosMon.Collections.LockFreeQueue<ITelegram>>(TelegramMonitor.GetInstance(), "fTelegramQueue").Count == 0);
+			}
+			Assert.Contains("7000002", Assert.Single(File.ReadAllLines(file)));
+		}
 	}
 }

@@ -29,12 +29,13 @@ namespace Tests.P021_TelegramStorage {
 		}
 
 		/// <summary>On the storage page, as a user: the database, storing on, reloading on (all), saved.</summary>
-		private static void ChooseDatabase(HostApplication host, IBosMonDBConfiguration db) {
+		private static void ChooseDatabase(HostApplication host, IBosMonDBConfiguration db, Action<TelegramFilterSettingsControl> more = null) {
 			var page = Page<TelegramFilterSettingsControl>(host);
 			Field<ComboBox>(page, "cbDatabases").SelectedItem = db;
 			Field<CheckBox>(page, "chkNotify").Checked = true;
 			Field<CheckBox>(page, "chkAutoReload").Checked = true;
 			Field<RadioButton>(page, "radLoadAll").Checked = true;
+			more?.Invoke(page);
 			Assert.True(page.SaveSettings());
 			WaitForThread(true);
 		}
@@ -43,6 +44,12 @@ namespace Tests.P021_TelegramStorage {
 		private static void WaitForThread(bool connected) {
 			TelegramMonitor monitor = TelegramMonitor.GetInstance();
 			WaitFor(() => (!connected || monitor.GetWorker()?.GetConnected() == true) && (Field<Thread>(monitor, "fDbThread").ThreadState & ThreadState.WaitSleepJoin) != 0);
+		}
+
+		/// <summary>Until the database thread has taken every queued telegram and waits again.</summary>
+		private static void WaitForQueue() {
+			var queue = Field<BosMon.Collections.LockFreeQueue<ITelegram>>(TelegramMonitor.GetInstance(), "fTelegramQueue");
+			WaitFor(() => queue.Count == 0 && (Field<Thread>(TelegramMonitor.GetInstance(), "fDbThread").ThreadState & ThreadState.WaitSleepJoin) != 0);
 		}
 
 		private static void Raise(HostApplication host, params ITelegram[] telegrams) {
@@ -84,7 +91,7 @@ namespace Tests.P021_TelegramStorage {
 		public void TelegramsAreStoredInSqliteReadBackByTheCacheAndReloadedAtTheNextStart() {
 			IBosMonDBConfiguration db;
 			using (var host = TestHost.Create(true)) {
-				db = ((IBosMonSQLiteDbDriver)host.GetDBDriver("SQLite")).CreateDatabase("storage", "storage.db") ? host.GetDatabases().Single(d => d.Name == "storage") : null;
+				db = Sqlite(host, "storage");
 				ChooseDatabase(host, db);
 				Raise(host, Pocsag(3, "1000001", "first"), Pocsag(2, "1000002", "second"), Pocsag(1, "1000003", "third"));
 				WaitFor(() => { try { return Count(db, "S1490389661") == 3; } catch (Exception) { return false; } });
@@ -97,6 +104,15 @@ namespace Tests.P021_TelegramStorage {
 				Assert.Equal(new[] { "1000001", "1000002", "1000003" }, reloaded.Select(t => t.Address));
 				Assert.All(reloaded, t => Assert.True((t.Flags & 0x10000000u) != 0));
 				Assert.Equal(3, Count(host.GetDatabase(db.Id), "S1490389661"));
+				ChooseDatabase(host, host.GetDatabase(db.Id), page => {
+					Field<RadioButton>(page, "radLoadLines").Checked = true;
+					Field<TextBox>(page, "txtBatchSize").Text = "2";
+				});
+			}
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				// the latest lines only
+				WaitFor(() => Cached(10, TelegramCache.ORDER.ASCENDING).Count == 2);
+				Assert.Equal(new[] { "1000002", "1000003" }, Cached(10, TelegramCache.ORDER.ASCENDING).Select(t => t.Address));
 			}
 		}
 
@@ -162,6 +178,7 @@ namespace Tests.P021_TelegramStorage {
 				source.SourceStop();
 				WaitFor(() => source.SourceState == BosMon.Data.SourceState.IDLE);
 				Raise(host, Pocsag(2, "3000001", "while stopped"));
+				WaitForQueue();
 				source.SourceStart();
 				WaitFor(() => source.SourceState == BosMon.Data.SourceState.IN_SYNC);
 				Raise(host, Pocsag(1, "3000002", "after start"));
@@ -180,7 +197,7 @@ namespace Tests.P021_TelegramStorage {
 				Assert.True(page.SaveSettings());
 				WaitForThread(false);
 				Raise(host, Pocsag(2, "4000001", "logged"), new FmsTelegram(DateTime.Now.Ticks, "12345678", 10, 5, 0, 3, "fms text", null));
-				WaitFor(() => Field<BosMon.Collections.LockFreeQueue<ITelegram>>(TelegramMonitor.GetInstance(), "fTelegramQueue").Count == 0);
+				WaitForQueue();
 			}
 			string[] lines = File.ReadAllLines(file);
 			Assert.Equal(2, lines.Length);
@@ -239,9 +256,33 @@ namespace Tests.P021_TelegramStorage {
 				Assert.True(page.SaveSettings());
 				WaitForThread(false);
 				Raise(host, Pocsag(2, "7000001", "blocked"), Pocsag(1, "7000002", "logged"));
-				WaitFor(() => Field<BosMon.Collections.LockFreeQueue<ITelegram>>(TelegramMonitor.GetInstance(), "fTelegramQueue").Count == 0);
+				WaitForQueue();
 			}
 			Assert.Contains("7000002", Assert.Single(File.ReadAllLines(file)));
+		}
+
+		[Fact]
+		public void OnlyTelegramsOfTheSourcesChosenOnThePageAreStored() {
+			using (var host = TestHost.Create(true)) {
+				var processor = (ITelegramEventProcessor)host.GetEventProcessor("TelegramEventProcessor");
+				((TelegramSourceCollection)processor.Sources).Add(new TelegramSource(3, "radio 3", null));
+				((TelegramSourceCollection)processor.Sources).Add(new TelegramSource(7, "radio 7", null));
+				IBosMonDBConfiguration db = Sqlite(host, "storage-sources");
+				ChooseDatabase(host, db, page => {
+					Field<CheckBox>(page, "chkFilterSources").Checked = true;
+					var list = Field<CheckedListBox>(page, "lstSources");
+					list.SetItemChecked(list.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf("radio 7"), true);
+				});
+				Raise(host, new PocsagTelegram(DateTime.Now.Ticks, "8000003", "from 3", "a", 0, 3, null), new PocsagTelegram(DateTime.Now.Ticks, "8000007", "from 7", "a", 0, 7, null));
+				WaitFor(() => Count(db, "S1490389661") == 1);
+				using (IBosMonDbConnection conn = db.GetConnection()) {
+					conn.Open();
+					using (IDbCommand cmd = conn.CreateCommand()) {
+						cmd.CommandText = "SELECT Address FROM S1490389661";
+						Assert.Equal("8000007a", cmd.ExecuteScalar());
+					}
+				}
+			}
 		}
 	}
 }

@@ -187,6 +187,26 @@ namespace Tests.P021_TelegramStorage {
 		}
 
 		[Fact]
+		public void AfterAFailedInsertTheDatabaseIsReopenedOnALaterTelegram() {
+			using (var host = TestHost.Create(true)) {
+				IBosMonDBConfiguration db = Sqlite(host, "storage-reconnect");
+				ChooseDatabase(host, db);
+				using (IBosMonDbConnection conn = db.GetConnection()) {
+					conn.Open();
+					using (IDbCommand cmd = conn.CreateCommand()) {
+						cmd.CommandText = "DROP TABLE S1490389661";
+						cmd.ExecuteNonQuery();
+					}
+				}
+				Raise(host, Pocsag(2, "9000001", "lost"));
+				WaitFor(() => TelegramMonitor.GetInstance().GetWorker().GetConnected() == false);
+				Thread.Sleep(400); // the settings' check interval: 300 ms
+				Raise(host, Pocsag(1, "9000002", "stored"));
+				WaitFor(() => { try { return Count(db, "S1490389661") == 1; } catch (Exception) { return false; } });
+			}
+		}
+
+		[Fact]
 		public void TelegramsAreWrittenToTheTextLogSetOnThePage() {
 			string file = Path.Combine(TestHost.AppData, "telegrams.log");
 			File.Delete(file);

@@ -6,10 +6,12 @@ using System.Globalization;
 using System.Reflection;
 using XPTable.Models;
 
+namespace XPTable.Models;
+
 /// <summary>
 /// Makes the Cell padding types viable by the .NET serialization engine and .NET Framework. 
 /// </summary>
-internal sealed class CellPaddingConverter : TypeConverter
+public sealed class CellPaddingConverter : TypeConverter
 {
     /// <summary>
     /// Returns whether this converter can convert an object of the given type to the type of this converter, using the specified context.

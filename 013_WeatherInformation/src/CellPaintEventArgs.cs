@@ -2,28 +2,30 @@ using System.Drawing;
 using System.Windows.Forms;
 using XPTable.Models;
 
+namespace XPTable.Events;
+
 /// <summary>
 /// Paint event arguments for a table cell
 /// Inherits from the WinForms PaintEventArgs class
 /// </summary>
-internal sealed class CellPaintEventArgs : PaintEventArgs
+public sealed class PaintCellEventArgs : PaintEventArgs
 {
     /// <summary>
     /// The rect is passed to the base as the clip rectangle and also kept as the cell bounds;
     /// SetCellBounds changes only the copy here, not ClipRectangle.
     /// </summary>
-    public CellPaintEventArgs(Graphics g, CellModel cellModel, CellStyle cellStyle, int col, int row, bool isSelected, bool isFocused, bool isEditing, bool isHovered, bool isHighlighted, Rectangle rect)
+    public PaintCellEventArgs(Graphics g, Cell cell, Table table, int col, int row, bool isSelected, bool isFocused, bool isSorted, bool isEditable, bool isEnabled, Rectangle rect)
         : base(g, rect)
     {
-        this.cellModel = cellModel;
-        this.cellStyle = cellStyle;
+        this.cell = cell;
+        this.table = table;
         this.col = col;
         this.row = row;
         this.isSelected = isSelected;
         this.isFocused = isFocused;
-        this.isEditing = isEditing;
-        this.isHovered = isHovered;
-        this.isHighlighted = isHighlighted;
+        this.isSorted = isSorted;
+        this.isEditable = isEditable;
+        this.isEnabled = isEnabled;
         this.rect = rect;
         // Each new instance starts unhandled; a painter sets it with SetIsHandled to mark that it
         // has drawn the cell.
@@ -33,31 +35,31 @@ internal sealed class CellPaintEventArgs : PaintEventArgs
     /// <summary>
     /// Cell model
     /// </summary>
-    public CellModel GetCellModel()
+    public Cell GetCell()
     {
-        return cellModel;
+        return cell;
     }
 
     /// <summary>
     /// The setters are internal, so code outside the assembly can read the state but can only
     /// change the handled flag.
     /// </summary>
-    internal void SetCellModel(CellModel value)
+    internal void SetCell(Cell value)
     {
-        cellModel = value;
+        cell = value;
     }
 
     /// <summary>
-    /// Cell style
+    /// The table
     /// </summary>
-    public CellStyle GetCellStyle()
+    public Table GetTable()
     {
-        return cellStyle;
+        return table;
     }
 
-    internal void SetCellStyle(CellStyle value)
+    internal void SetTable(Table value)
     {
-        cellStyle = value;
+        table = value;
     }
 
     /// <summary>
@@ -113,42 +115,42 @@ internal sealed class CellPaintEventArgs : PaintEventArgs
     }
 
     /// <summary>
-    /// Item is in edit mode
+    /// The cell is in the sorted column
     /// </summary>
-    public bool GetIsEditing()
+    public bool GetIsSorted()
     {
-        return isEditing;
+        return isSorted;
     }
 
-    internal void SetIsEditing(bool value)
+    internal void SetIsSorted(bool value)
     {
-        isEditing = value;
+        isSorted = value;
     }
 
     /// <summary>
-    /// Item is hovered
+    /// The cell can be edited
     /// </summary>
-    public bool GetIsHovered()
+    public bool GetIsEditable()
     {
-        return isHovered;
+        return isEditable;
     }
 
-    internal void SetIsHovered(bool value)
+    internal void SetIsEditable(bool value)
     {
-        isHovered = value;
+        isEditable = value;
     }
 
     /// <summary>
-    /// Item is highlighted
+    /// The cell is enabled
     /// </summary>
-    public bool GetIsHighlighted()
+    public bool GetIsEnabled()
     {
-        return isHighlighted;
+        return isEnabled;
     }
 
-    internal void SetIsHighlighted(bool value)
+    internal void SetIsEnabled(bool value)
     {
-        isHighlighted = value;
+        isEnabled = value;
     }
 
     /// <summary>
@@ -170,7 +172,7 @@ internal sealed class CellPaintEventArgs : PaintEventArgs
     /// <returns></returns>
     public CellPos GetCellPosition()
     {
-        return new CellPos(GetColumn(), GetRow());
+        return new CellPos(GetRow(), GetColumn());
     }
 
     /// <summary>
@@ -189,12 +191,12 @@ internal sealed class CellPaintEventArgs : PaintEventArgs
     /// <summary>
     /// Cell model
     /// </summary>
-    private CellModel cellModel;
+    private Cell cell;
 
     /// <summary>
-    /// Cell style
+    /// The table
     /// </summary>
-    private CellStyle cellStyle;
+    private Table table;
 
     /// <summary>
     /// Column position
@@ -217,19 +219,19 @@ internal sealed class CellPaintEventArgs : PaintEventArgs
     private bool isFocused;
 
     /// <summary>
-    /// Item is in edit mode
+    /// The cell is in the sorted column
     /// </summary>
-    private bool isEditing;
+    private bool isSorted;
 
     /// <summary>
-    /// Item is hovered
+    /// The cell can be edited
     /// </summary>
-    private bool isHovered;
+    private bool isEditable;
 
     /// <summary>
-    /// Item is highlighted
+    /// The cell is enabled
     /// </summary>
-    private bool isHighlighted;
+    private bool isEnabled;
 
     /// <summary>
     /// Rectangle of item

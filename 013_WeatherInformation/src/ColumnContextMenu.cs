@@ -2,19 +2,19 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using XPTable.Models;
-using BosMon;
+
+namespace XPTable.Models;
 
 /// <summary>
 /// Represents a context menu for the XPTable control that consists of columns that can be shown for the special warningtable
 /// </summary>
 [ToolboxItem(false)]
-internal sealed class ColumnContextMenu : ContextMenu
+public sealed class HeaderContextMenu : ContextMenu
 {
     /// <summary>
     /// Underlying column model
     /// </summary>
-    private WarningsModel columnModel;
+    private ColumnModel columnModel;
 
     /// <summary>
     /// Whether there's update in process
@@ -34,7 +34,7 @@ internal sealed class ColumnContextMenu : ContextMenu
     /// <summary>
     /// Creates a new ColumnContextMenu object
     /// </summary>
-    public ColumnContextMenu()
+    public HeaderContextMenu()
     {
         columnModel = null;
         updating = true;
@@ -56,18 +56,18 @@ internal sealed class ColumnContextMenu : ContextMenu
         {
             throw new ArgumentNullException("ctrl", "Control is null.");
         }
-        // The control must be a CellStyle, since its ColumnModel is read next.
-        if (!(ctrl is CellStyle))
+        // The control must be a Table, since its ColumnModel is read next.
+        if (!(ctrl is Table))
         {
             throw new ArgumentException("Control is not type of WarningsTable.", "ctrl");
         }
-        if (((CellStyle) ctrl).ColumnModel == null)
+        if (((Table) ctrl).ColumnModel == null)
         {
             throw new InvalidOperationException("The warningtable's ColumnModel is null.");
         }
 
         // store a reference to the column model 
-        columnModel = ((CellStyle) ctrl).ColumnModel;
+        columnModel = ((Table) ctrl).ColumnModel;
 
         // Open the menu only through this method. OnPopup reads columnModel, which is set only
         // here, and relies on this Clear to avoid duplicate entries.
@@ -80,19 +80,12 @@ internal sealed class ColumnContextMenu : ContextMenu
     #region Properties
 
     /// <summary>
-    /// Gets whether to build a dynamic menu with a list of columns.
+    /// Gets or sets whether to build a dynamic menu with a list of columns.
     /// </summary>
-    internal bool GetEnabled()
+    public bool Enabled
     {
-        return updating;
-    }
-
-    /// <summary>
-    /// Sets whether to build a dynamic menu with a list of columns.
-    /// </summary>
-    internal void SetEnabled(bool value)
-    {
-        updating = value;
+        get { return updating; }
+        set { updating = value; }
     }
 
     #endregion
@@ -147,7 +140,7 @@ internal sealed class ColumnContextMenu : ContextMenu
     /// <param name="e">Contains event data</param>
     private void columnMenuItem_Click(object sender, EventArgs e)
     {
-        default_warningtable column_dlg = new default_warningtable();
+        ColumnSelectionDialog column_dlg = new ColumnSelectionDialog();
         column_dlg.SetColumnModel(columnModel);
         var dialogResult = column_dlg.ShowDialog(SourceControl);
 

@@ -1,24 +1,27 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
+using XPTable.Models;
+
+namespace XPTable.Sorting;
 
 /// <summary>
-/// This is the base for row sorters over a ListTable. Subclasses supply Sort and use CompareRows
+/// This is the base for row sorters over a TableModel. Subclasses supply Sort and use CompareRows
 /// together with the row-moving helpers. The sort comes from a primary column with its own order,
 /// and tie-breakers come from the sort-column list.
 /// </summary>
-internal abstract class ListViewSorter
+public abstract class SorterBase
 {
-	private ListTable m_oTable = null;
+	private TableModel m_oTable = null;
 	private int m_nSortColumn;
 	private IComparer m_oCurrentComparer;
 	private SortOrder m_eSortOrder = SortOrder.None;
-	private SortColumnList m_oSortColumns = new SortColumnList();
-	private ComparerList m_oColumnComparers = new ComparerList();
+	private SortColumnCollection m_oSortColumns = new SortColumnCollection();
+	private ComparerCollection m_oColumnComparers = new ComparerCollection();
 
 	public abstract void Sort();
 	
-	public ListViewSorter(ListTable oTable, int nSortColumn, IComparer oSortComparer, SortOrder eSortOrder)
+	public SorterBase(TableModel oTable, int nSortColumn, IComparer oSortComparer, SortOrder eSortOrder)
 	{
 		m_oTable = oTable;
 		m_nSortColumn = nSortColumn;
@@ -30,7 +33,7 @@ internal abstract class ListViewSorter
 	/// With no sort order set, every pair compares equal. Null rows sort before non-null ones. A
 	/// child row is compared through its parent, so children stay with their parent row.
 	/// </summary>
-	protected int CompareRows(DefaultColumn oRowA, DefaultColumn oRowB)
+	protected int CompareRows(Row oRowA, Row oRowB)
 	{
 		int iCompareResult = 0;
 		if (GetSortOrder() != SortOrder.None)
@@ -65,11 +68,11 @@ internal abstract class ListViewSorter
 				// Parent A != null && Parent B == null => Compare parent A to row B
 				iCompareResult = CompareItems(oRowA.Parent, oRowB);
 			}
-			else if (oRowA.Parent.GetTag() == oRowB.Parent.GetTag())
+			else if (oRowA.Parent.Tag == oRowB.Parent.Tag)
 			{
-				// Rows whose parents share a tag are ordered by their own text, in ascending
-				// order, whatever the sort order.
-				iCompareResult = oRowA.GetText().CompareTo(oRowB.GetText());
+				// Rows whose parents share a tag are ordered by their own text in the sorted column,
+				// in ascending order, whatever the sort order.
+				iCompareResult = string.Compare(oRowA.Cells[GetColumn()]?.Text, oRowB.Cells[GetColumn()]?.Text);
 			}
 			else
 			{
@@ -85,7 +88,7 @@ internal abstract class ListViewSorter
 	/// Only the primary column's result is flipped by the sorter-wide order. Each tie-breaker
 	/// column is flipped by its own order instead.
 	/// </summary>
-	protected virtual int CompareItems(DefaultColumn oRowA, DefaultColumn oRowB)
+	protected virtual int CompareItems(Row oRowA, Row oRowB)
 	{
 	    int iCompareResult = CompareColumn(oRowA, oRowB, GetColumn(), GetComparer());
 		if (iCompareResult == 0)
@@ -123,10 +126,10 @@ internal abstract class ListViewSorter
 	/// <summary>
 	/// Null cells sort before non-null ones. The column comparer only ever sees two non-null cells.
 	/// </summary>
-	protected virtual int CompareColumn(DefaultColumn oRowA, DefaultColumn oRowB, int nColumn, IComparer oColumnComparer)
+	protected virtual int CompareColumn(Row oRowA, Row oRowB, int nColumn, IComparer oColumnComparer)
 	{
-		CellModel oItemA = oRowA.Cells[nColumn];
-		CellModel oItemB = oRowB.Cells[nColumn];
+		Cell oItemA = oRowA.Cells[nColumn];
+		Cell oItemB = oRowB.Cells[nColumn];
 
 		if (oItemA == null && oItemB == null)
 		{
@@ -152,9 +155,9 @@ internal abstract class ListViewSorter
 	/// </summary>
 	protected void SwapRows(int nListItemIndexA, int nListItemIndexB)
 	{
-		DefaultColumn oRow = GetTable().Items[nListItemIndexA];
-		GetTable().Items.SetItem(nListItemIndexA, GetTable().Items[nListItemIndexB]);
-		GetTable().Items.SetItem(nListItemIndexB, oRow);
+		Row oRow = GetTableModel().Rows[nListItemIndexA];
+		GetTableModel().Rows.SetRow(nListItemIndexA, GetTableModel().Rows[nListItemIndexB]);
+		GetTableModel().Rows.SetRow(nListItemIndexB, oRow);
 	}
 
 	/// <summary>
@@ -162,15 +165,15 @@ internal abstract class ListViewSorter
 	/// </summary>
 	protected void CopyRow(int nListItemIndexA, int nListItemIndexB)
 	{
-		GetTable().Items.SetItem(nListItemIndexA, GetTable().Items[nListItemIndexB]);
+		GetTableModel().Rows.SetRow(nListItemIndexA, GetTableModel().Rows[nListItemIndexB]);
 	}
 
-	protected void SetRow(int nListItemIndexA, DefaultColumn oRowB)
+	protected void SetRow(int nListItemIndexA, Row oRowB)
 	{
-		GetTable().Items.SetItem(nListItemIndexA, oRowB);
+		GetTableModel().Rows.SetRow(nListItemIndexA, oRowB);
 	}
 
-	public ListTable GetTable()
+	public TableModel GetTableModel()
 	{
 		return m_oTable;
 	}
@@ -190,22 +193,22 @@ internal abstract class ListViewSorter
 		return m_eSortOrder;
 	}
 
-	public SortColumnList GetSortColumns()
+	public SortColumnCollection GetSortColumns()
 	{
 		return m_oSortColumns;
 	}
 
-	public void SetSortColumns(SortColumnList oSortColumns)
+	public void SetSortColumns(SortColumnCollection oSortColumns)
 	{
 		m_oSortColumns = oSortColumns;
 	}
 
-	public ComparerList GetComparers()
+	public ComparerCollection GetComparers()
 	{
 		return m_oColumnComparers;
 	}
 
-	public void SetComparers(ComparerList oColumnComparers)
+	public void SetComparers(ComparerCollection oColumnComparers)
 	{
 		m_oColumnComparers = oColumnComparers;
 	}

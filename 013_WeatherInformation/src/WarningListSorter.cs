@@ -1,15 +1,24 @@
-internal sealed class WarningListSorter : ListViewSorter
+using System.Collections;
+using System.Windows.Forms;
+using XPTable.Models;
+
+namespace XPTable.Sorting;
+
+public sealed class MergeSorter : SorterBase
 {
-    public override void __n2be4fe7af44eef81ddbe4720()
+    public MergeSorter(TableModel tableModel, int column, IComparer comparer, SortOrder sortOrder)
+        : base(tableModel, column, comparer, sortOrder) { }
+
+    public override void Sort()
     {
         // An empty table gives high -1, which the low >= high check in MergeSort returns on at
         // once.
-        MergeSort(0, GetTable().dox.Count - 1);
+        MergeSort(0, GetTableModel().Rows.Count - 1);
     }
     
     private void MergeSort(int low, int high)
     {
-        if (GetTable() == null)
+        if (GetTableModel() == null)
         {
             return;
         }
@@ -27,16 +36,16 @@ internal sealed class WarningListSorter : ListViewSorter
         // in front of it, moving the whole left run up by one.
         while (low <= leftEnd && right <= high)
         {
-            if (CompareRows(GetTable().dox[low], GetTable().dox[right]) < 0)
+            if (CompareRows(GetTableModel().Rows[low], GetTableModel().Rows[right]) < 0)
             {
                 low++;
             }
             else
             {
-                DefaultColumn row = GetTable().dox[right];
+                Row row = GetTableModel().Rows[right];
                 for (index = right - 1; index >= low; index--)
                 {
-                    SetRow(index + 1, GetTable().dox[index]);
+                    SetRow(index + 1, GetTableModel().Rows[index]);
                 }
                 SetRow(low, row);
                 low++;

@@ -1,56 +1,58 @@
 using System;
+namespace XPTable.Events;
+
 using XPTable.Models;
 
 /// <summary>
 /// Event data for column-level table events; GetIndex reports -1 unless SetIndex is called.
 /// </summary>
-internal sealed class CellEventArgs2 : EventArgs
+public sealed class RowEventArgs : EventArgs
 {
-	private ListRow column;
+	private Row row;
 
-	private ListRow targetColumn;
+	private Row parentRow;
 
 	private int index;
 
-	private Cell2 cell;
+	private Cell cell;
 
 	private int columnIndex;
 
 	private int rowIndex;
 
-	private TableModel owner;
+	private RowEventType eventType;
 
 	/// <summary>
 	/// Only public constructor: the cell stays null and the row and column indices stay -1.
 	/// </summary>
-	public CellEventArgs2(ListRow column, TableModel owner, ListRow targetColumn)
-		: this(column, -1, null, -1, -1, owner)
+	public RowEventArgs(Row row, RowEventType eventType, Row parentRow)
+		: this(row, -1, null, -1, -1, eventType)
 	{
-		this.targetColumn = targetColumn;
+		this.parentRow = parentRow;
 	}
 
-	private CellEventArgs2(ListRow column, int index, Cell2 cell, int rowIndex, int columnIndex, TableModel owner)
+	private RowEventArgs(Row row, int index, Cell cell, int rowIndex, int columnIndex, RowEventType eventType)
 	{
-		this.column = column;
+		this.row = row;
 		this.index = index;
-		if (column != null)
+		if (row != null)
 		{
-			index = column.yx();
+			index = row.Index;
 		}
 		this.cell = cell;
 		this.rowIndex = rowIndex;
 		this.columnIndex = columnIndex;
-		this.owner = owner;
+		this.eventType = eventType;
 	}
 
-	public ListRow GetColumn()
+	public Row GetRow()
 	{
-		return column;
+		return row;
 	}
 
-	public ListRow GetTargetColumn()
+	public Row GetParentRow()
 	{
-		return targetColumn;
+		return parentRow;
 	}
 
 	public int GetIndex()
@@ -63,7 +65,7 @@ internal sealed class CellEventArgs2 : EventArgs
 		index = value;
 	}
 
-	public Cell2 GetCell()
+	public Cell GetCell()
 	{
 		return cell;
 	}
@@ -78,8 +80,8 @@ internal sealed class CellEventArgs2 : EventArgs
 		return columnIndex;
 	}
 
-	public TableModel GetOwner()
+	public RowEventType GetEventType()
 	{
-		return owner;
+		return eventType;
 	}
 }

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
-using XPTable.Models;
+namespace XPTable.Models;
 
-internal sealed partial class CellStyle
+public sealed partial class CellStyle
 {
 	private Color backColor;
 

@@ -1,15 +1,19 @@
+namespace XPTable.Events;
+
+using XPTable.Models;
+
 /// <summary>
 /// Describes a change to a column. The column and index can be reassigned internally; the kind and
 /// value are fixed at construction.
 /// </summary>
-internal sealed class ColumnChangedArgs
+public sealed class ColumnEventArgs
 {
-    private ColumnBase m_Column;
+    private Column m_Column;
     private int m_Index;
     private object m_Value;
-    private ChangeKind m_Kind;
+    private ColumnEventType m_Kind;
 
-    public ColumnChangedArgs(ColumnBase column, int index, ChangeKind kind, object value)
+    public ColumnEventArgs(Column column, int index, ColumnEventType kind, object value)
     {
         m_Column = column;
         m_Index = index;
@@ -17,12 +21,12 @@ internal sealed class ColumnChangedArgs
         m_Value = value;
     }
 
-    public ColumnBase GetCell()
+    public Column GetColumn()
     {
         return m_Column;
     }
 
-    internal void SetCell(ColumnBase column)
+    internal void SetColumn(Column column)
     {
         m_Column = column;
     }
@@ -37,7 +41,7 @@ internal sealed class ColumnChangedArgs
         m_Index = index;
     }
 
-    public ChangeKind GetKind()
+    public ColumnEventType GetKind()
     {
         return m_Kind;
     }

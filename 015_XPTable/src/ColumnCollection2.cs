@@ -1,16 +1,20 @@
+using XPTable.Events;
+
+namespace XPTable.Models;
+
 /// <summary>
 /// Holds the table's columns and caches the total width, visible width and visible count.
 /// RecalculateLayout must run after every change to the list.
 /// </summary>
-internal sealed class ColumnCollection2 : System.Collections.CollectionBase
+public sealed class ColumnCollection : System.Collections.CollectionBase
 {
-    private ColumnState m_Owner;
+    private ColumnModel m_Owner;
     private int m_TotalWidth;
     private int m_VisibleWidth;
     private int m_VisibleCount;
     private int m_SelectedIndex;
 
-    public ColumnCollection2(ColumnState owner)
+    public ColumnCollection(ColumnModel owner)
     {
         // An owner is required, because events and hosted-control cleanup go through it.
         if (owner == null)
@@ -24,7 +28,7 @@ internal sealed class ColumnCollection2 : System.Collections.CollectionBase
         m_SelectedIndex = -1;
     }
 
-    public int AddColumn(ColumnBase column)
+    public int Add(Column column)
     {
         if (column == null)
         {
@@ -38,7 +42,7 @@ internal sealed class ColumnCollection2 : System.Collections.CollectionBase
         return index;
     }
 
-    public void AddColumns(ColumnBase[] columns)
+    public void AddRange(Column[] columns)
     {
         if (columns == null)
         {
@@ -46,23 +50,23 @@ internal sealed class ColumnCollection2 : System.Collections.CollectionBase
         }
         for (int i = 0; i < columns.Length; i++)
         {
-            AddColumn(columns[i]);
+            Add(columns[i]);
         }
     }
 
     /// <summary>
     /// A column that is not in the collection is ignored.
     /// </summary>
-    public void RemoveColumn(ColumnBase column)
+    public void Remove(Column column)
     {
-        int index = IndexOfColumn(column);
+        int index = IndexOf(column);
         if (index != -1)
         {
-            RemoveColumnAt(index);
+            RemoveAt(index);
         }
     }
 
-    public void RemoveColumns(ColumnBase[] columns)
+    public void RemoveRange(Column[] columns)
     {
         if (columns == null)
         {
@@ -70,18 +74,18 @@ internal sealed class ColumnCollection2 : System.Collections.CollectionBase
         }
         for (int i = 0; i < columns.Length; i++)
         {
-            RemoveColumn(columns[i]);
+            Remove(columns[i]);
         }
     }
 
     /// <summary>
     /// An out-of-range index is ignored without error.
     /// </summary>
-    public void RemoveColumnAt(int index)
+    public new void RemoveAt(int index)
     {
         if (index >= 0 && index < Count)
         {
-            ColumnBase column = this[index];
+            Column column = this[index];
             // This must run before RemoveAt, while the index still matches each row's cell for
             // this column.
             RemoveHostedControls(index);
@@ -91,7 +95,7 @@ internal sealed class ColumnCollection2 : System.Collections.CollectionBase
         }
     }
 
-    public void ClearColumns()
+    public new void Clear()
     {
         if (Count == 0)
         {
@@ -101,9 +105,9 @@ internal sealed class ColumnCollection2 : System.Collections.CollectionBase
         for (int i = 0; i < Count; i++)
         {
             RemoveHostedControls(i);
-            this[i].SetOwner(null);
+            this[i].ColumnModel = null;
         }
-        Clear();
+        base.Clear();
         // Releases the backing storage, not just the items.
         InnerList.Capacity = 0;
         RecalculateLayout();
@@ -115,20 +119,20 @@ internal sealed class ColumnCollection2 : System.Collections.CollectionBase
     {
         // Every row must have a cell at columnIndex. Only hosted controls that exist are removed
         // from the table.
-        for (int row = 0; row < m_Owner.GetTable().GetRowCount(); row++)
+        for (int row = 0; row < m_Owner.Table.RowCount; row++)
         {
-            Cell2 cell = m_Owner.GetTable().TableModel.Rows[row].Cells[columnIndex];
-            if (cell.GetCellData() is HostedControlData)
+            Cell cell = m_Owner.Table.TableModel.Rows[row].Cells[columnIndex];
+            if (cell.Data is ControlHolder)
             {
-                if ((cell.GetCellData() as HostedControlData).GetControl() != null)
+                if ((cell.Data as ControlHolder).GetControl() != null)
                 {
-                    cell.GetRow().GetTableModel().GetTable().Controls.Remove((cell.GetCellData() as HostedControlData).GetControl());
+                    cell.Row.TableModel.Table.Controls.Remove((cell.Data as ControlHolder).GetControl());
                 }
             }
         }
     }
 
-    public int IndexOfColumn(ColumnBase column)
+    public int IndexOf(Column column)
     {
         for (int i = 0; i < Count; i++)
         {
@@ -142,7 +146,7 @@ internal sealed class ColumnCollection2 : System.Collections.CollectionBase
         return -1;
     }
 
-    public int IndexOfColumn(string text)
+    public int IndexOf(string text)
     {
         for (int i = 0; i < Count; i++)
         {
@@ -170,7 +174,7 @@ internal sealed class ColumnCollection2 : System.Collections.CollectionBase
             totalWidth += this[i].Width;
             if (this[i].Visible)
             {
-                this[i].SetX(visibleWidth);
+                this[i].X = visibleWidth;
                 visibleWidth += this[i].Width;
                 visibleCount++;
             }
@@ -180,7 +184,7 @@ internal sealed class ColumnCollection2 : System.Collections.CollectionBase
         m_VisibleCount = visibleCount;
     }
 
-    public ColumnBase this[int index]
+    public Column this[int index]
     {
         get
         {
@@ -190,20 +194,20 @@ internal sealed class ColumnCollection2 : System.Collections.CollectionBase
             {
                 return null;
             }
-            return List[index] as ColumnBase;
+            return List[index] as Column;
         }
     }
 
-    public ColumnBase this[string text]
+    public Column this[string text]
     {
         get
         {
-            int index = IndexOfColumn(text);
+            int index = IndexOf(text);
             return this[index];
         }
     }
 
-    public ColumnState GetOwner()
+    public ColumnModel GetOwner()
     {
         return m_Owner;
     }

@@ -1,13 +1,14 @@
-using BosMon.Prefs;
 using System.Collections;
 
-sealed class ComparerList : CollectionBase {
+namespace XPTable.Sorting;
+
+public sealed class ComparerCollection : CollectionBase {
     /// <summary>
     /// Добавить сравниватель в конец общего списка.
     /// </summary>
     /// <param name="AComparer">Сравниватель добавляемый в список</param>
     /// <returns>Индекс добавленного сравнивателя</returns>
-    public int AddComparer(IComparer AComparer) {
+    public int Add(IComparer AComparer) {
         // Nulls are rejected, so every stored item is a non-null comparer.
         if (AComparer == null)
             throw new System.ArgumentNullException(StringResources.GetString(835318189));

@@ -1,30 +1,34 @@
+namespace XPTable.Events;
+
+using XPTable.Models;
+
 using System;
 
 /// <summary>
 /// Event data for a change to one row, with the grid model and the row and column indexes where it
 /// happened.
 /// </summary>
-sealed class RowChangedEventArgs : EventArgs
+public sealed class TableModelEventArgs : EventArgs
 {
-    private GridModel model;
-    private ListRow row;
-    private int rowIndex;
-    private int columnIndex;
+    private TableModel model;
+    private Row row;
+    private int rowFromIndex;
+    private int rowToIndex;
 
     /// <summary>
     /// The column index comes before the row index in this parameter list, so check the argument
     /// order when calling.
     /// </summary>
-    public RowChangedEventArgs(GridModel model, ListRow row, int columnIndex, int rowIndex)
+    public TableModelEventArgs(TableModel model, Row row, int rowFromIndex, int rowToIndex)
     {
         this.model = model;
         this.row = row;
-        this.columnIndex = columnIndex;
-        this.rowIndex = rowIndex;
+        this.rowFromIndex = rowFromIndex;
+        this.rowToIndex = rowToIndex;
     }
 
-    public GridModel Table() { return model; }
-    public ListRow Row() { return row; }
-    public int ColumnIndex() { return columnIndex; }
-    public int RowIndex() { return rowIndex; }
+    public TableModel TableModel => model;
+    public Row Row => row;
+    public int RowFromIndex => rowFromIndex;
+    public int RowToIndex => rowToIndex;
 }

@@ -1,16 +1,25 @@
+using System.Collections;
+using System.Windows.Forms;
+using XPTable.Models;
+
+namespace XPTable.Sorting;
+
 /// <summary>
 /// Sorts ascending by Compare, using 1-based heap node numbers over the 0-based item list.
 /// </summary>
-internal sealed class HeapSorter : SorterBase
+public sealed class HeapSorter : SorterBase
 {
+	public HeapSorter(TableModel tableModel, int column, IComparer comparer, SortOrder sortOrder)
+		: base(tableModel, column, comparer, sortOrder) { }
+
 	public override void Sort()
 	{
 		
-		if (this.GetList() == null)
+		if (this.GetTableModel() == null)
 		{
 			return;
 		}
-		int count = this.GetList().Items.Count;
+		int count = this.GetTableModel().Rows.Count;
 		// Builds a max-heap bottom-up from the last parent node down to the root, node 1.
 		int num = count / 2;
 		while (num > 0)
@@ -22,7 +31,7 @@ internal sealed class HeapSorter : SorterBase
 		// item or none this still swaps index 0 with count - 1.
 		do
 		{
-			this.Swap(0, count - 1);
+			this.SwapRows(0, count - 1);
 			count--;
 			this.SiftDown(1, count);
 		}
@@ -36,17 +45,17 @@ internal sealed class HeapSorter : SorterBase
 		{
 			// Left child of node n is 2n; for node 3 that is 6, held at index 5.
 			int num = node + node;
-			if (num < size && this.Compare(this.GetList().Items[num - 1], this.GetList().Items[num]) < 0)
+			if (num < size && this.CompareRows(this.GetTableModel().Rows[num - 1], this.GetTableModel().Rows[num]) < 0)
 			{
 				num++;
 			}
-			if (this.Compare(this.GetList().Items[node - 1], this.GetList().Items[num - 1]) >= 0)
+			if (this.CompareRows(this.GetTableModel().Rows[node - 1], this.GetTableModel().Rows[num - 1]) >= 0)
 			{
 				flag = false;
 			}
 			else
 			{
-				this.Swap(node - 1, num - 1);
+				this.SwapRows(node - 1, num - 1);
 				node = num;
 			}
 		}

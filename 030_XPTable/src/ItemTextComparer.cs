@@ -1,8 +1,16 @@
+using System.Windows.Forms;
+using XPTable.Models;
+
+namespace XPTable.Sorting;
+
 /// <summary>
 /// Ordinal-free culture string order with null texts sorted before all others.
 /// </summary>
-internal sealed class ItemTextComparer : ItemComparerBase {
-    protected override int CompareItems(CellItem x, CellItem y) {
+public sealed class TextComparer : ComparerBase {
+    public TextComparer(TableModel tableModel, int column, SortOrder sortOrder)
+        : base(tableModel, column, sortOrder) { }
+
+    protected override int CompareItems(Cell x, Cell y) {
         string first = x.Text;
         string second = y.Text;
         if (first == null) {

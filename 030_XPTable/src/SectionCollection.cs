@@ -1,47 +1,50 @@
 using System;
 using System.Collections;
+using XPTable.Events;
+
+namespace XPTable.Models;
 
 /// <summary>
-/// Holds either the top-level rows of an editor host or the child rows of one ChannelItem. Exactly
+/// Holds either the top-level rows of an editor host or the child rows of one Row. Exactly
 /// one of _editorHost and _parent is set, and that choice decides which notification path runs.
 /// </summary>
-internal sealed class SectionCollection : CollectionBase
+public sealed class RowCollection : CollectionBase
 {
-	private EditorHost _editorHost;
-	private ChannelItem _parent;
-	private ItemChangedHandler _changedHandler;
+	private TableModel _editorHost;
+	private Row _parent;
+	private RowEventHandler _changedHandler;
 	private int _nestedCount;
-	public SectionCollection(EditorHost provider)
+	public RowCollection(TableModel provider)
 	{
 		if (provider == null)
 			throw new ArgumentNullException(StringTable.GetString(-1339903662));
 		_editorHost = provider;
 		// Only the host-level collection creates a change handler. For child collections
 		// _changedHandler stays null, yet it is still passed to Add/RemoveChangedHandler.
-		_changedHandler = new ItemChangedHandler(OnItemChanged);
+		_changedHandler = new RowEventHandler(OnItemChanged);
 	}
-	public SectionCollection(ChannelItem parent)
+	public RowCollection(Row parent)
 	{
 		if (parent == null)
 			throw new ArgumentNullException(StringTable.GetString(-1339903697));
 		_parent = parent;
 	}
-	public int AddSection(ChannelItem element)
+	public int Add(Row element)
 	{
 		if (element == null)
 			throw new ArgumentNullException(StringTable.GetString(-1339903708));
 		int index = List.Add(element);
 		if (_editorHost != null)
-			NotifyAdded(new ParentChangeArgs(_editorHost, element, index, index));
+			NotifyAdded(new TableModelEventArgs(_editorHost, element, index, index));
 		else if (_parent != null)
 		{
 			element.Parent = _parent;
 			// The position number is one-based. It equals the new Count, so the third child gets
 			// 3.
-			element.SetPositionNumber(List.Count);
-			NotifyAdded(new SectionChangeEventArgs(element, ChangeKind.Added, _parent));
+			element.ChildIndex = List.Count;
+			NotifyAdded(new RowEventArgs(element, RowEventType.Added, _parent));
 		}
-		element.AddChangedHandler(_changedHandler);
+		element.PropertyChanged += _changedHandler;
 		return index;
 	}
 	public int GetNestedCount()
@@ -61,17 +64,17 @@ internal sealed class SectionCollection : CollectionBase
 				skip--;
 			else if (skip == 0 && !this[i].IsCollapsed)
 			{
-				skip = this[i].Children.Count;
+				skip = this[i].SubRows.Count;
 				result += skip;
 			}
 			else
-				skip = this[i].Children.Count;
+				skip = this[i].SubRows.Count;
 		}
 		return result;
 	}
-	internal int CountVisibleRowsBefore(ChannelItem element)
+	internal int CountVisibleRowsBefore(Row element)
 	{
-		return this.CountVisibleRowsBefore(IndexOfSection(element));
+		return this.CountVisibleRowsBefore(IndexOf(element));
 	}
 	/// <summary>
 	/// Expands every item that has children.
@@ -80,7 +83,7 @@ internal sealed class SectionCollection : CollectionBase
 	{
 		for (int i = 0; i < Count; i++)
 		{
-			if (this[i].Children.Count > 0)
+			if (this[i].SubRows.Count > 0)
 				this[i].IsCollapsed = false;
 		}
 	}
@@ -97,45 +100,45 @@ internal sealed class SectionCollection : CollectionBase
 				this[i].IsCollapsed = true;
 				// Jumps past this item's children, assuming they sit directly after it in the
 				// list.
-				i += this[i].Children.Count;
+				i += this[i].SubRows.Count;
 			}
 			i++;
 		}
 	}
-	private void OnItemChanged(object sender, SectionChangeEventArgs e)
+	private void OnItemChanged(object sender, RowEventArgs e)
 	{
-		if (e.GetKind() == ChangeKind.NestedCountChanged)
+		if (e.GetEventType() == RowEventType.NestedCountChanged)
 		{
 			// When the nested count changes, the total grows on expand and shrinks on collapse by
 			// the item's current child count.
-			if (!e.GetItem().IsCollapsed)
+			if (!e.GetRow().IsCollapsed)
 			{
-				_nestedCount += e.GetItem().Children.Count;
+				_nestedCount += e.GetRow().SubRows.Count;
 				return;
 			}
-			_nestedCount -= e.GetItem().Children.Count;
+			_nestedCount -= e.GetRow().SubRows.Count;
 		}
 	}
 	/// <summary>
 	/// Add elements to the collection
 	/// </summary>
 	/// <param name="element">Array elements to insert</param>
-	public void AddRange(ChannelItem[] element)
+	public void AddRange(Row[] element)
 	{
 		if (element == null)
 			throw new ArgumentNullException(StringTable.GetString(-1339903734));
 		for (int i = 0; i < element.Length; i++)
 		{
-			AddSection(element[i]);
+			Add(element[i]);
 		}
 	}
 	/// <summary>
 	/// Remove element from the collection
 	/// </summary>
 	/// <param name="element">Element to remove</param>
-	public void RemoveSection(ChannelItem element)
+	public void Remove(Row element)
 	{
-		int index = IndexOfSection(element);
+		int index = IndexOf(element);
 		if (index != -1)
 			RemoveAt(index);
 	}
@@ -143,56 +146,56 @@ internal sealed class SectionCollection : CollectionBase
 	/// Remove elements from the collection
 	/// </summary>
 	/// <param name="element">Array of the elements to remove</param>
-	public void RemoveRange(ChannelItem[] element)
+	public void RemoveRange(Row[] element)
 	{
 		if (element == null)
 			throw new ArgumentNullException(StringTable.GetString(-1339903734));
 		for (int i = 0; i < element.Length; i++)
 		{
-			RemoveSection(element[i]);
+			Remove(element[i]);
 		}
 	}
 	/// <summary>
 	/// Remove element by its index
 	/// </summary>
 	/// <param name="index">Index of element</param>
-	public void RemoveAt(int index)
+	public new void RemoveAt(int index)
 	{
 		if (index >= 0 && index < Count)
 		{
-			ChannelItem element = this[index];
+			Row element = this[index];
 			RemoveFromTreeView(index);
 			List.RemoveAt(index);
 			if (_editorHost != null)
-				NotifyRemoved(new ParentChangeArgs(_editorHost, element, index, index));
+				NotifyRemoved(new TableModelEventArgs(_editorHost, element, index, index));
 			else if (_parent != null)
-				NotifyRemoved(new SectionChangeEventArgs(element, ChangeKind.Removed, _parent));
-			element.RemoveChangedHandler(_changedHandler);
+				NotifyRemoved(new RowEventArgs(element, RowEventType.Removed, _parent));
+			element.PropertyChanged -= _changedHandler;
 		}
 	}
 	private void RemoveFromTreeView(int i)
 	{
 		for (int k = 0; k < this[i].Cells.Count; k++)
 		{
-			CellItem element = this[i].Cells[k];
-			if (element.GetValue() is ControlElement)
-				if ((element.GetValue() as ControlElement).GetEditControl() != null)
-					element.GetRow().GetEditorHost().GetView().Controls.Remove((element.GetValue() as ControlElement).GetEditControl());
+			Cell element = this[i].Cells[k];
+			if (element.Data is ControlHolder)
+				if ((element.Data as ControlHolder).GetControl() != null)
+					element.Row.TableModel.Table.Controls.Remove((element.Data as ControlHolder).GetControl());
 		}
 	}
 	/// <summary>
 	/// Remove all elements from the collection.
 	/// </summary>
-	public void ClearSections()
+	public new void Clear()
 	{
 		if (Count == 0)
 			return;
-		this[0].GetHost().GetView().ResetView();
+		this[0].TableModel?.Table?.ResetView();
 		for (int i = 0; i < Count; i++)
 		{
-			this[i].SetParent(null);
+			this[i].Parent = null;
 		}
-		Clear();
+		base.Clear();
 		// Setting capacity to zero releases the backing array once the collection has been
 		// cleared.
 		InnerList.Capacity = 0;
@@ -200,18 +203,18 @@ internal sealed class SectionCollection : CollectionBase
 		{
 			// Host-level clears use a null element and index -1 as the signal for everything
 			// removed.
-			_editorHost.NotifyRemoved(new ParentChangeArgs(_editorHost, null, -1, -1));
+			_editorHost.NotifyRemoved(new TableModelEventArgs(_editorHost, null, -1, -1));
 			return;
 		}
 		if (_parent != null)
-			NotifyRemoved(new SectionChangeEventArgs(null, ChangeKind.Removed, _parent));
+			NotifyRemoved(new RowEventArgs(null, RowEventType.Removed, _parent));
 	}
 	/// <summary>
 	/// Inserts an element into the collection.
 	/// </summary>
 	/// <param name="index">Index where to insert</param>
 	/// <param name="element">The element to insert</param>
-	public void InsertSection(int index, ChannelItem element)
+	public void Insert(int index, Row element)
 	{
 		if (element == null)
 			return;
@@ -221,15 +224,15 @@ internal sealed class SectionCollection : CollectionBase
 			throw new IndexOutOfRangeException();
 		if (index >= Count)
 		{
-			AddSection(element);
+			Add(element);
 			return;
 		}
 		List.Insert(index, element);
 		if (_editorHost != null)
-			_editorHost.NotifyAdded(new ParentChangeArgs(_editorHost, element, index, index));
+			_editorHost.NotifyAdded(new TableModelEventArgs(_editorHost, element, index, index));
 		else if (_parent != null)
 		{
-			SectionChangeEventArgs args = new SectionChangeEventArgs(element, ChangeKind.Added, _parent);
+			RowEventArgs args = new RowEventArgs(element, RowEventType.Added, _parent);
 			args.SetIndex(index);
 			NotifyAdded(args);
 		}
@@ -239,7 +242,7 @@ internal sealed class SectionCollection : CollectionBase
 	/// </summary>
 	/// <param name="index">Index where to insert</param>
 	/// <param name="element">Array of the elements to insert</param>
-	public void InsertRange(int index, ChannelItem[] element)
+	public void InsertRange(int index, Row[] element)
 	{
 		if (element == null)
 			throw new ArgumentNullException(StringTable.GetString(-1339903734));
@@ -254,7 +257,7 @@ internal sealed class SectionCollection : CollectionBase
 		// order.
 		for (int i = element.Length - 1; i >= 0; i--)
 		{
-			InsertSection(index, element[i]);
+			Insert(index, element[i]);
 		}
 	}
 	/// <summary>
@@ -262,7 +265,7 @@ internal sealed class SectionCollection : CollectionBase
 	/// </summary>
 	/// <param name="element">The element to get the index for</param>
 	/// <returns>The index if found, else -1</returns>
-	public int IndexOfSection(ChannelItem element)
+	public int IndexOf(Row element)
 	{
 		for (int i = 0; i < Count; i++)
 		{
@@ -274,7 +277,7 @@ internal sealed class SectionCollection : CollectionBase
 	/// <summary>
 	/// Gets the element at the index, or null if the index is out of range.
 	/// </summary>
-	public ChannelItem this[int index]
+	public Row this[int index]
 	{
 		get
 		{
@@ -283,23 +286,23 @@ internal sealed class SectionCollection : CollectionBase
 			if (index < 0 || index >= Count)
 				return null;
 			else
-				return List[index] as ChannelItem;
+				return List[index] as Row;
 		}
 	}
-	internal void SetSection(int index, ChannelItem neweve)
+	internal void SetRow(int index, Row neweve)
 	{
 		if (index < 0 || index >= Count)
 			throw new ArgumentOutOfRangeException(StringTable.GetString(-1339912548));
 		if (neweve == null)
 			throw new ArgumentNullException(StringTable.GetString(-1339903714));
 		List[index] = neweve;
-		neweve.SetIndex(index);
+		neweve.Index = index;
 	}
 	/// <summary>
 	/// Announce that an element was added to the collection.
 	/// </summary>
 	/// <param name="ea">What was the event?</param>
-	protected void NotifyAdded(ParentChangeArgs ea)
+	protected void NotifyAdded(TableModelEventArgs ea)
 	{
 		_editorHost.NotifyAdded(ea);
 	}
@@ -307,15 +310,15 @@ internal sealed class SectionCollection : CollectionBase
 	/// Announce that an element was removed from the collection.
 	/// </summary>
 	/// <param name="ea">What was the event?</param>
-	protected void NotifyRemoved(ParentChangeArgs ea)
+	protected void NotifyRemoved(TableModelEventArgs ea)
 	{
 		_editorHost.NotifyRemoved(ea);
 	}
-	protected void NotifyAdded(SectionChangeEventArgs ea)
+	protected void NotifyAdded(RowEventArgs ea)
 	{
 		_parent.OnChildAdded(ea);
 	}
-	protected void NotifyRemoved(SectionChangeEventArgs ea)
+	protected void NotifyRemoved(RowEventArgs ea)
 	{
 		_parent.OnChildRemoved(ea);
 	}

@@ -1,63 +1,49 @@
 using System.Drawing;
+using XPTable.Editors;
+using XPTable.Models;
+
+namespace XPTable.Events;
 
 /// <summary>
-/// Holds per-tile state for a list view: owner, model, bounds and two visual flags.
+/// Holds an edited cell with its editor, table and bounds, and whether a handler cancelled or handled the edit.
 /// </summary>
-internal class TileView : TileBase
+public class CellEditEventArgs : CellEventArgsBase
 {
-    private CellEditor host;
-    private TileModel  model;
+    private ICellEditor editor;
+    private Table      table;
     private Rectangle  bounds;
-    private bool       selected;
-    private bool       highlighted;
+    private bool       cancel;
+    private bool       handled;
 
     /// <summary>
-    /// The base takes simDebugMode before normDebugMode, the reverse of this constructor's
-    /// parameter order.
+    /// The base takes the column before the row, the reverse of this constructor's parameter order.
     /// </summary>
-    public TileView(CellItem cellItem, CellEditor host, TileModel model, int normDebugMode, int simDebugMode, Rectangle bounds)
-            : base(cellItem, simDebugMode, normDebugMode)
+    public CellEditEventArgs(Cell cell, ICellEditor editor, Table table, int row, int column, Rectangle cellRect)
+            : base(cell, column, row)
     {
-        this.host     = host;
-        this.model    = model;
-        this.bounds   = bounds;
-        // Tiles start unselected; highlighted keeps its default of false because it is never
+        this.editor   = editor;
+        this.table    = table;
+        this.bounds   = cellRect;
+        // An edit starts not cancelled; handled keeps its default of false because it is never
         // assigned here.
-        this.selected = false;
+        this.cancel   = false;
     }
 
-    public CellEditor GetHost()
+    public ICellEditor Editor => editor;
+
+    public Table Table => table;
+
+    public Rectangle CellRect => bounds;
+
+    public bool Cancel
     {
-        return host;
+        get => cancel;
+        set => cancel = value;
     }
 
-    public TileModel GetModel()
+    public bool Handled
     {
-        return model;
-    }
-
-    public Rectangle GetBounds()
-    {
-        return bounds;
-    }
-
-    public bool IsSelected()
-    {
-        return selected;
-    }
-
-    public void SetSelected(bool selected)
-    {
-        this.selected = selected;
-    }
-
-    public bool IsHighlighted()
-    {
-        return highlighted;
-    }
-
-    public void SetHighlighted(bool highlighted)
-    {
-        this.highlighted = highlighted;
+        get => handled;
+        set => handled = value;
     }
 }

@@ -3,13 +3,15 @@ using System.Windows.Forms;
 
 using XPTable.Models;
 
+namespace XPTable.Events;
+
 /// <summary>
 /// Provides information about a mouse event on a cell.
 /// </summary>
-internal sealed class ActivationEventArgs : System.Windows.Forms.MouseEventArgs
+public sealed class CellMouseEventArgs : System.Windows.Forms.MouseEventArgs
 {
-	private GridCell table;
-	private GridColumn cell;
+	private Cell cell;
+	private Table table;
 	private int row;
 	private int col;
 	Rectangle cellBounds;
@@ -21,17 +23,17 @@ internal sealed class ActivationEventArgs : System.Windows.Forms.MouseEventArgs
 	/// <param name="cell">The cell of the mouse event.</param>
 	/// <param name="cellPos">The CellPos that contains the event.</param>
 	/// <param name="cellBounds">The bounds of the cell that contains the mouse event.</param>
-	public ActivationEventArgs(GridCell table, GridColumn cell, XPTable.Models.CellPos cellPos, Rectangle cellBounds) : base(MouseButtons.None, 0, -1, -1, 0)
+	public CellMouseEventArgs(Cell cell, Table table, XPTable.Models.CellPos cellPos, Rectangle cellBounds) : base(MouseButtons.None, 0, -1, -1, 0)
 	{
 		// Without a source MouseEventArgs, the base receives no button, zero clicks, X and Y of
 		// -1, and zero delta. Handlers therefore see -1 coordinates for an activation that did not
 		// come from the mouse.
 		this.table = table;
 		this.cell = cell;
-		// Row and column are read from cellPos once. Position() later builds a new CellPos from
+		// Row and column are read from cellPos once. CellPos later builds a new CellPos from
 		// these stored values.
-		this.row = cellPos.Row();
-		this.col = cellPos.Column();
+		this.row = cellPos.Row;
+		this.col = cellPos.Column;
 		this.cellBounds = cellBounds;
 	}
 
@@ -43,7 +45,7 @@ internal sealed class ActivationEventArgs : System.Windows.Forms.MouseEventArgs
 	/// <param name="row">The row of the cell that contains the mouse event.</param>
 	/// <param name="col">The column of the cell that contains the mouse event.</param>
 	/// <param name="cellBounds">The bounds of the cell that contains the mouse event.</param>
-	public ActivationEventArgs(GridCell table, GridColumn cell, int row, int col, Rectangle cellBounds) : base(MouseButtons.None, 0, -1, -1, 0)
+	public CellMouseEventArgs(Cell cell, Table table, int row, int col, Rectangle cellBounds) : base(MouseButtons.None, 0, -1, -1, 0)
 	{
 		this.table = table;
 		this.cell = cell;
@@ -61,7 +63,7 @@ internal sealed class ActivationEventArgs : System.Windows.Forms.MouseEventArgs
 	/// <param name="col">The column of the cell that contains the mouse event.</param>
 	/// <param name="cellBounds">The bounds of the cell that contains the mouse event.</param>
 	/// <param name="mea">A MouseEventArg object that contains this mouse event's data.</param>
-	public ActivationEventArgs(GridCell table, GridColumn cell, int row, int col, Rectangle cellBounds, System.Windows.Forms.MouseEventArgs mea) : base(mea.Button, mea.Clicks, mea.X, mea.Y, mea.Delta)
+	public CellMouseEventArgs(Cell cell, Table table, int row, int col, Rectangle cellBounds, System.Windows.Forms.MouseEventArgs mea) : base(mea.Button, mea.Clicks, mea.X, mea.Y, mea.Delta)
 	{
 		// Button, clicks, coordinates and wheel delta come from mea. A null mea throws before this
 		// body runs, because the base call reads its members.
@@ -80,61 +82,49 @@ internal sealed class ActivationEventArgs : System.Windows.Forms.MouseEventArgs
 	/// <param name="cellPos">The CellPos that contains the mouse event.</param>
 	/// <param name="cellBounds">The boudns of the cell that contains the mouse event.</param>
 	/// <param name="mea">A MouseEventArg object that contains this mouse event's data.</param>
-	public ActivationEventArgs(GridCell table, GridColumn cell, XPTable.Models.CellPos cellPos, Rectangle cellBounds, System.Windows.Forms.MouseEventArgs mea) : base(mea.Button, mea.Clicks, mea.X, mea.Y, mea.Delta)
+	public CellMouseEventArgs(Cell cell, Table table, XPTable.Models.CellPos cellPos, Rectangle cellBounds, System.Windows.Forms.MouseEventArgs mea) : base(mea.Button, mea.Clicks, mea.X, mea.Y, mea.Delta)
 	{
 		this.table = table;
 		this.cell = cell;
-		this.row = cellPos.Row();
-		this.col = cellPos.Column();
+		this.row = cellPos.Row;
+		this.col = cellPos.Column;
 		this.cellBounds = cellBounds;
 	}
 
 	/// <summary>
 	/// Gets the table that generated this mouse event.
 	/// </summary>
-	public GridCell Table()
-	{
-		return table;
-	}
+	public Table Table => table;
 
 	/// <summary>
 	/// Gets the cell of this mouse event.
 	/// </summary>
-	public GridColumn Cell()
-	{
-		return cell;
-	}
+	public Cell Cell => cell;
 
 	/// <summary>
 	/// Gets the row index of the cell represented by this object.
 	/// </summary>
-	public int Row()
-	{
-		return row;
-	}
+	public int Row => row;
 
 	/// <summary>
 	/// Gets the column index of the cell represented by this object.
 	/// </summary>
-	public int Column()
-	{
-		return col;
-	}
+	public int Column => col;
 
 	/// <summary>
 	/// Gets the bounds of the cell that generated this mouse event.
 	/// </summary>
-	public Rectangle Bounds()
-	{
-		return cellBounds;
-	}
+	public Rectangle CellRect => cellBounds;
 
 	/// <summary>
 	/// Gets the cell position as a CellPos
 	/// </summary>
-	public XPTable.Models.CellPos Position()
+	public XPTable.Models.CellPos CellPos
 	{
+		get
+		{
 		// Each call returns a new CellPos built from the stored row and column.
-		return new XPTable.Models.CellPos(Row(), Column());
+		return new XPTable.Models.CellPos(Row, Column);
+		}
 	}
 }

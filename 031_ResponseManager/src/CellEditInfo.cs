@@ -1,11 +1,14 @@
 using System.Drawing;
+using XPTable.Models;
+
+namespace XPTable.Events;
 
 /// <summary>
 /// Provides data about a cell being edited together with its owner and edit area.
 /// </summary>
-internal sealed class CellEditInfo : CellEventArgs2
+public sealed class CellFocusEventArgs : CellEventArgsBase
 {
-    private GridColumn owner;
+    private Table table;
 
     private Rectangle bounds;
 
@@ -13,20 +16,14 @@ internal sealed class CellEditInfo : CellEventArgs2
     /// The base constructor receives column before row, the reverse of this constructor's parameter
     /// order.
     /// </summary>
-    public CellEditInfo(GridCell cell, GridColumn owner, int row, int column, Rectangle bounds)
+    public CellFocusEventArgs(Cell cell, Table table, int row, int column, Rectangle cellRect)
         : base(cell, column, row)
     {
-        this.owner = owner;
-        this.bounds = bounds;
+        this.table = table;
+        this.bounds = cellRect;
     }
 
-    public GridColumn GetOwner()
-    {
-        return owner;
-    }
+    public Table Table => table;
 
-    public Rectangle GetBounds()
-    {
-        return bounds;
-    }
+    public Rectangle CellRect => bounds;
 }

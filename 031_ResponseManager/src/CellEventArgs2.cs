@@ -6,39 +6,41 @@ using Microsoft.Win32;
 
 #endregion Using Statements
 
+namespace XPTable.Events;
+
 /// <summary>
 /// Event data for one cell: the cell plus its row and column indices. The indices can be changed
 /// only inside this assembly.
 /// </summary>
-internal class CellEventArgs2 : System.EventArgs {
+public class CellEventArgsBase : System.EventArgs {
 
     #region Private Fields
 
-    private GridCell cell;
+    private Cell cell;
     private int rowIndex;
     private int columnIndex;
 
     #endregion Private Fields
     #region Public Constructors
 
-    public CellEventArgs2(GridCell cell, int row, int col) {
+    public CellEventArgsBase(Cell cell, int column, int row) {
         this.cell = cell;
         rowIndex = row;
-        columnIndex = col;
+        columnIndex = column;
     }
 
     #endregion Public Constructors
     #region Public Methods
 
-    public GridCell Row() { return cell; }
-    public int RowIndex() { return rowIndex; }
+    public Cell Cell => cell;
+    public int Row => rowIndex;
     internal void SetRowIndex(int value) { rowIndex = value; }
-    public int ColumnIndex() { return columnIndex; }
+    public int Column => columnIndex;
     internal void SetColumnIndex(int value) { columnIndex = value; }
     /// <summary>
     /// CellPos takes the column first, then the row.
     /// </summary>
-    public CellPos Position() { return (new CellPos(ColumnIndex(), RowIndex())); }
+    public CellPos CellPos => new CellPos(Row, Column);
 
     #endregion Public Methods
 }

@@ -1,39 +1,31 @@
-/// <summary>
-/// Holds the position of a cell together with its column.
-/// </summary>
-internal sealed class CellInfo
-{
-	private ColumnModel cell;
-	private Column column;
-	private int row;
-	private int columnIndex;
+using XPTable.Models;
 
-	public CellInfo(ColumnModel cell, Column column, int row, int columnIndex)
+namespace XPTable.Events;
+
+/// <summary>
+/// Holds a column added to or removed from a column model, with its index.
+/// </summary>
+public sealed class ColumnModelEventArgs
+{
+	private ColumnModel columnModel;
+	private Column column;
+	private int fromIndex;
+	private int toIndex;
+
+	public ColumnModelEventArgs(ColumnModel columnModel, Column column, int fromIndex, int toIndex)
 	{
 		// All values are fixed at construction and nothing is validated.
-		this.cell = cell;
+		this.columnModel = columnModel;
 		this.column = column;
-		this.row = row;
-		this.columnIndex = columnIndex;
+		this.fromIndex = fromIndex;
+		this.toIndex = toIndex;
 	}
 
-	public ColumnModel Cell()
-	{
-		return cell;
-	}
+	public ColumnModel ColumnModel => columnModel;
 
-	public Column Column()
-	{
-		return column;
-	}
+	public Column Column => column;
 
-	public int Row()
-	{
-		return row;
-	}
+	public int FromIndex => fromIndex;
 
-	public int ColumnIndex()
-	{
-		return columnIndex;
-	}
+	public int ToIndex => toIndex;
 }

@@ -1,10 +1,12 @@
 using System.Windows.Forms;
 
+namespace XPTable.Models;
+
 /// <summary>
 /// Holds a control reference that can be replaced after construction. Nothing stops it from holding
 /// null.
 /// </summary>
-internal sealed class ControlHolder
+public sealed class ControlHolder
 {
 	private Control control;
 

@@ -1,30 +1,33 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
+using XPTable.Models;
 
-internal abstract class ItemComparer : IComparer
+namespace XPTable.Sorting;
+
+public abstract class ComparerBase : IComparer
   {
-  private StatusProvider column;
+  private TableModel tableModel;
   private int columnIndex;
 
-  protected abstract int CompareItems(GridCell left, GridCell right);
+  protected abstract int CompareItems(Cell left, Cell right);
 
-  public ItemComparer(StatusProvider refObject, int refColumn, SortOrder refSortOrder)
+  public ComparerBase(TableModel refObject, int refColumn, SortOrder refSortOrder)
   {
-    this.column = refObject;
+    this.tableModel = refObject;
     this.columnIndex = refColumn;
   }
 
   public virtual int Compare(object invar1, object invar2)
   {
-    // A non-GridCell argument throws, so a null argument also lands here, in GetType, before the
+    // A non-Cell argument throws, so a null argument also lands here, in GetType, before the
     // null checks below.
-    if (!(invar1 is GridCell))
+    if (!(invar1 is Cell))
       throw new ArgumentException("Недопустимый тип объекта (" + invar1.GetType().FullName + ")", "invar1");
-    if (!(invar2 is GridCell))
+    if (!(invar2 is Cell))
       throw new ArgumentException("Недопустимый тип объекта (" + invar2.GetType().FullName + ")", "invar2");
-    GridCell objL = (GridCell) invar1;
-    GridCell objR = (GridCell) invar2;
+    Cell objL = (Cell) invar1;
+    Cell objR = (Cell) invar2;
     // Nulls sort before non-null cells, and two nulls compare equal.
     if (objL == null)
     {
@@ -38,7 +41,7 @@ internal abstract class ItemComparer : IComparer
     return this.CompareItems(objL, objR);
   }
 
-  public StatusProvider GetColumn() => this.column;
+  public TableModel GetTableModel() => this.tableModel;
 
   public int GetColumnIndex() => this.columnIndex;
 }

@@ -1,22 +1,24 @@
-using BosMon.Data;
-using BosMon.Prefs;
-using TelegramsEvents;
+using System.Collections;
+using System.Windows.Forms;
+using XPTable.Models;
 
-
-namespace WeatherInformation {
+namespace XPTable.Sorting {
     /// <summary>
     /// Insertion sort is stable, so rows that compare equal keep their relative order.
     /// </summary>
-    internal sealed class InsertionListSorter : ListViewSorter
+    public sealed class InsertionSorter : SorterBase
     {
-        public override void __n2be4fe7af44eef81ddbe4720() {
-            if (GetTable() == null)
+        public InsertionSorter(TableModel tableModel, int column, IComparer comparer, SortOrder sortOrder)
+            : base(tableModel, column, comparer, sortOrder) { }
+
+        public override void Sort() {
+            if (GetTableModel() == null)
                 return;
 
-            ItemList e = GetTable().dox;
+            RowCollection e = GetTableModel().Rows;
             for (int i = 1; i < e.Count; i++) {
                 int j = i;
-                DefaultColumn tmp1 = e[i];
+                Row tmp1 = e[i];
                 // The comparison is strictly greater than zero, so equal rows are never swapped;
                 // this is what keeps the sort stable.
                 while (j > 0 && CompareRows(e[j - 1], tmp1) > 0) {

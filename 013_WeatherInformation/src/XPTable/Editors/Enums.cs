@@ -3,13 +3,13 @@ namespace XPTable.Editors
 	/// <summary>
 	/// Numbering starts at 1, so the default value 0 names no member.
 	/// </summary>
-	internal enum DropDownStyle
+	public enum DropDownStyle
 	{
 		DropDown = 1,
 		DropDownList = 2,
 	}
 
-	internal enum EditStartAction
+	public enum EditStartAction
 	{
 		DoubleClick = 1,
 		SingleClick = 2,

@@ -8,7 +8,7 @@ namespace XPTable.Models
 	/// </summary>
 	[TypeConverter(typeof(CellPaddingConverter))]
 	[Serializable]
-	internal struct CellPadding
+	public struct CellPadding
 	{
 		#region Class Data
 

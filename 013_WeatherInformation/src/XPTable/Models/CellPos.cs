@@ -4,7 +4,7 @@ namespace XPTable.Models
 	/// Identifies a cell within a <see cref="XPTable.Models.Table"/> control.
 	/// </summary>
 	[System.Serializable]
-	internal struct CellPos
+	public struct CellPos
 	{
 		#region Class Data
 
@@ -18,7 +18,7 @@ namespace XPTable.Models
 		/// <summary>
 		/// Represents an invalid CellPos.
 		/// </summary>
-		public static readonly CellPos Invalid = new CellPos(-1, -1);
+		public static readonly CellPos Empty = new CellPos(-1, -1);
 
 		#endregion
 
@@ -47,7 +47,7 @@ namespace XPTable.Models
 		public void Offset(int rowOffset, int columnOffset)
 		{
 			// Offsets are added without bounds checks. For example, (2, 3) offset by (-3, 1) gives
-			// (-1, 4), which IsInvalid then reports as invalid.
+			// (-1, 4), which IsEmpty then reports as invalid.
 			this.row += rowOffset;
 			this.column += columnOffset;
 		}
@@ -64,7 +64,7 @@ namespace XPTable.Models
 
 			CellPos c = (CellPos)obj;
 
-			return (c.GetRow() == this.GetRow() && c.GetColumn() == this.GetColumn());
+			return (c.Row == this.Row && c.Column == this.Column);
 		}
 
 		/// <summary>
@@ -75,7 +75,7 @@ namespace XPTable.Models
 		{
 			// The column is shifted by 13 bits before the XOR, so (1, 0) and (0, 1) hash as 1 and
 			// 8192 rather than colliding.
-			return (this.GetRow() ^ ((this.GetColumn() << 13) | (this.GetColumn() >> 19)));
+			return (this.Row ^ ((this.Column << 13) | (this.Column >> 19)));
 		}
 
 		/// <summary>
@@ -85,60 +85,45 @@ namespace XPTable.Models
 		public override string ToString()
 		{
 			// For row 2 and column 3 this gives "{Row = 2, Column = 3}".
-			return "{Row = " + this.GetRow().ToString() + ", Column = " + this.GetColumn().ToString() + "}";
+			return "{Row = " + this.Row.ToString() + ", Column = " + this.Column.ToString() + "}";
 		}
 
 		/// <summary>
-		/// Gets the index of the row of the cell.
+		/// Gets or sets the index of the row of the cell.
 		/// </summary>
-		/// <returns>The index or the row.</returns>
-		public int GetRow()
+		public int Row
 		{
-			return this.row;
+			get { return this.row; }
+			set { this.row = value; }
 		}
 
 		/// <summary>
-		/// Sets the index of the row of the cell.
+		/// Gets or sets the index of the column of the cell.
 		/// </summary>
-		/// <param name="row">The index or the row.</param>
-		public void SetRow(int row)
+		public int Column
 		{
-			this.row = row;
-		}
-
-		/// <summary>
-		/// Gets the index of the column of the cell.
-		/// </summary>
-		/// <returns>The index or the column.</returns>
-		public int GetColumn()
-		{
-			return this.column;
-		}
-
-		/// <summary>
-		/// Sets the index of the column of the cell.
-		/// </summary>
-		/// <param name="column">The index or the column.</param>
-		public void SetColumn(int column)
-		{
-			this.column = column;
+			get { return this.column; }
+			set { this.column = value; }
 		}
 
 		/// <summary>
 		/// Returns whether this <see cref="CellPos"/> has not been initialized to any of its valid values.
 		/// </summary>
 		/// <returns><c>true</c> if the row or the column of this <see cref="CellPos"/> is -1; otherwise <c>false</c>.</returns>
-		public bool IsInvalid()
+		public bool IsEmpty
+		{
+			get
 		{
                 // Either index at -1 makes the position invalid, e.g. (5, -1). Other negative
                 // values such as -2 still count as valid here.
-                if (GetRow() == -1 ||
-                    GetColumn() == -1)
+                if (Row == -1 ||
+                    Column == -1)
                 {
                     return true;
                 }
 
                 return false;
+		}
 		}
 
 		/// <summary>
@@ -152,7 +137,7 @@ namespace XPTable.Models
 		public static bool operator ==(CellPos cp1, CellPos cp2)
 		{
 			// This checks the same two fields as Equals, so == and Equals always agree.
-			return (cp1.GetRow() == cp2.GetRow() && cp1.GetColumn() == cp2.GetColumn());
+			return (cp1.Row == cp2.Row && cp1.Column == cp2.Column);
 		}
 
 		/// <summary>

@@ -3,20 +3,20 @@ namespace XPTable.Models
 	/// <summary>
 	/// Numbering starts at 1, so the default value 0 matches no member.
 	/// </summary>
-	internal enum CheckBoxColumnStyle
+	public enum CheckBoxColumnStyle
 	{
 		CheckBox = 1,
 		RadioButton = 2,
 	}
 
-	internal enum ColumnAlignment
+	public enum ColumnAlignment
 	{
 		Left = 0,
 		Center = 1,
 		Right = 2,
 	}
 
-	internal enum ColumnAutoResizeMode
+	public enum ColumnAutoResizeMode
 	{
 		Any = 0,
 		Shrink = 1,
@@ -26,14 +26,14 @@ namespace XPTable.Models
 	/// <summary>
 	/// This enum also starts at 1, so an unset field holds 0, which is not a named state.
 	/// </summary>
-	internal enum ColumnState
+	public enum ColumnState
 	{
 		Normal = 1,
 		Hot = 2,
 		Pressed = 3,
 	}
 
-	internal enum GridLineStyle
+	public enum GridLineStyle
 	{
 		Solid = 0,
 		Dash = 1,
@@ -42,7 +42,7 @@ namespace XPTable.Models
 		DashDotDot = 4,
 	}
 
-	internal enum GridLines
+	public enum GridLines
 	{
 		None = 0,
 		Columns = 1,
@@ -56,7 +56,7 @@ namespace XPTable.Models
 		RowsColumnsOnlyParent = 5,
 	}
 
-	internal enum ImageSizeMode
+	public enum ImageSizeMode
 	{
 		Normal = 0,
 		[System.Obsolete("This is not implemented.", false)]
@@ -65,14 +65,14 @@ namespace XPTable.Models
 		NoClip = 3,
 	}
 
-	internal enum RowAlignment
+	public enum RowAlignment
 	{
 		Top = 0,
 		Center = 1,
 		Bottom = 2,
 	}
 
-	internal enum SelectionStyle
+	public enum SelectionStyle
 	{
 		ListView = 0,
 		Grid = 1,

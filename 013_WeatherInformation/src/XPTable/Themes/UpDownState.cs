@@ -3,7 +3,7 @@ namespace XPTable.Themes
 	/// <summary>
 	/// Numbering starts at 1, so the default value 0 names no state.
 	/// </summary>
-	internal enum UpDownState
+	public enum UpDownState
 	{
 		Normal = 1,
 		Hot = 2,

@@ -1,0 +1,28 @@
+// XPTable stand-in (see README, "XPTable"): the event arguments and handlers that no copy holds, and the one set of
+// handler names (the copies' delegate files each name them differently), written from their callers.
+using System;
+using XPTable.Models;
+
+namespace XPTable.Events
+{
+	/// <summary>The rows selected after a change of a table model's selection.</summary>
+	public class SelectionEventArgs : EventArgs
+	{
+		public SelectionEventArgs(TableModel source, Row[] newSelectedRows)
+		{
+			TableModel = source;
+			NewSelectedRows = newSelectedRows;
+		}
+
+		public TableModel TableModel { get; }
+		public Row[] NewSelectedRows { get; }
+	}
+
+	public delegate void SelectionEventHandler(object sender, SelectionEventArgs e);
+	public delegate void CellEditEventHandler(object sender, CellEditEventArgs e);
+	public delegate void CellMouseEventHandler(object sender, CellMouseEventArgs e);
+	public delegate void CellKeyEventHandler(object sender, CellKeyEventArgs e);
+	public delegate void CellFocusEventHandler(object sender, CellFocusEventArgs e);
+	public delegate void PaintCellEventHandler(object sender, PaintCellEventArgs e);
+	public delegate void ColumnModelEventHandler(object sender, ColumnModelEventArgs e);
+}

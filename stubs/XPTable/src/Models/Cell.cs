@@ -1,0 +1,89 @@
+// XPTable stand-in (see README, "XPTable"): no copy holds Cell or CellCollection; written from their callers, with only
+// the members they use.
+using System;
+using System.Collections;
+using System.Drawing;
+
+namespace XPTable.Models
+{
+	/// <summary>A cell of a row: its text, its value (Data), its check state and its look.</summary>
+	public class Cell
+	{
+		private string text;
+		private object data;
+		private bool check;
+		private Font font;
+		private Color backColor = Color.Transparent;
+		private Color foreColor = Color.Empty;
+
+		public Cell() : this(null, null) { }
+		public Cell(string text) : this(text, null) { }
+		public Cell(object data) : this(null, data) { }
+		public Cell(string text, object data)
+		{
+			this.text = text;
+			this.data = data;
+		}
+		public Cell(string text, bool check) : this(text, null)
+		{
+			this.check = check;
+		}
+
+		public string Text { get => text; set { if (text != value) { text = value; Changed(); } } }
+		public object Data { get => data; set { if (!Equals(data, value)) { data = value; Changed(); } } }
+		public bool Checked { get => check; set { if (check != value) { check = value; Changed(); } } }
+		public bool Enabled { get; set; } = true;
+		public bool Editable { get; set; } = true;
+		public object Tag { get; set; }
+		public string ToolTipText { get; set; }
+		public CellStyle Style { get; set; }
+		public Font Font { get => font ?? Style?.Font ?? Row?.Font ?? Row?.TableModel?.Table?.Font ?? System.Windows.Forms.Control.DefaultFont; set => font = value; }
+		public Color BackColor { get => Style != null && Style.IsBackColorModified() ? Style.BackColor : backColor; set { backColor = value; Changed(); } }
+		public Color ForeColor
+		{
+			get => Style != null && Style.IsForeColorModified() ? Style.ForeColor : !foreColor.IsEmpty ? foreColor : Row?.ForeColor ?? Color.Black;
+			set { foreColor = value; Changed(); }
+		}
+		public CellPadding Padding { get => Style?.Padding ?? CellPadding.Empty; }
+		public bool WordWrap => Style != null && Style.WordWrap;
+		public Row Row { get; internal set; }
+		public int Index { get; internal set; } = -1;
+
+		private void Changed()
+		{
+			Row?.OnCellsChanged();
+		}
+	}
+
+	/// <summary>The cells of a row.</summary>
+	public sealed class CellCollection : CollectionBase
+	{
+		private readonly Row owner;
+
+		public CellCollection(Row owner)
+		{
+			this.owner = owner;
+		}
+
+		public Cell this[int index] => index >= 0 && index < Count ? (Cell)List[index] : null;
+
+		public int Add(Cell cell)
+		{
+			cell.Row = owner;
+			cell.Index = List.Count;
+			int index = List.Add(cell);
+			owner.OnCellsChanged();
+			return index;
+		}
+
+		public void AddRange(Cell[] cells)
+		{
+			foreach (Cell cell in cells)
+				Add(cell);
+		}
+
+		public int IndexOf(Cell cell) => List.IndexOf(cell);
+
+		protected override void OnClearComplete() => owner.OnCellsChanged();
+	}
+}

@@ -1,23 +1,26 @@
 using System.ComponentModel;
 using System.Drawing;
+using XPTable.Models;
 
-internal sealed class ShowMenuEventArgs : CancelEventArgs
+namespace XPTable.Events;
+
+public sealed class CellToolTipEventArgs : CancelEventArgs
 {
 	private string text = string.Empty;
 
 	private Point location;
 
-	private CellModel source;
+	private Cell source;
 
 	/// <summary>
 	/// Starts uncancelled. The text is copied from the source here, so the source must not be null,
 	/// and a later SetSource does not refresh it.
 	/// </summary>
-	public ShowMenuEventArgs(CellModel source, Point location) : base(false)
+	public CellToolTipEventArgs(Cell source, Point location) : base(false)
 	{
 		this.SetSource(source);
 		this.SetLocation(location);
-		this.SetText(source.drc);
+		this.SetText(source.ToolTipText);
 	}
 
 	public string GetText()
@@ -40,12 +43,12 @@ internal sealed class ShowMenuEventArgs : CancelEventArgs
 		this.location = location;
 	}
 
-	public CellModel GetSource()
+	public Cell GetSource()
 	{
 		return this.source;
 	}
 
-	public void SetSource(CellModel source)
+	public void SetSource(Cell source)
 	{
 		this.source = source;
 	}

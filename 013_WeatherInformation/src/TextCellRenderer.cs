@@ -1,49 +1,53 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using XPTable.Events;
+using XPTable.Models;
 
-internal class TextCellRenderer : OwnerDrawButtonBase
+namespace XPTable.Renderers;
+
+public class TextCellRenderer : CellRenderer
 {
     /// <summary>
-    /// Stores the cell font in m_Font as a side effect; GetTextSize and OnDrawContent rely on it
+    /// Stores the cell font in Font as a side effect; GetTextSize and OnDrawContent rely on it
     /// being set here first.
     /// </summary>
-    public override int GetPreferredHeight(Graphics g, CellModel cell)
+    public override int GetCellHeight(Graphics g, Cell cell)
     {
-        base.GetPreferredHeight(g, cell);
+        base.GetCellHeight(g, cell);
 
         if (cell == null) return 0;
 
-        m_Font = cell.Font;
+        Font = cell.Font;
 
         // The height is measured with the text wrapped at the content width.
-        return (int)Math.Ceiling(g.MeasureString(cell.Text, m_Font, GetContentBounds().Width, GetStringFormat()).Height);
+        return (int)Math.Ceiling(g.MeasureString(cell.Text, Font, GetContentBounds().Width, GetFormat()).Height);
     }
 
-    private int GetTextSize(Graphics g, CellModel cell)
+    private int GetTextSize(Graphics g, Cell cell)
     {
         if (cell == null) return 0;
 
-        return (int)Math.Ceiling(g.MeasureString(cell.Text, m_Font).Width);
+        return (int)Math.Ceiling(g.MeasureString(cell.Text, Font).Width);
     }
 
-    protected override void OnDrawContent(CellPaintEventArgs renderArgs)
+    protected override void PaintForeground(PaintCellEventArgs renderArgs)
     {
-        base.OnDrawContent(renderArgs);
+        base.PaintForeground(renderArgs);
 
         //Check if Context was set
-        if (renderArgs.GetCellModel() == null) return;
+        if (renderArgs.GetCell() == null) return;
 
-        var content = renderArgs.GetCellModel();
+        var content = renderArgs.GetCell();
 
         #region PreCalculate Widths
 
-        if (content.HasToCalculateSizes())
+        if (content.WidthNotSet)
         {
             // The unwrapped single-line width is stored so the column can be stretched to fit.
             var width = GetTextSize(renderArgs.Graphics, content);
 
-            content.SetTextSize(width);
+            content.ContentWidth = width;
         }
 
         #endregion
@@ -54,21 +58,21 @@ internal class TextCellRenderer : OwnerDrawButtonBase
 
         if (!String.IsNullOrEmpty(text))
         {
-            if (renderArgs.GetIsHighlighted())
-                DrawText(renderArgs.Graphics, text, m_Font, GetTextBrushOfSelected(), GetContentBounds(), content.DontDraw);
+            if (renderArgs.GetIsEnabled())
+                DrawText(renderArgs.Graphics, text, Font, GetForeBrush(), GetContentBounds(), content.IsTextTrimmed);
             else
-                DrawText(renderArgs.Graphics, text, m_Font, GetTextBrush(), GetContentBounds(), content.DontDraw);
+                DrawText(renderArgs.Graphics, text, Font, GetBrush(), GetContentBounds(), content.IsTextTrimmed);
 
-            // DontDraw lasts for one paint: a flagged pass draws with it and clears it, and
+            // IsTextTrimmed lasts for one paint: a flagged pass draws with it and clears it, and
             // otherwise it is set again when auto-fit finds the text clipped.
-            if (content.DontDraw)
-                content.SetDontDraw(false);
-            else if (renderArgs.GetCellStyle().AutoFitColumnWidth)
-                content.SetDontDraw(IsTextClipped(renderArgs.Graphics, content.Text));
+            if (content.IsTextTrimmed)
+                content.IsTextTrimmed = false;
+            else if (renderArgs.GetTable().AutoFitColumns)
+                content.IsTextTrimmed = TextOverflows(renderArgs.Graphics, content.Text);
         }
         #endregion
 
-        if (renderArgs.GetIsFocused() && renderArgs.GetIsHighlighted() && renderArgs.GetCellStyle().ShowCellFocus)
+        if (renderArgs.GetIsFocused() && renderArgs.GetIsEnabled() && renderArgs.GetTable().ShowSelectionRectangle)
             ControlPaint.DrawFocusRectangle(renderArgs.Graphics, GetContentBounds());
     }
 }

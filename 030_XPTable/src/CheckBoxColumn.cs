@@ -1,14 +1,18 @@
 using System;
 using System.ComponentModel;
-using BosMon.Log;
-using XPTable.Models;
+using XPTable.Editors;
+using XPTable.Events;
+using XPTable.Renderers;
+using XPTable.Sorting;
+
+namespace XPTable.Models;
 
 /// <summary>
 /// Column whose cells are drawn as checkboxes, kept out of the designer toolbox.
 /// </summary>
 [DesignTimeVisible(false)]
 [ToolboxItem(false)]
-internal sealed class CheckBoxColumn : ModuleBase
+public sealed class CheckBoxColumn : Column
 {
 	private System.Drawing.Size checkSize;
 
@@ -36,7 +40,7 @@ internal sealed class CheckBoxColumn : ModuleBase
 			if (checkSize != value)
 			{
 				checkSize = value;
-				JtvV04gPxsWsg(new ColumnChangedArgs(this, ColumnChangeKind.RendererChanged, null));
+				OnPropertyChanged(new ColumnEventArgs(this, -1, ColumnEventType.RendererChanged, null));
 			}
 		}
 	}
@@ -55,7 +59,7 @@ internal sealed class CheckBoxColumn : ModuleBase
 			if (drawText != value)
 			{
 				drawText = value;
-				JtvV04gPxsWsg(new ColumnChangedArgs(this, ColumnChangeKind.RendererChanged, null));
+				OnPropertyChanged(new ColumnEventArgs(this, -1, ColumnEventType.RendererChanged, null));
 			}
 		}
 	}
@@ -82,7 +86,7 @@ internal sealed class CheckBoxColumn : ModuleBase
 			if (checkStyle != value)
 			{
 				checkStyle = value;
-				JtvV04gPxsWsg(new ColumnChangedArgs(this, ColumnChangeKind.RendererChanged, null));
+				OnPropertyChanged(new ColumnEventArgs(this, -1, ColumnEventType.RendererChanged, null));
 			}
 		}
 	}
@@ -144,12 +148,12 @@ internal sealed class CheckBoxColumn : ModuleBase
 
 	public override string GetTypeName()
 	{
-		return Constants.HeaderCheckedColumnTypeName;
+		return "CHECKBOX";
 	}
 
-	public override CellRenderer2 CreateRenderer()
+	public override ICellRenderer CreateRenderer()
 	{
-		return new h();
+		return new CheckBoxCellRenderer();
 	}
 
 	public override string GetFormatString()
@@ -157,7 +161,7 @@ internal sealed class CheckBoxColumn : ModuleBase
 		return null;
 	}
 
-	public override CellEditor GetCellEditor()
+	public override ICellEditor CreateEditor()
 	{
 		return null;
 	}
@@ -177,6 +181,6 @@ internal sealed class CheckBoxColumn : ModuleBase
 
 	public override Type GetModelType()
 	{
-		return typeof(q);
+		return typeof(CheckBoxComparer);
 	}
 }

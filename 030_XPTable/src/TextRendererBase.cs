@@ -5,10 +5,12 @@ using System.Windows.Forms;
 
 using XPTable.Models;
 
+namespace XPTable.Renderers;
+
 /// <summary>
 /// Base class for cell renderers that draw text.
 /// </summary>
-internal abstract class TextRendererBase : CellRenderer, IDisposable
+public abstract class Renderer : IDisposable
 {
 	private StringFormat m_oFormat;
 	private SolidBrush m_oBackBrush;
@@ -20,7 +22,7 @@ internal abstract class TextRendererBase : CellRenderer, IDisposable
 
 	public abstract Rectangle GetContentBounds();
 
-	protected TextRendererBase()
+	protected Renderer()
 	{
 		m_rcBounds = Rectangle.Empty;
 		m_oFont = null;
@@ -235,6 +237,6 @@ internal abstract class TextRendererBase : CellRenderer, IDisposable
 
 	protected bool CanDraw()
 	{
-		return FeatureFlags.cga();
+		return ThemeManager.VisualStylesEnabled;
 	}
 }

@@ -2,13 +2,16 @@ using System;
 using System.Drawing;
 using System.Globalization;
 using XPTable.Editors;
+using XPTable.Events;
 using XPTable.Models;
+
+namespace XPTable.Renderers;
 
 /// <summary>
 /// Base renderer for grid cells. Each handler overwrites the bounds, padding, text and font, so
 /// these fields only ever describe the most recent cell.
 /// </summary>
-internal abstract class AbstractCellRenderer : TextCellRenderer2, ITableView, IAlignedLayout, IDisposable
+public abstract class CellRenderer : Renderer, ICellRenderer, IDisposable
 {
 	private string text;
 
@@ -18,7 +21,7 @@ internal abstract class AbstractCellRenderer : TextCellRenderer2, ITableView, IA
 
 	private CellPadding padding;
 
-	protected AbstractCellRenderer()
+	protected CellRenderer()
 	{
 		this.text = string.Empty;
 		this.formatProvider = CultureInfo.CurrentCulture;
@@ -40,37 +43,37 @@ internal abstract class AbstractCellRenderer : TextCellRenderer2, ITableView, IA
 		}
 	}
 
-	protected object GetValue(GridCell cell)
+	protected object GetValue(Cell cell)
 	{
-		return cell.GetData();
+		return cell.Data;
 	}
 
-	protected void SetValue(GridCell cell, object value)
+	protected void SetValue(Cell cell, object value)
 	{
-		cell.SetData(value);
+		cell.Data = value;
 	}
 
 	/// <summary>
 	/// Only loads the cell's padding and font into the renderer. The returned height is always 0.
 	/// </summary>
-	public virtual int MeasureRow(Graphics graphics, GridCell cell)
+	public virtual int GetCellHeight(Graphics graphics, Cell cell)
 	{
 		this.SetPadding(cell.Padding);
-		this.TextFont = cell.Font;
+		this.Font = cell.Font;
 		return 0;
 	}
 
 	protected void DrawText(Graphics graphics, string text, Font font, Brush brush, RectangleF bounds, bool wordWrap)
 	{
 		// The original flags are saved so that NoWrap affects this one draw call only.
-		StringFormatFlags stringFormatFlags = this.GetStringFormat().FormatFlags;
+		StringFormatFlags stringFormatFlags = this.GetFormat().FormatFlags;
 		if (!wordWrap)
 		{
-			this.GetStringFormat().FormatFlags = (this.GetStringFormat().FormatFlags | StringFormatFlags.NoWrap);
+			this.GetFormat().FormatFlags = (this.GetFormat().FormatFlags | StringFormatFlags.NoWrap);
 		}
 		try
 		{
-			graphics.DrawString(text, font, brush, bounds, this.GetStringFormat());
+			graphics.DrawString(text, font, brush, bounds, this.GetFormat());
 		}
 		catch (Exception exception)
 		{
@@ -85,28 +88,25 @@ internal abstract class AbstractCellRenderer : TextCellRenderer2, ITableView, IA
 		}
 		if (!wordWrap)
 		{
-			this.GetStringFormat().FormatFlags = stringFormatFlags;
+			this.GetFormat().FormatFlags = stringFormatFlags;
 		}
 	}
 
-	public override Rectangle PaddedBounds
+	public override Rectangle GetContentBounds()
 	{
-		get
-		{
 			// Example: a 100x20 client area, padding left 2, top 1, right 3, bottom 1, and a
-			// defaultLevel of D. The result starts at x+3, y+1 and is (94-D) wide and (18-D) high.
-			Rectangle clientBounds = this.ClientBounds();
+			// ActiveCount of D. The result starts at x+3, y+1 and is (94-D) wide and (18-D) high.
+			Rectangle clientBounds = this.GetBounds();
 			Point point = clientBounds.Location;
 			Rectangle rectangle = new Rectangle(point, clientBounds.Size);
-			rectangle.Width -= TextCellRenderer2.defaultLevel;
-			rectangle.Height -= TextCellRenderer2.defaultLevel;
+			rectangle.Width -= Renderer.ActiveCount;
+			rectangle.Height -= Renderer.ActiveCount;
 			Rectangle result = rectangle;
-			result.X += this.GetPadding().Left + 1;
-			result.Y += this.GetPadding().Top;
-			result.Width -= this.GetPadding().Left + this.GetPadding().Right + 1;
-			result.Height -= this.GetPadding().Top + this.GetPadding().Bottom;
+			result.X += this.GetPadding().GetLeft() + 1;
+			result.Y += this.GetPadding().GetTop();
+			result.Width -= this.GetPadding().GetLeft() + this.GetPadding().GetRight() + 1;
+			result.Height -= this.GetPadding().GetTop() + this.GetPadding().GetBottom();
 			return result;
-		}
 	}
 
 	protected string GetText()
@@ -144,172 +144,172 @@ internal abstract class AbstractCellRenderer : TextCellRenderer2, ITableView, IA
 		this.padding = value;
 	}
 
-	public virtual void AddRowHandler(CellEditInfo e)
+	public virtual void OnFocus(CellFocusEventArgs e)
 	{
-		this.Bounds(e.GetBounds());
+		this.SetBounds(e.CellRect);
 		// With no row, padding falls back to empty rather than keeping the previous cell's value.
-		if (e.Row() == null)
+		if (e.Cell == null)
 		{
 			this.SetPadding(CellPadding.Empty);
 		}
 		else
 		{
-			this.SetPadding(e.Row().Padding);
+			this.SetPadding(e.Cell.Padding);
 		}
-		e.GetOwner().Invalidate(e.GetBounds());
+		e.Table.Invalidate(e.CellRect);
 	}
 
-	public virtual void RemoveRowHandler(CellEditInfo e)
+	public virtual void OnLostFocus(CellFocusEventArgs e)
 	{
-		this.Bounds(e.GetBounds());
-		if (e.Row() == null)
+		this.SetBounds(e.CellRect);
+		if (e.Cell == null)
 		{
 			this.SetPadding(CellPadding.Empty);
 		}
 		else
 		{
-			this.SetPadding(e.Row().Padding);
+			this.SetPadding(e.Cell.Padding);
 		}
-		e.GetOwner().Invalidate(e.GetBounds());
+		e.Table.Invalidate(e.CellRect);
 	}
 
-	public virtual void AddCellHandler(CellKeyEventArgs e)
+	public virtual void OnKeyDown(CellKeyEventArgs e)
 	{
 	}
 
-	public virtual void RemoveCellHandler(CellKeyEventArgs e)
+	public virtual void OnKeyUp(CellKeyEventArgs e)
 	{
 	}
 
-	public virtual void AddCellEditHandler(ActivationEventArgs e)
+	public virtual void OnMouseEnter(CellMouseEventArgs e)
 	{
-		this.Bounds(e.Bounds());
-		CellPadding cellPadding = (e.Table() == null) ? CellPadding.Empty : e.Table().Padding;
+		this.SetBounds(e.CellRect);
+		CellPadding cellPadding = (e.Cell == null) ? CellPadding.Empty : e.Cell.Padding;
 		this.SetPadding(cellPadding);
 		// The tooltip is switched off while the mouse state resets. It is reactivated only if it
 		// was active before. Its text is then recomputed through the popup event, and a cancelled
 		// popup leaves the text empty.
-		bool tooltipActive = e.Cell().GetToolTip().Active;
+		bool tooltipActive = e.Table.ToolTip.Active;
 		if (tooltipActive)
 		{
-			e.Cell().GetToolTip().Active = false;
+			e.Table.ToolTip.Active = false;
 		}
-		e.Cell().ResetMouseEventArgs();
+		e.Table.ResetMouseEventArgs();
 		if (tooltipActive)
 		{
-			if (e.Table() != null)
+			if (e.Cell != null)
 			{
-				CellToolTipEventArgs args = new CellToolTipEventArgs(e.Table(), new Point(e.X, e.Y));
-				if (e.Table().HasToolTipText())
+				CellToolTipEventArgs args = new CellToolTipEventArgs(e.Cell, new Point(e.X, e.Y));
+				if (!string.IsNullOrEmpty(e.Cell.ToolTipText))
 				{
-					args.SetToolTipText(e.Table().ToolTipText);
+					args.SetText(e.Cell.ToolTipText);
 				}
-				e.Cell().OnCellToolTipPopup(args);
+				e.Table.OnCellToolTipPopup(args);
 				if (args.Cancel)
 				{
-					e.Cell().GetToolTip().SetToolTip(e.Cell(), string.Empty);
+					e.Table.ToolTip.SetToolTip(e.Table, string.Empty);
 				}
 				else
 				{
-					e.Cell().GetToolTip().SetToolTip(e.Cell(), args.GetToolTipText());
+					e.Table.ToolTip.SetToolTip(e.Table, args.GetText());
 				}
 			}
 			else
 			{
-				e.Cell().GetToolTip().SetToolTip(e.Cell(), string.Empty);
+				e.Table.ToolTip.SetToolTip(e.Table, string.Empty);
 			}
-			e.Cell().GetToolTip().Active = true;
+			e.Table.ToolTip.Active = true;
 		}
 	}
 
-	public virtual void RemoveCellEditHandler(ActivationEventArgs e)
+	public virtual void OnMouseLeave(CellMouseEventArgs e)
 	{
-		this.Bounds(e.Bounds());
-		if (e.Table() == null)
+		this.SetBounds(e.CellRect);
+		if (e.Cell == null)
 		{
 			this.SetPadding(CellPadding.Empty);
 			return;
 		}
-		this.SetPadding(e.Table().Padding);
+		this.SetPadding(e.Cell.Padding);
 	}
 
-	public virtual void AddCellClickHandler(ActivationEventArgs e)
+	public virtual void OnMouseUp(CellMouseEventArgs e)
 	{
-		this.Bounds(e.Bounds());
-		if (e.Table() == null)
+		this.SetBounds(e.CellRect);
+		if (e.Cell == null)
 		{
 			this.SetPadding(CellPadding.Empty);
 			return;
 		}
-		this.SetPadding(e.Table().Padding);
+		this.SetPadding(e.Cell.Padding);
 	}
 
-	public virtual void RemoveCellClickHandler(ActivationEventArgs e)
+	public virtual void OnMouseDown(CellMouseEventArgs e)
 	{
-		if (!e.Cell().Focused)
+		if (!e.Table.Focused)
 		{
-			// Focus is taken unless this same cell is already being edited by an IItemEventSink
+			// Focus is taken unless this same cell is already being edited by an IEditorUsesRendererButtons
 			// editor. Clicking inside such an editor therefore keeps focus with it.
-			if (!e.Cell().IsEditing() || !(e.Cell().EditingCell() == e.Position()) || !(e.Cell().EditingCellEditor() is IItemEventSink))
+			if (!e.Table.IsEditing || !(e.Table.EditingCell == e.CellPos) || !(e.Table.EditingCellEditor is IEditorUsesRendererButtons))
 			{
-				e.Cell().Focus();
+				e.Table.Focus();
 			}
 		}
-		this.Bounds(e.Bounds());
-		if (e.Table() == null)
+		this.SetBounds(e.CellRect);
+		if (e.Cell == null)
 		{
 			this.SetPadding(CellPadding.Empty);
 			return;
 		}
-		this.SetPadding(e.Table().Padding);
+		this.SetPadding(e.Cell.Padding);
 	}
 
-	public virtual void AddCellDoubleClickHandler(ActivationEventArgs e)
+	public virtual void OnMouseMove(CellMouseEventArgs e)
 	{
-		this.Bounds(e.Bounds());
-		if (e.Table() == null)
+		this.SetBounds(e.CellRect);
+		if (e.Cell == null)
 		{
 			this.SetPadding(CellPadding.Empty);
 			return;
 		}
-		this.SetPadding(e.Table().Padding);
+		this.SetPadding(e.Cell.Padding);
 	}
 
-	public virtual void RemoveCellDoubleClickHandler(ActivationEventArgs e)
+	public virtual void OnClick(CellMouseEventArgs e)
 	{
-		this.Bounds(e.Bounds());
-		if (e.Table() == null)
+		this.SetBounds(e.CellRect);
+		if (e.Cell == null)
 		{
 			this.SetPadding(CellPadding.Empty);
 		}
 		else
 		{
-			this.SetPadding(e.Table().Padding);
+			this.SetPadding(e.Cell.Padding);
 		}
 		// Editing starts here only when EditStartAction includes SingleClick and the cell is
 		// editable.
-		if ((e.Cell().EditStartAction & EditStartAction.SingleClick) == EditStartAction.SingleClick && e.Cell().IsCellEditable(e.Position()))
+		if ((e.Table.EditStartAction & EditStartAction.SingleClick) == EditStartAction.SingleClick && e.Table.IsCellEditable(e.CellPos))
 		{
-			e.Cell().EditCell(e.Position());
+			e.Table.EditCell(e.CellPos);
 		}
 	}
 
-	public virtual void AddCellKeyHandler(ActivationEventArgs e)
+	public virtual void OnDoubleClick(CellMouseEventArgs e)
 	{
-		this.Bounds(e.Bounds());
-		if (e.Table() == null)
+		this.SetBounds(e.CellRect);
+		if (e.Cell == null)
 		{
 			this.SetPadding(CellPadding.Empty);
 		}
 		else
 		{
-			this.SetPadding(e.Table().Padding);
+			this.SetPadding(e.Cell.Padding);
 		}
 		// Editing starts here only when EditStartAction includes DoubleClick and the cell is
 		// editable.
-		if ((e.Cell().EditStartAction & EditStartAction.DoubleClick) == EditStartAction.DoubleClick && e.Cell().IsCellEditable(e.Position()))
+		if ((e.Table.EditStartAction & EditStartAction.DoubleClick) == EditStartAction.DoubleClick && e.Table.IsCellEditable(e.CellPos))
 		{
-			e.Cell().EditCell(e.Position());
+			e.Table.EditCell(e.CellPos);
 		}
 	}
 
@@ -318,9 +318,9 @@ internal abstract class AbstractCellRenderer : TextCellRenderer2, ITableView, IA
 	/// column's horizontal and the row's vertical alignment. A null cell resets everything to
 	/// defaults.
 	/// </summary>
-	public virtual void SortColumn(CellPaintEventArgs e)
+	public virtual void OnPaintCell(PaintCellEventArgs e)
 	{
-		this.Bounds(e.CellRect());
+		this.SetBounds(e.GetCellBounds());
 		if (e.GetCell() != null)
 		{
 			this.SetPadding(e.GetCell().Padding);
@@ -329,54 +329,54 @@ internal abstract class AbstractCellRenderer : TextCellRenderer2, ITableView, IA
 			if (e.GetCell().Style != null)
 			{
 				CellStyle style = e.GetCell().Style;
-				if (style.IsAlignmentSet())
+				if (style.IsColumnAlignmentModified())
 				{
 					alignmentSet = true;
-					this.HorizontalAlignment(style.Alignment);
+					this.SetColumnAlignment(style.HorizontalAlignment);
 				}
-				if (style.IsLineAlignmentSet())
+				if (style.IsRowAlignmentModified())
 				{
 					lineAlignmentSet = true;
-					this.VerticalAlignment(style.LineAlignment);
+					this.SetRowAlignment(style.VerticalAlignment);
 				}
 			}
 			if (!alignmentSet)
 			{
-				this.HorizontalAlignment(e.GetTable().ColumnModel.Columns[e.GetColumn()].Alignment);
+				this.SetColumnAlignment(e.GetTable().ColumnModel.Columns[e.GetColumn()].Alignment);
 			}
 			if (!lineAlignmentSet)
 			{
-				this.VerticalAlignment(e.GetTable().TableModel.Rows[e.GetRow()].Alignment);
+				this.SetRowAlignment(e.GetTable().TableModel.Rows[e.GetRow()].Alignment);
 			}
 			this.SetText(e.GetTable().ColumnModel.Columns[e.GetColumn()].Format);
-			this.TextFont = e.GetCell().Font;
+			this.Font = e.GetCell().Font;
 		}
 		else
 		{
 			this.SetPadding(CellPadding.Empty);
-			this.HorizontalAlignment(ColumnAlignment.Left);
-			this.VerticalAlignment(RowAlignment.Center);
+			this.SetColumnAlignment(ColumnAlignment.Left);
+			this.SetRowAlignment(RowAlignment.Center);
 			this.SetText(string.Empty);
-			this.TextFont = null;
+			this.Font = null;
 		}
 		this.PaintBackground(e);
 		this.PaintForeground(e);
 	}
 
-	protected virtual void PaintBackground(CellPaintEventArgs e)
+	protected virtual void PaintBackground(PaintCellEventArgs e)
 	{
 		// Alternating rows are those where ceil(row / span) is even. With span 2, row 0 counts,
 		// rows 1-2 do not, and rows 3-4 do. With a span of 0 the result is NaN or infinity, so no
 		// row qualifies.
 		bool flag = Math.Ceiling((double)e.GetRow() / (double)e.GetTable().AlternatingRowSpan) % 2.0 == 0.0;
-		if (e.IsSelected())
+		if (e.GetIsSelected())
 		{
 			// Selection colors apply unless HideSelection is on and the table is neither focused
 			// nor editing. After a selection fill, the method returns, so no other layers are
 			// painted.
-			if (!e.GetTable().HideSelection || (e.GetTable().HideSelection && (e.GetTable().Focused || e.GetTable().IsEditing())))
+			if (!e.GetTable().HideSelection || (e.GetTable().HideSelection && (e.GetTable().Focused || e.GetTable().IsEditing)))
 			{
-				if (e.GetTable().Focused || e.GetTable().IsEditing())
+				if (e.GetTable().Focused || e.GetTable().IsEditing)
 				{
 					this.ForeColor = e.GetTable().SelectionForeColor;
 					this.BackColor = e.GetTable().SelectionBackColor;
@@ -389,7 +389,7 @@ internal abstract class AbstractCellRenderer : TextCellRenderer2, ITableView, IA
 				// A fully transparent color skips the fill.
 				if (this.BackColor.A != 0)
 				{
-					e.Graphics.FillRectangle(this.GetBackBrush(), e.CellRect());
+					e.Graphics.FillRectangle(this.GetBackBrush(), e.GetCellBounds());
 				}
 				return;
 			}
@@ -397,7 +397,7 @@ internal abstract class AbstractCellRenderer : TextCellRenderer2, ITableView, IA
 		this.ForeColor = ((e.GetCell() != null) ? e.GetCell().ForeColor : Color.Black);
 		// An opaque sorted-column color replaces all other layers. A translucent one is painted
 		// last, over the alternating and cell colors.
-		if (!e.IsSorted() || (e.IsSorted() && e.GetTable().SortedColumnBackColor.A < byte.MaxValue))
+		if (!e.GetIsSorted() || (e.GetIsSorted() && e.GetTable().SortedColumnBackColor.A < byte.MaxValue))
 		{
 			if (e.GetCell() != null)
 			{
@@ -409,13 +409,13 @@ internal abstract class AbstractCellRenderer : TextCellRenderer2, ITableView, IA
 						if (e.GetTable().AlternatingRowColor.A != 0)
 						{
 							this.BackColor = e.GetTable().AlternatingRowColor;
-							e.Graphics.FillRectangle(this.GetBackBrush(), e.CellRect());
+							e.Graphics.FillRectangle(this.GetBackBrush(), e.GetCellBounds());
 						}
 					}
 					this.BackColor = e.GetCell().BackColor;
 					if (e.GetCell().BackColor.A != 0)
 					{
-						e.Graphics.FillRectangle(this.GetBackBrush(), e.CellRect());
+						e.Graphics.FillRectangle(this.GetBackBrush(), e.GetCellBounds());
 					}
 				}
 				else
@@ -423,41 +423,41 @@ internal abstract class AbstractCellRenderer : TextCellRenderer2, ITableView, IA
 					this.BackColor = e.GetCell().BackColor;
 					if (e.GetCell().BackColor.A != 0)
 					{
-						e.Graphics.FillRectangle(this.GetBackBrush(), e.CellRect());
+						e.Graphics.FillRectangle(this.GetBackBrush(), e.GetCellBounds());
 					}
 				}
 			}
 			else if (flag && e.GetTable().AlternatingRowColor.A != 0)
 			{
 				this.BackColor = e.GetTable().AlternatingRowColor;
-				e.Graphics.FillRectangle(this.GetBackBrush(), e.CellRect());
+				e.Graphics.FillRectangle(this.GetBackBrush(), e.GetCellBounds());
 			}
-			if (e.IsSorted())
+			if (e.GetIsSorted())
 			{
 				this.BackColor = e.GetTable().SortedColumnBackColor;
 				if (e.GetTable().SortedColumnBackColor.A != 0)
 				{
-					e.Graphics.FillRectangle(this.GetBackBrush(), e.CellRect());
+					e.Graphics.FillRectangle(this.GetBackBrush(), e.GetCellBounds());
 				}
 			}
 		}
 		else
 		{
 			this.BackColor = e.GetTable().SortedColumnBackColor;
-			e.Graphics.FillRectangle(this.GetBackBrush(), e.CellRect());
+			e.Graphics.FillRectangle(this.GetBackBrush(), e.GetCellBounds());
 		}
 	}
 
-	protected virtual void PaintForeground(CellPaintEventArgs e)
+	protected virtual void PaintForeground(PaintCellEventArgs e)
 	{
 	}
 
 	/// <summary>
 	/// Only the bottom and right edges are drawn.
 	/// </summary>
-	protected virtual void PaintBorders(CellPaintEventArgs e, Pen pen)
+	protected virtual void PaintBorders(PaintCellEventArgs e, Pen pen)
 	{
-		e.Graphics.DrawLine(pen, e.CellRect().Left, e.CellRect().Bottom, e.CellRect().Right, e.CellRect().Bottom);
-		e.Graphics.DrawLine(pen, e.CellRect().Right, e.CellRect().Top, e.CellRect().Right, e.CellRect().Bottom);
+		e.Graphics.DrawLine(pen, e.GetCellBounds().Left, e.GetCellBounds().Bottom, e.GetCellBounds().Right, e.GetCellBounds().Bottom);
+		e.Graphics.DrawLine(pen, e.GetCellBounds().Right, e.GetCellBounds().Top, e.GetCellBounds().Right, e.GetCellBounds().Bottom);
 	}
 }

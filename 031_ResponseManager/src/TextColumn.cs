@@ -1,38 +1,44 @@
 using System;
 using System.ComponentModel;
+using XPTable.Editors;
+using XPTable.Renderers;
+using XPTable.Sorting;
+
+namespace XPTable.Models;
 
 [DesignTimeVisible(false)]
 [ToolboxItem(false)]
-internal sealed class TextColumn : Column
+public sealed class TextColumn : Column
 {
+	public TextColumn() { }
+	public TextColumn(string text, int width) : base(text, width) { }
+
 	/// <summary>
 	/// Renderer and editor names come from the same table entry.
 	/// </summary>
-	public override string GetRendererName()
+	public override string GetTypeName()
 	{
 		return StringTable.Get(1770929215);
 	}
 
-	public override ITableView CreateRenderer()
+	public override ICellRenderer CreateRenderer()
 	{
-		return new DefaultCellRenderer();
+		return new TextCellRenderer();
 	}
 
-	public override string GetEditorName()
+	public override string GetFormatString()
 	{
 		return StringTable.Get(1770929215);
 	}
 
-	public override ICellRenderer CreateEditor()
+	public override ICellEditor CreateEditor()
 	{
-		return new DefaultCellEditorFactory();
+		// The text editor (030 TextBoxCellEditor over TextCellEditorBase) is not linked yet (README, "XPTable").
+		return null;
 	}
 
-	public override Type EditorType
+	public override Type GetModelType()
 	{
-		get
-		{
-			return typeof(ButtonEditor);
-		}
+		return typeof(TextComparer);
 	}
 }

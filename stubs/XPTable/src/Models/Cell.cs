@@ -15,6 +15,7 @@ namespace XPTable.Models
 		private Font font;
 		private Color backColor = Color.Transparent;
 		private Color foreColor = Color.Empty;
+		private int contentWidth;
 
 		public Cell() : this(null, null) { }
 		public Cell(string text) : this(text, null) { }
@@ -46,11 +47,17 @@ namespace XPTable.Models
 		}
 		public CellPadding Padding { get => Style?.Padding ?? CellPadding.Empty; }
 		public bool WordWrap => Style != null && Style.WordWrap;
+		/// <summary>Whether the text renderer has yet to measure the text's width (<see cref="ContentWidth"/>).</summary>
+		public bool WidthNotSet { get; private set; } = true;
+		public int ContentWidth { get => contentWidth; set { contentWidth = value; WidthNotSet = false; } }
+		/// <summary>Whether the text was clipped when last drawn.</summary>
+		public bool IsTextTrimmed { get; set; }
 		public Row Row { get; internal set; }
 		public int Index { get; internal set; } = -1;
 
 		private void Changed()
 		{
+			WidthNotSet = true;
 			Row?.OnCellsChanged();
 		}
 	}

@@ -90,6 +90,13 @@ namespace XPTable.Models
 		public int TopIndex => vScroll.Visible ? vScroll.Value : 0;
 		public CellPos FocusedCell { get => focusedCell; set { focusedCell = value; Invalidate(); } }
 		public int SortingColumn => sortColumn;
+		/// <summary>Whether columns are widened to their cells' text (the text renderer then marks clipped text).</summary>
+		public bool AutoFitColumns { get; set; }
+		/// <summary>Whether the focused cell of a selected row is drawn with a focus rectangle.</summary>
+		public bool ShowSelectionRectangle { get; set; } = true;
+		/// <summary>The tool tip that shows the cells' tool tip texts (where <see cref="EnableToolTips"/>).</summary>
+		public ToolTip ToolTip { get; } = new ToolTip();
+		public event EventHandler<CellToolTipEventArgs> CellToolTipPopup;
 
 		public Row[] SelectedRows => tableModel?.Selections.SelectedItems ?? new Row[0];
 
@@ -433,6 +440,20 @@ namespace XPTable.Models
 
 		protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); Invalidate(); }
 		protected override void OnLostFocus(EventArgs e) { base.OnLostFocus(e); Invalidate(); }
+
+		/// <summary>Resets the tool tip's delay, as the mouse enters another cell.</summary>
+		public void ResetMouseEventArgs()
+		{
+			ToolTip.Active = EnableToolTips;
+		}
+
+		/// <summary>Raised before a cell's tool tip shows; a handler may change its text or cancel it.</summary>
+		public void OnCellToolTipPopup(CellToolTipEventArgs e)
+		{
+			if (!EnableToolTips)
+				e.Cancel = true;
+			CellToolTipPopup?.Invoke(this, e);
+		}
 
 		internal void OnSelectionChanged(SelectionEventArgs e)
 		{

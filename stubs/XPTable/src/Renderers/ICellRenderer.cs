@@ -37,3 +37,13 @@ namespace XPTable.Editors
 		void CancelEditing();
 	}
 }
+
+namespace XPTable.Editors
+{
+	/// <summary>An editor whose control takes the clicks on the cell's own buttons (a click in the cell keeps the editor's focus).</summary>
+	public interface IEditorUsesRendererButtons
+	{
+		void OnEditorButtonMouseDown(object sender, XPTable.Events.CellMouseEventArgs e);
+		void OnEditorButtonMouseUp(object sender, XPTable.Events.CellMouseEventArgs e);
+	}
+}

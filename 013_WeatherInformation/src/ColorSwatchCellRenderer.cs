@@ -1,21 +1,23 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using XPTable.Events;
 using XPTable.Models;
-using BosMon;
+
+namespace XPTable.Renderers;
 
 /// <summary>
 /// Represents Cell containing image and colored background for XPTable.
 /// </summary>
-internal sealed class ColorSwatchCellRenderer : ImageCellRenderer
+public sealed class ColorCellRenderer : DropDownCellRenderer
 {
     private bool bColorVisible;
     private bool bRGBVisible;
 
     /// <summary>
-    /// Creates a new ColorSwatchCellRenderer.
+    /// Creates a new ColorCellRenderer.
     /// </summary>
-    public ColorSwatchCellRenderer()
+    public ColorCellRenderer()
     {
         this.bColorVisible = true;
         this.bRGBVisible = true;
@@ -78,13 +80,13 @@ internal sealed class ColorSwatchCellRenderer : ImageCellRenderer
     /// Takes the color and RGB string visibility from the column before painting.
     /// </summary>
     /// <param name="e">Contains information about the event.</param>
-    public override void LoadCellState(CellPaintEventArgs e)
+    public override void OnPaintCell(PaintCellEventArgs e)
     {
         // Both flags are set on every paint, so a value from one cell never carries over to the
-        // next. Columns that are not CustomColor show only the text, with no swatch.
-        if (e.GetCellStyle().ColumnModel.Columns[e.GetRow()] is CustomColor)
+        // next. Columns that are not ColorColumn show only the text, with no swatch.
+        if (e.GetTable().ColumnModel.Columns[e.GetColumn()] is ColorColumn)
         {
-            CustomColor c = (CustomColor)e.GetCellStyle().ColumnModel.Columns[e.GetRow()];
+            ColorColumn c = (ColorColumn)e.GetTable().ColumnModel.Columns[e.GetColumn()];
             this.SetDrawSwatch(c.ColorVisible);
             this.SetDrawText(c.RGBVisible);
         }
@@ -94,7 +96,7 @@ internal sealed class ColorSwatchCellRenderer : ImageCellRenderer
             this.SetDrawText(true);
         }
 
-        base.LoadCellState(e);
+        base.OnPaintCell(e);
     }
 
     /// <summary>
@@ -102,13 +104,13 @@ internal sealed class ColorSwatchCellRenderer : ImageCellRenderer
     /// event has fired.
     /// </summary>
     /// <param name="e">Contains information about the event.</param>
-    protected override void OnPaintCell(CellPaintEventArgs e)
+    protected override void PaintForeground(PaintCellEventArgs e)
     {
         // The base paints first, so the swatch and text are drawn over its output.
-        base.OnPaintCell(e);
+        base.PaintForeground(e);
 
         // no cell model, so return
-        if (e.GetCellModel() == null)
+        if (e.GetCell() == null)
         {
             return;
         }
@@ -118,11 +120,11 @@ internal sealed class ColorSwatchCellRenderer : ImageCellRenderer
         Color color = Color.Empty;
         // Data that is not a Color leaves color Empty. That skips the swatch and shows "(No
         // Color)" as the text.
-        if (e.GetCellModel().Data != null)
+        if (e.GetCell().Data != null)
         {
-            if (e.GetCellModel().Data is Color)
+            if (e.GetCell().Data is Color)
             {
-                color = (Color)e.GetCellModel().Data;
+                color = (Color)e.GetCell().Data;
             }
         }
 
@@ -146,7 +148,7 @@ internal sealed class ColorSwatchCellRenderer : ImageCellRenderer
         int startOffset = 0; // indicates where the string drawing can start
         if (this.GetDrawSwatch() == true)
         {
-            colorRectangle = this.GetSwatchBounds(e.GetCellStyle().TableModel.Rows[e.GetColumn()].Alignment, e.GetCellStyle().ColumnModel.Columns[e.GetRow()].Alignment);
+            colorRectangle = this.GetSwatchBounds(e.GetTable().TableModel.Rows[e.GetRow()].Alignment, e.GetTable().ColumnModel.Columns[e.GetColumn()].Alignment);
 
             if (color != Color.Empty)
             {
@@ -154,7 +156,7 @@ internal sealed class ColorSwatchCellRenderer : ImageCellRenderer
                 {
                     // Highlighted cells get the swatch at full colour. Other cells are drawn into
                     // a bitmap and greyed by DrawImageDisabled against the renderer's BackColor.
-                    if (e.GetIsHighlighted())
+                    if (e.GetIsEnabled())
                     {
                         e.Graphics.FillRectangle(brushBorder, colorRectangle);
                         e.Graphics.DrawRectangle(SystemPens.ControlText, colorRectangle);
@@ -213,16 +215,16 @@ internal sealed class ColorSwatchCellRenderer : ImageCellRenderer
                 strRGB = strRGB + color.R.ToString() + "," + color.G.ToString() + "," + color.B.ToString();
             }
 
-            if (e.GetIsHighlighted())
+            if (e.GetIsEnabled())
             {
-                e.Graphics.DrawString(strRGB, this.Font, this.GetForeColorBrush(), drawRect, this.GetStringFormat());
+                e.Graphics.DrawString(strRGB, this.Font, this.GetForeBrush(), drawRect, this.GetFormat());
             }
             else
             {
-                e.Graphics.DrawString(strRGB, this.Font, this.GetForeBrush(), drawRect, this.GetStringFormat());
+                e.Graphics.DrawString(strRGB, this.Font, this.GetBrush(), drawRect, this.GetFormat());
             }
 
-            if (e.GetCellModel().GetCalculatePreferredHeight())
+            if (e.GetCell().WidthNotSet)
             {
                 strOffset = (int)Math.Ceiling(e.Graphics.MeasureString(strRGB, this.Font).Width);
             }
@@ -232,15 +234,15 @@ internal sealed class ColorSwatchCellRenderer : ImageCellRenderer
 
 
         // now needed height?
-        if (e.GetCellModel().GetCalculatePreferredHeight())
+        if (e.GetCell().WidthNotSet)
         {
             // The value is a sum of widths: the swatch (0 when none was drawn), the measured text,
             // and the button if there is one.
-            e.GetCellModel().SetPreferredHeight(startOffset + strOffset + (this.HasDropDownButton() ? buttonRect.Width : 0));
+            e.GetCell().ContentWidth = startOffset + strOffset + (this.HasDropDownButton() ? buttonRect.Width : 0);
         }
 
         // draw right focus rect
-        if (e.GetIsFocused() && e.GetIsHighlighted() && e.GetCellStyle().FullRowSelect)
+        if (e.GetIsFocused() && e.GetIsEnabled() && e.GetTable().FullRowSelect)
         {
             // The focus rectangle uses the whole cell less the button, not the narrowed text area.
             Rectangle rect = this.GetBounds();

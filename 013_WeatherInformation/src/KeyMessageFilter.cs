@@ -1,29 +1,31 @@
 using System.Security.Permissions;
 using System.Windows.Forms;
 
+namespace XPTable.Editors;
+
 /// <summary>
 /// Message filter that forwards keyboard messages to a key processor
 /// </summary>
-internal sealed class KeyMessageFilter : IMessageFilter
+public sealed class KeyMessageFilter : IMessageFilter
 {
     private const int WM_KEYDOWN = 0x0100;
     private const int WM_KEYUP = 0x0101;
     private const int WM_SYSKEYDOWN = 0x0104;
     private const int WM_SYSKEYUP = 0x0105;
 
-    private KeyProcessor keyProcessor;
+    private IKeyMessageFilterClient keyProcessor;
 
-    public KeyMessageFilter(KeyProcessor keyProcessor)
+    public KeyMessageFilter(IKeyMessageFilterClient keyProcessor)
     {
         this.keyProcessor = keyProcessor;
     }
 
-    public KeyProcessor GetKeyProcessor()
+    public IKeyMessageFilterClient GetKeyProcessor()
     {
         return this.keyProcessor;
     }
 
-    public void SetKeyProcessor(KeyProcessor value)
+    public void SetKeyProcessor(IKeyMessageFilterClient value)
     {
         this.keyProcessor = value;
     }

@@ -1,21 +1,23 @@
 using System.Security.Permissions;
 using System.Windows.Forms;
 
-internal sealed class MouseMessageFilter : IMessageFilter
-{
-	private IPreviewKeyFilter target;
+namespace XPTable.Editors;
 
-	public MouseMessageFilter(IPreviewKeyFilter target)
+public sealed class MouseMessageFilter : IMessageFilter
+{
+	private IMouseMessageFilterClient target;
+
+	public MouseMessageFilter(IMouseMessageFilterClient target)
 	{
 		this.target = target;
 	}
 
-	public IPreviewKeyFilter GetTarget()
+	public IMouseMessageFilterClient GetTarget()
 	{
 		return this.target;
 	}
 
-	public void SetTarget(IPreviewKeyFilter target)
+	public void SetTarget(IMouseMessageFilterClient target)
 	{
 		this.target = target;
 	}
@@ -37,7 +39,7 @@ internal sealed class MouseMessageFilter : IMessageFilter
 			permission.Demand();
 			// This is null when the handle belongs to no managed control.
 			Control control = Control.FromChildHandle(message.HWnd);
-			return this.GetTarget().FilterPreviewKey(control, (WindowMessage)message.Msg, message.WParam.ToInt64(), message.LParam.ToInt64());
+			return this.GetTarget().ProcessMouseMessage(control, (WindowMessage)message.Msg, message.WParam.ToInt64(), message.LParam.ToInt64());
 		}
 		return false;
 	}

@@ -2,15 +2,17 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-internal sealed class TextBoxCellEditor : TextCellEditorBase
+namespace XPTable.Editors;
+
+public sealed class TextCellEditor : CellEditor
 {
-    public TextBoxCellEditor()
+    public TextCellEditor()
     {
         TextBox textBox = new TextBox();
         // With AutoSize off, the height set in SetEditorBounds is kept instead of the font height.
         textBox.AutoSize = false;
         textBox.BorderStyle = BorderStyle.None;
-        SetControl(textBox);
+        SetEditorControl(textBox);
     }
 
     protected override void SetEditorBounds(Rectangle bounds)
@@ -20,83 +22,83 @@ internal sealed class TextBoxCellEditor : TextCellEditorBase
         EditorTextBox().Size = new Size(bounds.Width - 1, bounds.Height - 1);
     }
 
-    protected override void LoadValue()
+    protected override void SetEditValue()
     {
-        EditorTextBox().Text = GetItem().Text;
+        EditorTextBox().Text = GetEditItem().Text;
     }
 
-    protected override void StoreValue()
+    protected override void SetCellValue()
     {
-        if (currentItem != null)
+        if (editItem != null)
         {
-            currentItem.Text = EditorTextBox().Text;
+            editItem.Text = EditorTextBox().Text;
         }
     }
 
-    public override void Activate()
+    public override void StartEditing()
     {
-        if (GetItem() == null || GetGrid() == null)
+        if (GetEditItem() == null || GetEditTarget() == null)
             return;
 
-        // Multiline only when both the grid allows it and the item wraps.
-        EditorTextBox().Multiline = GetGrid().AllowMultiline && GetItem().WordWrap;
-        // Added on every Activate and removed in Deactivate and DetachHandlers. An Activate
+        // Multiline only when both the table allows it and the item wraps.
+        EditorTextBox().Multiline = GetEditTarget().AllowMultiline && GetEditItem().WordWrap;
+        // Added on every StartEditing and removed in StopEditing and CancelEditing. A StartEditing
         // without one of these would make each key fire twice.
         EditorTextBox().KeyPress += new KeyPressEventHandler(HandleKeyPress);
         EditorTextBox().LostFocus += new EventHandler(HandleLostFocus);
 
-        base.Activate();
+        base.StartEditing();
 
         EditorTextBox().Focus();
     }
 
-    public override void Deactivate()
+    public override void StopEditing()
     {
         EditorTextBox().KeyPress -= new KeyPressEventHandler(HandleKeyPress);
         EditorTextBox().LostFocus -= new EventHandler(HandleLostFocus);
 
-        base.Deactivate();
+        base.StopEditing();
     }
 
-    public override void DetachHandlers()
+    public override void CancelEditing()
     {
         EditorTextBox().KeyPress -= new KeyPressEventHandler(HandleKeyPress);
         EditorTextBox().LostFocus -= new EventHandler(HandleLostFocus);
 
-        base.DetachHandlers();
+        base.CancelEditing();
     }
 
     public TextBox EditorTextBox()
     {
-        return GetControl() as TextBox;
+        return GetEditorControl() as TextBox;
     }
 
     protected void HandleKeyPress(object sender, KeyPressEventArgs e)
     {
-        if (GetGrid() == null || !IsEditing())
+        if (GetEditTarget() == null || !IsEditing())
             return;
 
         // Enter commits and Escape cancels. The key is marked handled only when SuppressEditKeys
         // is set, so otherwise the TextBox still receives it.
-        if (e.KeyChar == KeyChars.Enter)
+        if (e.KeyChar == (char)Keys.Enter)
         {
-            if (GetGrid().SuppressEditKeys)
+            if (GetEditTarget().SuppressEditorTerminatorBeep)
             {
                 e.Handled = true;
             }
 
-            GetGrid().EndEdit();
+            GetEditTarget().StopEditing();
             return;
         }
 
-        if (e.KeyChar == KeyChars.Escape)
+        if (e.KeyChar == (char)Keys.Escape)
         {
-            if (GetGrid().SuppressEditKeys)
+            if (GetEditTarget().SuppressEditorTerminatorBeep)
             {
                 e.Handled = true;
             }
 
-            GetGrid().CancelEdit();
+            GetEditTarget().CancelEditing();
         }
     }
 
@@ -105,9 +107,9 @@ internal sealed class TextBoxCellEditor : TextCellEditorBase
     /// </summary>
     protected void HandleLostFocus(object sender, EventArgs e)
     {
-        if (GetGrid() != null)
+        if (GetEditTarget() != null)
         {
-            GetGrid().EndEdit();
+            GetEditTarget().StopEditing();
         }
     }
 }

@@ -2,21 +2,24 @@ using System;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
+using XPTable.Events;
 using XPTable.Models;
+
+namespace XPTable.Editors;
 
 /// <summary>
 /// Abstract base class for in-place cell editors with message filtering.
 /// </summary>
-internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, IDragOverChecker
+public abstract class CellEditor : ICellEditor, IMouseMessageFilterClient, IKeyMessageFilterClient
 {
     #region Members
     /// <summary>
     /// Each handler field is an immutable delegate chain. It is only replaced through the
     /// compare-and-swap loops below, so concurrent add and remove calls never lose a handler.
     /// </summary>
-    private ScrollEventHandler editStarting;
-    private ScrollEventHandler editCommitting;
-    private ScrollEventHandler editCancelling;
+    private CellEditEventHandler beginEditing;
+    private CellEditEventHandler editingStopping;
+    private CellEditEventHandler editingCancelled;
     /// <summary>
     /// The control that is displayed to edit the cell value.
     /// </summary>
@@ -24,11 +27,11 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// The item being edited.
     /// </summary>
-    internal CellItem editItem;
+    internal Cell editItem;
     /// <summary>
     /// The target that hosts the editor.
     /// </summary>
-    protected TileModel editTarget;
+    protected Table editTarget;
     /// <summary>
     /// The position of the cell being edited.
     /// </summary>
@@ -37,7 +40,7 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// The location and size of the editor.
     /// </summary>
     protected Rectangle editBounds;
-    private PressMessageFilter pressFilter;
+    private MouseMessageFilter pressFilter;
     private KeyMessageFilter keyFilter;
     #endregion
 
@@ -51,28 +54,28 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// Called when the editor is started without values set by the user.
     /// </summary>
-    protected abstract void DetachEditor();
+    protected abstract void SetEditValue();
 
     /// <summary>
     /// Called before the edited value is committed.
     /// </summary>
-    protected abstract void PrepareCommit();
+    protected abstract void SetCellValue();
     #endregion
 
     /// <summary>
     /// Initializes a new instance.
     /// </summary>
-    protected TextCellEditorBase()
+    protected CellEditor()
     {
-        // Edit state starts empty, so IsEditing returns false until TryStartEdit assigns an item.
+        // Edit state starts empty, so IsEditing returns false until PrepareForEditing assigns an item.
         this.editorControl = null;
         this.editItem = null;
         this.editTarget = null;
         this.editCell = CellPos.Empty;
         this.editBounds = Rectangle.Empty;
-        // Both filters are created once per editor and reused for every edit, so BeginEdit and the
+        // Both filters are created once per editor and reused for every edit, so StartEditing and the
         // commit or cancel paths add and remove the same instances.
-        this.pressFilter = new PressMessageFilter(this);
+        this.pressFilter = new MouseMessageFilter(this);
         this.keyFilter = new KeyMessageFilter(this);
     }
 
@@ -81,17 +84,17 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// Adds a handler that is called when editing starts.
     /// </summary>
-    public void AddEditStarting(ScrollEventHandler value)
+    public void AddBeginEditing(CellEditEventHandler value)
     {
         // Lock-free add: if another thread replaced the chain between the read and the swap,
         // CompareExchange returns the newer chain and the loop combines again on top of it.
-        ScrollEventHandler current = this.editStarting;
-        ScrollEventHandler comparand;
+        CellEditEventHandler current = this.beginEditing;
+        CellEditEventHandler comparand;
         do
         {
             comparand = current;
-            ScrollEventHandler value2 = (ScrollEventHandler)Delegate.Combine(comparand, value);
-            current = Interlocked.CompareExchange<ScrollEventHandler>(ref this.editStarting, value2, comparand);
+            CellEditEventHandler value2 = (CellEditEventHandler)Delegate.Combine(comparand, value);
+            current = Interlocked.CompareExchange<CellEditEventHandler>(ref this.beginEditing, value2, comparand);
         }
         while ((object)current != (object)comparand);
     }
@@ -99,16 +102,16 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// Removes a handler that is called when editing starts.
     /// </summary>
-    public void RemoveEditStarting(ScrollEventHandler value)
+    public void RemoveBeginEditing(CellEditEventHandler value)
     {
         // Same retry loop as the add, with Delegate.Remove instead of Delegate.Combine.
-        ScrollEventHandler current = this.editStarting;
-        ScrollEventHandler comparand;
+        CellEditEventHandler current = this.beginEditing;
+        CellEditEventHandler comparand;
         do
         {
             comparand = current;
-            ScrollEventHandler value2 = (ScrollEventHandler)Delegate.Remove(comparand, value);
-            current = Interlocked.CompareExchange<ScrollEventHandler>(ref this.editStarting, value2, comparand);
+            CellEditEventHandler value2 = (CellEditEventHandler)Delegate.Remove(comparand, value);
+            current = Interlocked.CompareExchange<CellEditEventHandler>(ref this.beginEditing, value2, comparand);
         }
         while ((object)current != (object)comparand);
     }
@@ -116,15 +119,15 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// Adds a handler that is called when editing is committed.
     /// </summary>
-    public void AddEditCommitting(ScrollEventHandler value)
+    public void AddEditingStopping(CellEditEventHandler value)
     {
-        ScrollEventHandler current = this.editCommitting;
-        ScrollEventHandler comparand;
+        CellEditEventHandler current = this.editingStopping;
+        CellEditEventHandler comparand;
         do
         {
             comparand = current;
-            ScrollEventHandler value2 = (ScrollEventHandler)Delegate.Combine(comparand, value);
-            current = Interlocked.CompareExchange<ScrollEventHandler>(ref this.editCommitting, value2, comparand);
+            CellEditEventHandler value2 = (CellEditEventHandler)Delegate.Combine(comparand, value);
+            current = Interlocked.CompareExchange<CellEditEventHandler>(ref this.editingStopping, value2, comparand);
         }
         while ((object)current != (object)comparand);
     }
@@ -132,15 +135,15 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// Removes a handler that is called when editing is committed.
     /// </summary>
-    public void RemoveEditCommitting(ScrollEventHandler value)
+    public void RemoveEditingStopping(CellEditEventHandler value)
     {
-        ScrollEventHandler current = this.editCommitting;
-        ScrollEventHandler comparand;
+        CellEditEventHandler current = this.editingStopping;
+        CellEditEventHandler comparand;
         do
         {
             comparand = current;
-            ScrollEventHandler value2 = (ScrollEventHandler)Delegate.Remove(comparand, value);
-            current = Interlocked.CompareExchange<ScrollEventHandler>(ref this.editCommitting, value2, comparand);
+            CellEditEventHandler value2 = (CellEditEventHandler)Delegate.Remove(comparand, value);
+            current = Interlocked.CompareExchange<CellEditEventHandler>(ref this.editingStopping, value2, comparand);
         }
         while ((object)current != (object)comparand);
     }
@@ -148,15 +151,15 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// Adds a handler that is called when editing is cancelled.
     /// </summary>
-    public void AddEditCancelling(ScrollEventHandler value)
+    public void AddEditingCancelled(CellEditEventHandler value)
     {
-        ScrollEventHandler current = this.editCancelling;
-        ScrollEventHandler comparand;
+        CellEditEventHandler current = this.editingCancelled;
+        CellEditEventHandler comparand;
         do
         {
             comparand = current;
-            ScrollEventHandler value2 = (ScrollEventHandler)Delegate.Combine(comparand, value);
-            current = Interlocked.CompareExchange<ScrollEventHandler>(ref this.editCancelling, value2, comparand);
+            CellEditEventHandler value2 = (CellEditEventHandler)Delegate.Combine(comparand, value);
+            current = Interlocked.CompareExchange<CellEditEventHandler>(ref this.editingCancelled, value2, comparand);
         }
         while ((object)current != (object)comparand);
     }
@@ -164,15 +167,15 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// Removes a handler that is called when editing is cancelled.
     /// </summary>
-    public void RemoveEditCancelling(ScrollEventHandler value)
+    public void RemoveEditingCancelled(CellEditEventHandler value)
     {
-        ScrollEventHandler current = this.editCancelling;
-        ScrollEventHandler comparand;
+        CellEditEventHandler current = this.editingCancelled;
+        CellEditEventHandler comparand;
         do
         {
             comparand = current;
-            ScrollEventHandler value2 = (ScrollEventHandler)Delegate.Remove(comparand, value);
-            current = Interlocked.CompareExchange<ScrollEventHandler>(ref this.editCancelling, value2, comparand);
+            CellEditEventHandler value2 = (CellEditEventHandler)Delegate.Remove(comparand, value);
+            current = Interlocked.CompareExchange<CellEditEventHandler>(ref this.editingCancelled, value2, comparand);
         }
         while ((object)current != (object)comparand);
     }
@@ -186,9 +189,9 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <returns>
     /// False if editing was cancelled by a handler, otherwise true.
     /// </returns>
-    public virtual bool TryStartEdit(CellItem item, TileModel target, CellPos cell, Rectangle bounds, bool userSetValues)
+    public virtual bool PrepareForEditing(Cell item, Table target, CellPos cell, Rectangle bounds, bool userSetValues)
     {
-        // The state is stored before DetachEditor, SetEditorBounds and the starting handlers run,
+        // The state is stored before SetEditValue, SetEditorBounds and the starting handlers run,
         // so they can read the item, target, cell and bounds.
         this.editItem = item;
         this.editTarget = target;
@@ -196,16 +199,16 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
         this.editBounds = bounds;
         if (!userSetValues)
         {
-            this.DetachEditor();
+            this.SetEditValue();
         }
         this.SetEditorBounds(bounds);
-        TileView args = new TileView(item, this, target, cell.Row, cell.Column, bounds);
+        CellEditEventArgs args = new CellEditEventArgs(item, this, target, cell.Row, cell.Column, bounds);
         // The userSetValues flag is passed to the starting handlers through the event arguments.
-        args.SetHighlighted(userSetValues);
-        this.OnEditStarting(args);
+        args.Handled = userSetValues;
+        this.OnBeginEditing(args);
         // A handler that sets this flag refuses the edit; the stored state is cleared again and
-        // the caller must not call BeginEdit.
-        if (args.IsSelected())
+        // the caller must not call StartEditing.
+        if (args.Cancel)
         {
             this.ResetEditState();
             return false;
@@ -257,9 +260,9 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// Shows the editing control and installs the message filters.
     /// </summary>
-    public virtual void BeginEdit()
+    public virtual void StartEditing()
     {
-        // The filters are installed only while the editor is shown; CommitEdit and CancelEdit
+        // The filters are installed only while the editor is shown; StopEditing and CancelEditing
         // remove them before clearing the state they read.
         this.ShowEditorControl();
         Application.AddMessageFilter(this.keyFilter);
@@ -269,25 +272,25 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// Removes the message filters and commits the edited value.
     /// </summary>
-    public virtual void CommitEdit()
+    public virtual void StopEditing()
     {
         // The filters are removed first, so no click handled during the commit can call
         // StopEditing again.
         Application.RemoveMessageFilter(this.keyFilter);
         Application.RemoveMessageFilter(this.pressFilter);
-        TileView args = new TileView(this.editItem, this, this.editTarget, this.editCell.Row, this.editCell.Column, this.editBounds);
+        CellEditEventArgs args = new CellEditEventArgs(this.editItem, this, this.editTarget, this.editCell.Row, this.editCell.Column, this.editBounds);
         // The target is told that editing stops before the committing handlers run, so both can
         // set flags on the same arguments.
-        this.editTarget.NotifyEditStopping(args);
-        this.OnEditCommitting(args);
+        this.editTarget.OnEditingStopping(args);
+        this.OnEditingStopping(args);
         // The value is written only when neither flag is set. ResetEditState runs in every case,
         // so a refused commit still ends the edit.
-        if (!args.IsSelected())
+        if (!args.Cancel)
         {
-            if (!args.IsHighlighted())
+            if (!args.Handled)
             {
-                this.PrepareCommit();
-                this.editTarget.NotifyEditCommitted(args);
+                this.SetCellValue();
+                this.editTarget.OnAfterEditing(args);
             }
         }
         this.ResetEditState();
@@ -296,33 +299,33 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// Removes the message filters and discards all changes.
     /// </summary>
-    public virtual void CancelEdit()
+    public virtual void CancelEditing()
     {
         Application.RemoveMessageFilter(this.keyFilter);
         Application.RemoveMessageFilter(this.pressFilter);
-        TileView args = new TileView(this.editItem, this, this.editTarget, this.editCell.Row, this.editCell.Column, this.editBounds);
+        CellEditEventArgs args = new CellEditEventArgs(this.editItem, this, this.editTarget, this.editCell.Row, this.editCell.Column, this.editBounds);
         // Unlike commit, the target is notified before the cancelling handlers, and nothing is
         // written back.
-        this.editTarget.NotifyEditCancelled(args);
-        this.OnEditCancelling(args);
+        this.editTarget.OnEditingCancelled(args);
+        this.OnEditingCancelled(args);
         this.ResetEditState();
     }
 
     /// <summary>
     /// Stops editing when a mouse button is pressed outside of the editor.
     /// </summary>
-    public virtual bool CanDrop(Control ctrl, DropInfo msg, long wParam, long lParam)
+    public virtual bool ProcessMouseMessage(Control ctrl, WindowMessage msg, long wParam, long lParam)
     {
         switch (msg)
         {
-            case DropInfo.WM_LBUTTONDOWN:
-            case DropInfo.WM_RBUTTONDOWN:
-            case DropInfo.WM_MBUTTONDOWN:
-            case DropInfo.WM_XBUTTONDOWN:
-            case DropInfo.WM_NCLBUTTONDOWN:
-            case DropInfo.WM_NCRBUTTONDOWN:
-            case DropInfo.WM_NCMBUTTONDOWN:
-            case DropInfo.WM_NCXBUTTONDOWN:
+            case WindowMessage.WM_LBUTTONDOWN:
+            case WindowMessage.WM_RBUTTONDOWN:
+            case WindowMessage.WM_MBUTTONDOWN:
+            case WindowMessage.WM_XBUTTONDOWN:
+            case WindowMessage.WM_NCLBUTTONDOWN:
+            case WindowMessage.WM_NCRBUTTONDOWN:
+            case WindowMessage.WM_NCMBUTTONDOWN:
+            case WindowMessage.WM_NCXBUTTONDOWN:
                 // A press on the hosting target or on the editor itself keeps the edit open; a
                 // press on any other control ends it.
                 if (ctrl != this.GetEditTarget() && ctrl != this.GetEditorControl())
@@ -338,7 +341,7 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// Filters out a keyboard message before it is dispatched.
     /// </summary>
-    public virtual bool CanDropOver(Control ctrl, DropInfo msg, long wParam, long lParam)
+    public virtual bool ProcessKeyMessage(Control ctrl, WindowMessage msg, long wParam, long lParam)
     {
         // Always returns false, so keyboard messages are never held back here.
         return false;
@@ -363,7 +366,7 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// Gets the item being edited.
     /// </summary>
-    public CellItem GetEditItem()
+    public Cell GetEditItem()
     {
         return this.editItem;
     }
@@ -371,7 +374,7 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// Gets the target that hosts the editor.
     /// </summary>
-    public TileModel GetEditTarget()
+    public Table GetEditTarget()
     {
         return this.editTarget;
     }
@@ -396,34 +399,34 @@ internal abstract class TextCellEditorBase : CellEditor, IDropTargetValidator, I
     /// <summary>
     /// Called when editing starts.
     /// </summary>
-    protected virtual void OnEditStarting(TileView args)
+    protected virtual void OnBeginEditing(CellEditEventArgs args)
     {
-        if (this.editStarting != null)
+        if (this.beginEditing != null)
         {
             // Handlers receive the editor as sender.
-            this.editStarting(this, args);
+            this.beginEditing(this, args);
         }
     }
 
     /// <summary>
     /// Called when editing is committed.
     /// </summary>
-    protected virtual void OnEditCommitting(TileView args)
+    protected virtual void OnEditingStopping(CellEditEventArgs args)
     {
-        if (this.editCommitting != null)
+        if (this.editingStopping != null)
         {
-            this.editCommitting(this, args);
+            this.editingStopping(this, args);
         }
     }
 
     /// <summary>
     /// Called when editing is cancelled.
     /// </summary>
-    protected virtual void OnEditCancelling(TileView args)
+    protected virtual void OnEditingCancelled(CellEditEventArgs args)
     {
-        if (this.editCancelling != null)
+        if (this.editingCancelled != null)
         {
-            this.editCancelling(this, args);
+            this.editingCancelled(this, args);
         }
     }
     #endregion

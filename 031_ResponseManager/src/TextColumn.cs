@@ -33,8 +33,7 @@ public sealed class TextColumn : Column
 
 	public override ICellEditor CreateEditor()
 	{
-		// The text editor (030 TextBoxCellEditor over TextCellEditorBase) is not linked yet (README, "XPTable").
-		return null;
+		return new TextCellEditor();
 	}
 
 	public override Type GetModelType()

@@ -75,6 +75,10 @@ namespace XPTable.Models
 		public string NoItemsText { get; set; } = string.Empty;
 		public EditStartAction EditStartAction { get; set; } = EditStartAction.DoubleClick;
 		public bool EnableToolTips { get; set; }
+		/// <summary>Whether the text editor lets multi-line (word-wrapped) cells take several lines.</summary>
+		public bool AllowMultiline { get; set; }
+		/// <summary>Whether the editors swallow the Enter and Escape that end an edit.</summary>
+		public bool SuppressEditorTerminatorBeep { get; set; } = true;
 		public Color SelectionBackColor { get; set; } = SystemColors.Highlight;
 		public Color SelectionForeColor { get; set; } = SystemColors.HighlightText;
 		public Color UnfocusedSelectionBackColor { get; set; } = SystemColors.Control;
@@ -101,7 +105,7 @@ namespace XPTable.Models
 		public Row[] SelectedRows => tableModel?.Selections.SelectedItems ?? new Row[0];
 
 		public event SelectionEventHandler SelectionChanged;
-		public event CellEditEventHandler BeginEditing;
+		public event CellEditEventHandler EditingStopping;
 		public event CellEditEventHandler AfterEdit;
 		public event CellEditEventHandler EditingCancelled;
 		/// <summary>A double click on a row's cell.</summary>
@@ -496,16 +500,20 @@ namespace XPTable.Models
 		/// <summary>Stops editing and keeps the editor's value.</summary>
 		public void StopEditing()
 		{
-			if (IsEditing) editingCellEditor.StopEditing();
+			if (!IsEditing) return;
+			editingCellEditor.StopEditing();
+			EndEdit();
 		}
 
 		public void CancelEditing()
 		{
-			if (IsEditing) editingCellEditor.CancelEditing();
+			if (!IsEditing) return;
+			editingCellEditor.CancelEditing();
+			EndEdit();
 		}
 
-		/// <summary>Called by the editors as an edit begins (a handler may cancel it).</summary>
-		public void OnBeginEditing(CellEditEventArgs e) => BeginEditing?.Invoke(this, e);
+		/// <summary>Called by the editors before the edited value is stored; a handler may cancel (keep the cell as it was).</summary>
+		public void OnEditingStopping(CellEditEventArgs e) => EditingStopping?.Invoke(this, e);
 
 		/// <summary>Called by the editors once the edited value is in the cell.</summary>
 		public void OnAfterEditing(CellEditEventArgs e)

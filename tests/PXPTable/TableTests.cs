@@ -1,0 +1,130 @@
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using XPTable.Editors;
+using XPTable.Events;
+using XPTable.Models;
+using Xunit;
+
+namespace Tests.PXPTable {
+	public class TableTests {
+		/// <summary>The status table as 031's preferences page builds it: kind, description, colour; edited by a single click.</summary>
+		private static Table StatusTable(Form form) {
+			var table = new Table {
+				GridColor = Color.Black, EditStartAction = EditStartAction.SingleClick, FullRowSelect = true, GridLines = GridLines.Both,
+				HideSelection = false, HeaderStyle = ColumnHeaderStyle.Nonclickable, NoItemsText = string.Empty, Size = new Size(606, 188),
+				ColumnModel = new ColumnModel(), TableModel = new TableModel(), BorderColor = Color.Black,
+			};
+			table.ColumnModel.Columns.AddRange(new Column[] {
+				new TextColumn { Text = "Status", Width = 150, IsTextTrimmed = false },
+				new TextColumn { Text = "Beschreibung", Width = 300, IsTextTrimmed = false },
+				new ColorColumn { Text = "Farbe", Width = 100, Sortable = false },
+			});
+			foreach (var (kind, text, color) in new[] { ("Verfügbar", "Komme", Color.Green), ("Nicht verfügbar", "Absage", Color.Red), ("Unbekannt", "", Color.Gray) })
+				table.TableModel.Rows.Add(new Row(new Cell(kind), new Cell(text), new Cell(color)));
+			form.Controls.Add(table);
+			form.Show();
+			return table;
+		}
+
+		/// <summary>A left click at (x, y) in the table, as the control gets it: down, up, click.</summary>
+		private static void Click(Table table, int x, int y) {
+			var e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+			foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+				typeof(Control).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(table, new object[] { e });
+			Application.DoEvents();
+		}
+
+		private static void ClickCell(Table table, int row, int column) {
+			Rectangle r = table.CellRect(row, column);
+			Click(table, r.X + r.Width / 2, r.Y + r.Height / 2);
+		}
+
+		private static string[] Column(Table table, int column) => table.TableModel.Rows.Cast<Row>().Select(r => r.Cells[column].Text).ToArray();
+
+		[Fact]
+		public void TableShowsItsRowsThroughTheColumnsRenderers() {
+			using (var form = new Form()) {
+				var table = StatusTable(form);
+				using (var bitmap = new Bitmap(table.Width, table.Height))
+				using (var g = Graphics.FromImage(bitmap)) {
+					g.Clear(table.BackColor);
+					typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic)
+						.Invoke(table, new object[] { new PaintEventArgs(g, table.ClientRectangle) });
+					bool Inked(Rectangle r) => Enumerable.Range(r.Left + 2, r.Width - 6).Any(x => Enumerable.Range(r.Top + 2, r.Height - 4)
+						.Any(y => bitmap.GetPixel(x, y).GetBrightness() < 0.5f));
+					Assert.True(Inked(table.CellRect(0, 1)));        // "Komme"
+					Assert.False(Inked(table.CellRect(2, 1)));       // empty description
+					Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(table.CellRect(1, 2).X + 10, table.CellRect(1, 2).Y + 6).ToArgb());
+				}
+			}
+		}
+
+		[Fact]
+		public void HeaderClickSortsByTheColumnAndAgainTheOtherWayButNotWhereNonclickable() {
+			using (var form = new Form()) {
+				var table = StatusTable(form);
+				int headerY = table.HeaderHeight / 2;
+				Click(table, 10, headerY);
+				Assert.Equal(new[] { "Verfügbar", "Nicht verfügbar", "Unbekannt" }, Column(table, 0));
+				table.HeaderStyle = ColumnHeaderStyle.Clickable;
+				ClickCell(table, 1, 0);                          // the selection follows its row
+				Click(table, 10, headerY);
+				Assert.Equal(new[] { "Nicht verfügbar", "Unbekannt", "Verfügbar" }, Column(table, 0));
+				Assert.Equal("Absage", table.SelectedRows.Single().Cells[1].Text);
+				Click(table, 10, headerY);
+				Assert.Equal(new[] { "Verfügbar", "Unbekannt", "Nicht verfügbar" }, Column(table, 0));
+				Click(table, 460, headerY);                      // the colour column is not sortable
+				Assert.Equal(new[] { "Verfügbar", "Unbekannt", "Nicht verfügbar" }, Column(table, 0));
+			}
+		}
+
+		[Fact]
+		public void SingleClickEditsTheCellThroughItsEditorAndEscapeKeepsTheOldText() {
+			using (var form = new Form()) {
+				var table = StatusTable(form);
+				CellEditEventArgs edited = null;
+				table.AfterEdit += (s, e) => edited = e;
+				ClickCell(table, 1, 1);
+				var box = table.Controls.OfType<TextBox>().Single(t => t.Visible);
+				Assert.Equal("Absage", box.Text);
+				box.Text = "Komme später";
+				table.StopEditing();
+				Assert.Equal("Komme später", table.TableModel.Rows[1].Cells[1].Text);
+				Assert.Equal(1, edited.Row);
+				Assert.False(box.Visible);
+
+				ClickCell(table, 0, 1);
+				box.Text = "verworfen";
+				table.CancelEditing();
+				Assert.Equal("Komme", table.TableModel.Rows[0].Cells[1].Text);
+
+				table.TableModel.Rows[0].Cells[1].Enabled = false;   // as 031 disables the cells of unknown statuses
+				ClickCell(table, 0, 1);
+				Assert.False(table.IsEditing);
+			}
+		}
+
+		[Fact]
+		public void CheckBoxCellTogglesOnAClickOnItsBoxOnly() {
+			using (var form = new Form()) {
+				// the status list of 031's profile dialog: one check-box column
+				var table = new Table { ColumnModel = new ColumnModel(), TableModel = new TableModel(), Size = new Size(300, 100) };
+				table.ColumnModel.Columns.Add(new CheckBoxColumn("Status", 200));
+				table.TableModel.Rows.Add(new Row(new Cell("Komme", false)));
+				table.TableModel.Rows.Add(new Row(new Cell("Absage", true)));
+				form.Controls.Add(table);
+				form.Show();
+				Rectangle r = table.CellRect(0, 0);
+				Click(table, r.X + 8, r.Y + r.Height / 2);
+				Assert.True(table.TableModel.Rows[0].Cells[0].Checked);
+				Click(table, r.X + 100, r.Y + r.Height / 2);      // on the text
+				Assert.True(table.TableModel.Rows[0].Cells[0].Checked);
+				Click(table, r.X + 8, r.Y + r.Height / 2);
+				Assert.False(table.TableModel.Rows[0].Cells[0].Checked);
+				Assert.True(table.TableModel.Rows[1].Cells[0].Checked);
+			}
+		}
+	}
+}

@@ -1,21 +1,26 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using BosMon;
+using XPTable.Editors;
+using XPTable.Events;
+using XPTable.Renderers;
+using XPTable.Sorting;
+
+namespace XPTable.Models;
 
 /// <summary>
 /// Represents a column that contains ImageColorCells.
 /// </summary>
 [DesignTimeVisible(false)]
 [ToolboxItem(false)]
-internal sealed class PercentColumn : CellBase
+public sealed class ProgressBarColumn : Column
 {
     private bool bColorVisible;
 
     /// <summary>
     /// Creates a new PercentColumn with empty header text.
     /// </summary>
-    public PercentColumn()
+    public ProgressBarColumn()
         : base()
     {
         InitColor();
@@ -25,7 +30,7 @@ internal sealed class PercentColumn : CellBase
     /// Creates a new PercentColumn with specified header text.
     /// </summary>
     /// <param name="headerText">The header text</param>
-    public PercentColumn(string headerText)
+    public ProgressBarColumn(string headerText)
         : base(headerText)
     {
         InitColor();
@@ -36,7 +41,7 @@ internal sealed class PercentColumn : CellBase
     /// </summary>
     /// <param name="headerText">The header text</param>
     /// <param name="width">The width</param>
-    public PercentColumn(string headerText, int width)
+    public ProgressBarColumn(string headerText, int width)
         : base(headerText, width)
     {
         InitColor();
@@ -48,7 +53,7 @@ internal sealed class PercentColumn : CellBase
     /// <param name="headerText">The header text</param>
     /// <param name="width">The width</param>
     /// <param name="visible">The visible state</param>
-    public PercentColumn(string headerText, int width, bool visible)
+    public ProgressBarColumn(string headerText, int width, bool visible)
         : base(headerText, width, visible)
     {
         InitColor();
@@ -59,7 +64,7 @@ internal sealed class PercentColumn : CellBase
     /// </summary>
     /// <param name="headerText">The header text</param>
     /// <param name="headerImage">The header image</param>
-    public PercentColumn(string headerText, Image headerImage)
+    public ProgressBarColumn(string headerText, Image headerImage)
         : base(headerText, headerImage)
     {
         InitColor();
@@ -71,7 +76,7 @@ internal sealed class PercentColumn : CellBase
     /// <param name="headerText">The header text</param>
     /// <param name="headerImage">The header image</param>
     /// <param name="width">The width</param>
-    public PercentColumn(string headerText, Image headerImage, int width)
+    public ProgressBarColumn(string headerText, Image headerImage, int width)
         : base(headerText, headerImage, width)
     {
         InitColor();
@@ -84,7 +89,7 @@ internal sealed class PercentColumn : CellBase
     /// <param name="headerImage">The header image</param>
     /// <param name="width">The width</param>
     /// <param name="visible">The visible state</param>
-    public PercentColumn(string headerText, Image headerImage, int width, bool visible)
+    public ProgressBarColumn(string headerText, Image headerImage, int width, bool visible)
         : base(headerText, headerImage, width, visible)
     {
         InitColor();
@@ -93,7 +98,7 @@ internal sealed class PercentColumn : CellBase
     private void InitColor()
     {
         // Every constructor runs this, so the defaults match the DefaultValue attributes below:
-        // ShowPercentAsText true and IsEditable false. If the two disagree, the designer omits
+        // DrawPercentageText true and IsEditable false. If the two disagree, the designer omits
         // values it should write.
         this.bColorVisible = true;
         this.IsEditable = false;
@@ -105,7 +110,7 @@ internal sealed class PercentColumn : CellBase
     /// Gets the name of the editor type
     /// </summary>
     /// <returns>The editor type name</returns>
-    public override string GetEditorTypeName()
+    public override string GetTypeName()
     {
         // A fixed string, so renaming a type does not change it.
         return "WeatherInformation.Gui.ImageColorColumn";
@@ -115,16 +120,16 @@ internal sealed class PercentColumn : CellBase
     /// Creates a default editor.
     /// </summary>
     /// <returns></returns>
-    public override CellEditor CreateEditor()
+    public override ICellRenderer CreateRenderer()
     {
-        return new ImageColorCellEditor();
+        return new ProgressBarCellRenderer();
     }
 
     /// <summary>
     /// Gets the format pattern.
     /// </summary>
     /// <returns></returns>
-    public override string GetFormatPattern()
+    public override string GetFormatString()
     {
         return null;
     }
@@ -133,7 +138,7 @@ internal sealed class PercentColumn : CellBase
     /// Creates a default cell renderer.
     /// </summary>
     /// <returns></returns>
-    public override CellRenderer CreateCellRenderer()
+    public override ICellEditor CreateEditor()
     {
         return null;
     }
@@ -148,7 +153,7 @@ internal sealed class PercentColumn : CellBase
     [Category("Appearance")]
     [DefaultValue(true)]
     [Description("Indicates whether a Cell's percantage value is drawn as a string")]
-    public bool ShowPercentAsText
+    public bool DrawPercentageText
     {
         get
         {
@@ -160,7 +165,7 @@ internal sealed class PercentColumn : CellBase
             if (this.bColorVisible != value)
             {
                 this.bColorVisible = value;
-                this.OnPropertyChanged(new ChangeEventArgs(this, ChangeType.Display, null));
+                this.OnPropertyChanged(new ColumnEventArgs(this, -1, ColumnEventType.RendererChanged, null));
             }
         }
     }
@@ -169,10 +174,10 @@ internal sealed class PercentColumn : CellBase
     /// Gets the type of cell that this column actually represents.
     /// </summary>
     /// <returns></returns>
-    public override Type GetValueType()
+    public override Type GetModelType()
     {
-        // Cells in this column are expected to be ImageColorCell.
-        return typeof(ImageColorCell);
+        // Cells in this column sort by their number (Data).
+        return typeof(NumberComparer);
     }
 
     /// <summary>

@@ -1,23 +1,29 @@
-using BosMon;
 using System.Drawing;
+using System.Windows.Forms;
+using XPTable.Models;
+
+namespace XPTable.Sorting;
 
 /// <summary>
 /// Rows without a colour sort first; coloured rows sort by hue, then saturation, then brightness.
 /// </summary>
-internal sealed class ColorComparer : RollingStockColumnComparer
+public sealed class ColorComparer : ComparerBase
 {
-    protected override int CompareColors(Cell2 vehicle1, Cell2 vehicle2)
+    public ColorComparer(TableModel tableModel, int column, SortOrder sortOrder)
+        : base(tableModel, column, sortOrder) { }
+
+    protected override int CompareItems(Cell vehicle1, Cell vehicle2)
     {
         // Both uncoloured count as equal, so their order comes from the sort only.
-        if (vehicle1.MarkingColor == null && vehicle2.MarkingColor == null)
+        if (vehicle1.Data == null && vehicle2.Data == null)
             return 0;
-        if (vehicle1.MarkingColor == null)
+        if (vehicle1.Data == null)
             return -1;
-        if (vehicle2.MarkingColor == null)
+        if (vehicle2.Data == null)
             return 1;
 
-        Color v1 = (Color)vehicle1.MarkingColor;
-        Color v2 = (Color)vehicle2.MarkingColor;
+        Color v1 = (Color)vehicle1.Data;
+        Color v2 = (Color)vehicle2.Data;
 
         if (v1.GetHue() < v2.GetHue())
             return -1;

@@ -3,11 +3,13 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms.VisualStyles;
 
+namespace XPTable.Renderers;
+
 /// <summary>
 /// Holds one push button's visual state and arrow position. Both coordinates start at -1, which
 /// marks a position that has not been set yet.
 /// </summary>
-internal sealed class PushButtonModel
+public sealed class ButtonRendererData
 {
     private PushButtonState buttonState;
 
@@ -15,7 +17,7 @@ internal sealed class PushButtonModel
 
     private int arrowY = -1;
 
-    public PushButtonModel()
+    public ButtonRendererData()
     {
         buttonState = PushButtonState.Normal;
         arrowX = -1;

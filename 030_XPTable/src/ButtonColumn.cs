@@ -1,19 +1,18 @@
 using System;
 using System.Drawing;
 
-using BosMon;
-using BosMon.Data;
-using BosMon.Data.Processors;
-using BosMon.Data.Telegrams;
-using BosMon.Plugins;
+using XPTable.Editors;
+using XPTable.Events;
+using XPTable.Renderers;
+using XPTable.Sorting;
 
-using XPTable.Models;
+namespace XPTable.Models;
 
 /// <summary>
 /// </summary>
 [System.ComponentModel.DesignTimeVisible(false)]
 [System.ComponentModel.ToolboxItem(false)]
-internal sealed class ButtonColumn : ModuleBase
+public sealed class ButtonColumn : Column
 {
     /// <summary></summary>
     private System.Drawing.ContentAlignment imageAlignment;
@@ -46,8 +45,8 @@ internal sealed class ButtonColumn : ModuleBase
     /// </summary>
     public ButtonColumn(
         string text,
-        int alignment)
-        : base(text, alignment)
+        int width)
+        : base(text, width)
     {
         Initialize();
     }
@@ -56,9 +55,9 @@ internal sealed class ButtonColumn : ModuleBase
     /// </summary>
     public ButtonColumn(
         string text,
-        int alignment,
-        bool flatStyle)
-        : base(text, alignment, flatStyle)
+        int width,
+        bool visible)
+        : base(text, width, visible)
     {
         Initialize();
     }
@@ -78,8 +77,8 @@ internal sealed class ButtonColumn : ModuleBase
     public ButtonColumn(
         string text,
         System.Drawing.Image image,
-        int alignment)
-        : base(text, image, alignment)
+        int width)
+        : base(text, image, width)
     {
         Initialize();
     }
@@ -89,9 +88,9 @@ internal sealed class ButtonColumn : ModuleBase
     public ButtonColumn(
         string text,
         System.Drawing.Image image,
-        int alignment,
-        bool flatStyle)
-        : base(text, image, alignment, flatStyle)
+        int width,
+        bool visible)
+        : base(text, image, width, visible)
     {
         Initialize();
     }
@@ -122,14 +121,14 @@ internal sealed class ButtonColumn : ModuleBase
 
     /// <summary>
     /// </summary>
-    public override CellRenderer2 CreateRenderer()
+    public override ICellRenderer CreateRenderer()
     {
-        return new DefaultCellRenderer();
+        return new ButtonCellRenderer();
     }
 
     /// <summary>
     /// </summary>
-    public override string GetEditorName()
+    public override string GetFormatString()
     {
         // Returning null editor name and editor keeps the column read-only alongside Editable
         // being false.
@@ -138,7 +137,7 @@ internal sealed class ButtonColumn : ModuleBase
 
     /// <summary>
     /// </summary>
-    public override CellEditor CreateEditor()
+    public override ICellEditor CreateEditor()
     {
         return null;
     }
@@ -146,10 +145,10 @@ internal sealed class ButtonColumn : ModuleBase
     /// <summary>
     /// Gets the comparer type of this column.
     /// </summary>
-    public override Type GetCellType()
+    public override Type GetModelType()
     {
         // Cells of this column sort by their text.
-        return typeof(ItemTextComparer);
+        return typeof(TextComparer);
     }
     #endregion
     /// <summary></summary>
@@ -194,7 +193,7 @@ internal sealed class ButtonColumn : ModuleBase
                 imageAlignment = value;
                 // RendererChanged tells the table to repaint the cells with the new image
                 // position.
-                OnPropertyChanged(new ColumnChangedArgs(this, ColumnChangeKind.RendererChanged, null));
+                OnPropertyChanged(new ColumnEventArgs(this, -1, ColumnEventType.RendererChanged, null));
             }
         }
     }

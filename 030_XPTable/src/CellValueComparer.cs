@@ -1,9 +1,17 @@
+using System.Windows.Forms;
+using XPTable.Models;
+
+namespace XPTable.Sorting;
+
 /// <summary>
 /// Compares cells by their data values.
 /// </summary>
-internal sealed class CellValueComparer : ItemComparerBase
+public sealed class NumberComparer : ComparerBase
 {
-	protected override int OnCompare(CellItem c1, CellItem c2)
+	public NumberComparer(TableModel tableModel, int column, SortOrder sortOrder)
+		: base(tableModel, column, sortOrder) { }
+
+	protected override int CompareItems(Cell c1, Cell c2)
 	{
 		object o1 = c1.Data;
 		object o2 = c2.Data;

@@ -1,13 +1,16 @@
 using System.Drawing;
 using System.Windows.Forms;
+using XPTable.Events;
 using XPTable.Models;
+
+namespace XPTable.Renderers;
 
 /// <summary>
 /// Places a hosted control inside each cell. The control is taken from the column's RendererState
 /// and kept sized and positioned to the cell on every arrange pass.
 /// </summary>
-internal sealed class ControlCellRenderer : CellRendererBase {
-    private ControlHost _currentEditor;
+public sealed class ControlCellRenderer : CellRenderer {
+    private ControlFactory _currentEditor;
     private Size _defaultSize = new Size(13, 13);
 
     public ControlCellRenderer() {
@@ -18,7 +21,7 @@ internal sealed class ControlCellRenderer : CellRendererBase {
     /// square of row height. Example: a 13x13 size in a 10-pixel row gives 10x10.
     /// </summary>
     protected Rectangle ComputeCellBounds(RowAlignment vAlignment, ColumnAlignment hAlignment) {
-        var row = GetRowRect();
+        var row = GetContentBounds();
         var result = new Rectangle(row.Location, GetIconSize());
 
         var height = result.Height;
@@ -58,33 +61,33 @@ internal sealed class ControlCellRenderer : CellRendererBase {
     /// Returns null when there is no host, or when the host gives no control for a cell without
     /// one.
     /// </summary>
-    protected ControlElement SyncControl(CellItem cell) {
-        var obj = GetAttachedData(cell);
+    protected ControlHolder SyncControl(Cell cell) {
+        var obj = cell.RendererData;
 
         if (GetHost() != null) {
 
-            if (obj == null || !(obj is ControlElement)) {
-                var Control = GetHost().GetBinaryControl(cell);
+            if (obj == null || !(obj is ControlHolder)) {
+                var Control = GetHost().GetControl(cell);
                 if (Control != null) {
                     // The control must belong to the table view's Controls collection to be shown.
                     // BringToFront keeps it above the table's own painting.
-                    cell.GetColumn().GetTable().GetTableView().Controls.Add(Control);
+                    cell.Row.TableModel.Table.Controls.Add(Control);
 
                     Control.BringToFront();
-                    var temp3 = new ControlElement(Control);
-                    AttachData(cell, temp3);
+                    var temp3 = new ControlHolder(Control);
+                    cell.RendererData = temp3;
                     obj = temp3;
                 }
             }
             else {
-                var temp2 = (ControlElement)obj;
+                var temp2 = (ControlHolder)obj;
                 Control oldControl = temp2.GetControl();
-                var newControl = GetHost().UpdateBinaryControl(cell, temp2.GetControl());
+                var newControl = GetHost().UpdateControl(cell, temp2.GetControl());
                 if (newControl != null) {
                     // The old control is removed before the new one is added, so the table view
                     // never holds both.
-                    cell.GetColumn().GetTable().GetTableView().Controls.Remove(oldControl);
-                    cell.GetColumn().GetTable().GetTableView().Controls.Add(newControl);
+                    cell.Row.TableModel.Table.Controls.Remove(oldControl);
+                    cell.Row.TableModel.Table.Controls.Add(newControl);
 
                     temp2.SetControl(newControl);
 
@@ -92,41 +95,41 @@ internal sealed class ControlCellRenderer : CellRendererBase {
                 }
             }
         }
-        return (ControlElement)obj;
+        return (ControlHolder)obj;
     }
 
     protected Size GetIconSize() {
         return _defaultSize;
     }
 
-    public ControlHost GetHost() {
+    public ControlFactory GetHost() {
         return _currentEditor;
     }
 
-    public void SetHost(ControlHost editor) {
+    public void SetHost(ControlFactory editor) {
         _currentEditor = editor;
     }
 
-    public override void ReadSettings(CellPaintArgs args) {
-        // Columns without a RendererState fall back to 13x13. In that case the previous host is
+    public override void OnPaintCell(PaintCellEventArgs args) {
+        // Columns that are no ControlColumn fall back to 13x13. In that case the previous host is
         // kept, so a host from an earlier column can carry over.
-        if (args.GetTable().ColumnModel.Columns[args.GetColumnIndex()] is RendererState state) {
+        if (args.GetTable().ColumnModel.Columns[args.GetColumn()] is ControlColumn state) {
             _defaultSize = state.ControlSize;
-            _currentEditor = state.GetControlHost();
+            _currentEditor = state.GetControlFactory();
         }
         else {
             _defaultSize = new Size(13, 13);
         }
-        base.ReadSettings(args);
+        base.OnPaintCell(args);
     }
 
-    protected override void ArrangeCell(CellPaintArgs args) {
-        base.ArrangeCell(args);
+    protected override void PaintForeground(PaintCellEventArgs args) {
+        base.PaintForeground(args);
 
         if (args.GetCell() == null)
             return;
 
-        var imageRectangle = ComputeCellBounds(GetRowVerticalAlignment(), GetColumnAlignment());
+        var imageRectangle = ComputeCellBounds(GetRowAlignment(), GetColumnAlignment());
 
         // The bounds are computed before the control is synced, so a newly created control is
         // placed at once.
@@ -140,13 +143,13 @@ internal sealed class ControlCellRenderer : CellRendererBase {
                 SerialEdit.GetControl().BringToFront();
 
                 // Wrapping cells report the control width as their content width.
-                if (args.GetCell().GetWraps()) {
-                    args.GetCell().SetDesiredContentWidth(imageRectangle.Size.Width);
+                if (args.GetCell().WordWrap) {
+                    args.GetCell().ContentWidth = imageRectangle.Size.Width;
                 }
             }
         }
     }
 
-    protected override void OnReset(CellPaintArgs args) {
+    protected override void PaintBackground(PaintCellEventArgs args) {
     }
 }

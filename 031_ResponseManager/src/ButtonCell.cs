@@ -3,22 +3,26 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
+using XPTable.Events;
+using XPTable.Models;
+
+namespace XPTable.Renderers;
 
 
 /// <summary>
 /// Renders a cell as text on the left with a push button of fixed width on its right edge, keeping
 /// hover, pressed and click tracking per cell.
 /// </summary>
-internal sealed class ButtonCell : CellRenderer
+public sealed class ButtonCellRenderer : CellRenderer
 {
 	// Methods
-	public ButtonCell()
+	public ButtonCellRenderer()
 	{
 		this.SetIsFocused(false);
 		// The button is 24 pixels wide unless the cell is narrower.
 		this.SetButtonWidth(0x18);
 		this.SetCaption(StringTable.GetString(1770914850));
-		this.SetTextFormat(new StringFormat(this.GetFormatFlags())
+		this.SetTextFormat(new StringFormat(this.GetFormat().FormatFlags)
 		{
 			Alignment = StringAlignment.Center,
 			LineAlignment = StringAlignment.Center
@@ -65,9 +69,9 @@ internal sealed class ButtonCell : CellRenderer
 		this.m_isFocused = value;
 	}
 
-	protected override void OnPaint(CellPaintEventArgs a)
+	protected override void PaintForeground(PaintCellEventArgs a)
 	{
-		base.OnPaint(a);
+		base.PaintForeground(a);
 
 		if (a.GetCell() == null)
 			return;
@@ -75,7 +79,7 @@ internal sealed class ButtonCell : CellRenderer
 		// Calculates the button rectangle
 		Rectangle r = this.GetButtonBounds();
 
-		Rectangle buttonRect = this.CellRenderArea();
+		Rectangle buttonRect = this.GetContentBounds();
 		// Shrinking by one pixel less than the button width lets the text area overlap the button
 		// by a single pixel.
 		buttonRect.Width -= r.Width - 1;
@@ -83,33 +87,33 @@ internal sealed class ButtonCell : CellRenderer
 		// Draw the text in the left hand cell
 		if (!String.IsNullOrEmpty(a.GetCell().Text))
 		{
-			if (a.IsEnabled())
-				this.DrawString(a.Graphics, a.GetCell().Text, this.m_headerFont, this.CellRenderFormat(), buttonRect, a.GetCell().HeaderForeColor);
+			if (a.GetIsEnabled())
+				this.DrawText(a.Graphics, a.GetCell().Text, this.Font, this.GetForeBrush(), buttonRect, false);
 			else
-				this.DrawString(a.Graphics, a.GetCell().Text, this.m_headerFont, this.HeaderRenderFormat(), buttonRect, a.GetCell().HeaderForeColor);
+				this.DrawText(a.Graphics, a.GetCell().Text, this.Font, this.GetBrush(), buttonRect, false);
 
 			// We calculate the cell sizes so we can expand the display size if required:
-			if (a.GetCell().IsAutoSizeWidth())
+			if (a.GetCell().WidthNotSet)
 			{
-				SizeF textSize = a.Graphics.MeasureString(a.GetCell().Text, this.m_headerFont);
+				SizeF textSize = a.Graphics.MeasureString(a.GetCell().Text, this.Font);
 				// Auto width is the text width rounded up plus the button, e.g. 57.3 wide text
 				// with a 24 wide button gives 82.
-				a.GetCell().SetAutoWidth((int)Math.Ceiling(textSize.Width) + r.Width);
+				a.GetCell().ContentWidth = (int)Math.Ceiling(textSize.Width) + r.Width;
 			}
 		}
-		else if (a.GetCell().IsAutoSizeWidth())
+		else if (a.GetCell().WidthNotSet)
 		{
 			// With no text, the button width is added on top of the width the cell already
 			// reports.
-			a.GetCell().SetAutoWidth(a.GetCell().GetCurrentAutoWidth() + r.Width);
+			a.GetCell().ContentWidth = a.GetCell().ContentWidth + r.Width;
 		}
 
 		// Draws the text on the button
-		SolidBrush textBrush = (a.IsActive()) ? new SolidBrush(a.GetCell().ForeColor) : new SolidBrush(this.m_headerInactiveForeColor);
+		SolidBrush textBrush = (a.GetIsEnabled()) ? new SolidBrush(a.GetCell().ForeColor) : new SolidBrush(SystemColors.GrayText);
 
 		try
 		{
-			a.Graphics.DrawString(this.GetCaption(), this.m_headerFont, textBrush, r, this.GetTextFormat());
+			a.Graphics.DrawString(this.GetCaption(), this.Font, textBrush, r, this.GetTextFormat());
 		}
 		finally
 		{
@@ -118,19 +122,19 @@ internal sealed class ButtonCell : CellRenderer
 		}
 
 		// Focus rectangle...
-		if (a.HasFocus() && a.IsEnabled() && a.GetState().Active)
+		if (a.GetIsFocused() && a.GetIsEnabled() && a.GetTable().ShowSelectionRectangle)
 		{
 			// Draw a focus rect:
-			Rectangle focusRect = this.CellRenderArea();
+			Rectangle focusRect = this.GetContentBounds();
 			// The focus rectangle covers only the text area, not the button.
 			focusRect.Width -= r.Width;
 			ControlPaint.DrawFocusRectangle(a.Graphics, focusRect);
 		}
 	}
 
-	protected override void OnPaintBackground(CellPaintEventArgs a)
+	protected override void PaintBackground(PaintCellEventArgs a)
 	{
-		base.OnPaintBackground(a);
+		base.PaintBackground(a);
 
 		// No item assigned so we just exit:
 		if (a.GetCell() == null)
@@ -143,24 +147,24 @@ internal sealed class ButtonCell : CellRenderer
 		// If we are just looking normal but we are active  
 		if (state == PushButtonState.Normal)
 		{
-			if (a.HasFocus())
+			if (a.GetIsFocused())
 				state = PushButtonState.Default;
 		}
 
 		// Not enabled??
-		if (!a.IsEnabled())
+		if (!a.GetIsEnabled())
 			state = PushButtonState.Disabled;
 
 		// Now we have the state, we can draw the button
-		PaintHelper.DrawButton(a.Graphics, this.GetButtonBounds(), state, this.GetIsFocused());
+		ThemeManager.DrawButton(a.Graphics, this.GetButtonBounds(), state, this.GetIsFocused());
 	}
 
-	public override void OnGotFocus(CellFocusEventArgs args)
+	public override void OnFocus(CellFocusEventArgs args)
 	{
-		base.OnGotFocus(args);
+		base.OnFocus(args);
 		
 		// Forces a repaint:
-		args.GetControl().Invalidate(args.GetBounds());
+		args.Table.Invalidate(args.CellRect);
 	}
 
 	public override void OnLostFocus(CellFocusEventArgs args)
@@ -168,14 +172,14 @@ internal sealed class ButtonCell : CellRenderer
 		base.OnLostFocus(args);
 
 		// Forces a repaint:
-		args.GetControl().Invalidate(args.GetBounds());
+		args.Table.Invalidate(args.CellRect);
 	}
 
 	public override void OnKeyUp(CellKeyEventArgs a)
 	{
 		base.OnKeyUp(a);
 
-		ButtonCellState state = GetButtonState(a.GetTable());
+		ButtonRendererData state = GetButtonState(a.Cell);
 
 		// Keyboard activation resets the button and raises the click without any pressed phase.
 		if (a.KeyData == Keys.Return || a.KeyData == Keys.Space)
@@ -184,17 +188,17 @@ internal sealed class ButtonCell : CellRenderer
 			state.SetState(PushButtonState.Normal);
 
 			// Repaint and tell the grid the button was clicked.
-			a.GetColumn().Invalidate(a.GetBounds());
-			a.GetColumn().RaiseButtonClicked(new CellButtonClickEventArgs(a.GetTable(), a.GetColumnIndex(), a.GetRow()));
+			a.Table.Invalidate(a.CellRect);
+			a.Table.OnCellButtonClicked(new CellButtonEventArgs(a.Cell, a.Column, a.Row));
 		}
 	}
 
-	public override void OnMouseEnter(ActivationEventArgs e)
+	public override void OnMouseEnter(CellMouseEventArgs e)
 	{
 		base.OnMouseEnter(e);
 
 		// Gets our button state, from the data item given to us
-		ButtonCellState state = GetButtonState(e.GetCell());
+		ButtonRendererData state = GetButtonState(e.Cell);
 
 		// Hover is judged against the button rectangle only, so entering the text part keeps the
 		// button Normal.
@@ -206,7 +210,7 @@ internal sealed class ButtonCell : CellRenderer
 				state.SetState(PushButtonState.Hot);
 
 				// Forces the repaint:
-				e.GetControl().Invalidate(e.GetBounds());
+				e.Table.Invalidate(e.CellRect);
 			}
 		}
 		else
@@ -216,32 +220,32 @@ internal sealed class ButtonCell : CellRenderer
 				state.SetState(PushButtonState.Normal);
 
 				// and force our repaint
-				e.GetControl().Invalidate(e.GetBounds());
+				e.Table.Invalidate(e.CellRect);
 			}
 		}
 	}
 
-	public override void OnMouseLeave(ActivationEventArgs e)
+	public override void OnMouseLeave(CellMouseEventArgs e)
 	{
 		base.OnMouseLeave(e);
 
 		// Gets our button state, from the data item given to us
-		ButtonCellState state = GetButtonState(e.GetCell());
+		ButtonRendererData state = GetButtonState(e.Cell);
 
 		if (state.GetState() != PushButtonState.Normal)
 		{
 			state.SetState(PushButtonState.Normal);
 
 			// Force our repaint
-			e.GetControl().Invalidate(e.GetBounds());
+			e.Table.Invalidate(e.CellRect);
 		}
 	}
 
-	public override void OnMouseUp(ActivationEventArgs args)
+	public override void OnMouseUp(CellMouseEventArgs args)
 	{
 		base.OnMouseUp(args);
 
-		ButtonCellState state = GetButtonState(args.GetCell());
+		ButtonRendererData state = GetButtonState(args.Cell);
 
 		if (args.Button == MouseButtons.Left)
 		{
@@ -254,14 +258,14 @@ internal sealed class ButtonCell : CellRenderer
 				state.SetState(PushButtonState.Hot);
 
 				// Forces the repaint:
-				args.GetControl().Invalidate(args.GetBounds());
+				args.Table.Invalidate(args.CellRect);
 
 				// Only counts as a click when the press
 				// started on the button as well:
-				if (rect.Contains(state.GetMouseDownPoint()))
+				if (rect.Contains(state.GetLocation()))
 				{
 					// Tells the grid the button was clicked
-					args.GetControl().RaiseButtonClicked(new CellButtonClickEventArgs(args.GetCell(), args.GetColumnIndex(), args.GetRow()));
+					args.Table.OnCellButtonClicked(new CellButtonEventArgs(args.Cell, args.Column, args.Row));
 				}
 			}
 			else
@@ -271,49 +275,49 @@ internal sealed class ButtonCell : CellRenderer
 					state.SetState(PushButtonState.Normal);
 
 					// Forces the repaint:
-					args.GetControl().Invalidate(args.GetBounds());
+					args.Table.Invalidate(args.CellRect);
 				}
 			}
 		}
 
 		// Reset the mouse click:
-		state.SetMouseDownPoint(Point.Empty);
+		state.SetLocation(Point.Empty);
 	}
 
-	public override void OnMouseDown(ActivationEventArgs e)
+	public override void OnMouseDown(CellMouseEventArgs e)
 	{
 		base.OnMouseDown(e);
 
 		// Gets our button state, from the data item given to us
-		ButtonCellState state = GetButtonState(e.GetCell());
+		ButtonRendererData state = GetButtonState(e.Cell);
 
 		if (e.Button == MouseButtons.Left)
 		{
 			// Store the details of the mouse-button
 			// click:
-			state.SetMouseDownPoint(new Point(e.X, e.Y));
+			state.SetLocation(new Point(e.X, e.Y));
 
 			// And if we are clicking on the button
 			// we draw it as pressed
 			// so we get visual feedback:
-			if (this.GetButtonBounds().Contains(state.GetMouseDownPoint()))
+			if (this.GetButtonBounds().Contains(state.GetLocation()))
 			{
 				// Only a left press on the button itself draws it as Pressed; presses on the text
 				// area are recorded but leave the look unchanged.
 				state.SetState(PushButtonState.Pressed);
 
 				// Forces the repaint
-				e.GetControl().Invalidate(e.GetBounds());
+				e.Table.Invalidate(e.CellRect);
 			}
 		}
 	}
 
-	public override void OnMouseMove(ActivationEventArgs e)
+	public override void OnMouseMove(CellMouseEventArgs e)
 	{
 		base.OnMouseMove(e);
 
 		// Gets our button state, from the data item given to us
-		ButtonCellState state = GetButtonState(e.GetCell());
+		ButtonRendererData state = GetButtonState(e.Cell);
 
 		// Where the button is on the control
 		Rectangle rect = this.GetButtonBounds();
@@ -322,7 +326,7 @@ internal sealed class ButtonCell : CellRenderer
 		if (e.Button == MouseButtons.Left)
 		{
 			// ... on this control
-			if (rect.Contains(state.GetMouseDownPoint()))
+			if (rect.Contains(state.GetLocation()))
 			{
 				// We are still within the rectangle
 				if (rect.Contains(e.X, e.Y))
@@ -333,7 +337,7 @@ internal sealed class ButtonCell : CellRenderer
 						state.SetState(PushButtonState.Pressed);
 
 						// Forces the repaint
-						e.GetControl().Invalidate(e.GetBounds());
+						e.Table.Invalidate(e.CellRect);
 					}
 				}
 				else
@@ -344,7 +348,7 @@ internal sealed class ButtonCell : CellRenderer
 						state.SetState(PushButtonState.Hot);
 
 						// Forces the repaint
-						e.GetControl().Invalidate(e.GetBounds());
+						e.Table.Invalidate(e.CellRect);
 					}
 				}
 			}
@@ -359,7 +363,7 @@ internal sealed class ButtonCell : CellRenderer
 					state.SetState(PushButtonState.Hot);
 
 					// Forces the repaint
-					e.GetControl().Invalidate(e.GetBounds());
+					e.Table.Invalidate(e.CellRect);
 				}
 			}
 			else
@@ -370,7 +374,7 @@ internal sealed class ButtonCell : CellRenderer
 					state.SetState(PushButtonState.Normal);
 
 					// forces the repaint
-					e.GetControl().Invalidate(e.GetBounds());
+					e.Table.Invalidate(e.CellRect);
 				}
 			}
 		}
@@ -378,10 +382,10 @@ internal sealed class ButtonCell : CellRenderer
 
 	private Rectangle GetButtonBounds()
 	{
-		Rectangle elementPos = this.CellRenderArea();
+		Rectangle elementPos = this.GetContentBounds();
 		elementPos.Width = this.GetButtonWidth();
 
-		Rectangle originalElementPos = this.CellRenderArea();
+		Rectangle originalElementPos = this.GetContentBounds();
 
 		elementPos.X = originalElementPos.Right - elementPos.Width;
 
@@ -392,19 +396,19 @@ internal sealed class ButtonCell : CellRenderer
 		return elementPos;
 	}
 
-	private ButtonCellState GetButtonState(GridCell a)
+	private ButtonRendererData GetButtonState(Cell a)
 	{
-		object obj = this.LookupTag(a);
+		object obj = a.RendererData;
 
 		// State lives in the cell's tag and is created on first use; a tag of another type is
 		// replaced, discarding that value.
-		if ((obj == null) || (!(obj is ButtonCellState)))
+		if ((obj == null) || (!(obj is ButtonRendererData)))
 		{
-			obj = new ButtonCellState();
-			this.SetTag(a, obj);
+			obj = new ButtonRendererData();
+			a.RendererData = obj;
 		}
 
-		return (ButtonCellState)obj;
+		return (ButtonRendererData)obj;
 	}
 
 	// Fields

@@ -1,11 +1,16 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using XPTable.Editors;
+using XPTable.Events;
+using XPTable.Renderers;
+
+namespace XPTable.Models;
 
 [ToolboxItem(false), DesignTimeVisible(false)]
-internal sealed class ControlColumn : Column
+public sealed class ControlColumn : Column
 {
-	private ControlResolver resolver;
+	private ControlFactory resolver;
 	private Size controlSize;
 	public ControlColumn()
 	{
@@ -33,15 +38,15 @@ internal sealed class ControlColumn : Column
 	{
 		return StringTable.GetString(1770929237);
 	}
-	public override ITableView CreateRenderer()
+	public override ICellRenderer CreateRenderer()
 	{
-		return new ImageRenderer();
+		return new ControlCellRenderer();
 	}
 	public override string GetFormatString()
 	{
 		return null;
 	}
-	public override ICellRenderer CreateEditor()
+	public override ICellEditor CreateEditor()
 	{
 		return null;
 	}
@@ -63,7 +68,7 @@ internal sealed class ControlColumn : Column
 			if (controlSize != value)
 			{
 				controlSize = value;
-				OnPropertyChanged(new CellEntry(this, ChangeType.RendererPropertyChanged, null));
+				OnPropertyChanged(new ColumnEventArgs(this, -1, ColumnEventType.RendererChanged, null));
 			}
 		}
 	}
@@ -78,11 +83,11 @@ internal sealed class ControlColumn : Column
 	{
 		return null;
 	}
-	public ControlResolver GetRenderer()
+	public ControlFactory GetControlFactory()
 	{
 		return resolver;
 	}
-	public void SetRenderer(ControlResolver value)
+	public void SetControlFactory(ControlFactory value)
 	{
 		resolver = value;
 	}

@@ -1,15 +1,17 @@
 using System.Windows.Forms;
 
-internal abstract class ControlResolver
+namespace XPTable.Models;
+
+public abstract class ControlFactory
 {
-	public abstract Control ResolveControl(GridCell cell);
+	public abstract Control GetControl(Cell cell);
 
 
 	/// <summary>
 	/// By default this resolves nothing, so subclasses must override it to support an existing
 	/// control.
 	/// </summary>
-	public virtual Control ResolveControlFor(GridCell cell, Control control)
+	public virtual Control UpdateControl(Cell cell, Control control)
 	{
 		return null;
 	}

@@ -1,26 +1,26 @@
 using System;
 using System.Drawing;
 
-using BosMon;
+using XPTable.Events;
 using XPTable.Models;
-using BosMon.Log;
-using BosMon.Exceptions;
+
+namespace XPTable.Renderers;
 
 /// <summary>
 /// Paints a cell's value as a progress bar, drawing a greyed copy when the cell is disabled and
 /// optionally overlaying the percentage text.
 /// </summary>
-sealed class ProgressBarRenderer : ProgressBarCellRenderer
+public sealed class ProgressBarCellRenderer : CellRenderer
 {
 	bool showText = true;
 
-	public ProgressBarRenderer()
+	public ProgressBarCellRenderer()
 	{
 	}
 
 	public Rectangle GetInnerBounds()
 	{
-		Rectangle r = GetClientBounds();
+		Rectangle r = GetBounds();
 		r.Inflate(-1, -1);
 		return r;
 	}
@@ -35,7 +35,7 @@ sealed class ProgressBarRenderer : ProgressBarCellRenderer
 		showText = value;
 	}
 
-	public override void LoadState(PaintCellEventArgs e)
+	public override void OnPaintCell(PaintCellEventArgs e)
 	{
 		// Text is drawn only when the column is a ProgressBarColumn that asks for it; any other
 		// column type turns the text off.
@@ -44,7 +44,7 @@ sealed class ProgressBarRenderer : ProgressBarCellRenderer
 		else
 			showText = false;
 
-		base.LoadState(e);
+		base.OnPaintCell(e);
 	}
 
 	protected override void PaintBackground(PaintCellEventArgs e)
@@ -63,12 +63,12 @@ sealed class ProgressBarRenderer : ProgressBarCellRenderer
 
 		r = GetInnerBounds();
 
-		if(e.GetEnabled())
+		if(e.GetIsEnabled())
 		{
-			if(ThemeHelper.IsClassicStyle())
+			if(!ThemeManager.VisualStylesEnabled)
 				r.Inflate(-1, -1);
 
-			ThemeHelper.DrawProgressTrack(e.Graphics, r);
+			ThemeManager.DrawProgressTrack(e.Graphics, r);
 		}
 		else
 		{
@@ -78,7 +78,7 @@ sealed class ProgressBarRenderer : ProgressBarCellRenderer
 			try
 			{
 				using(Graphics g = System.Drawing.Graphics.FromImage(bmp))
-					ThemeHelper.DrawProgressTrack(g, new Rectangle(0, 0, r.Width, r.Height));
+					ThemeManager.DrawProgressTrack(g, new Rectangle(0, 0, r.Width, r.Height));
 
 				System.Windows.Forms.ControlPaint.DrawImageDisabled(e.Graphics, bmp, r.X, r.Y, GetBackBrush().Color);
 			}
@@ -89,9 +89,9 @@ sealed class ProgressBarRenderer : ProgressBarCellRenderer
 		}
 	}
 
-	protected override void PaintProgressText(PaintCellEventArgs e)
+	protected override void PaintForeground(PaintCellEventArgs e)
 	{
-		base.PaintProgressText(e);
+		base.PaintForeground(e);
 
 		if(e.GetCell() == null)
 			return;
@@ -116,7 +116,7 @@ sealed class ProgressBarRenderer : ProgressBarCellRenderer
 		Rectangle r = GetInnerBounds();
 		r.Inflate(-2, -2);
 
-		if(ThemeHelper.IsClassicStyle())
+		if(!ThemeManager.VisualStylesEnabled)
 			r.Inflate(-1, -1);
 
 		// The bar width scales with the percentage, for example 50 on an inner width of 96 gives
@@ -124,15 +124,15 @@ sealed class ProgressBarRenderer : ProgressBarCellRenderer
 		r.Width = (int)((double)value / 100.0F * (double)r.Width);
 
 		// paint the bar
-		if(e.GetEnabled())
-			ThemeHelper.DrawProgressChunks(e.Graphics, r);
+		if(e.GetIsEnabled())
+			ThemeManager.DrawProgressChunks(e.Graphics, r);
 		else
 		{
 			bmp = new Bitmap(r.Width, r.Height);
 			try
 			{
 				using(g = Graphics.FromImage(bmp))
-					ThemeHelper.DrawProgressChunks(g, new Rectangle(0, 0, r.Width, r.Height));
+					ThemeManager.DrawProgressChunks(g, new Rectangle(0, 0, r.Width, r.Height));
 
 				System.Windows.Forms.ControlPaint.DrawImageDisabled(e.Graphics, bmp, r.X, r.Y, GetBackBrush().Color);
 			}
@@ -144,21 +144,21 @@ sealed class ProgressBarRenderer : ProgressBarCellRenderer
 
 		if(GetShowText())
 		{
-			SetAlignment(ColumnAlignment.Center);
-			SetLineAlignment(RowAlignment.Center);
+			SetColumnAlignment(ColumnAlignment.Center);
+			SetRowAlignment(RowAlignment.Center);
 
-			using(Font font = new Font(FontObject.FontFamily, FontObject.SizeInPoints, FontStyle.Bold))
+			using(Font font = new Font(Font.FontFamily, Font.SizeInPoints, FontStyle.Bold))
 			{
 				string s = string.Format(StringTable.Get(1770914845), value);
 
 				e.Graphics.DrawString(
 					s,
 					font,
-					e.GetEnabled() ? SystemBrushes.ControlText : Brushes.White,
+					e.GetIsEnabled() ? SystemBrushes.ControlText : Brushes.White,
 					GetInnerBounds(),
-					GetStringFormat());
+					GetFormat());
 
-				if(!ThemeHelper.IsClassicStyle())
+				if(!!ThemeManager.VisualStylesEnabled)
 				{
 					// The current clip is saved so it can be restored once the text over the bar
 					// has been drawn.
@@ -176,13 +176,13 @@ sealed class ProgressBarRenderer : ProgressBarCellRenderer
 						font,
 						e.GetTable().Enabled ? SystemBrushes.HighlightText : Brushes.White,
 						GetInnerBounds(),
-						GetStringFormat());
+						GetFormat());
 					e.Graphics.SetClip(oldClip, System.Drawing.Drawing2D.CombineMode.Replace);
 				}
 			}
 		}
 
-		if(e.GetFocused() && e.GetEnabled() && e.GetTable().FullRowSelect)
+		if(e.GetIsFocused() && e.GetIsEnabled() && e.GetTable().FullRowSelect)
 			System.Windows.Forms.ControlPaint.DrawFocusRectangle(e.Graphics, GetInnerBounds());
 	}
 }

@@ -18,6 +18,13 @@ namespace XPTable.Events
 		public Row[] NewSelectedRows { get; }
 	}
 
+	/// <summary>A click on the button of a button cell.</summary>
+	public class CellButtonEventArgs : CellEventArgsBase
+	{
+		public CellButtonEventArgs(Cell cell, int column, int row) : base(cell, column, row) { }
+	}
+
+	public delegate void CellButtonEventHandler(object sender, CellButtonEventArgs e);
 	public delegate void SelectionEventHandler(object sender, SelectionEventArgs e);
 	public delegate void CellEditEventHandler(object sender, CellEditEventArgs e);
 	public delegate void CellMouseEventHandler(object sender, CellMouseEventArgs e);

@@ -37,6 +37,8 @@ namespace XPTable.Models
 		public bool Editable { get; set; } = true;
 		public object Tag { get; set; }
 		public string ToolTipText { get; set; }
+		/// <summary>What the renderer keeps for the cell (a button's state).</summary>
+		public object RendererData { get; set; }
 		public CellStyle Style { get; set; }
 		public Font Font { get => font ?? Style?.Font ?? Row?.Font ?? Row?.TableModel?.Table?.Font ?? System.Windows.Forms.Control.DefaultFont; set => font = value; }
 		public Color BackColor { get => Style != null && Style.IsBackColorModified() ? Style.BackColor : backColor; set { backColor = value; Changed(); } }

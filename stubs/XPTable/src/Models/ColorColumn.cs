@@ -25,18 +25,3 @@ namespace XPTable.Models
 		public override Type GetModelType() => typeof(ColorComparer);
 	}
 }
-
-namespace XPTable.Sorting
-{
-	/// <summary>Sorts cells by the ARGB value of their colour; cells without one first.</summary>
-	public sealed class ColorComparer : ComparerBase
-	{
-		public ColorComparer(Models.TableModel tableModel, int column, System.Windows.Forms.SortOrder sortOrder) : base(tableModel, column, sortOrder) { }
-
-		protected override int CompareItems(Models.Cell left, Models.Cell right)
-		{
-			int? a = (left.Data as System.Drawing.Color?)?.ToArgb(), b = (right.Data as System.Drawing.Color?)?.ToArgb();
-			return Nullable.Compare(a, b);
-		}
-	}
-}

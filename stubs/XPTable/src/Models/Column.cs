@@ -62,12 +62,14 @@ namespace XPTable.Models
 		public string ToolTipText { get; set; }
 		public int Width { get => width; set { if (value >= 0 && width != value) { int old = width; width = value; Changed(ColumnEventType.WidthChanged, old); } } }
 		public bool Visible { get => visible; set { if (visible != value) { visible = value; Changed(ColumnEventType.VisibleChanged, !value); } } }
-		public bool Editable { get => editable; set => editable = value; }
+		public virtual bool Editable { get => editable; set => editable = value; }
+		/// <summary>Whether a click on the column's cells selects them.</summary>
+		public virtual bool Selectable { get; set; } = true;
 		public bool Enabled { get => enabled; set { if (enabled != value) { enabled = value; Changed(ColumnEventType.EnabledChanged, !value); } } }
 		public bool Sortable { get => sortable; set => sortable = value; }
 		/// <summary>Whether the header's text is cut with an ellipsis where it does not fit.</summary>
 		public bool IsTextTrimmed { get; set; } = true;
-		public ColumnAlignment Alignment { get => alignment; set { if (alignment != value) { alignment = value; Changed(ColumnEventType.AlignmentChanged, null); } } }
+		public virtual ColumnAlignment Alignment { get => alignment; set { if (alignment != value) { alignment = value; Changed(ColumnEventType.AlignmentChanged, null); } } }
 		/// <summary>The format string of the cells' text.</summary>
 		public string Format { get; set; } = string.Empty;
 		public SortOrder SortOrder { get => sortOrder; set => sortOrder = value; }

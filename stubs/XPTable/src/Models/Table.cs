@@ -111,6 +111,7 @@ namespace XPTable.Models
 		/// <summary>A double click on a row's cell.</summary>
 		public event CellMouseEventHandler RowActivated;
 		public event CellMouseEventHandler CellClick;
+		public event CellButtonEventHandler CellButtonClicked;
 		public event EventHandler<ColumnEventArgs> HeaderClick;
 		#endregion
 
@@ -297,7 +298,7 @@ namespace XPTable.Models
 				return;
 			if (IsEditing && pos != editingCell)
 				StopEditing();
-			if (e.Button == MouseButtons.Left || e.Button == MouseButtons.Right)
+			if ((e.Button == MouseButtons.Left || e.Button == MouseButtons.Right) && columnModel.Columns[pos.Column].Selectable)
 			{
 				if (MultiSelect && (ModifierKeys & Keys.Control) == Keys.Control)
 				{
@@ -458,6 +459,9 @@ namespace XPTable.Models
 				e.Cancel = true;
 			CellToolTipPopup?.Invoke(this, e);
 		}
+
+		/// <summary>Called by the button renderer when a cell's button is clicked.</summary>
+		public void OnCellButtonClicked(CellButtonEventArgs e) => CellButtonClicked?.Invoke(this, e);
 
 		internal void OnSelectionChanged(SelectionEventArgs e)
 		{

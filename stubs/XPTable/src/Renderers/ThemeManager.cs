@@ -2,6 +2,7 @@
 // callers. It draws through ControlPaint; visual styles count as off (Mono draws no themed controls).
 using System.Drawing;
 using System.Windows.Forms;
+using System.Windows.Forms.VisualStyles;
 
 namespace XPTable.Renderers
 {
@@ -14,9 +15,25 @@ namespace XPTable.Renderers
 			ControlPaint.DrawCheckBox(g, bounds, (isChecked ? ButtonState.Checked : ButtonState.Normal) | (enabled ? 0 : ButtonState.Inactive) | ButtonState.Flat);
 		}
 
-		public static void DrawButton(Graphics g, Rectangle bounds, ButtonState state)
+		public static void DrawProgressTrack(Graphics g, Rectangle bounds)
 		{
-			ControlPaint.DrawButton(g, bounds, state);
+			if (System.Windows.Forms.ProgressBarRenderer.IsSupported)
+				System.Windows.Forms.ProgressBarRenderer.DrawHorizontalBar(g, bounds);
+			else
+				ControlPaint.DrawBorder3D(g, bounds, Border3DStyle.SunkenOuter);
+		}
+
+		public static void DrawProgressChunks(Graphics g, Rectangle bounds)
+		{
+			if (System.Windows.Forms.ProgressBarRenderer.IsSupported)
+				System.Windows.Forms.ProgressBarRenderer.DrawHorizontalChunks(g, bounds);
+			else
+				g.FillRectangle(SystemBrushes.Highlight, bounds);
+		}
+
+		public static void DrawButton(Graphics g, Rectangle bounds, PushButtonState state, bool focused)
+		{
+			ButtonRenderer.DrawButton(g, bounds, focused, state);
 		}
 	}
 }

@@ -2,10 +2,12 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms.VisualStyles;
 
+namespace XPTable.Renderers;
+
 /// <summary>
 /// Uchovává stav zaškrtávacího pole.
 /// </summary>
-internal sealed class CheckStateHolder {
+public sealed class CheckBoxRendererData {
   /// <summary>
   /// Only SetCheckState rejects values outside CheckBoxState. The constructor stores whatever it is
   /// given.
@@ -16,7 +18,7 @@ internal sealed class CheckStateHolder {
   /// Vytvoří instanci.
   /// </summary>
   /// <param name="checkBoxState">Check box state <see cref="CheckBoxState"/></param>
-  public CheckStateHolder(CheckBoxState checkBoxState) {
+  public CheckBoxRendererData(CheckBoxState checkBoxState) {
     this.checkBoxState=checkBoxState;
   }
 

@@ -1,35 +1,37 @@
+namespace XPTable.Events;
+
 /// <summary>
-/// Copies the cell, table, position and bounds from an existing mouse event and adds a flag that
-/// starts as false.
+/// Copies the cell, table, position and bounds from an existing mouse event and adds a handled flag
+/// that starts as false.
 /// </summary>
-internal sealed class MouseSelectionArgs : CellMouseEventArgs
+public sealed class CellClickEventArgs : CellMouseEventArgs
 {
     #region Public Constructors
 
-    public MouseSelectionArgs(CellMouseEventArgs item) : base(item.GetCell(), item.GetTable(), item.GetCellPosition(), item.GetCellBounds(),
+    public CellClickEventArgs(CellMouseEventArgs item) : base(item.Cell, item.Table, item.CellPos, item.CellRect,
         item)
     {
-        SetFlagged(false);
+        SetHandled(false);
     }
 
     #endregion
 
     #region Private Member Variables
 
-    private bool _flagged;
+    private bool _handled;
 
     #endregion
 
     #region Public Member Functions
 
-    public bool GetFlagged()
+    public bool GetHandled()
     {
-        return _flagged;
+        return _handled;
     }
 
-    public void SetFlagged(bool status)
+    public void SetHandled(bool status)
     {
-        _flagged = status;
+        _handled = status;
     }
 
     #endregion

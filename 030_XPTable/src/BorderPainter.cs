@@ -1,19 +1,21 @@
 using System.Drawing;
-using BosMon.Data.Telegrams;
+using XPTable.Models;
 
-internal sealed class BorderPainter : IRowPainter
+namespace XPTable.Renderers;
+
+public sealed class DragDropRenderer : IDragDropRenderer
 {
 	private Color borderColor;
 
 	/// <summary>
 	/// Without an argument the border is red.
 	/// </summary>
-	public BorderPainter()
+	public DragDropRenderer()
 	{
 		borderColor = Color.Red;
 	}
 
-	public BorderPainter(Color color)
+	public DragDropRenderer(Color color)
 	{
 		borderColor = color;
 	}
@@ -21,18 +23,14 @@ internal sealed class BorderPainter : IRowPainter
 	/// <summary>
 	/// Draws a one-pixel outline around the given bounds in the current border colour.
 	/// </summary>
-	public void __nedd6408aeecd5ccb85dc9d8a(Graphics graphics, ChannelItem row, Rectangle bounds)
+	public void PaintDragDrop(Graphics graphics, Row row, Rectangle bounds)
 	{
 		graphics.DrawRectangle(new Pen(borderColor), bounds);
 	}
 
-	public Color GetBorderColor()
+	public Color ForeColor
 	{
-		return borderColor;
-	}
-
-	public void SetBorderColor(Color color)
-	{
-		borderColor = color;
+		get { return borderColor; }
+		set { borderColor = value; }
 	}
 }

@@ -8,7 +8,7 @@ namespace XPTable.Events;
 /// <summary>
 /// Provides information about a mouse event on a cell.
 /// </summary>
-public sealed class CellMouseEventArgs : System.Windows.Forms.MouseEventArgs
+public class CellMouseEventArgs : System.Windows.Forms.MouseEventArgs
 {
 	private Cell cell;
 	private Table table;

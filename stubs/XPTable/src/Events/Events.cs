@@ -27,6 +27,7 @@ namespace XPTable.Events
 	public delegate void CellButtonEventHandler(object sender, CellButtonEventArgs e);
 	public delegate void SelectionEventHandler(object sender, SelectionEventArgs e);
 	public delegate void CellEditEventHandler(object sender, CellEditEventArgs e);
+	public delegate void CellClickEventHandler(object sender, CellClickEventArgs e);
 	public delegate void CellMouseEventHandler(object sender, CellMouseEventArgs e);
 	public delegate void CellKeyEventHandler(object sender, CellKeyEventArgs e);
 	public delegate void CellFocusEventHandler(object sender, CellFocusEventArgs e);

@@ -88,6 +88,8 @@ namespace XPTable.Models
 		public Color SortedColumnBackColor { get; set; } = Color.Transparent;
 		/// <summary>The menu a right click on the header opens (the columns to show).</summary>
 		public HeaderContextMenu HeaderContextMenu { get; set; } = new HeaderContextMenu();
+		/// <summary>Draws where dragged rows would drop (the table has no row drag-and-drop of its own; see README).</summary>
+		public IDragDropRenderer DragDropRenderer { get; set; } = new DragDropRenderer();
 		public bool VScroll => vScroll.Visible;
 		public int HeaderHeight => HeaderStyle == ColumnHeaderStyle.None || columnModel == null ? 0 : columnModel.HeaderHeight;
 		public int RowHeight => tableModel?.RowHeight ?? 15;
@@ -110,7 +112,8 @@ namespace XPTable.Models
 		public event CellEditEventHandler EditingCancelled;
 		/// <summary>A double click on a row's cell.</summary>
 		public event CellMouseEventHandler RowActivated;
-		public event CellMouseEventHandler CellClick;
+		/// <summary>A click on a cell; a handler that sets it handled keeps the click from the cell's renderer (no check, button or edit).</summary>
+		public event CellClickEventHandler CellClick;
 		public event CellButtonEventHandler CellButtonClicked;
 		public event EventHandler<ColumnEventArgs> HeaderClick;
 		#endregion
@@ -355,8 +358,10 @@ namespace XPTable.Models
 			CellPos pos = CellPosAt(e.X, e.Y);
 			if (pos.IsEmpty)
 				return;
-			CellMouseEventArgs args = RaiseCellMouse(pos, e, (r, a) => r.OnClick(a));
-			CellClick?.Invoke(this, args);
+			CellClickEventArgs click = new CellClickEventArgs(new CellMouseEventArgs(CellAt(pos), this, pos, CellRect(pos), e));
+			CellClick?.Invoke(this, click);
+			if (!click.GetHandled())
+				RaiseCellMouse(pos, e, (r, a) => r.OnClick(a));
 		}
 
 		protected override void OnMouseDoubleClick(MouseEventArgs e)

@@ -1,8 +1,9 @@
 // XPTable stand-in (see README, "XPTable"): no copy holds the check-box renderer or its comparer; written from
-// CheckBoxColumn, their caller: draws the cell's check box (and its text), and a click or the space key on an
-// enabled, editable cell toggles Checked.
+// CheckBoxColumn, their caller: draws the cell's check box (and its text; pressed while the mouse is down on it),
+// and a click or the space key on an enabled, editable cell toggles Checked.
 using System.Drawing;
 using System.Windows.Forms;
+using System.Windows.Forms.VisualStyles;
 using XPTable.Events;
 using XPTable.Models;
 
@@ -24,11 +25,38 @@ namespace XPTable.Renderers
 				return;
 			Column column = e.GetTable().ColumnModel.Columns[e.GetColumn()];
 			Rectangle check = CheckRect(e.GetCellBounds(), column);
-			ThemeManager.DrawCheck(e.Graphics, check, cell.Checked, e.GetIsEnabled());
+			ThemeManager.DrawCheck(e.Graphics, check, cell.Checked, e.GetIsEnabled(), Data(cell).GetCheckState() == CheckBoxState.UncheckedPressed);
 			if (!string.IsNullOrEmpty(cell.Text) && (!(column is CheckBoxColumn c) || c.DrawText))
 			{
 				Rectangle text = Rectangle.FromLTRB(check.Right + 3, e.GetCellBounds().Top, e.GetCellBounds().Right, e.GetCellBounds().Bottom);
 				DrawText(e.Graphics, cell.Text, Font, e.GetIsEnabled() ? GetForeBrush() : GetBrush(), text, false);
+			}
+		}
+
+		private static CheckBoxRendererData Data(Cell cell)
+		{
+			if (!(cell.RendererData is CheckBoxRendererData data))
+				cell.RendererData = data = new CheckBoxRendererData(CheckBoxState.UncheckedNormal);
+			return data;
+		}
+
+		public override void OnMouseDown(CellMouseEventArgs e)
+		{
+			base.OnMouseDown(e);
+			if (e.Cell != null && e.Button == MouseButtons.Left && CheckRect(e.CellRect, e.Table.ColumnModel.Columns[e.Column]).Contains(e.X, e.Y))
+			{
+				Data(e.Cell).SetCheckState(CheckBoxState.UncheckedPressed);
+				e.Table.Invalidate(e.CellRect);
+			}
+		}
+
+		public override void OnMouseUp(CellMouseEventArgs e)
+		{
+			base.OnMouseUp(e);
+			if (e.Cell != null)
+			{
+				Data(e.Cell).SetCheckState(CheckBoxState.UncheckedNormal);
+				e.Table.Invalidate(e.CellRect);
 			}
 		}
 

@@ -23,6 +23,12 @@ namespace XPTable.Renderers
 		void OnDoubleClick(CellMouseEventArgs e);
 		void OnPaintCell(PaintCellEventArgs e);
 	}
+
+	/// <summary>Draws the place where dragged rows would drop.</summary>
+	public interface IDragDropRenderer
+	{
+		void PaintDragDrop(Graphics graphics, Row row, Rectangle bounds);
+	}
 }
 
 namespace XPTable.Editors

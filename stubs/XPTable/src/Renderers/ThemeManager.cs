@@ -10,9 +10,10 @@ namespace XPTable.Renderers
 	{
 		public static bool VisualStylesEnabled => Application.RenderWithVisualStyles;
 
-		public static void DrawCheck(Graphics g, Rectangle bounds, bool isChecked, bool enabled)
+		public static void DrawCheck(Graphics g, Rectangle bounds, bool isChecked, bool enabled, bool pressed)
 		{
-			ControlPaint.DrawCheckBox(g, bounds, (isChecked ? ButtonState.Checked : ButtonState.Normal) | (enabled ? 0 : ButtonState.Inactive) | ButtonState.Flat);
+			ControlPaint.DrawCheckBox(g, bounds, (isChecked ? ButtonState.Checked : ButtonState.Normal) | (enabled ? 0 : ButtonState.Inactive)
+				| (pressed ? ButtonState.Pushed : ButtonState.Flat));
 		}
 
 		public static void DrawProgressTrack(Graphics g, Rectangle bounds)

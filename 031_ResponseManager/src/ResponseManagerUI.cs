@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 
+#if !XPTABLE // not in the table library (stubs/XPTable): a design-time editor and the group renderer (README, "XPTable")
+
 /// <summary>
 /// Collection editor that keeps the edited item collection in sync with the items created and destroyed in it.
 /// </summary>
@@ -434,16 +436,19 @@ internal sealed class TreeCellRenderer : AbstractCellRenderer
 		}
 	}
 }
+#endif
 
+#if XPTABLE // the table library's class (stubs/XPTable)
+namespace XPTable.Events {
 /// <summary>
-/// Provides data about a changed value of a tree node cell.
+/// Provides data about a changed value of a cell.
 /// </summary>
-internal sealed class NodeChangeEventArgs : CellEventArgs2
+public sealed class CellEventArgs : CellEventArgsBase
 {
-	private ValueDescriptor mSource;
+	private CellEventType mSource;
 	private object mValue;
 
-	public NodeChangeEventArgs(GridCell cell, int column, int row, ValueDescriptor source, object value) : base(cell, column, row)
+	public CellEventArgs(XPTable.Models.Cell cell, int column, int row, CellEventType source, object value) : base(cell, column, row)
 	{
 		mSource = source;
 		mValue = value;
@@ -452,7 +457,7 @@ internal sealed class NodeChangeEventArgs : CellEventArgs2
 	/// <summary>
 	/// Gets the descriptor of the changed value.
 	/// </summary>
-	public ValueDescriptor GetSource()
+	public CellEventType GetSource()
 	{
 		return mSource;
 	}
@@ -465,7 +470,10 @@ internal sealed class NodeChangeEventArgs : CellEventArgs2
 		return mValue;
 	}
 }
+}
+#endif
 
+#if !XPTABLE // the plug-in's own class
 /// <summary>
 /// Represents the Action providers serializable settings
 /// </summary>
@@ -690,3 +698,4 @@ internal sealed class ActionSettings : BosMon.Prefs.BosMonConfiguration, Telegra
 		return this.MemberwiseClone();
 	}
 }
+#endif

@@ -24,6 +24,10 @@ namespace XPTable.Events
 		public CellButtonEventArgs(Cell cell, int column, int row) : base(cell, column, row) { }
 	}
 
+	/// <summary>What changed in a cell.</summary>
+	public enum CellEventType { Unknown = 0, TextChanged, DataChanged, CheckStateChanged, StyleChanged }
+
+	public delegate void CellEventHandler(object sender, CellEventArgs e);
 	public delegate void CellButtonEventHandler(object sender, CellButtonEventArgs e);
 	public delegate void SelectionEventHandler(object sender, SelectionEventArgs e);
 	public delegate void CellEditEventHandler(object sender, CellEditEventArgs e);

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using XPTable.Events;
 
 namespace XPTable.Models
 {
@@ -30,9 +31,9 @@ namespace XPTable.Models
 			this.check = check;
 		}
 
-		public string Text { get => text; set { if (text != value) { text = value; Changed(); } } }
-		public object Data { get => data; set { if (!Equals(data, value)) { data = value; Changed(); } } }
-		public bool Checked { get => check; set { if (check != value) { check = value; Changed(); } } }
+		public string Text { get => text; set { if (text != value) { string old = text; text = value; Changed(CellEventType.TextChanged, old); } } }
+		public object Data { get => data; set { if (!Equals(data, value)) { object old = data; data = value; Changed(CellEventType.DataChanged, old); } } }
+		public bool Checked { get => check; set { if (check != value) { check = value; Changed(CellEventType.CheckStateChanged, !value); } } }
 		public bool Enabled { get; set; } = true;
 		public bool Editable { get; set; } = true;
 		public object Tag { get; set; }
@@ -41,11 +42,11 @@ namespace XPTable.Models
 		public object RendererData { get; set; }
 		public CellStyle Style { get; set; }
 		public Font Font { get => font ?? Style?.Font ?? Row?.Font ?? Row?.TableModel?.Table?.Font ?? System.Windows.Forms.Control.DefaultFont; set => font = value; }
-		public Color BackColor { get => Style != null && Style.IsBackColorModified() ? Style.BackColor : backColor; set { backColor = value; Changed(); } }
+		public Color BackColor { get => Style != null && Style.IsBackColorModified() ? Style.BackColor : backColor; set { backColor = value; Changed(CellEventType.StyleChanged, null); } }
 		public Color ForeColor
 		{
 			get => Style != null && Style.IsForeColorModified() ? Style.ForeColor : !foreColor.IsEmpty ? foreColor : Row?.ForeColor ?? Color.Black;
-			set { foreColor = value; Changed(); }
+			set { foreColor = value; Changed(CellEventType.StyleChanged, null); }
 		}
 		public CellPadding Padding { get => Style?.Padding ?? CellPadding.Empty; }
 		public bool WordWrap => Style != null && Style.WordWrap;
@@ -57,10 +58,10 @@ namespace XPTable.Models
 		public Row Row { get; internal set; }
 		public int Index { get; internal set; } = -1;
 
-		private void Changed()
+		private void Changed(CellEventType kind, object oldValue)
 		{
 			WidthNotSet = true;
-			Row?.OnCellsChanged();
+			Row?.OnCellPropertyChanged(this, kind, oldValue);
 		}
 	}
 

@@ -63,6 +63,11 @@ namespace XPTable.Models
 			TableModel?.OnRowChanged(this);
 		}
 
+		internal void OnCellPropertyChanged(Cell cell, CellEventType kind, object oldValue)
+		{
+			TableModel?.Table?.OnCellPropertyChanged(new CellEventArgs(cell, cell.Index, Index, kind, oldValue));
+		}
+
 		internal void OnCellsChanged()
 		{
 			TableModel?.OnRowChanged(this);

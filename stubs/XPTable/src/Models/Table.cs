@@ -115,6 +115,8 @@ namespace XPTable.Models
 		/// <summary>A click on a cell; a handler that sets it handled keeps the click from the cell's renderer (no check, button or edit).</summary>
 		public event CellClickEventHandler CellClick;
 		public event CellButtonEventHandler CellButtonClicked;
+		/// <summary>A cell's text, value, check state or look changed.</summary>
+		public event CellEventHandler CellPropertyChanged;
 		public event EventHandler<ColumnEventArgs> HeaderClick;
 		#endregion
 
@@ -467,6 +469,12 @@ namespace XPTable.Models
 
 		/// <summary>Called by the button renderer when a cell's button is clicked.</summary>
 		public void OnCellButtonClicked(CellButtonEventArgs e) => CellButtonClicked?.Invoke(this, e);
+
+		internal void OnCellPropertyChanged(CellEventArgs e)
+		{
+			Invalidate();
+			CellPropertyChanged?.Invoke(this, e);
+		}
 
 		internal void OnSelectionChanged(SelectionEventArgs e)
 		{

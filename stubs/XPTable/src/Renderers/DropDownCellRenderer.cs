@@ -1,5 +1,5 @@
 // XPTable stand-in (see README, "XPTable"): no copy holds the drop-down renderer; written from the colour renderer,
-// its caller: the bounds of the cell's drop-down button, drawn where the column shows it.
+// its caller: the bounds of the cell's drop-down button, drawn on the focused cell where the column shows it.
 using System.Drawing;
 using System.Windows.Forms;
 using XPTable.Events;
@@ -23,8 +23,11 @@ namespace XPTable.Renderers
 
 		public override void OnPaintCell(PaintCellEventArgs e)
 		{
-			showButton = e.GetTable()?.ColumnModel.Columns[e.GetColumn()] is ColorColumn c && c.ShowDropDownButton && e.GetIsEditable();
+			// the button shows on the focused cell where it can be edited
+			showButton = e.GetTable()?.ColumnModel.Columns[e.GetColumn()] is ColorColumn c && c.ShowDropDownButton && e.GetIsEditable() && e.GetIsFocused();
+			Region clip = e.Graphics.Clip;
 			base.OnPaintCell(e);
+			e.Graphics.Clip = clip;
 			if (showButton)
 				ControlPaint.DrawComboButton(e.Graphics, GetDropDownButtonBounds(), e.GetIsEnabled() ? ButtonState.Normal : ButtonState.Inactive);
 		}

@@ -10,9 +10,6 @@ namespace XPTable.Models;
 [ToolboxItem(false)]
 public sealed class TextColumn : Column
 {
-	public TextColumn() { }
-	public TextColumn(string text, int width) : base(text, width) { }
-
 	/// <summary>
 	/// Renderer and editor names come from the same table entry.
 	/// </summary>

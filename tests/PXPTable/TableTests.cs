@@ -124,6 +124,9 @@ namespace Tests.PXPTable {
 				Click(table, r.X + 8, r.Y + r.Height / 2);
 				Assert.False(table.TableModel.Rows[0].Cells[0].Checked);
 				Assert.True(table.TableModel.Rows[1].Cells[0].Checked);
+				table.CellClick += (s, e) => e.SetHandled(true);   // as 013's warnings list swallows its clicks
+				Click(table, r.X + 8, r.Y + r.Height / 2);
+				Assert.False(table.TableModel.Rows[0].Cells[0].Checked);
 			}
 		}
 	}

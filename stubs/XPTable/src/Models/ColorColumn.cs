@@ -9,9 +9,6 @@ namespace XPTable.Models
 {
 	public sealed class ColorColumn : Column
 	{
-		public ColorColumn() { }
-		public ColorColumn(string text, int width) : base(text, width) { }
-
 		/// <summary>Whether the cells show a swatch of their colour.</summary>
 		public bool ColorVisible { get; set; } = true;
 		/// <summary>Whether the cells show their colour's name or RGB values.</summary>

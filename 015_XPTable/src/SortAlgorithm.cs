@@ -1,7 +1,9 @@
+namespace XPTable.Sorting;
+
 /// <summary>
 /// Specifies the algorithm used to sort table rows.
 /// </summary>
-internal enum SortAlgorithm
+public enum SortType
 {
     AutoSort = 0,
     HeapSort = 1,

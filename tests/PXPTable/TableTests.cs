@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using XPTable.Editors;
 using XPTable.Events;
 using XPTable.Models;
+using XPTable.Sorting;
 using Xunit;
 
 namespace Tests.PXPTable {
@@ -103,6 +104,30 @@ namespace Tests.PXPTable {
 				table.TableModel.Rows[0].Cells[1].Enabled = false;   // as 031 disables the cells of unknown statuses
 				ClickCell(table, 0, 1);
 				Assert.False(table.IsEditing);
+			}
+		}
+
+		[Fact]
+		public void EverySortTypeOrdersTheRowsByTheColumnsComparer() {
+			using (var form = new Form()) {
+				var table = StatusTable(form);
+				var colours = new[] { Color.Blue, Color.Red, Color.Yellow, Color.Green, Color.Orange, Color.Violet, Color.Cyan };
+				table.TableModel.Rows.Clear();
+				foreach (Color c in colours)
+					table.TableModel.Rows.Add(new Row(new Cell(c.Name), new Cell(""), new Cell(c)));
+				string[] byHue = colours.OrderBy(c => c.GetHue()).Select(c => c.Name).ToArray();
+				foreach (SortType type in new[] { SortType.InsertionSort, SortType.MergeSort, SortType.HeapSort, SortType.ShellSort }) {
+					table.SortType = type;
+					table.Sort(2, SortOrder.Ascending);
+					Assert.Equal(byHue, Column(table, 0));
+					table.Sort(2, SortOrder.Descending);
+					Assert.Equal(byHue.Reverse(), Column(table, 0));
+				}
+				table.TableModel.Rows.Clear();
+				table.TableModel.Rows.Add(new Row(new Cell("x"), new Cell(""), new Cell(Color.Red)));
+				table.SortType = SortType.HeapSort;
+				table.Sort(2, SortOrder.Ascending);                 // one row: nothing to sort
+				Assert.Equal(new[] { "x" }, Column(table, 0));
 			}
 		}
 

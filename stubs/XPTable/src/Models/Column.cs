@@ -59,7 +59,6 @@ namespace XPTable.Models
 
 		public string Text { get => text; set { if (text != value) { string old = text; text = value; Changed(ColumnEventType.TextChanged, old); } } }
 		public Image Image { get; set; }
-		public string ToolTipText { get; set; }
 		public int Width { get => width; set { if (value >= 0 && width != value) { int old = width; width = value; Changed(ColumnEventType.WidthChanged, old); } } }
 		public bool Visible { get => visible; set { if (visible != value) { visible = value; Changed(ColumnEventType.VisibleChanged, !value); } } }
 		public virtual bool Editable { get => editable; set => editable = value; }

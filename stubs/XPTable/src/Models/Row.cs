@@ -46,9 +46,7 @@ namespace XPTable.Models
 		public bool Enabled { get; set; } = true;
 		public bool Editable { get; set; } = true;
 		public Font Font { get; set; }
-		public Color BackColor { get; set; } = Color.Transparent;
 		public Color ForeColor { get; set; } = Color.Black;
-		public bool AnyCellsSelected => TableModel != null && TableModel.Selections.IsRowSelected(Index);
 
 		public event RowEventHandler PropertyChanged;
 

@@ -95,7 +95,6 @@ namespace XPTable.Models
 		public int RowHeight => tableModel?.RowHeight ?? 15;
 		public int TopIndex => vScroll.Visible ? vScroll.Value : 0;
 		public CellPos FocusedCell { get => focusedCell; set { focusedCell = value; Invalidate(); } }
-		public int SortingColumn => sortColumn;
 		/// <summary>Whether columns are widened to their cells' text (the text renderer then marks clipped text).</summary>
 		public bool AutoFitColumns { get; set; }
 		/// <summary>Whether the focused cell of a selected row is drawn with a focus rectangle.</summary>
@@ -117,7 +116,6 @@ namespace XPTable.Models
 		public event CellButtonEventHandler CellButtonClicked;
 		/// <summary>A cell's text, value, check state or look changed.</summary>
 		public event CellEventHandler CellPropertyChanged;
-		public event EventHandler<ColumnEventArgs> HeaderClick;
 		#endregion
 
 		#region Layout
@@ -155,6 +153,13 @@ namespace XPTable.Models
 		{
 			StopEditing();
 			focusedCell = hotCell = CellPos.Empty;
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				ToolTip.Dispose();
+			base.Dispose(disposing);
 		}
 
 		protected override void OnResize(EventArgs e)
@@ -351,7 +356,6 @@ namespace XPTable.Models
 				int column = ColumnIndexAt(e.X, e.Y);
 				if (e.Button == MouseButtons.Left && column >= 0)
 				{
-					HeaderClick?.Invoke(this, new ColumnEventArgs(columnModel.Columns[column], column, ColumnEventType.Unknown, null));
 					if (HeaderStyle == ColumnHeaderStyle.Clickable && columnModel.Columns[column].Sortable)
 						Sort(column);
 				}
@@ -561,7 +565,10 @@ namespace XPTable.Models
 			Sort(column, c.SortOrder == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending);
 		}
 
-		/// <summary>Sorts the rows by the column's cells with the column's comparer; a stable sort.</summary>
+		/// <summary>The sort algorithm; AutoSort takes the insertion sort for fewer than 1000 rows, else the merge sort (both stable).</summary>
+		public SortType SortType { get; set; } = SortType.AutoSort;
+
+		/// <summary>Sorts the rows by the column's cells with the column's comparer, by <see cref="SortType"/>.</summary>
 		public void Sort(int column, SortOrder sortOrder)
 		{
 			if (tableModel == null || columnModel?.Columns[column] == null)
@@ -571,9 +578,17 @@ namespace XPTable.Models
 			Type comparerType = c.Comparer ?? c.GetModelType() ?? typeof(TextComparer);
 			ComparerBase comparer = (ComparerBase)Activator.CreateInstance(comparerType, tableModel, column, sortOrder);
 			Row[] selected = SelectedRows;
-			InsertionSorter sorter = new InsertionSorter(tableModel, column, comparer, sortOrder);
-			sorter.Sort();
-			tableModel.Reindex();
+			// fewer than two rows are in order already (the heap sort would swap with row -1)
+			if (RowCount > 1)
+			{
+				SortType type = SortType != SortType.AutoSort ? SortType : RowCount < 1000 ? SortType.InsertionSort : SortType.MergeSort;
+				SorterBase sorter = type == SortType.HeapSort ? new HeapSorter(tableModel, column, comparer, sortOrder)
+					: type == SortType.ShellSort ? new ShellSorter(tableModel, column, comparer, sortOrder)
+					: type == SortType.MergeSort ? new MergeSorter(tableModel, column, comparer, sortOrder)
+					: (SorterBase)new InsertionSorter(tableModel, column, comparer, sortOrder);
+				sorter.Sort();
+				tableModel.Reindex();
+			}
 			for (int i = 0; i < ColumnCount; i++)
 				columnModel.Columns[i].SortOrder = i == column ? sortOrder : SortOrder.None;
 			sortColumn = column;

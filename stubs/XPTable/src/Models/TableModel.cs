@@ -18,18 +18,10 @@ namespace XPTable.Models
 			Selections = new Selection(this);
 		}
 
-		public TableModel(Row[] rows) : this()
-		{
-			Rows.AddRange(rows);
-		}
-
 		public RowCollection Rows { get; }
 		public Selection Selections { get; }
 		public Table Table { get; internal set; }
 		public int RowHeight { get; set; } = 15;
-
-		public event EventHandler<TableModelEventArgs> RowAdded;
-		public event EventHandler<TableModelEventArgs> RowRemoved;
 
 		internal void NotifyAdded(TableModelEventArgs e)
 		{
@@ -40,7 +32,6 @@ namespace XPTable.Models
 				foreach (Row sub in e.Row.SubRows)
 					sub.TableModel = this;
 			}
-			RowAdded?.Invoke(this, e);
 			Table?.OnRowsChanged();
 		}
 
@@ -50,7 +41,6 @@ namespace XPTable.Models
 				e.Row.TableModel = null;
 			Reindex();
 			Selections.Clear();
-			RowRemoved?.Invoke(this, e);
 			Table?.OnRowsChanged();
 		}
 
@@ -80,7 +70,6 @@ namespace XPTable.Models
 
 		/// <summary>The selected rows, in the model's order.</summary>
 		public Row[] SelectedItems => rows.OrderBy(r => r.Index).ToArray();
-		public int[] SelectedIndicies => SelectedItems.Select(r => r.Index).ToArray();
 		public bool IsEmpty => rows.Count == 0;
 		public CellPos ShiftSelectionStart { get; private set; } = CellPos.Empty;
 
@@ -140,20 +129,10 @@ namespace XPTable.Models
 			Columns = new ColumnCollection(this);
 		}
 
-		public ColumnModel(Column[] columns) : this()
-		{
-			Columns.AddRange(columns);
-		}
-
 		public ColumnCollection Columns { get; }
 		public Table Table { get; internal set; }
 		public int HeaderHeight { get; set; } = 20;
-		public int TotalColumnWidth => Columns.GetTotalWidth();
 		public int VisibleColumnWidth => Columns.GetVisibleWidth();
-		public int VisibleColumnCount => Columns.GetVisibleCount();
-
-		public event EventHandler<ColumnModelEventArgs> ColumnAdded;
-		public event EventHandler<ColumnModelEventArgs> ColumnRemoved;
 
 		/// <summary>The columns' cell editors, by the names the columns give (<see cref="Column.GetFormatString"/>).</summary>
 		private readonly Dictionary<string, Editors.ICellEditor> editors = new Dictionary<string, Editors.ICellEditor>();
@@ -174,8 +153,6 @@ namespace XPTable.Models
 			return editor;
 		}
 
-		public Renderers.ICellRenderer GetCellRenderer(int column) => Columns[column]?.Renderer;
-
 		/// <summary>The index of the visible column under the given x (in header coordinates), or -1.</summary>
 		public int ColumnIndexAtX(int x)
 		{
@@ -189,7 +166,6 @@ namespace XPTable.Models
 		{
 			if (e.Column != null)
 				e.Column.ColumnModel = this;
-			ColumnAdded?.Invoke(this, e);
 			Table?.OnColumnsChanged();
 		}
 
@@ -197,7 +173,6 @@ namespace XPTable.Models
 		{
 			if (e.Column != null)
 				e.Column.ColumnModel = null;
-			ColumnRemoved?.Invoke(this, e);
 			Table?.OnColumnsChanged();
 		}
 

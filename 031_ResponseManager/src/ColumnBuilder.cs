@@ -6,12 +6,14 @@ using System.ComponentModel;
 using System.Data;
 using System.Reflection;
 
+namespace XPTable.Models;
+
 
 /// <summary>
 /// Maps each property of a bound object to a grid column whose kind follows the property's runtime
 /// type name.
 /// </summary>
-internal sealed class ColumnBuilder
+public sealed class DataSourceColumnBinder
 {
     // Methods
     public ColumnModel CreateColumnModel(PropertyDescriptorCollection descriptors)
@@ -43,7 +45,7 @@ internal sealed class ColumnBuilder
             case "Double":
                 break;
             case "DateTime":
-                return new DateColumn(descriptor.Name);
+                return new DateTimeColumn(descriptor.Name);
             case "Boolean":
                 return new CheckBoxColumn(descriptor.Name);
             case "String":
@@ -68,21 +70,21 @@ internal sealed class ColumnBuilder
     /// <summary>
     /// Converts a value into a grid cell, depending on the kind of column it is shown in.
     /// </summary>
-    public GridCell CreateCell(Column col, object value)
+    public Cell CreateCell(Column col, object value)
     {
         // Dispatch is by the exact runtime class name, so a renamed or derived column class falls
         // through to the default cell.
         switch (col.GetType().Name)
         {
             case "DateDataItemColumn":
-                return value == null ? new GridCell() : new GridCell(value.ToString());
+                return value == null ? new Cell() : new Cell(value.ToString());
             case "BooleanDataItemColumn":
                 // Anything that is not a boxed bool, including null, shows as unchecked.
                 bool val = value is bool && ((bool)value);
-                return new GridCell(String.Empty, val);
+                return new Cell(String.Empty, val);
 
             default:
-                return new GridCell(value);
+                return new Cell(value);
         }
     }
 }

@@ -10,6 +10,9 @@ namespace XPTable.Models;
 [ToolboxItem(false)]
 public sealed class TextColumn : Column
 {
+	public TextColumn() { }
+	public TextColumn(string text) : base(text) { }
+
 	/// <summary>
 	/// Renderer and editor names come from the same table entry.
 	/// </summary>

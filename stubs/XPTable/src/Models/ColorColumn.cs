@@ -9,6 +9,9 @@ namespace XPTable.Models
 {
 	public sealed class ColorColumn : Column
 	{
+		public ColorColumn() { }
+		public ColorColumn(string text) : base(text) { }
+
 		/// <summary>Whether the cells show a swatch of their colour.</summary>
 		public bool ColorVisible { get; set; } = true;
 		/// <summary>Whether the cells show their colour's name or RGB values.</summary>

@@ -90,6 +90,9 @@ namespace XPTable.Models
 		public HeaderContextMenu HeaderContextMenu { get; set; } = new HeaderContextMenu();
 		/// <summary>Draws where dragged rows would drop (the table has no row drag-and-drop of its own; see README).</summary>
 		public IDragDropRenderer DragDropRenderer { get; set; } = new DragDropRenderer();
+		/// <summary>Makes columns and cells for a bound data source (the table binds none; see README).</summary>
+		public DataSourceColumnBinder DataSourceColumnBinder { get; set; } = new DataSourceColumnBinder();
+		public string DataMember { get; set; }
 		public bool VScroll => vScroll.Visible;
 		public int HeaderHeight => HeaderStyle == ColumnHeaderStyle.None || columnModel == null ? 0 : columnModel.HeaderHeight;
 		public int RowHeight => tableModel?.RowHeight ?? 15;

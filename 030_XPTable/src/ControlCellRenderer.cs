@@ -6,7 +6,7 @@ using XPTable.Models;
 namespace XPTable.Renderers;
 
 /// <summary>
-/// Places a hosted control inside each cell. The control is taken from the column's RendererState
+/// Places a hosted control inside each cell. The control is taken from the ControlColumn's control factory
 /// and kept sized and positioned to the cell on every arrange pass.
 /// </summary>
 public sealed class ControlCellRenderer : CellRenderer {

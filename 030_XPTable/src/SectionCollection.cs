@@ -5,7 +5,7 @@ using XPTable.Events;
 namespace XPTable.Models;
 
 /// <summary>
-/// Holds either the top-level rows of an editor host or the child rows of one Row. Exactly
+/// Holds either the top-level rows of a table model or the sub-rows of one Row. Exactly
 /// one of _editorHost and _parent is set, and that choice decides which notification path runs.
 /// </summary>
 public sealed class RowCollection : CollectionBase

@@ -17,7 +17,7 @@ public class CellMouseEventArgs : System.Windows.Forms.MouseEventArgs
 	Rectangle cellBounds;
 
 	/// <summary>
-	/// Initializes a new instance of the ActivationEventArgs class.
+	/// Initializes a new instance of the CellMouseEventArgs class.
 	/// </summary>
 	/// <param name="table">The table that this mouse event originated in.</param>
 	/// <param name="cell">The cell of the mouse event.</param>
@@ -38,7 +38,7 @@ public class CellMouseEventArgs : System.Windows.Forms.MouseEventArgs
 	}
 
 	/// <summary>
-	/// Initializes a new instance of the ActivationEventArgs class.
+	/// Initializes a new instance of the CellMouseEventArgs class.
 	/// </summary>
 	/// <param name="table">The table that this mouse event originated in.</param>
 	/// <param name="cell">The cell of the mouse event.</param>
@@ -55,7 +55,7 @@ public class CellMouseEventArgs : System.Windows.Forms.MouseEventArgs
 	}
 
 	/// <summary>
-	/// Initializes a new instance of the ActivationEventArgs class.
+	/// Initializes a new instance of the CellMouseEventArgs class.
 	/// </summary>
 	/// <param name="table">The table that this mouse event originated in.</param>
 	/// <param name="cell">The cell of the mouse event.</param>
@@ -75,7 +75,7 @@ public class CellMouseEventArgs : System.Windows.Forms.MouseEventArgs
 	}
 
 	/// <summary>
-	/// Initializes a new instance of the ActivationEventArgs class.
+	/// Initializes a new instance of the CellMouseEventArgs class.
 	/// </summary>
 	/// <param name="table">The table that this mouse event originated in.</param>
 	/// <param name="cell">The cell of the mouse event.</param>

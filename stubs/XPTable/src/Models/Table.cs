@@ -161,7 +161,10 @@ namespace XPTable.Models
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
+			{
 				ToolTip.Dispose();
+				HeaderContextMenu?.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 

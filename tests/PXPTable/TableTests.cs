@@ -22,6 +22,10 @@ namespace Tests.PXPTable {
 				new TextColumn { Text = "Beschreibung", Width = 300, IsTextTrimmed = false },
 				new ColorColumn { Text = "Farbe", Width = 100, Sortable = false },
 			});
+			var statusEditor = new ComboBoxCellEditor();
+			statusEditor.Items.AddRange(new object[] { "Unbekannt", "Verfügbar", "Zeit wird nachgereicht", "Nicht verfügbar", "Ignorieren" });
+			table.ColumnModel.Columns[0].Editor = statusEditor;
+			table.ColumnModel.Columns[2].Editor = new ColorCellEditor();
 			foreach (var (kind, text, color) in new[] { ("Verfügbar", "Komme", Color.Green), ("Nicht verfügbar", "Absage", Color.Red), ("Unbekannt", "", Color.Gray) })
 				table.TableModel.Rows.Add(new Row(new Cell(kind), new Cell(text), new Cell(color)));
 			form.Controls.Add(table);
@@ -82,7 +86,7 @@ namespace Tests.PXPTable {
 		}
 
 		[Fact]
-		public void SingleClickEditsTheCellThroughItsEditorAndEscapeKeepsTheOldText() {
+		public void SingleClickEditsTheCellsThroughTheirColumnsEditorsAndCancelKeepsTheOldValue() {
 			using (var form = new Form()) {
 				var table = StatusTable(form);
 				CellEditEventArgs edited = null;
@@ -100,6 +104,20 @@ namespace Tests.PXPTable {
 				box.Text = "verworfen";
 				table.CancelEditing();
 				Assert.Equal("Komme", table.TableModel.Rows[0].Cells[1].Text);
+
+				ClickCell(table, 1, 0);                              // the status kind: a choice of the editor's items
+				var choice = table.Controls.OfType<ComboBox>().Single(c => c.Visible);
+				Assert.Equal("Nicht verfügbar", choice.SelectedItem);
+				choice.SelectedItem = "Zeit wird nachgereicht";
+				table.StopEditing();
+				Assert.Equal("Zeit wird nachgereicht", table.TableModel.Rows[1].Cells[0].Text);
+
+				ClickCell(table, 1, 2);                              // the colour: the cell's Data
+				choice = table.Controls.OfType<ComboBox>().Single(c => c.Visible);
+				Assert.Equal(Color.Red, choice.SelectedItem);
+				choice.SelectedItem = choice.Items.Cast<Color>().First(c => c.Name == "Blue");
+				table.StopEditing();
+				Assert.Equal(Color.Blue.ToArgb(), ((Color)table.TableModel.Rows[1].Cells[2].Data).ToArgb());
 
 				table.TableModel.Rows[0].Cells[1].Enabled = false;   // as 031 disables the cells of unknown statuses
 				ClickCell(table, 0, 1);

@@ -427,7 +427,7 @@ internal sealed class StalePositionCleaner
 /// Position storage that registers itself as a monitored source with the host; positions are meant
 /// to pass through a queue signalled by _autoEvent.
 /// </summary>
-internal sealed class QueuedPositionSource : PositionStorage
+internal sealed partial class QueuedPositionSource : PositionStorage
 {
     #region Fields
     /// <summary>Database configuration.</summary>
@@ -479,8 +479,8 @@ internal sealed class QueuedPositionSource : PositionStorage
 		// _settings.
 		_settings = controller.GetConfiguration();
 		_monitoredSource = new MonitoredSource(BosMon.Utils.Misc.CreateUID(StringTable.gr(-264616544)), StringTable.gr(-264616561), StringTable.gr(-264616555), SourceState.Running, true, false);
-		// Registers a new monitored source with the host on every construction; nothing in this
-		// class removes it again.
+		// Registers a new monitored source with the host on every construction; disposing the
+		// store removes it again.
 		BosMon.Instance.Host.GetMonitoredSources().Sources.Add(_monitoredSource);
 	}
 	#endregion

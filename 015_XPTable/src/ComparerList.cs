@@ -11,7 +11,7 @@ public sealed class ComparerCollection : CollectionBase {
     public int Add(IComparer AComparer) {
         // Nulls are rejected, so every stored item is a non-null comparer.
         if (AComparer == null)
-            throw new System.ArgumentNullException(StringResources.GetString(835318189));
+            throw new System.ArgumentNullException(StringResources.Resolve(835318189));
         return List.Add(AComparer);
     }
 

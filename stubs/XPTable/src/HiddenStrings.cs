@@ -9,5 +9,4 @@ internal static class StringTable
 internal static class StringResources
 {
 	public static string Resolve(int id) => "S" + id;
-	public static string GetString(int id) => "S" + id;
 }

@@ -24,10 +24,10 @@ internal sealed class AlarmViewerDlg : Form
   private IContainer components;
   private Button okButton;
   private Button cancelButton;
-  private ColumnList columnList;
-  private EditorHost editorHost;
-  private ModuleFactory keyColumn;
-  private ModuleFactory valueColumn;
+  private XPTable.Models.ColumnModel columnList;
+  private XPTable.Models.TableModel editorHost;
+  private XPTable.Models.TextColumn keyColumn;
+  private XPTable.Models.TextColumn valueColumn;
   private DataGridView dataGridView;
   private DataGridViewTextBoxColumn keyTextColumn;
   private DataGridViewTextBoxColumn valueTextColumn;
@@ -244,10 +244,10 @@ internal sealed class AlarmViewerDlg : Form
   {
     this.okButton = new Button();
     this.cancelButton = new Button();
-    this.columnList = new ColumnList();
-    this.keyColumn = new ModuleFactory();
-    this.valueColumn = new ModuleFactory();
-    this.editorHost = new EditorHost();
+    this.columnList = new XPTable.Models.ColumnModel();
+    this.keyColumn = new XPTable.Models.TextColumn();
+    this.valueColumn = new XPTable.Models.TextColumn();
+    this.editorHost = new XPTable.Models.TableModel();
     this.dataGridView = new DataGridView();
     this.keyTextColumn = new DataGridViewTextBoxColumn();
     this.valueTextColumn = new DataGridViewTextBoxColumn();
@@ -279,17 +279,17 @@ internal sealed class AlarmViewerDlg : Form
     //
     // columnList
     //
-    this.columnList.Columns.AddRange(new ModuleBase[] { this.keyColumn, this.valueColumn });
+    this.columnList.Columns.AddRange(new XPTable.Models.Column[] { this.keyColumn, this.valueColumn });
     //
     // keyColumn
     //
-    this.keyColumn.SetEditable(false);
+    this.keyColumn.Editable = false;
     this.keyColumn.Text = StringTable.Get(-1339910341);
     this.keyColumn.Width = 100;
     //
     // valueColumn
     //
-    this.valueColumn.SetEditable(false);
+    this.valueColumn.Editable = false;
     this.valueColumn.Text = StringTable.Get(-1339910385);
     //
     // dataGridView

@@ -3,7 +3,7 @@ using BosMon.Prefs;
 /// <summary>
 /// Settings holding an enabled flag.
 /// </summary>
-internal sealed class BasicSettings : ReceiverSettings, ConfigSnapshot, IBosMonConfigurationTemplate
+internal sealed class BasicSettings : DecoderSettings, ConfigSnapshot, IBosMonConfigurationTemplate
 {
 	/// <summary>
 	/// Starts true, the same default that BoolVariables declares for this key.

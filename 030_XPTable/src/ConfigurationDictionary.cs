@@ -17,7 +17,7 @@ internal sealed class ConfigurationDictionary : IDictionary<string, string>, IBo
     /// written once.
     /// </summary>
     private bool IsSeeding;
-    private ObservableDictionary<string, string> DwnldParams = new ObservableDictionary<string, string>();
+    private LockedObservableDictionary<string, string> DwnldParams = new LockedObservableDictionary<string, string>();
 
     public ConfigurationDictionary()
     {
@@ -333,7 +333,7 @@ internal sealed class ConfigurationDictionary : IDictionary<string, string>, IBo
         {
             throw new BosMonArgumentException();
         }
-        this.DwnldParams.Add(item);
+        ((ICollection<KeyValuePair<string, string>>)this.DwnldParams).Add(item);
     }
     
     public void Clear()
@@ -343,12 +343,12 @@ internal sealed class ConfigurationDictionary : IDictionary<string, string>, IBo
     
     public bool Contains(KeyValuePair<string, string> item)
     {
-        return this.DwnldParams.Contains(item);
+        return ((ICollection<KeyValuePair<string, string>>)this.DwnldParams).Contains(item);
     }
     
     public void CopyTo(KeyValuePair<string, string>[] array, int arrayIndex)
     {
-        this.DwnldParams.CopyTo(array, arrayIndex);
+        ((ICollection<KeyValuePair<string, string>>)this.DwnldParams).CopyTo(array, arrayIndex);
     }
     
     public int Count
@@ -369,7 +369,7 @@ internal sealed class ConfigurationDictionary : IDictionary<string, string>, IBo
 
     public bool Remove(KeyValuePair<string, string> item)
     {
-        return this.DwnldParams.Remove(item);
+        return ((ICollection<KeyValuePair<string, string>>)this.DwnldParams).Remove(item);
     }
     #endregion
     #region IEnumerable<KeyValuePair<string, string>>

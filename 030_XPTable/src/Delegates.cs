@@ -1,3 +1,9 @@
+// This part's own delegates; the others are the table library's (stubs/XPTable leaves this file out and holds its own).
+internal delegate void MessageEventHandler(object sender, NameEventArgs e);
+internal delegate void ControlArgsHandler(object sender, ResultEventArgs e);
+internal delegate void DataEventHandler(object sender, DataEventArgs e);
+
+#if XPTABLE
 internal delegate void ColumnChangeHandler(object sender, ColumnChangeArgs e);
 
 internal delegate void SelectionEventHandler(object sender, SelectionEventArgs e);
@@ -21,7 +27,6 @@ internal delegate void CellDragHandler(object sender, System.Windows.Forms.DragE
 
 internal delegate void CellEventHandler(object sender, ColumnChangedArgs e);
 
-internal delegate void DataEventHandler(object sender, DataEventArgs e);
 
 internal delegate void ValidationEventHandler(object sender, ValidationArgs e);
 
@@ -43,9 +48,7 @@ internal delegate void ScrollEventHandler(object sender, TileView view);
 
 internal delegate void ItemChangedHandler(object sender, SectionChangeEventArgs e);
 
-internal delegate void MessageEventHandler(object sender, NameEventArgs e);
 
-internal delegate void ControlArgsHandler(object sender, ResultEventArgs e);
 
 /// <summary>
 /// Takes the index alone, with no sender, so handlers cannot tell which object raised it.
@@ -62,3 +65,4 @@ internal delegate void RangeChangedHandler(int start, int end);
 internal delegate void ResizeEventHandler(object sender, ItemClickEventArgs e);
 
 internal delegate void RedrawEventHandler(object sender, RedrawArgs e);
+#endif

@@ -46,9 +46,9 @@ internal sealed class DemodSettingsDialog : System.Windows.Forms.Form
 	
 	private void LoadSettings()
 	{
-		this.nameTextBox.Text = this.settings.DeviceName();
-		this.portComboBox.Text = this.settings.HostAddress();
-		this.enabledCheckBox.Checked = this.settings.IsEnabled();
+		this.nameTextBox.Text = this.settings.DeviceName;
+		this.portComboBox.Text = this.settings.HostAddress;
+		this.enabledCheckBox.Checked = this.settings.IsEnabled;
 		this.autoStartCheckBox.Checked = this.settings.AutoStart();
 		this.timestampCheckBox.Checked = this.settings.ShowTimestamps();
 		// The starting flags are kept so Cancel can undo the Enabled changes the checkbox handlers
@@ -124,9 +124,9 @@ internal sealed class DemodSettingsDialog : System.Windows.Forms.Form
 		{
 			frameDecoderSettings.SetSourceMode(this.GetSelectedSourceMode(this.sourceComboBox));
 		}
-		this.settings.DeviceName(this.nameTextBox.Text);
-		this.settings.HostAddress(this.portComboBox.Text);
-		this.settings.IsEnabled(this.enabledCheckBox.Checked);
+		this.settings.DeviceName = this.nameTextBox.Text;
+		this.settings.HostAddress = this.portComboBox.Text;
+		this.settings.IsEnabled = this.enabledCheckBox.Checked;
 		this.settings.AutoStart(this.autoStartCheckBox.Checked);
 		// Copies the checkbox state into the cached config, which ValidateInput checked just
 		// before this runs.

@@ -3,7 +3,7 @@ using BosMon.Prefs;
 /// <summary>
 /// Settings holding the decoder mode.
 /// </summary>
-internal sealed partial class FrameDecoderSettings : ReceiverSettings, ConfigSnapshot, IBosMonConfigurationTemplate
+internal sealed partial class FrameDecoderSettings : DecoderSettings, ConfigSnapshot, IBosMonConfigurationTemplate
 {
 	/// <summary>
 	/// The mode is stored in the configuration as an integer from 0 to 3.

@@ -96,8 +96,8 @@ internal sealed class GroupingSettingsForm : Form {
         textBoxName.Text = settings.DeviceName;
         comboBoxPort.Text = settings.HostAddress;
         checkBoxActiv.Checked = settings.IsEnabled;
-        checkBoxAutoStart.Checked = settings.AutoStart;
-        checkBoxTimestamps.Checked = settings.ShowTimestamps;
+        checkBoxAutoStart.Checked = settings.AutoStart();
+        checkBoxTimestamps.Checked = settings.ShowTimestamps();
 
         // The initial states are kept so Cancel can restore them. The checkbox handlers write
         // straight into the shared configurations.
@@ -171,7 +171,7 @@ internal sealed class GroupingSettingsForm : Form {
         settings.DeviceName = textBoxName.Text;
         settings.HostAddress = comboBoxPort.Text;
         settings.IsEnabled = checkBoxActiv.Checked;
-        settings.AutoStart = checkBoxAutoStart.Checked;
+        settings.AutoStart(checkBoxAutoStart.Checked);
         _groupingConfiguration.Enabled = checkBoxGrouping.Checked;
         _rangeAlarmConfiguration.Enabled = checkBoxRangeAlarm.Checked;
     }
@@ -345,7 +345,7 @@ internal sealed class GroupingSettingsForm : Form {
         _isModified = true;
         buttonLabelProp.Enabled = checkBoxTimestamps.Checked;
         // Written immediately, not in SaveSettings. Cancel does not restore this value.
-        _registerModel.ShowTimestamps = checkBoxTimestamps.Checked;
+        _registerModel.ShowTimestamps(checkBoxTimestamps.Checked);
     }
 
     private void CheckBoxGroupingCheckedChanged(object sender, EventArgs e) {

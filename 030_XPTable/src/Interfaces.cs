@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 
+#if XPTABLE // the table library's interfaces (stubs/XPTable leaves this file out and holds its own)
 internal interface CellEditor
 {
 	bool TryStartEdit(CellItem item, TileModel model, XPTable.Models.CellPos position, Rectangle bounds, bool userInitiated);
@@ -16,52 +17,50 @@ internal interface ISelectionFilter
 	void Apply(CellMouseArgs e);
 }
 
+#endif
+
 internal interface ConfigSnapshot : BosMon.Prefs.IBosMonConfigurationTemplate
 {
-	int InstanceId();
 	/// <summary>
-	/// Each setting is a getter and setter overload pair sharing one name. Only Storage below is a
-	/// property.
+	/// The settings are properties, as the settings classes declare them.
 	/// </summary>
-	void InstanceId(int value);
-	string DeviceName();
-	void DeviceName(string value);
-	string HostAddress();
-	void HostAddress(string value);
+	int InstanceId { get; set; }
+	string DeviceName { get; set; }
+	string HostAddress { get; set; }
 	BosMon.Prefs.IBosMonConfigurationStorage Storage
 	{
 		get;
 		set;
 	}
-	bool IsEnabled();
-	void IsEnabled(bool value);
+	bool IsEnabled { get; set; }
 }
 
+#if XPTABLE
 internal interface ITypedCollection<T> : IEditorProvider
 {
 	ITypedEditor<T> GetEnumerator();
 }
 
+#endif
+
 internal interface IOutputSink
 {
-	void ShowMessage(string message);
-	void AddTelegramReceived(EventHandler<BosMon.Data.TelegramEventArgs> handler);
-	void RemoveTelegramReceived(EventHandler<BosMon.Data.TelegramEventArgs> handler);
-	void Connect();
+	// Each decoder has its own members; its callers hold it by its own type.
 }
 
 /// <summary>
-/// Besides Open, Close and Reload, implementers must provide the ITelegramSource and
+/// Besides Start, Stop and Reload, implementers must provide the ITelegramSource and
 /// IObservableItem members and Dispose.
 /// </summary>
 internal interface ISettingsHolder : BosMon.Data.ITelegramSource, BosMon.Collections.IObservableItem, IDisposable
 {
-	ConfigSnapshot GetConfiguration();
-	void Open();
-	void Close();
+	ConfigSnapshot GetSettings();
+	void Start();
+	void Stop();
 	void Reload();
 }
 
+#if XPTABLE
 internal interface IDropTargetValidator
 {
 	/// <summary>
@@ -153,3 +152,4 @@ internal interface IDataEventSink
 	void OnNodeAdded(object sender, MouseArgs e);
 	void OnNodeRemoved(object sender, MouseArgs e);
 }
+#endif

@@ -11,7 +11,7 @@ internal sealed class MonitoredSourceItem : PortConnectionBase, BosMon.Data.ITel
 
     private TelegramSourceManager manager;
 
-    private IOutputSink decoder;
+    private PocsagFrameDecoder decoder;
 
     private PelneNor.RepeatitionHandling.IPocsagRepeatitionHandler repetitionHandler;
 
@@ -28,12 +28,16 @@ internal sealed class MonitoredSourceItem : PortConnectionBase, BosMon.Data.ITel
             throw new BosMon.Exceptions.BosMonArgumentNullException();
         }
 
-        eventProcessor = (BosMon.Data.Processors.ITelegramEventProcessor)GetOwner().GetPluginHost().GetEventProcessor(StringTable.GetString(-1339909983));
+        eventProcessor = GetOwner().GetPluginHost().GetEventProcessor<BosMon.Data.Processors.ITelegramEventProcessor>(StringTable.GetString(-1339909983));
         config = settings;
         manager = owner;
         EnsureMonitoredSource();
         RegisterSource();
     }
+
+    void ISettingsHolder.Start() => StartSource();
+    void ISettingsHolder.Stop() => StopSource();
+    void ISettingsHolder.Reload() => UpdateSettings();
 
     ConfigSnapshot ISettingsHolder.GetSettings() {
         return config;
@@ -155,7 +159,7 @@ internal sealed class MonitoredSourceItem : PortConnectionBase, BosMon.Data.ITel
             rangeAlarmHandler.Start();
         }
 
-        repetitionHandler = PelneNor.RepeatitionHandling.PocsagRepeatitionmManager.CreateHandler();
+        repetitionHandler = PelneNor.RepeatitionHandling.PocsagRepeatitionManager.CreateHandler();
         repetitionHandler.TelegramEvent += new BosMon.Data.Processors.TelegramEventHandler(OnFilteredTelegram);
         GetOwner().GetPluginHost().ProtocolMessage(StringTable.GetString(-1339908306) + config.GetName() + StringTable.GetString(-1339908337));
         base.OpenConnection();

@@ -28,7 +28,7 @@ internal sealed class MonitoredTelegramSource : PortConnectionBase, ITelegramSou
 	/** The settings of the source */
 	private FileSetting					  _source;
 	private ITelegramEventProcessor		  _eventProcessor;
-	private IOutputSink					  _reader;
+	private PocsagTelegramParser				  _reader;
 	private IPocsagRepeatitionHandler	  _repeatitionHandler;
 	private ITelegramGroupingHandler	  _groupingHandler;
 	private IRangeAlarmHandler			  _rangeAlarmHandler;
@@ -47,7 +47,7 @@ internal sealed class MonitoredTelegramSource : PortConnectionBase, ITelegramSou
 
 		// This runs before registerSource, which needs the processor. A null from the cast fails
 		// there.
-		_eventProcessor = (ITelegramEventProcessor)GetOwner().GetPluginHost().GetEventProcessor("TelegramSerialInput");
+		_eventProcessor = GetOwner().GetPluginHost().GetEventProcessor<BosMon.Data.Processors.ITelegramEventProcessor>("TelegramSerialInput");
 
 		_source = source;
 		_manager = manager;
@@ -57,6 +57,10 @@ internal sealed class MonitoredTelegramSource : PortConnectionBase, ITelegramSou
 		initializeMonitoredSource();
 		registerSource();
 	}
+
+	void ISettingsHolder.Start() => StartInternal();
+	void ISettingsHolder.Stop() => StopInternal();
+	void ISettingsHolder.Reload() => Configure();
 
 	ConfigSnapshot ISettingsHolder.GetSettings()
 	{
@@ -216,7 +220,7 @@ internal sealed class MonitoredTelegramSource : PortConnectionBase, ITelegramSou
 			_rangeAlarmHandler.Start();
 		}
 
-		_repeatitionHandler = PocsagRepeatitionmManager.CreateHandler();
+		_repeatitionHandler = PocsagRepeatitionManager.CreateHandler();
 		_repeatitionHandler.TelegramEvent += new TelegramEventHandler(repeatitionHandler);
 
 		GetOwner().GetPluginHost().ProtocolMessage("Serial input stream " + _source.GetDescription() + " has been opened.");

@@ -39,7 +39,7 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 		// them.
 		if (m_settings == null)
 			throw new BosMonArgumentNullException("Settings");
-		m_processor = (ITelegramEventProcessor)GetOwner().GetPluginHost().GetEventProcessor("telegram");
+		m_processor = GetOwner().GetPluginHost().GetEventProcessor<BosMon.Data.Processors.ITelegramEventProcessor>("telegram");
 		if (m_processor == null)
 			throw new BosMonInternalException("Unable to register telegram source");
 		m_extensionIdx = TelegramExtensionManager.GetExtIndex("Extension");
@@ -72,6 +72,10 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 	#endregion
 
 	#region Settings
+
+	void ISettingsHolder.Start() => StartInternal();
+	void ISettingsHolder.Stop() => StopInternal();
+	void ISettingsHolder.Reload() => ApplySettings();
 
 	ConfigSnapshot ISettingsHolder.GetSettings()
 	{
@@ -195,9 +199,9 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 			if (ext != null)
 			{
 				var x = new TelegramExtension();
-				x.SetYOffset(ext.YOffset);
-				x.SetPriority(ext.Priority);
-				x.SetXOffset(ext.XOffset);
+				x.SetPrimaryCode(ext.YOffset);
+				x.SetTertiaryCode(ext.Priority);
+				x.SetSecondaryCode(ext.XOffset);
 
 				// The slot index was resolved in the constructor, which refuses to build the
 				// source if it is negative.
@@ -218,7 +222,7 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 	private void UpdateEventHandler()
 	{
 		// A change of radio name replaces the monitored source entry rather than renaming it.
-		if ((m_source != null) && (m_source.MonitoredSourceName != m_settings.GetRadioName()))
+		if ((m_source != null) && (m_source.MonitoredSourceName != m_settings.GetLabel()))
 		{
 			GetOwner().GetPluginHost().GetMonitoredSources().Sources.Remove(m_source);
 			m_source = null;
@@ -226,7 +230,7 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 
 		if (m_source == null)
 		{
-			m_source = new MonitoredSource(Id, m_settings.GetRadioName(), "TelegramSerialInput");
+			m_source = new MonitoredSource(Id, m_settings.GetLabel(), "TelegramSerialInput");
 			m_source.IsSourceEnabled = m_settings.GetEnabled();
 			GetOwner().GetPluginHost().GetMonitoredSources().Sources.Add(m_source);
 			m_source.OnStartRequested += m_source_OnStartRequested;
@@ -464,7 +468,7 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 				(m_state == ProtocolState.WAIT_FOR_RX_MODE_REPLY))
 			{
 				m_source.SourceState = SourceState.Connected;
-				GetOwner().GetPluginHost().ProtocolMessage($"SerialInputDevice Layer '{m_settings.GetRadioName()}' connected !");
+				GetOwner().GetPluginHost().ProtocolMessage($"SerialInputDevice Layer '{m_settings.GetLabel()}' connected !");
 
 				m_state = ProtocolState.SEND_DEBUG_TOGGLE;
 			}
@@ -472,7 +476,7 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 				(m_state == ProtocolState.WAIT_FOR_DEBUG_REPLY && ((DebugToggleArgs)e.Context).DebugEnabled))
 			{
 				m_source.SourceState = SourceState.Connected;
-				GetOwner().GetPluginHost().ProtocolMessage($"SerialInputDevice Layer '{m_settings.GetRadioName()}' connected in debug mode !");
+				GetOwner().GetPluginHost().ProtocolMessage($"SerialInputDevice Layer '{m_settings.GetLabel()}' connected in debug mode !");
 
 				m_state = ProtocolState.RUNNING;
 			}
@@ -528,13 +532,13 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 
 	protected override void OnConnecting()
 	{
-		GetOwner().GetPluginHost().ProtocolMessage("Connecting SerialInputDevice '" + m_settings.GetRadioName() + "' ...");
+		GetOwner().GetPluginHost().ProtocolMessage("Connecting SerialInputDevice '" + m_settings.GetLabel() + "' ...");
 		m_source.SourceState = SourceState.Connecting;
 	}
 
 	protected override void OnConnected()
 	{
-		GetOwner().GetPluginHost().ProtocolMessage("SerialInputDevice '" + m_settings.GetRadioName() + "' connected, initializing device");
+		GetOwner().GetPluginHost().ProtocolMessage("SerialInputDevice '" + m_settings.GetLabel() + "' connected, initializing device");
 		m_state = ProtocolState.SEND_HELLO_AND_WAIT_FOR_RESPONSE;
 		DoCommandAction();
 	}
@@ -543,7 +547,7 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 	{
 		if (TcpLink != null)
 		{
-			GetOwner().GetPluginHost().ProtocolMessage("SerialInputDevice '" + m_settings.GetRadioName() +
+			GetOwner().GetPluginHost().ProtocolMessage("SerialInputDevice '" + m_settings.GetLabel() +
 				"' lost connection, reconnecting in " + (TcpLink.AutoReconnectDelay / 1000).ToString() + " seconds");
 		}
 
@@ -559,7 +563,7 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 	{
 		m_state = ProtocolState.IDLE;
 		m_source.SourceState = SourceState.Disconnected;
-		GetOwner().GetPluginHost().ProtocolMessage("SerialInputDevice '" + m_settings.GetRadioName() + "' disconnected");
+		GetOwner().GetPluginHost().ProtocolMessage("SerialInputDevice '" + m_settings.GetLabel() + "' disconnected");
 	}
 
 	protected void ProcessQueue()
@@ -575,7 +579,7 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 		try
 		{
 			base.OnTcpError(a, e);
-			GetOwner().GetPluginHost().ProtocolMessage("SerialInputDevice device '" + m_settings.GetRadioName() +
+			GetOwner().GetPluginHost().ProtocolMessage("SerialInputDevice device '" + m_settings.GetLabel() +
 				"' reported error during communication: " + e.Error.ToString());
 		}
 		catch (Exception ex)
@@ -651,7 +655,7 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 	{
 		// The processing chain is rebuilt on every start, so settings changes take effect on the
 		// next connect.
-		m_translationTable = PelneNorPlugin.GetInstance().GetTranslationTable();
+		m_translationTable = PelneNorPlugin.TranslationTable;
 
 		if (m_translationTable == null)
 			throw new BosMonInternalException("Unable to allocate translation table");
@@ -674,7 +678,7 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 			m_rangeAlarmHandler.Start();
 		}
 
-		m_repeatitionHandler = PocsagRepeatitionmManager.CreateHandler();
+		m_repeatitionHandler = PocsagRepeatitionManager.CreateHandler();
 
 		if (m_repeatitionHandler == null)
 			throw new BosMonInternalException("Unable to allocate repeatition handler");
@@ -739,7 +743,7 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 			}
 			catch (Exception ex)
 			{
-				GetOwner().GetPluginHost().ProtocolMessage("Unable to start SerialInputDevice Device " + m_settings.GetRadioName() + ":" +
+				GetOwner().GetPluginHost().ProtocolMessage("Unable to start SerialInputDevice Device " + m_settings.GetLabel() + ":" +
 									  ex.Message);
 				m_running = false;
 				StopSourceInnerConnection();
@@ -772,7 +776,7 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 
 	public string SourceDescription
 	{
-		get { return m_settings.GetRadioName() + " (SerialInputDevice)"; }
+		get { return m_settings.GetLabel() + " (SerialInputDevice)"; }
 	}
 
 	public void SourceStart()

@@ -35,8 +35,8 @@ internal sealed class PocsagFrameDecoder : IOutputSink
         if (parent == null)
             throw new BosMonArgumentNullException();
 
-        processor = (ITelegramEventProcessor)Host.GetEventProcessor("Internal.Telegrams");
-        translationTable = PelneNorPlugin.GetInstance().GetTranslationTable();
+        processor = Host.GetEventProcessor<BosMon.Data.Processors.ITelegramEventProcessor>("Internal.Telegrams");
+        translationTable = PelneNorPlugin.TranslationTable;
 
         if (translationTable == null)
             throw new BosMonInternalException("No translation table found for POCSAG!");
@@ -287,7 +287,7 @@ internal sealed class PocsagFrameDecoder : IOutputSink
             // time stamp.
             if (!handled)
             {
-                BosMonLog.WriteLine(LogSeverity.Verbose, ApplicationData.ApplicationID, string.Format("FLEX processor: Skipping unknown line \"{0}\" (length {1})", line, line.Length));
+                BosMonLog.WriteLine(LogSeverity.Verbose, ApplicationData.ApplicationID, string.Empty, string.Format("FLEX processor: Skipping unknown line \"{0}\" (length {1})", line, line.Length));
                 ResetFrameMatchCount();
             }
         }

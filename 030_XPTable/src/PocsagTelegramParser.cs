@@ -33,8 +33,8 @@ internal sealed class PocsagTelegramParser : IOutputSink
 		if (source == null)
 			throw new BosMonArgumentNullException();
 
-		_eventProcessor = (ITelegramEventProcessor)BosMon.BosMonClasses.Host.GetEventProcessor("TelegramSerialInput");
-		_translationTable = PelneNorPlugin.GetInstance().GetTranslationTable();
+		_eventProcessor = BosMon.BosMonClasses.Host.GetEventProcessor<BosMon.Data.Processors.ITelegramEventProcessor>("TelegramSerialInput");
+		_translationTable = PelneNorPlugin.TranslationTable;
 
 		if (_translationTable == null)
 			throw new BosMonInternalException("No translation table given!");

@@ -71,7 +71,7 @@ internal class ReceiverSettings : BosMonConfiguration
         string header;
         // When the address has no recognised port type, the raw address is used as the file name
         // part. Otherwise the header returned by ParsePortType is used.
-        if (PortConnectionBase.ParsePortType(this._HostAddress, out header) == PortType.None)
+        if (PortConnectionBase.ParsePortType(this._HostAddress, out header) == TelegramSerialInput.PORT_TYPE.None)
         {
             header = this._HostAddress;
         }

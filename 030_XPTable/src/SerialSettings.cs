@@ -55,6 +55,11 @@ internal sealed class SerialSettings : BosMonConfiguration, IBosMonConfiguration
 	{
 	}
 
+	int ConfigSnapshot.InstanceId { get => GetInstanceId(); set => SetInstanceId(value); }
+	string ConfigSnapshot.DeviceName { get => GetLabel(); set => SetLabel(value); }
+	string ConfigSnapshot.HostAddress { get => GetIdentifier(); set => SetIdentifier(value); }
+	bool ConfigSnapshot.IsEnabled { get => GetEnabled(); set => SetEnabled(value); }
+
 	public Parity GetParity()
 	{
 		return parity;

@@ -23,9 +23,9 @@ sealed class TcpDecoder : IOutputSink
     {
         // The host lookup runs before the null checks, so it happens even when the constructor
         // then throws.
-        telegramEventProcessor = (ITelegramEventProcessor)Host.GetEventProcessor(Namespace.SerialAdc);
+        telegramEventProcessor = Host.GetEventProcessor<BosMon.Data.Processors.ITelegramEventProcessor>(Namespace.SerialAdc);
 
-        IPocsagTranslationTable pocsagTranslationTable = PelneNorPlugin.GetInstance().GetTranslationTable();
+        IPocsagTranslationTable pocsagTranslationTable = PelneNorPlugin.TranslationTable;
         if (pocsagTranslationTable == null)
         {
             throw new BosMonInternalException("Error in source code: translationTable may not be null!");
@@ -129,7 +129,7 @@ sealed class TcpDecoder : IOutputSink
                 uint length = 0;
                 // A line with only three fields yields an empty text rather than being rejected.
                 string dataString = (header.Length == 3) ? string.Empty : TranslateText(header[3], translationTable);
-                PocsagTelegram pocsagTelegram = new PocsagTelegram(telegramEventProcessor.GetUniqueTimestamp(), p[0], dataString, p[1].ToLower(), length, settings.GetPortName(), null);
+                PocsagTelegram pocsagTelegram = new PocsagTelegram(telegramEventProcessor.GetUniqueTimestamp(), p[0], dataString, p[1].ToLower(), length, settings.GetId(), null);
                 telegramReceived?.Invoke(this, new TelegramEventArgs(pocsagTelegram));
             }
         }

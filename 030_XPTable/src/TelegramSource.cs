@@ -28,7 +28,7 @@ internal sealed class TelegramSource : PortConnectionBase, ITelegramSource, IObs
 
     private TelegramSourceManager _parent;
 
-    private IOutputSink _pocsagParser;
+    private TelegramRelay _pocsagParser;
 
     private IPocsagRepeatitionHandler pocsagRepeatitionHandler;
 
@@ -43,11 +43,15 @@ internal sealed class TelegramSource : PortConnectionBase, ITelegramSource, IObs
     public TelegramSource(TelegramSourceManager factory, BasicSettings settings) : base(factory) {
       NewTelegramHandler = delegate (object sender, TelegramEventArgs e) { };
       _settings = settings ?? throw new BosMonArgumentNullException();
-      _processor = (ITelegramEventProcessor)GetOwner().GetPluginHost().GetEventProcessor(StringTable.Get(-1339909983));
+      _processor = GetOwner().GetPluginHost().GetEventProcessor<BosMon.Data.Processors.ITelegramEventProcessor>(StringTable.Get(-1339909983));
       _parent = factory;
       UpdateSource();
       AddHandler();
     }
+
+    void ISettingsHolder.Start() => StartProcessing();
+    void ISettingsHolder.Stop() => StopProcessing();
+    void ISettingsHolder.Reload() => Reconfigure();
 
     ConfigSnapshot ISettingsHolder.GetSettings() {
       return _settings;
@@ -201,7 +205,7 @@ internal sealed class TelegramSource : PortConnectionBase, ITelegramSource, IObs
           _rangeAlarmHandler.Start();
         }
 
-        pocsagRepeatitionHandler = PocsagRepeatitionmManager.CreateHandler();
+        pocsagRepeatitionHandler = PocsagRepeatitionManager.CreateHandler();
         pocsagRepeatitionHandler.TelegramEvent += new TelegramEventHandler(PocagRepeatition_TelegrammEvent);
 
         GetOwner().GetPluginHost().ProtocolMessage("Eingang aktiviert: " + _settings.GetName());

@@ -32,13 +32,17 @@ internal sealed class TelegramSourceAdapter : PortConnectionBase, ITelegramSourc
 		if (config == null) throw new BosMonArgumentNullException();
 		// The processor is resolved before anything else because RegisterAtDemodwave and every
 		// forwarded telegram depend on it.
-		_tgEventProcessor = (ITelegramEventProcessor)GetOwner().GetPluginHost().GetEventProcessor(StringTable.GetString(-1339909983));
+		_tgEventProcessor = GetOwner().GetPluginHost().GetEventProcessor<BosMon.Data.Processors.ITelegramEventProcessor>(StringTable.GetString(-1339909983));
 		_config = config;
 		_creator = creator;
 		CreateMonitoredSource();
 		RegisterAtDemodwave();
 	}
-	ConfigSnapshot ISettingsHolder.GetConfigSnapshot()
+	void ISettingsHolder.Start() => TryStartSource();
+	void ISettingsHolder.Stop() => TryStopSource();
+	void ISettingsHolder.Reload() => ApplySettings();
+
+	ConfigSnapshot ISettingsHolder.GetSettings()
 	{
 		return _config;
 	}
@@ -164,7 +168,7 @@ internal sealed class TelegramSourceAdapter : PortConnectionBase, ITelegramSourc
 		// processor. All handlers must exist before OpenConnection, because lines can arrive as
 		// soon as it returns.
 		_telegramReader = CreateReader();
-		_telegramReader.TelegramReceived += OnReaderTelegram;
+		((PocsagDecoder)_telegramReader).TelegramReceived += OnReaderTelegram;
 		if (_config.GetTelegramGrouping().Enabled)
 		{
 			_telegramGroupingHandler = TelegramGroupingManager.CreateHandler(_config.GetTelegramGrouping(), true);
@@ -178,7 +182,7 @@ internal sealed class TelegramSourceAdapter : PortConnectionBase, ITelegramSourc
 			_rangeAlarmHandler = RangeAlarmManager.CreateHandler(Id, _monitoredSource.MonitoredSourceId, _config.GetRangeAlarm());
 			_rangeAlarmHandler.Start();
 		}
-		_repeatitionHandler = PocsagRepeatitionmManager.CreateHandler();
+		_repeatitionHandler = PocsagRepeatitionManager.CreateHandler();
 		_repeatitionHandler.TelegramEvent += OnRepeatitionTelegram;
 		GetOwner().GetPluginHost().ProtocolMessage(StringTable.GetString(-1339908306) + _config.GetSourceName() + StringTable.GetString(-1339908337));
 		base.OpenConnection();
@@ -226,7 +230,7 @@ internal sealed class TelegramSourceAdapter : PortConnectionBase, ITelegramSourc
 		}
 		if (_telegramReader != null)
 		{
-			_telegramReader.TelegramReceived -= OnReaderTelegram;
+			((PocsagDecoder)_telegramReader).TelegramReceived -= OnReaderTelegram;
 			_telegramReader = null;
 		}
 		try
@@ -337,7 +341,7 @@ internal sealed class TelegramSourceAdapter : PortConnectionBase, ITelegramSourc
 	{
 		// This assumes the receivers were started. _telegramReader is null before StartReceivers
 		// and after StopReceivers.
-		_telegramReader.ProcessMessage(telegram);
+		((PocsagDecoder)_telegramReader).ProcessMessage(telegram);
 	}
 	protected override void Dispose2(bool disposing)
 	{

@@ -47,9 +47,8 @@ internal sealed class TelegramSourceManager
 
         // The cast yields null if the host's processor is not an ITelegramEventProcessor; the
         // provider registration below would then fail.
-        eventProcessor = this.pluginHost.GetEventProcessor(
-            TelegramEventProcessor.Name)
-            as ITelegramEventProcessor;
+        eventProcessor = this.pluginHost.GetEventProcessor<ITelegramEventProcessor>(
+            BosMon.Strings.EventProcessors_TelegramEventProcessorName);
 
         configurationStorage = new SettingsStore(
             plugin.ConfigurationStorage);
@@ -167,7 +166,7 @@ internal sealed class TelegramSourceManager
             // Stop comes before Reload so the source is not running while its settings are reread.
             source.Stop();
             source.Reload();
-            if (source.GetSettings().IsEnabled())
+            if (source.GetSettings().IsEnabled)
             {
                 source.Start();
             }
@@ -230,7 +229,7 @@ internal sealed class TelegramSourceManager
                 try
                 {
                     source.Reload();
-                    if (source.GetSettings().IsEnabled())
+                    if (source.GetSettings().IsEnabled)
                     {
                         source.Start();
                     }

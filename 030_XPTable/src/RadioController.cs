@@ -287,6 +287,7 @@ internal sealed class RadioController
             handler(response, currentArgs);
             return;
         }
+        ParseTelegram(response);
         ParseLine(response);
     }
 

@@ -40,7 +40,7 @@ internal static class Strings
 // The extension's names and tags (TelegramExtension): named texts of the part, each its own name.
 internal static class Constants
 {
-	public static string ExtensionName => nameof(ExtensionName);
+	public static string ExtensionName => "Extension"; // the name the receiver sources look the extension up by
 	public static string ExtensionNameJson => nameof(ExtensionNameJson);
 	public static string HeaderTypeTag => nameof(HeaderTypeTag);
 	public static string HeaderTypeTagJson => nameof(HeaderTypeTagJson);
@@ -55,7 +55,7 @@ namespace BosMon.AppConfig { }
 namespace BosMon.Config { }
 
 // Written from their callers: the log's source name, the TCP decoder's processor name and the line trailer of the
-// receivers' protocol (each demodulated telegram line ends with CR LF).
+// receivers' protocol (each line ends with LF; the receiver control compares its replies with their CR).
 internal static class ApplicationData
 {
 	public static string ApplicationID => nameof(TelegramSerialInput);
@@ -70,7 +70,7 @@ internal static class BosMonProtocol
 {
 	public static class DemodulatedTelegram
 	{
-		public const string Trailer = "\r\n";
+		public const string Trailer = "\n";
 	}
 }
 

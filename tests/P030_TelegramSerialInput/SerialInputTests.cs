@@ -16,30 +16,101 @@ namespace Tests.P030_TelegramSerialInput {
 		private static ITelegramEventProcessor Processor(StandInHost.HostApplication host) =>
 			host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor");
 
+		private static List<PocsagTelegram> Collect(ITelegramEventProcessor processor) {
+			var got = new List<PocsagTelegram>();
+			processor.TelegramEvent += (s, e) => { if (e.Telegram is PocsagTelegram p) lock (got) got.Add(p); };
+			return got;
+		}
+
+		private static void WaitFor(Func<bool> condition) {
+			for (int i = 0; i < 100 && !condition(); i++) Thread.Sleep(50);
+		}
+
+		/// <summary>A status source (its provider's new source) on the receiver, with one alarm list entry; started.</summary>
+		private static TSI::TelegramSource StatusSource(StandInHost.HostApplication host, Receiver receiver) {
+			var source = (TSI::TelegramSource)Processor(host).Provider.OfType<TSI::InputProvider2>().Single().CreateSettings();
+			TSI::BasicSettings settings = source.GetSourceConfig();
+			settings.HostAddress = receiver.PortName;
+			settings.GetAlarmListDictionary().Add("1234567a", "1234567b");
+			((TSI::ISettingsHolder)source).Reload();
+			((TSI::ISettingsHolder)source).Start();
+			Assert.True(receiver.WaitForClient(5000));
+			return source;
+		}
+
 		[Fact]
-		public void TcpSourceDecodesThePocsagLinesOfTheReceiverIntoTelegrams() {
+		public void StatusSourceDecodesTheMessageLinesOfTheReceiverThroughTheAlarmList() {
 			using (var host = TestHost.Create(true))
 			using (var receiver = new Receiver()) {
-				ITelegramEventProcessor processor = Processor(host);
-				var provider = processor.Provider.OfType<TSI::InputProvider2>().Single();
-				var source = (TSI::TelegramSource)provider.CreateSettings();
-				TSI::BasicSettings settings = source.GetSourceConfig();
-				settings.HostAddress = receiver.PortName;
-				settings.GetAlarmListDictionary().Add("1234567a", "1234567b");
-				var got = new List<PocsagTelegram>();
-				processor.TelegramEvent += (s, e) => { if (e.Telegram is PocsagTelegram p) lock (got) got.Add(p); };
-				var holder = (TSI::ISettingsHolder)source;
-				holder.Reload();
-				holder.Start();
-				Assert.True(receiver.WaitForClient(5000));
-				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567a", "Einsatz Stra~e"); // the German 7-bit set: ~ is sharp s
-				for (int i = 0; i < 50 && got.Count == 0; i++) Thread.Sleep(100);
-				holder.Stop();
+				List<PocsagTelegram> got = Collect(Processor(host));
+				TSI::TelegramSource source = StatusSource(host, receiver);
+				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567c", "not in the list");
+				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567a", "Einsatz Stra~e"); // German 7-bit: ~ is sharp s
+				WaitFor(() => got.Count > 0);
+				((TSI::ISettingsHolder)source).Stop();
 				PocsagTelegram t = Assert.Single(got);
-				Assert.Equal("1234567", t.Address);
-				Assert.Equal("b", t.Func);
-				Assert.Equal("Einsatz Stra\u00dfe", t.Message);
+				Assert.Equal(new[] { "1234567", "b", "Einsatz Stra\u00dfe" }, new[] { t.Address, t.Func, t.Message });
 				Assert.Equal(source.Id, t.SourceId);
+			}
+		}
+
+		[Fact]
+		public void RepeatedMessageIsMarkedByTheRepeatFilter() {
+			using (var host = TestHost.Create(true))
+			using (var receiver = new Receiver()) {
+				List<PocsagTelegram> got = Collect(Processor(host));
+				TSI::TelegramSource source = StatusSource(host, receiver);
+				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567a", "Probealarm");
+				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 1), "1234567a", "Probealarm");
+				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 2), "1234567a", "Einsatz");
+				WaitFor(() => got.Count > 2);
+				Thread.Sleep(300);
+				((TSI::ISettingsHolder)source).Stop();
+				// the repeat is passed on marked as forwarded (036's TelegramFlags.Forwarded, 1)
+				Assert.Equal(new[] { "Probealarm", "Probealarm", "Einsatz" }, got.Select(t => t.Message).ToArray());
+				Assert.Equal(new[] { false, true, false }, got.Select(t => t.IsFlagSet(1u)).ToArray());
+			}
+		}
+
+		[Fact]
+		public void ReceiverSourceSetsUpTheReceiverAndDecodesItsRawMessages() {
+			using (var host = TestHost.Create(true))
+			using (var receiver = new Receiver()) {
+				List<PocsagTelegram> got = Collect(Processor(host));
+				var source = (TSI::PelneNorSource)Processor(host).Provider.OfType<TSI::InputProvider>().Single().CreateSettings();
+				var settings = (TSI::SerialSettings)((TSI::ISettingsHolder)source).GetSettings();
+				settings.SetIdentifier(receiver.PortName);
+				settings.SetFrequency(173255);
+				settings.SetSignalingRate(512);
+				((TSI::ISettingsHolder)source).Reload();
+				((TSI::ISettingsHolder)source).Start();
+				Assert.True(receiver.WaitForClient(5000));
+				WaitFor(() => receiver.Received.Contains("SBD"));
+				Assert.Equal(new[] { "Hallo", "SB", "SI", "F173255", "B0", "X1", "SR", "SBD" }, receiver.Received.ToArray());
+				Assert.Equal(SourceState.Connected, ((ITelegramSource)source).SourceState);
+				receiver.SendRaw("7654321", 'C', '1', "Brand B3");
+				receiver.SendRaw("7654321", 'D', '2', "function 2 is not shown");
+				WaitFor(() => got.Count > 0);
+				Thread.Sleep(300);
+				((TSI::ISettingsHolder)source).Stop();
+				PocsagTelegram t = Assert.Single(got);
+				Assert.Equal(new[] { "7654321", "c", "Brand B3" }, new[] { t.Address, t.Func, t.Message });
+			}
+		}
+
+		[Fact]
+		public void SourcesAreMadeAgainFromTheSettingsAtTheNextStart() {
+			using (var receiver = new Receiver()) {
+				using (var host = TestHost.Create(true)) {
+					var source = (TSI::TelegramSource)Processor(host).Provider.OfType<TSI::InputProvider2>().Single().CreateSettings();
+					source.GetSourceConfig().HostAddress = receiver.PortName;
+					source.GetSourceConfig().DeviceName = "Leitstelle";
+				}
+				using (var host = TestHost.Create(true, keepSettings: true)) {
+					var source = Processor(host).Sources.OfType<TSI::TelegramSource>().Single();
+					Assert.Equal(new[] { receiver.PortName, "Leitstelle" }, new[] { source.GetSourceConfig().HostAddress, source.GetSourceConfig().DeviceName });
+					Assert.True(receiver.WaitForClient(5000)); // enabled: started with the plug-in
+				}
 			}
 		}
 	}

@@ -26,10 +26,10 @@ internal class DecoderSettings : ReceiverSettings, ConfigSnapshot
 	public bool GetAutoStart() => AutoStart();
 	public string GetPortName() => HostAddress;
 	public string GetLogFilePath() => GetDataFilePath();
-	/// <summary>The received lines are written to the data file unless the source is muted.</summary>
-	public bool GetLoggingEnabled() => !IsMuted();
-	public bool GetAlternateTimestamps() => ShowTimestamps();
-	public bool IsUniqueTimestampEnabled() => ShowTimestamps();
+	// No settings key holds these: the received lines are not logged, and the receiver's time stamps are kept.
+	public bool GetLoggingEnabled() => false;
+	public bool GetAlternateTimestamps() => false;
+	public bool IsUniqueTimestampEnabled() => false;
 	public PelneNor.TelegramGrouping.TelegramGroupingConfiguration GetGroupingSettings() => GetTelegramGroupingConfig();
 	public PelneNor.TelegramGrouping.TelegramGroupingConfiguration GetTelegramGrouping() => GetTelegramGroupingConfig();
 	public PelneNor.RangeAlarm.RangeAlarmConfiguration GetRangeAlarmSettings() => GetRangeAlarmConfig();
@@ -37,9 +37,10 @@ internal class DecoderSettings : ReceiverSettings, ConfigSnapshot
 	/// <summary>The alarm list (address to group and index) is the general section's key/value pairs.</summary>
 	public ConfigurationDictionary GetAlarmListDictionary() => GetGeneralSection();
 	public ConfigurationDictionary GetSources() => GetGeneralSection();
-	// The text conversion options have no settings keys: no conversion.
-	public bool GetConvertUnknownCharacters() => false;
+	// The text conversion: the dialogs' check box that needs an entry (label) turns it on; the entry dialog edits
+	// the text to look for (label) and its replacement (comment).
+	public bool GetConvertUnknownCharacters() => ShowTimestamps();
 	public bool GetConvertSourceWasUTF8() => false;
-	public string GetConvertCheckString() => string.Empty;
-	public string GetConvertReplaceString() => string.Empty;
+	public string GetConvertCheckString() => GetLabel();
+	public string GetConvertReplaceString() => GetComment();
 }

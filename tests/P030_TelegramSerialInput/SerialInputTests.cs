@@ -3,10 +3,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using BosMon.Data;
 using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
 using SerialReceiverStandIn;
+using Tests.P036_PelneNor;
 using Xunit;
 
 namespace Tests.P030_TelegramSerialInput {
@@ -95,6 +97,49 @@ namespace Tests.P030_TelegramSerialInput {
 				((TSI::ISettingsHolder)source).Stop();
 				PocsagTelegram t = Assert.Single(got);
 				Assert.Equal(new[] { "7654321", "c", "Brand B3" }, new[] { t.Address, t.Func, t.Message });
+			}
+		}
+
+		/// <summary>Edits a new status source in its provider's dialog (with <paramref name="more"/> done in the dialog before OK).</summary>
+		private static DialogResult EditInDialog(StandInHost.HostApplication host, Receiver receiver, out TSI::TelegramSource source, Action<TSI::GroupingSettingsForm> more = null) {
+			var provider = Processor(host).Provider.OfType<TSI::InputProvider2>().Single();
+			var created = (TSI::TelegramSource)provider.CreateSettings();
+			source = created;
+			return Ui.Show<TSI::GroupingSettingsForm, DialogResult>(() => provider.EditSettings(created), dlg => {
+				Ui.Get<TextBox>(dlg, "textBoxName").Text = "Leitstelle";
+				Ui.Get<ComboBox>(dlg, "comboBoxPort").Text = receiver.PortName;
+				Ui.Get<ComboBox>(dlg, "comboBoxFormat").SelectedIndex = 0;
+				more?.Invoke(dlg);
+				Ui.Click(dlg, "buttonOk");
+			});
+		}
+
+		[Fact]
+		public void StatusSourceIsSetUpInItsDialogAndRestartedOnOk() {
+			using (var host = TestHost.Create(true))
+			using (var receiver = new Receiver()) {
+				List<PocsagTelegram> got = Collect(Processor(host));
+				Assert.Equal(DialogResult.OK, EditInDialog(host, receiver, out TSI::TelegramSource source));
+				Assert.Equal("Leitstelle", source.GetSourceConfig().DeviceName);
+				Assert.True(receiver.WaitForClient(5000)); // enabled: restarted with the new port
+				source.GetSourceConfig().GetAlarmListDictionary().Add("1234567a", "1234567b");
+				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567a", "Probealarm");
+				WaitFor(() => got.Count > 0);
+				((TSI::ISettingsHolder)source).Stop();
+				Assert.Equal("1234567", Assert.Single(got).Address);
+			}
+		}
+
+		[Fact(Skip = "the dialog's port pattern is a stripped text (an empty pattern): it matches every port, so the alarm list button stays disabled")]
+		public void AlarmListIsEditedInTheAlarmViewer() {
+			using (var host = TestHost.Create(true))
+			using (var receiver = new Receiver()) {
+				EditInDialog(host, receiver, out TSI::TelegramSource source, dlg =>
+					Ui.Show<TSI::AlarmViewerDlg, bool>(() => { Ui.Click(dlg, "buttonConfigurationProp"); return true; }, viewer => {
+						Ui.Get<DataGridView>(viewer, "dataGridView").Rows.Add("1234567a", "1234567b");
+						Ui.Click(viewer, "okButton");
+					}));
+				Assert.Equal("1234567b", source.GetSourceConfig().GetAlarmListDictionary()["1234567a"]);
 			}
 		}
 

@@ -74,20 +74,26 @@ namespace Tests.P030_TelegramSerialInput {
 			}
 		}
 
+		/// <summary>A receiver source (its provider's new source) on the receiver, started; once set up (debug on).</summary>
+		private static TSI::PelneNorSource ReceiverSource(StandInHost.HostApplication host, Receiver receiver) {
+			var source = (TSI::PelneNorSource)Processor(host).Provider.OfType<TSI::InputProvider>().Single().CreateSettings();
+			var settings = (TSI::SerialSettings)((TSI::ISettingsHolder)source).GetSettings();
+			settings.SetIdentifier(receiver.PortName);
+			settings.SetFrequency(173255);
+			settings.SetSignalingRate(512);
+			((TSI::ISettingsHolder)source).Reload();
+			((TSI::ISettingsHolder)source).Start();
+			Assert.True(receiver.WaitForClient(5000));
+			WaitFor(() => receiver.Received.Contains("SBD"));
+			return source;
+		}
+
 		[Fact]
 		public void ReceiverSourceSetsUpTheReceiverAndDecodesItsRawMessages() {
 			using (var host = TestHost.Create(true))
 			using (var receiver = new Receiver()) {
 				List<PocsagTelegram> got = Collect(Processor(host));
-				var source = (TSI::PelneNorSource)Processor(host).Provider.OfType<TSI::InputProvider>().Single().CreateSettings();
-				var settings = (TSI::SerialSettings)((TSI::ISettingsHolder)source).GetSettings();
-				settings.SetIdentifier(receiver.PortName);
-				settings.SetFrequency(173255);
-				settings.SetSignalingRate(512);
-				((TSI::ISettingsHolder)source).Reload();
-				((TSI::ISettingsHolder)source).Start();
-				Assert.True(receiver.WaitForClient(5000));
-				WaitFor(() => receiver.Received.Contains("SBD"));
+				TSI::PelneNorSource source = ReceiverSource(host, receiver);
 				Assert.Equal(new[] { "Hallo", "SB", "SI", "F173255", "B0", "X1", "SR", "SBD" }, receiver.Received.ToArray());
 				Assert.Equal(SourceState.Connected, ((ITelegramSource)source).SourceState);
 				receiver.SendRaw("7654321", 'C', '1', "Brand B3");
@@ -97,6 +103,31 @@ namespace Tests.P030_TelegramSerialInput {
 				((TSI::ISettingsHolder)source).Stop();
 				PocsagTelegram t = Assert.Single(got);
 				Assert.Equal(new[] { "7654321", "c", "Brand B3" }, new[] { t.Address, t.Func, t.Message });
+			}
+		}
+
+		[Fact]
+		public void SecondReceptionBlockGivesATelegramWithTheSerialExtension() {
+			using (var host = TestHost.Create(true))
+			using (var receiver = new Receiver()) {
+				List<PocsagTelegram> got = Collect(Processor(host));
+				TSI::PelneNorSource source = ReceiverSource(host, receiver);
+				receiver.SendLines("ZVEI10012  Funkgespr.T000034", // header: two averaged values
+					"abc def 00000A00000000000+ 7654321B", // entry: level 0x0A (at 12), indicator, capcode, sub-address
+					"abc def 00000000000000000|0 | OKAY"); // ends the entry
+				WaitFor(() => got.Count > 0);
+				((TSI::ISettingsHolder)source).Stop();
+				PocsagTelegram t = Assert.Single(got);
+				Assert.Equal(new[] { "7654321", "b" }, new[] { t.Address, t.Func });
+				var extension = (TSI::TelegramExtension)t.Extensions[TelegramExtensionManager.GetExtIndex("Extension")];
+				Assert.Equal(new[] { 12, 10, 34 }, new[] { extension.GetPrimaryCode(), extension.GetSecondaryCode(), extension.GetTertiaryCode() });
+				Assert.True(TelegramExtensionManager.GetInstance().TryGetValue("Extension", out ITelegramExtensionProvider provider));
+				using (var form = new Form())
+				using (Control editor = provider.GetControl(extension)) {
+					form.Controls.Add(editor);
+					form.Show(); // the editor shows the codes when it loads
+					Assert.Equal(new[] { "12", "10", "34" }, new[] { "headerTextBox", "comPortTextBox", "stopBitTextBox" }.Select(f => Ui.Get<TextBox>(editor, f).Text).ToArray());
+				}
 			}
 		}
 
@@ -127,6 +158,31 @@ namespace Tests.P030_TelegramSerialInput {
 				WaitFor(() => got.Count > 0);
 				((TSI::ISettingsHolder)source).Stop();
 				Assert.Equal("1234567", Assert.Single(got).Address);
+			}
+		}
+
+		[Fact]
+		public void GroupingSetInTheDialogJoinsTheStopTelegramsTextToTheAlarm() {
+			using (var host = TestHost.Create(true))
+			using (var receiver = new Receiver()) {
+				List<PocsagTelegram> got = Collect(Processor(host));
+				EditInDialog(host, receiver, out TSI::TelegramSource source, dlg => {
+					Ui.Get<CheckBox>(dlg, "checkBoxGrouping").Checked = true;
+					Ui.Show<PelneNor.Gui.TelegramGroupingDlg, bool>(() => { Ui.Click(dlg, "buttonGroupingProp"); return true; }, g => {
+						var control = Ui.Get<PelneNor.Gui.TelegramGroupingControl>(g, "GRP_CONFIG");
+						Ui.Get<TextBox>(control, "FLD_STOP_RICS").Text = "1200001";
+						Ui.Get<ComboBox>(control, "CBX_FILLUP_MODE").SelectedIndex = 1;
+						Ui.Click(g, "BTN_SAVE");
+					});
+				});
+				Assert.True(receiver.WaitForClient(5000));
+				source.GetSourceConfig().GetAlarmListDictionary().AddRange(new[] {
+					new KeyValuePair<string, string>("1234567a", "1234567a"), new KeyValuePair<string, string>("1200001a", "1200001a") });
+				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567a", "Fire:");
+				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 1), "1200001a", "Street 1");
+				WaitFor(() => got.Count > 1);
+				((TSI::ISettingsHolder)source).Stop();
+				Assert.Equal(new[] { "1234567:Fire:Street 1", "1200001:Street 1" }, got.Select(t => t.Address + ":" + t.Message).ToArray());
 			}
 		}
 

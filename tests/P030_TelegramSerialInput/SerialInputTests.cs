@@ -24,6 +24,12 @@ namespace Tests.P030_TelegramSerialInput {
 			return got;
 		}
 
+		/// <summary>Stops the source and deletes it as the source list does (it leaves the host's monitored sources).</summary>
+		private static void Delete(ITelegramSource source) {
+			source.SourceStop();
+			source.Provider.DeleteSettings(source);
+		}
+
 		private static void WaitFor(Func<bool> condition) {
 			for (int i = 0; i < 100 && !condition(); i++) Thread.Sleep(50);
 		}
@@ -49,7 +55,7 @@ namespace Tests.P030_TelegramSerialInput {
 				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567c", "not in the list");
 				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567a", "Einsatz Stra~e"); // German 7-bit: ~ is sharp s
 				WaitFor(() => got.Count > 0);
-				((TSI::ISettingsHolder)source).Stop();
+				Delete(source);
 				PocsagTelegram t = Assert.Single(got);
 				Assert.Equal(new[] { "1234567", "b", "Einsatz Stra\u00dfe" }, new[] { t.Address, t.Func, t.Message });
 				Assert.Equal(source.Id, t.SourceId);
@@ -67,7 +73,7 @@ namespace Tests.P030_TelegramSerialInput {
 				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 2), "1234567a", "Einsatz");
 				WaitFor(() => got.Count > 2);
 				Thread.Sleep(300);
-				((TSI::ISettingsHolder)source).Stop();
+				Delete(source);
 				// the repeat is passed on marked as forwarded (036's TelegramFlags.Forwarded, 1)
 				Assert.Equal(new[] { "Probealarm", "Probealarm", "Einsatz" }, got.Select(t => t.Message).ToArray());
 				Assert.Equal(new[] { false, true, false }, got.Select(t => t.IsFlagSet(1u)).ToArray());
@@ -100,7 +106,7 @@ namespace Tests.P030_TelegramSerialInput {
 				receiver.SendRaw("7654321", 'D', '2', "function 2 is not shown");
 				WaitFor(() => got.Count > 0);
 				Thread.Sleep(300);
-				((TSI::ISettingsHolder)source).Stop();
+				Delete(source);
 				PocsagTelegram t = Assert.Single(got);
 				Assert.Equal(new[] { "7654321", "c", "Brand B3" }, new[] { t.Address, t.Func, t.Message });
 			}
@@ -116,7 +122,7 @@ namespace Tests.P030_TelegramSerialInput {
 					"abc def 00000A00000000000+ 7654321B", // entry: level 0x0A (at 12), indicator, capcode, sub-address
 					"abc def 00000000000000000|0 | OKAY"); // ends the entry
 				WaitFor(() => got.Count > 0);
-				((TSI::ISettingsHolder)source).Stop();
+				Delete(source);
 				PocsagTelegram t = Assert.Single(got);
 				Assert.Equal(new[] { "7654321", "b" }, new[] { t.Address, t.Func });
 				var extension = (TSI::TelegramExtension)t.Extensions[TelegramExtensionManager.GetExtIndex("Extension")];
@@ -156,7 +162,7 @@ namespace Tests.P030_TelegramSerialInput {
 				source.GetSourceConfig().GetAlarmListDictionary().Add("1234567a", "1234567b");
 				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567a", "Probealarm");
 				WaitFor(() => got.Count > 0);
-				((TSI::ISettingsHolder)source).Stop();
+				Delete(source);
 				Assert.Equal("1234567", Assert.Single(got).Address);
 			}
 		}
@@ -181,7 +187,7 @@ namespace Tests.P030_TelegramSerialInput {
 				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567a", "Fire:");
 				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 1), "1200001a", "Street 1");
 				WaitFor(() => got.Count > 1);
-				((TSI::ISettingsHolder)source).Stop();
+				Delete(source);
 				Assert.Equal(new[] { "1234567:Fire:Street 1", "1200001:Street 1" }, got.Select(t => t.Address + ":" + t.Message).ToArray());
 			}
 		}
@@ -206,11 +212,13 @@ namespace Tests.P030_TelegramSerialInput {
 					var source = (TSI::TelegramSource)Processor(host).Provider.OfType<TSI::InputProvider2>().Single().CreateSettings();
 					source.GetSourceConfig().HostAddress = receiver.PortName;
 					source.GetSourceConfig().DeviceName = "Leitstelle";
+					((IDisposable)source).Dispose(); // out of the host's monitored sources; its settings stay
 				}
 				using (var host = TestHost.Create(true, keepSettings: true)) {
 					var source = Processor(host).Sources.OfType<TSI::TelegramSource>().Single();
 					Assert.Equal(new[] { receiver.PortName, "Leitstelle" }, new[] { source.GetSourceConfig().HostAddress, source.GetSourceConfig().DeviceName });
 					Assert.True(receiver.WaitForClient(5000)); // enabled: started with the plug-in
+					Delete(source);
 				}
 			}
 		}

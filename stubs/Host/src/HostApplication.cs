@@ -39,6 +39,8 @@ namespace StandInHost {
 		private BackgroundWorker m_worker;
 		private long m_lastTimestamp;
 		private bool m_stopped;
+		/// <summary>Plug-ins whose InitializePlugin failed: neither started nor stopped.</summary>
+		private readonly List<IBosMonPlugin> m_failed = new List<IBosMonPlugin>();
 
 		public readonly MainForm MainForm;
 		public readonly XmlConfigurationStorage Settings;
@@ -83,9 +85,11 @@ namespace StandInHost {
 			Instance.Host = this;
 			MainForm = new MainForm(this);
 			IntPtr handle = MainForm.Handle;
+			BosMon.Log.BosMonLog.Logger = new HostLog(MainForm);
 		}
 
-		/// <summary>Loads the plug-ins, then initializes and starts them in the order StartPluginAfter asks.</summary>
+		/// <summary>Loads the plug-ins, then initializes and starts them in the order StartPluginAfter asks (a plug-in
+		/// that failed to initialize is not started).</summary>
 		public void Start() {
 			foreach (string file in Directory.GetFiles(m_pluginFolder, "*.dll")) {
 				foreach (Type t in PluginTypes(file)) {
@@ -103,9 +107,11 @@ namespace StandInHost {
 			foreach (IBosMonPlugin p in Plugins) {
 				p.PluginHost = this;
 				p.ConfigurationStorage = Settings.GetSection(p.PluginName ?? p.GetType().FullName);
-				Try(p.PluginName, p.InitializePlugin);
+				if (!Try(p.PluginName, p.InitializePlugin)) {
+					m_failed.Add(p);
+				}
 			}
-			foreach (IBosMonPlugin p in Plugins) {
+			foreach (IBosMonPlugin p in Plugins.Except(m_failed)) {
 				Try(p.PluginName, p.StartPlugin);
 			}
 		}
@@ -128,11 +134,13 @@ namespace StandInHost {
 			return types.Where(t => t != null && t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && typeof(IBosMonPlugin).IsAssignableFrom(t));
 		}
 
-		private void Try(string what, System.Action action) {
+		private bool Try(string what, System.Action action) {
 			try {
 				action();
+				return true;
 			} catch (Exception ex) {
 				AddMessage(MessageType.Message, what + ": " + ex);
+				return false;
 			}
 		}
 
@@ -144,7 +152,7 @@ namespace StandInHost {
 			m_stopped = true;
 			IsClosing = true;
 			List<IBosMonPlugin> reversed = Plugins.AsEnumerable().Reverse().ToList();
-			foreach (IBosMonPlugin p in reversed) {
+			foreach (IBosMonPlugin p in reversed.Except(m_failed)) {
 				Try(p.PluginName, p.StopPlugin);
 			}
 			foreach (IBosMonPlugin p in reversed) {

@@ -21,6 +21,8 @@ namespace StandInHost {
 		public readonly StatusStrip Status = new StatusStrip();
 		public readonly TextBox ConsoleOutput = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill };
 		public readonly TextBox ConsoleInput = new TextBox { Dock = DockStyle.Bottom };
+		/// <summary>The lines of the core log (<see cref="HostLog"/>).</summary>
+		public readonly TextBox LogOutput = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Bottom, Height = 120 };
 		private readonly ToolStripMenuItem m_windowMenu = new ToolStripMenuItem("Window");
 
 		public MainForm(HostApplication host) {
@@ -31,6 +33,7 @@ namespace StandInHost {
 			ToolStripMenuItem file = new ToolStripMenuItem("File");
 			file.DropDownItems.Add("Preferences...", null, (s, e) => ShowPreferences());
 			file.DropDownItems.Add("Databases...", null, (s, e) => m_host.ShowEditDatabasesDialog());
+			file.DropDownItems.Add("Sources...", null, (s, e) => ShowSources());
 			file.DropDownItems.Add("Exit", null, (s, e) => Close());
 			MenuBar.Items.Add(file);
 			MenuBar.Items.Add(m_windowMenu);
@@ -48,6 +51,7 @@ namespace StandInHost {
 					RunCommand(line);
 				}
 			};
+			Controls.Add(LogOutput);
 			Controls.Add(console);
 			Controls.Add(Status);
 			Controls.Add(MenuBar);
@@ -76,12 +80,27 @@ namespace StandInHost {
 		}
 
 		/// <summary>Appends a line to the console output (from any thread).</summary>
-		public void WriteLine(string text) {
-			if (InvokeRequired) {
-				BeginInvoke(new Action<string>(WriteLine), text);
+		public void WriteLine(string text) { Append(ConsoleOutput, text); }
+
+		/// <summary>Appends a line to the log box (from any thread).</summary>
+		public void WriteLog(string text) { Append(LogOutput, text); }
+
+		private void Append(TextBox box, string text) {
+			if (IsDisposed) {
 				return;
 			}
-			ConsoleOutput.AppendText(text + Environment.NewLine);
+			if (InvokeRequired) {
+				BeginInvoke(new Action<TextBox, string>(Append), box, text);
+				return;
+			}
+			box.AppendText(text + Environment.NewLine);
+		}
+
+		/// <summary>The telegram source list (<see cref="SourcesDialog"/>).</summary>
+		public void ShowSources() {
+			using (Form dlg = new SourcesDialog(m_host)) {
+				dlg.ShowDialog(this);
+			}
 		}
 
 		/// <summary>Adds the item to the top-level menu of that name (made when missing).</summary>
@@ -105,7 +124,8 @@ namespace StandInHost {
 			}
 		}
 
-		/// <summary>One dialog: the registered config pages in a tree (by path), the selected page beside it; OK saves the pages.</summary>
+		/// <summary>One dialog: the registered config pages in a tree (by path), the selected page beside it; each page loads its
+		/// settings as it opens, OK saves the pages.</summary>
 		public void ShowPreferences() {
 			using (Form dlg = new Form { Text = "Preferences", Size = new Size(900, 600), StartPosition = FormStartPosition.CenterParent }) {
 				TreeView tree = new TreeView { Dock = DockStyle.Left, Width = 250, HideSelection = false };
@@ -117,6 +137,7 @@ namespace StandInHost {
 						nodes = n.Nodes;
 					}
 					nodes.Add(new TreeNode(p.Item2) { Tag = p.Item3 });
+					(p.Item3 as BosMon.Gui.IPreferencesUserControl)?.LoadSettings();
 				}
 				tree.AfterSelect += (s, e) => {
 					page.Controls.Clear();
@@ -126,19 +147,25 @@ namespace StandInHost {
 						page.Controls.Add(c);
 					}
 				};
-				Button ok = new Button { Text = "OK", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+				Button ok = new Button { Text = "OK", Dock = DockStyle.Bottom };
+				// the pages save in turn; one that answers invalid keeps the dialog open on it
+				ok.Click += (s, e) => {
+					TreeNode invalid = Nodes(tree.Nodes).FirstOrDefault(n => n.Tag is BosMon.Gui.IPreferencesUserControl && !((BosMon.Gui.IPreferencesUserControl)n.Tag).SaveSettings());
+					tree.SelectedNode = invalid ?? tree.SelectedNode;
+					dlg.DialogResult = invalid == null ? DialogResult.OK : DialogResult.None;
+				};
 				dlg.Controls.Add(page);
 				dlg.Controls.Add(tree);
 				dlg.Controls.Add(ok);
 				dlg.AcceptButton = ok;
 				tree.ExpandAll();
-				if (dlg.ShowDialog(this) == DialogResult.OK) {
-					foreach (BosMon.Gui.IPreferencesUserControl c in m_host.ConfigPages.Select(p => p.Item3).OfType<BosMon.Gui.IPreferencesUserControl>()) {
-						c.SaveSettings();
-					}
-				}
+				dlg.ShowDialog(this);
 				page.Controls.Clear();
 			}
+		}
+
+		private static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) {
+			return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
 		}
 
 		protected override void OnFormClosing(FormClosingEventArgs e) {

@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests.P035_part {
 	public class TelegramModifierTests {
 		/// <summary>Opens the Tools menu's modifier editor and runs each step on the dialog that is on top, in turn; a step returns false to wait.</summary>
-		private static void WithEditor(StandInHost.HostApplication host, params Func<Form, bool>[] steps) {
+		internal static void WithEditor(StandInHost.HostApplication host, params Func<Form, bool>[] steps) {
 			ToolStripMenuItem tools = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "ToolsMenu");
 			ToolStripItem item = tools.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "S-1281527018");
 			int step = 0;
@@ -55,11 +55,11 @@ namespace Tests.P035_part {
 			Assert.Equal(steps.Length, step);
 		}
 
-		private static T Find<T>(Form form, string name) where T : Control {
+		internal static T Find<T>(Form form, string name) where T : Control {
 			return (T)form.Controls.Find(name, true).Single();
 		}
 
-		private static void Click(Form form, string button) {
+		internal static void Click(Form form, string button) {
 			Find<ToolStrip>(form, "toolStrip1").Items[button].PerformClick();
 		}
 
@@ -85,7 +85,7 @@ namespace Tests.P035_part {
 		}
 
 		/// <summary>Adds a modifier and fills its controls as the user would.</summary>
-		private static void Add(Form f, bool fromFile, string from, string to, string file, bool regex, bool matchCase, bool stopOnFirst = true) {
+		internal static void Add(Form f, bool fromFile, string from, string to, string file, bool regex, bool matchCase, bool stopOnFirst = true) {
 			Click(f, "bAdd");
 			Find<RadioButton>(f, "rRewrite").Checked = !fromFile;
 			Find<RadioButton>(f, "rExecute").Checked = fromFile;

@@ -40,6 +40,9 @@ namespace Tests.Host {
 						ListViewItem provider = d.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag == WaveDemodController.GetInstance().GetNetworkProvider());
 						zvei = provider.Text;
 						provider.Selected = true;
+						// a source whose settings are cancelled is not kept
+						Ui.Show<WaveSourceDialog, bool>(() => { ((Button)d.Controls.Find("Add", true).Single()).PerformClick(); return true; }, w => ((Button)w.CancelButton).PerformClick());
+						Assert.Empty(WaveDemodController.GetInstance().GetSourceRegistry().GetMainSections());
 						Ui.Show<WaveSourceDialog, bool>(() => { ((Button)d.Controls.Find("Add", true).Single()).PerformClick(); return true; }, w => {
 							ComboBox combo = Ui.Get<ComboBox>(w, "comboSource");
 							combo.SelectedIndex = combo.Items.Cast<TextHolder>().ToList().FindIndex(h => ((IWaveSource)h.Tag).Id == entry.GetId());

@@ -32,5 +32,16 @@ internal sealed class Resources2
         resourceCulture = value;
     }
 
-    internal static Bitmap GetBitmap() => (Bitmap)GetResourceManager().GetObject("StatusInput", resourceCulture);
+    // The image resource is not in the source: a blank placeholder stands in for it.
+    internal static Bitmap GetBitmap()
+    {
+        try
+        {
+            return (Bitmap)GetResourceManager().GetObject("StatusInput", resourceCulture);
+        }
+        catch (MissingManifestResourceException)
+        {
+            return new Bitmap(16, 16);
+        }
+    }
 }

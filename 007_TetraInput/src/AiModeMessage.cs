@@ -20,12 +20,12 @@ internal sealed class AiModeMessage : CommandProcessorBase, IOperationMode, IATB
         mode = value;
     }
 
-    public override string __n2a9beaac4569e6f40530d7d7()
+    public override string GetName()
     {
         return StringTable.GetString2(444651050);
     }
 
-    protected override string __n8acc4fa62ef170eeec786031()
+    protected override string GetRequiredPrefix()
     {
         return StringTable.GetString2(444652266);
     }

@@ -1,8 +1,8 @@
 using TetraInput.Models;
 
-internal sealed class AiModeSetting : CommandBase, IOperationMode, IATBase
+internal sealed class AiModeSetting : BaseMessageHandler, IOperationMode, IATBase
 {
-	public override string GetName()
+	public override string GetResponsePrefix()
 	{
 		return StringTable.GetString2(444648600);
 	}
@@ -20,7 +20,7 @@ internal sealed class AiModeSetting : CommandBase, IOperationMode, IATBase
 		this.currentMode = value;
 	}
 
-	protected override string GetCommand()
+	protected override string GetQueryCommand()
 	{
 		return StringTable.GetString2(444647426);
 	}
@@ -28,17 +28,17 @@ internal sealed class AiModeSetting : CommandBase, IOperationMode, IATBase
 	/// <summary>
 	/// The whole response must be an integer; int.Parse throws otherwise.
 	/// </summary>
-	protected override OperationStatus ApplyValue(string str)
+	protected override OperationStatus ParseText(string str)
 	{
 		AI_MODE mode;
 		if (!ModeConverter.TryParseAiMode(int.Parse(str), out mode))
 		{
 			// An unknown value completes the command with the error flag and leaves Mode
 			// unchanged.
-			return this.CompleteCommand(true);
+			return this.FinishWith(true);
 		}
 		this.SetMode(mode);
-		return this.CompleteCommand(false);
+		return this.FinishWith(false);
 	}
 
 	public override string ToString()

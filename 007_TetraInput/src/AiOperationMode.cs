@@ -20,7 +20,7 @@ internal sealed class AiOperationMode : CommandProcessorBase, IOperationMode, IA
 		return StringTable.GetString2(444651050);
 	}
 
-	protected override string GetCommand()
+	protected override string GetRequiredPrefix()
 	{
 		return StringTable.GetString2(444651014);
 	}

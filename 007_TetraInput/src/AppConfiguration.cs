@@ -17,6 +17,10 @@ internal sealed class AppConfiguration : BosMonConfiguration
   private string[] tags;
   private BaseStationSection baseStations;
   private int? limit;
+  public AppConfiguration(IBosMonConfigurationStorage storage) : base(storage)
+  {
+  }
+
   public BosMonConfigurationList<BosMonSettings> GetBaseStations()
   {
     return baseStations;

@@ -13,7 +13,7 @@ internal sealed class AsciiRecord : IDataReceiver
 	/// Layout: 4 and 2 zero bits, the enabled flag, a zero bit, major and minor bytes, then the
 	/// label as ASCII bytes.
 	/// </summary>
-	public void __n388427c67f1abed174d9d695(BitStream stream)
+	public void Write(BitStream stream)
 	{
 		stream.WriteBits(0, 4);
 		stream.WriteBits(0, 2);

@@ -55,7 +55,7 @@ internal sealed class BatteryStatusMessage : CommandProcessorBase, IBatteryStatu
 
 
     #region -- Methods - Protected --
-    protected override string GetQueryCommand()
+    public override string GetName()
     {
         return "CBC?";
     }
@@ -75,7 +75,7 @@ internal sealed class BatteryStatusMessage : CommandProcessorBase, IBatteryStatu
         return MarkProcessed();
     }
 
-    public override string GetResponsePrefix()
+    protected override string GetRequiredPrefix()
     {
         return "+CBC:";
     }

@@ -31,7 +31,7 @@ internal sealed class BatteryStatusReport : CommandProcessorBase, IBatteryStatus
         chargeValue = value;
     }
 
-    protected override string GetCommandName() => "TmoBsBatteryStatus";
+    protected override string GetRequiredPrefix() => "TmoBsBatteryStatus";
 
     protected override OperationStatus ExecuteCommand(string args)
     {
@@ -45,7 +45,7 @@ internal sealed class BatteryStatusReport : CommandProcessorBase, IBatteryStatus
         return MarkProcessed();
     }
 
-    public override string GetResourceKey() => "BOSMON.TMO_BS_BATTERY_STATUS";
+    public override string GetName() => "BOSMON.TMO_BS_BATTERY_STATUS";
 
     public override string GetVersion() => "Information about the battery.";
 

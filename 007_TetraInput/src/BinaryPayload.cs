@@ -16,7 +16,7 @@ internal sealed class BinaryPayload : IByteMessageHandler
         // The length is cast to a byte, so arrays longer than 255 wrap around, e.g. 256 gives 0.
         return (byte)data.Length;
     }
-    public void WriteTypeElement(BitStream type1bits)
+    public void Write(BitStream type1bits)
     {
         type1bits.WriteBits(data);
     }

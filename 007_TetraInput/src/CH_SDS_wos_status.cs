@@ -17,7 +17,7 @@ internal sealed class OperationModeCommand : OperationBase
         Mode = opMode;
     }
 
-    public override string AtCommand => "Operation mode: MS or DMO";
+    public override string GetName() => "Operation mode: MS or DMO";
 
     public override string GetVersion() => string.Format("Operation mode: {0}", _statusDigit);
 }
@@ -33,7 +33,7 @@ internal sealed class FlaggedValue : OperationBase
         Level = level;
     }
 
-    public override string AtCommand => "Operation mode: BS or DMO";
+    public override string GetName() => "Operation mode: BS or DMO";
 
     /// <summary>
     /// Enabled prints as 1 or 0, e.g. true and level 2 give "1 = BS, 2 = DMO".

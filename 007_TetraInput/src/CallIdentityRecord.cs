@@ -1,16 +1,16 @@
 /// <summary>
 /// Predstavlja zapis sa identifikatorom poziva i identifikatorom izvora.
 /// </summary>
-internal sealed class CallIdentityRecord : CommandBase
+internal sealed class CallIdentityRecord : BaseMessageHandler
 {
     private int _callId;
     private int _sourceId;
 
     /// <inheritdoc/>
-    public override string Name => StringTable.GetString2(444648982);
+    public override string GetResponsePrefix() => StringTable.GetString2(444648982);
 
     /// <inheritdoc/>
-    protected override string Description => StringTable.GetString2(444647774);
+    protected override string GetQueryCommand() => StringTable.GetString2(444647774);
 
     /// <summary>
     /// Identifikator poziva.
@@ -29,7 +29,7 @@ internal sealed class CallIdentityRecord : CommandBase
     }
 
     /// <inheritdoc/>
-    protected override OperationStatus ParseFields(string rawData)
+    protected override OperationStatus ParseText(string rawData)
     {
         // The two identifiers are read in fixed order: call first, source second.
         string[] strs = AtResponseBase.SplitTrimmed(rawData);

@@ -2,7 +2,6 @@ using BosMon.Data;
 using BosMon.Data.Serialization;
 using BosMon.Data.Telegrams;
 using BosMon.Exceptions;
-using BosMon.UserInterface.Controls;
 using BosMon.Utils;
 using System;
 using TetraInput.Models;

@@ -4,7 +4,7 @@ using TetraInput.Utils;
 /// <summary>
 /// Predstavlja zapis sa informacijama o stanju poziva koji je dodeljen nekom resursu.
 /// </summary>
-internal sealed class CallStatusRecord : CommandBase
+internal sealed class CallStatusRecord : BaseMessageHandler
 {
     /// <summary>
     /// Every field is overwritten only when its position is present, so the optional ones keep
@@ -111,13 +111,13 @@ internal sealed class CallStatusRecord : CommandBase
     }
 
     /// <inheritdoc/>
-    public override string Name => StringTable.GetString2(444648900);
+    public override string GetResponsePrefix() => StringTable.GetString2(444648900);
 
     /// <inheritdoc/>
-    protected override string Description => StringTable.GetString2(444647592);
+    protected override string GetQueryCommand() => StringTable.GetString2(444647592);
 
     /// <inheritdoc/>
-    protected override OperationStatus ParseFields(string rawData)
+    protected override OperationStatus ParseText(string rawData)
     {
         // Fields arrive in a fixed order, so each value is identified only by its index in this
         // array.

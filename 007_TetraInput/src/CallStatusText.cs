@@ -2,9 +2,9 @@ using BosMon.Exceptions;
 
 internal sealed class CallStatusText : OperationBase
 {
-	public readonly dc Origin;
+	public readonly ServiceProfile Origin;
 
-	public readonly aj Destination;
+	public readonly ServiceLayer Destination;
 
 	public readonly int? Timeout;
 
@@ -12,7 +12,7 @@ internal sealed class CallStatusText : OperationBase
 	/// The timeout is optional; a null value is passed to the join helper as the only trailing
 	/// item.
 	/// </summary>
-	public CallStatusText(dc a, aj b, int? c = null)
+	public CallStatusText(ServiceProfile a, ServiceLayer b, int? c = null)
 		: base(reader: false)
 	{
 		Origin = a;
@@ -25,7 +25,7 @@ internal sealed class CallStatusText : OperationBase
 		return string.Format(StringTable.GetString2(444651719), (int)Origin, (int)Destination, AtResponseBase.JoinNullableInts(new int?[1] { Timeout }));
 	}
 
-	public override string __n2a9beaac4569e6f40530d7d7()
+	public override string GetName()
 	{
 		return StringTable.GetString2(444651744);
 	}

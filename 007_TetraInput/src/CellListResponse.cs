@@ -22,21 +22,15 @@ internal sealed class CellListResponse : CommandProcessorBase
     {
         cells = value;
     }
-    public override string MessageType
+    public override string GetName()
     {
-        get
-        {
             return "AI20";
         }
-    }
 
-    protected override string ResponseKeyword
+    protected override string GetRequiredPrefix()
     {
-        get
-        {
             return "READ_CELLINFO";
         }
-    }
     /// <summary>
     /// The hex value packs an offset code in bits 16-17, a band in bits 12-15 and a carrier number
     /// in bits 0-11. Example: 0x13A20 gives band 3 (300), carrier 0xA20 = 2592 (64.8), offset code

@@ -8,13 +8,10 @@ internal sealed class CellUpdateRecord : CommandProcessorBase
 
 	private CellInformation neighbourCell;
 
-	public override string Name
-	{
-		get
-		{
+	public override string GetName()
+    {
 			return StringTable.GetString2(444651357);
 		}
-	}
 
 	public string GetHeader()
 	{
@@ -46,13 +43,10 @@ internal sealed class CellUpdateRecord : CommandProcessorBase
 		neighbourCell = cell;
 	}
 
-	protected override string Code
-	{
-		get
-		{
+	protected override string GetRequiredPrefix()
+    {
 			return StringTable.GetString2(444651138);
 		}
-	}
 
 	/// <summary>
 	/// Needs at least nine comma-split fields; a shorter reply throws IndexOutOfRangeException and

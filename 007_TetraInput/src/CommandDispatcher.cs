@@ -685,7 +685,7 @@ internal sealed class CommandDispatcher : IDisposable
 	{
 		request.SetStatusCode(NextSequence());
 		LogLine(line, log, request.GetStatusCode());
-		request.SetTimestamp(ticks);
+		request.SetBeginTimestamp(ticks);
 		request.Submit(line);
 		if (unsolicited)
 		{

@@ -1,7 +1,6 @@
 using System;
 using BosMon.Exceptions;
 using BosMon.Utils;
-using BosMon.UserInterface;
 using BosMon.Data;
 using BosMon.Data.Telegrams;
 using BosMon.Data.Serialization;

@@ -4,7 +4,7 @@
 sealed class DefaultHandler : OperationBase
 {
 
-    public override string GetResponsePrefix()
+    public override string GetName()
     {
         return "+CAIC:";
     }

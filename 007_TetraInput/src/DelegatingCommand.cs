@@ -12,13 +12,12 @@ internal sealed partial class DelegatingCommand : OperationBase
         Disconnect();
     }
 
-    public override string MessageType
+    public override string GetName()
     {
-        get
-        {
-            return Source.MessageType;
+            return Source.GetName();
         }
-    }
+    public override string GetVersion() => Source.GetVersion();
+
     public override OperationStatus SendCommand(string command)
     {
         // The start time is recorded only on the first call.

@@ -44,7 +44,7 @@ internal sealed class DeviceIdentity : CommandProcessorBase, IDeviceItsi, IATBas
 	}
 
 	[SpecialName]
-	protected override string __n8acc4fa62ef170eeec786031()
+	protected override string GetRequiredPrefix()
 	{
 		return StringTable.GetString2(444651434);
 	}
@@ -74,7 +74,7 @@ internal sealed class DeviceIdentity : CommandProcessorBase, IDeviceItsi, IATBas
 	}
 
 	[SpecialName]
-	public override string __n2a9beaac4569e6f40530d7d7()
+	public override string GetName()
 	{
 		return StringTable.GetString2(444651445);
 	}

@@ -7,7 +7,7 @@ internal sealed class DeviceIoException : BosMonIOException
 	/// The message embeds text from the device session, which is kept for callers through
 	/// GetDevice.
 	/// </summary>
-	public DeviceIoException(IDeviceSession device) : base(StringTable.GetString2(444647886) + device.__n2a9beaac4569e6f40530d7d7() + StringTable.GetString2(444647707))
+	public DeviceIoException(IDeviceSession device) : base(StringTable.GetString2(444647886) + device.GetName() + StringTable.GetString2(444647707))
 	{
 		this.device = device;
 	}

@@ -5,7 +5,7 @@ using TetraInput.Models;
 internal sealed class DeviceSerial : CommandProcessorBase, ISerialNumber, IATBase
 {
 	[SpecialName]
-	public override string __n2a9beaac4569e6f40530d7d7()
+	public override string GetName()
 	{
 		return StringTable.GetString2(444650624);
 	}
@@ -24,7 +24,7 @@ internal sealed class DeviceSerial : CommandProcessorBase, ISerialNumber, IATBas
 	}
 
 	[SpecialName]
-	protected override string __n8acc4fa62ef170eeec786031()
+	protected override string GetRequiredPrefix()
 	{
 		return StringTable.GetString2(444650655);
 	}

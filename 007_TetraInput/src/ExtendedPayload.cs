@@ -8,9 +8,9 @@ internal class ExtendedPayload : SixBitField
         // The 12-bit extension follows the base field in both reading and writing.
         Extension = stream.ReadUInt(12);
     }
-    public override void Serialize(BitStream stream)
+    public override void Write(BitStream stream)
     {
-        base.Serialize(stream);
+        base.Write(stream);
         stream.WriteBits(Extension, 12);
     }
 }

@@ -87,9 +87,9 @@ internal sealed class ExtensionBlock : TextRecord
     }
 
     /// <inheritdoc />
-    public override void Pack(BitStream emitter)
+    public override void Write(BitStream emitter)
     {
-        base.Pack(emitter);
+        base.Write(emitter);
         // Each payload counts 2 bytes of header plus its body size; the sum is cast to a byte, so
         // totals above 255 wrap.
         emitter.WriteBits((byte)Items.Sum(x => 2 + x.Body.GetSize()), 8);

@@ -14,7 +14,7 @@ internal sealed class GroupList : OperationBase
 
     }
 
-    public override string __n2a9beaac4569e6f40530d7d7()
+    public override string GetName()
     {
         return StringTable.GetString2(444651994);
     }

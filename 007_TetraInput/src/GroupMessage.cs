@@ -7,21 +7,15 @@ using TetraInput.Models;
 internal sealed class GroupMessage : GroupListBase
 {
     private string groupTag;
-    public override string MessageType
+    public override string GetName()
     {
-        get
-        {
             return "GROUP_AND_REGION";
         }
-    }
 
-    protected override string ResponseKeyword
+    protected override string GetRequiredPrefix()
     {
-        get
-        {
             return "GRP_ADDR_READ";
         }
-    }
     public string GetGroupTag()
     {
         return groupTag;

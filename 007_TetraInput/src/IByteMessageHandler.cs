@@ -5,5 +5,5 @@ internal interface IByteMessageHandler
 	/// </summary>
 	byte GetByte();
 
-	void Receive(BitStream data);
+	void Write(BitStream data);
 }

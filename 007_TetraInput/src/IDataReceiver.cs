@@ -3,5 +3,5 @@ internal interface IDataReceiver
 	/// <summary>
 	/// Accepts incoming data as a bit stream.
 	/// </summary>
-	void Receive(BitStream data);
+	void Write(BitStream data);
 }

@@ -9,9 +9,9 @@ internal interface IDeviceRequest : IATBase
 
 	void SetStatusCode(int statusCode);
 
-	string GetName();
+	string GetResponsePrefix();
 
-	void SetTimeout(long timeout);
+	void SetBeginTimestamp(long timeout);
 
 	OperationStatus Submit(string command);
 

@@ -3,5 +3,5 @@ internal interface IMessageSink
 	/// <summary>
 	/// Target for incoming message data delivered as a bit stream.
 	/// </summary>
-	void Receive(BitStream data);
+	void Write(BitStream data);
 }

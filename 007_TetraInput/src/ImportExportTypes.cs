@@ -24,7 +24,7 @@ internal sealed class ItsiInfo : CommandProcessorBase, IDeviceItsi, IATBase
 
     private void SetMcMnc(string value) => mccMnc = value;
 
-    protected override string ResponseCommand => string.Empty;
+    protected override string GetRequiredPrefix() => string.Empty;
 
     protected override OperationStatus ExecuteCommand(string fullStr)
     {
@@ -36,7 +36,7 @@ internal sealed class ItsiInfo : CommandProcessorBase, IDeviceItsi, IATBase
         return MarkProcessed();
     }
 
-    public override string AtCommand => "Item";
+    public override string GetName() => "Item";
 
     public override string GetVersion() => "Группа абонентов";
 
@@ -56,9 +56,9 @@ internal sealed class ItemList : CommandProcessorBase
 
     public ItemList() : base (false) { }
 
-    public override string AtCommand => "ItemList";
+    public override string GetName() => "ItemList";
 
-    protected override string ResponseCommand => "ItemList";
+    protected override string GetRequiredPrefix() => "ItemList";
 
     public override string GetVersion() => "Группа абонентов";
 

@@ -2,7 +2,7 @@ using System.Numerics;
 using TetraInput.Models;
 using TetraInput.Utils;
 
-internal sealed class IncomingCall : CommandBase, IIncomingCallNotification, IATBase
+internal sealed class IncomingCall : BaseMessageHandler, IIncomingCallNotification, IATBase
 {
 	private int callConnectInstance;
 
@@ -186,7 +186,7 @@ internal sealed class IncomingCall : CommandBase, IIncomingCallNotification, IAT
 		}
 	}
 
-	protected override OperationStatus ParseFields(string a)
+	protected override OperationStatus ParseText(string a)
 	{
 		string[] array = AtResponseBase.SplitTrimmed(a);
 		// Fewer than three fields cannot fill the mandatory instance, status and service, so the
@@ -267,12 +267,12 @@ internal sealed class IncomingCall : CommandBase, IIncomingCallNotification, IAT
 		Priority = Priority ?? a.Priority;
 	}
 
-	public override string __n2a9beaac4569e6f40530d7d7()
+	public override string GetResponsePrefix()
 	{
 		return StringTable.GetString2(444648887);
 	}
 
-	protected override string __n8acc4fa62ef170eeec786031()
+	protected override string GetQueryCommand()
 	{
 		return StringTable.GetString2(444647611);
 	}

@@ -5,13 +5,13 @@ using TetraInput.Models.Enums;
 
 internal sealed class LevelTag : OperationBase
 {
-	public LevelTag(bn level) : base(false)
+	public LevelTag(ReportLevel level) : base(false)
 	{
 		this.level = level;
 	}
 
 	[SpecialName]
-	public override string __n2a9beaac4569e6f40530d7d7()
+	public override string GetName()
 	{
 		return StringTable.GetString2(444651838);
 	}
@@ -22,5 +22,5 @@ internal sealed class LevelTag : OperationBase
 		return string.Format(StringTable.GetString2(444651801), (int)this.level);
 	}
 
-	public readonly bn level;
+	public readonly ReportLevel level;
 }

@@ -1,6 +1,4 @@
 using BosMon;
-using BosMon.Security;
-using BosMon.UserInterface;
 using System;
 using System.ComponentModel;
 using System.Drawing;

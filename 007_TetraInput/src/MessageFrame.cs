@@ -77,9 +77,9 @@ internal sealed class MessageFrame : IMessageSink
     /// <summary>
     /// Writes the kind as 8 bits before the body, the same order the byte-array constructor reads.
     /// </summary>
-    public void __n388427c67f1abed174d9d695(BitStream bitStream)
+    public void Write(BitStream bitStream)
     {
         bitStream.WriteBits(Kind, 8);
-        Body.__n388427c67f1abed174d9d695(bitStream);
+        Body.Write(bitStream);
     }
 }

@@ -11,7 +11,7 @@ internal sealed partial class ModeTag : OperationBase
 	}
 
 	[SpecialName]
-	public override string __n2a9beaac4569e6f40530d7d7()
+	public override string GetName()
 	{
 		return StringTable.GetString2(444651951);
 	}
@@ -29,4 +29,6 @@ internal sealed partial class ModeTag : OperationBase
 	}
 
 	public readonly ModeTag.ModeKind mode;
+
+	public enum ModeKind { Disabled, Enabled }
 }

@@ -14,11 +14,11 @@ internal class ModelInfoResponse : CommandProcessorBase, IModelInformation, IATB
     {
         modelName = name;
     }
-    public override string GetMessageName()
+    public override string GetName()
     {
         return "SDS DATA";
     }
-    protected override string GetHexFormatted()
+    protected override string GetRequiredPrefix()
     {
         return "F2:E3:B4:87:6A:05:42:8F:31:DA";
     }

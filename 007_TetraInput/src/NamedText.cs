@@ -19,7 +19,7 @@ internal sealed class NamedText : IDataReceiver
         Text = text;
     }
 
-    public void WriteToStream(BitStream writer)
+    public void Write(BitStream writer)
     {
         writer.WriteBits(false);
         writer.WriteBits(Code, 7);

@@ -11,7 +11,9 @@ internal abstract class OperationBase : AtResponseBase, IDeviceSession, IConnect
 {
 	public abstract string GetVersion();
 
-	public abstract string Name { get; }
+	public abstract string GetName();
+
+	public string GetDescription() => NetworkName;
 
 	public OperationBase(bool retained = false)
 	{
@@ -175,7 +177,7 @@ internal abstract class OperationBase : AtResponseBase, IDeviceSession, IConnect
 
 	public override string ToString()
 	{
-		return Name;
+		return GetName();
 	}
 
 	private OperationStatus status = OperationStatus.None;

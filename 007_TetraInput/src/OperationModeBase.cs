@@ -38,16 +38,26 @@ internal abstract class OperationModeBase
 		return result;
 	}
 
-	public virtual bool __n939fc08ad07caefa04053833()
+	public virtual bool DisplayPerformanceInformations()
 	{
 		return false;
 	}
 
-	public abstract IDeviceSession __naca4448fa51ef189732e818e(OPERATION_MODE self);
+	public abstract IDeviceSession CreateModeRequest(OPERATION_MODE self);
 
 	public abstract Task<IOperationMode> SwitchModeAsync(PendingTransfer self, int timeoutInMiliseconds, CancellationToken token);
 
-	public abstract Task<(IOperationMode, IGroupList)> SwitchModeWithGroupsAsync(PendingTransfer self, int timeoutInMiliseconds, CancellationToken token);
+	/// <summary>
+	/// After a mode request: reads the mode the radio is in and its group list (null where a query fails).
+	/// </summary>
+	public virtual async Task<(IOperationMode, IGroupList)> SwitchModeWithGroupsAsync(PendingTransfer self, int timeoutInMiliseconds, CancellationToken token)
+	{
+		IDeviceSession mode = CreatePttState();
+		var groups = new RegionMessageParser();
+		bool modeRead = await self.SendOneAsync(mode, token).ConfigureAwait(false);
+		bool groupsRead = await self.SendOneAsync(groups, token).ConfigureAwait(false);
+		return (modeRead ? (IOperationMode)mode : null, groupsRead ? groups : null);
+	}
 
 	public abstract string BuildCommand(string self, string ssi);
 

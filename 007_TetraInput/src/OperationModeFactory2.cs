@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 
 using TetraInput.Models;
 
@@ -43,10 +45,17 @@ internal sealed class OperationModeFactory2 : OperationModeBase
         return false;
     }
 
-    public override IDeviceSession Create6BitModeInstance(OPERATION_MODE mode)
+    public override IDeviceSession CreateModeRequest(OPERATION_MODE mode)
     {
         // Always builds the state with trace writing turned off.
         return new OperationModeState(mode, false);
+    }
+
+    /// <summary>Reads the mode the radio reports (null when the query fails).</summary>
+    public override async Task<IOperationMode> SwitchModeAsync(PendingTransfer transfer, int timeoutMs, CancellationToken cancellationToken)
+    {
+        IDeviceSession mode = CreatePttState();
+        return await transfer.SendOneAsync(mode, cancellationToken).ConfigureAwait(false) ? (IOperationMode)mode : null;
     }
 
     public override string BuildCommand(string modeDescription, string modeDetails)

@@ -3,7 +3,7 @@ using TetraInput.Models;
 using TetraInput.Models.Enums;
 
 
-internal sealed class OperationModeRecord : CommandBase, IOperationMode, IATBase
+internal sealed class OperationModeRecord : BaseMessageHandler, IOperationMode, IATBase
 {
 	public AI_MODE Mode
 	{
@@ -19,13 +19,13 @@ internal sealed class OperationModeRecord : CommandBase, IOperationMode, IATBase
 	}
 
 	[SpecialName]
-	public override string __n2a9beaac4569e6f40530d7d7()
+	public override string GetResponsePrefix()
 	{
 		return StringTable.GetString2(444648852);
 	}
 
 	[SpecialName]
-	protected override string __n8acc4fa62ef170eeec786031()
+	protected override string GetQueryCommand()
 	{
 		return StringTable.GetString2(444651014);
 	}
@@ -34,7 +34,7 @@ internal sealed class OperationModeRecord : CommandBase, IOperationMode, IATBase
 	/// Only the first trimmed field is read, and int.Parse throws on non-numeric text. An
 	/// unrecognised code returns the true-flagged status and leaves Mode at its previous value.
 	/// </summary>
-	protected override OperationStatus Parse(string response)
+	protected override OperationStatus ParseText(string response)
 	{
 		AI_MODE parsedMode;
 		if (!AiModeHelper.TryParseMode(int.Parse(AtResponseBase.SplitTrimmed(response)[0]), out parsedMode))

@@ -13,7 +13,7 @@ internal sealed class OperationModeState : OperationBase
         modeCode = ModeConverter.ToModeCode(operationMode);
         Mode = operationMode;
     }
-    public override string GetMessageName()
+    public override string GetName()
     {
         return "U-TRANSMISSION REQUEST";
     }

@@ -17,20 +17,18 @@ internal sealed class OptaInfo : CommandProcessorBase, IOptaInformation, IATBase
     {
         opta = value;
     }
-    protected override string ResponseKeyword { get { return "WRITE_OPTA_TEI"; } }
+    protected override string GetRequiredPrefix()
+    { return "WRITE_OPTA_TEI"; }
     protected override OperationStatus ExecuteCommand(string response)
     {
         SetOpta(AtResponseBase.NormalizeField(response));
         return MarkProcessed();
     }
 
-    public override string MessageType
+    public override string GetName()
     {
-        get
-        {
             return "AI22";
         }
-    }
 
     public override string GetVersion()
     {

@@ -22,13 +22,10 @@ internal sealed class OptaMessage : CommandProcessorBase, IOptaInformation, IATB
     {
         opta = value;
     }
-    protected override string ResponseKeyword
+    protected override string GetRequiredPrefix()
     {
-        get
-        {
             return "OPTA_READ_TIMEOUT";
         }
-    }
     public override OperationStatus SendCommand(string command)
     {
         // A reply starting with lowercase "error" fails the whole command before normal parsing.
@@ -52,13 +49,10 @@ internal sealed class OptaMessage : CommandProcessorBase, IOptaInformation, IATB
         }
         return MarkProcessed();
     }
-    public override string MessageType
+    public override string GetName()
     {
-        get
-        {
             return "AI22";
         }
-    }
     public override string GetVersion()
     {
         return string.Format("OPTA_READ({0})", Id);

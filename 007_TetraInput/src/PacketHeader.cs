@@ -27,7 +27,7 @@ internal sealed class PacketHeader : IDataReceiver
     /// Writes the fields in the same order and widths as the constructor reads them; changing
     /// either side breaks round-trips.
     /// </summary>
-    public void __n388427c67f1abed174d9d695(BitStream stream)
+    public void Write(BitStream stream)
     {
         stream.WriteBits(KindBits, 2);
         stream.WriteBits(SequenceBits, 25);

@@ -11,7 +11,7 @@ internal class PairedFlagsRecord : IDataReceiver
         firstFlag = data.ReadUInt(25);
         secondFlag = data.ReadUInt(24);
     }
-    public virtual void WriteTypeElement(BitStream type1bits)
+    public virtual void Write(BitStream type1bits)
     {
         type1bits.WriteBits(firstFlag, 25);
         type1bits.WriteBits(secondFlag, 24);

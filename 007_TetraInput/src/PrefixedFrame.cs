@@ -12,7 +12,7 @@ internal sealed class PrefixedFrame : IDataReceiver
         Prefix = stream.ReadByte(8);
         Suffix = stream.ReadByte(8);
     }
-    public void Serialize(BitStream stream)
+    public void Write(BitStream stream)
     {
         stream.WriteBits(2, 4);
         stream.WriteBits(0, 4);

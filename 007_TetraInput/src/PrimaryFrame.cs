@@ -25,6 +25,23 @@ internal sealed partial class PrimaryFrame : IDataReceiver
         HasFirstFlag = stream.ReadBool();
         HasSecondFlag = stream.ReadBool();
     }
+    /// <summary>
+    /// Writes the frame in the layout the constructor reads, each part after its kind (taken from the part's type).
+    /// </summary>
+    public void Write(BitStream stream)
+    {
+        stream.WriteBits(Header is ByteValueMessage ? 1u : Header is BitHeader ? 2u : 0u, 2);
+        Header?.Write(stream);
+        uint kind = Primary is ExtendedHeader ? 10u : Primary is ThreeBitSegment ? 7u : Primary is ExtendedPayload ? 5u
+            : Primary is SixBitField ? 2u : Primary is PairedFlagsRecord ? 1u : 0u;
+        stream.WriteBits(kind, 4);
+        Primary?.Write(stream);
+        stream.WriteBits(Trailer is SevenBitField ? 1u : Trailer is ByteFieldsMessage ? 2u : 0u, 3);
+        Trailer?.Write(stream);
+        stream.WriteBits(HasFirstFlag);
+        stream.WriteBits(HasSecondFlag);
+    }
+
     private static void SkipBits(BitStream stream, int count)
     {
         // Skips in chunks of at most 32 bits per read.

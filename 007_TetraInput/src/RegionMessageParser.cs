@@ -39,7 +39,7 @@ internal sealed class RegionMessageParser : GroupListBase
 
     #region -- Methods - Public --
 
-    public override string GetResponsePrefix()
+    protected override string GetRequiredPrefix()
     {
         return "+CLTS";
     }
@@ -50,7 +50,7 @@ internal sealed class RegionMessageParser : GroupListBase
 
 
     #region -- Methods - Protected --
-    protected override string GetQueryCommand()
+    public override string GetName()
     {
         return "CLTS?";
     }
@@ -113,7 +113,7 @@ internal sealed class RegionMessageParser : GroupListBase
                     GroupsByName.Add(tsi, group);
                 }
 
-                region.cto(tsi, group);
+                region.AddGroup(tsi, group);
             }
 
             // A numeric field that fails the TSI check is still reported as processed, with

@@ -1,6 +1,6 @@
 using TetraInput.Models;
 
-internal sealed class RegistrationStatusReport : CommandBase
+internal sealed class RegistrationStatusReport : BaseMessageHandler
 {
     private REG_STAT status;
 
@@ -44,17 +44,17 @@ internal sealed class RegistrationStatusReport : CommandBase
         activeCount = count;
     }
 
-    public override string GetMessageName()
+    public override string GetResponsePrefix()
     {
         return "D-MM STATUS";
     }
 
-    protected override string GetHexFormatted()
+    protected override string GetQueryCommand()
     {
         return "09:0B:0C:0D:0E:0F:10:11:0F:12:09:0D:0E:0C:0B";
     }
 
-    protected override OperationStatus ParseResponse(string telegram)
+    protected override OperationStatus ParseText(string telegram)
     {
         // A failed parse returns before any Accept call, so the previous status and counts stay as
         // they were.

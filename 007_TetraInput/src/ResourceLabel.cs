@@ -3,19 +3,13 @@
 /// </summary>
 internal sealed class ResourceLabel : NamedItemBase
 {
-	public override string Name
-	{
-		get
-		{
+	public override string GetResponsePrefix()
+    {
 			return StringTable.GetString2(444648506);
 		}
-	}
 
-	protected override string Code
-	{
-		get
-		{
+	protected override string GetQueryCommand()
+    {
 			return StringTable.GetString2(444647572);
 		}
-	}
 }

@@ -5,7 +5,6 @@ using System.Numerics;
 using System.Text;
 using BosMon;
 using BosMon.Exceptions;
-using BosMon.Interfaces;
 
 /// <summary>
 /// Reassembles multi-part messages keyed by scope, category and block bounds, and drops repeats of

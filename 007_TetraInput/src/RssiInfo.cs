@@ -15,9 +15,9 @@ internal sealed class RssiInfo : CommandProcessorBase, ISignalStrength, IATBase
     private int? dbm;
     private int ber;
 
-    public override string AtCommand => "AT+CA";
+    public override string GetName() => "AT+CA";
 
-    protected override string ResponseCommand => "+CA";
+    protected override string GetRequiredPrefix() => "+CA";
 
     public override string GetVersion() => "Get values of RSSI and BER (4 - no info)";
 

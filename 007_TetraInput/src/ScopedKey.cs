@@ -7,7 +7,7 @@ internal sealed class ScopedKey : OperationBase {
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public override string __n2a9beaac4569e6f40530d7d7() {
+    public override string GetName() {
         return StringTable.GetString2(444651851);
     }
 

@@ -31,12 +31,12 @@ internal sealed class SdsMessage : CommandProcessorBase
         messageReference = value;
     }
 
-    public override string __n2a9beaac4569e6f40530d7d7()
+    public override string GetName()
     {
         return "AT+CTSDSR=";
     }
 
-    protected override string __n8acc4fa62ef170eeec786031()
+    protected override string GetRequiredPrefix()
     {
         return "+CTSDSR: ";
     }
@@ -48,7 +48,7 @@ internal sealed class SdsMessage : CommandProcessorBase
     public override string GetVersion()
     {
         BitStream decodedData = new BitStream(2048);
-        Message.__n388427c67f1abed174d9d695(decodedData);
+        Message.Write(decodedData);
         string text = Converter.ToHexString(decodedData.ToByteArray());
         int length = decodedData.GetPosition();
         return $"{Recipient},{length}" + text + "\r";

@@ -18,13 +18,10 @@ internal sealed class ServiceRequest : OperationBase
         AccessPriority = accessPriority;
         Encryption = encryption;
     }
-    public override string MessageType
+    public override string GetName()
     {
-        get
-        {
             return "SDS_TL_DELIVERY_REPORT";
         }
-    }
     public override string GetVersion()
     {
         // The second argument is always 0; the optional values follow in the order count, access

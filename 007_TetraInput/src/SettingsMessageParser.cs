@@ -5,7 +5,7 @@ using BosMon.Exceptions;
 using BosMon;
 using BosMon.Log;
 
-internal sealed class SettingsMessageParser : CommandBase
+internal sealed class SettingsMessageParser : BaseMessageHandler
 {
     #region -- Fields - Internal --
     #endregion

@@ -4,8 +4,8 @@
 internal sealed class ShortLogRecord : NamedItemBase
 {
     /// <inheritdoc/>
-    public override string Name => StringTable.GetString2(444648669);
+    public override string GetResponsePrefix() => StringTable.GetString2(444648669);
 
     /// <inheritdoc/>
-    protected override string Description => StringTable.GetString2(444647562);
+    protected override string GetQueryCommand() => StringTable.GetString2(444647562);
 }

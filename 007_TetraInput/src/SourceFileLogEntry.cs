@@ -24,7 +24,7 @@ internal sealed class SourceFileLogEntry : OperationBase
     }
 
     /// <inheritdoc/>
-    public override string Name => StringTable.GetString2(444649911) + sourceFileName;
+    public override string GetName() => StringTable.GetString2(444649911) + sourceFileName;
 
     /// <inheritdoc/>
     public override string GetVersion()

@@ -3,26 +3,20 @@ using TetraInput.Models;
 /// <summary>
 /// Parses a TX_GRANTED reply: sequence number, continue mode and permission mode, in that order.
 /// </summary>
-internal sealed class StatusResponse : CommandBase
+internal sealed class StatusResponse : BaseMessageHandler
 {
     private int sequenceNumber;
     private TX_CONTINUE continueMode;
     private TX_RQ_PERMISSION permissionMode;
-    public override string MessageType
+    public override string GetResponsePrefix()
     {
-        get
-        {
             return "TX_GRANTED";
         }
-    }
 
-    protected override string ResponseKeyword
+    protected override string GetQueryCommand()
     {
-        get
-        {
             return "TX_GRANTED";
         }
-    }
     public int GetSequenceNumber()
     {
         return sequenceNumber;
@@ -47,7 +41,7 @@ internal sealed class StatusResponse : CommandBase
     {
         permissionMode = value;
     }
-    protected override OperationStatus ParseResponse(string response)
+    protected override OperationStatus ParseText(string response)
     {
         string[] fields = AtResponseBase.SplitTrimmed(response);
         // Fewer than three fields returns a status built with true and leaves the properties at

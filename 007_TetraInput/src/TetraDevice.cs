@@ -39,6 +39,7 @@ internal sealed partial class TetraDevice : ITetraDevice
     private EventHandler<EventArgs> started;
     private Task plMsgBackgroundTask;
     private DeviceState deviceState;
+    public enum DeviceState { Stopped, Connecting, Identifying, Identified, Initializing, Ready }
     private CancellationTokenSource backgroundCancellationTokenSource;
     private volatile bool initialized;
     private long lastRefreshTicks;
@@ -824,7 +825,7 @@ internal sealed partial class TetraDevice : ITetraDevice
             // deviceState moves Connecting, Identifying, Identified, then Initializing and Ready
             // inside InitializeDeviceAsync. GetState shows how far startup got if a step throws.
             this.deviceState = DeviceState.Connecting;
-            await transfer.SendOneAsync(new ModeTag(ModeTag.TagMode.Enabled), cancellationToken).ConfigureAwait(false);
+            await transfer.SendOneAsync(new ModeTag(ModeTag.ModeKind.Enabled), cancellationToken).ConfigureAwait(false);
             await Task.Delay(this.delayMs, cancellationToken).ConfigureAwait(false);
 
             this.deviceState = DeviceState.Identifying;

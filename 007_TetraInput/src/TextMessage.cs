@@ -5,9 +5,9 @@ internal sealed class TextMessage : BaseMessageHandler
 {
     private string text;
 
-    public override string GetResourceKey() => "BOSMON.TTM_CONTENT";
+    public override string GetResponsePrefix() => "BOSMON.TTM_CONTENT";
 
-    protected override string GetCommandName() => string.Empty;
+    protected override string GetQueryCommand() => string.Empty;
 
     protected override OperationStatus ParseText(string args)
     {

@@ -50,9 +50,9 @@ internal abstract class TextRecord : ProtocolElement
 		this.SetText(Gsm7Text.DecodeText(this.Code, stream.ReadAllBytes()));
 	}
 
-	public override void __n388427c67f1abed174d9d695(BitStream stream)
+	public override void Write(BitStream stream)
 	{
-		base.__n388427c67f1abed174d9d695(stream);
+		base.Write(stream);
 		// Write order must mirror the reading constructor: flag, code, then count only when
 		// flagged.
 		stream.WriteBits(this.HasCount);

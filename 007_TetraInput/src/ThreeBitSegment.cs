@@ -10,11 +10,11 @@ internal sealed class ThreeBitSegment : ExtendedPayload
 		segmentValue = inputData.ReadByte(3);
 	}
 
-	public override void ProcessBits(BitStream inputData)
+	public override void Write(BitStream inputData)
 	{
 		// Base fields must be written first so the bit order matches the order read in the
 		// constructor.
-		base.ProcessBits(inputData);
+		base.Write(inputData);
 		inputData.WriteBits(segmentValue, 3);
 	}
 }

@@ -12,13 +12,10 @@ internal sealed class TrailingCountRecord : CommandProcessorBase
 		parsedCount = value;
 	}
 
-	protected override string Code
-	{
-		get
-		{
+	protected override string GetRequiredPrefix()
+    {
 			return StringTable.GetString2(444650782);
 		}
-	}
 
 	protected override OperationStatus ExecuteCommand(string response)
 	{
@@ -37,13 +34,10 @@ internal sealed class TrailingCountRecord : CommandProcessorBase
 		return MarkProcessed();
 	}
 
-	public override string Name
-	{
-		get
-		{
+	public override string GetName()
+    {
 			return StringTable.GetString2(444650856);
 		}
-	}
 
 	public override string GetVersion()
 	{

@@ -36,7 +36,7 @@ internal sealed class TripleCodeRecord : IByteMessageHandler, IRadioMetrics
 
     public bool IsRegistered() => false;
 
-    public int TypeBlock() => First;
+    public int GetSignalLevel() => First;
 
     public int GetErrorRate() => Second;
 
@@ -46,7 +46,7 @@ internal sealed class TripleCodeRecord : IByteMessageHandler, IRadioMetrics
     /// Writes only the three values, not the header byte the reading constructor expects, so output
     /// from here cannot be read back by that constructor alone.
     /// </summary>
-    public void WriteToStream(BitStream writer)
+    public void Write(BitStream writer)
     {
         writer.WriteBits(First, 8);
         writer.WriteBits(Second, 8);

@@ -3,7 +3,7 @@ using TetraInput;
 using TetraInput.Models;
 
 //+CTXD:  70, 0
-internal sealed class TxPermissionParser : CommandBase
+internal sealed class TxPermissionParser : BaseMessageHandler
 {
 
     Int32 requestId;

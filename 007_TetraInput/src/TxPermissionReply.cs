@@ -1,14 +1,14 @@
 using BosMon.Exceptions;
 using TetraInput.Models;
 
-internal sealed class TxPermissionReply : CommandBase
+internal sealed class TxPermissionReply : BaseMessageHandler
 {
     private int timing_advance;
     private TX_RQ_PERMISSION permission;
 
-    public override string AtCommand => "Timing Advance, Permission to Send";
+    public override string GetResponsePrefix() => "Timing Advance, Permission to Send";
 
-    protected override string ResponseCommand => "Permission to Send";
+    protected override string GetQueryCommand() => "Permission to Send";
 
     public int GetSessionId() => timing_advance;
     private void SetSessionId(int value) => timing_advance = value;
@@ -16,7 +16,7 @@ internal sealed class TxPermissionReply : CommandBase
     public TX_RQ_PERMISSION GetPermission() => permission;
     private void SetPermission(TX_RQ_PERMISSION value) => permission = value;
 
-    protected override OperationStatus ExecuteCommand(string fullStr)
+    protected override OperationStatus ParseText(string fullStr)
     {
         string[] parts = AtResponseBase.SplitTrimmed(fullStr);
         // A reply with fewer than two fields is passed to GetResult(true) and leaves both values

@@ -40,6 +40,6 @@ internal sealed class TypedPayload
 		// The second byte comes from the body itself, mirroring the length byte read for unknown
 		// types.
 		a.WriteBits(Body.GetByte(), 8);
-		Body.__n388427c67f1abed174d9d695(a);
+		Body.Write(a);
 	}
 }

@@ -25,7 +25,7 @@ internal sealed class BitHeader : IDataReceiver
     }
 
     // Methods
-    public void WriteTo(BitStream a)
+    public void Write(BitStream a)
     {
         // Values wider than the field width cannot fit; for example, a Major of 40 does not fit in
         // 5 bits, whose maximum is 31.
@@ -49,7 +49,7 @@ internal sealed class ToggleOption : OperationBase
     }
 
     // Methods
-    public override string GetDescription()
+    public override string GetName()
     {
         return StringTable.GetString2(444652090);
     }
@@ -106,7 +106,7 @@ internal sealed class MessageHeader : IByteMessageHandler, IRadioMetrics
         return true;
     }
 
-    public int GetLength()
+    public int GetSignalLevel()
     {
         return Length;
     }
@@ -121,7 +121,7 @@ internal sealed class MessageHeader : IByteMessageHandler, IRadioMetrics
         return Flags;
     }
 
-    public void WriteTo(BitStream a)
+    public void Write(BitStream a)
     {
         // WriteTo omits the leading type byte that the reading constructor expects, so output from
         // this method is not readable by that constructor unless the byte is written first.
@@ -131,7 +131,7 @@ internal sealed class MessageHeader : IByteMessageHandler, IRadioMetrics
     }
 }
 
-internal sealed class ValueParser : CommandBase
+internal sealed class ValueParser : BaseMessageHandler
 {
     // Fields
     private string key;
@@ -139,12 +139,12 @@ internal sealed class ValueParser : CommandBase
     private string value;
 
     // Methods
-    public override string GetDescription()
+    public override string GetResponsePrefix()
     {
         return StringTable.GetString2(444649028);
     }
 
-    protected override string GetWarning()
+    protected override string GetQueryCommand()
     {
         return StringTable.GetString2(444647618);
     }
@@ -169,14 +169,14 @@ internal sealed class ValueParser : CommandBase
         value = a;
     }
 
-    protected override OperationStatus Parse(string a)
+    protected override OperationStatus ParseText(string a)
     {
         string[] parts = AtResponseBase.SplitTrimmed(a);
         // A reply with fewer than two parts sets neither key nor value, so both keep their earlier
         // contents.
         if (parts.Length < 2)
         {
-            return CreateResult(true);
+            return FinishWith(true);
         }
 
         this.SetKey(parts[0]);
@@ -185,6 +185,6 @@ internal sealed class ValueParser : CommandBase
         // whole.
         string a1 = AtResponseBase.NormalizeField(GetKey() == StringTable.GetString2(444653254) ? parts[1] : AtResponseBase.SplitTrimmed(a, 2)[1]);
         this.SetValue(a1);
-        return CreateResult(false);
+        return FinishWith(false);
     }
 }

@@ -10,9 +10,9 @@ using System.Windows.Forms;
 using TetraInput.Models;
 using TetraInput.Utils;
 
-internal sealed class SdsStatusRecord : CommandBase
+internal sealed class SdsStatusRecord : BaseMessageHandler
 {
-	public override string GetName()
+	public override string GetResponsePrefix()
 	{
 		return StringTable.GetString2(444648772);
 	}
@@ -47,19 +47,19 @@ internal sealed class SdsStatusRecord : CommandBase
 		this.length = a;
 	}
 
-	protected override string GetResponsePrefix()
+	protected override string GetQueryCommand()
 	{
 		return StringTable.GetString2(444650782);
 	}
 
-	protected override OperationStatus ParseRecord(string a)
+	protected override OperationStatus ParseText(string a)
 	{
 		string[] array = AtResponseBase.SplitTrimmed(a);
 		OperationStatus result;
 		// With no fields at all the reply is reported as an error result rather than throwing.
 		if (array.Length < 1)
 		{
-			result = this.CreateResult(true);
+			result = this.FinishWith(true);
 		}
 		else
 		{
@@ -79,7 +79,7 @@ internal sealed class SdsStatusRecord : CommandBase
 			{
 				this.SetLength(new int?(int.Parse(array[2], NumberStyles.HexNumber)));
 			}
-			result = this.CreateResult(false);
+			result = this.FinishWith(false);
 		}
 		return result;
 	}
@@ -129,7 +129,7 @@ internal sealed class OperationModeFactory : OperationModeBase
 		return new OptaMessage(3);
 	}
 
-	public override IDeviceSession CreateModeCommand(OPERATION_MODE a)
+	public override IDeviceSession CreateModeRequest(OPERATION_MODE a)
 	{
 		return new OperationModeCommand(a, false);
 	}
@@ -361,7 +361,7 @@ internal sealed class RegistrationStatus : CommandProcessorBase
 		return StringTable.GetString2(444651252);
 	}
 
-	protected override string GetResponsePrefix()
+	protected override string GetRequiredPrefix()
 	{
 		return StringTable.GetString2(444651209);
 	}

@@ -5,6 +5,11 @@ namespace TetraInput
 {
     internal sealed class SdsTemplateList : BosMonConfigurationList<SdsTemplate>
     {
+        public SdsTemplateList(IBosMonConfigurationStorage storage)
+            : base(storage, string.Empty, CreateTemplate)
+        {
+        }
+
         /// <summary>
         /// Builds one template bound to the given configuration storage.
         /// </summary>

@@ -11,7 +11,7 @@ namespace TetraInput
             this.IsEnabled = enabled;
         }
 
-        public override string __n2a9beaac4569e6f40530d7d7()
+        public override string GetName()
         {
             return StringTable.GetString2(444651707);
         }

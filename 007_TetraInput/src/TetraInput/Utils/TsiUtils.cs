@@ -8,6 +8,8 @@ namespace TetraInput.Utils;
 
 public static partial class TsiUtils
 {
+	private enum IdentityKind { Any, Tsi, External }
+
 	/// <summary>
 	/// Splits an all-digit address into the SSI, padded to 8 digits, and the 7 to 9 digit prefix
 	/// before it; External kinds and non-digit input always fail.

@@ -5,6 +5,10 @@ using TetraInput.Models;
 /// </summary>
 internal sealed class AiModeMessage : CommandProcessorBase, IOperationMode, IATBase
 {
+    public AiModeMessage(bool retained) : base(retained)
+    {
+    }
+
     private TetraInput.Models.AI_MODE mode;
 
     public AI_MODE Mode

@@ -43,7 +43,7 @@ internal sealed class AiModeSetting : BaseMessageHandler, IOperationMode, IATBas
 
 	public override string ToString()
 	{
-		return string.Format(StringTable.GetString2(444648694), this.GetName(), this.Mode);
+		return string.Format(StringTable.GetString2(444648694), this.GetResponsePrefix(), this.Mode);
 	}
 
 	private AI_MODE currentMode;

@@ -37,7 +37,7 @@ internal sealed class CallIdentityRecord : BaseMessageHandler
         // Fewer than two fields returns a failed status and leaves both identifiers unchanged.
         if(strs.Length < 2)
         {
-            return CreateStatus(true);
+            return FinishWith(true);
         }
 
         int index = 0;
@@ -46,6 +46,6 @@ internal sealed class CallIdentityRecord : BaseMessageHandler
         _callId = int.Parse(strs[index++]);
         _sourceId = int.Parse(strs[index++]);
 
-        return CreateStatus(false);
+        return FinishWith(false);
     }
 }

@@ -127,7 +127,7 @@ internal sealed class CallStatusRecord : BaseMessageHandler
         // returned before any field is touched.
         if(strs.Length < 3)
         {
-            return CreateStatus(true);
+            return FinishWith(true);
         }
 
         // int.Parse throws on a non-numeric field, so a malformed value ends the parse with an
@@ -178,6 +178,6 @@ internal sealed class CallStatusRecord : BaseMessageHandler
             }
         }
 
-        return CreateStatus(false);
+        return FinishWith(false);
     }
 }

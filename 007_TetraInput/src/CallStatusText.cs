@@ -13,7 +13,7 @@ internal sealed class CallStatusText : OperationBase
 	/// item.
 	/// </summary>
 	public CallStatusText(ServiceProfile a, ServiceLayer b, int? c = null)
-		: base(reader: false)
+		: base(false)
 	{
 		Origin = a;
 		Destination = b;

@@ -150,7 +150,7 @@ internal sealed class CellsInformationMonitor : ICellsInformationHandler
                 return;
 
             started = true;
-            source.GetDevice().AddUpdated(new EventHandler(OnDeviceUpdated));
+            source.GetDevice().AddKeepAliveHandler(new EventHandler(OnDeviceUpdated));
         }
     }
 
@@ -163,7 +163,7 @@ internal sealed class CellsInformationMonitor : ICellsInformationHandler
             started = false;
             // Removal relies on delegate equality: a new delegate for the same instance method
             // matches the one added in Start.
-            source.GetDevice().RemoveUpdated(new EventHandler(OnDeviceUpdated));
+            source.GetDevice().RemoveKeepAliveHandler(new EventHandler(OnDeviceUpdated));
         }
     }
 

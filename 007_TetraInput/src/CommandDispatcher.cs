@@ -253,7 +253,7 @@ internal sealed class CommandDispatcher : IDisposable
 		Registry2().Register(StringTable.GetString2(444647664), typeof(StatusResponse));
 		Registry2().Register(StringTable.GetString2(444647618), typeof(ValueParser));
 		Registry2().Register(StringTable.GetString2(444647628), typeof(TxPermissionReply));
-		Registry2().Register(StringTable.GetString2(444649953), typeof(GenericReplyParser));
+		Registry2().Register(StringTable.GetString2(444649953), typeof(ActiveGroupsReport));
 		Registry2().Register(StringTable.GetString2(444651014), typeof(OperationModeRecord));
 		Registry2().Register(StringTable.GetString2(444647647), typeof(CallSetupHandler));
 		Registry2().Register(StringTable.GetString2(444647471), typeof(TxGrantStatus));

@@ -29,6 +29,10 @@ internal abstract class CommandProcessorBase : OperationBase
     /// Returns the prefix a response must carry to be handled by <see cref="ExecuteCommand"/>,
     /// or <c>null</c> / empty if any response is accepted.
     /// </summary>
+    protected CommandProcessorBase(bool retained = false) : base(retained)
+    {
+    }
+
     protected abstract string GetRequiredPrefix();
 
     /// <summary>
@@ -147,10 +151,8 @@ internal abstract class CommandProcessorBase : OperationBase
                 if (AtResponseBase.TryDispatch(input,
                     IsAlternateModeSet()
                         ? new Func<OperationStatus>(CompleteSuccess)
-                        : () =>
+                        : (Func<OperationStatus>)(() =>
                         {
-                            ProcessExtensions();
-
                             MarkEndNow();
 
                             if (Connect() ==
@@ -161,7 +163,7 @@ internal abstract class CommandProcessorBase : OperationBase
 
                             return
                             Connect();
-                        },
+                        }),
                     CompleteFailure))
             {
                 SetLastFailed(false);

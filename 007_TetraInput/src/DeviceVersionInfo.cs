@@ -5,6 +5,10 @@ using TetraInput.Models;
 /// </summary>
 internal sealed class DeviceVersionInfo : CommandProcessorBase, IDeviceVersion, IATBase
 {
+    public DeviceVersionInfo(bool retained) : base(retained)
+    {
+    }
+
     private string version;
 
     public string Version

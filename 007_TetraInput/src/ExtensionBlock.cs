@@ -72,7 +72,7 @@ internal sealed class ExtensionBlock : TextRecord
         if (metrics != null)
         {
             registered = metrics.IsRegistered();
-            level = metrics.GetLevel();
+            level = metrics.GetSignalLevel();
             errorRate = metrics.GetErrorRate();
             slots = metrics.GetSlots();
             // The result is true only when the error rate exceeds 1 and slots lie between 1 and
@@ -92,7 +92,7 @@ internal sealed class ExtensionBlock : TextRecord
         base.Write(emitter);
         // Each payload counts 2 bytes of header plus its body size; the sum is cast to a byte, so
         // totals above 255 wrap.
-        emitter.WriteBits((byte)Items.Sum(x => 2 + x.Body.GetSize()), 8);
+        emitter.WriteBits((byte)Items.Sum(x => 2 + x.Body.GetByte()), 8);
         foreach (var item in Items)
             item.Write(emitter);
         // Text follows the payloads, mirroring the reading constructor.

@@ -6,6 +6,10 @@ using TetraInput.Models;
 /// </summary>
 internal sealed class GroupMessage : GroupListBase
 {
+    public GroupMessage() : base(false)
+    {
+    }
+
     private string groupTag;
     public override string GetName()
     {

@@ -90,6 +90,6 @@ internal sealed class ItemList : CommandProcessorBase
         // With no groups this falls back to the base text.
         if (array.Length == 0) return base.ToString();
 
-        return AtCommand + ": " + string.Join(" ;", array.Select(z => z.Gssi)); 
+        return GetName() + ": " + string.Join(" ;", array.Select(z => z.Gssi)); 
     }
 }

@@ -193,7 +193,7 @@ internal sealed class IncomingCall : BaseMessageHandler, IIncomingCallNotificati
 		// response is reported as failed.
 		if (array.Length < 3)
 		{
-			return aat(sendAT: true);
+			return FinishWith(true);
 		}
 		int num = 0;
 		// int.Parse throws on a non-numeric field instead of returning a failed status.
@@ -205,7 +205,7 @@ internal sealed class IncomingCall : BaseMessageHandler, IIncomingCallNotificati
 		if (array.Length > 4)
 		{
 			CallingPartyType = (CALLING_PARTY_IDENTITY_TYPE)int.Parse(array[num++]);
-			CallingParty = array[num++].GetSsi(CallingPartyType.Value);
+			CallingParty = TsiUtils.GetSsi(array[num++], CallingPartyType.Value);
 			if (array.Length > 5)
 			{
 				Hook = (HOOK)int.Parse(array[num++]);
@@ -226,7 +226,7 @@ internal sealed class IncomingCall : BaseMessageHandler, IIncomingCallNotificati
 								if (array.Length > 11)
 								{
 									CalledPartyType = (CALLED_PARTY_IDENTITY_TYPE)int.Parse(array[num++]);
-									CalledParty = array[num++].GetSsi(CalledPartyType.Value);
+									CalledParty = TsiUtils.GetSsi(array[num++], CalledPartyType.Value);
 									if (array.Length > 12)
 									{
 										Priority = int.Parse(array[num++]);
@@ -238,7 +238,7 @@ internal sealed class IncomingCall : BaseMessageHandler, IIncomingCallNotificati
 				}
 			}
 		}
-		return aat(sendAT: false);
+		return FinishWith(false);
 	}
 
 	/// <summary>

@@ -16,7 +16,7 @@ internal sealed class ListingRecord : NumberPair
     public override List<string> ToStringList()
     {
         List<string> entries = base.ToStringList();
-        entries.Add(detailRecord.GetMessageName());
+        entries.Add(detailRecord.GetResponsePrefix());
         entries.Add(detailRecord.GetResult().ToString());
         entries.Add(detailRecord.ToString());
         // The status code is formatted the same way as the base pair's ids.

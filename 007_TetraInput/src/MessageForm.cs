@@ -101,7 +101,7 @@ internal sealed class MessageForm : Form
         // are sent too.
         foreach (var line in textBox_command.Text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None))
         {
-            m_command.GetDevice().GetManagement().SendManagementCommand(line);
+            m_command.GetDevice().SendCommand(new StringRequest(line));
         }
     }
 
@@ -110,7 +110,7 @@ internal sealed class MessageForm : Form
         // Lines are sent one telegram each in input order, empty lines included.
         foreach (var line in textBox_command.Text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None))
         {
-            m_command.GetDevice().SendTelegram(new SourceFileLogEntry(line));
+            m_command.GetDevice().SendCommand(new SourceFileLogEntry(line));
         }
     }
 
@@ -335,10 +335,10 @@ internal sealed class MessageForm : Form
             // the sequence for the device.
             if (i == lines.Length - 1)
             {
-                m_command.GetDevice().SendTelegram(new SourceFileLogEntry(lines[i] + '\0'));
+                m_command.GetDevice().SendCommand(new SourceFileLogEntry(lines[i] + '\0'));
             }
             else
-                m_command.GetDevice().SendTelegram(new SourceFileLogEntry(lines[i]));
+                m_command.GetDevice().SendCommand(new SourceFileLogEntry(lines[i]));
         }
     }
 }

@@ -2,6 +2,10 @@ using TetraInput.Models;
 
 internal class ModelInfoResponse : CommandProcessorBase, IModelInformation, IATBase
 {
+    public ModelInfoResponse(bool retained) : base(retained)
+    {
+    }
+
     private string modelIdentification;
     private string modelName;
     public string ModelIdentification => modelIdentification;

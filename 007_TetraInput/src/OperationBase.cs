@@ -28,7 +28,7 @@ internal abstract class OperationBase : AtResponseBase, IDeviceSession, IConnect
 		return status;
 	}
 
-	private void SetStatus(OperationStatus value)
+	protected void SetStatus(OperationStatus value)
 	{
 		status = value;
 	}

@@ -13,7 +13,7 @@ internal sealed class OperationModeFactory2 : OperationModeBase
 
     public override IDeviceSession CreateStandbyState()
     {
-        return new SerialNumberCommand();
+        return new DeviceSerial();
     }
 
     public override IDeviceSession CreateActiveState()

@@ -39,10 +39,10 @@ internal sealed class OperationModeRecord : BaseMessageHandler, IOperationMode, 
 		AI_MODE parsedMode;
 		if (!AiModeHelper.TryParseMode(int.Parse(AtResponseBase.SplitTrimmed(response)[0]), out parsedMode))
 		{
-			return this.aat(true);
+			return this.FinishWith(true);
 		}
 		this.SetMode(parsedMode);
-		return this.aat(false);
+		return this.FinishWith(false);
 	}
 
 	public override string ToString()

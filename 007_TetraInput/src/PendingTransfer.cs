@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 /// A caller's turn at the command dispatcher, handed out by <see cref="MessageDispatcher"/>: ready once the worker makes
 /// it current; its commands run one after another until it is disposed (released), reset or cancelled.
 /// </summary>
-internal sealed class PendingTransfer : IDisposable
+internal sealed class PendingTransfer : IConnectionState, IDisposable
 {
     private readonly MessageDispatcher dispatcher;
     private readonly TaskCompletionSource<PendingTransfer> ready = new TaskCompletionSource<PendingTransfer>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -45,7 +45,10 @@ internal sealed class PendingTransfer : IDisposable
         }
     }
 
-    /// <summary>Runs one command; true when it ended in success. A null command is skipped.</summary>
+    /// <summary>
+    /// Runs one command: true when it ended in success, false when the terminal refused it; a command the terminal
+    /// left unanswered throws <see cref="DeviceIoException"/>. A null command is skipped.
+    /// </summary>
     public async Task<bool> SendOneAsync(IDeviceSession command, CancellationToken cancellationToken)
     {
         if (command == null)
@@ -62,7 +65,12 @@ internal sealed class PendingTransfer : IDisposable
         using (cancellationToken.Register(() => completion.TrySetCanceled()))
         {
             dispatcher.CompleteRequest(this, command);
-            return await completion.Task.ConfigureAwait(false) == OperationStatus.Success;
+            OperationStatus status = await completion.Task.ConfigureAwait(false);
+            if (status == OperationStatus.Timeout)
+            {
+                throw new DeviceIoException(command);
+            }
+            return status == OperationStatus.Success;
         }
     }
 
@@ -74,7 +82,7 @@ internal sealed class PendingTransfer : IDisposable
         }
     }
 
-    /// <summary>Runs the command and hands it to <paramref name="apply"/> as its answer, or default when it failed.</summary>
+    /// <summary>Runs the command and hands it to <paramref name="apply"/> as its answer, or default when it was refused.</summary>
     public async Task InvokeAsync<T>(IDeviceSession command, Action<T> apply, CancellationToken cancellationToken)
     {
         apply(await SendOneAsync(command, cancellationToken).ConfigureAwait(false) ? (T)command : default(T));

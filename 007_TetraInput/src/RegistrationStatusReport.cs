@@ -60,7 +60,7 @@ internal sealed class RegistrationStatusReport : BaseMessageHandler
         // they were.
         if (false == AtResponseBase.ParseRegistrationStatus(telegram, out var bits, out var pending, out var active))
         {
-            return BuildDecodeError(true);
+            return FinishWith(true);
         }
 
         // The status and both counts are replaced together, so a caller never sees values mixed
@@ -69,13 +69,13 @@ internal sealed class RegistrationStatusReport : BaseMessageHandler
         AcceptPendingCount(pending);
         AcceptActiveCount(active);
 
-        return BuildDecodeError(false);
+        return FinishWith(false);
     }
 
     public override string ToString()
     {
         // Only the status bits are shown here; the counts are not included.
-        string baseString = GetMessageName();
+        string baseString = GetResponsePrefix();
         string snipped = ": ";
         REG_STAT bits = GetStatus();
         return baseString + snipped + bits.ToString();

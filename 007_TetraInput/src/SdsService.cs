@@ -211,7 +211,7 @@ internal sealed partial class SdsService: ITetraSdsHandler
     int pSduBytes = (device?.GetSubscriptionId () ?? DEFAULT_PDU_LENGTH) / 8;
     if (device != null)
     {
-      pSduBytes = device.GetDeviceProfile ().LimitPduLength (pSduBytes);
+      pSduBytes = device.GetDeviceProfile ().Adjust (pSduBytes);
     }
     // The result never exceeds 140 bytes. It can be negative for tiny PDUs, which the callers
     // clamp with Math.Max.
@@ -276,7 +276,7 @@ internal sealed partial class SdsService: ITetraSdsHandler
       if (pairedFlags != null)
       {
         ExtendedHeader? extendedHeader = pairedFlags as ExtendedHeader;
-        requiredFlags = extendedHeader == null || extendedHeader.FlagBits != 7;
+        requiredFlags = extendedHeader == null || extendedHeader.kind != 7;
         firstValue = pairedFlags.secondFlag;
         secondValue = pairedFlags.firstFlag;
       }
@@ -335,7 +335,7 @@ internal sealed partial class SdsService: ITetraSdsHandler
     if (sdu is ShortAddress status)
     {
       BosMonLog.WriteLine (LOG_WARNING, NamespaceName, StringTable.GetString2 (444653269), "The received SDS type was 'External Interface Interworking' (-> 'SDS Status' converted to 'Status' telegram; Its payload will not be visualized correctly)");
-      return new SdsStatusTelegram (BosMon.Instance.Host.GetUniqueTimestamp (), sender, receiver, 0, manager.Id, status.Value, null);
+      return new SdsStatusTelegram (BosMon.Instance.Host.GetUniqueTimestamp (), sender, receiver, 0, manager.Id, status.address, null);
     }
 
     return null;
@@ -400,9 +400,9 @@ internal sealed partial class SdsService: ITetraSdsHandler
       return;
     }
 
-    if (call.GetPayload () is ShortAddress networkStatus && IsNetworkStatus (networkStatus.Value))
+    if (call.GetPayload () is ShortAddress networkStatus && IsNetworkStatus (networkStatus.address))
     {
-      LogNetworkStatus (call.GetAddress (), networkStatus.Value);
+      LogNetworkStatus (call.GetAddress (), networkStatus.address);
       return;
     }
 
@@ -441,7 +441,7 @@ internal sealed partial class SdsService: ITetraSdsHandler
 
   private bool IsAcknowledgementRequired (CallSetupHandler call)
   {
-    if (Manager.GetSettings ().SuppressAcknowledgements ())
+    if (!Manager.GetSettings ().GetAutoConnect ())
     {
       return false;
     }
@@ -695,7 +695,7 @@ internal sealed partial class SdsService: ITetraSdsHandler
     }
     catch (DeviceLoadException e)
     {
-      BosMon.Instance.Host.AddMessage (USER_MESSAGE, StringTable.GetString2 (444646347) + batch.Address + StringTable.GetString2 (444646357) + DescribePart (batch, sentCount) + StringTable.GetString2 (444649922) + e.GetDevice ().GetDisplayName ());
+      BosMon.Instance.Host.AddMessage (USER_MESSAGE, StringTable.GetString2 (444646347) + batch.Address + StringTable.GetString2 (444646357) + DescribePart (batch, sentCount) + StringTable.GetString2 (444649922) + e.GetDevice ().GetName ());
       NotifyPartialSent (batch, sentCount);
       throw;
     }
@@ -755,6 +755,33 @@ internal sealed partial class SdsService: ITetraSdsHandler
     // The action runs on the thread pool, so its synchronous part does not run on the caller's
     // thread while the lock is held.
     await Task.Run (action).ConfigureAwait (false);
+  }
+
+  // Send one PDU in a transfer of its own: the delivery settings, then the message; a refused command throws
+  // DeviceLoadException. A message the terminal gave a reference becomes the active request, which a status report
+  // or the timeout completes before the next PDU goes out.
+  private async Task SendPduAsync (ServiceRequest header, SdsMessage message, CancellationToken token)
+  {
+    using (PendingTransfer transfer = await Scheduler.EnqueueAsync (false, token).ConfigureAwait (false))
+    {
+      foreach (IDeviceSession command in new IDeviceSession[] { header, message })
+      {
+        if (!await transfer.SendOneAsync (command, token).ConfigureAwait (false))
+        {
+          throw new DeviceLoadException (command);
+        }
+      }
+    }
+    if (!message.GetMessageReference ().HasValue)
+    {
+      return;
+    }
+    var request = new PendingRequest { RequestId = message.GetMessageReference () };
+    lock (ActiveRequestLock)
+    {
+      ActiveRequest = request;
+    }
+    await WatchTimeoutAsync (token).ConfigureAwait (false);
   }
 
   // Wait until the active request is completed or its timeout has passed
@@ -825,7 +852,7 @@ internal sealed partial class SdsService: ITetraSdsHandler
   private bool IsExccMode ()
   {
     TetraDevice? device = Manager.GetDevice ();
-    if (device != null && device.GetDeviceProfile ().IsOptaSupported ())
+    if (device != null && device.GetDeviceProfile ().DisplayPerformanceInformations ())
     {
       return !string.IsNullOrEmpty (device.OptaInformation?.Opta);
     }
@@ -861,7 +888,7 @@ internal sealed partial class SdsService: ITetraSdsHandler
   {
     return value switch
     {
-      SDS_MESSAGE_TYPE.SIMPLE_TEXTMESSAGE or SDS_MESSAGE_TYPE.SIMPLE_IMMEDIATE_TEXTMESSAGE => true,
+      SDS_MESSAGE_TYPE.SIMPLE_MESSAGE or SDS_MESSAGE_TYPE.SIMPLE_IMMEDIATE_TEXTMESSAGE => true,
       _ => false
     };
   }
@@ -985,7 +1012,7 @@ internal sealed partial class SdsService: ITetraSdsHandler
       }
 
       networkPayload = new NamedText (13, exccMode ? StringTable.GetString2 (444646973) + text : text);
-      if (messageType == SDS_MESSAGE_TYPE.SIMPLE_TEXTMESSAGE)
+      if (messageType == SDS_MESSAGE_TYPE.SIMPLE_MESSAGE)
       {
         sdsProtocol = 2;
       }
@@ -1030,6 +1057,11 @@ internal sealed partial class SdsService: ITetraSdsHandler
     public readonly ServiceRequest Header;
     public readonly IReadOnlyList<SdsMessage> Parts;
     public readonly string? Text;
+
+    public OutgoingBatch (string address, ServiceRequest header, SdsMessage part, string? text)
+      : this (address, header, new[] { part }, text)
+    {
+    }
 
     public OutgoingBatch (string address, ServiceRequest header, IReadOnlyList<SdsMessage> parts, string? text)
     {

@@ -46,13 +46,13 @@ internal sealed class StatusResponse : BaseMessageHandler
         string[] fields = AtResponseBase.SplitTrimmed(response);
         // Fewer than three fields returns a status built with true and leaves the properties at
         // their defaults.
-        if (fields.Length < 3) return CreateStatus(true);
+        if (fields.Length < 3) return FinishWith(true);
         int index = 0;
         // int.Parse throws on non-numeric fields; the enum casts accept any integer without range
         // checks.
         SetSequenceNumber(int.Parse(fields[index++]));
         SetContinueMode((TX_CONTINUE)int.Parse(fields[index++]));
         SetPermissionMode((TX_RQ_PERMISSION)int.Parse(fields[index++]));
-        return CreateStatus(false);
+        return FinishWith(false);
     }
 }

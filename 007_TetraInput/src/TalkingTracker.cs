@@ -632,7 +632,7 @@ internal sealed class TalkingTracker
     private void BeginTalk(ITransmissionGrant grant, string calledParty, CALLED_PARTY_IDENTITY_TYPE calledType, string callingParty, int priority)
     {
         TPI_TYPE? tpiType;
-        global::CallRecord talk = new global::CallRecord(source.GetSettings().adj());
+        global::CallRecord talk = new global::CallRecord(source.GetSettings().GetUid());
         talk.SetUtcTimestampBegin(grant.UtcTimestampBegin);
         talk.SetCalledParty(calledParty);
         talk.SetCalledPartyType(calledType);

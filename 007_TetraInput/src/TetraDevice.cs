@@ -1,3 +1,5 @@
+using Misc = TetraInput.Utils.Misc;
+using TetraInput.Models.Enums;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -673,7 +675,7 @@ internal sealed partial class TetraDevice : ITetraDevice
         if (b == OPERATION_MODE.TMO)
             switch (a)
             {
-                case AI_MODE.TMOOnly:
+                case AI_MODE.TMO:
                 case AI_MODE.TMOWithDualWatchOfDMO:
                     return true;
 
@@ -737,6 +739,37 @@ internal sealed partial class TetraDevice : ITetraDevice
                    .ConfigureAwait(false))
         {
             await ApplyGroupListAsync(transfer, mode, group, cancellationToken).ConfigureAwait(false);
+        }
+    }
+
+    /// <summary>
+    /// Switches the selected group: the mode first where the radio is in another one, then the group (its address as
+    /// the device profile builds it), then the active groups are read again.
+    /// </summary>
+    private async Task ApplyGroupListAsync(PendingTransfer transfer, OPERATION_MODE mode, string group,
+        CancellationToken cancellationToken)
+    {
+        var profile = GetDeviceProfile();
+        if (OperationMode == null || !IsModeCompatible(OperationMode.Mode, mode))
+            await transfer.SendOneAsync(profile.CreateModeRequest(mode), cancellationToken).ConfigureAwait(false);
+
+        var select = new GroupList(new[] { new TetraGroup(TETRA_GROUP_TYPE.SELECT, profile.BuildCommand(DeviceItsi?.Issi, group)) });
+        if (!await transfer.SendOneAsync(select, cancellationToken).ConfigureAwait(false))
+            throw new DeviceLoadException(select);
+
+        await transfer.SendOneAsync(new ItemList(), cancellationToken).ConfigureAwait(false);
+    }
+
+    /// <summary>
+    /// Switches to DMO (as <see cref="SwitchToDmoAsync"/>), then sends the init command batch again.
+    /// </summary>
+    public async Task SwitchToDmoModeAndSetDefaultConfig(CancellationToken cancellationToken, BosMonSettings.ContactFilter filter,
+        bool saveRecords, bool saveImmediately)
+    {
+        await SwitchToDmoAsync(cancellationToken, filter, saveRecords, saveImmediately).ConfigureAwait(false);
+        using (var transfer = await this.messageDispatcher.EnqueueAsync(false, cancellationToken).ConfigureAwait(false))
+        {
+            await transfer.SendAllAsync(CreateInitCommands(), cancellationToken).ConfigureAwait(false);
         }
     }
 

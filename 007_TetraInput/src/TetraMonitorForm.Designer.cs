@@ -401,9 +401,9 @@ partial class TetraMonitorForm {
                 Client.GetDevice().GetTransport().RemoveFailed(this.OnCommandChanged);
                 Client.GetDevice().GetTransport().RemoveSessionClosed(this.OnSessionClosed);
 
-                Client.GetTalkingMonitor().RemoveTalkingUpdate(this.OnTalkingUpdate);
-                Client.GetTalkingMonitor().RemoveTalkingBegin(this.OnTalkingBegin);
-                Client.GetTalkingMonitor().RemoveTalkingEnd(this.OnTalkingEnd);
+                Client.GetTalkingMonitor().RemoveTalkUpdated(this.OnTalkingUpdate);
+                Client.GetTalkingMonitor().RemoveTalkStarted(this.OnTalkingBegin);
+                Client.GetTalkingMonitor().RemoveTalkEnded(this.OnTalkingEnd);
             }
         );
         this.Load += this.TetraMonitorForm_Load;

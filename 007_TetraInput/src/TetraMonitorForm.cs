@@ -42,9 +42,9 @@ sealed partial class TetraMonitorForm : Form {
         Client.GetDevice().GetTransport().AddFailed(this.OnCommandChanged);
         Client.GetDevice().GetTransport().AddSessionClosed(this.OnSessionClosed);
 
-        Client.GetTalkingMonitor().AddTalkingUpdate(this.OnTalkingUpdate);
-        Client.GetTalkingMonitor().AddTalkingBegin(this.OnTalkingBegin);
-        Client.GetTalkingMonitor().AddTalkingEnd(this.OnTalkingEnd);
+        Client.GetTalkingMonitor().AddTalkUpdated(this.OnTalkingUpdate);
+        Client.GetTalkingMonitor().AddTalkStarted(this.OnTalkingBegin);
+        Client.GetTalkingMonitor().AddTalkEnded(this.OnTalkingEnd);
     }
 
     /// <summary>
@@ -188,7 +188,7 @@ sealed partial class TetraMonitorForm : Form {
     int GetStatusImageIndex(OperationStatus status) {
         // The icon index follows the image order in ilStatus: Error or Timeout give 1, Success
         // gives 0, and any other status gives 2.
-        return (status==OperationStatus.Error || status==OperationStatus.Timeout) ? 1 : (status==OperationStatus.Success ? 0 : 2);
+        return (status==OperationStatus.Fail || status==OperationStatus.Timeout) ? 1 : (status==OperationStatus.Success ? 0 : 2);
     }
 
     void FillCommands(BosMonListView listView, IEnumerable<IDeviceSession> sessions) {

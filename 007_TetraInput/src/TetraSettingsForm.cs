@@ -629,7 +629,7 @@ internal sealed class TetraSettingsForm : Form
                 {
                     // Same flow as the default-config button, but it only switches the radio to
                     // DMO mode.
-                    await GetDevice().GetDevice().SwitchToDmoModeOnly(cancellationTokenSource.Token, (BosMonSettings.ContactFilter)cbContactFilter.SelectedIndex, true, true).ConfigureAwait(continueOnCapturedContext: true);
+                    await GetDevice().GetDevice().SwitchToDmoAsync(cancellationTokenSource.Token, (BosMonSettings.ContactFilter)cbContactFilter.SelectedIndex, true, true).ConfigureAwait(continueOnCapturedContext: true);
                 }
                 catch (OperationCanceledException) when (cancellationTokenSource.IsCancellationRequested)
                 {

@@ -367,6 +367,11 @@ internal sealed class TetraSource : ConnectionBase, ITetraPort, ITelegramSource,
     }
 
     /// <summary>
+    /// Sends an SDS's text (its send command and user data) ended by Ctrl-Z instead of a line delimiter.
+    /// </summary>
+    private void SendSdsText(string text) => Send(text + "\u001a");
+
+    /// <summary>
     /// 处理被丢弃的命令。
     /// </summary>
     private void OnCommandDropped(object sender, IDeviceSession e)

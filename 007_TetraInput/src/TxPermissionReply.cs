@@ -19,9 +19,9 @@ internal sealed class TxPermissionReply : BaseMessageHandler
     protected override OperationStatus ParseText(string fullStr)
     {
         string[] parts = AtResponseBase.SplitTrimmed(fullStr);
-        // A reply with fewer than two fields is passed to GetResult(true) and leaves both values
+        // A reply with fewer than two fields is passed to FinishWith(true) and leaves both values
         // unchanged.
-        if (parts.Length < 2) return GetResult(true);
+        if (parts.Length < 2) return FinishWith(true);
 
         int i = 0;
         // Fields are positional: the first is returned by GetSessionId, the second is cast to
@@ -29,6 +29,6 @@ internal sealed class TxPermissionReply : BaseMessageHandler
         SetSessionId(int.Parse(parts[i++]));
         SetPermission((TX_RQ_PERMISSION)int.Parse(parts[i++]));
 
-        return GetResult(false);
+        return FinishWith(false);
     }
 }

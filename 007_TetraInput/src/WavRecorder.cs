@@ -104,6 +104,41 @@ internal sealed partial class WavRecorder
 		this.writer.Write(this.dataLength);
 	}
 
+	/// <summary>
+	/// The 44-byte RIFF/WAVE header of PCM audio; the two sizes stay zero until UpdateHeader.
+	/// </summary>
+	private void WriteHeader(int sampleRate, short bitsPerSample, short channels)
+	{
+		short blockAlign = (short)(channels * bitsPerSample / 8);
+		this.writer.Write(new[] { 'R', 'I', 'F', 'F' });
+		this.writer.Write(0);
+		this.writer.Write(new[] { 'W', 'A', 'V', 'E', 'f', 'm', 't', ' ' });
+		this.writer.Write(16);
+		this.writer.Write((short)1);
+		this.writer.Write(channels);
+		this.writer.Write(sampleRate);
+		this.writer.Write(sampleRate * blockAlign);
+		this.writer.Write(blockAlign);
+		this.writer.Write(bitsPerSample);
+		this.writer.Write(new[] { 'd', 'a', 't', 'a' });
+		this.writer.Write(0);
+	}
+
+	/// <summary>
+	/// Stops the recording for good and deletes what was written of the file.
+	/// </summary>
+	private void Cancel()
+	{
+		this.SetAborted(true);
+		this.isOpen = false;
+		this.writer?.Dispose();
+		this.writer = null;
+		if (File.Exists(this.filePath))
+		{
+			File.Delete(this.filePath);
+		}
+	}
+
 	private void Open()
 	{
 		FileStream output = new FileStream(this.filePath, FileMode.Create);

@@ -88,7 +88,7 @@ internal sealed class SdsStatusRecord : BaseMessageHandler
 	{
 		return string.Format(StringTable.GetString2(444648612), new object[]
 		{
-			this.GetName(),
+			this.GetResponsePrefix(),
 			this.GetIndex(),
 			this.GetStatus(),
 			this.GetLength()
@@ -304,7 +304,7 @@ internal sealed class TelegramInputProvider : ITelegramInputProvider
 	{
 		int num = this.session.GetSources().Count;
 		ITelegramSource result;
-		if (num >= this.session.GetLimits().MaxSources)
+		if (num >= this.session.GetLimits().Index)
 		{
 			BosMonMessageBox.Show(StringTable.GetString2(444656556), StringTable.GetString2(444656444));
 			result = null;

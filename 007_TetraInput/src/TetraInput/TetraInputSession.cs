@@ -30,6 +30,7 @@ namespace TetraInput
             TelegramInputProviderExtensions.Register(_inputProvider);
             _eventHandler = new TalkingEventProcessor();
             EventProcessorExtensions.Register(_eventHandler);
+            RegisterConfigPage();
 
             // Runs last because it needs the source store and limits set above.
             LoadSources();

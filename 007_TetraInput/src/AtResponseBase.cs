@@ -87,22 +87,12 @@ internal abstract class AtResponseBase
     }
 
     /// <summary>
-    /// Lines starting with "+" or "%" count as unsolicited or result lines, so any reply body with
-    /// one of these prefixes takes this branch.
+    /// The final error results ("ERROR", "+CME ERROR: n"); other "+" lines are replies or reports, which the
+    /// commands' prefixes and the report parsers take.
     /// </summary>
     protected static bool IsUnsolicitedLine(string line)
     {
-        if (line.StartsWith("+"))
-        {
-            return true;
-        }
-
-        if (line.StartsWith("%"))
-        {
-            return true;
-        }
-
-        return false;
+        return line == "ERROR" || line.StartsWith("+CME ERROR");
     }
 
     protected static bool IsOkResponse(string line)

@@ -16,7 +16,16 @@ internal static class Gsm7Text
     /// <summary>
     /// Indexed by the coding specifier; a zero entry marks a coding with no supported code page.
     /// </summary>
-    private static readonly int[] codePages;
+    /// <summary>
+    /// Code page of each TETRA text coding scheme (0: the packed 7-bit alphabet; 0 also where this machine has no
+    /// code page): ISO 8859-1 to -9, -10, -13, -14, -15, then PC 437, 737, 850, 852, 855, 857, 860, 861, 863, 865, 866,
+    /// 869 and UTF-16.
+    /// </summary>
+    private static readonly int[] codePages =
+    {
+        0, 28591, 28592, 28593, 28594, 28595, 28596, 28597, 28598, 28599, 0, 28603, 0, 28605,
+        437, 737, 850, 852, 855, 857, 860, 861, 863, 865, 866, 869, 1201
+    };
 
     /// <summary>
     /// Lookup string for the 7-bit alphabet, indexed by the decoded 7-bit value (0 to 127).

@@ -17,6 +17,21 @@ internal sealed class ImageResources
         return resourceManager;
     }
 
+    /// <summary>
+    /// The image resources are not in the repo: while they are missing, each image is a blank placeholder bitmap.
+    /// </summary>
+    private static System.Drawing.Bitmap GetBitmap(string name, CultureInfo culture)
+    {
+        try
+        {
+            return (System.Drawing.Bitmap) GetResourceManager().GetObject(name, culture);
+        }
+        catch (MissingManifestResourceException)
+        {
+            return new System.Drawing.Bitmap(16, 16);
+        }
+    }
+
     internal static CultureInfo GetResourceCulture()
     {
         return resourceCulture;
@@ -30,33 +45,33 @@ internal sealed class ImageResources
     
     internal static System.Drawing.Bitmap GetBitmapA()
     {
-        return (System.Drawing.Bitmap) GetResourceManager().GetObject("anropstoner", resourceCulture);
+        return GetBitmap("anropstoner", resourceCulture);
     }
     
 
     internal static System.Drawing.Bitmap GetBitmapB()
     {
-        return (System.Drawing.Bitmap) GetResourceManager().GetObject("VX-319", resourceCulture);
+        return GetBitmap("VX-319", resourceCulture);
     }
 
     internal static System.Drawing.Bitmap GetBitmapC()
     {
-        return (System.Drawing.Bitmap) GetResourceManager().GetObject("talprat-bubbla", resourceCulture);
+        return GetBitmap("talprat-bubbla", resourceCulture);
     }
 
     internal static System.Drawing.Bitmap GetBitmapD()
     {
-        return (System.Drawing.Bitmap) GetResourceManager().GetObject("talprat-bubbla-2", resourceCulture);
+        return GetBitmap("talprat-bubbla-2", resourceCulture);
     }
 
     internal static System.Drawing.Bitmap GetBitmapE()
     {
-        return (System.Drawing.Bitmap) GetResourceManager().GetObject("vx-168", resourceCulture);
+        return GetBitmap("vx-168", resourceCulture);
     }
 
     internal static System.Drawing.Bitmap GetBitmapF()
     {
-        return (System.Drawing.Bitmap) GetResourceManager().GetObject("v-553", resourceCulture);
+        return GetBitmap("v-553", resourceCulture);
     }
     
 

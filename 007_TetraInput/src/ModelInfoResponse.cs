@@ -24,7 +24,7 @@ internal class ModelInfoResponse : CommandProcessorBase, IModelInformation, IATB
     }
     protected override string GetRequiredPrefix()
     {
-        return "F2:E3:B4:87:6A:05:42:8F:31:DA";
+        return "+GMM: ";
     }
     protected override OperationStatus ExecuteCommand(string telegram)
     {
@@ -44,7 +44,7 @@ internal class ModelInfoResponse : CommandProcessorBase, IModelInformation, IATB
     }
     public override string GetVersion()
     {
-        return "Called at sndcp_nsapi_establish.cpp - No parse function for this MDS";
+        return "AT+GMM?";
     }
     public override string ToString()
     {

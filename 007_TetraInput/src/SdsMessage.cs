@@ -51,7 +51,7 @@ internal sealed class SdsMessage : CommandProcessorBase
         Message.Write(decodedData);
         string text = Converter.ToHexString(decodedData.ToByteArray());
         int length = decodedData.GetPosition();
-        return $"{Recipient},{length}" + text + "\r";
+        return $"AT+CMGS={Recipient},{length}\r" + text;
     }
 
     protected override OperationStatus ExecuteCommand(string cmdEcho)

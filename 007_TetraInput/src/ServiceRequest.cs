@@ -24,9 +24,8 @@ internal sealed class ServiceRequest : OperationBase
         }
     public override string GetVersion()
     {
-        // The second argument is always 0; the optional values follow in the order count, access
-        // priority, encryption.
-        return string.Format("CMCE_SDS_DELIVER_REPORT_REQUEST({0}, 0, {1}, {2})", (int)Service, (int)IdentityType, AtResponseBase.JoinNullableInts(new int?[] { Count, (int?)AccessPriority, (int?)Encryption }));
+        // The optional values follow in the order count (area), access priority, encryption.
+        return string.Format("AT+CTSDS={0},{1}{2}", (int)Service, (int)IdentityType, AtResponseBase.JoinNullableInts(new int?[] { Count, (int?)AccessPriority, (int?)Encryption }));
     }
 
     public ServiceRequest Copy()

@@ -72,8 +72,8 @@ namespace TetraInput
         public override void InitializePlugin()
         {
             base.InitializePlugin();
-            instance = this;
             session = new TetraInputSession(this);
+            instance = this;
         }
 
         public override void StartPlugin()

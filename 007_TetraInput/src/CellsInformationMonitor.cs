@@ -17,7 +17,7 @@ internal sealed class CellsInformationMonitor : ICellsInformationHandler
     private readonly object syncRoot = new object();
     private LogPublisher sink;
     private bool started = false;
-    private CellAndLocationInformation[] cells;
+    private CellAndLocationInformation[] cells = new CellAndLocationInformation[0];
     private CellsInformationUpdateEventHandler cellsInformationUpdate = null;
 
     public CellsInformationMonitor(TetraSource source, MessageDispatcher messageDispatcher, CommandDispatcher dispatcher)
@@ -129,7 +129,8 @@ internal sealed class CellsInformationMonitor : ICellsInformationHandler
     private async Task UpdateCycleAsync(CancellationToken cancellationToken)
     {
         // Both requests go through one queued transfer, so they are sent back to back, GPS first,
-        // then the cell list, and the transfer is released after both.
+        // then the cell list, and the transfer is released after both; then the cells are merged
+        // and the listeners told.
         using (PendingTransfer transfer = await messageDispatcher.EnqueueAsync(false, cancellationToken).ConfigureAwait(false))
         {
             IDeviceSession[] requests = new IDeviceSession[] { new GpsCoordinatesResponse(false), new CellListResponse(false) };
@@ -137,7 +138,9 @@ internal sealed class CellsInformationMonitor : ICellsInformationHandler
             {
                 await transfer.SendOneAsync(request, cancellationToken).ConfigureAwait(false);
             }
+            UpdateCells((IGPSCoordinates)requests[0], (CellListResponse)requests[1]);
         }
+        cellsInformationUpdate?.Invoke(this, source.Id);
     }
 
     public void Start()

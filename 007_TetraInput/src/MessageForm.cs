@@ -127,6 +127,7 @@ internal sealed class MessageForm : Form
 
     private void button_close_Click(object sender, EventArgs e)
     {
+        Close();
     }
 
     protected override void Dispose(bool disposing)

@@ -55,7 +55,7 @@ partial class TetraMonitorForm {
 
 	void InitializeComponent() {
         this.components = new System.ComponentModel.Container();
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TetraMonitorForm));
+        FormImages resources = new FormImages();
         this.bOK = new System.Windows.Forms.Button();
         this.refreshTimer = new System.Windows.Forms.Timer(this.components);
         this.lblRawCommand = new System.Windows.Forms.Label();
@@ -371,7 +371,7 @@ partial class TetraMonitorForm {
         // 
         // ilStatus
         // 
-        this.ilStatus.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("crn.ImageStream")));
+        resources.GetImageStream("crn.ImageStream", this.ilStatus, 3);
         this.ilStatus.TransparentColor = System.Drawing.Color.Transparent;
         this.ilStatus.Images.SetKeyName(0, "ST-M, Status, AVal");
         this.ilStatus.Images.SetKeyName(1, "SDS-M, Short Data Service, Menge");

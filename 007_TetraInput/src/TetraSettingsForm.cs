@@ -691,7 +691,7 @@ internal sealed class TetraSettingsForm : Form
     private void InitializeComponent()
     {
         this.components = new Container();
-        ComponentResourceManager resources = new ComponentResourceManager(typeof(TetraSettingsForm));
+        FormImages resources = new FormImages();
         this.btnMonitor = new Button();
         this.btnMessages = new Button();
         this.tbSdsPrefix = new TextBox();

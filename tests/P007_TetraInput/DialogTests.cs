@@ -52,8 +52,10 @@ namespace Tests.P007_TetraInput {
 					});
 
 					ITetraPort clicked = null;
-					TetraInputPlugin.StatusIconClick += (s, e) => clicked = e.Port;
+					System.EventHandler<StatusIconClickEventArgs> onClick = (s, e) => clicked = e.Port;
+					TetraInputPlugin.StatusIconClick += onClick;
 					Ui.Get<ToolStripStatusLabel>(source, "statusLabel").PerformClick();
+					TetraInputPlugin.StatusIconClick -= onClick;
 					Assert.Same(source, clicked);
 					monitor.Close();
 				}

@@ -18,7 +18,7 @@ namespace TetraInput
         private TetraInputSession session;
 
         public override string PluginName => "TetraInput";
-        public override string PluginDescription => StringTable.GetString2(444654767);
+        public override string PluginDescription => "TETRA radio input";
         public override int PluginVersion => 1;
         public override PluginType PluginType => PluginType.Generator;
         public override bool LicenseNeeded => true;
@@ -44,7 +44,7 @@ namespace TetraInput
             set => instance?.session?.GetSourceStore().SetLimit(value?.Id);
         }
 
-        public static ITetraPort RequireSdsDefaultPort() => SdsDefaultPort ?? throw new BosMonInternalException(StringTable.GetString2(444654746));
+        public static ITetraPort RequireSdsDefaultPort() => SdsDefaultPort ?? throw new BosMonInternalException("No default SDS port is set");
 
         public static BosMonConfigurationList<SdsTemplate> SdsTemplates => instance?.session?.GetSourceStore().GetSdsTemplates();
 

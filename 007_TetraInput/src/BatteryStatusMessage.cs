@@ -83,11 +83,11 @@ internal sealed class BatteryStatusMessage : CommandProcessorBase, IBatteryStatu
     #endregion
 
     /// <summary>
-    /// Returns a fixed sample reply in the "+CBC:" format.
+    /// The battery query, answered in the "+CBC:" format.
     /// </summary>
     public override string GetVersion()
     {
-        return "+CBC: 0, 3958";
+        return "AT+CBC?";
     }
 
     public override string ToString()

@@ -5,6 +5,10 @@ using TetraInput.Models;
 /// </summary>
 internal sealed class AiModeMessage : CommandProcessorBase, IOperationMode, IATBase
 {
+    public AiModeMessage(bool retained) : base(retained)
+    {
+    }
+
     private TetraInput.Models.AI_MODE mode;
 
     public AI_MODE Mode
@@ -20,12 +24,12 @@ internal sealed class AiModeMessage : CommandProcessorBase, IOperationMode, IATB
         mode = value;
     }
 
-    public override string __n2a9beaac4569e6f40530d7d7()
+    public override string GetName()
     {
         return StringTable.GetString2(444651050);
     }
 
-    protected override string __n8acc4fa62ef170eeec786031()
+    protected override string GetRequiredPrefix()
     {
         return StringTable.GetString2(444652266);
     }

@@ -6,22 +6,20 @@ using TetraInput.Models;
 /// </summary>
 internal sealed class GroupMessage : GroupListBase
 {
-    private string groupTag;
-    public override string MessageType
+    public GroupMessage() : base(false)
     {
-        get
-        {
-            return "GROUP_AND_REGION";
-        }
     }
 
-    protected override string ResponseKeyword
+    private string groupTag;
+    public override string GetName()
     {
-        get
-        {
+            return "GROUP_AND_REGION";
+        }
+
+    protected override string GetRequiredPrefix()
+    {
             return "GRP_ADDR_READ";
         }
-    }
     public string GetGroupTag()
     {
         return groupTag;

@@ -2,7 +2,7 @@ using System.Numerics;
 using TetraInput.Models;
 using TetraInput.Utils;
 
-internal sealed class IncomingCall : CommandBase, IIncomingCallNotification, IATBase
+internal sealed class IncomingCall : BaseMessageHandler, IIncomingCallNotification, IATBase
 {
 	private int callConnectInstance;
 
@@ -186,14 +186,14 @@ internal sealed class IncomingCall : CommandBase, IIncomingCallNotification, IAT
 		}
 	}
 
-	protected override OperationStatus ParseFields(string a)
+	protected override OperationStatus ParseText(string a)
 	{
 		string[] array = AtResponseBase.SplitTrimmed(a);
 		// Fewer than three fields cannot fill the mandatory instance, status and service, so the
 		// response is reported as failed.
 		if (array.Length < 3)
 		{
-			return aat(sendAT: true);
+			return FinishWith(true);
 		}
 		int num = 0;
 		// int.Parse throws on a non-numeric field instead of returning a failed status.
@@ -205,7 +205,7 @@ internal sealed class IncomingCall : CommandBase, IIncomingCallNotification, IAT
 		if (array.Length > 4)
 		{
 			CallingPartyType = (CALLING_PARTY_IDENTITY_TYPE)int.Parse(array[num++]);
-			CallingParty = array[num++].GetSsi(CallingPartyType.Value);
+			CallingParty = TsiUtils.GetSsi(array[num++], CallingPartyType.Value);
 			if (array.Length > 5)
 			{
 				Hook = (HOOK)int.Parse(array[num++]);
@@ -226,7 +226,7 @@ internal sealed class IncomingCall : CommandBase, IIncomingCallNotification, IAT
 								if (array.Length > 11)
 								{
 									CalledPartyType = (CALLED_PARTY_IDENTITY_TYPE)int.Parse(array[num++]);
-									CalledParty = array[num++].GetSsi(CalledPartyType.Value);
+									CalledParty = TsiUtils.GetSsi(array[num++], CalledPartyType.Value);
 									if (array.Length > 12)
 									{
 										Priority = int.Parse(array[num++]);
@@ -238,7 +238,7 @@ internal sealed class IncomingCall : CommandBase, IIncomingCallNotification, IAT
 				}
 			}
 		}
-		return aat(sendAT: false);
+		return FinishWith(false);
 	}
 
 	/// <summary>
@@ -267,12 +267,12 @@ internal sealed class IncomingCall : CommandBase, IIncomingCallNotification, IAT
 		Priority = Priority ?? a.Priority;
 	}
 
-	public override string __n2a9beaac4569e6f40530d7d7()
+	public override string GetResponsePrefix()
 	{
 		return StringTable.GetString2(444648887);
 	}
 
-	protected override string __n8acc4fa62ef170eeec786031()
+	protected override string GetQueryCommand()
 	{
 		return StringTable.GetString2(444647611);
 	}

@@ -9,16 +9,9 @@ using TetraInput;
 namespace Tests.P007_TetraInput {
 	/// <summary>Starts the TETRA plug-in as the host does and drives its sources past the gates.</summary>
 	internal static class Tetra {
-		/// <summary>What a host without a key hands a signed plug-in.</summary>
-		public sealed class NotLicensed : IPluginLicenseInformation {
-			public bool IsLicensed => false;
-			public DateTime Expires => DateTime.MinValue;
-			public string FurtherData => null;
-		}
-
 		/// <summary>The plug-in, initialized and started on <paramref name="host"/> (not licensed).</summary>
 		public static TetraInputPlugin StartPlugin(HostApplication host) {
-			var plugin = new TetraInputPlugin { PluginHost = host, ConfigurationStorage = host.Settings.GetSection("TetraInput"), LicenseInformation = new NotLicensed() };
+			var plugin = new TetraInputPlugin { PluginHost = host, ConfigurationStorage = host.Settings.GetSection("TetraInput"), LicenseInformation = HostApplication.NotLicensed.Instance };
 			plugin.InitializePlugin();
 			plugin.StartPlugin();
 			return plugin;

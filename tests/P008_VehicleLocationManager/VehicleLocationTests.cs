@@ -1,3 +1,4 @@
+extern alias VL;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -12,6 +13,11 @@ using BosMon.DBManagement;
 using BosMon.Gui;
 using BosMon.Xml;
 using Xunit;
+using LocationTelegramSource = VL::LocationTelegramSource;
+using NamedValue = VL::NamedValue;
+using PositionProcessor = VL::PositionProcessor;
+using QueuedPositionSource = VL::QueuedPositionSource;
+using SourceSettingsControl = VL::SourceSettingsControl;
 
 namespace Tests.P008_VehicleLocationManager {
 	public class VehicleLocationTests : IDisposable {

@@ -104,7 +104,7 @@ namespace Tests.P014_VehicleStatusManager {
 			ITelegramSource source;
 			using (var first = TestHost.Create(true)) {
 				ITelegramEventProcessor telegrams = first.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor");
-				ITelegramInputProvider provider = telegrams.Provider.Single(p => p.GetType().Name == "TelegramSourceProvider");
+				ITelegramInputProvider provider = telegrams.Provider.Single(p => p.GetType().Name == "TelegramSourceProvider" && p.GetType().Assembly.GetName().Name == "VehicleStatusManager");
 				source = provider.CreateSettings();
 				Timer timer = new Timer { Interval = 50 };
 				timer.Tick += (s, e) => {

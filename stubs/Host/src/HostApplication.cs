@@ -107,6 +107,9 @@ namespace StandInHost {
 			foreach (IBosMonPlugin p in Plugins) {
 				p.PluginHost = this;
 				p.ConfigurationStorage = Settings.GetSection(p.PluginName ?? p.GetType().FullName);
+				if (p is IBosMonSignedPlugin signed) {
+					signed.LicenseInformation = NotLicensed.Instance;
+				}
 				if (!Try(p.PluginName, p.InitializePlugin)) {
 					m_failed.Add(p);
 				}
@@ -207,6 +210,14 @@ namespace StandInHost {
 		public T GetPlugin<T>(string name) where T : IBosMonPlugin { return GetPlugin(name) is T ? (T)GetPlugin(name) : default(T); }
 		public T GetPlugin<T>(Type type) where T : IBosMonPlugin { return Plugins.OfType<T>().FirstOrDefault(p => type.IsInstanceOfType(p)); }
 		public bool IsPluginLicensed(string name) { return false; }
+
+		/// <summary>What this host, which holds no key, hands every signed plug-in: no licence.</summary>
+		public sealed class NotLicensed : IPluginLicenseInformation {
+			public static readonly NotLicensed Instance = new NotLicensed();
+			public bool IsLicensed => false;
+			public DateTime Expires => DateTime.MinValue;
+			public string FurtherData => null;
+		}
 		public BosMonRegistrationData GetRegistrationData() { return new BosMonRegistrationData(string.Empty, string.Empty, false); }
 
 		// databases

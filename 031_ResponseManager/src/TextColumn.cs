@@ -1,38 +1,40 @@
 using System;
 using System.ComponentModel;
+using XPTable.Editors;
+using XPTable.Renderers;
+using XPTable.Sorting;
+
+namespace XPTable.Models;
 
 [DesignTimeVisible(false)]
 [ToolboxItem(false)]
-internal sealed class TextColumn : Column
+public sealed class TextColumn : Column
 {
 	/// <summary>
 	/// Renderer and editor names come from the same table entry.
 	/// </summary>
-	public override string GetRendererName()
+	public override string GetTypeName()
 	{
 		return StringTable.Get(1770929215);
 	}
 
-	public override ITableView CreateRenderer()
+	public override ICellRenderer CreateRenderer()
 	{
-		return new DefaultCellRenderer();
+		return new TextCellRenderer();
 	}
 
-	public override string GetEditorName()
+	public override string GetFormatString()
 	{
 		return StringTable.Get(1770929215);
 	}
 
-	public override ICellRenderer CreateEditor()
+	public override ICellEditor CreateEditor()
 	{
-		return new DefaultCellEditorFactory();
+		return new TextCellEditor();
 	}
 
-	public override Type EditorType
+	public override Type GetModelType()
 	{
-		get
-		{
-			return typeof(ButtonEditor);
-		}
+		return typeof(TextComparer);
 	}
 }

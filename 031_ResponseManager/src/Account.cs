@@ -23,6 +23,10 @@ internal sealed class Account : BosMonConfiguration, IResponseProfile, BosMon.Co
         profileId = BosMon.Utils.Misc.CreateUID();
     }
 
+    public Account(IBosMonConfigurationStorage storage) : base(storage)
+    {
+    }
+
     public int Id
     {
         get { return (profileId); }

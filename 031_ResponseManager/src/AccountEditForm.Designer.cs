@@ -1,4 +1,6 @@
 using System.Windows.Forms;
+using XPTable.Models;
+using XPTable.Renderers;
 
 /// <summary>
 /// Dialog to edit response group settings.
@@ -28,14 +30,14 @@ internal sealed partial class AccountEditForm : Form
 	/// </summary>
 	private void InitializeComponent()
 	{
-		var columnBuilder		= new ColumnBuilder();
-		var emptyStateOverlay	= new EmptyStateOverlay();
+		var columnBuilder		= new DataSourceColumnBinder();
+		var emptyStateOverlay	= new DragDropRenderer();
 		this.btnOK				= new System.Windows.Forms.Button();
 		this.btnCancel			= new System.Windows.Forms.Button();
-		this.lvwResponseItems	= new GridColumn();
+		this.lvwResponseItems	= new Table();
 		this.cmResponseItems	= new ColumnModel();
 		this.colName			= new CheckBoxColumn();
-		this.spResponseItems	= new StatusProvider();
+		this.spResponseItems	= new TableModel();
 		this.txtName			= new System.Windows.Forms.TextBox();
 		this.lblName			= new System.Windows.Forms.Label();
 		this.cbAccountTag		= new System.Windows.Forms.ComboBox();
@@ -73,22 +75,20 @@ internal sealed partial class AccountEditForm : Form
 		// lvwResponseItems
 		// 
 		this.lvwResponseItems.GridColor		= System.Drawing.Color.Black;
-		this.lvwResponseItems.FrameStyle	= System.Windows.Forms.BorderStyle.None;
 		this.lvwResponseItems.ColumnModel	= this.cmResponseItems;
-		this.lvwResponseItems.HighlightedRow = null;
-		this.lvwResponseItems.SetColumnBuilder(columnBuilder);
+		this.lvwResponseItems.DataSourceColumnBinder = columnBuilder;
 		this.lvwResponseItems.Dock		= System.Windows.Forms.DockStyle.Fill;
-		emptyStateOverlay.SetTextColor(System.Drawing.Color.Red);
-		this.lvwResponseItems.SetEmptyStateOverlay(emptyStateOverlay);
+		emptyStateOverlay.ForeColor = System.Drawing.Color.Red;
+		this.lvwResponseItems.DragDropRenderer = emptyStateOverlay;
 		this.lvwResponseItems.FullRowSelect	= false;
 		this.lvwResponseItems.Location		= new System.Drawing.Point(0, 0);
 		this.lvwResponseItems.Name			= "lvwResponseItems";
 		this.lvwResponseItems.NoItemsText	= string.Empty;
 		this.lvwResponseItems.Size			= new System.Drawing.Size(425, 136);
 		this.lvwResponseItems.TabIndex		= 2;
-		this.lvwResponseItems.DataProvider	= this.spResponseItems;
+		this.lvwResponseItems.TableModel	= this.spResponseItems;
 		this.lvwResponseItems.Text			= "lvwResponseItems";
-		this.lvwResponseItems.TextColor		= System.Drawing.Color.Black;
+		this.lvwResponseItems.ForeColor		= System.Drawing.Color.Black;
 		// 
 		// cmResponseItems
 		// 
@@ -96,7 +96,7 @@ internal sealed partial class AccountEditForm : Form
 		// 
 		// colName
 		// 
-		this.colName.SetVisible(false);
+		this.colName.Sortable = false;
 		this.colName.Text		= "Name";
 		this.colName.Width		= 422;
 		// 
@@ -229,7 +229,7 @@ internal sealed partial class AccountEditForm : Form
 	/// <summary>
 	/// Response Items list.
 	/// </summary>
-	private GridColumn lvwResponseItems;
+	private Table lvwResponseItems;
 
 	/// <summary>
 	/// Response Items column model.
@@ -244,7 +244,7 @@ internal sealed partial class AccountEditForm : Form
 	/// <summary>
 	/// Response Items row provider.
 	/// </summary>
-	private StatusProvider spResponseItems;
+	private TableModel spResponseItems;
 	
 	/// <summary>
 	/// Name label.

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using XPTable.Models;
 
 /// <summary>
 /// Dialog to edit response group settings.
@@ -77,14 +78,14 @@ internal sealed partial class AccountEditForm : Form
 		{
 			foreach (var item in _items)
 			{
-				var row = new GridRow();
+				var row = new Row();
 				// The source item is kept on the row so GetCheckedResponseStatuses can cast it
 				// back and read its id.
 				row.Tag = item;
 				// Each item must carry a status id, because .Value is read without a check. The
 				// box starts ticked when the record already holds that id.
-				row.Cells.Add(new GridCell(item.GetName(), EditedAccount.ResponseStatuses.Exists(item.GetResponseStatusId().Value)));
-				lvwResponseItems.DataProvider.Rows.Add(row);
+				row.Cells.Add(new Cell(item.GetName(), EditedAccount.ResponseStatuses.Exists(item.GetResponseStatusId().Value)));
+				lvwResponseItems.TableModel.Rows.Add(row);
 			}
 		}
 		finally
@@ -110,7 +111,7 @@ internal sealed partial class AccountEditForm : Form
 	{
 		// This runs lazily. PopulateModel calls ToArray so the ids are read while the grid still
 		// exists.
-		foreach (GridRow row in lvwResponseItems.DataProvider.Rows)
+		foreach (Row row in lvwResponseItems.TableModel.Rows)
 		{
 			var item = (ResponseRow)row.Tag;
 			if (row.Cells[0].Checked)

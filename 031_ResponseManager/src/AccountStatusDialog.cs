@@ -7,14 +7,12 @@ using System.Windows.Forms;
 using BosMon;
 using BosMon.Exceptions;
 using BosMon.Gui;
-using BosMon.Main;
 using BosMon.UserManagement;
-using BosMon.XmlConfig;
 using ResponseManager;
 
 internal sealed class AccountStatusDialog : Form
 	{
-	public AccountStatusDialog(dc account)
+	public AccountStatusDialog(ActionSettings account)
 		{
 		// The dialog reads and writes this account directly, so it must not be null.
 		this.account = (account ?? throw new BosMonArgumentNullException(StringTable.bhu(1770923223)));
@@ -29,12 +27,12 @@ internal sealed class AccountStatusDialog : Form
 
 	private void LoadTags()
 		{
-		this.tagsConnector.Items = this.account.aqc();
+		this.tagsConnector.Items = this.account.GetAccountTags();
 		}
 
 	private void SaveTags()
 		{
-		this.account.aqd(this.tagsConnector.Items);
+		this.account.SetAccountTags(this.tagsConnector.Items);
 		}
 
 	private void LoadSettings()
@@ -43,9 +41,9 @@ internal sealed class AccountStatusDialog : Form
 		this.LoadTags();
 		// A stored status index beyond the loaded status list is ignored and the box keeps no
 		// selection.
-		if (this.account.aqf() < this.statusComboBox.Items.Count)
+		if (this.account.GetStatusCode() < this.statusComboBox.Items.Count)
 			{
-			this.statusComboBox.SelectedIndex = this.account.aqf();
+			this.statusComboBox.SelectedIndex = this.account.GetStatusCode();
 			}
 		}
 
@@ -54,7 +52,7 @@ internal sealed class AccountStatusDialog : Form
 		this.SaveTags();
 		this.account.Enabled = this.enabledSection.Checked;
 		// SelectedIndex is -1 when nothing is selected, and that value is stored as is.
-		this.account.aqg(this.statusComboBox.SelectedIndex);
+		this.account.SetStatusCode(this.statusComboBox.SelectedIndex);
 		}
 
 	private void AccountStatusDialog_Load(object sender, EventArgs e)
@@ -236,7 +234,7 @@ internal sealed class AccountStatusDialog : Form
 
 	private readonly TagsControlConnector<AccountTag> tagsConnector;
 
-	private readonly dc account;
+	private readonly ActionSettings account;
 
 	private bool changed;
 

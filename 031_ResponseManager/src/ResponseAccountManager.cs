@@ -17,7 +17,7 @@ internal sealed class ResponseProcessor : ResponseManager.IResponseEventProcesso
 
     private readonly ResponseManager.IResponseAccountConnectorCollection connectorAccounts = new ga();
 
-    private readonly ResponseManager.IResponseGroupCollection groups = new df();
+    private readonly ResponseManager.IResponseGroupCollection groups = new ResponseGroupStore();
 
     private readonly ResponseAccountList accounts = new ResponseAccountList();
 

@@ -104,7 +104,7 @@ internal sealed class ResponseDbWriter {
         }
 
         // Subscribe to response events
-        context.cdk().cam(new EventHandler<ResponseEventArgs>(OnResponse));
+        context.GetAccountManager().ResponseReceived += new EventHandler<ResponseEventArgs>(OnResponse);
 
         // Start the database thread: also, save occurring responses to the database
         StartWorker(true);
@@ -122,7 +122,7 @@ internal sealed class ResponseDbWriter {
         }
 
         // Unsubscribe from response events to avoid background thread issues
-        context.cdk().can(new EventHandler<ResponseEventArgs>(OnResponse));
+        context.GetAccountManager().ResponseReceived -= new EventHandler<ResponseEventArgs>(OnResponse);
 
         // Stop the database thread
         StopWorker();
@@ -254,7 +254,7 @@ internal sealed class ResponseDbWriter {
 
                             IAccountSettings account;
                             if (manager.Accounts.TryGetValue(accountId, out account)) {
-                                context.cdk().GetResponseAccount(account).Update(new Response(plugin.Statuses[status], Misc.ConvertFromUnixTimestamp(timestamp, true).Ticks, message));
+                                context.GetAccountManager().GetResponseAccount(account).Update(new Response(plugin.Statuses[status], Misc.ConvertFromUnixTimestamp(timestamp, true).Ticks, message));
                             }
                         }
                         catch (Exception ex) {
@@ -350,13 +350,13 @@ internal sealed class ResponseDbWriter {
                         // Initialize
                         SetState(WorkerState.Starting);
                         // Unsubscribe from response events while the stored responses are loaded
-                        context.cdk().can(new EventHandler<ResponseEventArgs>(OnResponse));
+                        context.GetAccountManager().ResponseReceived -= new EventHandler<ResponseEventArgs>(OnResponse);
                         try {
                             LoadResponses(connection);
                         }
                         finally {
                             // Subscribe to response events again
-                            context.cdk().cam(new EventHandler<ResponseEventArgs>(OnResponse));
+                            context.GetAccountManager().ResponseReceived += new EventHandler<ResponseEventArgs>(OnResponse);
                             // Initialized
                             SetState(WorkerState.Resting);
                         }

@@ -2,7 +2,12 @@ using System;
 using System.ComponentModel;
 
 using BosMon.Exceptions;
+using XPTable.Editors;
+using XPTable.Models;
+using XPTable.Renderers;
+using XPTable.Sorting;
 
+#if XPTABLE_COPY // 031's copy of the table library's ColumnEventArgs: in no build (README, "XPTable")
 /// <summary>
 /// The owner and index can be changed inside the assembly; the key and value are fixed at
 /// construction.
@@ -55,6 +60,8 @@ internal sealed class CellEntry
 
 	private ChangeType key;
 }
+
+#endif
 
 /// <summary>
 /// Ties an account to an optional group. The id must not be 0 and the account must not be null at
@@ -179,30 +186,30 @@ internal sealed class ResponseSubscription
 
 [DesignTimeVisible(false)]
 [ToolboxItem(false)]
-internal sealed class DescriptionColumn : ColumnPluginBase
+internal sealed class DescriptionColumn : Column
 {
-	public override string GetTitle()
-	{
-		return StringTable.Get(1770929220);
-	}
-
-	public override ITableView CreateEditor()
-	{
-		return new TextCellRenderer();
-	}
-
-	public override string GetSubtitle()
+	public override string GetTypeName()
 	{
 		return StringTable.Get(1770929220);
 	}
 
 	public override ICellRenderer CreateRenderer()
 	{
-		return new StatusChoiceEditor();
+		return new TextCellRenderer();
 	}
 
-	public override Type GetItemType()
+	public override string GetFormatString()
 	{
-		return typeof(ButtonEditor);
+		return StringTable.Get(1770929220);
+	}
+
+	public override ICellEditor CreateEditor()
+	{
+		return new ComboBoxCellEditor();
+	}
+
+	public override Type GetModelType()
+	{
+		return typeof(TextComparer);
 	}
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-#if !XPTABLE // not in the table library (stubs/XPTable): a design-time editor and the group renderer (README, "XPTable")
+#if XPTABLE_COPY // 031's copies of table-library classes (a design-time editor, the group renderer): in no build (README, "XPTable")
 
 /// <summary>
 /// Collection editor that keeps the edited item collection in sync with the items created and destroyed in it.

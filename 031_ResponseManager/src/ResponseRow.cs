@@ -1,18 +1,20 @@
+using XPTable.Models;
+
 /// <summary>
 /// Plain holder pairing an account row with a status entry, name and enabled flag. The setters
 /// accept null and validate nothing.
 /// </summary>
 internal sealed class ResponseRow
 {
-	private GridRow account;
+	private Row account;
 	private ResponseStatusEntry status;
 	private string name;
 	private bool enabled;
-	public GridRow GetAccount()
+	public Row GetAccount()
 	{
 		return account;
 	}
-	public void SetAccount(GridRow row)
+	public void SetAccount(Row row)
 	{
 		account = row;
 	}
@@ -31,6 +33,10 @@ internal sealed class ResponseRow
 	public void SetName(string text)
 	{
 		name = text;
+	}
+	public int? GetResponseStatusId()
+	{
+		return status?.Value;
 	}
 	public bool IsEnabled()
 	{

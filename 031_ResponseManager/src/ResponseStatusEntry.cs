@@ -27,6 +27,15 @@ internal sealed class ResponseStatusEntry : BosMonConfiguration, IResponseStatus
 		SetStatusColor(color);
 		SetDescription(text ?? throw new BosMonArgumentNullException());
 	}
+	/// <summary>
+	/// A status slot not configured yet: type None, no description.
+	/// </summary>
+	public ResponseStatusEntry(int value) : this(value, RESPONSE_STATUS_TYPE.None, string.Empty, Color.Transparent)
+	{
+	}
+	public ResponseStatusEntry(IBosMonConfigurationStorage storage) : base(storage)
+	{
+	}
 	public event ItemModifiedEventHandler<IResponseStatus> ObservableItemModifiedEvent;
 	public int Value
 	{

@@ -8,6 +8,10 @@ using BosMon.Exceptions;
 using BosMon.Gui;
 
 using ResponseManager;
+using XPTable.Editors;
+using XPTable.Events;
+using XPTable.Models;
+using XPTable.Renderers;
 
 /// <summary>
 /// Summary description for ResponseStatusPreferences.
@@ -143,8 +147,8 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
     private void CreateStatusTable()
     {
         List<ResponseRow> rows = new List<ResponseRow>();
-        StatusChoiceEditor statusEditor = new StatusChoiceEditor();
-        ColorEditor colorEditor = new ColorEditor();
+        ComboBoxCellEditor statusEditor = new ComboBoxCellEditor();
+        ColorCellEditor colorEditor = new ColorCellEditor();
 
         statusEditor.Items.Add(this.StatusToString(RESPONSE_STATUS_TYPE.Unknown));
         statusEditor.Items.Add(this.StatusToString(RESPONSE_STATUS_TYPE.Available));
@@ -169,14 +173,14 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
         {
             foreach (ResponseStatusEntry status in ResponseManagementPlugin.GetInstance().Statuses)
             {
-                GridRow newRow = new GridRow();
-                newRow.Cells.Add(new GridCell(this.StatusToString(status.StatusType)));
-                newRow.Cells.Add(new GridCell(status.Description));
-                newRow.Cells.Add(new GridCell(status.StatusColor));
+                Row newRow = new Row();
+                newRow.Cells.Add(new Cell(this.StatusToString(status.StatusType)));
+                newRow.Cells.Add(new Cell(status.Description));
+                newRow.Cells.Add(new Cell(status.StatusColor));
 
                 ResponseRow responseRow = new ResponseRow();
-                responseRow.Row = newRow;
-                responseRow.Status = status;
+                responseRow.SetAccount(newRow);
+                responseRow.SetStatus(status);
                 // The row Tag carries the ResponseRow; ApplyStatusRows, FillRow and
                 // UpdateProfileRow all cast Tag back to ResponseRow.
                 newRow.Tag = responseRow;
@@ -199,12 +203,12 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
 
     private void ApplyStatusRows()
     {
-        foreach (GridRow row in this.tableStatus.TableModel.Rows)
+        foreach (Row row in this.tableStatus.TableModel.Rows)
         {
             ResponseRow responseRow = (ResponseRow)row.Tag;
-            responseRow.Status.SetStatusType(this.StringToStatus(row.Cells[0].Text));
-            responseRow.Status.SetDescription(row.Cells[1].Text);
-            ResponseStatusEntry status = responseRow.Status;
+            responseRow.GetStatus().SetStatusType(this.StringToStatus(row.Cells[0].Text));
+            responseRow.GetStatus().SetDescription(row.Cells[1].Text);
+            ResponseStatusEntry status = responseRow.GetStatus();
             // A colour cell with no data is stored as Transparent.
             status.SetStatusColor(row.Cells[2].Data != null ? (Color)row.Cells[2].Data : Color.Transparent);
         }
@@ -237,7 +241,7 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
         try
         {
             this.mmPlugin.Settings.Profiles.Clear();
-            foreach (GridRow row in this.tableProfiles.TableModel.Rows)
+            foreach (Row row in this.tableProfiles.TableModel.Rows)
             {
                 this.mmPlugin.Settings.Profiles.Add((Account)row.Tag);
             }
@@ -280,21 +284,21 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
         return true;
     }
 
-    private void FillRow(GridRow row)
+    private void FillRow(Row row)
     {
         ResponseRow responseRow = (ResponseRow)row.Tag;
         RESPONSE_STATUS_TYPE statusType = this.StringToStatus(row.Cells[0].Text);
 
         // Unknown and Ignore statuses are disabled: their text and colour cells cannot be edited
         // and they are left out of profile names and dialogs.
-        responseRow.Enabled = statusType != RESPONSE_STATUS_TYPE.Unknown && statusType != RESPONSE_STATUS_TYPE.Ignore;
-        responseRow.Description = row.Cells[1].Text;
-        row.Cells[1].Enabled = responseRow.Enabled;
-        row.Cells[2].Enabled = responseRow.Enabled;
+        responseRow.SetEnabled(statusType != RESPONSE_STATUS_TYPE.Unknown && statusType != RESPONSE_STATUS_TYPE.Ignore);
+        responseRow.SetName(row.Cells[1].Text);
+        row.Cells[1].Enabled = responseRow.IsEnabled();
+        row.Cells[2].Enabled = responseRow.IsEnabled();
 
         // An enabled status with an empty description takes the status kind text as its
         // description.
-        if (responseRow.Enabled && string.IsNullOrEmpty(row.Cells[1].Text))
+        if (responseRow.IsEnabled() && string.IsNullOrEmpty(row.Cells[1].Text))
         {
             row.Cells[1].Text = row.Cells[0].Text;
         }
@@ -302,31 +306,31 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
 
     private void AddProfileRow(IResponseProfile profile, RowCollection statusRowCollection)
     {
-        GridRow newRow = new GridRow() { Tag = profile };
+        Row newRow = new Row() { Tag = profile };
         UpdateProfileRow(newRow, statusRowCollection);
         this.tableProfiles.TableModel.Rows.Add(newRow);
     }
 
-    private static void UpdateProfileRow(GridRow row, RowCollection statusRowCollection)
+    private static void UpdateProfileRow(Row row, RowCollection statusRowCollection)
     {
         IResponseProfile profile = (IResponseProfile)row.Tag;
 
         row.Cells.Clear();
-        row.Cells.Add(new GridCell(profile.Name + ": " + string.Join(", ", EnumerateStatusNames().ToArray())));
-        row.Cells.Add(new GridCell(profile.Tag != null ? profile.Tag.Name : string.Empty));
+        row.Cells.Add(new Cell(profile.Name + ": " + string.Join(", ", EnumerateStatusNames().ToArray())));
+        row.Cells.Add(new Cell(profile.Tag != null ? profile.Tag.Name : string.Empty));
 
         IEnumerable<string> EnumerateStatusNames()
         {
             foreach (IResponseStatus status in profile.ResponseStatuses)
             {
-                foreach (GridRow statusRow in statusRowCollection)
+                foreach (Row statusRow in statusRowCollection)
                 {
                     ResponseRow responseRow = (ResponseRow)statusRow.Tag;
                     // Statuses are matched by reference to the catalogue entries, so each name
                     // appears in the order of the profile's own status list.
-                    if (status == responseRow.Status && responseRow.Enabled)
+                    if (status == responseRow.GetStatus() && responseRow.IsEnabled())
                     {
-                        yield return responseRow.Description;
+                        yield return responseRow.GetName();
                     }
                 }
             }
@@ -336,7 +340,7 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
     private void buttonAdd_Click(object sender, EventArgs e)
     {
         Account account = new Account();
-        AccountEditForm form = new AccountEditForm(account, this.statusRows.Where(row => row.Enabled));
+        AccountEditForm form = new AccountEditForm(account, this.statusRows.Where(row => row.IsEnabled()));
         if (form.ShowDialog() == DialogResult.OK)
         {
             this.AddProfileRow(form.EditedAccount, this.tableStatus.TableModel.Rows);
@@ -347,9 +351,9 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
     {
         // Assumes one selected row; the button is enabled only when exactly one row is selected,
         // but row activation calls this directly.
-        GridRow row = this.tableProfiles.SelectedRows[0];
+        Row row = this.tableProfiles.SelectedRows[0];
         Account account = (Account)row.Tag;
-        AccountEditForm form = new AccountEditForm(account, this.statusRows.Where(statusRow => statusRow.Enabled));
+        AccountEditForm form = new AccountEditForm(account, this.statusRows.Where(statusRow => statusRow.IsEnabled()));
         if (form.ShowDialog() == DialogResult.OK)
         {
             UpdateProfileRow(row, this.tableStatus.TableModel.Rows);
@@ -361,7 +365,7 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
         this.tableProfiles.TableModel.Rows.Remove(this.tableProfiles.SelectedRows[0]);
     }
 
-    private void tableProfiles_RowActivated(object sender, ActivationEventArgs e)
+    private void tableProfiles_RowActivated(object sender, CellMouseEventArgs e)
     {
         this.buttonEdit_Click(sender, EventArgs.Empty);
     }
@@ -371,12 +375,12 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
         this.buttonEdit.Enabled = this.tableProfiles.SelectedRows.Length == 1;
     }
 
-    private void tableStatus_AfterEdit(object sender, RowEventArgs e)
+    private void tableStatus_AfterEdit(object sender, CellEditEventArgs e)
     {
         this.FillRow(e.Cell.Row);
         // Every profile row is rebuilt after any status edit, since a changed description or kind
         // changes its status names.
-        foreach (GridRow row in this.tableProfiles.TableModel.Rows)
+        foreach (Row row in this.tableProfiles.TableModel.Rows)
         {
             UpdateProfileRow(row, this.tableStatus.TableModel.Rows);
         }
@@ -395,23 +399,23 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
 
     private void InitializeComponent()
     {
-        ColumnBuilder columnBuilder1 = new ColumnBuilder();
-        EmptyStateOverlay emptyStateOverlay1 = new EmptyStateOverlay();
-        ColumnBuilder columnBuilder2 = new ColumnBuilder();
-        EmptyStateOverlay emptyStateOverlay2 = new EmptyStateOverlay();
-        this.tableStatus = new GridColumn();
+        DataSourceColumnBinder columnBuilder1 = new DataSourceColumnBinder();
+        DragDropRenderer emptyStateOverlay1 = new DragDropRenderer();
+        DataSourceColumnBinder columnBuilder2 = new DataSourceColumnBinder();
+        DragDropRenderer emptyStateOverlay2 = new DragDropRenderer();
+        this.tableStatus = new Table();
         this.columnModel1 = new ColumnModel();
         this.columnDescription = new TextColumn();
         this.columnStatusType = new DescriptionColumn();
         this.columnColor = new ColorColumn();
-        this.tableModel1 = new StatusProvider();
+        this.tableModel1 = new TableModel();
         this.buttonDelete = new System.Windows.Forms.Button();
         this.buttonEdit = new System.Windows.Forms.Button();
-        this.tableProfiles = new GridColumn();
+        this.tableProfiles = new Table();
         this.columnModel2 = new ColumnModel();
         this.columnProfile = new TextColumn();
         this.columnTag = new TextColumn();
-        this.tableModel2 = new StatusProvider();
+        this.tableModel2 = new TableModel();
         this.comboBoxHiStatus = new System.Windows.Forms.ComboBox();
         this.labelHiStatus = new System.Windows.Forms.Label();
         this.comboBoxMsgDelay = new System.Windows.Forms.ComboBox();
@@ -437,9 +441,9 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
         this.tableStatus.GridColor = System.Drawing.Color.Black;
         this.tableStatus.ColumnModel = this.columnModel1;
         this.tableStatus.HeaderContextMenu = null;
-        this.tableStatus.ColumnBuilder = columnBuilder1;
+        this.tableStatus.DataSourceColumnBinder = columnBuilder1;
         emptyStateOverlay1.ForeColor = System.Drawing.Color.Red;
-        this.tableStatus.EmptyStateOverlay = emptyStateOverlay1;
+        this.tableStatus.DragDropRenderer = emptyStateOverlay1;
         this.tableStatus.EditStartAction = XPTable.Editors.EditStartAction.SingleClick;
         this.tableStatus.FullRowSelect = true;
         this.tableStatus.GridLines = XPTable.Models.GridLines.Both;
@@ -453,7 +457,7 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
         this.tableStatus.TableModel = this.tableModel1;
         this.tableStatus.Text = "Status";
         this.tableStatus.BorderColor = System.Drawing.Color.Black;
-        this.tableStatus.AfterEdit += new RowEventHandler(this.tableStatus_AfterEdit);
+        this.tableStatus.AfterEdit += new CellEditEventHandler(this.tableStatus_AfterEdit);
         this.columnModel1.Columns.AddRange(new Column[] {
             this.columnStatusType,
             this.columnDescription,
@@ -498,9 +502,9 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
         this.tableProfiles.GridColor = System.Drawing.Color.Black;
         this.tableProfiles.ColumnModel = this.columnModel2;
         this.tableProfiles.HeaderContextMenu = null;
-        this.tableProfiles.ColumnBuilder = columnBuilder2;
+        this.tableProfiles.DataSourceColumnBinder = columnBuilder2;
         emptyStateOverlay2.ForeColor = System.Drawing.Color.Red;
-        this.tableProfiles.EmptyStateOverlay = emptyStateOverlay2;
+        this.tableProfiles.DragDropRenderer = emptyStateOverlay2;
         this.tableProfiles.FullRowSelect = true;
         this.tableProfiles.HideSelection = false;
         this.tableProfiles.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
@@ -512,8 +516,8 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
         this.tableProfiles.TableModel = this.tableModel2;
         this.tableProfiles.Text = "tableProfiles";
         this.tableProfiles.BorderColor = System.Drawing.Color.Black;
-        this.tableProfiles.RowActivated += new RowActivatedHandler(this.tableProfiles_RowActivated);
-        this.tableProfiles.SelectionChanged += new SelectionChangedHandler(this.tableProfiles_SelectionChanged);
+        this.tableProfiles.RowActivated += new CellMouseEventHandler(this.tableProfiles_RowActivated);
+        this.tableProfiles.SelectionChanged += new SelectionEventHandler(this.tableProfiles_SelectionChanged);
         this.columnModel2.Columns.AddRange(new Column[] {
             this.columnProfile,
             this.columnTag});
@@ -654,17 +658,17 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
     private readonly HelpLink helpLink = HelpLink.CreateFromIdentifier("RM.Allgemein.Einstellungen", "Einstellungen/Beantwortungsmanager.htm", "Hü");
 
     private System.ComponentModel.IContainer components = null;
-    private GridColumn tableStatus;
+    private Table tableStatus;
     private ColumnModel columnModel1;
     private TextColumn columnDescription;
     private DescriptionColumn columnStatusType;
-    private StatusProvider tableModel1;
+    private TableModel tableModel1;
     private System.Windows.Forms.Button buttonDelete;
     private System.Windows.Forms.Button buttonEdit;
     private System.Windows.Forms.Button buttonAdd;
-    private GridColumn tableProfiles;
+    private Table tableProfiles;
     private ColumnModel columnModel2;
-    private StatusProvider tableModel2;
+    private TableModel tableModel2;
     private TextColumn columnProfile;
     private ColorColumn columnColor;
     private System.Windows.Forms.ComboBox comboBoxMsgDelay;

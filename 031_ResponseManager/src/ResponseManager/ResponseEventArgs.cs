@@ -4,7 +4,6 @@ using System;
 using ResponseManager;
 using BosMon;
 using System.IO.Ports;
-using BosMonClasses;
 using System.Net.Sockets;
 
 namespace ResponseManager

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
+using BosMon.Prefs;
+using BosMon.Utils;
+
+using ResponseManager;
+using TelegramsEvents;
+using TelegramsEvents.EventSources;
+using TelegramsEvents.Prefs;
+
+/// <summary>
+/// The response event source of the alarms: a response of an account raises each enabled alarm whose source names one
+/// of the account's tags (or none) and the response's status (or none); the alarm gets the response's variables.
+/// The source has no dialog of its own: its settings are edited in the settings file.
+/// </summary>
+internal sealed class aw : IEventSourceProvider
+{
+	public static readonly int xy = Misc.CreateUID("ResponseEventSource");
+
+	private readonly PluginContext context;
+	private readonly List<TelegramsEventSourceConfiguration> settings = new List<TelegramsEventSourceConfiguration>();
+
+	public aw(PluginContext context)
+	{
+		this.context = context;
+	}
+
+	public string Name => "Response";
+
+	public string Description => Name;
+
+	/// <summary>The icon's resource is not in the source: a blank bitmap.</summary>
+	public Image Image { get; } = new Bitmap(16, 16);
+
+	public int SourceId => xy;
+
+	public void Init(IBosMonConfigurationStorage storage, TelegramsEventsPlugin plugin)
+	{
+		context.GetAccountManager().ResponseReceived -= OnResponse;
+		context.GetAccountManager().ResponseReceived += OnResponse;
+	}
+
+	public DialogResult EditEventSource(IEventSourceSettings item) => DialogResult.OK;
+
+	public IEventSourceSettings CreateEventSource(IAlarmSettings alarmSettings) => Track(new TelegramsEventSourceConfiguration(this, alarmSettings));
+
+	public IEventSourceSettings CreateEventSource(IAlarmSettings alarmSettings, IBosMonConfigurationStorage storage) =>
+		Track(new TelegramsEventSourceConfiguration(this, alarmSettings, storage));
+
+	public void DeleteEventSource(IEventSourceSettings item)
+	{
+		lock (settings)
+			settings.Remove((TelegramsEventSourceConfiguration)item);
+	}
+
+	private TelegramsEventSourceConfiguration Track(TelegramsEventSourceConfiguration item)
+	{
+		lock (settings)
+			settings.Add(item);
+		return item;
+	}
+
+	private void OnResponse(object sender, ResponseEventArgs e)
+	{
+		TelegramsEventSourceConfiguration[] sources;
+		lock (settings)
+			sources = settings.ToArray();
+		foreach (TelegramsEventSourceConfiguration source in sources)
+		{
+			int[] statusIds = source.GetEventSourceIds();
+			if (!source.AlarmSettings.Enabled
+				|| source.GetAccountTags().Length > 0 && !e.Account.UserAccount.ContainsAnyTagOf(source.GetAccountTags())
+				|| statusIds != null && statusIds.Length > 0 && !statusIds.Contains(e.Response.Status.Value))
+				continue;
+			TelegramsEventsPlugin.GetInstance().EnqueueAlarm(this, new AlarmEventArgs(source.AlarmSettings, new object[] { new ResponseVariables(e.Account) }));
+		}
+	}
+}

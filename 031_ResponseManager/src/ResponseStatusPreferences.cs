@@ -260,6 +260,8 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
         {
             this.CreateStatusTable();
             this.statusesLoaded = true;
+            // a profile is made from the statuses, so adding one is possible once they are shown
+            this.buttonAdd.Enabled = true;
         }
         this.LoadProfiles();
         this.LoadData();
@@ -373,6 +375,7 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
     private void tableProfiles_SelectionChanged(object sender, SelectionEventArgs e)
     {
         this.buttonEdit.Enabled = this.tableProfiles.SelectedRows.Length == 1;
+        this.buttonDelete.Enabled = this.buttonEdit.Enabled;
     }
 
     private void tableStatus_AfterEdit(object sender, CellEditEventArgs e)

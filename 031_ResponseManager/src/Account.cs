@@ -80,6 +80,8 @@ internal sealed class Account : BosMonConfiguration, IResponseProfile, BosMon.Co
         {
             // We set the var
             responsesIds = value;
+            // the statuses are built again from the new ids on their next access
+            iResponseStatuses = null;
             // The ids are kept as one string, which ReadConfiguration splits on ',' back into an
             // int array.
             WriteIfNotNull("ResponseStatusIDs", BosMon.Utils.ArrayEx.Concat(",", responsesIds, true));

@@ -78,6 +78,10 @@ sealed class ConfigurationSectionTemplate : ResponseStatusCollection, IBosMonCon
 				}
 			}
 
+			// a section that holds no status yet (its value reads as the default -1) is made like a missing one
+			if(entry != null && entry.Value != i)
+				entry = null;
+
 			if(entry == null)
 			{
 				// The broken section is removed first so that AddSection starts from an empty

@@ -11,7 +11,8 @@ using TelegramsEvents.Prefs;
 
 /// <summary>
 /// The alarm action of the response manager: when the alarm fires, every top-level account carrying one of the
-/// action's account tags gets the action's response status.
+/// action's account tags gets the action's response status (while the action is enabled, as the alarm plug-in's own
+/// providers check).
 /// </summary>
 internal sealed class ResponseActionProvider : ActionProvider, IActionProvider
 {
@@ -49,11 +50,12 @@ internal sealed class ResponseActionProvider : ActionProvider, IActionProvider
 	{
 		ActionSettings settings = (ActionSettings)alarmSettings;
 		IResponseStatus status;
-		if (!ResponseManagementPlugin.GetInstance().Statuses.TryGetValue(settings.GetStatusCode(), out status))
+		AccountTag[] tags = settings.GetAccountTags();
+		if (tags == null || !settings.Enabled || !ResponseManagementPlugin.GetInstance().Statuses.TryGetValue(settings.GetStatusCode(), out status))
 			return;
 		foreach (IAccountSettings account in AccessManager.GetInstance().Accounts)
 		{
-			if (account.Parent == null && account.ContainsAnyTagOf(settings.GetAccountTags()))
+			if (account.Parent == null && account.ContainsAnyTagOf(tags))
 				context.GetAccountManager().GetResponseAccount(account).Update(new Response(status));
 		}
 	}

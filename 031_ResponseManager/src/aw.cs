@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 using BosMon.Prefs;
+using BosMon.UserManagement;
 using BosMon.Utils;
 
 using ResponseManager;
@@ -72,8 +73,9 @@ internal sealed class aw : IEventSourceProvider
 		foreach (TelegramsEventSourceConfiguration source in sources)
 		{
 			int[] statusIds = source.GetEventSourceIds();
+			AccountTag[] tags = source.GetAccountTags();
 			if (!source.AlarmSettings.Enabled
-				|| source.GetAccountTags().Length > 0 && !e.Account.UserAccount.ContainsAnyTagOf(source.GetAccountTags())
+				|| tags != null && tags.Length > 0 && !e.Account.UserAccount.ContainsAnyTagOf(tags)
 				|| statusIds != null && statusIds.Length > 0 && !statusIds.Contains(e.Response.Status.Value))
 				continue;
 			TelegramsEventsPlugin.GetInstance().EnqueueAlarm(this, new AlarmEventArgs(source.AlarmSettings, new object[] { new ResponseVariables(e.Account) }));

@@ -65,6 +65,8 @@ internal sealed class PluginContext : IDisposable
 		commands = new AccountCommands(this);
 		commands.RegisterMethods();
 		preferences = new ResponseStatusPreferences(this);
+		// the page shows the settings from the start (the host's preferences dialog saves every page on OK)
+		preferences.LoadSettings();
 		BosMon.Instance.Host.RegisterConfigPage(string.Empty, "Beantwortungsmanager", preferences);
 	}
 

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using BosMon.UserManagement;
 using ResponseManager;
 using Tests.P036_PelneNor;
+using XPTable.Editors;
 using XPTable.Models;
 using Xunit;
 
@@ -15,14 +16,16 @@ namespace Tests.P031_ResponseManager {
 			using (var host = TestHost.Create(true)) {
 				var tag = new AccountTag(0, "Crew");
 				((ICollection<AccountTag>)host.AccessManager.AccountTags).Add(tag);
-				ResponseTests.SetStatus(1, RESPONSE_STATUS_TYPE.Available, "Here");
 				var page = host.ConfigPages.Select(p => p.Item3).OfType<ResponseStatusPreferences>().Single();
 				page.LoadSettings();
 				Table statuses = Ui.Get<Table>(page, "tableStatus");
 				Assert.Equal(10, statuses.TableModel.Rows.Count);
-				Assert.Equal("Verfügbar", statuses.TableModel.Rows[1].Cells[0].Text);
 				statuses.TableModel.Rows[1].Cells[1].Text = "On my way";
 				statuses.TableModel.Rows[1].Cells[2].Data = Color.Green;
+				// the status kind is chosen in the cell's drop-down: the row's status is offered to profiles from then on
+				statuses.EditCell(1, 0);
+				((ComboBoxCellEditor)statuses.EditingCellEditor).ComboBox.SelectedItem = "Verfügbar";
+				statuses.StopEditing();
 
 				Ui.Show<AccountEditForm, bool>(() => { Ui.Get<Button>(page, "buttonAdd").PerformClick(); return true; }, f => {
 					Ui.Get<TextBox>(f, "txtName").Text = "Engine";
@@ -32,7 +35,7 @@ namespace Tests.P031_ResponseManager {
 					Ui.Get<ComboBox>(f, "cbAccountTag").SelectedItem = tag;
 					Ui.Get<Button>(f, "btnOK").PerformClick();
 				});
-				Assert.StartsWith("Engine: Here", Ui.Get<Table>(page, "tableProfiles").TableModel.Rows[0].Cells[0].Text);
+				Assert.StartsWith("Engine: On my way", Ui.Get<Table>(page, "tableProfiles").TableModel.Rows[0].Cells[0].Text);
 				Assert.True(page.SaveSettings());
 				((StandInHost.AccountManager)host.AccessManager).Save(); // the host keeps its account tags in the settings file
 			}

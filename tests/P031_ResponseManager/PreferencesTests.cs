@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using BosMon.Gui;
 using BosMon.UserManagement;
 using ResponseManager;
 using Tests.P036_PelneNor;
@@ -48,6 +49,33 @@ namespace Tests.P031_ResponseManager {
 				Assert.Equal("Engine", profile.Name);
 				Assert.Equal(new[] { 1 }, profile.ResponseStatuses.Select(s => s.Value));
 				Assert.Equal("Crew", profile.Tag.Name);
+			}
+		}
+
+		[Fact]
+		public void ResponsesOfTheStatusChosenForDeletionGoBackToNoResponseAfterTheChosenTime() {
+			using (var host = TestHost.Create(true)) {
+				var page = host.ConfigPages.Select(p => p.Item3).OfType<ResponseStatusPreferences>().Single();
+				Table statuses = Ui.Get<Table>(page, "tableStatus");
+				statuses.EditCell(1, 0);
+				((ComboBoxCellEditor)statuses.EditingCellEditor).ComboBox.SelectedItem = "Verfügbar";
+				statuses.StopEditing();
+				Assert.True(page.SaveSettings());
+				// opened again: the deletion offers the statuses that are neither Unknown nor Ignore
+				page.LoadSettings();
+				Ui.Get<BosMonSectionCheckBox>(page, "checkBoxStatusMultipleEnable").Checked = true;
+				Ui.Get<ComboBox>(page, "comboBoxMsgDelay").Text = "1 Stunde";
+				Ui.Get<ComboBox>(page, "comboBoxHiStatus").SelectedIndex = 0;
+				Assert.True(page.SaveSettings());
+				Assert.Equal(3600000, ResponseTests.Context.Settings.ImplosionLimitMilliseconds);
+
+				var old = ResponseTests.Context.GetAccountManager().GetResponseAccount(ResponseTests.AddAccount(host, 31021, "old"));
+				var fresh = ResponseTests.Context.GetAccountManager().GetResponseAccount(ResponseTests.AddAccount(host, 31022, "fresh"));
+				old.Update(new Response(ResponseTests.Statuses[1], System.DateTime.UtcNow.AddHours(-2).Ticks));
+				fresh.Update(new Response(ResponseTests.Statuses[1]));
+				ResponseTests.Context.StatusMultipleTimer.Tick(); // its minute
+				Assert.Same(ResponseTests.Statuses[0], old.Response.Status);
+				Assert.Same(ResponseTests.Statuses[1], fresh.Response.Status);
 			}
 		}
 	}

@@ -59,7 +59,8 @@ internal sealed class DiagnosticsModule : WebModuleBase
 			string[] segments = requestPath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
 			WebServer2.HttpHandlerEntry entry = null;
 			lock (server.GetHttpHandlers())
-				server.GetHttpHandlers().TryGetValue(segments.Length > 0 ? segments[0] : string.Empty, out entry);
+				if (!server.GetHttpHandlers().TryGetValue(segments.Length > 0 ? segments[0] : string.Empty, out entry))
+					server.GetHttpHandlers().TryGetValue(string.Empty, out entry); // a module of empty name serves the root's other paths
 			if (entry != null)
 			{
 				int key = CertificateDates.CreateRandomInt();

@@ -161,7 +161,9 @@ internal static class AssemblyLoader
 		var buffer = Convert.FromBase64String(str1);
 		// The stored key bytes are combined with a token before use, so the Base64 text alone is
 		// not the cipher key.
+#if HIDDEN_STRING_RESOURCE // the key part (AssemblyTokenProvider) is not in the source; there are no packed assemblies to decrypt
 		AssemblyTokenProvider.XorWithToken(buffer);
+#endif
 		var cipher = new RC4Cipher(buffer);
 		var length = data.Length;
 		byte counter = 0;

@@ -9,11 +9,15 @@ internal static partial class EmbeddedStringTable
 {
 	private static int cachedKey;
 
+#if HIDDEN_STRING_RESOURCE
 	private static StoreFlags flags;
+#endif
 
 	private static int seed;
 
+#if HIDDEN_STRING_RESOURCE
 	private static BinaryStreamReader reader;
+#endif
 
 	private static short keyLength;
 
@@ -36,7 +40,9 @@ internal static partial class EmbeddedStringTable
 		int b = 255600213 - a;
 		cache = new ConcurrentDictionary<int, string>();
 		seed += ~-(-~~-~-(-~~(a + -1673846327 ^ b)));
+#if HIDDEN_STRING_RESOURCE
 		flags = (StoreFlags)16 | flags;
+#endif
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -47,8 +53,14 @@ internal static partial class EmbeddedStringTable
 		{
 			return value;
 		}
+#if HIDDEN_STRING_RESOURCE
 		return LoadString(id, true);
+#else
+		return "S" + id;
+#endif
 	}
+
+#if HIDDEN_STRING_RESOURCE // the encrypted string resource and its key parts (StoreFlags, AssemblyTokenProvider, SequenceIterators) are not in the source: each id stands for itself (PLAN.md)
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private static string LoadString(int id, bool cacheResult)
@@ -480,4 +492,5 @@ internal static partial class EmbeddedStringTable
 			return result;
 		}
 	}
+#endif
 }

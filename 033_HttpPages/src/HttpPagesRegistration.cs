@@ -172,11 +172,11 @@ internal sealed class HttpPagesRegistration
 	}
 
 	/// <summary>
-	/// The UID comes from Misc.CreateUID on a fixed string, so every run builds the rule with the
+	/// The UID comes from BosMon.Utils.Misc.CreateUID on a fixed string, so every run builds the rule with the
 	/// same UID.
 	/// </summary>
 	private static AccessRule CreateFilesAccessRule () {
-		return new AccessRule(Misc.CreateUID(EmbeddedStringTable.GetString(303061744)), EmbeddedStringTable.GetString(303061713), new string[]
+		return new AccessRule(BosMon.Utils.Misc.CreateUID(EmbeddedStringTable.GetString(303061744)), EmbeddedStringTable.GetString(303061713), new string[]
 			{
 				EmbeddedStringTable.GetString(303061660),
 			}, AccountType.Operator);
@@ -347,7 +347,7 @@ internal sealed class HttpPagesRegistration
 	/// A fixed string feeds the UID, as with the files rule, so the UID is the same on every run.
 	/// </summary>
 	private static AccessRule CreateApiAccessRule () {
-		return new AccessRule(Misc.CreateUID(EmbeddedStringTable.GetString(303061630)), EmbeddedStringTable.GetString(303061576), new string[]
+		return new AccessRule(BosMon.Utils.Misc.CreateUID(EmbeddedStringTable.GetString(303061630)), EmbeddedStringTable.GetString(303061576), new string[]
 			{
 				EmbeddedStringTable.GetString(303061587),
 				EmbeddedStringTable.GetString(303061412),

@@ -57,7 +57,7 @@ internal sealed class LoginController : BosMonApiControllerBase
 		// gets a cookie.
 		if (remember)
 		{
-			base.HttpContext.Response.SetCookie(new Cookie(EmbeddedStringTable.GetString(303060364), session.Id, EmbeddedStringTable.GetString(303060382))
+			base.HttpContext.Response.SetCookie(new Cookie(EmbeddedStringTable.GetString(303060364), session.SessionId, EmbeddedStringTable.GetString(303060382))
 			{
 				Secure = base.HttpContext.Request.IsSecureConnection,
 				HttpOnly = true,
@@ -66,7 +66,7 @@ internal sealed class LoginController : BosMonApiControllerBase
 		}
 		else
 		{
-			base.HttpContext.Response.SetCookie(new Cookie(EmbeddedStringTable.GetString(303060364), session.Id, EmbeddedStringTable.GetString(303060382))
+			base.HttpContext.Response.SetCookie(new Cookie(EmbeddedStringTable.GetString(303060364), session.SessionId, EmbeddedStringTable.GetString(303060382))
 			{
 				Secure = base.HttpContext.Request.IsSecureConnection,
 				HttpOnly = true

@@ -82,7 +82,7 @@ internal sealed class ManagedWebSocket : IBosMonWebSocket
         // Copies the delegate first so an unsubscribe between the check and the call cannot cause
         // a null invoke.
         var handler = OnClose;
-        handler?.Invoke(this, new CloseEventArgs(aCode, aReason));
+        handler?.Invoke(this, new CloseEventArgs((ushort)aCode, aReason));
     }
 }
 

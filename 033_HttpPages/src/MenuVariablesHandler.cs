@@ -5,6 +5,10 @@ using HttpPages.Handlers;
 using HttpServer;
 
 internal sealed class MenuVariablesHandler : TemplateFileHandler {
+    public MenuVariablesHandler(string uri, HttpPages.Templates.ICompiledTemplate template, string contentType)
+        : base(uri, template, contentType) {
+    }
+
     /// <summary>Returns the collection of template variables</summary>
     protected override IDictionary<string, object> GetVariables(IBosMonHttpListenerContext context,
                                                                 CancellationToken cancellationToken) {

@@ -57,7 +57,7 @@ namespace HttpPages.Channels
                 {
                     // Since is stored as DateTime ticks, not milliseconds; a timestamp beyond the
                     // DateTime range throws and is reported as a bad since value.
-                    Since = Misc.ConvertFromUnixTimestampMilli(v, false).Ticks;
+                    Since = BosMon.Utils.Misc.ConvertFromUnixTimestampMilli(v, false).Ticks;
                 }
                 catch (ArgumentOutOfRangeException)
                 {

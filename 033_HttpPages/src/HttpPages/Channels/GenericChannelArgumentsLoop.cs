@@ -10,6 +10,10 @@ namespace HttpPages.Channels
 	/// </summary>
 	public class GenericChannelArgumentsLoop : GenericChannelArguments
 	{
+		public GenericChannelArgumentsLoop(IBosMonHttpListenerContext context) : base(context)
+		{
+		}
+
 		protected override void InitArguments(IBosMonHttpListenerContext context)
 		{
 			base.InitArguments(context);

@@ -16,9 +16,10 @@ using BosMon.Log;
 using HttpPages.Handlers;
 using HttpPages.Serializable;
 using HttpServer;
-using Telegram;
+
 using Timer = System.Timers.Timer;
 using Unosquare.Net;
+using MessageEventArgs = Unosquare.Net.MessageEventArgs;
 
 namespace HttpPages.Channels
 {
@@ -225,7 +226,7 @@ namespace HttpPages.Channels
         /// </summary>
         protected virtual string GetLive(IBosMonHttpListenerContext context, IHttpChannelContext wsCtx)
         {
-            var liveTelegram = new LiveTelegram(Misc.ConvertToUnixTimestampMilli(DateTime.Now.Ticks, false));
+            var liveTelegram = new LiveTelegram(DateTime.Now);
 
             return Serialize(wsCtx, liveTelegram);
         }
@@ -331,9 +332,9 @@ namespace HttpPages.Channels
 
                 // Both handlers are attached only after cache and live are sent; a close during
                 // that window is not seen until the first wake-up or timeout.
-                wsContext.WebSocketContext.WebSocket.OnClose += (s, e) => { wsContext.Close(); };
+                wsContext.WebSocketContext.OnClose += (s, e) => { wsContext.Close(); };
 
-                wsContext.WebSocketContext.WebSocket.OnMessage += async (s, e) =>
+                wsContext.WebSocketContext.OnMessage += async (s, e) =>
                 {
                     try
                     {

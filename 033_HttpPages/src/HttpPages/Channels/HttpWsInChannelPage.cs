@@ -12,6 +12,7 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using Unosquare.Net;
+using MessageEventArgs = Unosquare.Net.MessageEventArgs;
 
 namespace HttpPages.Channels
 {
@@ -72,7 +73,7 @@ namespace HttpPages.Channels
 
             // The socket must be accepted before anything can be sent, so the header follows the
             // accept step.
-            WebSocketContext wsc = await context.AcceptWebSocketAsync().ConfigureAwait(false);
+            IBosMonWebSocket wsc = await context.AcceptWebSocketAsync().ConfigureAwait(false);
             wsCtx.WebSocketContext = wsc;
 
             //First send header if any
@@ -105,8 +106,8 @@ namespace HttpPages.Channels
 
                 // The socket events are attached only after the context is registered and added,
                 // so a message handler never runs against a context that is not yet in the list.
-                wsCtx.WebSocketContext.WebSocket.OnClose += FuncClose;
-                wsCtx.WebSocketContext.WebSocket.OnMessage += FuncMessage;
+                wsCtx.WebSocketContext.OnClose += FuncClose;
+                wsCtx.WebSocketContext.OnMessage += FuncMessage;
 
                 // The loop ends only through the close flag or an exception; pings, empty wakeups
                 // and sent messages all go back to waiting.

@@ -1,6 +1,6 @@
 using BosMon.Data.Serialization;
 using BosMon.UserManagement;
-using System.Collections.Concurrent;
+using BosMon.Collections;
 
 namespace HttpPages.Channels {
 	/// <summary>
@@ -14,7 +14,7 @@ namespace HttpPages.Channels {
 		void Wakeup();
 		IAccountSettings Account { get; }
 		IBosMonSerializable LastSent { get; set; }
-		ConcurrentQueue<string> TxQueue { get; }
+		LockFreeQueue<string> TxQueue { get; }
 		System.Threading.SemaphoreSlim WakeupSemaphore { get; }
 	}
 }

@@ -1,4 +1,4 @@
-using Unosquare.Net;
+using HttpServer;
 
 namespace HttpPages.Channels
 {
@@ -7,6 +7,6 @@ namespace HttpPages.Channels
     /// </summary>
     public interface IWsChannelContext : IHttpChannelContext
     {
-        WebSocketContext WebSocketContext { get; set; }
+        IBosMonWebSocket WebSocketContext { get; set; }
     }
 }

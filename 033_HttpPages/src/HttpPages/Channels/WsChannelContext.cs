@@ -10,13 +10,17 @@ namespace HttpPages.Channels
     public class WsChannelContext<T> : GenericChannelContext<IBosMonWebSocketListenerContext, T>, IWsChannelContext, IHttpChannelContext
         where T : GenericChannelArguments
     {
-        private WebSocketContext webSocketContext;
+        private IBosMonWebSocket webSocketContext;
 
+        public WsChannelContext(IBosMonWebSocketListenerContext context, System.Func<IBosMonWebSocketListenerContext, T> createArguments)
+            : base(context, createArguments)
+        {
+        }
 
         /// <summary>
         /// Plain pass-through property with no validation, so null is accepted and returned as is.
         /// </summary>
-        public WebSocketContext WebSocketContext
+        public IBosMonWebSocket WebSocketContext
         {
             get
             {

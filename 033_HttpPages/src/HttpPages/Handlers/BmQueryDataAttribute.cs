@@ -41,7 +41,7 @@ namespace HttpPages.Handlers
 		/// </summary>
 		private readonly bool Missing;
 
-		private BmQueryFieldAttribute(bool badRequestIfMissing, string fieldName)
+		public BmQueryFieldAttribute(string fieldName, bool badRequestIfMissing)
 		{
 			Missing = badRequestIfMissing;
 			FName = fieldName;

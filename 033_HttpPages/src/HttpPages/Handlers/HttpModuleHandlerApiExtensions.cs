@@ -27,6 +27,20 @@ namespace HttpPages.Handlers
         private static readonly System.Reflection.MethodInfo MethodInfoWaitForTaskDisposable;
         private static readonly System.Reflection.MethodInfo MethodInfoParameterValuesMissing;
 
+        static HttpModuleHandlerApiExtensions()
+        {
+            const BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
+            Type self = typeof(HttpModuleHandlerApiExtensions), controller = typeof(BosMonApiControllerBase);
+            MethodInfoInitializeControllerMethod = controller.GetProperty(nameof(BosMonApiControllerBase.HttpContext)).GetSetMethod(true);
+            MethodInfoWaitForTask = self.GetMethod(nameof(WaitForTask), statics);
+            MethodInfoWaitForTaskObject = self.GetMethod(nameof(WaitForTaskObject), statics);
+            MethodInfoHandleTaskResult = controller.GetMethod(nameof(BosMonApiControllerBase.RespondAsyncTask));
+            MethodInfoHandleObjectResult = controller.GetMethod(nameof(BosMonApiControllerBase.RespondAsync), new[] { typeof(object), typeof(string), typeof(CancellationToken) });
+            MethodInfoRespondSerialized = self.GetMethod(nameof(RespondSerializedAsync), statics);
+            MethodInfoWaitForTaskDisposable = self.GetMethod(nameof(WaitForTaskDisposable), statics);
+            MethodInfoParameterValuesMissing = self.GetMethod(nameof(CheckIfParameterValuesIsMissing), statics);
+        }
+
         /// <summary>Add all the methods that are marked with <see cref="BmRouteAttribute"/> attribute to the <see cref="IBosMonHttpRequestEventProvider"/>.</summary>
         /// <typeparam name="TController">The controller type.</typeparam>
         /// <param name="httpModuleHandler">The module handler.</param>
@@ -214,7 +228,7 @@ namespace HttpPages.Handlers
                     {
                         var type = attribute.Item2;
 
-                        var methodBmPageIndex = Expression.Call(Expression.Constant(attribute.Item1), type.GetMethod("Convert"), instanceVariableExpression, Expression.Constant(parameter.Name));
+                        var methodBmPageIndex = Expression.Call(Expression.Constant(attribute.Item1), type.GetMethod("GetRequestDataAsync"), instanceVariableExpression, Expression.Constant(parameter.Name));
                         methodBmPageIndex = Expression.Call(MethodInfoWaitForTask.MakeGenericMethod(type.GenericTypeArguments[1]), methodBmPageIndex);
                         conversionExpressions.Add(CreateDefaultValueCheckExpression(attribute.Item1, parameter, parameterType, instanceVariableExpression, methodBmPageIndex));
                         continue;
@@ -243,7 +257,7 @@ namespace HttpPages.Handlers
                     {
                         var type = attribute.Item2;
 
-                        var methodBmPageIndex = Expression.Call(Expression.Constant(attribute.Item1), type.GetMethod("Convert"), instanceVariableExpression, Expression.Constant(parameterType), Expression.Constant(parameter.Name));
+                        var methodBmPageIndex = Expression.Call(Expression.Constant(attribute.Item1), type.GetMethod("GetRequestDataAsync"), instanceVariableExpression, Expression.Constant(parameterType), Expression.Constant(parameter.Name));
                         methodBmPageIndex = Expression.Call(MethodInfoWaitForTaskObject.MakeGenericMethod(parameterType), Expression.Constant(parameter.Name), methodBmPageIndex);
 
                         conversionExpressions.Add(CreateDefaultValueCheckExpression(attribute.Item1, parameter, parameterType, instanceVariableExpression, methodBmPageIndex));

@@ -379,8 +379,8 @@ namespace HttpPages.Handlers
 				return;
 			}
 			List<AccountTag> list = new List<AccountTag>();
-			int tagRuleId = Misc.CreateUID("tag_rule.filter_all_vehicles");
-			int tagRuleId2 = Misc.CreateUID("tag_rule.filter_vehicles");
+			int tagRuleId = BosMon.Utils.Misc.CreateUID("tag_rule.filter_all_vehicles");
+			int tagRuleId2 = BosMon.Utils.Misc.CreateUID("tag_rule.filter_vehicles");
 			foreach (AccountTag tag in settings.GetTags())
 			{
 				foreach (ITagRule tagRule in tag.GetTagRules())

@@ -57,7 +57,7 @@ namespace HttpPages.Handlers
 				{
 					// A two-column row takes its content type from the web path. A three-column
 					// row gives it explicitly in the third column.
-					resourceFiles.Add(record[0], new ResourceFile(record[1], Utils.GetContentType(record[0])));
+					resourceFiles.Add(record[0], new ResourceFile(record[1], HttpServer.Utils.GetContentType(record[0])));
 				}
 				else if (record.Count == 3)
 				{
@@ -97,11 +97,11 @@ namespace HttpPages.Handlers
 							// The content type comes from the name without ".gz". That way
 							// "app.js.gz" is labelled as a script, not as a gzip archive, and the
 							// gzip form is signalled only through Content-Encoding.
-							resourceFiles.Add(serverFolder + fileName, new ResourceFile(resourceFolder + fileName, Utils.GetContentType(resourceFolder + fileName.Substring(0, fileName.Length - 3))));
+							resourceFiles.Add(serverFolder + fileName, new ResourceFile(resourceFolder + fileName, HttpServer.Utils.GetContentType(resourceFolder + fileName.Substring(0, fileName.Length - 3))));
 						}
 						else
 						{
-							resourceFiles.Add(serverFolder + fileName, new ResourceFile(resourceFolder + fileName, Utils.GetContentType(resourceFolder + fileName)));
+							resourceFiles.Add(serverFolder + fileName, new ResourceFile(resourceFolder + fileName, HttpServer.Utils.GetContentType(resourceFolder + fileName)));
 						}
 					}
 				}
@@ -111,7 +111,7 @@ namespace HttpPages.Handlers
 				}
 				else
 				{
-					resourceFiles.Add(resource.Item1, new ResourceFile(resource.Item2, Utils.GetContentType(resource.Item1)));
+					resourceFiles.Add(resource.Item1, new ResourceFile(resource.Item2, HttpServer.Utils.GetContentType(resource.Item1)));
 				}
 			}
 		}

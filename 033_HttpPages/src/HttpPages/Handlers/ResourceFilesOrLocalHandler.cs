@@ -15,6 +15,11 @@ namespace HttpPages.Handlers
 	{
 		public static string LocalFolder { get; set; }
 
+		public ResourceFilesOrLocalHandler(System.Reflection.Assembly assembly, params Tuple<string, string>[] resources)
+			: base(assembly, resources)
+		{
+		}
+
 		protected override async Task<byte[]> GetResourceAsByteArrayAsync(System.Reflection.Assembly assembly, string resourceName, string requestPath,
 			CancellationToken ct)
 		{

@@ -14,7 +14,7 @@ namespace HttpPages.Serializable
         public LiveTelegram(DateTime dateTime)
         {
             // Converted once here, so repeated serialization always writes the same number.
-            _timeStamp = Misc.ConvertToUnixTimestampMilli(dateTime, false);
+            _timeStamp = BosMon.Utils.Misc.ConvertToUnixTimestampMilli(dateTime, false);
         }
 
         public void GetSerializedData(IBosMonSerializationWriter writer, IBosMonSerializationAdditionalInfo additionalInfo)

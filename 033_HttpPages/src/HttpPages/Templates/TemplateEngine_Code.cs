@@ -178,6 +178,7 @@ namespace HttpPages.Templates
 			IDictionary<string, Type> varTypes = new Dictionary<string, Type>();
 
 			AppendUsing(usingList, typeof(IDictionary<string, object>));
+			AppendUsing(usingList, typeof(StringBuilder));
 
 			if (variables == null)
 			{
@@ -213,21 +214,8 @@ namespace HttpPages.Templates
 				varTypes.Add(kvp.Key, kvp.Value);
 			}
 
-			codeBuilder.AppendLine("\tpublic class TemplateContext {");
+			codeBuilder.AppendLine("\tpublic class TemplateContext : ICompiledTemplate {");
 			codeBuilder.AppendLine("\t\tprivate readonly StringBuilder __output = new StringBuilder();");
-			codeBuilder.AppendLine("\t\tpublic follow;");
-			codeBuilder.AppendLine("\t\tpublic keyword;");
-			codeBuilder.AppendLine("\t\tpublic base;");
-			codeBuilder.AppendLine("\t\tpublic ldelim;");
-			codeBuilder.AppendLine("\t\tpublic rdelim;");
-			codeBuilder.AppendLine("\t\tpublic literal;");
-			codeBuilder.AppendLine("\t\tpublic capture;");
-			codeBuilder.AppendLine("\t\tpublic config;");
-			codeBuilder.AppendLine("\t\tpublic forearch;");
-			codeBuilder.AppendLine("\t\tpublic idx;");
-			codeBuilder.AppendLine("\t\tpublic count;");
-			codeBuilder.AppendLine("\t\tpublic key;");
-			codeBuilder.AppendLine("\t\tpublic next;");
 
             foreach (var kvp in variables)
             {
@@ -241,12 +229,13 @@ namespace HttpPages.Templates
 					codeBuilder.AppendLine("\t\tpublic object " + kvp.Key + "Value { get { return (" + GetTypeName(kvp.Value) + ")" + kvp.Key + "; } }");
 				}
             }
+			codeBuilder.AppendLine("\t\tpublic Exception Exception { get { return null; } }");
+			codeBuilder.AppendLine("\t\tpublic string RunTemplate(IDictionary<string, object> __vars) { return new TemplateContext().__Body(__vars); }");
+			codeBuilder.AppendLine("\t\tprivate string __Body(IDictionary<string, object> __vars) {");
 			AppendToBody(codeBuilder, text, null, varTypes);
-			codeBuilder.AppendLine();
+			codeBuilder.AppendLine("\t\treturn __output.ToString(); }");
 
 			codeBuilder.AppendLine("\t\tpublic string __Run() { return __output.ToString(); }");
-			codeBuilder.AppendLine("\t\tpublic outer;");
-			codeBuilder.AppendLine("\t\tpublic config;");
 			codeBuilder.AppendLine("\t}");
 			codeBuilder.AppendLine("}");
 
@@ -269,6 +258,7 @@ namespace HttpPages.Templates
 			IDictionary<string, Type> varTypes = new Dictionary<string, Type>();
 
 			AppendUsing(usingList, typeof(IDictionary<string, object>));
+			AppendUsing(usingList, typeof(StringBuilder));
 			// Merging happens before the null check, so the merged result decides which variables
 			// exist. The generated initialisers read Global.Variables, not the supplied
 			// dictionary, so a supplied-only key needs a matching global entry when the template
@@ -308,21 +298,8 @@ namespace HttpPages.Templates
 				varTypes.Add(kvp.Key, kvp.Value.GetType());
 			}
 
-			codeBuilder.AppendLine("\tpublic class TemplateContext {");
+			codeBuilder.AppendLine("\tpublic class TemplateContext : ICompiledTemplate {");
 			codeBuilder.AppendLine("\t\tprivate readonly StringBuilder __output = new StringBuilder();");
-			codeBuilder.AppendLine("\t\tpublic follow;");
-			codeBuilder.AppendLine("\t\tpublic keyword;");
-			codeBuilder.AppendLine("\t\tpublic base;");
-			codeBuilder.AppendLine("\t\tpublic ldelim;");
-			codeBuilder.AppendLine("\t\tpublic rdelim;");
-			codeBuilder.AppendLine("\t\tpublic literal;");
-			codeBuilder.AppendLine("\t\tpublic capture;");
-			codeBuilder.AppendLine("\t\tpublic config;");
-			codeBuilder.AppendLine("\t\tpublic forearch;");
-			codeBuilder.AppendLine("\t\tpublic idx;");
-			codeBuilder.AppendLine("\t\tpublic count;");
-			codeBuilder.AppendLine("\t\tpublic key;");
-			codeBuilder.AppendLine("\t\tpublic next;");
 
 			foreach (var kvp in variables)
 			{
@@ -340,12 +317,13 @@ namespace HttpPages.Templates
 			}
 			// The template text becomes method body code here. The parser gets both the values and
 			// their types, to resolve dotted names and foreach element types.
+			codeBuilder.AppendLine("\t\tpublic Exception Exception { get { return null; } }");
+			codeBuilder.AppendLine("\t\tpublic string RunTemplate(IDictionary<string, object> __vars) { return new TemplateContext().__Body(__vars); }");
+			codeBuilder.AppendLine("\t\tprivate string __Body(IDictionary<string, object> __vars) {");
 			AppendToBody(codeBuilder, text, variables, varTypes);
-			codeBuilder.AppendLine();
+			codeBuilder.AppendLine("\t\treturn __output.ToString(); }");
 
 			codeBuilder.AppendLine("\t\tpublic string __Run() { return __output.ToString(); }");
-			codeBuilder.AppendLine("\t\tpublic outer;");
-			codeBuilder.AppendLine("\t\tpublic config;");
 			codeBuilder.AppendLine("\t}");
 			codeBuilder.AppendLine("}");
 
@@ -466,16 +444,16 @@ namespace HttpPages.Templates
 				// previous tag is output as plain text.
 				if (end == -1)
 				{
-					string rest = text.Substring(tempStart + 1).Replace("\"", "\\\"");
-					code.Append("\t\t\t__output.Append(\"");
+					string rest = text.Substring(tempStart + 1).Replace("\"", "\"\"");
+					code.Append("\t\t\t__output.Append(@\"");
 					code.Append(rest);
 					code.AppendLine("\");");
 
 					return code.ToString();
 				}
 
-				string literal = text.Substring(tempStart + 1, start - (tempStart + 1)).Replace("\"", "\\\"");
-				code.Append("\t\t\t__output.Append(\"");
+				string literal = text.Substring(tempStart + 1, start - (tempStart + 1)).Replace("\"", "\"\"");
+				code.Append("\t\t\t__output.Append(@\"");
 				code.Append(literal);
 				code.AppendLine("\");");
 
@@ -488,8 +466,8 @@ namespace HttpPages.Templates
 				{
 					if ((start = text.IndexOf("{/foreach}", lastEnd)) == -1)
 					{
-						literal = text.Substring(lastEnd + 1).Replace("\"", "\\\"");
-						code.Append("\t\t\t__output.Append(\"");
+						literal = text.Substring(lastEnd + 1).Replace("\"", "\"\"");
+						code.Append("\t\t\t__output.Append(@\"");
 						code.Append(literal);
 						code.AppendLine("\");");
 
@@ -497,8 +475,8 @@ namespace HttpPages.Templates
 					}
 
 					// Else statement goes up to "{/foreach}"
-					literal = text.Substring(lastEnd + 1, start - (lastEnd + 1)).Replace("\"", "\\\"");
-					code.Append("\t\t\t__output.Append(\"");
+					literal = text.Substring(lastEnd + 1, start - (lastEnd + 1)).Replace("\"", "\"\"");
+					code.Append("\t\t\t__output.Append(@\"");
 					code.Append(literal);
 					code.AppendLine("\");");
 
@@ -523,9 +501,9 @@ namespace HttpPages.Templates
 				}
 			}
 
-			string output_text = text.Substring(lastEnd + 1).Replace("\"", "\\\"");
-			code.AppendLine("\t\t\t__output.Append(\"");
-			code.AppendLine(output_text);
+			string output_text = text.Substring(lastEnd + 1).Replace("\"", "\"\"");
+			code.Append("\t\t\t__output.Append(@\"");
+			code.Append(output_text);
 			code.AppendLine("\");");
 			return code.ToString();
 		}

@@ -25,6 +25,8 @@ namespace Unosquare.Net
 		public Version ProtocolVersion => inner.ProtocolVersion;
 		public NameValueCollection QueryString => inner.QueryString;
 		public bool IsWebSocketRequest => inner.IsWebSocketRequest;
+		public bool IsSecureConnection => inner.IsSecureConnection;
+		public string UserHostName => inner.UserHostName;
 		public bool HasEntityBody => inner.HasEntityBody;
 		public Stream InputStream => inner.InputStream;
 		public System.Text.Encoding ContentEncoding => inner.ContentEncoding;

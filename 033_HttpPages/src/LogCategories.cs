@@ -1,0 +1,7 @@
+/// <summary>
+/// Log categories of this part.
+/// </summary>
+internal static class LogCategories
+{
+	public const string HttpPages = "HttpPages";
+}

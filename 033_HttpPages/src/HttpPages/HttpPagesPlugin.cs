@@ -13,9 +13,9 @@ namespace HttpPages
 		public override int PluginVersion => 1;
 		public override PluginType PluginType => PluginType.WebSource;
 		/// <summary>
-		/// Starts after the "Httpserver" plug-in, whose web server the pages register with.
+		/// Starts after the "HttpServer" plug-in, whose web server the pages register with.
 		/// </summary>
-		public override string[] StartPluginAfter => new string[] { "Httpserver" };
+		public override string[] StartPluginAfter => new string[] { "HttpServer" };
 
 		public override void InitializePlugin()
 		{

@@ -225,7 +225,7 @@ namespace HttpPages.Templates
                 }
                 else
                 {
-					codeBuilder.AppendLine("\t\tpublic " + GetTypeName(kvp.Value) + " " + kvp.Key + " = Global.Variables[\"" + kvp.Key + "\"] as " + GetTypeName(kvp.Value) + ";");
+					codeBuilder.AppendLine("\t\tpublic " + GetTypeName(kvp.Value) + " " + kvp.Key + " = (Global.Variables.ContainsKey(\"" + kvp.Key + "\") ? Global.Variables[\"" + kvp.Key + "\"] : null) as " + GetTypeName(kvp.Value) + ";");
 					codeBuilder.AppendLine("\t\tpublic object " + kvp.Key + "Value { get { return (" + GetTypeName(kvp.Value) + ")" + kvp.Key + "; } }");
 				}
             }
@@ -311,7 +311,7 @@ namespace HttpPages.Templates
 				}
 				else
 				{
-					codeBuilder.AppendLine("\t\tpublic " + GetTypeName(kvp.Value.GetType()) + " " + kvp.Key + " = Global.Variables[\"" + kvp.Key + "\"] as " + GetTypeName(kvp.Value.GetType()) + ";");
+					codeBuilder.AppendLine("\t\tpublic " + GetTypeName(kvp.Value.GetType()) + " " + kvp.Key + " = (Global.Variables.ContainsKey(\"" + kvp.Key + "\") ? Global.Variables[\"" + kvp.Key + "\"] : null) as " + GetTypeName(kvp.Value.GetType()) + ";");
 					codeBuilder.AppendLine("\t\tpublic object " + kvp.Key + "Value { get { return (" + GetTypeName(kvp.Value.GetType()) + ")" + kvp.Key + "; } }");
 				}
 			}

@@ -55,6 +55,7 @@ internal sealed class SessionRedirectController : BosMonApiControllerBase
 
         // 302 Found sends the browser to the user page whether or not a session cookie was
         // present.
+        HttpContext.Response.Headers.Add("Location", "/user.html");
         return new BosMonActionResult (HttpStatusCode.Found, "/user.html");
     }
 

@@ -20,23 +20,23 @@ using Xunit;
 
 namespace Tests.P003_HttpServer {
 	public class HttpServerTests {
-		private static int FreePort() {
+		internal static int FreePort() {
 			var l = new TcpListener(IPAddress.Loopback, 0); l.Start();
 			int port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop(); return port;
 		}
 
-		private static void Until(Func<bool> done, int seconds = 10) {
+		internal static void Until(Func<bool> done, int seconds = 10) {
 			for (int i = 0; i < seconds * 20 && !done(); i++) { System.Windows.Forms.Application.DoEvents(); Thread.Sleep(50); }
 			Assert.True(done());
 		}
 
 		/// <summary>Lets the main window take the state reports still queued for it.</summary>
-		private static void Pump() {
+		internal static void Pump() {
 			for (int i = 0; i < 20; i++) { System.Windows.Forms.Application.DoEvents(); Thread.Sleep(25); }
 		}
 
 		/// <summary>The response, with the window's messages pumped meanwhile (the server reports its state to the main window).</summary>
-		private static HttpWebResponse Response(HttpWebRequest req) {
+		internal static HttpWebResponse Response(HttpWebRequest req) {
 			var t = Task.Run(() => {
 				try { return (HttpWebResponse)req.GetResponse(); }
 				catch (WebException e) when (e.Response != null) { return (HttpWebResponse)e.Response; }

@@ -1,29 +1,223 @@
+using System;
 using System.Collections.Generic;
-using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using BosMon.UserManagement;
+using HttpPages.Handlers;
+using HttpPages.Menu;
 using HttpPages.Templates;
+using HttpServer;
+using StandInHost;
 using Xunit;
+using static Tests.P003_HttpServer.HttpServerTests;
 
 namespace Tests.P033_HttpPages {
 	public class HttpPagesTests {
-		[Fact]
-		public void LoginPageTemplateRendersTheFormAndTheMenu() {
-			try { var t = SmartyEngine.BuildTemplate("a{$x}b", new Dictionary<string, System.Type>()); System.Console.WriteLine("T=" + (t == null ? "null" : t.RunTemplate(new Dictionary<string, object> { { "x", 5 } }))); } catch (System.Exception e) { System.Console.WriteLine(e); }
-			var asm = typeof(Global).Assembly;
-			System.Console.WriteLine("RES " + string.Join(",", asm.GetManifestResourceNames()));
-			var txt = new System.IO.StreamReader(asm.GetManifestResourceStream("Web/templates/standard.html")).ReadToEnd();
-			var tt = SmartyEngine.BuildTemplate(txt, new Dictionary<string, System.Type> { { "S1", typeof(IEnumerable<HttpPages.Menu.MenuLink>) } });
-			System.Console.WriteLine("TT " + (tt == null));
-			var sw = Stopwatch.StartNew();
+		/// <summary>An account whose storage containers are kept (the host's accounts keep none).</summary>
+		private sealed class StoreAccount : Account, IAccountSettings {
+			public StoreAccount(int id, string name, string password, AccountType type) : base(id, name, password, type) { }
+			public new IUserStorageCollection StorageContainers { get; } = new UserStorageCollection();
+		}
+
+		/// <summary>A child page for the multiplexer: answers each message with "echo:" and the message.</summary>
+		private sealed class EchoController : BosMonWsControllerBase {
+			public override Task WebsocketMessageReceivedAsync(string data, CancellationToken ct) => SendWebSocketAsync("echo:" + data, ct);
+		}
+
+		/// <summary>Runs <paramref name="test"/> with a host whose plug-ins have started and the plug-in's public server (its
+		/// pages registered by the plug-in's start) listening on loopback with the controller's account check; it gets the
+		/// host and the server's base URL. A failure shows the host's console.</summary>
+		private static void Run(bool authentication, Action<HostApplication, string> test) {
 			using (var host = TestHost.Create(true)) {
-				System.Console.WriteLine("host start: " + sw.ElapsedMilliseconds);
-				System.Console.WriteLine(host.MainForm.ConsoleOutput.Text);
-				foreach (var p in host.Plugins) System.Console.WriteLine("PLUGIN " + p.PluginName + " " + p.GetType().Assembly.Location);
-				System.Console.WriteLine("GLOBAL " + typeof(Global).Assembly.Location + " " + Global.Templates.Count);
-				Assert.NotNull(Global.DefaultTemplate);
-				string page = Global.DefaultTemplate.RunTemplate(new Dictionary<string, object> { { "links", new HttpPages.Menu.MenuLink[0] } });
-				System.Console.WriteLine(page);
-				Assert.Contains("<form method=\"post\"", page);
+				var plugin = HttpServerPlugin.GetInstance();
+				var server = (EmbeddedWebHost)plugin.PublicWebserver;
+				server.SetAuthenticationEnabled(authentication);
+				var lookup = (AccountLookupHandler)typeof(ServerController).GetMethod("_AuthEvalFunc", BindingFlags.NonPublic | BindingFlags.Instance)
+					.CreateDelegate(typeof(AccountLookupHandler), plugin.Controller);
+				int port = FreePort();
+				server.Listen("http://127.0.0.1:" + port + "/", port, lookup);
+				Until(() => server.GetIsRunning());
+				try {
+					test(host, "http://127.0.0.1:" + port);
+				} catch (Exception e) {
+					throw new Exception(host.MainForm.ConsoleOutput.Text, e);
+				} finally {
+					server.StopListen();
+					Pump();
+				}
 			}
+		}
+
+		/// <summary>The plug-in's routes begin with other hidden texts than its module names ("S" + id each): the module is
+		/// registered under the route's first segment as well.</summary>
+		private static void Alias(string segment, string module) {
+			var server = (WebServer2)HttpServerPlugin.GetInstance().PublicWebserver;
+			server.RegisterHttpHandler(segment.ToLowerInvariant(), server.GetHttpHandlers()[module.ToLowerInvariant()].Handler);
+		}
+
+		private static (int status, string body, WebHeaderCollection headers) Send(string method, string url, string body = null,
+				string contentType = "application/x-www-form-urlencoded", string cookie = null, string ifNoneMatch = null) {
+			var req = (HttpWebRequest)WebRequest.Create(url);
+			req.Method = method;
+			req.AllowAutoRedirect = false;
+			req.Timeout = 10000;
+			if (cookie != null) req.Headers.Add("Cookie", cookie);
+			if (ifNoneMatch != null) req.Headers.Add("If-None-Match", ifNoneMatch);
+			if (body != null) {
+				req.ContentType = contentType;
+				byte[] data = Encoding.UTF8.GetBytes(body);
+				using (Stream s = req.GetRequestStream()) s.Write(data, 0, data.Length);
+			}
+			using (HttpWebResponse resp = Response(req))
+			using (var r = new StreamReader(resp.GetResponseStream()))
+				return ((int)resp.StatusCode, r.ReadToEnd(), resp.Headers);
+		}
+
+		private static string Login(string user, string password) => "S303060605=" + user + "&S303060556=" + password;
+
+		[Fact]
+		public void LogInPageFormSessionCookieAndLogOut() {
+			Run(false, (host, url) => {
+				host.AccessManager.Accounts.Add(new Account(1, "operator", "secret", AccountType.Operator));
+				// the log-in page at the server root: the standard layout with the form
+				var page = Send("GET", url + "/login.html");
+				Assert.Equal(200, page.status);
+				Assert.Contains("action=\"/S303062107/login.json\"", page.body);
+
+				Alias("S303062107", "S303062095");
+				Assert.Equal(401, Send("POST", url + "/S303062107/login.json", Login("operator", "wrong")).status);
+				Assert.Equal(401, Send("POST", url + "/S303062107/login.json", Login("nobody", "secret")).status);
+				var ok = Send("POST", url + "/S303062107/login.json", Login("operator", "secret") + "&S303060398=S303060794");
+				Assert.Equal(200, ok.status);
+				Assert.Contains("true", ok.body);
+				string cookie = ok.headers["Set-Cookie"];
+				Assert.Contains("expires", cookie, StringComparison.OrdinalIgnoreCase);
+				string sid = cookie.Substring("S303060364=".Length).Split(';')[0];
+				var store = HttpServerPlugin.GetInstance().GetSessionStore();
+				Assert.Equal("operator", store[sid]["S303060605"]);
+
+				Alias("S303061830", "S303060252");
+				var logout = Send("GET", url + "/S303061830/index.html", cookie: "sid_b=" + sid);
+				Assert.Equal(302, logout.status);
+				Assert.Equal("/user.html", logout.headers["Location"]);
+				Assert.Null(store[sid]);
+			});
+		}
+
+		[Fact]
+		public void SettingsGiveTheUserNameAndTheMenuLinksTheAccountMayOpen() {
+			var links = MenuProvider.GetInstance()["/"].Links;
+			var open = new MenuLink("Telegrams", "Telegram list", "/probe/list.html", null);
+			var closed = new MenuLink("Admin", "Accounts", "/admin/accounts.html", null);
+			links.Add(open);
+			links.Add(closed);
+			try {
+				Run(true, (host, url) => {
+					host.AccessManager.Accounts.Add(new Account(1, "operator", "secret", AccountType.User));
+					// the API's access rule names hidden paths: the test opens the route
+					new AccessRule(-3301, "api", new[] { "/s303061509/*", "/probe/*" }, AccountType.User).Register();
+					Alias("S303061509", "S303061519");
+					Assert.Equal(401, Send("GET", url + "/S303061509/settings.json", cookie: "BasicAuthUserPwd=operator:wrong").status);
+					var settings = Send("GET", url + "/S303061509/settings.json", cookie: "BasicAuthUserPwd=operator:secret");
+					Assert.Equal(200, settings.status);
+					Assert.Contains("\"username\":\"operator\"", settings.body);
+					Assert.Contains("Telegram list", settings.body);
+					Assert.DoesNotContain("Accounts", settings.body);
+				});
+			} finally {
+				links.Remove(open);
+				links.Remove(closed);
+			}
+		}
+
+		[Fact]
+		public void FileStoreKeepsFlatEntriesUpToItsLimits() {
+			Run(true, (host, server) => {
+				var account = new StoreAccount(1, "operator", "secret", AccountType.User);
+				host.AccessManager.Accounts.Add(account);
+				new AccessRule(-3302, "files", new[] { "/s303061610/*" }, AccountType.User).Register();
+				string url = server + "/S303061610/file.json?id=";
+				Alias("S303061610", "S303061519");
+				string login = "BasicAuthUserPwd=operator:secret";
+				Assert.Equal(200, Send("POST", url + "notes", "{\"a\":\"b\",\"n\":2}", "application/json", login).status);
+				var got = Send("GET", url + "notes", cookie: login);
+				Assert.Equal(200, got.status);
+				Assert.Contains("\"a\":\"b\"", got.body);
+				Assert.Equal(404, Send("GET", url + "other", cookie: login).status);
+				Assert.Equal(400, Send("POST", url + "nested", "{\"a\":{\"b\":1}}", "application/json", login).status);
+				Assert.Equal(415, Send("POST", url + "x", "{}", "text/html", login).status);
+				Assert.Equal(413, Send("POST", url + "big", "{\"a\":\"" + new string('x', 65536) + "\"}", "application/json", login).status);
+				for (int i = account.StorageContainers.Count; i < 100; i++)
+					account.StorageContainers.GetOrCreate("c" + i);
+				Assert.Equal(400, Send("POST", url + "one-more", "{}", "application/json", login).status);
+				Assert.Equal(200, Send("POST", url + "notes", "{\"a\":\"c\"}", "application/json", login).status);
+			});
+		}
+
+		[Fact]
+		public void AssetsComeFromTheResourcesWithETagOrFromTheLocalFolder() {
+			Run(false, (host, url) => {
+				Alias("main", "S303062382");
+				var css = Send("GET", url + "/main/style.css");
+				Assert.Equal(200, css.status);
+				Assert.Equal("text/css", css.headers["Content-Type"]);
+				Assert.Contains("max-age=3600", css.headers["Cache-Control"]);
+				Assert.Equal(304, Send("GET", url + "/main/style.css", ifNoneMatch: css.headers["ETag"]).status);
+				Assert.Equal(404, Send("GET", url + "/main/none.css").status);
+				string folder = Directory.CreateDirectory(Path.Combine(TestHost.AppData, "pages", "main")).Parent.FullName;
+				File.WriteAllText(Path.Combine(folder, "main", "style.css"), "local");
+				ResourceFilesOrLocalHandler.LocalFolder = folder;
+				try {
+					Assert.Equal("local", Send("GET", url + "/main/style.css").body);
+				} finally {
+					ResourceFilesOrLocalHandler.LocalFolder = null;
+				}
+			});
+		}
+
+		[Fact]
+		public void MultiplexerOpensAChildChannelPassesItsMessagesAndClosesIt() {
+			Run(false, (host, url) => {
+				var server = HttpServerPlugin.GetInstance().PublicWebserver;
+				server.Add("/echo", () => new EchoController());
+				// the multiplexer's path is a hidden text without the leading slash of a request path
+				Assert.True(server.TryGetWebSocketHandler("S303062470", out var handler, out var router));
+				server.RegisterWebSocketHandler("/s303062470", handler, router);
+				var received = new System.Collections.Concurrent.ConcurrentQueue<string>();
+				using (var ws = new WebSocketSharp.WebSocket(url.Replace("http", "ws") + "/s303062470")) {
+					ws.OnMessage += (s, e) => received.Enqueue(e.Data);
+					// the server reports the connection to the main window: its messages are pumped meanwhile
+					var connect = Task.Run(() => ws.Connect());
+					Until(() => connect.IsCompleted);
+					ws.Send("{\"cmd\":\"S303055708\",\"chan\":3,\"data\":\"/echo\"}");
+					Until(() => received.Contains("3>S303055996"));
+					ws.Send("{\"chan\":3,\"data\":\"hi\"}");
+					Until(() => received.Contains("3>echo:\"hi\""));
+					ws.Send("{\"cmd\":\"S303055708\",\"chan\":3,\"data\":\"/echo\"}");
+					Until(() => received.Any(m => m.StartsWith("S303055527")));
+					ws.Send("{\"cmd\":\"CloseChildWebSocket\",\"chan\":3}");
+					Until(() => received.Any(m => m.StartsWith("!3 1000")));
+					ws.Send("{\"chan\":3,\"data\":\"hi\"}");
+					Until(() => received.Any(m => m.StartsWith("S303055358")));
+					ws.Send("{\"cmd\":\"S303055708\",\"chan\":4,\"data\":\"/nothing\"}");
+					Until(() => received.Contains("No handler found for ChildWebSocket with Id 4"));
+				}
+			});
+		}
+
+		[Fact]
+		public void TemplatesOutputVariablesMembersListsAndConditions() {
+			var template = SmartyEngine.BuildTemplate("<p>\"{$title}\"</p>{foreach from=$links item=l}[{$l.Description}|{$l.Url}]{/foreach}" +
+				"{if $user}hello {$user}{/if}{if !$user}log in{/if}{$MAIN.CONTENT}{$missing.member}", new Dictionary<string, Type>());
+			var links = new[] { new MenuLink("c", "One", "/1", null), new MenuLink("c", "Two", "/2", null) };
+			Assert.Equal("<p>\"T\"</p>[One|/1][Two|/2]hello opmain", template.RunTemplate(new Dictionary<string, object> {
+				{ "title", "T" }, { "links", links }, { "user", "op" }, { "MAIN.CONTENT", "main" } }));
+			Assert.Equal("<p>\"\"</p>log in", template.RunTemplate(null));
 		}
 	}
 }

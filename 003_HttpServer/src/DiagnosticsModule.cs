@@ -75,6 +75,10 @@ internal sealed class DiagnosticsModule : WebModuleBase
 				}
 			}
 		}
+		catch (HttpServer.Exceptions.HttpException e)
+		{
+			response = e.HttpStatusCode; // a handler's refusal (bad request arguments) answers with its status
+		}
 		catch (Exception e)
 		{
 			response = HttpStatusCode.InternalServerError;

@@ -7,7 +7,9 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using BosMon.Data.Serialization;
 using BosMon.UserManagement;
+using HttpPages.Channels;
 using HttpPages.Handlers;
 using HttpPages.Menu;
 using HttpPages.Templates;
@@ -27,6 +29,25 @@ namespace Tests.P033_HttpPages {
 		/// <summary>A child page for the multiplexer: answers each message with "echo:" and the message.</summary>
 		private sealed class EchoController : BosMonWsControllerBase {
 			public override Task WebsocketMessageReceivedAsync(string data, CancellationToken ct) => SendWebSocketAsync("echo:" + data, ct);
+		}
+
+		/// <summary>The default extension list is every registered telegram extension but 032's two descriptions; 032 cannot
+		/// start here (hidden texts), so none is registered and the list starts empty.</summary>
+		private sealed class LiveArguments : GenericChannelArguments {
+			public LiveArguments(IBosMonHttpListenerContext context) : base(context) { }
+			protected override void InitArguments(IBosMonHttpListenerContext context) { Extensions = new List<int>(); }
+		}
+
+		/// <summary>A live channel page as the telegram pages build theirs; <see cref="Push"/> queues a message to every client.</summary>
+		private sealed class LiveChannel : HttpWsChannelPage<LiveArguments> {
+			public LiveChannel() : base("/chan/live", "application/json", c => new LiveArguments(c)) { }
+			protected override void CheckRequest(IBosMonHttpListenerContext context, CancellationToken ct) { }
+			protected override string Serialize(IHttpChannelContext context, IBosMonSerializable data)
+				=> new BosMonJsonSerializationWriterFactory(false, 0).CreateInstance().Serialize(data);
+			public int Clients => ChannelContexts.Count;
+			public void Push(string message) {
+				foreach (var context in ChannelContexts) { context.TxQueue.Enqueue(message); context.Wakeup(); }
+			}
 		}
 
 		/// <summary>Runs <paramref name="test"/> with a host whose plug-ins have started and the plug-in's public server (its
@@ -207,6 +228,35 @@ namespace Tests.P033_HttpPages {
 					ws.Send("{\"cmd\":\"S303055708\",\"chan\":4,\"data\":\"/nothing\"}");
 					Until(() => received.Contains("No handler found for ChildWebSocket with Id 4"));
 				}
+			});
+		}
+
+		[Fact]
+		public void ChannelPageSendsTheLiveMarkThenQueuedMessagesAndRefusesBadArguments() {
+			Run(false, (host, url) => {
+				var server = HttpServerPlugin.GetInstance().PublicWebserver;
+				var page = new LiveChannel();
+				var module = new HttpModuleHandler("chan");
+				page.RegisterHttpHandler(module);
+				module.Register(server);
+				page.RegisterWsHandler(server);
+				var once = Send("GET", url + "/chan/live");
+				Assert.Equal(200, once.status);
+				Assert.Contains("timestamp", once.body, StringComparison.OrdinalIgnoreCase);
+				Assert.Equal(400, Send("GET", url + "/chan/live?since=1&last=2").status);
+				Assert.Equal(400, Send("GET", url + "/chan/live?timeout=-5").status);
+				var received = new System.Collections.Concurrent.ConcurrentQueue<string>();
+				using (var ws = new WebSocketSharp.WebSocket(url.Replace("http", "ws") + "/chan/live")) {
+					ws.OnMessage += (s, e) => received.Enqueue(e.Data);
+					var connect = Task.Run(() => ws.Connect());
+					Until(() => connect.IsCompleted && page.Clients == 1);
+					Until(() => received.Any(m => m.IndexOf("timestamp", StringComparison.OrdinalIgnoreCase) >= 0));
+					page.Push("telegram 1");
+					Until(() => received.Contains("telegram 1"));
+				}
+				Until(() => page.Clients == 0);
+				module.Unregister();
+				page.UnregisterWsHandler();
 			});
 		}
 

@@ -60,6 +60,7 @@ namespace HttpPages.Templates
 		#region Fields
 
 		private static IDictionary<int, CompiledEntry> _templates = new Dictionary<int, CompiledEntry>();
+		private static readonly Dictionary<string, ICompiledTemplate> _builtByTypes = new Dictionary<string, ICompiledTemplate>();
 
 		#endregion Fields
 
@@ -168,6 +169,15 @@ namespace HttpPages.Templates
 		/// </summary>
 		public static ICompiledTemplate BuildTemplate(string text, IDictionary<string, Type> variables)
 		{
+			// The plug-in builds its layouts at every start; a template built from the same text and types serves again
+			// (each run has a context of its own).
+			string key = text;
+			foreach (var kvp in variables ?? new Dictionary<string, Type>())
+				key += "\0" + kvp.Key + ":" + kvp.Value;
+			lock (_builtByTypes)
+				if (_builtByTypes.TryGetValue(key, out ICompiledTemplate built))
+					return built;
+
 			StringBuilder codeBuilder = new StringBuilder(text.Length * 2);
 
 			IList<string> usingList;
@@ -239,7 +249,11 @@ namespace HttpPages.Templates
 			codeBuilder.AppendLine("\t}");
 			codeBuilder.AppendLine("}");
 
-			return CompileTemplate(references, codeBuilder.ToString());
+			ICompiledTemplate template = CompileTemplate(references, codeBuilder.ToString());
+			if (template != null)
+				lock (_builtByTypes)
+					_builtByTypes[key] = template;
+			return template;
 		}
 		/// <summary>
 		/// Builds one class from the shared variables merged with the supplied ones. Each value's

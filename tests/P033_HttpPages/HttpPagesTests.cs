@@ -260,6 +260,20 @@ namespace Tests.P033_HttpPages {
 			});
 		}
 
+		[Fact(Skip = "blocked: the markers come from the position and status processors of 008 and 014, which are not built")]
+		public void MarkersPageSendsTheVehicleListOnOpening() {
+			Run(false, (host, url) => {
+				// registered as 015 registers it
+				HttpServerPlugin.GetInstance().PublicWebserver.Add("/markersapi", () => new MarkersWsApiPage(new BosMonJsonSerializationWriterFactory(false, 0)));
+				var received = new System.Collections.Concurrent.ConcurrentQueue<string>();
+				using (var ws = new WebSocketSharp.WebSocket(url.Replace("http", "ws") + "/markersapi")) {
+					ws.OnMessage += (s, e) => received.Enqueue(e.Data);
+					var connect = Task.Run(() => ws.Connect());
+					Until(() => connect.IsCompleted && received.Any(m => m.Contains("bosmon")));
+				}
+			});
+		}
+
 		[Fact]
 		public void TemplatesOutputVariablesMembersListsAndConditions() {
 			var template = SmartyEngine.BuildTemplate("<p>\"{$title}\"</p>{foreach from=$links item=l}[{$l.Description}|{$l.Url}]{/foreach}" +

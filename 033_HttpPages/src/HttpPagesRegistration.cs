@@ -172,7 +172,7 @@ internal sealed class HttpPagesRegistration
 	}
 
 	/// <summary>
-	/// The UID comes from BosMon.Utils.Misc.CreateUID on a fixed string, so every run builds the rule with the
+	/// The UID comes from Misc.CreateUID on a fixed string, so every run builds the rule with the
 	/// same UID.
 	/// </summary>
 	private static AccessRule CreateFilesAccessRule () {

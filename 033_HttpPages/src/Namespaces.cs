@@ -17,7 +17,6 @@ namespace BosMon.Data.Telegrams.RBL { }
 namespace BosMon.Data.Telegrams.RTM { }
 namespace BosMon.Data.Telegrams.Tmc { }
 namespace BosMon.Data.Telegrams.Test { }
-
 namespace HttpPages.Controllers { }
 namespace HttpPages.Request { }
 namespace HttpPages.Accounts { }

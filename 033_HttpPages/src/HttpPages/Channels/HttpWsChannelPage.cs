@@ -16,7 +16,6 @@ using BosMon.Log;
 using HttpPages.Handlers;
 using HttpPages.Serializable;
 using HttpServer;
-
 using Timer = System.Timers.Timer;
 using Unosquare.Net;
 using MessageEventArgs = Unosquare.Net.MessageEventArgs;

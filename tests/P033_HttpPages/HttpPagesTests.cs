@@ -21,7 +21,7 @@ using static Tests.P003_HttpServer.HttpServerTests;
 namespace Tests.P033_HttpPages {
 	public class HttpPagesTests {
 		/// <summary>An account whose storage containers are kept (the host's accounts keep none).</summary>
-		private sealed class StoreAccount : Account, IAccountSettings {
+		private sealed class StoreAccount : StandInHost.Account, IAccountSettings {
 			public StoreAccount(int id, string name, string password, AccountType type) : base(id, name, password, type) { }
 			public new IUserStorageCollection StorageContainers { get; } = new UserStorageCollection();
 		}
@@ -104,7 +104,7 @@ namespace Tests.P033_HttpPages {
 		[Fact]
 		public void LogInPageFormSessionCookieAndLogOut() {
 			Run(false, (host, url) => {
-				host.AccessManager.Accounts.Add(new Account(1, "operator", "secret", AccountType.Operator));
+				host.AccessManager.Accounts.Add(new StandInHost.Account(1, "operator", "secret", AccountType.Operator));
 				// the log-in page at the server root: the standard layout with the form
 				var page = Send("GET", url + "/login.html");
 				Assert.Equal(200, page.status);
@@ -139,7 +139,7 @@ namespace Tests.P033_HttpPages {
 			links.Add(closed);
 			try {
 				Run(true, (host, url) => {
-					host.AccessManager.Accounts.Add(new Account(1, "operator", "secret", AccountType.User));
+					host.AccessManager.Accounts.Add(new StandInHost.Account(1, "operator", "secret", AccountType.User));
 					// the API's access rule names hidden paths: the test opens the route
 					new AccessRule(-3301, "api", new[] { "/s303061509/*", "/probe/*" }, AccountType.User).Register();
 					Alias("S303061509", "S303061519");

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using BosMon.Plugins;
 using BosMon.Prefs;
 
@@ -10,7 +11,8 @@ using BosMon.Prefs;
 /// </summary>
 internal static class KnownColorCodes
 {
-    public static byte[] ColorCodes;
+    // The table is not in the source: the named web colours, AliceBlue to YellowGreen, in KnownColor order.
+    public static byte[] ColorCodes = Enumerable.Range( (int) KnownColor.AliceBlue, KnownColor.YellowGreen - KnownColor.AliceBlue + 1 ).Select( c => (byte) c ).ToArray();
 
 
     public static KnownColor CodeToKnownColor( int col )

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 /// <summary>
 /// <para>Formularz "popup" prezentowany podczas otrzymania zdefiniowanej telegramu.</para>
 /// </summary>
-internal sealed class NotificationPopup : Form
+internal class NotificationPopup : Form
 {
 
     /// <summary>

@@ -16,7 +16,9 @@ internal static partial class StringTable
 		int n = (-1898477348 - seed);
 		StringTable.dict = new ConcurrentDictionary<int, string>();
 		StringTable.seed += -~~-(-~-~~((seed^2028748842)^n));
+#if HIDDEN_STRING_RESOURCE
 		StringTable.flags = ((StringTable.DecodeFlags)16 | StringTable.flags);
+#endif
 	}
 
 	/// <summary>
@@ -35,11 +37,16 @@ internal static partial class StringTable
 		}
 		else
 		{
+#if HIDDEN_STRING_RESOURCE
 			result = StringTable.Load(i, true);
+#else
+			result = "S" + i;
+#endif
 		}
 		return result;
 	}
 
+#if HIDDEN_STRING_RESOURCE // the encrypted string resource and its key parts (LicenseGuard, SequenceGenerators, DecodeFlags) are not in the source: each id stands for itself (PLAN.md)
 	/// <summary>
 	/// Decodes one entry. The loop repeats only when an entry redirects to another id. Stream reads
 	/// happen under the dictionary lock, because they share one stream position. Byte decoding
@@ -321,6 +328,7 @@ internal static partial class StringTable
 			return result;
 		}
 	}
+#endif
 
 	/// <summary>
 	/// AssemblyName.GetName can throw in some load contexts. Parsing FullName gives the same
@@ -396,7 +404,9 @@ internal static partial class StringTable
 	}
 
 	private static int derivedKey;
+#if HIDDEN_STRING_RESOURCE
 	private static StringTable.DecodeFlags flags;
+#endif
 	private static int seed;
 	private static StringTable.ResourceReader data;
 	private static short keyLength;

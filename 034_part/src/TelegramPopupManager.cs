@@ -28,7 +28,7 @@ internal sealed class ImageResources
 	{
 		if (cachedResourceManager == null)
 		{
-			ResourceManager resourceManager = new ResourceManager(StringTable.GetString(-275997194), typeof(ImageResources).Assembly);
+			ResourceManager resourceManager = new BlankImageResources(StringTable.GetString(-275997194), typeof(ImageResources).Assembly);
 			cachedResourceManager = resourceManager;
 		}
 		return cachedResourceManager;
@@ -253,9 +253,9 @@ internal sealed class TelegramPopupManager : IDisposable
 					{
 						point = new Point(System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width - size.Width, System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height - 10 - size.Height);
 					}
-					popup.NotifyBackColor = controller.GetConfiguration().hx();
-					popup.NotifyForeColor = controller.GetConfiguration().hz();
-					popup.NotifyFont = controller.GetConfiguration().hv();
+					popup.NotifyBackColor = controller.GetConfiguration().GetBackColor();
+					popup.NotifyForeColor = controller.GetConfiguration().GetForeColor();
+					popup.NotifyFont = controller.GetConfiguration().GetMessageFont();
 					popup.FormClosing += (sender, e) =>
 					{
 						lock (openPopups)
@@ -325,7 +325,7 @@ internal sealed class PopupTelegramHandler : SynchronizedList<TelegramNotificati
 				tickerForm = form;
 				tickerForm.Show();
 			}
-			tickerForm.EnqueueMessage(notification.BuildDisplayText(), actionProvider.GetActionSettings().hh() * 1000);
+			tickerForm.EnqueueMessage(notification.BuildDisplayText(), actionProvider.GetActionSettings().GetDisplaySeconds() * 1000);
 		}
 		catch (Exception ex)
 		{

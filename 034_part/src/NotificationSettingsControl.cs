@@ -29,6 +29,8 @@ internal sealed class NotificationSettingsControl : UserControl, IPreferencesUse
         m_fontbutton.Click += OnFontClick;
         Controls.AddRange( new Control[] { m_fontlabel, m_sample, m_fontbutton, m_forelabel, ForeColorBox, m_backlabel, BackColorBox } );
         Size = new Size( 430, 120 );
+        // shown with the stored values from the start (the page may be saved without having been loaded)
+        LoadSettings();
     }
 
 

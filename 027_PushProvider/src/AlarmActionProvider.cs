@@ -3,7 +3,6 @@ using BosMon.Data.Telegrams;
 using BosMon.Data.Variables;
 using BosMon.Prefs;
 using BosMon.UserManagement;
-using BosMon.Utilities;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -75,7 +74,7 @@ internal sealed class AlarmActionProvider : IActionProvider, IDisposable
     request.SetRecipients(actionSettings.GetMatchingAccounts(true, true));
     // The request is handed to the retry timer's queue instead of being sent here, so this method
     // does not wait on delivery.
-    this.host.GetRetryTimer().iu(request);
+    this.host.GetRetryTimer().Dispatch(request);
   }
 
   public void ExecuteAction2(int id, string text, IActionSettings settings, IVariablesCollection variables, ITelegram telegram) => this.ExecuteAction2(id, text, (NotifyActionSettings) settings, variables, telegram);

@@ -154,9 +154,9 @@ internal sealed partial class DeviceSettingsDialog : Form
 		using (ComboBoxBeginEndUpdateHelper updateHelper = new ComboBoxBeginEndUpdateHelper(templateComboBox))
 		{
 			templateComboBox.Items.Clear();
-			if (host.GetStore().GetTemplates() != null)
+			if (host.GetStore().GetActions() != null)
 			{
-				foreach (ConfigurationTemplate template in host.GetStore().GetTemplates())
+				foreach (ConfigurationTemplate template in host.GetStore().GetActions())
 				{
 					int index = templateComboBox.Items.Add(template);
 					// If several templates share the target uid, the last one wins.
@@ -346,7 +346,7 @@ internal sealed partial class DeviceSettingsDialog : Form
 	private void OnEditTagsClick(object sender, EventArgs e)
 	{
 		EditTagsDlg editTagsDlg = new EditTagsDlg();
-		editTagsDlg.Tags = this.tagsConnector.Tags;
+		editTagsDlg.Tags = this.tagsConnector.Tags?.Cast<AccountTag>().ToArray();
 		if (editTagsDlg.ShowDialog() == DialogResult.OK)
 		{
 			// Setting Tags here is expected to raise the connector's added/removed events, which

@@ -9,7 +9,7 @@ internal sealed class ImageResources
 	{
 		if (_ResourceManager == null)
 		{
-			_ResourceManager = new System.Resources.ResourceManager("PushProvider.Resources", typeof(ImageResources).Assembly);
+			_ResourceManager = new BlankImageResources("PushProvider.Resources", typeof(ImageResources).Assembly);
 		}
 		return _ResourceManager;
 	}

@@ -21,6 +21,7 @@ internal sealed class NotifyActionSettings : BosMonConfiguration, IActionSetting
         public enum AccountSelectionMode
         {
                 Manual = 0,
+                Devices = Manual,
                 Tags = 1,
         };
         #region Variables
@@ -107,7 +108,7 @@ internal sealed class NotifyActionSettings : BosMonConfiguration, IActionSetting
                                 // In Tags mode an account matches when it shares at least one tag
                                 // id with the selection. It must also pass the same active and
                                 // address filter as in Manual mode.
-                                return accessManager.Accounts.Get<IDeviceAccountSettings>().Where(i => selectedTags.Select(b => b.Id).Intersect(i.Tags).Any() && matches(i)).ToArray();
+                                return accessManager.Accounts.Get<IDeviceAccountSettings>().Where(i => selectedTags.Select(b => b.Id).Intersect(i.TagIds).Any() && matches(i)).ToArray();
                         }
                 }
                 return null;
@@ -133,7 +134,7 @@ internal sealed class NotifyActionSettings : BosMonConfiguration, IActionSetting
 
         public void SetTagAccounts(IAccountTag[] values)
         {
-                tags.Values = values;
+                tags.Values = values?.Cast<AccountTag>().ToArray();
 
                 string key = StringTable.zq(-1768219473);
                 string separator = StringTable.zq(-1768219560);
@@ -166,8 +167,8 @@ internal sealed class NotifyActionSettings : BosMonConfiguration, IActionSetting
         public ConfigurationTemplate FindTargetItem()
         {
                 if (targetId >= 0) {
-                        if (provider.GetContext().afg().fs() != null) {
-                                foreach (ConfigurationTemplate template in provider.GetContext().afg().fs()) {
+                        if (provider.GetContext().GetStore().GetActions() != null) {
+                                foreach (ConfigurationTemplate template in provider.GetContext().GetStore().GetActions()) {
                                         if (template.GetUid() == targetId) {
                                                 return template;
                                         }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using BosMon.Log;
 using BosMon.Utils;
 using BosMon.Plugins;
-using BosMon.Gui.Plugins;
 
 using PushProvider;
 
@@ -134,14 +133,14 @@ internal sealed class PushProviderHost: IDisposable
         try {
             // The text is empty without a notification or template; note that the opening quote is
             // never closed.
-            string strInfo = e.Notification==null || e.Notification.GetTemplate()==null?String.Empty:" for Action '"+e.Notification.GetTemplate().GetDisplayName();
+            string strInfo = e.Notification==null || e.Notification.GetSource()==null?String.Empty:" for Action '"+e.Notification.GetSource().GetDisplayName();
             string  strResult = e.Settings==null?String.Empty:"\n\n - Status: "+e.Settings.Description;
         
             switch(e.Stage) {
             case SendRequestEventArgs.SendStage.Started:
                 // Each new send resets the retry count that the Waiting stage reports.
                 _iSuccesfulCnt=0;
-                int iTargets = e.Notification!=null && e.Notification.GetTargets()!=null?e.Notification.GetTargets().Length:0;
+                int iTargets = e.Notification!=null && e.Notification.GetRecipients()!=null?e.Notification.GetRecipients().Length:0;
                 _BosMonHost.ProtocolMessage("Action"+strInfo+"\n\n - Status: "+iTargets.ToString()+" target(s)");
                 break;
             case SendRequestEventArgs.SendStage.Sent:

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.CodeDom.Compiler;
 using System.Reflection;
 using System.Windows.Forms;
+using Properties = PushProvider.Properties;
 
 /// <summary>
 /// Compiles a user script into a wrapper class and binds its optional entry points by name and

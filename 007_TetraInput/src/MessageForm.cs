@@ -1,6 +1,4 @@
 using BosMon;
-using BosMon.Security;
-using BosMon.UserInterface;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -103,7 +101,7 @@ internal sealed class MessageForm : Form
         // are sent too.
         foreach (var line in textBox_command.Text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None))
         {
-            m_command.GetDevice().GetManagement().SendManagementCommand(line);
+            m_command.GetDevice().SendCommand(new StringRequest(line));
         }
     }
 
@@ -112,7 +110,7 @@ internal sealed class MessageForm : Form
         // Lines are sent one telegram each in input order, empty lines included.
         foreach (var line in textBox_command.Text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None))
         {
-            m_command.GetDevice().SendTelegram(new SourceFileLogEntry(line));
+            m_command.GetDevice().SendCommand(new SourceFileLogEntry(line));
         }
     }
 
@@ -129,6 +127,7 @@ internal sealed class MessageForm : Form
 
     private void button_close_Click(object sender, EventArgs e)
     {
+        Close();
     }
 
     protected override void Dispose(bool disposing)
@@ -337,10 +336,10 @@ internal sealed class MessageForm : Form
             // the sequence for the device.
             if (i == lines.Length - 1)
             {
-                m_command.GetDevice().SendTelegram(new SourceFileLogEntry(lines[i] + '\0'));
+                m_command.GetDevice().SendCommand(new SourceFileLogEntry(lines[i] + '\0'));
             }
             else
-                m_command.GetDevice().SendTelegram(new SourceFileLogEntry(lines[i]));
+                m_command.GetDevice().SendCommand(new SourceFileLogEntry(lines[i]));
         }
     }
 }

@@ -39,6 +39,8 @@ namespace StandInHost {
 		private BackgroundWorker m_worker;
 		private long m_lastTimestamp;
 		private bool m_stopped;
+		/// <summary>Plug-ins whose InitializePlugin failed: neither started nor stopped.</summary>
+		private readonly List<IBosMonPlugin> m_failed = new List<IBosMonPlugin>();
 
 		public readonly MainForm MainForm;
 		public readonly XmlConfigurationStorage Settings;
@@ -83,9 +85,11 @@ namespace StandInHost {
 			Instance.Host = this;
 			MainForm = new MainForm(this);
 			IntPtr handle = MainForm.Handle;
+			BosMon.Log.BosMonLog.Logger = new HostLog(MainForm);
 		}
 
-		/// <summary>Loads the plug-ins, then initializes and starts them in the order StartPluginAfter asks.</summary>
+		/// <summary>Loads the plug-ins, then initializes and starts them in the order StartPluginAfter asks (a plug-in
+		/// that failed to initialize is not started).</summary>
 		public void Start() {
 			foreach (string file in Directory.GetFiles(m_pluginFolder, "*.dll")) {
 				foreach (Type t in PluginTypes(file)) {
@@ -103,9 +107,14 @@ namespace StandInHost {
 			foreach (IBosMonPlugin p in Plugins) {
 				p.PluginHost = this;
 				p.ConfigurationStorage = Settings.GetSection(p.PluginName ?? p.GetType().FullName);
-				Try(p.PluginName, p.InitializePlugin);
+				if (p is IBosMonSignedPlugin signed) {
+					signed.LicenseInformation = NotLicensed.Instance;
+				}
+				if (!Try(p.PluginName, p.InitializePlugin)) {
+					m_failed.Add(p);
+				}
 			}
-			foreach (IBosMonPlugin p in Plugins) {
+			foreach (IBosMonPlugin p in Plugins.Except(m_failed)) {
 				Try(p.PluginName, p.StartPlugin);
 			}
 		}
@@ -128,11 +137,13 @@ namespace StandInHost {
 			return types.Where(t => t != null && t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && typeof(IBosMonPlugin).IsAssignableFrom(t));
 		}
 
-		private void Try(string what, System.Action action) {
+		private bool Try(string what, System.Action action) {
 			try {
 				action();
+				return true;
 			} catch (Exception ex) {
 				AddMessage(MessageType.Message, what + ": " + ex);
+				return false;
 			}
 		}
 
@@ -144,7 +155,7 @@ namespace StandInHost {
 			m_stopped = true;
 			IsClosing = true;
 			List<IBosMonPlugin> reversed = Plugins.AsEnumerable().Reverse().ToList();
-			foreach (IBosMonPlugin p in reversed) {
+			foreach (IBosMonPlugin p in reversed.Except(m_failed)) {
 				Try(p.PluginName, p.StopPlugin);
 			}
 			foreach (IBosMonPlugin p in reversed) {
@@ -199,6 +210,14 @@ namespace StandInHost {
 		public T GetPlugin<T>(string name) where T : IBosMonPlugin { return GetPlugin(name) is T ? (T)GetPlugin(name) : default(T); }
 		public T GetPlugin<T>(Type type) where T : IBosMonPlugin { return Plugins.OfType<T>().FirstOrDefault(p => type.IsInstanceOfType(p)); }
 		public bool IsPluginLicensed(string name) { return false; }
+
+		/// <summary>What this host, which holds no key, hands every signed plug-in: no licence.</summary>
+		public sealed class NotLicensed : IPluginLicenseInformation {
+			public static readonly NotLicensed Instance = new NotLicensed();
+			public bool IsLicensed => false;
+			public DateTime Expires => DateTime.MinValue;
+			public string FurtherData => null;
+		}
 		public BosMonRegistrationData GetRegistrationData() { return new BosMonRegistrationData(string.Empty, string.Empty, false); }
 
 		// databases

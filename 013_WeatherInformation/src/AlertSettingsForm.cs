@@ -8,8 +8,6 @@ using BosMon.Exceptions;
 using BosMon.Gui;
 
 using BosMon.Prefs;
-using BosMon.Security;
-using BosMon.Tms;
 
 /// <summary>
 /// Settings dialog with two pages, General and Areas. It writes back to the settings object only

@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using XPTable.Models;
 
+#if XPTABLE_COPY // the table library's copy (stubs/XPTable builds the library); the weather plug-in's delegate below is built
+
 /// <summary>
 /// This returns a DragDropEffects, unlike DragEventHandler below, which returns nothing. The two
 /// delegates are not interchangeable.
@@ -105,7 +107,9 @@ internal interface CellEditor : ICellGeometry, IDisposable
 	int CalculateCellHeight(Graphics graphics, CellModel cell);
 }
 
+#endif
 internal delegate void CellsChangedHandler(object sender, CellsChangedEventArgs e);
+#if XPTABLE_COPY
 
 /// <summary>
 /// Reset comes from IResettable, while IsReady, GetValue and Refresh come from IValueSource.
@@ -211,3 +215,4 @@ internal interface IPreviewKeyFilter
 }
 
 internal delegate void AmEventHandler(object sender, ItemKeyArgs e);
+#endif

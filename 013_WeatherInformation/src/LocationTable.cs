@@ -28,6 +28,8 @@ internal sealed class LocationTable
 		return this.provider;
 	}
 
+	public List<ConfigCategory> GetCategories() => provider.Categories;
+
 	public CellInfo this[string key] {
 		get {
 			CellInfo result;

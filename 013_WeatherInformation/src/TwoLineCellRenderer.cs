@@ -2,6 +2,9 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using XPTable.Events;
+using XPTable.Models;
+using XPTable.Renderers;
 
 /// <summary>
 /// Draws a rounded box with a priority label in a left strip CircleWidth wide, a small header line
@@ -46,8 +49,8 @@ internal sealed class TwoLineCellRenderer : TextCellRenderer
     /// </summary>
     private int GetTextSize(Graphics g)
     {
-        SizeF text = g.MeasureString(Title, base.m_Font);
-        SizeF small = g.MeasureString(Small, base.m_Font);
+        SizeF text = g.MeasureString(Title, Font);
+        SizeF small = g.MeasureString(Small, Font);
 
         if (text.Width > small.Width)
             return (int)Math.Ceiling(text.Width) + CircleWidth + 10; //Add extra Endspace
@@ -63,9 +66,9 @@ internal sealed class TwoLineCellRenderer : TextCellRenderer
     /// Reads the cell data as [priority, header, title]; Data must be a string array of at least
     /// three items, or the cast or index throws.
     /// </summary>
-    public override int GetPreferredHeight(Graphics g, CellModel cell)
+    public override int GetCellHeight(Graphics g, Cell cell)
     {
-        base.GetPreferredHeight(g, cell);
+        base.GetCellHeight(g, cell);
 
         if (cell != null)
         {
@@ -76,11 +79,11 @@ internal sealed class TwoLineCellRenderer : TextCellRenderer
             Small = data[1];
             Title = data[2];
 
-            m_Font = cell.Font;
+            Font = cell.Font;
 
             // Title height wrapped at the title line width, plus the header height and 15 pixels,
             // e.g. 34 + 20 + 15 = 69.
-            return (int)Math.Ceiling(g.MeasureString(Title, m_Font, GetSecondLineBounds().Width, GetStringFormat()).Height) + NeoTopWidth + 15; //Add extra Endspace
+            return (int)Math.Ceiling(g.MeasureString(Title, Font, GetSecondLineBounds().Width, GetFormat()).Height) + NeoTopWidth + 15; //Add extra Endspace
         }
 
         return 0;
@@ -95,25 +98,25 @@ internal sealed class TwoLineCellRenderer : TextCellRenderer
     /// </summary>
     protected Rectangle GetCellBounds()
     {
-        Rectangle renderRect = GetClientRectangle();
+        Rectangle renderRect = GetBounds();
 
         // Calculate the bounds for the Text
         renderRect = new Rectangle(renderRect.Location, renderRect.Size);
 
-        renderRect.Width -= RendererMetrics.BorderWidth;
-        renderRect.Height -= RendererMetrics.BorderWidth;
+        renderRect.Width -= Renderer.ActiveCount;
+        renderRect.Height -= Renderer.ActiveCount;
 
         //Calc X
-        renderRect.X += GetTableSpace().Left + 1;
+        renderRect.X += GetPadding().GetLeft() + 1;
 
         //Calc Y
-        renderRect.Y += GetTableSpace().Top;
+        renderRect.Y += GetPadding().GetTop();
 
         //Calc Width
-        renderRect.Width -= (GetTableSpace().Right + GetTableSpace().Left + 1);
+        renderRect.Width -= (GetPadding().GetRight() + GetPadding().GetLeft() + 1);
 
         //Calc Height
-        renderRect.Height -= (GetTableSpace().Top + GetTableSpace().Bottom);
+        renderRect.Height -= (GetPadding().GetTop() + GetPadding().GetBottom());
 
         renderRect.X += 5;
         renderRect.Y += 5;
@@ -130,25 +133,25 @@ internal sealed class TwoLineCellRenderer : TextCellRenderer
     /// </summary>
     protected Rectangle GetSecondLineBounds()
     {
-        Rectangle renderRect = GetClientRectangle();
+        Rectangle renderRect = GetBounds();
 
         // Calculate the bounds for the Text
         renderRect = new Rectangle(renderRect.Location, renderRect.Size);
 
-        renderRect.Width -= RendererMetrics.BorderWidth;
-        renderRect.Height -= RendererMetrics.BorderWidth;
+        renderRect.Width -= Renderer.ActiveCount;
+        renderRect.Height -= Renderer.ActiveCount;
 
         //Calc X
-        renderRect.X += GetTableSpace().Left + 1;
+        renderRect.X += GetPadding().GetLeft() + 1;
 
         //Calc Y
-        renderRect.Y += GetTableSpace().Top;
+        renderRect.Y += GetPadding().GetTop();
 
         //Calc Width
-        renderRect.Width -= (GetTableSpace().Right + GetTableSpace().Left + 1);
+        renderRect.Width -= (GetPadding().GetRight() + GetPadding().GetLeft() + 1);
 
         //Calc Height
-        renderRect.Height -= (GetTableSpace().Top + GetTableSpace().Bottom);
+        renderRect.Height -= (GetPadding().GetTop() + GetPadding().GetBottom());
 
         renderRect.X += 5;
         renderRect.Y += 5;
@@ -169,21 +172,21 @@ internal sealed class TwoLineCellRenderer : TextCellRenderer
     /// </summary>
     protected Rectangle GetHeaderBounds()
     {
-        Rectangle renderRect = GetClientRectangle();
+        Rectangle renderRect = GetBounds();
 
         // Calculate the bounds for the Text
         renderRect = new Rectangle(renderRect.Location, renderRect.Size);
 
-        renderRect.Width -= RendererMetrics.BorderWidth;
+        renderRect.Width -= Renderer.ActiveCount;
 
         //Calc X
-        renderRect.X += GetTableSpace().Left + 1;
+        renderRect.X += GetPadding().GetLeft() + 1;
 
         //Calc Y
-        renderRect.Y += GetTableSpace().Top;
+        renderRect.Y += GetPadding().GetTop();
 
         //Calc Width
-        renderRect.Width -= (GetTableSpace().Right + GetTableSpace().Left + 1);
+        renderRect.Width -= (GetPadding().GetRight() + GetPadding().GetLeft() + 1);
 
         renderRect.X += 5;
         renderRect.Y += 5;
@@ -204,21 +207,21 @@ internal sealed class TwoLineCellRenderer : TextCellRenderer
     /// </summary>
     protected Rectangle GetIconBounds()
     {
-        Rectangle renderRect = GetClientRectangle();
+        Rectangle renderRect = GetBounds();
 
         // Calculate the bounds for the Text
         renderRect = new Rectangle(renderRect.Location, renderRect.Size);
 
-        renderRect.Height -= RendererMetrics.BorderWidth;
+        renderRect.Height -= Renderer.ActiveCount;
 
         //Calc X
-        renderRect.X += GetTableSpace().Left + 1;
+        renderRect.X += GetPadding().GetLeft() + 1;
 
         //Calc Y
-        renderRect.Y += GetTableSpace().Top;
+        renderRect.Y += GetPadding().GetTop();
 
         //Calc Height
-        renderRect.Height -= (GetTableSpace().Top + GetTableSpace().Bottom);
+        renderRect.Height -= (GetPadding().GetTop() + GetPadding().GetBottom());
 
         renderRect.X += 5;
         renderRect.Y += 5;
@@ -316,25 +319,25 @@ internal sealed class TwoLineCellRenderer : TextCellRenderer
     private void DrawTitle(Graphics g, Boolean selected, Boolean dontDraw)
     {
         if (selected)
-            DrawText(g, Title, m_Font, GetTextBrushOfSelected(), GetSecondLineBounds(), dontDraw);
+            DrawText(g, Title, Font, GetForeBrush(), GetSecondLineBounds(), dontDraw);
         else
-            DrawText(g, Title, m_Font, GetTextBrush(), GetSecondLineBounds(), dontDraw);
+            DrawText(g, Title, Font, GetForeBrush(), GetSecondLineBounds(), dontDraw);
     }
 
     private void DrawPriority(Graphics g, Boolean selected)
     {
         if (selected)
-            DrawText(g, Priority, NeoTitleFont, GetTextBrushOfSelected(), GetIconBounds(), false);
+            DrawText(g, Priority, NeoTitleFont, GetForeBrush(), GetIconBounds(), false);
         else
-            DrawText(g, Priority, NeoTitleFont, GetTextBrush(), GetIconBounds(), false);
+            DrawText(g, Priority, NeoTitleFont, GetForeBrush(), GetIconBounds(), false);
     }
 
     private void DrawSmall(Graphics g, Boolean selected)
     {
         if (selected)
-            DrawText(g, Small, NeoSmallFont, GetTextBrushOfSelected(), GetHeaderBounds(), false);
+            DrawText(g, Small, NeoSmallFont, GetForeBrush(), GetHeaderBounds(), false);
         else
-            DrawText(g, Small, NeoSmallFont, GetTextBrush(), GetHeaderBounds(), false);
+            DrawText(g, Small, NeoSmallFont, GetForeBrush(), GetHeaderBounds(), false);
     }
 
     #endregion
@@ -343,25 +346,25 @@ internal sealed class TwoLineCellRenderer : TextCellRenderer
 
     public override Rectangle GetContentBounds()
     {
-        Rectangle renderRect = GetClientRectangle();
+        Rectangle renderRect = GetBounds();
 
         // Calculate the bounds for the Text
         renderRect = new Rectangle(renderRect.Location, renderRect.Size);
 
-        renderRect.Width -= RendererMetrics.BorderWidth;
-        renderRect.Height -= RendererMetrics.BorderWidth;
+        renderRect.Width -= Renderer.ActiveCount;
+        renderRect.Height -= Renderer.ActiveCount;
 
         //Calc X
-        renderRect.X += GetTableSpace().Left + 1;
+        renderRect.X += GetPadding().GetLeft() + 1;
 
         //Calc Y
-        renderRect.Y += GetTableSpace().Top;
+        renderRect.Y += GetPadding().GetTop();
 
         //Calc Width
-        renderRect.Width -= (GetTableSpace().Right + GetTableSpace().Left + 1);
+        renderRect.Width -= (GetPadding().GetRight() + GetPadding().GetLeft() + 1);
 
         //Calc Height
-        renderRect.Height -= (GetTableSpace().Top + GetTableSpace().Bottom);
+        renderRect.Height -= (GetPadding().GetTop() + GetPadding().GetBottom());
 
         return renderRect;
     }
@@ -370,12 +373,12 @@ internal sealed class TwoLineCellRenderer : TextCellRenderer
     /// Sets Priority, Small and Title from the cell data again, since the fields are shared by
     /// every cell this renderer paints.
     /// </summary>
-    protected override void OnDrawContent(CellPaintEventArgs args)
+    protected override void PaintForeground(PaintCellEventArgs args)
     {
-        if (args.GetCellModel() == null) return;
+        if (args.GetCell() == null) return;
 
         //Just a variable to reduce the code size
-        var tmp = args.GetCellModel();
+        var tmp = args.GetCell();
 
         #region Get metadata
 
@@ -386,12 +389,12 @@ internal sealed class TwoLineCellRenderer : TextCellRenderer
         Small = data[1];
         Title = data[2];
 
-        if (tmp.HasToCalculateSizes())
+        if (tmp.WidthNotSet)
         {
             //Here we store the text size for the stretch function
             var width = GetTextSize(args.Graphics);
 
-            tmp.SetTextSize(width);
+            tmp.ContentWidth = width;
         }
         #endregion
 
@@ -402,20 +405,20 @@ internal sealed class TwoLineCellRenderer : TextCellRenderer
         DrawRect(args.Graphics, 5, Color.Black);
 
         if (!String.IsNullOrEmpty(Priority))
-            DrawPriority(args.Graphics, args.GetIsHighlighted());
+            DrawPriority(args.Graphics, args.GetIsSelected());
 
         if (!String.IsNullOrEmpty(Small))
-            DrawSmall(args.Graphics, args.GetIsHighlighted());
+            DrawSmall(args.Graphics, args.GetIsSelected());
 
         // Only the title takes DontDraw; the priority and header always draw with false.
         if (!String.IsNullOrEmpty(Title))
-            DrawTitle(args.Graphics, args.GetIsHighlighted(), tmp.DontDraw);
+            DrawTitle(args.Graphics, args.GetIsSelected(), tmp.IsTextTrimmed);
 
         #endregion
 
         #region Handle selection
 
-        if (args.GetIsFocused() && args.GetIsHighlighted() && args.GetCellStyle().ShowCellFocus)
+        if (args.GetIsFocused() && args.GetIsSelected() && args.GetTable().ShowSelectionRectangle)
             ControlPaint.DrawFocusRectangle(args.Graphics, GetCellBounds());
 
         #endregion

@@ -332,7 +332,7 @@ internal sealed class UpdateScheduler
                     var wwa = WeatherMonitorController.GetInstance().GetLocationTable()[observedIds[i]];
                     if (wwa != null)
                     {
-                        tooltipStrIDs += wwa.AreaName;
+                        tooltipStrIDs += wwa.Name;
                     }
                 }
                 else
@@ -340,14 +340,14 @@ internal sealed class UpdateScheduler
                     var wwac = WeatherMonitorController.GetInstance().GetWarningCatalog()[observedIds[i]];
                     if (wwac != null)
                     {
-                        tooltipStrIDs += wwac.DisplayName;
+                        tooltipStrIDs += wwac.Name;
                     }
                     else
                     {
                         var wwa = WeatherMonitorController.GetInstance().GetLocationTable()[observedIds[i]];
                         if (wwa != null)
                         {
-                            tooltipStrIDs += wwa.AreaName;
+                            tooltipStrIDs += wwa.Name;
                         }
                     }
                 }

@@ -69,12 +69,12 @@ internal sealed class WarningSelection : BosMonConfiguration, IEventSourceSettin
       foreach (string id in searchedIDs) {
         string name = null;
         // A matching cell wins over an option with the same id.
-        CellInfo cell = provider.GetPluginContext().GetCells()[id];
+        CellInfo cell = provider.GetPluginContext().GetLocationTable()[id];
         if (cell != null) {
-          name = cell.Area;
+          name = cell.Name;
         }
         else {
-          ConfigOption option = provider.GetPluginContext().GetOptions()[id];
+          ConfigOption option = provider.GetPluginContext().GetWarningCatalog()[id];
           if (option != null) {
             name = option.Name;
           }
@@ -100,7 +100,7 @@ internal sealed class WarningSelection : BosMonConfiguration, IEventSourceSettin
   public IEventSourceProvider EventSourceProvider => provider;
 
   /// <inheritdoc/>
-  public int Id => WeatherWarningEventSource.ProviderId;
+  public int Id => WeatherWarningEventSource.SourceUid;
 
   /// <inheritdoc/>
   public DialogResult EditEventSource() => provider.EditEventSource(this);

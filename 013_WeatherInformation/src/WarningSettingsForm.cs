@@ -108,7 +108,7 @@ internal sealed class WarningSettingsForm : Form
 
     private void LoadDestinations()
     {
-        string[] destinations = this.configuration.ListMonitoredDestinations();
+        string[] destinations = this.configuration.GetSelectedCellIds();
         // The finally block ensures layout is resumed even if reading the catalog throws partway
         // through.
         this.treeView.SuspendLayout();
@@ -125,7 +125,7 @@ internal sealed class WarningSettingsForm : Form
                 setNode.Tag = set;
 
                 // Loop trough the individual pages, add this source set node to the tree
-                foreach (CellInfo page in set.Pages)
+                foreach (CellInfo page in set.Cells)
                 {
                     // A page with exactly one destination is flattened into a direct child of the
                     // set. A page with zero destinations gets no node at all.
@@ -133,7 +133,7 @@ internal sealed class WarningSettingsForm : Form
                     {
                         // A page with a single destination is added as a plain destination node
                         ConfigOption weatherInfo = page.Destinations[0];
-                        TreeNode destNode = new TreeNode(weatherInfo.Description);
+                        TreeNode destNode = new TreeNode(weatherInfo.Name);
                         destNode.Tag = weatherInfo.Code;
                         destNode.Checked = Array.IndexOf<string>(destinations, weatherInfo.Code) >= 0;
                         setNode.Nodes.Add(destNode);
@@ -146,7 +146,7 @@ internal sealed class WarningSettingsForm : Form
 
                         foreach (ConfigOption weatherInfo in page.Destinations)
                         {
-                            TreeNode destNode = new TreeNode(weatherInfo.Description);
+                            TreeNode destNode = new TreeNode(weatherInfo.Name);
                             destNode.Tag = weatherInfo.Code;
                             destNode.Checked = Array.IndexOf<string>(destinations, weatherInfo.Code) >= 0;
                             pageNode.Nodes.Add(destNode);
@@ -162,7 +162,7 @@ internal sealed class WarningSettingsForm : Form
                     // Add a weather info node, but only if it doesn't have a page
                     if (destination.Page == null)
                     {
-                        TreeNode destNode = new TreeNode(destination.Description);
+                        TreeNode destNode = new TreeNode(destination.Name);
                         destNode.Tag = destination.Code;
                         destNode.Checked = Array.IndexOf<string>(destinations, destination.Code) >= 0;
                         setNode.Nodes.Add(destNode);
@@ -186,7 +186,7 @@ internal sealed class WarningSettingsForm : Form
     {
         // Severity codes are read from the same monitored list as destinations.
         // SaveMonitoredDestinations stores both kinds together in one array.
-        string[] severities = this.configuration.ListMonitoredDestinations();
+        string[] severities = this.configuration.GetSelectedCellIds();
         this.severityListView.SuspendLayout();
         try
         {
@@ -194,12 +194,12 @@ internal sealed class WarningSettingsForm : Form
             {
                 ListViewGroup group = new ListViewGroup(severity.Name);
                 this.severityListView.Groups.Add(group);
-                foreach (CellInfo classification in severity.Pages)
+                foreach (CellInfo classification in severity.Cells)
                 {
                     ListViewItem item = new ListViewItem(classification.Name, group);
-                    item.Tag = classification.Code;
+                    item.Tag = classification.Id;
                     // A null list leaves every item unchecked instead of throwing.
-                    if (severities != null && Array.IndexOf<string>(severities, classification.Code) > -1)
+                    if (severities != null && Array.IndexOf<string>(severities, classification.Id) > -1)
                     {
                         item.Checked = true;
                     }
@@ -314,13 +314,13 @@ internal sealed class WarningSettingsForm : Form
         this.configuration.WindowTitle = this.titleTextBox.Text;
     }
 
-    private void SaveMonitoredDestinations()
+    private void SetSelectedCellIds()
     {
         // Destination codes come first, then severity codes, and all of them are passed as one
         // array.
         System.Collections.Generic.List<string> destinations = new System.Collections.Generic.List<string>(this.GetDestinationsAdded());
         destinations.AddRange(this.GetSeveritiesAdded());
-        this.configuration.SaveMonitoredDestinations(destinations.ToArray());
+        this.configuration.SetSelectedCellIds(destinations.ToArray());
     }
 
     /// <summary>
@@ -329,7 +329,7 @@ internal sealed class WarningSettingsForm : Form
     /// </summary>
     private void LoadMonitoredSeverity()
     {
-        switch (this.configuration.GetMonitoredMinimumSeverity())
+        switch (this.configuration.GetMinimumSeverity())
         {
             case WeatherInformation.WeatherWarningSeverity.Minor:
                 this.monitoredMinSeverity.SelectedIndex = 0;
@@ -349,7 +349,7 @@ internal sealed class WarningSettingsForm : Form
         }
     }
 
-    private void SaveMonitoredSeverity()
+    private void SetMinimumSeverity()
     {
         // Minor is only a fallback. ValidateInput has already rejected index -1, and the combo box
         // holds exactly four entries, 0 to 3, in the same order as the cases.
@@ -369,7 +369,7 @@ internal sealed class WarningSettingsForm : Form
                 severity = WeatherInformation.WeatherWarningSeverity.Extreme;
                 break;
         }
-        this.configuration.SaveMonitoredSeverity(severity);
+        this.configuration.SetMinimumSeverity(severity);
     }
 
     private void LoadAlwaysTreatAsNew()
@@ -571,8 +571,8 @@ internal sealed class WarningSettingsForm : Form
             if (this.changed)
             {
                 this.SaveGeneralTab();
-                this.SaveMonitoredDestinations();
-                this.SaveMonitoredSeverity();
+                this.SetSelectedCellIds();
+                this.SetMinimumSeverity();
                 this.SaveAlwaysTreatAsNew();
 
                 this.DialogResult = DialogResult.OK;

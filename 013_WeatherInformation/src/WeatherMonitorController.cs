@@ -56,7 +56,7 @@ internal sealed class WeatherMonitorController : IDisposable
         // The handler is attached before any polling starts, so no feed change can arrive unseen.
         this.warningsLoader.AddCellsChangedHandler(new CellsChangedHandler(OnCellsChanged));
 
-        VariablesCollectionManager.GetInstance().Add(new WeatherVariablesSource());
+        VariablesCollectionManager.GetInstance().Add(new WarningVariablesFactory());
 
         // Order matters: the data files load before the processor and event source exist, the
         // processor must exist before RegisterPluginService reads processor.Name, and the event
@@ -114,7 +114,7 @@ internal sealed class WeatherMonitorController : IDisposable
             return;
 
         //restart weather timer
-        stateProcessor.RestartTimerIfState();
+        stateProcessor.Update();
         warningsLoader.StartPolling(true);
         // Each configured window opens again on every Start after a Stop, because Stop does not
         // close them.
@@ -131,7 +131,7 @@ internal sealed class WeatherMonitorController : IDisposable
         // the poller throws.
         isRunning = false;
         //stop the timer for weather updates
-        stateProcessor.StopTimer();
+        stateProcessor.Shutdown();
         //disable updates
         warningsLoader.Stop();
     }
@@ -152,7 +152,7 @@ internal sealed class WeatherMonitorController : IDisposable
 
         using (CSVReader reader2 = new CSVReader(ResourceImages.GetCellArchive(), Encoding.UTF8))
         {
-            table.Load(reader2);
+            table.LoadEntries(reader2);
         }
 
         locationTable = table;
@@ -175,7 +175,7 @@ internal sealed class WeatherMonitorController : IDisposable
         }
         using (CSVReader reader2 = new CSVReader(ResourceImages.GetCellArchive(), Encoding.UTF8))
         {
-            table.Load(reader2);
+            table.LoadEntries(reader2);
         }
         using (CSVReader reader3 = new CSVReader(ResourceImages.GetCellArchive(), Encoding.UTF8))
         {

@@ -35,6 +35,13 @@ class WeatherWarning : IWeatherWarning, IBosMonSerializable
 		FillData(pData);
 	}
 
+	/// <summary>
+	/// For warnings made in code (WeatherWarningRecord), not read from the feed.
+	/// </summary>
+	protected WeatherWarning()
+	{
+	}
+
 	public string Headline { get { return m_strHeadline; } }
 	protected void SetHeadline(string strHeadline) { m_strHeadline = strHeadline; }
 

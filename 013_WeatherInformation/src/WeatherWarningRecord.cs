@@ -1,6 +1,4 @@
 using BosMon.Exceptions;
-using BosMon.Source;
-using BosMon.Tms;
 using System;
 
 using BosMon;

@@ -31,8 +31,8 @@ internal sealed class WeatherWindow : BosMonMdiForm
 		this.controller = controller;
 		this.InitializeComponent();
 		// Set after InitializeComponent, which resets CellIds to null and MinSeverity to Minor.
-		this.warningsControl.CellIds = this.settings.asr();
-		this.warningsControl.MinSeverity = this.settings.ast();
+		this.warningsControl.CellIds = this.settings.GetSelectedCellIds();
+		this.warningsControl.MinSeverity = this.settings.GetMinimumSeverity();
 	}
 
 	/// <summary>
@@ -48,44 +48,52 @@ internal sealed class WeatherWindow : BosMonMdiForm
 		if (flag) {
 			AlertSettingsForm alertSettingsForm = new AlertSettingsForm(this.settings);
 			// Captured before the dialog, since afterwards the settings already hold the new list.
-			string[] previousCells = this.settings.asr();
+			string[] previousCells = this.settings.GetSelectedCellIds();
 			bool flag2 = alertSettingsForm.ShowDialog() == DialogResult.OK;
 			if (flag2) {
-				ArrayEx.Differences<string>(previousCells, this.settings.asr(), out removedCells, out addedCells);
+				ArrayEx.Differences<string>(previousCells, this.settings.GetSelectedCellIds(), out removedCells, out addedCells);
 				// This branch skips only null, so empty arrays are still passed on.
 				bool flag3 = removedCells != null;
 				if (flag3) {
-					this.controller.GetWarningStore().abf(removedCells);
+					this.controller.GetWarningStore().RemoveObservedIds(removedCells);
 				}
 				bool flag4 = addedCells != null;
 				if (flag4) {
-					this.controller.GetWarningStore().abe(addedCells);
+					this.controller.GetWarningStore().AddObservedIds(addedCells);
 				}
 				base.Text = this.settings.WindowTitle;
-				this.warningsControl.CellIds = this.settings.asr();
-				this.warningsControl.MinSeverity = this.settings.ast();
+				this.warningsControl.CellIds = this.settings.GetSelectedCellIds();
+				this.warningsControl.MinSeverity = this.settings.GetMinimumSeverity();
 			}
 			base.UpdateMdiMode();
 		} else {
 			WarningSettingsForm warningSettingsForm = new WarningSettingsForm(this.settings);
-			string[] previousCells = this.settings.asr();
+			string[] previousCells = this.settings.GetSelectedCellIds();
 			bool flag5 = warningSettingsForm.ShowDialog() == DialogResult.OK;
 			if (flag5) {
-				ArrayEx.Differences<string>(previousCells, this.settings.asr(), out removedCells, out addedCells);
+				ArrayEx.Differences<string>(previousCells, this.settings.GetSelectedCellIds(), out removedCells, out addedCells);
 				bool flag6 = removedCells != null && removedCells.Length != 0;
 				if (flag6) {
-					this.controller.GetWarningStore().abf(removedCells);
+					this.controller.GetWarningStore().RemoveObservedIds(removedCells);
 				}
 				bool flag7 = addedCells != null && addedCells.Length != 0;
 				if (flag7) {
-					this.controller.GetWarningStore().abe(addedCells);
+					this.controller.GetWarningStore().AddObservedIds(addedCells);
 				}
 				base.Text = this.settings.WindowTitle;
-				this.warningsControl.CellIds = this.settings.asr();
-				this.warningsControl.MinSeverity = this.settings.ast();
+				this.warningsControl.CellIds = this.settings.GetSelectedCellIds();
+				this.warningsControl.MinSeverity = this.settings.GetMinimumSeverity();
 			}
 			base.UpdateMdiMode();
 		}
+	}
+
+	/// <summary>
+	/// Shows the warnings the event processor holds now.
+	/// </summary>
+	public void LoadWarnings()
+	{
+		this.warningsControl.UpdateWarnings();
 	}
 
 	private void WeatherWindow_FormClosing(object sender, FormClosingEventArgs e)
@@ -95,7 +103,7 @@ internal sealed class WeatherWindow : BosMonMdiForm
 		bool flag = !e.Cancel;
 		if (flag) {
 			var warningStore = this.controller.GetWarningStore();
-			warningStore?.abf(this.settings.asr());
+			warningStore?.RemoveObservedIds(this.settings.GetSelectedCellIds());
 		}
 	}
 
@@ -112,7 +120,7 @@ internal sealed class WeatherWindow : BosMonMdiForm
 	private void WeatherWindow_FormDeleting(object sender, EventArgs e)
 	{
 		ConfigurationStore configStore = this.controller.GetConfigStore();
-		configStore.xz(this.settings);
+		configStore.RemoveFormConfiguration(this.settings);
 	}
 
 	protected override void Dispose(bool disposing)
@@ -180,9 +188,9 @@ internal sealed class WeatherWindow : BosMonMdiForm
 		base.FormDeleting += this.WeatherWindow_FormDeleting;
 		this.FormClosing += this.WeatherWindow_FormClosing;
 		this.Load += delegate(object sender, EventArgs e) {
-			bool flag = this.settings.asr() != null && this.settings.asr().Length != 0;
+			bool flag = this.settings.GetSelectedCellIds() != null && this.settings.GetSelectedCellIds().Length != 0;
 			if (flag) {
-				this.controller.GetWarningStore().abe(this.settings.asr());
+				this.controller.GetWarningStore().AddObservedIds(this.settings.GetSelectedCellIds());
 			}
 		};
 		this.menuStrip.ResumeLayout(false);

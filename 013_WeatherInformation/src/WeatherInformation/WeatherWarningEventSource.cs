@@ -77,17 +77,17 @@ namespace WeatherInformation {
 
                         // The warning's cell must be one of the selection's regions; a selection
                         // with no regions matches nothing.
-                        if (Array.IndexOf(j.bxa(), i.CellId) <= -1)
+                        if (Array.IndexOf(j.GetSourceIds(), i.CellId) <= -1)
                             continue;
 
                         // Severity works as a lower bound: a warning at exactly the selection's
                         // level still alarms.
-                        if (i.Severity < j.bxc()) 
+                        if (i.Severity < j.GetSeverity()) 
                             continue;
 
                         // Warnings whose urgency equals this table string are dropped unless the
                         // selection opts in through bxe; a null urgency always passes this check.
-                        if (!j.bxe() && i.Urgency != null && i.Urgency.Equals(StringTable.asa(549082802), StringComparison.OrdinalIgnoreCase))
+                        if (!j.IsEnabled() && i.Urgency != null && i.Urgency.Equals(StringTable.asa(549082802), StringComparison.OrdinalIgnoreCase))
                             continue;
 
                         // One alarm is queued per matching selection, so a warning that matches
@@ -112,7 +112,7 @@ namespace WeatherInformation {
 
             // The region set from before the edit is kept so the observed ids in the store can be
             // changed by the difference once the dialog returns OK.
-            var oldRegions = e.bxa();
+            var oldRegions = e.GetSourceIds();
 
             Form i;
             // Any service mode other than AnyRegion uses the per-region editor.
@@ -134,7 +134,7 @@ namespace WeatherInformation {
             {
                 // Only ids that changed are passed on; removals go before additions, and with
                 // Cancel the store is left untouched.
-                ArrayEx.Differences(oldRegions, e.bxa(), out var removedRegions, out var addedRegions);
+                ArrayEx.Differences(oldRegions, e.GetSourceIds(), out var removedRegions, out var addedRegions);
 
                 if (removedRegions != null && removedRegions.Length > 0)
                     controller.GetWarningStore().RemoveObservedIds(removedRegions);
@@ -162,8 +162,8 @@ namespace WeatherInformation {
             // Selections loaded from storage register their regions right away, so the store
             // watches them before any edit.
             var i = new WarningSelection(this, a, e);
-            if (i.bxa() != null && i.bxa().Length > 0)
-                controller.GetWarningStore().AddObservedIds(i.bxa());
+            if (i.GetSourceIds() != null && i.GetSourceIds().Length > 0)
+                controller.GetWarningStore().AddObservedIds(i.GetSourceIds());
             lock (selections)
             {
                 selections.Add(i);
@@ -179,8 +179,8 @@ namespace WeatherInformation {
 
             // Region ids are released before the selection is removed from the list used for
             // matching.
-            if (e.bxa() != null && e.bxa().Length > 0)
-                controller.GetWarningStore().RemoveObservedIds(e.bxa());
+            if (e.GetSourceIds() != null && e.GetSourceIds().Length > 0)
+                controller.GetWarningStore().RemoveObservedIds(e.GetSourceIds());
 
             lock (selections)
             {

@@ -98,7 +98,7 @@ namespace WeatherInformation.Gui
 
             // The record goes in through the controller's worker. The confirmation shows only
             // after that call returns.
-            WeatherMonitorController.GetInstance().GetWorker().AddWarningMessage(msg);
+            WeatherMonitorController.GetInstance().GetWorker().AddCell(msg);
             BosMon.Gui.BosMonMessageBox.Show("Message Added");
         }
         #endregion

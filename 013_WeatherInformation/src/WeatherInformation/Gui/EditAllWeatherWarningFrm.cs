@@ -291,44 +291,44 @@ namespace WeatherInformation.Gui
             try
             {
                 //==============================================
-                string[] codes = weatherWarning.GetCodesArray();
+                string[] codes = weatherWarning.GetSourceIds();
 
                 // A missing code array is treated as empty, so nothing is checked.
                 if (codes == null)
                     codes = new string[0];
 
-                foreach (ConfigCategory oblast in WeatherMonitorController.GetInstance().GetWarningCatalog().GetOblasts())
+                foreach (ConfigCategory oblast in WeatherMonitorController.GetInstance().GetWarningCatalog().GetDestinationSetList())
                 {
-                    TreeNode oblastNode = new TreeNode(oblast.AreaDesc);
+                    TreeNode oblastNode = new TreeNode(oblast.Name);
                     oblastNode.Tag = oblast;
 
-                    foreach (CellInfo zone in oblast.Zones)
+                    foreach (CellInfo zone in oblast.Cells)
                     {
                         // A zone with exactly one data entry becomes a single leaf directly under
                         // the district. A zone with several entries gets a group node with one
                         // leaf per entry. A zone with no entries is not shown.
-                        if (zone.ZoneData.Count == 1)
+                        if (zone.Destinations.Count == 1)
                         {
-                            ConfigOption zone_data = zone.ZoneData[0];
+                            ConfigOption zone_data = zone.Destinations[0];
 
-                            TreeNode zoneNode = new TreeNode(zone_data.ZoneName);
+                            TreeNode zoneNode = new TreeNode(zone_data.Name);
                             // Leaf Tags are always code strings, which GetSelectedOblastZones
                             // casts back. Group and district nodes carry their config objects
                             // instead.
-                            zoneNode.Tag = zone_data.ZoneCode;
-                            zoneNode.Checked = Array.IndexOf(codes, zone_data.ZoneCode) >= 0;
+                            zoneNode.Tag = zone_data.Code;
+                            zoneNode.Checked = Array.IndexOf(codes, zone_data.Code) >= 0;
                             oblastNode.Nodes.Add(zoneNode);
                         }
-                        else if (zone.ZoneData.Count > 1)
+                        else if (zone.Destinations.Count > 1)
                         {
-                            TreeNode zoneNode = new TreeNode(zone.ZoneName);
+                            TreeNode zoneNode = new TreeNode(zone.Name);
                             zoneNode.Tag = zone;
 
-                            foreach (ConfigOption zone_data in zone.ZoneData)
+                            foreach (ConfigOption zone_data in zone.Destinations)
                             {
-                                TreeNode zoneDataNode = new TreeNode(zone_data.ZoneName);
-                                zoneDataNode.Tag = zone_data.ZoneCode;
-                                zoneDataNode.Checked = Array.IndexOf(codes, zone_data.ZoneCode) >= 0;
+                                TreeNode zoneDataNode = new TreeNode(zone_data.Name);
+                                zoneDataNode.Tag = zone_data.Code;
+                                zoneDataNode.Checked = Array.IndexOf(codes, zone_data.Code) >= 0;
                                 zoneNode.Nodes.Add(zoneDataNode);
                             }
 
@@ -336,15 +336,15 @@ namespace WeatherInformation.Gui
                         }
                     }
 
-                    foreach (ConfigOption oData in oblast.OblastData)
+                    foreach (ConfigOption oData in oblast.SingleDestinations)
                     {
                         // Only district entries without a parent zone are added here, so an entry
                         // attached to a zone is not listed a second time.
-                        if (oData.ParentZoneData == null)
+                        if (oData.Page == null)
                         {
-                            TreeNode oblastDataNode = new TreeNode(oData.ZoneName);
-                            oblastDataNode.Tag = oData.ZoneCode;
-                            oblastDataNode.Checked = Array.IndexOf(codes, oData.ZoneCode) >= 0;
+                            TreeNode oblastDataNode = new TreeNode(oData.Name);
+                            oblastDataNode.Tag = oData.Code;
+                            oblastDataNode.Checked = Array.IndexOf(codes, oData.Code) >= 0;
                             oblastNode.Nodes.Add(oblastDataNode);
                         }
                     }
@@ -369,23 +369,23 @@ namespace WeatherInformation.Gui
         /// </summary>
         void InitialiseListView()
         {
-            string[] codes = weatherWarning.GetCodesArray();
+            string[] codes = weatherWarning.GetSourceIds();
 
             BosMon.Gui.ListViewBeginEndUpdateHelper HelperSubjectList 
                 = new BosMon.Gui.ListViewBeginEndUpdateHelper(subjectList);
             try
             {
-                foreach (ConfigCategory oblast in WeatherMonitorController.GetInstance().GetWarningCatalog().GetOblasts())
+                foreach (ConfigCategory oblast in WeatherMonitorController.GetInstance().GetWarningCatalog().GetDestinationSetList())
                 {
-                    ListViewGroup group = new ListViewGroup(oblast.AreaDesc);
+                    ListViewGroup group = new ListViewGroup(oblast.Name);
                     subjectList.Groups.Add(group);
 
-                    foreach (CellInfo zone in oblast.Zones)
+                    foreach (CellInfo zone in oblast.Cells)
                     {
-                        ListViewItem item = new ListViewItem(zone.ZoneName, group);
-                        item.Tag = zone.AreaType;
+                        ListViewItem item = new ListViewItem(zone.Name, group);
+                        item.Tag = zone.Id;
                         // A null code array leaves every item unchecked.
-                        if (codes != null && Array.IndexOf(codes, zone.AreaType) > -1)
+                        if (codes != null && Array.IndexOf(codes, zone.Id) > -1)
                             item.Checked = true;
                         subjectList.Items.Add(item);
                     }
@@ -502,7 +502,7 @@ namespace WeatherInformation.Gui
         /// </summary>
         void InitialiseSeverity()
         {
-            switch (weatherWarning.Severity)
+            switch (weatherWarning.GetSeverity())
             {
                 case WeatherWarningSeverity.Minor: this.cmbSeverity.SelectedIndex = 0;
                     break;
@@ -541,7 +541,7 @@ namespace WeatherInformation.Gui
                     break;
             }
 
-            weatherWarning.Severity = newSeverity;
+            weatherWarning.SetSeverity(newSeverity);
         }
 
         /// <summary>
@@ -560,14 +560,14 @@ namespace WeatherInformation.Gui
 
         void InitialiseForUse()
         {
-            bool forUse = weatherWarning.isForUse;
+            bool forUse = weatherWarning.IsEnabled();
             this.chkForUse.Checked = forUse;
         }
 
         void SetForUse()
         {
             bool forUse = chkForUse.Checked;
-            weatherWarning.isForUse = forUse;
+            weatherWarning.SetEnabled(forUse);
         }
 
         #endregion
@@ -666,7 +666,7 @@ namespace WeatherInformation.Gui
             // on the warning.
             codes.AddRange(GetSelectedSubjectTypes());
 
-            weatherWarning.SetCodesFromArray(codes.ToArray());
+            weatherWarning.SetSourceIds(codes.ToArray());
         }
         #endregion
     }

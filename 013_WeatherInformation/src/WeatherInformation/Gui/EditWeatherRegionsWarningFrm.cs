@@ -53,19 +53,19 @@ namespace WeatherInformation.Gui
         /// </summary>
         private void BuildListView()
         {
-            string[] checkedIds = m_warningProps.GetCellIds();
+            string[] checkedIds = m_warningProps.GetSourceIds();
             m_observedListView.SuspendLayout();
             try
             {
-                foreach (ConfigCategory reg in m_environment.GetLocationTable().GetRegions())
+                foreach (ConfigCategory reg in m_environment.GetLocationTable().GetCategories())
                 {
                     ListViewGroup lvg = new ListViewGroup(reg.Name);
                     m_observedListView.Groups.Add(lvg);
                     foreach (CellInfo cell in reg.Cells)
                     {
-                        ListViewItem lvi = new ListViewItem(cell.AreaDescription, lvg);
-                        lvi.Tag = cell.CellId;
-                        if (checkedIds != null && Array.IndexOf<string>(checkedIds, cell.CellId) > -1)
+                        ListViewItem lvi = new ListViewItem(cell.Name, lvg);
+                        lvi.Tag = cell.Id;
+                        if (checkedIds != null && Array.IndexOf<string>(checkedIds, cell.Id) > -1)
                             lvi.Checked = true;
                         m_observedListView.Items.Add(lvi);
                     }
@@ -85,7 +85,7 @@ namespace WeatherInformation.Gui
             string[] checkedIds = new string[m_observedListView.CheckedItems.Count];
             for (int i = 0; i < checkedIds.Length; i++)
                 checkedIds[i] = (string)m_observedListView.CheckedItems[i].Tag;
-            m_warningProps.SetCellIds(checkedIds);
+            m_warningProps.SetSourceIds(checkedIds);
         }
         /// <summary>
         /// The combo indices 0 to 3 must stay in the same order as the Items list in
@@ -94,7 +94,7 @@ namespace WeatherInformation.Gui
         /// </summary>
         private void BuildMinSeverity()
         {
-            switch (m_warningProps.GetMinSeverity())
+            switch (m_warningProps.GetSeverity())
             {
                 default:
                     return;
@@ -133,7 +133,7 @@ namespace WeatherInformation.Gui
                     sev = WeatherWarningSeverity.Extreme;
                     break;
             }
-            m_warningProps.SetMinSeverity(sev);
+            m_warningProps.SetSeverity(sev);
         }
         /// <summary>
         /// Only the severity is checked here; a selection with no sites passes.
@@ -151,13 +151,13 @@ namespace WeatherInformation.Gui
         }
         private void BuildPopupFormCheck()
         {
-            bool check = m_warningProps.GetShowForm();
+            bool check = m_warningProps.IsEnabled();
             m_popupFormCheck.Checked = check;
         }
         private void StuffPopupFormCheck()
         {
             bool check = m_popupFormCheck.Checked;
-            m_warningProps.SetShowForm(check);
+            m_warningProps.SetEnabled(check);
         }
         #region UI Event Handlers
         /// <summary>

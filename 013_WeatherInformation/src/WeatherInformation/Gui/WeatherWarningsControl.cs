@@ -7,6 +7,9 @@ using BosMon.Gui;
 using BosMon.Prefs;
 using BosMon.Plugins;
 using System.Drawing.Text;
+using XPTable.Events;
+using XPTable.Models;
+using XPTable.Renderers;
 
 namespace WeatherInformation.Gui
 {
@@ -32,7 +35,7 @@ namespace WeatherInformation.Gui
             // Without a host there is no event processor and the control stays on its initial
             // empty frame.
             if (BosMon.BosMonClasses.Host != null)
-                m_eventProcessor = (IWeatherWarningsEventProcessor)BosMon.BosMonClasses.Host.GetEventProcessor(Res.GetString(Res.WEATHERWARNINGS));
+                m_eventProcessor = (IWeatherWarningsEventProcessor)BosMon.BosMonClasses.Host.GetEventProcessor(WeatherEventProcessor.processorName);
         }
 
         private IWeatherWarningsEventProcessor m_eventProcessor;
@@ -82,8 +85,8 @@ namespace WeatherInformation.Gui
 
         protected bool m_added = false;
 
-        private ListTable m_tempTelegramEnvironment = new ListTable();
-        private WarningsModel m_blankWeatherResultEnvironment = new WarningsModel();
+        private TableModel m_tempTelegramEnvironment = new TableModel();
+        private ColumnModel m_blankWeatherResultEnvironment = new ColumnModel();
         /// <summary>
         /// Widens the first model column to the client width, less the vertical scroll bar if shown
         /// and a 5-pixel margin, so the text fills the row. Example: 300 wide with a 17-pixel
@@ -91,15 +94,15 @@ namespace WeatherInformation.Gui
         /// </summary>
         private void ReSizeSubjectLine()
         {
-            if (m_blankWeatherResultEnvironment != null && m_blankWeatherResultEnvironment.TelegramLVI.Count > 0)
+            if (m_blankWeatherResultEnvironment != null && m_blankWeatherResultEnvironment.Columns.Count > 0)
             {
                 // We assume the first TelegramListViewItem is the Subject
                 Size s = m_mainLV.ClientSize;
                 int w = s.Width;
-                if (m_mainLV.MakeVScrollBarVisible)
+                if (m_mainLV.VScroll)
                     w -= SystemInformation.VerticalScrollBarWidth;
                 w -= 5;
-                m_blankWeatherResultEnvironment.TelegramLVI[0].Width = w;
+                m_blankWeatherResultEnvironment.Columns[0].Width = w;
             }
         }
         // The standard issue font collection doesn't have the one we want; this method installs the one we want.
@@ -134,10 +137,10 @@ namespace WeatherInformation.Gui
         private void BuildWarningsLV()
         {
             // Initial frame
-            m_mainLV.Table = m_tempTelegramEnvironment;
-            m_mainLV.Model = m_blankWeatherResultEnvironment;
-            m_blankWeatherResultEnvironment.TelegramLVI.Add(new WarningColumn(Res.GetString(Res.WeatherWarningEditor_NoWarnings)));
-            m_blankWeatherResultEnvironment.TelegramLVI[0].CellFont = new TwoLineCellRenderer(m_heading1, m_heading2);
+            m_mainLV.TableModel = m_tempTelegramEnvironment;
+            m_mainLV.ColumnModel = m_blankWeatherResultEnvironment;
+            m_blankWeatherResultEnvironment.Columns.Add(new TextColumn(Res.GetString(Res.WeatherWarningEditor_NoWarnings)));
+            m_blankWeatherResultEnvironment.Columns[0].Renderer = new TwoLineCellRenderer(m_heading1, m_heading2);
         }
         /// <summary>
         /// True only if every bit of member is set in group; a None member is always included.
@@ -206,7 +209,7 @@ namespace WeatherInformation.Gui
                         if (warning.Severity < m_minSeverity)
                             continue;
 
-                        DefaultColumn row = new DefaultColumn();
+                        Row row = new Row();
                         m_tempTelegramEnvironment.Rows.Add(row);
 
                         string additionalText = warning.ToString()
@@ -219,26 +222,25 @@ namespace WeatherInformation.Gui
                             + Res.GetString(Res.WeatherWarningEditor_tr_td_a);
                         // The three cells are group name, headline, and details with area, local
                         // onset and expiry.
-                        CellModel lvi = new CellModel(new string[] { GroupName(warning.Group), warning.Headline, additionalText });
-                        lvi.Tooltip = warning.Headline + Res.GetString(Res.WeatherWarningEditor_BR) + additionalText;
+                        Cell lvi = new Cell((object)new string[] { GroupName(warning.Group), warning.Headline, additionalText });
+                        lvi.ToolTipText = warning.Headline + Res.GetString(Res.WeatherWarningEditor_BR) + additionalText;
 
-                        CellModel color = new CellModel();
+                        Cell color = new Cell();
                         switch (warning.Severity)
                         {
                             case WeatherWarningSeverity.Minor:
-                                lvi.BackgroundColor = color.BackgroundColor = Color.Yellow;
+                                lvi.BackColor = color.BackColor = Color.Yellow;
                                 break;
                             case WeatherWarningSeverity.Moderate:
-                                lvi.BackgroundColor = color.BackgroundColor = Color.Orange;
+                                lvi.BackColor = color.BackColor = Color.Orange;
                                 break;
                             case WeatherWarningSeverity.Severe:
-                                lvi.BackgroundColor = color.BackgroundColor = Color.Red;
+                                lvi.BackColor = color.BackColor = Color.Red;
                                 break;
                             case WeatherWarningSeverity.Extreme:
-                                lvi.BackgroundColor = color.BackgroundColor = Color.Violet;
+                                lvi.BackColor = color.BackColor = Color.Violet;
                                 break;
                         }
-                        lvi.MakeBackgroundBrushApply = true;
 
                         row.Cells.Add(lvi);
                     }
@@ -290,7 +292,7 @@ namespace WeatherInformation.Gui
             ReSizeSubjectLine();
         }
 
-        private void m_mainLV_ItemClick(object sender, ItemClickArgs e)
+        private void m_mainLV_ItemClick(object sender, CellClickEventArgs e)
         {
             e.SetHandled(true);
         }
@@ -321,37 +323,37 @@ namespace WeatherInformation.Gui
         #region Component Designer generated code
 
         private System.ComponentModel.IContainer components = null;
-        private CellStyle m_mainLV;
+        private Table m_mainLV;
 
         private void InitializeComponent()
         {
-            ColumnLayout columnLayout1 = new ColumnLayout();
-            ColorRule colorRule1 = new ColorRule();
-            this.m_mainLV = new CellStyle();
+            DataSourceColumnBinder columnLayout1 = new DataSourceColumnBinder();
+            DragDropRenderer colorRule1 = new DragDropRenderer();
+            this.m_mainLV = new Table();
             ((System.ComponentModel.ISupportInitialize)(this.m_mainLV)).BeginInit();
             this.SuspendLayout();
             // 
             // m_mainLV
             // 
-            this.m_mainLV.GridLines = true;
-            this.m_mainLV.GridLineColor = System.Drawing.Color.Black;
-            this.m_mainLV.ImageList = null;
-            this.m_mainLV.SetColumnLayout(columnLayout1);
+            this.m_mainLV.GridLines = GridLines.Both;
+            this.m_mainLV.GridColor = System.Drawing.Color.Black;
+            this.m_mainLV.DataMember = null;
+            this.m_mainLV.DataSourceColumnBinder = columnLayout1;
             this.m_mainLV.Dock = System.Windows.Forms.DockStyle.Fill;
-            colorRule1.SetColor(System.Drawing.Color.Red);
-            this.m_mainLV.AddColorRule(colorRule1);
-            this.m_mainLV.ShowToolTips = true;
+            colorRule1.ForeColor = System.Drawing.Color.Red;
+            this.m_mainLV.DragDropRenderer = colorRule1;
+            this.m_mainLV.EnableToolTips = true;
             this.m_mainLV.FullRowSelect = true;
             this.m_mainLV.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.None;
             this.m_mainLV.Location = new System.Drawing.Point(0, 0);
             this.m_mainLV.Name = "m_mainLV";
             this.m_mainLV.NoItemsText = "No weather warnings";
-            this.m_mainLV.TextColor = System.Drawing.SystemColors.ControlText;
+            this.m_mainLV.ForeColor = System.Drawing.SystemColors.ControlText;
             this.m_mainLV.Size = new System.Drawing.Size(150, 150);
             this.m_mainLV.TabIndex = 1;
             this.m_mainLV.Text = "Weather warnings";
             this.m_mainLV.BorderColor = System.Drawing.Color.Black;
-            this.m_mainLV.AddItemClickHandler(new ItemClickHandler(this.m_mainLV_ItemClick));
+            this.m_mainLV.CellClick += new CellClickEventHandler(this.m_mainLV_ItemClick);
             this.m_mainLV.Resize += new System.EventHandler(this.m_mainLV_Resize);
             // 
             // WeatherWarningsControl

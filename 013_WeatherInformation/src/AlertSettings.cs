@@ -18,9 +18,12 @@ internal sealed class AlertSettings : BosMonMdiFormConfiguration
 
 	public string[] GetSelectedCellIds() => cellIds;
 
+	/// <summary>
+	/// No cells (null or empty) means the window shows the warnings of every cell.
+	/// </summary>
 	public void SetSelectedCellIds(string[] ids)
 	{
-		cellIds = ids;
+		cellIds = ids == null || ids.Length == 0 ? null : ids;
 		WriteIfNotNull("cellIds", ids == null ? string.Empty : ArrayEx.Concat(",", ids, true));
 	}
 
@@ -51,7 +54,8 @@ internal sealed class AlertSettings : BosMonMdiFormConfiguration
 	public override void ReadConfiguration()
 	{
 		base.ReadConfiguration();
-		cellIds = Storage.ReadString("cellIds").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+		string ids = Storage.ReadString("cellIds");
+		cellIds = ids.Length == 0 ? null : ids.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 		minSeverity = (WeatherWarningSeverity)Storage.ReadInteger("minSeverity");
 		onlyActual = Storage.ReadBoolean("onlyActual");
 		alwaysTreatAsNew = Storage.ReadBoolean("alwaysTreatAsNew");

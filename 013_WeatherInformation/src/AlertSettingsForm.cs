@@ -238,7 +238,7 @@ internal sealed class AlertSettingsForm : Form
 		components = new System.ComponentModel.Container();
 		ListViewItem listViewItem = new ListViewItem(StringTable.Get(549080785), 0);
 		ListViewItem listViewItem2 = new ListViewItem(StringTable.Get(549080867), 1);
-		System.ComponentModel.ComponentResourceManager componentResourceManager = new System.ComponentModel.ComponentResourceManager(typeof(AlertSettingsForm));
+		System.ComponentModel.ComponentResourceManager componentResourceManager = new MissingResourceManager(typeof(AlertSettingsForm));
 		pageListView = new BosMonListView();
 		pageImageList = new ImageList(components);
 		bottomRule = new HorizRule();

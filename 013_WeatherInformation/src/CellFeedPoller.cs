@@ -57,11 +57,22 @@ internal sealed class CellFeedPoller : BackgroundWorkerTask
 
 
 
+    /// <summary>
+    /// A feed address that is no http(s) URL is logged and left unset (the feed addresses are hidden
+    /// texts); SetBaseUrl points the poller at a feed later.
+    /// </summary>
     public CellFeedPoller(string uri)
     {
         MyUniqueId = Host.GetRegistrationData().Serial;
 
-        SetBaseUrl(uri);
+        try
+        {
+            SetBaseUrl(uri);
+        }
+        catch (BosMonArgumentException exception)
+        {
+            BosMonLog.WriteException(LogSeverity.Error, StringTable.asa(549077197), uri, exception);
+        }
     }
 
 

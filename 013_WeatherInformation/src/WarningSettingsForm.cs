@@ -475,7 +475,7 @@ internal sealed class WarningSettingsForm : Form
         this.components = new System.ComponentModel.Container();
         System.Windows.Forms.ListViewItem weatherMode = new System.Windows.Forms.ListViewItem("dialog.weather.modeGeneral", 0);
         System.Windows.Forms.ListViewItem sectionsMode = new System.Windows.Forms.ListViewItem("dialog.weather.modeWeatherSections", 1);
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(WarningSettingsForm));
+        System.ComponentModel.ComponentResourceManager resources = new MissingResourceManager(typeof(WarningSettingsForm));
         this.modeListView = new BosMon.Gui.BosMonListView();
         this.modeImages = new System.Windows.Forms.ImageList(this.components);
         this.horizRule1 = new BosMon.Gui.HorizRule();

@@ -36,10 +36,11 @@ class WeatherWarning : IWeatherWarning, IBosMonSerializable
 	}
 
 	/// <summary>
-	/// For warnings made in code (WeatherWarningRecord), not read from the feed.
+	/// For warnings made in code (WeatherWarningRecord), not read from the feed: each is a warning of its own.
 	/// </summary>
 	protected WeatherWarning()
 	{
+		NodeHash = System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 	}
 
 	public string Headline { get { return m_strHeadline; } }

@@ -138,7 +138,7 @@ internal sealed class WeatherWindow : BosMonMdiForm
 	/// </summary>
 	private void InitializeComponent()
 	{
-		ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(WeatherWindow));
+		ComponentResourceManager componentResourceManager = new MissingResourceManager(typeof(WeatherWindow));
 		this.warningsControl = new WeatherWarningsControl();
 		this.menuStrip = new MenuStrip();
 		this.mainMenuItem = new ToolStripMenuItem();

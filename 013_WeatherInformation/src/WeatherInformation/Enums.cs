@@ -48,6 +48,6 @@ namespace WeatherInformation
         Remove = 1,
         New = 2,
         Obsolete = 3,
-        Clear = 4,
+        Clear = Obsolete,
     }
 }

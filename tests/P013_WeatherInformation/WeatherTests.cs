@@ -1,0 +1,147 @@
+extern alias WI;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using BosMon.Data.Variables;
+using StandInWeatherFeed;
+using TelegramsEvents.EventSources;
+using TelegramsEvents.Prefs;
+using Tests.P028_TelegramsEvents;
+using WI::WeatherInformation;
+using XPTable.Models;
+using Xunit;
+using Controller = WI::WeatherMonitorController;
+using Record = WI::WeatherWarningRecord;
+using Selection = WI::WarningSelection;
+
+namespace Tests.P013_WeatherInformation {
+	public class WeatherTests {
+		private const string Cell = "101001000";
+
+		/// <summary>The feed's element names as the parser reads them (hidden texts: "S" + id).</summary>
+		private static WarningsFeedServer Feed() => new WarningsFeedServer("S549077064", "S549077083", "S549078752");
+
+		private static KeyValuePair<string, string> F(string name, string value) => new KeyValuePair<string, string>(name, value);
+
+		/// <summary>A warning made in code, as the popup's test entry makes it, handed to the poller.</summary>
+		private static Record Warn(string cell, WeatherWarningSeverity severity) {
+			var record = new Record(cell, DateTime.UtcNow.AddMinutes(-10), DateTime.UtcNow.AddHours(1), severity, WeatherWarningGroup.Wind);
+			Controller.GetInstance().GetWorker().AddCell(record);
+			return record;
+		}
+
+		/// <summary>Points the started poller at the stand-in feed (the feed's address is a hidden text) and observes a cell.
+		/// The host stand-in hands out its background worker unstarted: the test starts it.</summary>
+		private static void Poll(StandInHost.HostApplication host, WarningsFeedServer feed) {
+			host.GetBackgroundWorker().Start();
+			var poller = Controller.GetInstance().GetWorker();
+			poller.SetBaseUrl(feed.Url);
+			poller.SetPollInterval(50);
+			poller.SetRefreshInterval(0);
+			Controller.GetInstance().GetWarningStore().AddObservedIds(new[] { Cell });
+		}
+
+		private static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+
+		[Fact]
+		public void PollsTheFeedWithTheSerialAndLicenceHeadersAndKeepsItsWarnings() {
+			using (var feed = Feed())
+			using (var host = TestHost.Create(true)) {
+				feed.Add(F("S549078708", Cell), F("S549078465", "Sturm"));
+				feed.Add(F("S549078708", Cell), F("S549078465", "Regen"));
+				Poll(host, feed);
+				Assert.True(Alarms.Until(() => Controller.GetInstance().GetWarningStore().GetWarnings()?.Length == 2));
+				Assert.Equal(2, Controller.GetInstance().GetWorker().GetCells().Length);
+				var headers = feed.Requests.Last();
+				Assert.Equal("", headers["S549077015"]);
+				Assert.Equal("False", headers["S549077093"]);
+				feed.Clear();
+				Controller.GetInstance().GetWorker().Wakeup();
+				Assert.True(Alarms.Until(() => Controller.GetInstance().GetWarningStore().GetWarnings() == null));
+			}
+		}
+
+		[Fact]
+		public void AMalformedFeedKeepsTheWarningsAndPollingGoesOn() {
+			using (var feed = Feed())
+			using (var host = TestHost.Create(true)) {
+				feed.Add(F("S549078708", Cell));
+				Poll(host, feed);
+				Assert.True(Alarms.Until(() => Controller.GetInstance().GetWarningStore().GetWarnings()?.Length == 1));
+				feed.Override = "<S549077064><S549077083>";
+				int requests = feed.Requests.Length;
+				Controller.GetInstance().GetWorker().Wakeup();
+				Assert.True(Alarms.Until(() => feed.Requests.Length > requests));
+				System.Threading.Thread.Sleep(300);
+				Assert.Single(Controller.GetInstance().GetWarningStore().GetWarnings());
+				feed.Override = null;
+				feed.Add(F("S549078708", Cell));
+				Controller.GetInstance().GetWorker().Wakeup();
+				Assert.True(Alarms.Until(() => Controller.GetInstance().GetWarningStore().GetWarnings()?.Length == 2));
+			}
+		}
+
+		[Fact(Skip = "the feed's field names are hidden texts (StringTable 549078465, 549078708, 549078563, ...): the parser tells them by length and first letter, which their stand-ins never match, so a feed warning has no cell, severity or texts, and the window shows only warnings of a known severity")]
+		public void TheStandInFeedsWarningAppearsInTheWindow() { }
+
+		[Fact]
+		public void TheMenuOpensTheWindowShowingTheWarningsInTheirSeverityColours() {
+			using (var host = TestHost.Create(true)) {
+				host.MainForm.Show();
+				var plugins = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "Plugins");
+				plugins.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "S549079111").PerformClick();
+				Form window = host.MainForm.MdiChildren.OfType<WI::WeatherWindow>().Single();
+				Table table = All(window).OfType<Table>().Single();
+				Warn(Cell, WeatherWarningSeverity.Severe);
+				Warn("102001000", WeatherWarningSeverity.Minor);
+				Warn("102002000", WeatherWarningSeverity.None); // below the window's least severity
+				Assert.True(Alarms.Until(() => table.TableModel.Rows.Count == 2));
+				Assert.Equal(new[] { Color.Red, Color.Yellow }, table.TableModel.Rows.Cast<Row>().Select(r => r.Cells[0].BackColor));
+				Assert.Equal("S549078956", ((string[])table.TableModel.Rows[0].Cells[0].Data)[1]);
+				window.Close();
+			}
+		}
+
+		[Fact]
+		public void TheStatusItemShowsOnceACellIsObservedAndOpensThePopup() {
+			using (var host = TestHost.Create(true)) {
+				int before = host.MainForm.Status.Items.Count;
+				Controller.GetInstance().GetWarningStore().AddObservedIds(new[] { Cell });
+				Assert.True(Alarms.Until(() => host.MainForm.Status.Items.Count == before + 1));
+				var item = host.MainForm.Status.Items.OfType<ToolStripStatusLabel>().Last();
+				Assert.Contains("Küste Nord", item.ToolTipText);
+				Warn(Cell, WeatherWarningSeverity.Moderate);
+				item.PerformClick();
+				Form popup = Application.OpenForms.OfType<WI::WeatherWarningsWindow>().Single();
+				Table table = All(popup).OfType<Table>().Single();
+				Assert.True(Alarms.Until(() => table.TableModel.Rows.Count == 1));
+				Assert.Equal(Color.Orange, table.TableModel.Rows[0].Cells[0].BackColor);
+				item.PerformClick();
+				Assert.Empty(Application.OpenForms.OfType<WI::WeatherWarningsWindow>());
+			}
+		}
+
+		[Fact]
+		public void ANewWarningForAChosenRegionFiresTheAlarmWithTheWarningsVariables() {
+			using (var host = CountingProvider.Start(out var provider)) {
+				IEventSourceProvider weather = Alarms.Controller.GetEventSourceProviders().Single(p => p is WI::WeatherInformation.WeatherWarningEventSource);
+				AlarmSettings alarm = Alarms.Create(provider, "Weather", 0);
+				var selection = (Selection)weather.CreateEventSource(alarm);
+				selection.SetSourceIds(new[] { Cell });
+				selection.SetSeverity(WeatherWarningSeverity.Moderate);
+				alarm.GetEventSources().Add(selection);
+				Warn("102001000", WeatherWarningSeverity.Extreme); // another region
+				Warn(Cell, WeatherWarningSeverity.Minor); // below the least severity
+				var record = Warn(Cell, WeatherWarningSeverity.Severe);
+				Assert.True(Alarms.Until(() => provider.Count == 1));
+				System.Threading.Thread.Sleep(300);
+				Assert.Equal(1, provider.Count);
+				var variables = provider.Runs[0].GetAdditionalData<RootContainerVariablesCollection>();
+				Assert.Equal(record.Headline + " " + record.GetSeverity(), variables.ReplaceVariables("%S549078444.HEADLINE% %S549078444.SEVERITY%"));
+				Assert.Equal("Meteo: Küste Nord", selection.Name);
+			}
+		}
+	}
+}

@@ -9,7 +9,7 @@ using WeatherInformation;
 /// </summary>
 internal sealed class AlertSettings : BosMonMdiFormConfiguration
 {
-	private string[] cellIds;
+	private string[] cellIds = new string[0];
 	private WeatherWarningSeverity minSeverity = WeatherWarningSeverity.Minor;
 	private bool onlyActual;
 	private bool alwaysTreatAsNew;
@@ -18,12 +18,9 @@ internal sealed class AlertSettings : BosMonMdiFormConfiguration
 
 	public string[] GetSelectedCellIds() => cellIds;
 
-	/// <summary>
-	/// No cells (null or empty) means the window shows the warnings of every cell.
-	/// </summary>
 	public void SetSelectedCellIds(string[] ids)
 	{
-		cellIds = ids == null || ids.Length == 0 ? null : ids;
+		cellIds = ids;
 		WriteIfNotNull("cellIds", ids == null ? string.Empty : ArrayEx.Concat(",", ids, true));
 	}
 
@@ -54,8 +51,7 @@ internal sealed class AlertSettings : BosMonMdiFormConfiguration
 	public override void ReadConfiguration()
 	{
 		base.ReadConfiguration();
-		string ids = Storage.ReadString("cellIds");
-		cellIds = ids.Length == 0 ? null : ids.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+		cellIds = Storage.ReadString("cellIds").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 		minSeverity = (WeatherWarningSeverity)Storage.ReadInteger("minSeverity");
 		onlyActual = Storage.ReadBoolean("onlyActual");
 		alwaysTreatAsNew = Storage.ReadBoolean("alwaysTreatAsNew");

@@ -279,7 +279,7 @@ internal sealed class AlertSettingsForm : Form
 		pageListView.UseCompatibleStateImageBehavior = false;
 		pageListView.View = View.Tile;
 		pageListView.SelectedIndexChanged += new EventHandler(PageListView_SelectedIndexChanged);
-		pageImageList.ImageStream = (ImageListStreamer)componentResourceManager.GetObject(StringTable.Get(549080858));
+		pageImageList.Images.AddRange(MissingResourceManager.BlankImages(2)); // the image stream (resource S549080858) is not in the source
 		pageImageList.TransparentColor = System.Drawing.Color.Transparent;
 		pageImageList.Images.SetKeyName(0, StringTable.Get(549080934));
 		pageImageList.Images.SetKeyName(1, StringTable.Get(549080948));

@@ -527,7 +527,7 @@ internal sealed class WarningSettingsForm : Form
         // 
         // modeImages
         // 
-        this.modeImages.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("modeImages.ImageStream")));
+        this.modeImages.Images.AddRange(MissingResourceManager.BlankImages(2)); // the image stream (resource modeImages.ImageStream) is not in the source
         this.modeImages.TransparentColor = System.Drawing.Color.Transparent;
         this.modeImages.Images.SetKeyName(0, "General.png");
         this.modeImages.Images.SetKeyName(1, "Weather.png");

@@ -43,6 +43,20 @@ namespace Tests.P013_WeatherInformation {
 			Controller.GetInstance().GetWarningStore().AddObservedIds(new[] { Cell });
 		}
 
+
+		/// <summary>Runs a modal dialog's opener; once a form of type T shows, hands it to the step (which closes it).</summary>
+		private static DialogResult Modal<T>(Func<DialogResult> open, Action<T> step) where T : Form {
+			var timer = new Timer { Interval = 50 };
+			timer.Tick += (s, e) => {
+				T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+				if (form != null) { timer.Stop(); step(form); }
+			};
+			timer.Start();
+			try { return open(); } finally { timer.Dispose(); }
+		}
+
+		private static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+
 		private static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
 
 		[Fact]
@@ -87,20 +101,29 @@ namespace Tests.P013_WeatherInformation {
 		public void TheStandInFeedsWarningAppearsInTheWindow() { }
 
 		[Fact]
-		public void TheMenuOpensTheWindowShowingTheWarningsInTheirSeverityColours() {
+		public void TheMenuOpensTheWindowShowingTheWarningsOfItsCellsInTheirSeverityColours() {
 			using (var host = TestHost.Create(true)) {
 				host.MainForm.Show();
 				var plugins = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "Plugins");
 				plugins.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "S549079111").PerformClick();
-				Form window = host.MainForm.MdiChildren.OfType<WI::WeatherWindow>().Single();
+				var window = host.MainForm.MdiChildren.OfType<WI::WeatherWindow>().Single();
+				Modal<WI::AlertSettingsForm>(() => { window.ConfigureWarnings(); return DialogResult.OK; }, form => {
+					var areas = Field<ListView>(form, "areaListView");
+					foreach (ListViewItem item in areas.Items)
+						item.Checked = item.Text == "Küste Nord" || item.Text == "Flussland";
+					Field<Button>(form, "saveButton").PerformClick();
+				});
+				Assert.Equal(new[] { Cell, "102001000" }, Controller.GetInstance().GetWarningStore().GetObservedIds());
 				Table table = All(window).OfType<Table>().Single();
 				Warn(Cell, WeatherWarningSeverity.Severe);
 				Warn("102001000", WeatherWarningSeverity.Minor);
-				Warn("102002000", WeatherWarningSeverity.None); // below the window's least severity
+				Warn("102001000", WeatherWarningSeverity.None); // below the window's least severity
+				Warn("103001000", WeatherWarningSeverity.Extreme); // a cell the window does not show
 				Assert.True(Alarms.Until(() => table.TableModel.Rows.Count == 2));
 				Assert.Equal(new[] { Color.Red, Color.Yellow }, table.TableModel.Rows.Cast<Row>().Select(r => r.Cells[0].BackColor));
 				Assert.Equal("S549078956", ((string[])table.TableModel.Rows[0].Cells[0].Data)[1]);
 				window.Close();
+				Assert.Null(Controller.GetInstance().GetWarningStore().GetObservedIds());
 			}
 		}
 
@@ -141,6 +164,27 @@ namespace Tests.P013_WeatherInformation {
 				var variables = provider.Runs[0].GetAdditionalData<RootContainerVariablesCollection>();
 				Assert.Equal(record.Headline + " " + record.GetSeverity(), variables.ReplaceVariables("%S549078444.HEADLINE% %S549078444.SEVERITY%"));
 				Assert.Equal("Meteo: Küste Nord", selection.Name);
+			}
+		}
+
+		[Fact]
+		public void TheEventSourcesFormChoosesTheRegionsAndTheLeastSeverityAndObservesThem() {
+			using (var host = CountingProvider.Start(out var provider)) {
+				IEventSourceProvider weather = Alarms.Controller.GetEventSourceProviders().Single(p => p is WI::WeatherInformation.WeatherWarningEventSource);
+				AlarmSettings alarm = Alarms.Create(provider, "Weather", 0);
+				var selection = (Selection)weather.CreateEventSource(alarm);
+				var result = Modal<WI::WeatherInformation.Gui.EditWeatherRegionsWarningFrm>(() => selection.EditEventSource(), form => {
+					var list = Field<ListView>(form, "m_observedListView");
+					Assert.Equal(new[] { "Nord", "Mitte", "Süd" }, list.Groups.Cast<ListViewGroup>().Select(g => g.Header));
+					Assert.Equal(6, list.Items.Count);
+					list.Items.Cast<ListViewItem>().Single(i => i.Text == "Hafenstadt").Checked = true;
+					Field<ComboBox>(form, "m_minSeverity").SelectedIndex = 2;
+					Field<Button>(form, "m_ok").PerformClick();
+				});
+				Assert.Equal(DialogResult.OK, result);
+				Assert.Equal(new[] { "101002000" }, selection.GetSourceIds());
+				Assert.Equal(WeatherWarningSeverity.Severe, selection.GetSeverity());
+				Assert.Equal(new[] { "101002000" }, Controller.GetInstance().GetWarningStore().GetObservedIds());
 			}
 		}
 	}

@@ -187,5 +187,20 @@ namespace Tests.P013_WeatherInformation {
 				Assert.Equal(new[] { "101002000" }, Controller.GetInstance().GetWarningStore().GetObservedIds());
 			}
 		}
+
+		[Fact]
+		public void AnOpenWindowOpensAgainAtTheNextStartAndAClosedOneDoesNot() {
+			using (var host = TestHost.Create(true)) {
+				host.MainForm.Show();
+				var plugins = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "Plugins");
+				ToolStripItem open = plugins.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "S549079111");
+				open.PerformClick();
+				open.PerformClick();
+				host.MainForm.MdiChildren.OfType<WI::WeatherWindow>().First().Close();
+			}
+			using (var host = TestHost.Create(true, true)) {
+				Assert.Single(host.MainForm.MdiChildren.OfType<WI::WeatherWindow>());
+			}
+		}
 	}
 }

@@ -314,7 +314,7 @@ internal sealed class WarningSettingsForm : Form
         this.configuration.WindowTitle = this.titleTextBox.Text;
     }
 
-    private void SetSelectedCellIds()
+    private void SaveMonitoredDestinations()
     {
         // Destination codes come first, then severity codes, and all of them are passed as one
         // array.
@@ -349,7 +349,7 @@ internal sealed class WarningSettingsForm : Form
         }
     }
 
-    private void SetMinimumSeverity()
+    private void SaveMonitoredSeverity()
     {
         // Minor is only a fallback. ValidateInput has already rejected index -1, and the combo box
         // holds exactly four entries, 0 to 3, in the same order as the cases.
@@ -571,8 +571,8 @@ internal sealed class WarningSettingsForm : Form
             if (this.changed)
             {
                 this.SaveGeneralTab();
-                this.SetSelectedCellIds();
-                this.SetMinimumSeverity();
+                this.SaveMonitoredDestinations();
+                this.SaveMonitoredSeverity();
                 this.SaveAlwaysTreatAsNew();
 
                 this.DialogResult = DialogResult.OK;

@@ -8,8 +8,6 @@ using BosMon.Exceptions;
 using BosMon.Gui;
 
 using BosMon.Prefs;
-using BosMon.Security;
-using BosMon.Tms;
 
 /// <summary>
 /// Settings dialog with two pages, General and Areas. It writes back to the settings object only
@@ -240,7 +238,7 @@ internal sealed class AlertSettingsForm : Form
 		components = new System.ComponentModel.Container();
 		ListViewItem listViewItem = new ListViewItem(StringTable.Get(549080785), 0);
 		ListViewItem listViewItem2 = new ListViewItem(StringTable.Get(549080867), 1);
-		System.ComponentModel.ComponentResourceManager componentResourceManager = new System.ComponentModel.ComponentResourceManager(typeof(AlertSettingsForm));
+		System.ComponentModel.ComponentResourceManager componentResourceManager = new MissingResourceManager(typeof(AlertSettingsForm));
 		pageListView = new BosMonListView();
 		pageImageList = new ImageList(components);
 		bottomRule = new HorizRule();
@@ -281,7 +279,7 @@ internal sealed class AlertSettingsForm : Form
 		pageListView.UseCompatibleStateImageBehavior = false;
 		pageListView.View = View.Tile;
 		pageListView.SelectedIndexChanged += new EventHandler(PageListView_SelectedIndexChanged);
-		pageImageList.ImageStream = (ImageListStreamer)componentResourceManager.GetObject(StringTable.Get(549080858));
+		pageImageList.Images.AddRange(MissingResourceManager.BlankImages(2)); // the image stream (resource S549080858) is not in the source
 		pageImageList.TransparentColor = System.Drawing.Color.Transparent;
 		pageImageList.Images.SetKeyName(0, StringTable.Get(549080934));
 		pageImageList.Images.SetKeyName(1, StringTable.Get(549080948));

@@ -35,6 +35,14 @@ class WeatherWarning : IWeatherWarning, IBosMonSerializable
 		FillData(pData);
 	}
 
+	/// <summary>
+	/// For warnings made in code (WeatherWarningRecord), not read from the feed: each is a warning of its own.
+	/// </summary>
+	protected WeatherWarning()
+	{
+		NodeHash = System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+	}
+
 	public string Headline { get { return m_strHeadline; } }
 	protected void SetHeadline(string strHeadline) { m_strHeadline = strHeadline; }
 

@@ -33,9 +33,8 @@ namespace Tests.P013_WeatherInformation {
 		}
 
 		/// <summary>Points the started poller at the stand-in feed (the feed's address is a hidden text) and observes a cell.
-		/// The host stand-in hands out its background worker unstarted: the test starts it.</summary>
+		/// </summary>
 		private static void Poll(StandInHost.HostApplication host, WarningsFeedServer feed) {
-			host.GetBackgroundWorker().Start();
 			var poller = Controller.GetInstance().GetWorker();
 			poller.SetBaseUrl(feed.Url);
 			poller.SetPollInterval(50);

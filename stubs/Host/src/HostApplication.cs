@@ -161,6 +161,7 @@ namespace StandInHost {
 			foreach (IBosMonPlugin p in reversed) {
 				Try(p.PluginName, p.Dispose);
 			}
+			m_worker?.Stop();
 			Settings.Save();
 		}
 
@@ -367,7 +368,13 @@ namespace StandInHost {
 		public IMonitoredSourcesManager GetMonitoredSources() { return MonitoredSourcesManager.GetInstance(); }
 
 		public BackgroundWorker GetBackgroundWorker() {
-			lock (m_objects) { return m_worker ?? (m_worker = new BackgroundWorker(true)); }
+			lock (m_objects) {
+				if (m_worker == null) {
+					m_worker = new BackgroundWorker(true);
+					m_worker.Start();
+				}
+				return m_worker;
+			}
 		}
 
 		/// <summary>A core object by name (TelegramExtensionManager, VariablesCollectionManager, MonitoredSourcesManager, ConsoleManager).</summary>

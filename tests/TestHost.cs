@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using BosMon.Data;
+using BosMon.Exceptions;
 using StandInHost;
 
 namespace Tests {
@@ -13,6 +16,16 @@ namespace Tests {
 		public static HostApplication Create(bool loadPlugins, bool keepSettings = false) {
 			if (!keepSettings) {
 				File.Delete(Path.Combine(Directory.CreateDirectory(AppData).FullName, "settings.xml"));
+			}
+			// a new program starts with an empty process-wide source list: the plug-ins of earlier hosts leave theirs behind
+			try {
+				var sources = MonitoredSourcesManager.GetInstance().Sources;
+				var left = new List<IMonitoredSource>();
+				foreach (IMonitoredSource s in sources)
+					left.Add(s);
+				left.ForEach(s => sources.Remove(s));
+			} catch (BosMonIllegalStateException) {
+				// no host made yet
 			}
 			string folder = loadPlugins ? PluginFolder : Directory.CreateDirectory(Path.Combine(AppData, "no-plugins")).FullName;
 			HostApplication host = new HostApplication(folder, AppData);

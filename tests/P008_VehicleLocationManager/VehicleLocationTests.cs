@@ -20,26 +20,7 @@ using QueuedPositionSource = VL::QueuedPositionSource;
 using SourceSettingsControl = VL::SourceSettingsControl;
 
 namespace Tests.P008_VehicleLocationManager {
-	public class VehicleLocationTests : IDisposable {
-		private readonly List<IMonitoredSource> m_monitored = Monitored();
-
-		private static List<IMonitoredSource> Monitored() {
-			List<IMonitoredSource> list = new List<IMonitoredSource>();
-			try {
-				foreach (IMonitoredSource s in MonitoredSourcesManager.GetInstance().Sources)
-					list.Add(s);
-			} catch (BosMon.Exceptions.BosMonIllegalStateException) {
-				// no host made yet
-			}
-			return list;
-		}
-
-		/// <summary>The plug-in's sources stay in the process-wide list after it stops (one host a program, many a test run).</summary>
-		public void Dispose() {
-			foreach (IMonitoredSource s in Monitored().Except(m_monitored))
-				MonitoredSourcesManager.GetInstance().Sources.Remove(s);
-		}
-
+	public class VehicleLocationTests {
 		private const string Blocked032 = "blocked: the base coordinates come from 032's vehicle descriptions, and 032 cannot start here (its FMS direction addresses are hidden texts)";
 		private const string BlockedColumns = "blocked: the positions table's column types (QueuedPositionSource.Fields) are hidden texts; their stand-ins are no SQL type, so the table cannot be created";
 		private const string BlockedNames = "blocked from the start: no part registers the extensions 008 reads as \"SdsLocation\" and \"VehicleExtensionDescription\" (018 and 032 name theirs by hidden texts; 032 cannot start)";

@@ -55,7 +55,7 @@ internal sealed class BatteryStatusMessage : CommandProcessorBase, IBatteryStatu
 
 
     #region -- Methods - Protected --
-    protected override string GetQueryCommand()
+    public override string GetName()
     {
         return "CBC?";
     }
@@ -75,7 +75,7 @@ internal sealed class BatteryStatusMessage : CommandProcessorBase, IBatteryStatu
         return MarkProcessed();
     }
 
-    public override string GetResponsePrefix()
+    protected override string GetRequiredPrefix()
     {
         return "+CBC:";
     }
@@ -83,11 +83,11 @@ internal sealed class BatteryStatusMessage : CommandProcessorBase, IBatteryStatu
     #endregion
 
     /// <summary>
-    /// Returns a fixed sample reply in the "+CBC:" format.
+    /// The battery query, answered in the "+CBC:" format.
     /// </summary>
     public override string GetVersion()
     {
-        return "+CBC: 0, 3958";
+        return "AT+CBC?";
     }
 
     public override string ToString()

@@ -2,6 +2,10 @@ using TetraInput.Models;
 
 internal class ModelInfoResponse : CommandProcessorBase, IModelInformation, IATBase
 {
+    public ModelInfoResponse(bool retained) : base(retained)
+    {
+    }
+
     private string modelIdentification;
     private string modelName;
     public string ModelIdentification => modelIdentification;
@@ -14,13 +18,13 @@ internal class ModelInfoResponse : CommandProcessorBase, IModelInformation, IATB
     {
         modelName = name;
     }
-    public override string GetMessageName()
+    public override string GetName()
     {
         return "SDS DATA";
     }
-    protected override string GetHexFormatted()
+    protected override string GetRequiredPrefix()
     {
-        return "F2:E3:B4:87:6A:05:42:8F:31:DA";
+        return "+GMM: ";
     }
     protected override OperationStatus ExecuteCommand(string telegram)
     {
@@ -40,7 +44,7 @@ internal class ModelInfoResponse : CommandProcessorBase, IModelInformation, IATB
     }
     public override string GetVersion()
     {
-        return "Called at sndcp_nsapi_establish.cpp - No parse function for this MDS";
+        return "AT+GMM?";
     }
     public override string ToString()
     {

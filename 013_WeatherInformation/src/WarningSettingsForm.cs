@@ -108,7 +108,7 @@ internal sealed class WarningSettingsForm : Form
 
     private void LoadDestinations()
     {
-        string[] destinations = this.configuration.ListMonitoredDestinations();
+        string[] destinations = this.configuration.GetSelectedCellIds();
         // The finally block ensures layout is resumed even if reading the catalog throws partway
         // through.
         this.treeView.SuspendLayout();
@@ -125,7 +125,7 @@ internal sealed class WarningSettingsForm : Form
                 setNode.Tag = set;
 
                 // Loop trough the individual pages, add this source set node to the tree
-                foreach (CellInfo page in set.Pages)
+                foreach (CellInfo page in set.Cells)
                 {
                     // A page with exactly one destination is flattened into a direct child of the
                     // set. A page with zero destinations gets no node at all.
@@ -133,7 +133,7 @@ internal sealed class WarningSettingsForm : Form
                     {
                         // A page with a single destination is added as a plain destination node
                         ConfigOption weatherInfo = page.Destinations[0];
-                        TreeNode destNode = new TreeNode(weatherInfo.Description);
+                        TreeNode destNode = new TreeNode(weatherInfo.Name);
                         destNode.Tag = weatherInfo.Code;
                         destNode.Checked = Array.IndexOf<string>(destinations, weatherInfo.Code) >= 0;
                         setNode.Nodes.Add(destNode);
@@ -146,7 +146,7 @@ internal sealed class WarningSettingsForm : Form
 
                         foreach (ConfigOption weatherInfo in page.Destinations)
                         {
-                            TreeNode destNode = new TreeNode(weatherInfo.Description);
+                            TreeNode destNode = new TreeNode(weatherInfo.Name);
                             destNode.Tag = weatherInfo.Code;
                             destNode.Checked = Array.IndexOf<string>(destinations, weatherInfo.Code) >= 0;
                             pageNode.Nodes.Add(destNode);
@@ -162,7 +162,7 @@ internal sealed class WarningSettingsForm : Form
                     // Add a weather info node, but only if it doesn't have a page
                     if (destination.Page == null)
                     {
-                        TreeNode destNode = new TreeNode(destination.Description);
+                        TreeNode destNode = new TreeNode(destination.Name);
                         destNode.Tag = destination.Code;
                         destNode.Checked = Array.IndexOf<string>(destinations, destination.Code) >= 0;
                         setNode.Nodes.Add(destNode);
@@ -186,7 +186,7 @@ internal sealed class WarningSettingsForm : Form
     {
         // Severity codes are read from the same monitored list as destinations.
         // SaveMonitoredDestinations stores both kinds together in one array.
-        string[] severities = this.configuration.ListMonitoredDestinations();
+        string[] severities = this.configuration.GetSelectedCellIds();
         this.severityListView.SuspendLayout();
         try
         {
@@ -194,12 +194,12 @@ internal sealed class WarningSettingsForm : Form
             {
                 ListViewGroup group = new ListViewGroup(severity.Name);
                 this.severityListView.Groups.Add(group);
-                foreach (CellInfo classification in severity.Pages)
+                foreach (CellInfo classification in severity.Cells)
                 {
                     ListViewItem item = new ListViewItem(classification.Name, group);
-                    item.Tag = classification.Code;
+                    item.Tag = classification.Id;
                     // A null list leaves every item unchecked instead of throwing.
-                    if (severities != null && Array.IndexOf<string>(severities, classification.Code) > -1)
+                    if (severities != null && Array.IndexOf<string>(severities, classification.Id) > -1)
                     {
                         item.Checked = true;
                     }
@@ -320,7 +320,7 @@ internal sealed class WarningSettingsForm : Form
         // array.
         System.Collections.Generic.List<string> destinations = new System.Collections.Generic.List<string>(this.GetDestinationsAdded());
         destinations.AddRange(this.GetSeveritiesAdded());
-        this.configuration.SaveMonitoredDestinations(destinations.ToArray());
+        this.configuration.SetSelectedCellIds(destinations.ToArray());
     }
 
     /// <summary>
@@ -329,7 +329,7 @@ internal sealed class WarningSettingsForm : Form
     /// </summary>
     private void LoadMonitoredSeverity()
     {
-        switch (this.configuration.GetMonitoredMinimumSeverity())
+        switch (this.configuration.GetMinimumSeverity())
         {
             case WeatherInformation.WeatherWarningSeverity.Minor:
                 this.monitoredMinSeverity.SelectedIndex = 0;
@@ -369,7 +369,7 @@ internal sealed class WarningSettingsForm : Form
                 severity = WeatherInformation.WeatherWarningSeverity.Extreme;
                 break;
         }
-        this.configuration.SaveMonitoredSeverity(severity);
+        this.configuration.SetMinimumSeverity(severity);
     }
 
     private void LoadAlwaysTreatAsNew()
@@ -475,7 +475,7 @@ internal sealed class WarningSettingsForm : Form
         this.components = new System.ComponentModel.Container();
         System.Windows.Forms.ListViewItem weatherMode = new System.Windows.Forms.ListViewItem("dialog.weather.modeGeneral", 0);
         System.Windows.Forms.ListViewItem sectionsMode = new System.Windows.Forms.ListViewItem("dialog.weather.modeWeatherSections", 1);
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(WarningSettingsForm));
+        System.ComponentModel.ComponentResourceManager resources = new MissingResourceManager(typeof(WarningSettingsForm));
         this.modeListView = new BosMon.Gui.BosMonListView();
         this.modeImages = new System.Windows.Forms.ImageList(this.components);
         this.horizRule1 = new BosMon.Gui.HorizRule();
@@ -527,7 +527,7 @@ internal sealed class WarningSettingsForm : Form
         // 
         // modeImages
         // 
-        this.modeImages.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("modeImages.ImageStream")));
+        this.modeImages.Images.AddRange(MissingResourceManager.BlankImages(2)); // the image stream (resource modeImages.ImageStream) is not in the source
         this.modeImages.TransparentColor = System.Drawing.Color.Transparent;
         this.modeImages.Images.SetKeyName(0, "General.png");
         this.modeImages.Images.SetKeyName(1, "Weather.png");

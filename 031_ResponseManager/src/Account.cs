@@ -23,6 +23,10 @@ internal sealed class Account : BosMonConfiguration, IResponseProfile, BosMon.Co
         profileId = BosMon.Utils.Misc.CreateUID();
     }
 
+    public Account(IBosMonConfigurationStorage storage) : base(storage)
+    {
+    }
+
     public int Id
     {
         get { return (profileId); }
@@ -76,6 +80,8 @@ internal sealed class Account : BosMonConfiguration, IResponseProfile, BosMon.Co
         {
             // We set the var
             responsesIds = value;
+            // the statuses are built again from the new ids on their next access
+            iResponseStatuses = null;
             // The ids are kept as one string, which ReadConfiguration splits on ',' back into an
             // int array.
             WriteIfNotNull("ResponseStatusIDs", BosMon.Utils.ArrayEx.Concat(",", responsesIds, true));

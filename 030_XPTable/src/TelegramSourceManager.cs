@@ -149,8 +149,10 @@ internal sealed class TelegramSourceManager
     {
         configurationStorage.Remove(source.GetSettings());
         dataSources.Remove(source);
-        // The source is also dropped from the processor and disposed, so it must not be used after
-        // this call.
+        // The source is also stopped, dropped from the processor and disposed, so it must not be used
+        // after this call. (Stopped first, as DisposeSource does: the sources' disposal leaves their
+        // monitored-source entry before the port is closed.)
+        source.Stop();
         eventProcessor.Sources.Remove((ITelegramSource)source);
         ((IDisposable)source).Dispose();
     }

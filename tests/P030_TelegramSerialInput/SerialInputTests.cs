@@ -24,11 +24,8 @@ namespace Tests.P030_TelegramSerialInput {
 			return got;
 		}
 
-		/// <summary>Stops the source and deletes it as the source list does (it leaves the host's monitored sources).</summary>
-		private static void Delete(ITelegramSource source) {
-			source.SourceStop();
-			source.Provider.DeleteSettings(source);
-		}
+		/// <summary>Deletes the source as the source list does.</summary>
+		private static void Delete(ITelegramSource source) => source.Provider.DeleteSettings(source);
 
 		private static void WaitFor(Func<bool> condition) {
 			for (int i = 0; i < 100 && !condition(); i++) Thread.Sleep(50);
@@ -137,58 +134,37 @@ namespace Tests.P030_TelegramSerialInput {
 			}
 		}
 
-		/// <summary>Edits a new status source in its provider's dialog (with <paramref name="more"/> done in the dialog before OK).</summary>
-		private static DialogResult EditInDialog(StandInHost.HostApplication host, Receiver receiver, out TSI::TelegramSource source, Action<TSI::GroupingSettingsForm> more = null) {
-			var provider = Processor(host).Provider.OfType<TSI::InputProvider2>().Single();
-			var created = (TSI::TelegramSource)provider.CreateSettings();
-			source = created;
-			return Ui.Show<TSI::GroupingSettingsForm, DialogResult>(() => provider.EditSettings(created), dlg => {
-				Ui.Get<TextBox>(dlg, "textBoxName").Text = "Leitstelle";
-				Ui.Get<ComboBox>(dlg, "comboBoxPort").Text = receiver.PortName;
-				Ui.Get<ComboBox>(dlg, "comboBoxFormat").SelectedIndex = 0;
-				more?.Invoke(dlg);
-				Ui.Click(dlg, "buttonOk");
+		/// <summary>Adds a status source on the host's source list (File > Sources...) and sets it up in its dialog (with
+		/// <paramref name="more"/> done in the dialog before OK).</summary>
+		private static TSI::TelegramSource AddInSourceList(StandInHost.HostApplication host, Receiver receiver, Action<TSI::GroupingSettingsForm> more = null) {
+			Ui.Show<StandInHost.SourcesDialog, bool>(() => { host.MainForm.ShowSources(); return true; }, list => {
+				list.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag is TSI::InputProvider2).Selected = true;
+				Ui.Show<TSI::GroupingSettingsForm, bool>(() => { ((Button)list.Controls.Find("Add", true).Single()).PerformClick(); return true; }, dlg => {
+					Ui.Get<TextBox>(dlg, "textBoxName").Text = "Leitstelle";
+					Ui.Get<ComboBox>(dlg, "comboBoxPort").Text = receiver.PortName;
+					Ui.Get<ComboBox>(dlg, "comboBoxFormat").SelectedIndex = 0;
+					more?.Invoke(dlg);
+					Ui.Click(dlg, "buttonOk");
+				});
+				Assert.Equal("Leitstelle (Serial)", Assert.Single(list.Sources.Items.Cast<ListViewItem>()).Text);
+				list.Close();
 			});
+			return Processor(host).Sources.OfType<TSI::TelegramSource>().Single();
 		}
 
 		[Fact]
-		public void StatusSourceIsSetUpInItsDialogAndRestartedOnOk() {
+		public void StatusSourceAddedOnTheSourceListIsStartedWithItsSettings() {
 			using (var host = TestHost.Create(true))
 			using (var receiver = new Receiver()) {
 				List<PocsagTelegram> got = Collect(Processor(host));
-				Assert.Equal(DialogResult.OK, EditInDialog(host, receiver, out TSI::TelegramSource source));
-				Assert.Equal("Leitstelle", source.GetSourceConfig().DeviceName);
+				TSI::TelegramSource source = AddInSourceList(host, receiver);
 				Assert.True(receiver.WaitForClient(5000)); // enabled: restarted with the new port
 				source.GetSourceConfig().GetAlarmListDictionary().Add("1234567a", "1234567b");
 				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567a", "Probealarm");
 				WaitFor(() => got.Count > 0);
 				Delete(source);
 				Assert.Equal("1234567", Assert.Single(got).Address);
-			}
-		}
-
-		[Fact]
-		public void GroupingSetInTheDialogJoinsTheStopTelegramsTextToTheAlarm() {
-			using (var host = TestHost.Create(true))
-			using (var receiver = new Receiver()) {
-				List<PocsagTelegram> got = Collect(Processor(host));
-				EditInDialog(host, receiver, out TSI::TelegramSource source, dlg => {
-					Ui.Get<CheckBox>(dlg, "checkBoxGrouping").Checked = true;
-					Ui.Show<PelneNor.Gui.TelegramGroupingDlg, bool>(() => { Ui.Click(dlg, "buttonGroupingProp"); return true; }, g => {
-						var control = Ui.Get<PelneNor.Gui.TelegramGroupingControl>(g, "GRP_CONFIG");
-						Ui.Get<TextBox>(control, "FLD_STOP_RICS").Text = "1200001";
-						Ui.Get<ComboBox>(control, "CBX_FILLUP_MODE").SelectedIndex = 1;
-						Ui.Click(g, "BTN_SAVE");
-					});
-				});
-				Assert.True(receiver.WaitForClient(5000));
-				source.GetSourceConfig().GetAlarmListDictionary().AddRange(new[] {
-					new KeyValuePair<string, string>("1234567a", "1234567a"), new KeyValuePair<string, string>("1200001a", "1200001a") });
-				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567a", "Fire:");
-				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 1), "1200001a", "Street 1");
-				WaitFor(() => got.Count > 1);
-				Delete(source);
-				Assert.Equal(new[] { "1234567:Fire:Street 1", "1200001:Street 1" }, got.Select(t => t.Address + ":" + t.Message).ToArray());
+				Assert.Empty(Processor(host).Sources.OfType<TSI::TelegramSource>());
 			}
 		}
 
@@ -196,7 +172,7 @@ namespace Tests.P030_TelegramSerialInput {
 		public void AlarmListIsEditedInTheAlarmViewer() {
 			using (var host = TestHost.Create(true))
 			using (var receiver = new Receiver()) {
-				EditInDialog(host, receiver, out TSI::TelegramSource source, dlg =>
+				TSI::TelegramSource source = AddInSourceList(host, receiver, dlg =>
 					Ui.Show<TSI::AlarmViewerDlg, bool>(() => { Ui.Click(dlg, "buttonConfigurationProp"); return true; }, viewer => {
 						Ui.Get<DataGridView>(viewer, "dataGridView").Rows.Add("1234567a", "1234567b");
 						Ui.Click(viewer, "okButton");

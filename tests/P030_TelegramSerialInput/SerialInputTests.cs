@@ -77,18 +77,23 @@ namespace Tests.P030_TelegramSerialInput {
 			}
 		}
 
-		/// <summary>A receiver source (its provider's new source) on the receiver, started; once set up (debug on).</summary>
+		/// <summary>Adds a receiver source on the host's source list, set up in its options dialog; once the receiver is set
+		/// up (debug on).</summary>
 		private static TSI::PelneNorSource ReceiverSource(StandInHost.HostApplication host, Receiver receiver) {
-			var source = (TSI::PelneNorSource)Processor(host).Provider.OfType<TSI::InputProvider>().Single().CreateSettings();
-			var settings = (TSI::SerialSettings)((TSI::ISettingsHolder)source).GetSettings();
-			settings.SetIdentifier(receiver.PortName);
-			settings.SetFrequency(173255);
-			settings.SetSignalingRate(512);
-			((TSI::ISettingsHolder)source).Reload();
-			((TSI::ISettingsHolder)source).Start();
+			Ui.Show<StandInHost.SourcesDialog, bool>(() => { host.MainForm.ShowSources(); return true; }, list => {
+				list.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag is TSI::InputProvider).Selected = true;
+				Ui.Show<TSI::OptionsForm, bool>(() => { ((Button)list.Controls.Find("Add", true).Single()).PerformClick(); return true; }, dlg => {
+					Ui.Get<TextBox>(dlg, "textBoxName").Text = "Empfaenger";
+					Ui.Get<ComboBox>(dlg, "comboBoxPort").Text = receiver.PortName;
+					Ui.Get<TextBox>(dlg, "textBoxFrequency").Text = (173.255).ToString(); // MHz, in the current culture
+					Ui.Get<ComboBox>(dlg, "comboBoxRate").SelectedIndex = 0; // 512 Bd
+					Ui.Click(dlg, "buttonOk");
+				});
+				list.Close();
+			});
 			Assert.True(receiver.WaitForClient(5000));
 			WaitFor(() => receiver.Received.Contains("SBD"));
-			return source;
+			return Processor(host).Sources.OfType<TSI::PelneNorSource>().Single();
 		}
 
 		[Fact]
@@ -165,6 +170,24 @@ namespace Tests.P030_TelegramSerialInput {
 				Delete(source);
 				Assert.Equal("1234567", Assert.Single(got).Address);
 				Assert.Empty(Processor(host).Sources.OfType<TSI::TelegramSource>());
+			}
+		}
+
+		[Fact(Skip = "the line sources' encoding name is a hidden text (StringTable.GetString(-1339908632)): their port cannot be set up")]
+		public void SerialLineSourceDecodesTheFramesOfTheReceiver() {
+			using (var host = TestHost.Create(true))
+			using (var receiver = new Receiver()) {
+				List<PocsagTelegram> got = Collect(Processor(host));
+				var source = (TSI::MonitoredSourceItem)Processor(host).Provider.OfType<TSI::InputProvider3>().Single().CreateSettings();
+				source.GetConfig().HostAddress = receiver.PortName;
+				source.GetConfig().GetAlarmListDictionary().Add("1234567a", "1234567b");
+				((TSI::ISettingsHolder)source).Reload();
+				((TSI::ISettingsHolder)source).Start();
+				Assert.True(receiver.WaitForClient(5000));
+				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567a", "Probealarm");
+				WaitFor(() => got.Count > 0);
+				Delete(source);
+				Assert.Equal("1234567", Assert.Single(got).Address);
 			}
 		}
 

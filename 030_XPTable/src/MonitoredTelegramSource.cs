@@ -45,7 +45,7 @@ internal sealed class MonitoredTelegramSource : PortConnectionBase, ITelegramSou
 		if (source == null)
 			throw new BosMonArgumentNullException();
 
-		// This runs before registerSource, which needs the processor. A null from the cast fails
+		// This runs before registerSource, which needs the processor. A null processor fails
 		// there.
 		_eventProcessor = GetOwner().GetPluginHost().GetEventProcessor<BosMon.Data.Processors.ITelegramEventProcessor>("TelegramSerialInput");
 

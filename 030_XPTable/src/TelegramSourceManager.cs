@@ -45,8 +45,8 @@ internal sealed class TelegramSourceManager
         this.telegramSerialInput = plugin;
         this.pluginHost = plugin.PluginHost;
 
-        // The cast yields null if the host's processor is not an ITelegramEventProcessor; the
-        // provider registration below would then fail.
+        // Null if the host has no ITelegramEventProcessor; the provider registration below would
+        // then fail.
         eventProcessor = this.pluginHost.GetEventProcessor<ITelegramEventProcessor>(
             BosMon.Strings.EventProcessors_TelegramEventProcessorName);
 

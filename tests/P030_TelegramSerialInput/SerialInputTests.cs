@@ -102,7 +102,7 @@ namespace Tests.P030_TelegramSerialInput {
 			using (var receiver = new Receiver()) {
 				List<PocsagTelegram> got = Collect(Processor(host));
 				TSI::PelneNorSource source = ReceiverSource(host, receiver);
-				Assert.Equal(new[] { "Hallo", "SB", "SI", "F173255", "B0", "X1", "SR", "SBD" }, receiver.Received.ToArray());
+				Assert.Equal(new[] { "Hallo", "SB", "SI", "F173255", "B0", "X1", "SR", "SBD" }, receiver.Received);
 				Assert.Equal(SourceState.Connected, ((ITelegramSource)source).SourceState);
 				receiver.SendRaw("7654321", 'C', '1', "Brand B3");
 				receiver.SendRaw("7654321", 'D', '2', "function 2 is not shown");
@@ -111,6 +111,23 @@ namespace Tests.P030_TelegramSerialInput {
 				Delete(source);
 				PocsagTelegram t = Assert.Single(got);
 				Assert.Equal(new[] { "7654321", "c", "Brand B3" }, new[] { t.Address, t.Func, t.Message });
+			}
+		}
+
+		[Fact]
+		public void ReceiverSourceConnectsAgainAfterALostConnectionAndSetsUpTheReceiverAgain() {
+			using (var host = TestHost.Create(true))
+			using (var receiver = new Receiver()) {
+				List<PocsagTelegram> got = Collect(Processor(host));
+				TSI::PelneNorSource source = ReceiverSource(host, receiver);
+				receiver.Drop();
+				Assert.True(receiver.WaitForClient(40000)); // the source waits 30 s before it connects again
+				WaitFor(() => receiver.Received.Count(c => c == "SBD") == 2);
+				Assert.Equal(2, receiver.Received.Count(c => c == "Hallo"));
+				receiver.SendRaw("7654321", 'A', '1', "wieder da");
+				WaitFor(() => got.Count > 0);
+				Delete(source);
+				Assert.Equal("wieder da", Assert.Single(got).Message);
 			}
 		}
 

@@ -2,7 +2,7 @@
 // on loopback (the source's port "TCP://127.0.0.1:<port>"). It writes the receiver's lines, each ended by LF: decoded
 // messages as time stamp (yyyyMMddHHmmss), address and body lines, or, in raw mode, "capcode sub function> hex".
 // It answers the receiver-control commands (sent without a line end) with the device's replies, ended by CR LF, and
-// keeps every command it got in Received.
+// keeps every command it got (Received).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,7 +21,10 @@ namespace SerialReceiverStandIn
 		private TcpClient client;
 		private bool debug;
 
-		public List<string> Received { get; } = new List<string>();
+		private readonly List<string> received = new List<string>();
+
+		/// <summary>The commands got so far.</summary>
+		public string[] Received { get { lock (received) return received.ToArray(); } }
 
 		public Receiver()
 		{
@@ -108,7 +111,7 @@ namespace SerialReceiverStandIn
 				while ((n = from.GetStream().Read(buffer, 0, buffer.Length)) > 0)
 				{
 					string command = Latin1.GetString(buffer, 0, n);
-					lock (Received) Received.Add(command);
+					lock (received) received.Add(command);
 					string reply = Reply(command);
 					if (reply != null)
 						Write(reply);

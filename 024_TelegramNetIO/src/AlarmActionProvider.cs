@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using BosMon;
-using BosMon.Data.Common;
 using BosMon.Data.Location;
 using BosMon.Data.Serialization;
 using BosMon.Data.Telegrams;
@@ -69,7 +68,7 @@ sealed class AlarmActionProvider : ActionProvider, IActionProvider, IDisposable
         return new TagActionSettings(this, alarm);
     }
 
-    public IActionSettings CreateAction(IAlarmSettings alarm, IBosMonConfigurationStorage storage)
+    public IActionSettings ReadAction(IAlarmSettings alarm, IBosMonConfigurationStorage storage)
     {
         return new TagActionSettings(this, alarm, storage);
     }
@@ -82,6 +81,9 @@ sealed class AlarmActionProvider : ActionProvider, IActionProvider, IDisposable
 
         Dispatch(alarm, popupText, actionPopupSettings, variables, serializable);
     }
+
+    public void ExecuteAction(IActionSettings settings, AlarmEvent alarm, string description, AlarmEventArgs args)
+        => Dispatch(alarm, description, settings, args.GetAdditionalData<IVariablesCollection>(), args.GetAdditionalData<IBosMonSerializable>());
 
     // ReSharper disable once UnusedParameter.Global
     public void Dispatch(AlarmEvent alarm, String popupText, TagActionSettings settings, IVariablesCollection variables, IBosMonSerializable serializable)

@@ -16,8 +16,8 @@ using TelegramNetIO;
 using TelegramNetIO.Models;
 using TelegramNetIO.OutChannel;
 using TelegramsEvents;
-using TelegramsEvents.AlarmEventActivity;
 using Unosquare.Net;
+using MessageEventArgs = Unosquare.Net.MessageEventArgs;
 
 internal sealed class AlarmChannelPage : HttpWsChannelPage<GenericChannelArguments>
 {

@@ -104,11 +104,11 @@ internal sealed class ChannelMappingPanel : UserControl, IPreferencesUserControl
 	/// </summary>
 	private void LoadLists() {
 		// When the store returns null, the current rows are kept and nothing is cleared.
-		if (Plugin.GetConfigStore().aqm() != null) {
+		if (Plugin.GetConfigStore().GetSections() != null) {
 			listZonesObject.BeginUpdate();
 			listZonesObject.Items.Clear();
 			try {
-				NotificationTemplate[] templates = Plugin.GetConfigStore().aqm();
+				NotificationTemplate[] templates = Plugin.GetConfigStore().GetSections();
 				for (int i = 0; i < templates.Length; i++) {
 					NotificationTemplate addr = templates[i];
 					AddRecord_Object(addr);

@@ -12,8 +12,13 @@ internal sealed class ConfigurationTemplate
     /// <summary>
     /// Constructor
     /// </summary>
-    public ConfigurationTemplate()
+    public ConfigurationTemplate() : base(ConfigItem.ItemKind.Channel)
     {
+    }
+
+    public ConfigurationTemplate(IBosMonConfigurationStorage storage) : base(storage, ConfigItem.ItemKind.Channel)
+    {
+        LoadState();
     }
 
     /// <summary>

@@ -117,13 +117,13 @@ internal sealed class ConfigurationTemplate3 : ConfigurationSettings, IBosMonCon
         return base.GetStorage();
     }
 
-    public override void __n9243decdfd6140b985d54359(IBosMonConfigurationStorage storage)
+    public override void SetStorage(IBosMonConfigurationStorage storage)
     {
         if (storage != null)
         {
             storage.ApplyTemplate(this);
         }
-        base.__n9243decdfd6140b985d54359(storage);
+        base.SetStorage(storage);
     }
 
     public void CopyFrom(ConfigurationTemplate3 other)

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using BosMon.DBManagement;
 using BosMon.Exceptions;
 using BosMon.Gui;
-using TelegramNetIO.Properties;
 
 /// <summary>
 /// Preferences panel; edits are only written back when a handler has set the save flag since

@@ -45,7 +45,7 @@ internal sealed class HttpTelegramInput : TelegramSourceBase, IConnectionControl
         _settings = value;
     }
 
-    ConfigItem IConnectionController.GetConfigItem()
+    ConfigItem IConnectionController.GetConfiguration()
     {
         return GetCurrentSettings();
     }

@@ -1,8 +1,8 @@
 /// <summary>
-/// Chunked byte reader; Advance takes a count rather than reading chunks itself.
+/// Chunked byte reader; CreateChunks takes a count rather than reading chunks itself.
 /// </summary>
 internal interface IChunkBuffer
 {
     byte[][] ReadChunks();
-    void Advance(int count);
+    void CreateChunks(int count);
 }

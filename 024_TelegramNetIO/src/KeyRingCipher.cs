@@ -33,7 +33,7 @@ internal sealed class KeyRingCipher : IChunkBuffer
     /// Replaces every stored key with fresh random 16-byte keys and saves them, so text encrypted
     /// under the old ring cannot be read with the new one.
     /// </summary>
-    public void InitializeNewKeys(int amount)
+    public void CreateChunks(int amount)
     {
         encryptionKeys = new byte[amount][];
         for (int i = 0; i < amount; i++)ReadChunks()[i] = GenerateBytes(16);

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using WebSocketSharp;
+using MessageEventArgs = WebSocketSharp.MessageEventArgs;
 using System.Security.Authentication;
 using PelneNor.RangeAlarm;
 using TelegramNetIO;

@@ -349,9 +349,9 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 	/// <summary>
 	/// Wird vor einem Verbindungsaufbau aufgerufen und wartet bei einem Neuanlauf ab.
 	/// </summary>
-	protected override void OnAfterReconnectDelay()
+	protected override void OnPrepareConnection()
 	{
-		base.OnAfterReconnectDelay();
+		base.OnPrepareConnection();
 		// Each attempt gets a fresh context, so the receive timestamp, the last two-tone call and
 		// the initial phase flag start over.
 		Context = new ConnectionContext();

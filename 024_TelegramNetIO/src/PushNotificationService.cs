@@ -4,8 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
-using ApiBosMonDe;
-using ApiBosMonDe.Models;
 using static BosMon.BosMonClasses;
 using BosMon.Data.Serialization;
 using BosMon.Exceptions;

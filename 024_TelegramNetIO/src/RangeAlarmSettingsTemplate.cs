@@ -213,13 +213,13 @@ internal sealed class RangeAlarmSettingsTemplate : ConfigurationSettings, IBosMo
 		return base.GetStorage();
 	}
 
-	public override void __n9243decdfd6140b985d54359(IBosMonConfigurationStorage storage) {
+	public override void SetStorage(IBosMonConfigurationStorage storage) {
 		if (storage != null) {
 			// The template is applied to the new storage before the base class takes it, so its
 			// keys exist in that storage first.
 			storage.ApplyTemplate(this);
 		}
-		base.__n9243decdfd6140b985d54359(storage);
+		base.SetStorage(storage);
 	}
 
 	public bool GetLogChanges() {

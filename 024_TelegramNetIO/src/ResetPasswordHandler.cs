@@ -18,7 +18,7 @@ using BosMon.Utils;
 
 using TelegramNetIO;
 
-sealed class ResetPasswordHandler : HttpPageBase
+sealed class ResetPasswordHandler : HttpTelegramPageBase
 {
     readonly PushNotificationService _pushNotificationService;
 

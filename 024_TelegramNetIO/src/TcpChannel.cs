@@ -17,6 +17,7 @@ internal abstract class TcpChannel : TelegramSourceBase
     private ConfigurationSettings owner;
     public virtual ConfigurationSettings GetOwner() => owner;
     protected virtual void SetOwner(ConfigurationSettings owner) => this.owner = owner;
+    public virtual ConfigurationSettings GetConfiguration() => GetOwner();
 
     private Stream stream;
     protected Stream GetStream()

@@ -140,7 +140,7 @@ internal sealed class TcpTelegramInput : TcpChannel, IConnectionController
         get { return base.GetBridge().GetPollingProvider(); }
     }
 
-    ConfigItem IConnectionController.GetOwner()
+    ConfigItem IConnectionController.GetConfiguration()
     {
         return GetOwner();
     }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BosMon.Data.Adding;
 using BosMon.Data.Location;
 using BosMon.Data.Serialization;
 using BosMon.Data.Telegrams;

@@ -13,6 +13,7 @@ using BosMon.Log;
 using PelneNor.RangeAlarm;
 using TelegramNetIO.InChannel;
 using WebSocketSharp;
+using MessageEventArgs = WebSocketSharp.MessageEventArgs;
 
 /// <summary>
 /// This is an input channel backed by a websocket. It reports Connecting, Connected and

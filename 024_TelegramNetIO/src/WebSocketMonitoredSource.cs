@@ -6,6 +6,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Net;
 using System.Net.Security;
 using WebSocketSharp;
+using MessageEventArgs = WebSocketSharp.MessageEventArgs;
 using BosMon.Data;
 using BosMon.Exceptions;
 using Timeout = System.Threading.Timeout;

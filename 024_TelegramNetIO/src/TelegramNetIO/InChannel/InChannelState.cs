@@ -10,5 +10,7 @@ namespace TelegramNetIO.InChannel
         Reconnecting,
         Connected,
         Disconnected,
+        Uninitialized = Waiting,
+        Completed = Connected,
     }
 }

@@ -172,10 +172,10 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 				Context.InitialPhase = false;
 				// After the first byte the check switches from the poll interval to the keep-alive
 				// timeout; removing first keeps a single timer registration.
-				TelegramBridge.SharedState.RemoveTimerCallback(new ObjectCallback(mCheckForConnect));
+				TelegramBridge.SharedState.Unregister(new ObjectCallback(mCheckForConnect));
 
 				if (mConfig.GetTimeoutMs() >= 0)
-					TelegramBridge.SharedState.AddTimerCallback(new ObjectCallback(mCheckForConnect), Context, mConfig.GetTimeoutMs());
+					TelegramBridge.SharedState.Register(new ObjectCallback(mCheckForConnect), Context, mConfig.GetTimeoutMs());
 			}
 
 			while (next >= 0)
@@ -318,9 +318,9 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 		// A poll interval of zero or more takes precedence; the timeout is only used for the first
 		// check when polling is disabled by a negative value.
 		if (mConfig.GetPollIntervalMs() >= 0)
-			TelegramBridge.SharedState.AddTimerCallback(new ObjectCallback(mCheckForConnect), Context, mConfig.GetPollIntervalMs());
+			TelegramBridge.SharedState.Register(new ObjectCallback(mCheckForConnect), Context, mConfig.GetPollIntervalMs());
 		else if (mConfig.GetTimeoutMs() >= 0)
-			TelegramBridge.SharedState.AddTimerCallback(new ObjectCallback(mCheckForConnect), Context, mConfig.GetTimeoutMs());
+			TelegramBridge.SharedState.Register(new ObjectCallback(mCheckForConnect), Context, mConfig.GetTimeoutMs());
 
 		if (mConfig.GetStartupEnabled())
 		{
@@ -341,7 +341,7 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 		base.OnDisconnected();
 		// The timer must be removed on disconnect, otherwise mCheckForConnect keeps running
 		// against a closed stream.
-		TelegramBridge.SharedState.RemoveTimerCallback(new ObjectCallback(mCheckForConnect));
+		TelegramBridge.SharedState.Unregister(new ObjectCallback(mCheckForConnect));
 		Context.ActiveStream = null;
 	}
 
@@ -412,7 +412,7 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 		base.OnStopped();
 		// A new repetition handler is created on each start, and OnClosed detaches and drops it
 		// again.
-		mRepeatitionHandler = PocsagRepeatitionmManager.CreateHandler();
+		mRepeatitionHandler = PocsagRepeatitionManager.CreateHandler();
 		mRepeatitionHandler.TelegramEvent += new BosMon.Data.Processors.TelegramEventHandler(mRepeatitionHandler_TelegramEvent);
 		mReconnectionAttempts = 0;
 	}
@@ -461,7 +461,7 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 	/// </summary>
 	public override bool GetEnabled()
 	{
-		return GetConfiguration().IsEnabled();
+		return GetConfiguration().GetEnabled();
 	}
 
 

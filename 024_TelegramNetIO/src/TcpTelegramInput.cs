@@ -242,7 +242,7 @@ internal sealed class TcpTelegramInput : TcpChannel, IConnectionController
     {
         base.OnStopped();
 
-        repeatelegramninghandler = PelneNor.RepeatitionHandling.PocsagRepeatitionmManager.CreateHandler();
+        repeatelegramninghandler = PelneNor.RepeatitionHandling.PocsagRepeatitionManager.CreateHandler();
         repeatelegramninghandler.TelegramEvent += OnPocsagRepeatetion;
 
         if (settings.GetTelegramGrouping().Enabled)
@@ -276,11 +276,11 @@ internal sealed class TcpTelegramInput : TcpChannel, IConnectionController
         // is used directly.
         if (settings.GetGroupWindowMs() >= 0)
         {
-            TelegramBridge.SharedState.AddTimer(new ObjectCallback(OnTimedWaitEndEvent), connection, settings.GetGroupWindowMs());
+            TelegramBridge.SharedState.Register(new ObjectCallback(OnTimedWaitEndEvent), connection, settings.GetGroupWindowMs());
         }
         else if (settings.GetTelegramTimeoutMs() >= 0)
         {
-            TelegramBridge.SharedState.AddTimer(new ObjectCallback(OnTimedWaitEndEvent), connection, settings.GetTelegramTimeoutMs());
+            TelegramBridge.SharedState.Register(new ObjectCallback(OnTimedWaitEndEvent), connection, settings.GetTelegramTimeoutMs());
         }
 
         if (repeatelegramgroupinghandler != null)
@@ -307,7 +307,7 @@ internal sealed class TcpTelegramInput : TcpChannel, IConnectionController
             RaiseChannelStateChanged(this, TelegramNetIO.InChannel.InChannelState.Disconnected);
         }
 
-        TelegramBridge.SharedState.RemoveTimer(new ObjectCallback(OnTimedWaitEndEvent));
+        TelegramBridge.SharedState.Unregister(new ObjectCallback(OnTimedWaitEndEvent));
         connection.ConnectionStream = null;
     }
 
@@ -489,10 +489,10 @@ internal sealed class TcpTelegramInput : TcpChannel, IConnectionController
             if (connection.AwaitingBanner)
             {
                 connection.AwaitingBanner = false;
-                TelegramBridge.SharedState.RemoveTimer(new ObjectCallback(OnTimedWaitEndEvent));
+                TelegramBridge.SharedState.Unregister(new ObjectCallback(OnTimedWaitEndEvent));
                 if (settings.GetTelegramTimeoutMs() >= 0)
                 {
-                    TelegramBridge.SharedState.AddTimer(new ObjectCallback(OnTimedWaitEndEvent), connection, settings.GetTelegramTimeoutMs());
+                    TelegramBridge.SharedState.Register(new ObjectCallback(OnTimedWaitEndEvent), connection, settings.GetTelegramTimeoutMs());
                 }
                 continue;
             }

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 
 using HttpPages;
 using TelegramNetIO;
+using InChannel = TelegramNetIO.InChannel;
 
 internal sealed class TelegramBridge : IDisposable
 {

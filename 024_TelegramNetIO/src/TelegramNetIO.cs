@@ -431,7 +431,7 @@ internal sealed class TelegramInputProvider : ITelegramInputProvider
 		// The cast assumes the host passes only sources created by CreateSettings; any other type
 		// throws InvalidCastException.
 		TcpTelegramInput input = (TcpTelegramInput)source;
-		DemodSettingsTemplate settings = (DemodSettingsTemplate)input.GetSettings();
+		DemodSettingsTemplate settings = (DemodSettingsTemplate)input.GetOwner();
 		DemodConfigDialog dialog = new DemodConfigDialog(settings);
 		DialogResult result = dialog.ShowDialog();
 		// The dialog edits its own settings object. Changes are copied back and the module is

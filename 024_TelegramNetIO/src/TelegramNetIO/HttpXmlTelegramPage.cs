@@ -18,6 +18,8 @@ namespace TelegramNetIO
 		/// <summary>
 		/// The declaration ends in CRLF so that chunks appended after it start on their own line.
 		/// </summary>
+		protected HttpXmlTelegramPage(string name) : base(name) { }
+
 		public const string XML_HELLO = @"<?xml version=""1.0"" encoding=""UTF-8"" standalone=""yes""?>" + "\r\n";
 
 		/// <summary>

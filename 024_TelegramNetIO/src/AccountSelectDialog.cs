@@ -45,7 +45,7 @@ internal sealed class AccountSelectDialog : Form
 
     private void LoadComboBox()
     {
-        IAccountManager man = AccessManager.GetInstance();
+        IAccessManager man = AccessManager.GetInstance();
 
         foreach (IAccountSettings acc in man.Accounts)
         {

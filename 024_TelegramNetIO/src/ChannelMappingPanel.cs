@@ -34,7 +34,7 @@ internal sealed class ChannelMappingPanel : UserControl, IPreferencesUserControl
 	public void LoadSettings() {
 		// The stored on/off flag is set before the list loads. Its CheckedChanged handler enables
 		// or disables the list group to match.
-		grpPriorZones.Checked = Plugin.GetConfigStore().aqa();
+		grpPriorZones.Checked = Plugin.GetConfigStore().GetEnabled();
 		LoadLists();
 		if (listZonesObject.Items.Count > 0) {
 			listZonesObject.Items[0].Selected = true;
@@ -50,8 +50,8 @@ internal sealed class ChannelMappingPanel : UserControl, IPreferencesUserControl
 	/// </summary>
 	/// <returns>true, если все прошло нормально, false - если оказались некорректные даные</returns>
 	public bool SaveSettings() {
-		// The flag is stored first because the restart below reads it back through aqa().
-		Plugin.GetConfigStore().aqb(grpPriorZones.Checked);
+		// The flag is stored first because the restart below reads it back through GetEnabled().
+		Plugin.GetConfigStore().SetEnabled(grpPriorZones.Checked);
 		SaveLists();
 		// Processing is stopped before channels are released and pages rebuilt, so nothing runs
 		// against channels while they are replaced. It restarts only when the stored flag is on.
@@ -59,7 +59,7 @@ internal sealed class ChannelMappingPanel : UserControl, IPreferencesUserControl
 		Plugin.DisableProcessing();
 		Plugin.ReleaseChannels();
 		Plugin.CreateChannelPages();
-		if (Plugin.GetConfigStore().aqa()) {
+		if (Plugin.GetConfigStore().GetEnabled()) {
 			Plugin.EnableProcessing();
 		}
 		return true;
@@ -131,7 +131,7 @@ internal sealed class ChannelMappingPanel : UserControl, IPreferencesUserControl
 			foreach (ListViewItem item in listZonesObject.Items) {
 				addr[i++] = (NotificationTemplate)item.Tag;
 			}
-			Plugin.GetConfigStore().aqn(addr);
+			Plugin.GetConfigStore().SetSections(addr);
 		}
 	}
 

@@ -54,6 +54,16 @@ internal sealed class ConsoleApiPage : ApiPage<ConsoleApiPage.ConsoleRequestArgu
 
     private readonly string contentType;
 
+    /// <summary>
+    /// A console page named <paramref name="name"/> answering in the writer factory's format.
+    /// </summary>
+    public ConsoleApiPage(string name, IBosMonSerializationWriterFactory writerFactory)
+        : base(context => new ConsoleRequestArguments(context))
+    {
+        this.writerFactory = writerFactory;
+        contentType = writerFactory is BosMonXmlSerializationWriterFactory ? "text/xml" : "application/json";
+    }
+
     private async Task<IBosMonSerializable> ExecuteAsync(ConsoleRequestArguments request, CancellationToken cancellationToken)
     {
         ConsoleResult result = await Host.GetConsoleHandler().ExecuteMethodAsync(request.command, request.arguments, request.argumentList, cancellationToken).ConfigureAwait(false);

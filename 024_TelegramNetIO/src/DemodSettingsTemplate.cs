@@ -6,11 +6,12 @@ using BosMon.Exceptions;
 using PelneNor.TelegramGrouping;
 using PelneNor.RangeAlarm;
 using BosMon.Utils;
+using TelegramNetIO.Resources.Strings;
 
 /// <summary>
 /// Конфигурация BosMon
 /// </summary>
-internal sealed class DemodSettingsTemplate : ConfigurationSettings, IBosMonConfigurationTemplate {
+internal sealed partial class DemodSettingsTemplate : ConfigurationSettings, IBosMonConfigurationTemplate {
     /// <summary>
     /// Максимальный интервал между телеграммами в пакете
     /// </summary>

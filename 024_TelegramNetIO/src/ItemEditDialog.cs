@@ -108,7 +108,7 @@ sealed class ItemEditDialog : Form
 
 	private void ItemEditDialog_Load(object sender, EventArgs e)
 	{
-		checkBoxEnableFilter.Checked = mFilter.IsEnabled();
+		checkBoxEnableFilter.Checked = mFilter.GetEnabled();
 		textBoxName.Text = mFilter.GetLabel();
 	}
 

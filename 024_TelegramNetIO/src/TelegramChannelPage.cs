@@ -18,6 +18,7 @@ using BosMon.Data.Serialization;
 
 
 using TelegramNetIO.Resources.Strings;
+using Strings = TelegramNetIO.Resources.Strings.Strings;
 
 /// <summary>
 /// Channel page receiving telegrams over HTTP and WebSockets

@@ -7,5 +7,6 @@ namespace TelegramNetIO.Resources.Strings
 	{
 		public static string HTTPEventBridgeTelegramInvalid => nameof(HTTPEventBridgeTelegramInvalid);
 		public static string RequestBodyIsInvalid => nameof(RequestBodyIsInvalid);
+		public static string ERROR_READING_CFG_STORAGE => nameof(ERROR_READING_CFG_STORAGE);
 	}
 }

@@ -48,6 +48,18 @@ internal sealed partial class ProfileConfiguration
 	public ProfileConfiguration(BosMon.Prefs.IBosMonConfigurationStorage storage) : base(storage)
 	{
 	}
+
+	/// <summary>The push key ring (<see cref="KeyRingCipher"/>) as hex strings, or null when none is stored.</summary>
+	public string[] GetEncryptionKeysHex()
+	{
+		string keys = Storage?.ReadString("EncryptionKeys", string.Empty);
+		return string.IsNullOrEmpty(keys) ? null : keys.Split(',');
+	}
+
+	public void SetEncryptionKeysHex(string[] value)
+	{
+		Storage?.Write("EncryptionKeys", value == null ? string.Empty : string.Join(",", value));
+	}
 }
 
 /// <summary>How a record query of the alarm event store pages: the default reads by time.</summary>

@@ -108,8 +108,8 @@ sealed class AlarmActionProvider : ActionProvider, IActionProvider, IDisposable
             notification.SetLocation(settings.GetLocation());
         }
 
-        _telegramBridge.GetPageGroup().AddNewEvent(alarm.Id, timestamp, activities, notification);
-        _telegramBridge.GetChannelRegistry().AddAlarmEvent(alarm.Id, timestamp, activities, notification);
+        _telegramBridge.GetPageGroup().Publish(alarm.Id, timestamp, activities, notification);
+        _telegramBridge.GetChannelRegistry().SendBatch(alarm.Id, timestamp, activities, notification);
     }
 
     IEnumerable<AccountAlarmActivity> CreateActivities(int baseId, AlarmEvent alarm, TagActionSettings settings)
@@ -154,6 +154,6 @@ sealed class AlarmActionProvider : ActionProvider, IActionProvider, IDisposable
             timestamp = DateTime.Now.Ticks;
         }
 
-        _telegramBridge.GetPageGroup().AddNewEvent(1, timestamp, activities, notification);
+        _telegramBridge.GetPageGroup().Publish(1, timestamp, activities, notification);
     }
 }

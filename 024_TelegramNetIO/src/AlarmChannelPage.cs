@@ -19,7 +19,7 @@ using TelegramsEvents;
 using Unosquare.Net;
 using MessageEventArgs = Unosquare.Net.MessageEventArgs;
 
-internal sealed class AlarmChannelPage : HttpWsChannelPage<GenericChannelArguments>
+internal sealed partial class AlarmChannelPage : HttpWsChannelPage<GenericChannelArguments>
 {
   private readonly IBosMonSerializationWriterFactory serializerFactory;
   private readonly IAlarmEventSender eventSender;

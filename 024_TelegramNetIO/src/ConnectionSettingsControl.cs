@@ -228,7 +228,7 @@ internal sealed class ConnectionSettingsControl : UserControl, IPreferencesUserC
             DatabaseFailure failure = server.GetLoadedPages() as DatabaseFailure;
 
             if (failure != null)
-                labelCmTrenutno.Text = failure.bxa().ToString();
+                labelCmTrenutno.Text = failure.GetCount().ToString();
         }
         catch (Exception ex)
         {

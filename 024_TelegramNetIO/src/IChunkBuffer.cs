@@ -5,4 +5,5 @@ internal interface IChunkBuffer
 {
     byte[][] ReadChunks();
     void CreateChunks(int count);
+    string TransformPayload(string password, string additionalPassword, string payload);
 }

@@ -102,4 +102,9 @@ internal sealed class KeyRingCipher : IChunkBuffer
     /// IndexOutOfRangeException.
     /// </summary>
     public string Encrypt(byte dataPartFlags, string text) => EncryptWithKey(ReadChunks()[dataPartFlags], dataPartFlags, text);
+
+    /// <summary>
+    /// A device's push payload: encrypted under its password and its additional password (flags 0).
+    /// </summary>
+    public string TransformPayload(string password, string additionalPassword, string payload) => EncryptWithPassword(password + additionalPassword, 0, payload);
 }

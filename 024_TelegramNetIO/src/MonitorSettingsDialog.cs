@@ -450,7 +450,7 @@ sealed partial class MonitorSettingsDialog : Form
     private void btnEditTags_Click(object sender, EventArgs e)
     {
         // The tag dialog starts from the current tags. They are replaced only on OK.
-        EditTagsDlg dlg = new EditTagsDlg { Tags = tagsConnector.Tags };
+        EditTagsDlg dlg = new EditTagsDlg { Tags = tagsConnector.Tags?.OfType<AccountTag>().ToArray() };
 
         if (dlg.ShowDialog() == DialogResult.OK)
         {

@@ -194,7 +194,7 @@ internal sealed class PushNotificationService
     /// <param name="tel">Das Telegramm, welches die Meldung auslöste.</param>
     /// <param name="clients">Die zu benachrichtigenden Geräte.</param>
     /// <param name="tm">Die Meldung.</param>
-    public async Task SendPushAsync(int ttl, long tel, IEnumerable<AccountAlarmActivity> clients, IBosMonSerializable tm)
+    public async Task SendPushAsync(int ttl, long tel, IEnumerable<AccountAlarmActivity> clients, StationAlarmNotification tm)
     {
         // Client basierte Messages
         Dictionary<string, IDeviceAccountSettings> dict = new Dictionary<string, IDeviceAccountSettings>(clients.Count());

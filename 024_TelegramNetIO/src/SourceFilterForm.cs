@@ -200,7 +200,7 @@ internal sealed class SourceFilterForm : Form
             foreach (ITelegramSource inputsource in TelegramBridge.GetEventProcessor().Sources)
             {
                 SourceListItem listViewItem = new SourceListItem(inputsource.SourceDescription);
-                listViewItem.Source = inputsource;
+                listViewItem.Tag = inputsource;
                 int index = listviewTelegramInputSourceList.Items.Add(listViewItem);
                 if (inChannelParameter != null)
                 {
@@ -242,7 +242,7 @@ internal sealed class SourceFilterForm : Form
         int i = 0;
         foreach (SourceListItem item in listviewTelegramInputSourceList.CheckedItems)
         {
-            inputSourceIds[i++] = ((ITelegramSource)item.Source).Id;
+            inputSourceIds[i++] = ((ITelegramSource)item.Tag).Id;
         }
         configEntry.SetIdList(inputSourceIds);
 

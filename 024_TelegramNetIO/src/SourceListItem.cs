@@ -1,4 +1,4 @@
-sealed class SourceListItem
+public sealed class SourceListItem
 {
     public string Name;
 

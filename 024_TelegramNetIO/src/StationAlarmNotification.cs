@@ -46,6 +46,15 @@ internal sealed class StationAlarmNotification : IMobileEvent
 
 	public void SetLocation(ILocation location) => this.location = location;
 
+	/// <summary>The push message's text: the notification as JSON.</summary>
+	public string Message => new BosMonJsonSerializationWriterFactory(false, 0).CreateInstance().Serialize(this, GetSerializedObjectName(null), null);
+
+	/// <summary>The system whose criticality a device's settings decide: the notification's id.</summary>
+	public int SystemID => id;
+
+	/// <summary>The push message's sound.</summary>
+	public string GetSignature() => Ringtone;
+
 	public void GetSerializedData(IBosMonSerializationWriter writer, IBosMonSerializationAdditionalInfo additionalInformation)
 	{
 		bool numeric = additionalInformation?.Numeric == true;

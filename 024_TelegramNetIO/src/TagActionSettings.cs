@@ -179,7 +179,7 @@ internal sealed partial class TagActionSettings : ActionSettings, IBosMonConfigu
 
     public void SetAccountTags(IAccountTag[] tags)
     {
-        m_accountTags.Values = tags;
+        m_accountTags.Values = tags?.OfType<AccountTag>().ToArray();
         BosMonConfigurationTools.WriteIfNotNull(m_storage, StringTable.wa(757338126),
             ArrayEx.Concat<int>(StringTable.wa(757338363), tags == null ? null : tags.Select(tag => tag.Id), true));
     }
@@ -591,7 +591,8 @@ internal sealed partial class TagActionSettings : ActionSettings, IBosMonConfigu
     public enum SelectionMode
     {
         Manual = 0,
-        Tags = 1
+        Tags = 1,
+        Accounts = Manual
     }
 }
 

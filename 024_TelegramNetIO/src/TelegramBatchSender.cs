@@ -27,6 +27,13 @@ internal sealed class AccountAlarmActivity : AlarmEventActivity
         return _accountSettings;
     }
 
+    private STATES _state;
+
+    public void SetState(STATES state) => _state = state;
+
+    /// <summary>The device's push id: its serial number (one device, one notification).</summary>
+    public string PushID => (_accountSettings as IDeviceAccountSettings)?.SerialNumber ?? _accountSettings.LoginName;
+
     private void InitAccountSettings(IAccountSettings value)
     {
         _accountSettings = value;
@@ -47,7 +54,7 @@ internal sealed class TelegramBatchSender
         _parent = parent ?? throw new BosMonArgumentNullException("TelegramBatchSender.Parent");
     }
 
-    public void SendBatch(int threadId, long alarmEventId, IEnumerable<AccountAlarmActivity> savedItems, IBosMonSerializable data)
+    public void SendBatch(int threadId, long alarmEventId, IEnumerable<AccountAlarmActivity> savedItems, StationAlarmNotification data)
     {
         if (savedItems == null)
             return;

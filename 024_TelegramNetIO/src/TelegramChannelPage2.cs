@@ -21,7 +21,7 @@ using AddTelegramDescriptions;
 /// Streams live telegrams and cached replays to HTTP and WebSocket clients, filtered by source ids
 /// and a filter list, with optional suppression of repeats.
 /// </summary>
-sealed class TelegramChannelPage2 : HttpWsChannelPage<GenericChannelArguments>
+sealed partial class TelegramChannelPage2 : HttpWsChannelPage<GenericChannelArguments>
 {
     private NotificationTemplate m_telegramFilter;
 

@@ -63,6 +63,15 @@ namespace BosMon.Data.Location
             return ToString(", ");
         }
 
+        /// <summary>
+        /// A location given as one text (an address typed by a user): kept whole as the premise name, so
+        /// that <see cref="ToString()"/> gives the text back.
+        /// </summary>
+        public static Location FromString(string text)
+        {
+            return new Location { PremiseName = text };
+        }
+
         public string GetSerializedObjectName(IBosMonSerializationAdditionalInfo additionalInfo)
         {
             return "location";

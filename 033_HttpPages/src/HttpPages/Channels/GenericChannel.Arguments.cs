@@ -21,6 +21,7 @@ namespace HttpPages.Channels
         public int Timeout = 1200000;
         public bool Loop;
         public bool SendRepeatitions = true;
+        public bool NumericTags;
         public int? CfgVer;
         public List<int> Extensions;
 
@@ -73,6 +74,9 @@ namespace HttpPages.Channels
 
             if ((str = context.QueryString["loop"]) != null)
                 Loop = str == "true" || str == "yes";
+
+            if ((str = context.QueryString["numeric"]) != null)
+                NumericTags = str == "true" || str == "yes";
 
             // "repeatedtelegrams" wins over "repetitions" when both are given.
             if ((str = context.QueryString["repeatedtelegrams"] ?? context.QueryString["repetitions"]) != null)

@@ -314,9 +314,9 @@ internal sealed class TcpTelegramInput : TcpChannel, IConnectionController
     /// <summary>
     ///     Start the connection process
     /// </summary>
-    protected override void StartConnectProcessing()
+    protected override void OnPrepareConnection()
     {
-        base.StartConnectProcessing();
+        base.OnPrepareConnection();
         // Each attempt gets a fresh state object, so timers still holding an older one only see
         // its stream, which is null after disconnect.
         connection = new ConnectionState();

@@ -59,8 +59,6 @@ internal abstract class TelegramSourceBase : ITelegramSource, IMonitoredSource
 
 	public void Resume() => paused = false;
 
-	protected virtual void StartConnectProcessing() { }
-
 	public InChannelState GetChannelState() => channelState;
 
 	protected void SetChannelState(InChannelState state)

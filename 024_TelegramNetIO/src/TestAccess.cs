@@ -1,0 +1,2 @@
+// The tests (tests/P024_TelegramNetIO) drive the inputs, pages and dialogs of the part.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]

@@ -2,7 +2,13 @@ extern alias NIO;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
+using System.Net;
+using System.Reflection;
 using System.Text;
+using System.Threading.Tasks;
+using BosMon.Console;
+using HttpServer;
 using BosMon.Data;
 using BosMon.Data.Telegrams;
 using StandInHost;
@@ -24,6 +30,49 @@ namespace Tests.P024_TelegramNetIO {
 		internal static string Xml(string address, string message, long unixMs) =>
 			"<telegram>\n<type>pocsag</type>\n<address>" + address + "</address>\n<function>a</function>\n<message>" + message +
 			"</message>\n<flags>0</flags>\n<timestamp>" + unixMs + "</timestamp>\n</telegram>\n";
+
+		/// <summary>Runs <paramref name="test"/> with the plug-ins started and the web server's public server (the part's
+		/// modules registered by its start) listening on loopback, as the 003 tests do; it gets the host and the base URL.</summary>
+		internal static void Run(Action<HostApplication, string> test) {
+			using (var host = TestHost.Create(true)) {
+				var server = (EmbeddedWebHost)HttpServerPlugin.GetInstance().PublicWebserver;
+				server.SetAuthenticationEnabled(false);
+				var lookup = (AccountLookupHandler)typeof(ServerController).GetMethod("_AuthEvalFunc", BindingFlags.NonPublic | BindingFlags.Instance)
+					.CreateDelegate(typeof(AccountLookupHandler), HttpServerPlugin.GetInstance().Controller);
+				int port = FreePort();
+				server.Listen("http://127.0.0.1:" + port + "/", port, lookup);
+				Until(() => server.GetIsRunning());
+				try {
+					test(host, "http://127.0.0.1:" + port);
+				} catch (Exception e) {
+					throw new Exception(host.MainForm.ConsoleOutput.Text, e);
+				} finally {
+					server.StopListen();
+					Pump();
+				}
+			}
+		}
+
+		/// <summary>The server hands a request to the module named by its first path segment; the part's pages begin with
+		/// other segments than their modules' names, so the module is registered under that segment as well.</summary>
+		internal static void Alias(string segment, string module) {
+			var server = (WebServer2)HttpServerPlugin.GetInstance().PublicWebserver;
+			server.RegisterHttpHandler(segment.ToLowerInvariant(), server.GetHttpHandlers()[module.ToLowerInvariant()].Handler);
+		}
+
+		internal static (int status, string body) Send(string method, string url, string body, string contentType = "application/x-www-form-urlencoded") {
+			var req = (HttpWebRequest)WebRequest.Create(url);
+			req.Method = method;
+			req.Timeout = 10000;
+			if (body != null) {
+				req.ContentType = contentType;
+				byte[] data = Encoding.UTF8.GetBytes(body);
+				using (Stream s = req.GetRequestStream()) s.Write(data, 0, data.Length);
+			}
+			using (HttpWebResponse resp = Response(req))
+			using (var r = new StreamReader(resp.GetResponseStream()))
+				return ((int)resp.StatusCode, r.ReadToEnd());
+		}
 
 		[Fact]
 		public void PluginRegistersPagesProvidersAndActionAtStart() {
@@ -66,6 +115,63 @@ namespace Tests.P024_TelegramNetIO {
 					input.Close2();
 				}
 			}
+		}
+	
+		/// <summary>Job 5: a console command posted to the console page runs on the host's console and its result is the
+		/// answer. The page takes only requests of the method and command field named by hidden texts ("S" + id here), which
+		/// the test sends; a request without the command gets the page's error answer.</summary>
+		[Fact]
+		public void ConsoleCommandOverHttpReturnsItsResult() {
+			Run((host, url) => {
+				host.GetConsoleHandler().AddMethod("test", "echo", "",
+					(args, ct) => Task.FromResult<ConsoleResult>(new ConsoleResultAsString(true, "echoed " + string.Join(",", args))));
+				Alias("netio", "TelegramNetIO_NetTelegrams");
+				var answer = Send("S757349227", url + "/netio/channels/states/get", "S757349206=test&mode=echo&S7573492441=one");
+				Assert.Equal(200, answer.status);
+				Assert.Contains("echoed one", answer.body);
+				Assert.Contains("unknown command", Send("S757349227", url + "/netio/channels/states/get", "S757349206=test&mode=nothing").body);
+				Assert.Equal(400, Send("S757349227", url + "/netio/channels/states/get", "mode=echo").status);
+			});
+		}
+	
+		/// <summary>Job 4: an inbound channel made by its provider and attached takes the telegrams another instance posts to
+		/// its pages (XML and JSON) and raises them as the channel's telegrams; a body that holds no valid telegram is answered
+		/// 400. The pages' paths are hidden texts without a leading "/" ("S" + id around the channel name); the test adds
+		/// them under the request path the server hands on.</summary>
+		[Fact]
+		public void InboundChannelTakesPostedTelegrams() {
+			Run((host, url) => {
+				var received = Received();
+				var bridge = Bridge(host);
+				var provider = NIO::TelegramBridge.GetEventProcessor().Provider.OfType<NIO::TelegramSourceProvider>().Single();
+				var channel = (NIO::MonitoredChannel)provider.CreateSettings();
+				var template = (NIO::ConfigurationTemplate)((NIO::IConnectionController)channel).GetConfiguration();
+				template.SetName("chan1");
+				bridge.AttachModule(channel);
+				try {
+					var pages = (NIO::TelegramChannelPage[])typeof(NIO::MonitoredChannel).GetField("_httphandlers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(channel);
+					Assert.Equal(new[] { "s757343999chan1s757340907", "s757343999chan1s757340892" }, pages.Select(p => p.Urls[0]));
+					foreach (var page in pages) {
+						bridge.GetMainHttpHandler().Add("/" + page.Urls[0], page.HandleHttpRequestAsync);
+						Alias(page.Urls[0], "TelegramNetIO");
+					}
+					Assert.Equal(200, Send("POST", url + "/" + pages[0].Urls[0], Xml("7654321", "from xml", 1700000000000), "application/xml").status);
+					Assert.Equal(200, Send("POST", url + "/" + pages[1].Urls[0],
+						"{\"telegrams\":[{\"type\":2,\"address\":\"40501234\",\"status\":3,\"info\":0,\"flags\":0}]}", "application/json").status);
+					Until(() => { lock (received) return received.Count == 2; });
+					var pocsag = Assert.IsType<PocsagTelegram>(received[0]);
+					Assert.Equal("7654321", pocsag.Address);
+					Assert.Equal(template.GetUid(), pocsag.SourceId);
+					var fms = Assert.IsType<FmsTelegram>(received[1]);
+					Assert.Equal("40501234", fms.Address);
+					Assert.Equal(3, fms.Status);
+					Assert.Equal(400, Send("POST", url + "/" + pages[0].Urls[0], "<telegram><type>pocsag</type></telegram>", "application/xml").status);
+					Assert.Equal(400, Send("POST", url + "/" + pages[1].Urls[0], "[{\"type\":9,\"address\":\"1\"}]", "application/json").status);
+					Assert.Equal(2, received.Count);
+				} finally {
+					channel.Close2();
+				}
+			});
 		}
 	}
 }

@@ -24,6 +24,8 @@ internal sealed class AccessTagConfiguration : BosMonMdiFormConfiguration
 
     private int responseProfileId;
 
+    public AccessTagConfiguration(IBosMonConfigurationStorage storage) : base(storage) { }
+
     /// <summary>
     /// Resolves the saved ids only while the cached array is null, so this runs once until a setter
     /// replaces it.

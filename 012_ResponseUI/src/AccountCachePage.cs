@@ -94,7 +94,7 @@ internal sealed partial class AccountCachePage : HttpWsChannelPage<AccountCacheP
         // Timestamp is in ticks; dividing by TicksPerMillisecond compares it with the client's
         // millisecond "since" value. Example: 15,000,000,000 ticks gives 1,500,000 ms, and a
         // client with Since at or above that gets nothing.
-        if (cur.Timestamp / TimeSpan.TicksPerMillisecond <= bmIChannelCtx.Arugments.Since) return;
+        if (cur.UtcTimestamp / TimeSpan.TicksPerMillisecond <= bmIChannelCtx.Arugments.Since) return;
 
         string data = Serialize(bmIChannelCtx, statusWrapper);
         await sendCacheCallback(data, cancelToken).ConfigureAwait(false);
@@ -143,7 +143,7 @@ internal sealed partial class AccountCachePage : HttpWsChannelPage<AccountCacheP
         public void GetSerializedData(IBosMonSerializationWriter writer, IBosMonSerializationAdditionalInfo additionalInfo)
         {
             writer.Begin();
-            writer.Write(ResourceStringLoader.DecodeString(-151793230), this.group.Timestamp / TimeSpan.TicksPerMillisecond);
+            writer.Write(ResourceStringLoader.DecodeString(-151793230), this.group.UtcTimestamp / TimeSpan.TicksPerMillisecond);
             writer.Write(ResourceStringLoader.DecodeString(-151790014), this.group.Name);
             writer.Write(ResourceStringLoader.DecodeString(-151789991), (IEnumerable<IBosMonSerializable>)this.Accounts(), (IBosMonSerializationAdditionalInfo)null);
             writer.End();

@@ -30,7 +30,7 @@ internal sealed class MenuPagesModule : HttpModuleHandler
             new Dictionary<string, object>(),
             "{ResponsePageFile}");
         page.RegisterAsPage(this, "{PageDir}" + menuKey + "{PageFile}");
-        var resources = new ResourceFilesOrLocalHandler(assembly, "{ResourceLocation}");
+        var resources = new ResourceFilesOrLocalHandler(assembly, new Tuple<string, string>("{ResourceLocation}", "{ResourceLocation}"));
         resources.Register(this);
     }
 
@@ -46,7 +46,7 @@ internal sealed class MenuPagesModule : HttpModuleHandler
             AddMenuLinkToMenu();
         IDictionary<string, MenuLink> menu = MenuProvider.GetInstance();
         var main = menu[menuKey];
-        var link = new MenuLink(fullUrl, text, tag);
+        var link = new MenuLink(null, fullUrl, text, tag);
         main.Links.Add(link);
         return link;
     }
@@ -66,7 +66,7 @@ internal sealed class MenuPagesModule : HttpModuleHandler
         if (!menuItemAdded)
         {
             IDictionary<string, MenuLink> menu = MenuProvider.GetInstance();
-            var link = new MenuLink("{ResponseToolbarPageName}", "{MainMenuEntry}", String.Empty);
+            var link = new MenuLink(null, "{ResponseToolbarPageName}", "{MainMenuEntry}", String.Empty);
             menu["{MainMenu}"].Links.Add(link);
 
             // Registering the section under menuKey is what lets AddMenuLink and RemoveMenuLink

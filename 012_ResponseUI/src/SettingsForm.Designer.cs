@@ -155,7 +155,7 @@ partial class SettingsForm
 
     {
         var allTags = AccessManager.GetInstance().AccountTags;
-        var dlg = new EditTagsDlg() { Tags = _AllIncludedTags };
+        var dlg = new EditTagsDlg() { Tags = _AllIncludedTags?.OfType<AccountTag>().ToArray() };
         if (dlg.ShowDialog() != DialogResult.OK) return;
         _AllIncludedTags = dlg.Tags;
 
@@ -167,7 +167,7 @@ partial class SettingsForm
     {
         var allTags = AccessManager.GetInstance().AccountTags;
 
-        var dlg = new EditTagsDlg() { Tags = _AllExcludedTags };
+        var dlg = new EditTagsDlg() { Tags = _AllExcludedTags?.OfType<AccountTag>().ToArray() };
         if (dlg.ShowDialog() != DialogResult.OK) return;
         _AllExcludedTags = dlg.Tags;
 
@@ -204,7 +204,7 @@ partial class SettingsForm
     {
         var allTags = AccessManager.GetInstance().AccountTags;
 
-        var dlg = new EditTagsDlg() { Tags = _SpecificIncludedTags };
+        var dlg = new EditTagsDlg() { Tags = _SpecificIncludedTags?.OfType<AccountTag>().ToArray() };
         if (dlg.ShowDialog() != DialogResult.OK) return;
         _SpecificIncludedTags = dlg.Tags;
 

@@ -9,7 +9,7 @@ using System.Threading;
 /// <summary>
 /// Same as the header page but renders only the BLOCK part and always uses the left-menu layout.
 /// </summary>
-internal sealed class SimpleTemplatePage : TemplateFromResourceOrLocalPage
+internal sealed partial class SimpleTemplatePage : TemplateFromResourceOrLocalPage
 {
 	public override IDictionary<string, object> GetVariables(IBosMonHttpListenerContext context, CancellationToken ct)
 	{

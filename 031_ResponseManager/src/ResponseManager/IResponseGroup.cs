@@ -9,7 +9,7 @@ using BosMon.UserManagement;
 namespace ResponseManager
 {
     public interface IResponseGroup
-        : ICollection<IResponseAccount>, INotifyListChanged<IResponseAccount>,
+        : ICollection<IResponseAccount>, INotifyListChanged<IResponseAccount>, IObservableItem<IResponseAccount>,
         IBosMonSerializable
     {
         int Id { get; }

@@ -369,7 +369,7 @@ internal sealed class BrowserMdiForm : global::BosMon.Gui.BosMonMdiForm
     {
         this.components = new global::System.ComponentModel.Container();
         global::System.ComponentModel.ComponentResourceManager resources =
-            new global::System.ComponentModel.ComponentResourceManager(typeof(BrowserMdiForm));
+            new MissingResourceManager(typeof(BrowserMdiForm));
         this.mainMenu = new global::System.Windows.Forms.MenuStrip();
         this.menuItemWindows = new global::System.Windows.Forms.ToolStripMenuItem();
         this.menuItemQuit = new global::System.Windows.Forms.ToolStripMenuItem();

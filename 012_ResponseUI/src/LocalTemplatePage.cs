@@ -24,7 +24,7 @@ internal sealed class LocalTemplatePage : TemplateFromResourceOrLocalPage
 
 	public LocalTemplatePage(string header, Assembly assemblyTemplateSearch, string baseResourcePath, IDictionary<string, object> templateVariables, string relativePath)
 		:
-		base(assemblyTemplateSearch, baseResourcePath, templateVariables, relativePath)
+		base(assemblyTemplateSearch, baseResourcePath + relativePath, templateVariables, "text/html")
 	{
 		this.headerText = header;
 	}

@@ -67,7 +67,8 @@ internal sealed class MenuPagesModule : HttpModuleHandler
         {
             IDictionary<string, MenuLink> menu = MenuProvider.GetInstance();
             var link = new MenuLink(null, "{ResponseToolbarPageName}", "{MainMenuEntry}", String.Empty);
-            menu["{MainMenu}"].Links.Add(link);
+            // the main menu is 033's root menu (MenuLink_Admin, "/")
+            menu["/"].Links.Add(link);
 
             // Registering the section under menuKey is what lets AddMenuLink and RemoveMenuLink
             // look it up later.
@@ -87,7 +88,7 @@ internal sealed class MenuPagesModule : HttpModuleHandler
             // both.
             menu.Remove(menuKey);
             
-            menu["{MainMenu}"].Links.Remove(link);
+            menu["/"].Links.Remove(link);
             
             menuItemAdded = false;
         }

@@ -56,7 +56,7 @@ internal sealed class WebBrowserPlugin {
     /// </summary>
     public void Initialize()
     {
-        this.responseEventProcessor = (global::ResponseManager.IResponseEventProcessor)this.bosmonHost.GetEventProcessor(ResourceStringLoader.DecodeString(-151790257));
+        this.responseEventProcessor = this.bosmonHost.GetEventProcessor<global::ResponseManager.IResponseEventProcessor>(ResourceStringLoader.DecodeString(-151790257));
         this.RegisterMenuItem();
         this.RegisterWebserver();
         this.RegisterAccessRule();

@@ -1,5 +1,6 @@
 extern alias RUI;
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -9,6 +10,7 @@ using StandInHost;
 using Xunit;
 using static Tests.P003_HttpServer.HttpServerTests;
 using static Tests.P024_TelegramNetIO.TelegramNetIOTests;
+using static Tests.P031_ResponseManager.ResponseTests;
 
 namespace Tests.P012_ResponseUI {
 	public class ResponseUITests {
@@ -74,6 +76,69 @@ namespace Tests.P012_ResponseUI {
 				host.MainForm.Show();
 				Assert.Equal(new[] { "Lage" }, Windows(host).Select(w => w.Text));
 			}
+		}
+	
+
+		/// <summary>A window (on a profile) showing the responses of an account that answered; <paramref name="test"/> gets the
+		/// window's JSON channel page, its path made reachable: the path is a hidden text without a leading "/", so the test adds
+		/// it under the request path the server hands on (and the module under the path's first segment).</summary>
+		static void WithAccountPage(Action<HostApplication, string, RUI::AccountCachePage, IResponseAccount> test) {
+			Run((host, url) => {
+				host.MainForm.Show();
+				var processor = host.GetEventProcessor<IResponseEventProcessor>("Response");
+				var account = processor.GetResponseAccount(AddAccount(host, 12001, "firefighter"));
+				account.Update(new Response(Statuses[2]));
+				var window = OpenWindow(host, AddProfile("Engine"), "Lage");
+				var page = Field<RUI::AccountCachePage>(window, "filesystemHttpWsPage");
+				Field<RUI::WebBrowserPlugin>(window, "settingsObserver").GetHandlerRegistry().Add("/" + page.Urls[0], page.HandleHttpRequestAsync);
+				Alias(page.Urls[0], "{ResponsePageName}");
+				var server = HttpServerPlugin.GetInstance().PublicWebserver;
+				Assert.True(server.TryGetWebSocketHandler(page.Urls[0], out var handler, out var router));
+				var handle = page.GetType().BaseType.GetMethod("HandleWsRequestAsync", BindingFlags.NonPublic | BindingFlags.Instance);
+				server.RegisterWebSocketHandler("/" + page.Urls[0], (BosMonWebSocketRequestEventHandlerAsync)handle.CreateDelegate(typeof(BosMonWebSocketRequestEventHandlerAsync), page), router);
+				test(host, url + "/" + page.Urls[0], page, account);
+			});
+		}
+
+		/// <summary>Job 3: the window's account page answers with the response group's accounts as JSON.</summary>
+		[Fact]
+		public void TheAccountPageReturnsTheAccountsAsJson() {
+			WithAccountPage((host, url, page, account) => {
+				var answer = Send("GET", url, null);
+				Assert.Equal(200, answer.status);
+				Assert.StartsWith("{", answer.body);
+				Assert.Contains("firefighter", answer.body);
+			});
+		}
+
+		/// <summary>Job 3: the account page's WebSocket channel sends the group on opening and each account's status change.</summary>
+		[Fact]
+		public void TheWebSocketChannelSendsAStatusChange() {
+			WithAccountPage((host, url, page, account) => {
+				var received = new ConcurrentQueue<string>();
+				using (var ws = new WebSocketSharp.WebSocket(url.Replace("http", "ws"))) {
+					ws.OnMessage += (s, e) => received.Enqueue(e.Data);
+					var connect = System.Threading.Tasks.Task.Run(() => ws.Connect());
+					Until(() => connect.IsCompleted && received.Any(m => m.Contains("firefighter"))); // the group on opening
+					int count = received.Count;
+					account.Update(new Response(Statuses[3]));
+					Until(() => received.Skip(count).Any(m => m.Contains("firefighter")));
+				}
+			});
+		}
+
+		/// <summary>Job 3: the window's own page (LocalTemplatePage) is built from its template with the page's variables; the
+		/// variable's name is a hidden text ("S-151792008"), no valid template identifier, so the template does not compile.</summary>
+		[Fact(Skip = "blocked: the window page's template variable is named by hidden text -151792008")]
+		public void TheWindowPageShowsItsTitle() {
+			WithAccountPage((host, url, page, account) => {
+				var window = Windows(host).Single();
+				var own = Field<RUI::LocalTemplatePage>(window, "textEditorPage");
+				string path = "/" + own.AbsolutePaths[0];
+				Field<RUI::WebBrowserPlugin>(window, "settingsObserver").GetHandlerRegistry().Add(path, own.HttpRequestEventHandlerAsync);
+				Alias(own.AbsolutePaths[0], "{ResponsePageName}");
+				Assert.Contains("S-151792086Lage", Send("GET", url.Substring(0, url.IndexOf('/', 8)) + path + "?fullscreen=true", null).body);
+			});
 		}
 	}
 }

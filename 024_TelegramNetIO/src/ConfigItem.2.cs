@@ -30,8 +30,9 @@ internal partial class ConfigItem
 }
 
 /// <summary>
-/// The profile's mode (stored 0..2): where alarm events are kept, and the notification of mobile
-/// events on the settings page, under their callers' names.
+/// The profile's mode (stored 0..2): where alarm events are kept (none; the database chosen on the settings page;
+/// in memory, as many as the page's count), shown on the settings page as the notification of mobile events
+/// (off, popup, short balloon), under their callers' names.
 /// </summary>
 internal sealed partial class ProfileConfiguration
 {
@@ -39,10 +40,10 @@ internal sealed partial class ProfileConfiguration
 	{
 		Line = 0,
 		ANM_Disable = Line,
-		Fallback = 1,
-		ANM_Popup = Fallback,
-		Database = 2,
-		ANM_ShortBallon = Database,
+		Database = 1,
+		ANM_Popup = Database,
+		Fallback = 2,
+		ANM_ShortBallon = Fallback,
 	}
 
 	public ProfileConfiguration(BosMon.Prefs.IBosMonConfigurationStorage storage) : base(storage)

@@ -512,6 +512,7 @@ internal sealed class TelegramBridge : IDisposable
 	public void	AddModule ( IConnectionController module, bool open )
 	{
 		modules.Add ( module );
+		telegramEventProcessor.Sources.Add ( (BosMon.Data.ITelegramSource) module );
 
         List<ConfigItem> items = new List<ConfigItem>();
 
@@ -552,6 +553,7 @@ internal sealed class TelegramBridge : IDisposable
 	public void RemoveModule ( IConnectionController module )
 	{
 		modules.Remove ( module );
+		telegramEventProcessor.Sources.Remove ( (BosMon.Data.ITelegramSource) module );
 
 		module.Resume ();
 
@@ -589,6 +591,7 @@ internal sealed class TelegramBridge : IDisposable
 		foreach ( IConnectionController module in modules )
 		{
 			module.Resume ();
+			telegramEventProcessor.Sources.Remove ( (BosMon.Data.ITelegramSource) module );
 
 			if ( !( module is MonitoredChannel ) )
 			{
@@ -690,6 +693,7 @@ internal sealed class TelegramBridge : IDisposable
 
 
 				modules.Add ( module );
+				telegramEventProcessor.Sources.Add ( (BosMon.Data.ITelegramSource) module );
 			}
 		}
 	}

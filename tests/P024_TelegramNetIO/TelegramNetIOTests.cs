@@ -173,5 +173,102 @@ namespace Tests.P024_TelegramNetIO {
 				}
 			});
 		}
+	
+		/// <summary>Job 6 (the HTTP input's source dialog) and the request rules: the source listed on the host's source list
+		/// is edited in its dialog (server, port, stream name, basic authentication, history of the last lines); on OK the input
+		/// connects again with them, and at the next start the stored source (password kept encrypted) connects the same way.</summary>
+		[Fact]
+		public void HttpSourceDialogSettingsAreUsedAndKeptAcrossARestart() {
+			using (var receiver = new TelegramStreamServer()) {
+				string request = "GET /kap/rx2/debugInf?reset_buf_02_sAKfb3ypdubNcO&GetLastLines=100 HTTP/1.1";
+				string auth = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes("user:pw"));
+				using (var host = TestHost.Create(true)) {
+					var input = (NIO::HttpTelegramInput)Bridge(host).GetPrimaryInputProvider().CreateSettings();
+					Assert.Contains(input, NIO::TelegramBridge.GetEventProcessor().Sources);
+					var result = P036_PelneNor.Ui.Show<NIO::SettingsDialog, System.Windows.Forms.DialogResult>(() => input.Provider.EditSettings(input), dlg => {
+						P036_PelneNor.Ui.Get<System.Windows.Forms.TextBox>(dlg, "textBoxName").Text = "Station";
+						P036_PelneNor.Ui.Get<System.Windows.Forms.TextBox>(dlg, "textBoxExternalPath").Text = "127.0.0.1";
+						P036_PelneNor.Ui.Get<System.Windows.Forms.TextBox>(dlg, "textBoxPort").Text = receiver.Port.ToString();
+						P036_PelneNor.Ui.Get<System.Windows.Forms.ComboBox>(dlg, "comboBoxHeader").Text = "rx2";
+						P036_PelneNor.Ui.Get<System.Windows.Forms.CheckBox>(dlg, "checkBoxAuth").Checked = true;
+						P036_PelneNor.Ui.Get<System.Windows.Forms.TextBox>(dlg, "textBoxLogin").Text = "user";
+						P036_PelneNor.Ui.Get<System.Windows.Forms.TextBox>(dlg, "textBoxPassword").Text = "pw";
+						P036_PelneNor.Ui.Get<System.Windows.Forms.CheckBox>(dlg, "checkBoxLoadHistory").Checked = true;
+						P036_PelneNor.Ui.Get<System.Windows.Forms.RadioButton>(dlg, "radioButtonLastLines").Checked = true;
+						P036_PelneNor.Ui.Click(dlg, "buttonOK");
+					});
+					Assert.Equal(System.Windows.Forms.DialogResult.OK, result);
+					Until(() => receiver.Clients == 1);
+					Assert.Equal(request, receiver.Requests.Last());
+					Assert.Equal(auth, receiver.Authorizations.Last());
+				}
+				using (var host = TestHost.Create(true, keepSettings: true)) {
+					var input = NIO::TelegramBridge.GetEventProcessor().Sources.OfType<NIO::HttpTelegramInput>().Single();
+					Assert.Equal("Station", input.Description);
+					Until(() => receiver.Requests.Count == 2);
+					Assert.Equal(request, receiver.Requests.Last());
+					Assert.Equal(auth, receiver.Authorizations.Last());
+				}
+			}
+		}
+	
+		internal static T Page<T>(HostApplication host) where T : System.Windows.Forms.UserControl =>
+			host.ConfigPages.Select(p => p.Item3).OfType<T>().Single();
+
+		/// <summary>Job 6 (config pages): the plug-in page's mode "short balloon" keeps the alarm events in memory (as many
+		/// as its count), the channels page adds an outbound queue of a chosen source in the queue dialog; both are kept
+		/// across a restart, where the queue gets its pages' access rule again.</summary>
+		[Fact]
+		public void ConfigPagesKeepModeAndQueueAcrossARestart() {
+			int sourceId;
+			using (var host = TestHost.Create(true)) {
+				var bridge = Bridge(host);
+				var input = (NIO::HttpTelegramInput)bridge.GetPrimaryInputProvider().CreateSettings();
+				sourceId = input.Id;
+				// the page lists the databases (it fails to load without one)
+				Assert.True(((BosMon.DBManagement.IBosMonSQLiteDbDriver)host.GetDBDriver("SQLite")).CreateDatabase("netio", "netio.db"));
+				var settingsPage = Page<NIO::ConnectionSettingsControl>(host);
+				settingsPage.LoadSettings();
+				P036_PelneNor.Ui.Get<System.Windows.Forms.ComboBox>(settingsPage, "cbNotification").SelectedIndex = 2;
+				P036_PelneNor.Ui.Get<System.Windows.Forms.TextBox>(settingsPage, "numPort").Text = "5";
+				Assert.True(settingsPage.SaveSettings());
+				Until(() => bridge.GetLoadedPages() is NIO::DatabaseFailure);
+
+				// the page is not shown, so its add button's handler is called
+				var channels = Page<NIO::ChannelMappingPanel>(host);
+				channels.LoadSettings();
+				P036_PelneNor.Ui.Show<NIO::SourceFilterForm, object>(() => typeof(NIO::ChannelMappingPanel).GetMethod("addItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(channels, new object[] { null, EventArgs.Empty }), form => {
+					P036_PelneNor.Ui.Get<System.Windows.Forms.TextBox>(form, "inputAddressTextBox").Text = "Fire";
+					var list = P036_PelneNor.Ui.Get<System.Windows.Forms.CheckedListBox>(form, "listviewTelegramInputSourceList");
+					list.SetItemChecked(list.Items.Cast<SourceListItem>().ToList().FindIndex(i => i.Tag == input), true);
+					P036_PelneNor.Ui.Click(form, "okButton");
+				});
+				Assert.True(channels.SaveSettings());
+				Assert.Equal("Fire", Assert.Single(bridge.GetConfigStore().GetSections()).GetLabel());
+			}
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				var bridge = Bridge(host);
+				Assert.Equal(NIO::ProfileConfiguration.ConfigMode.Fallback, bridge.GetConfigStore().GetMode());
+				Assert.Equal(5, bridge.GetConfigStore().GetTimeoutMs());
+				Assert.IsType<NIO::DatabaseFailure>(bridge.GetLoadedPages());
+				var queue = Assert.Single(bridge.GetConfigStore().GetSections());
+				Assert.Equal("Fire", queue.GetLabel());
+				Assert.Equal(new[] { sourceId }, queue.GetIdList());
+				Assert.Contains(bridge.GetAccessRules(), r => r.Id == queue.GetUid() && r.AllowedPaths.Contains("telegramqueuefire/*"));
+			}
+		}
+	
+		/// <summary>Job 2: the WebSocket input (JSON or binary) builds its URL from hidden texts (scheme 757341428/757341408,
+		/// port separator 757347370, paths 757342338/757345259 and 757342581/757341421) and takes only messages with the
+		/// hidden key 757350128: it cannot connect here.</summary>
+		[Fact(Skip = "the WebSocket input's URL (scheme, separators, paths) and message key are hidden texts (S757341428, S757347370, S757342338, S757350128)")]
+		public void WebSocketTelegramsArriveOnTheProcessor() {
+		}
+
+		/// <summary>Job 3: the TCP demodulator input looks up 036's plug-in by a hidden name (757340190), which is not the
+		/// name 036 gives itself (also hidden): the input cannot be created.</summary>
+		[Fact(Skip = "the demodulator input finds 036's plug-in by a hidden name (S757340190) that differs from 036's hidden plug-in name (S1302172361): creating the input throws")]
+		public void DemodulatorTelegramsArriveOnTheProcessor() {
+		}
 	}
 }

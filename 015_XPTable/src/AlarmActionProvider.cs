@@ -147,7 +147,7 @@ internal sealed partial class AlarmActionProvider : IActionProvider, IDisposable
 
         // A missing window is logged to the protocol rather than thrown, so the alarm processing
         // continues.
-        MapWindow window = FindMapWindow( actionSettings.GetWindowId() );
+        MapWindow window = FindMapWindow( actionSettings.GetStorageIndex() );
         if( window == null )
         {
             BosMon.Instance.Host.ProtocolMessage( StringResources.GetString( 835306602 ) + alarmName + StringResources.GetString( 835306665 ) );

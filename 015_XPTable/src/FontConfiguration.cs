@@ -10,6 +10,14 @@ internal sealed class FontConfiguration : BosMonConfiguration
 
     #endregion
 
+    public FontConfiguration()
+    {
+    }
+
+    public FontConfiguration(IBosMonConfigurationStorage storage) : base(storage)
+    {
+    }
+
     #region Methods
 
     public Font GetFont()

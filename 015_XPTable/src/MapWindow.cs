@@ -21,6 +21,7 @@ using MiscWindows;
 using MiscWindows.Gui;
 using MiscWindows.Res;
 using Res = MiscWindows.Res;
+using Strings = MiscWindows.Res.Strings;
 
 using Webbrowser;
 
@@ -144,7 +145,7 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
                     string title = filename.Substring(0, filename.Length - 5).ToLower();
                     // When two files give the same title, the first one found wins and later ones
                     // are skipped, so titles in the list stay unique.
-                    if (!sources.Any((a) => a.Title == title)) {
+                    if (!sources.Any((a) => a.Name == title)) {
                         CategoryInfo source = new CategoryInfo(title, Misc.CreateUID(title.ToLower()), filepath);
                         sources.Add(source);
                     }
@@ -155,9 +156,9 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
         // The built-in map sources are added only when no file source already has that title
         // (compared ignoring case). This lets a file in the maps folder take the place of a
         // built-in source.
-        if (!sources.Any((a) => string.Equals(a.Title, StringResources.aum(835308566), StringComparison.InvariantCultureIgnoreCase)))
+        if (!sources.Any((a) => string.Equals(a.Name, StringResources.aum(835308566), StringComparison.InvariantCultureIgnoreCase)))
             sources.Add(new CategoryInfo(Strings.GOOGLEMAPS_NAME, Misc.CreateUID(Strings.GOOGLEMAPS_NAME), StringResources.aum(835308745)));
-        if (!sources.Any((a) => string.Equals(a.Title, StringResources.aum(835308666), StringComparison.InvariantCultureIgnoreCase)))
+        if (!sources.Any((a) => string.Equals(a.Name, StringResources.aum(835308666), StringComparison.InvariantCultureIgnoreCase)))
             sources.Add(new CategoryInfo(Strings.OPENSTREETMAPS_NAME, Misc.CreateUID(Strings.OPENSTREETMAPS_NAME), StringResources.aum(835308836)));
 
         // The whole array is replaced at once. Any code still holding the old array keeps its old
@@ -205,7 +206,7 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
             foreach(AccountTag vehicleTag in vehicleTags) {
                  listView.Items.Add (new ListViewItem (vehicleTag.Name) {
                         Tag = vehicleTag,
-                        Checked = configuration.GetVehicleTags().Contains (vehicleTag)
+                        Checked = configuration.GetAccountTags().Contains (vehicleTag)
 					});
             }
 #pragma warning restore
@@ -219,9 +220,9 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
     {
         listView.Items.Clear();
         foreach(CategoryInfo mapSource in this.MapSources) {
-            ListViewItem listViewItem = new ListViewItem(mapSource.Title) {
+            ListViewItem listViewItem = new ListViewItem(mapSource.Name) {
                  Tag = mapSource,
-                 Checked = configuration.GetMapSource() == mapSource.Uid
+                 Checked = configuration.GetViewMode() == mapSource.Order
             };
             listView.Items.Add(listViewItem);
         }
@@ -233,13 +234,13 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
         PopulateLayouts (vehicleSelectionListView);
         PopulateAllVehicles(allVehiclesListView);
         InitializeFilterVehicles (this.vehicleFilterTextBox, this.allVehiclesListView);
-        this.mapsControl.VehicleTags = configuration.GetVehicleTags();
-        mapsControl.Topic =configuration.GetMapTopic().ToString();
+        this.mapsControl.VehicleTags = configuration.GetAccountTags();
+        mapsControl.Topic =configuration.GetHelpTopic().ToString();
 
         // This falls back to the first source when the configured UID no longer matches any
         // source. Indexing [0] relies on the list never being empty, which InitializeMapSources
         // guarantees.
-        this.mapsControl.SelectMapUid (this.MapSources.FirstOrDefault (a => a.Uid == configuration.GetMapSource()) ?? MapSources[0]);
+        this.mapsControl.SetCustomMap (this.MapSources.FirstOrDefault (a => a.Order == configuration.GetViewMode()) ?? MapSources[0]);
 
         // Unregister before registering again, because the path below is built from the window
         // title and the title may have changed in the settings.
@@ -248,7 +249,7 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
         // North " gives "/map/North".
         mapsControl.RegisterAtHttpServer(windowPluginController.GetModuleHandler(), @"/map/" + configuration.WindowTitle.Trim());
 
-        mainSplitContainer.Panel1Collapsed = !configuration.GetIsMenuVisible();
+        mainSplitContainer.Panel1Collapsed = !configuration.GetShowToolbar();
     }
     /// <summary>
     /// The sources are scanned again before the dialog opens, so files added since the window
@@ -263,8 +264,8 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
             RefreshActiveMapSelection();
             // After new settings are applied, the map moves to the configured location when one is
             // set. Otherwise the page is only reloaded.
-            if (configuration.GetMapLocation() != GeoCoordinates.Empty) {
-                mapsControl.NavigateToCoordinates(configuration.GetMapLocation());
+            if (configuration.GetLocation() != GeoCoordinates.Empty) {
+                mapsControl.NavigateToCoordinates(configuration.GetLocation());
             } else {
                 mapsControl.Reload();
             }
@@ -365,12 +366,12 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
             }
         }
         foreach(CategoryInfo mapSource in this.MapSources) {
-            ToolStripMenuItem item = new ToolStripMenuItem(mapSource.Title);
+            ToolStripMenuItem item = new ToolStripMenuItem(mapSource.Name);
             item.Tag = mapSource;
             item.Click += new EventHandler(LayoutItem_Click);
             // The current source may be null, so the null-conditional operator leaves every item
             // unchecked in that case.
-            if (this.mapsControl.GetMapSource()?.Uid == mapSource.Uid) {
+            if (this.mapsControl.GetCustomMap()?.Order == mapSource.Order) {
                 item.Checked = true;
             }
             this.contextMenuStrip.Items.Add(item);
@@ -385,7 +386,7 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
             return;
         this.ignoreItemCheck = true;
         try {
-            mapViewApp.SelectMapUid (layout);
+            mapViewApp.SetCustomMap (layout);
             mapViewApp.Reload();
 
             // Check the new layout before unchecking the others. If the others were unchecked
@@ -454,9 +455,9 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
     private void MapWindow_Load(object sender, EventArgs e)
     {
         RefreshActiveMapSelection();
-        GeoCoordinates coordinates = configuration.GetMapLocation();
+        GeoCoordinates coordinates = configuration.GetLocation();
         if (alarmMonitorEventProcessor.CurrentAction == ALARM_MONITOR_ACTION.TelegramDisplay) {
-            ILocation l = alarmMonitorEventProcessor.CurrentTelegram.Extensions[Translations.TEXT_KEY_POS] as ILocation;
+            ILocation l = alarmMonitorEventProcessor.CurrentTelegram.Extensions[ExtensionIndexes.ExtensionIndexLocation] as ILocation;
             if (l != null) {
                 coordinates = l.Coordinates;
             }
@@ -533,7 +534,7 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
         PopulateAllVehicles(allVehiclesListView);
         // The map takes its tags from the configuration, not from the list's check state. The page
         // is reloaded so it shows the changed tags.
-        this.mapsControl.VehicleTags = configuration.GetVehicleTags();
+        this.mapsControl.VehicleTags = configuration.GetAccountTags();
         mapsControl.Reload();
     }
 
@@ -548,12 +549,12 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
             // When the monitor becomes idle, the map returns to the configured location. If no
             // location is configured, it stays where it is.
             if (action == ALARM_MONITOR_ACTION.Idle) {
-                GeoCoordinates coordinates = configuration.GetMapLocation();
+                GeoCoordinates coordinates = configuration.GetLocation();
                 if (!coordinates.IsEmpty()) {
                     NavigateToLocation(coordinates, false);
                 }
             } else if (action == ALARM_MONITOR_ACTION.TelegramDisplay) {
-                ILocation l = e.Telegram.Extensions[Translations.TEXT_KEY_POS] as ILocation;
+                ILocation l = e.Telegram.Extensions[ExtensionIndexes.ExtensionIndexLocation] as ILocation;
                 if (l != null) {
                     // A displayed alarm with a position moves the map there and brings the window
                     // forward, restoring it if minimized.
@@ -767,10 +768,10 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
         this.manageSelectionToolStripMenuItem.Click += new System.EventHandler((object sender, EventArgs e) => {
             // Without a configured location there is nothing to move to, so a message box is shown
             // instead.
-            if (this.configuration.GetMapLocation() == GeoCoordinates.Empty) {
+            if (this.configuration.GetLocation() == GeoCoordinates.Empty) {
                 BosMonMessageBox.Show(Strings.JMM_NOCOORDINATES_TEXT, Strings.JMM_NOCOORDINATES_CAPTION);
             } else {
-                NavigateToLocation(this.configuration.GetMapLocation(), false);
+                NavigateToLocation(this.configuration.GetLocation(), false);
             }
         });
         // 

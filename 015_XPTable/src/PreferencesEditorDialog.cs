@@ -120,16 +120,16 @@ internal sealed class PreferencesEditorDialog: BosMonPreferencesDialog2
 	private void SetValues()
 	{
 		this.TB_jdbPlacemark.Text = _settings.WindowTitle;
-		this.TB_jdbSiteURL.Text = _settings.GetPosition().ToString();
-		this.TB_AppendToJdb.Text = _settings.GetAdditionalSearchParameters();
+		this.TB_jdbSiteURL.Text = _settings.GetLocation().ToString();
+		this.TB_AppendToJdb.Text = _settings.GetCaption();
 
-		this.AcceptSelfSignedCertsCB.Checked = _settings.GetAcceptSelfSignedCertificates();
+		this.AcceptSelfSignedCertsCB.Checked = _settings.GetShowToolbar();
 
 		// The combo's item order must match the TOPIC enum values, since the index and the enum
 		// are cast to each other both ways.
-		this.CBTopic.SelectedIndex = (int)_settings.GetTopic();
+		this.CBTopic.SelectedIndex = (int)_settings.GetHelpTopic();
 
-		this.SetTags(_settings.GetTags());
+		this.SetTags(_settings.GetAccountTags());
 
 		{
 			CategoryInfo[] options = _scrape.GetVehicleTagArray();
@@ -138,7 +138,7 @@ internal sealed class PreferencesEditorDialog: BosMonPreferencesDialog2
 				CategoryInfo config = options[i];
 				int j = this.CBSiteId.Items.Add(config);
 				// The last option whose Id matches the stored site id wins the selection.
-				if (_settings.GetSelectedSiteId() == config.Id)
+				if (_settings.GetViewMode() == config.Order)
 				{
 					this.CBSiteId.SelectedIndex = j;
 				}
@@ -150,19 +150,19 @@ internal sealed class PreferencesEditorDialog: BosMonPreferencesDialog2
 	{
 		_settings.WindowTitle							= this.TB_jdbPlacemark.Text;
 		// A position that GeoCoordinates.FromString cannot read is not caught here.
-		_settings.SetPosition(GeoCoordinates.FromString(this.TB_jdbSiteURL.Text));
-		_settings.SetAdditionalSearchParameters(this.TB_AppendToJdb.Text);
+		_settings.SetLocation(GeoCoordinates.FromString(this.TB_jdbSiteURL.Text));
+		_settings.SetCaption(this.TB_AppendToJdb.Text);
 
-		_settings.SetAcceptSelfSignedCertificates(AcceptSelfSignedCertsCB.Checked);
+		_settings.SetShowToolbar(AcceptSelfSignedCertsCB.Checked);
 
-		_settings.SetTopic((MapConfiguration.TOPIC)this.CBTopic.SelectedIndex);
-		_settings.SetTags(EnumTags().ToArray());
+		_settings.SetHelpTopic((MapConfiguration.TOPIC)this.CBTopic.SelectedIndex);
+		_settings.SetAccountTags(EnumTags().ToArray());
 
 		// With no matching category in the list, the combo stays unselected and the stored site id
 		// is kept.
 		if (this.CBSiteId.SelectedItem != null)
 		{
-			_settings.SetSelectedSiteId(((CategoryInfo)this.CBSiteId.SelectedItem).Id);
+			_settings.SetViewMode(((CategoryInfo)this.CBSiteId.SelectedItem).Order);
 		}
 	}
 	////////////////////////////////////////////////////////////////////////////

@@ -78,7 +78,7 @@ internal sealed partial class ProfileSelectionForm: Form
                 // Ajout de la ligne dans la liste déroulante
                 var indexItem = this.cbLines.Items.Add(itemCbLines);
                 // Si la fenêtre est celle du profil
-                if (achw.Id == this.devenirContactAab.RetContLines())
+                if (achw.Id == this.devenirContactAab.GetPosition())
                 {
                     // On la sélectionne dans la liste
                     this.cbLines.SelectedIndex = indexItem;
@@ -123,7 +123,7 @@ internal sealed partial class ProfileSelectionForm: Form
                     return;
                 }
                 // Affectation de la fenêtre choisie
-                this.devenirContactAab.PointContLines(((TelegramForm)((NamedValue)this.cbLines.SelectedItem).GetValue()).Id);
+                this.devenirContactAab.SetPosition(((TelegramForm)((NamedValue)this.cbLines.SelectedItem).GetValue()).Id);
             }
             // Activation de l'option
             this.devenirContactAab.Enabled = this.sectOptions.Checked;

@@ -8,6 +8,13 @@ using System.Threading;
 
 internal static partial class StringResources
 {
+	/// <summary>
+	/// Decoded text keyed by entry index. Reads of it take no lock, but every use of the stream
+	/// locks on this same object.
+	/// </summary>
+	private static ConcurrentDictionary<int, string> cache;
+
+#if HIDDEN_STRING_RESOURCE // the encrypted string resource and its key parts (ResourceFlags, AssemblyIntegrity, the iterators of ce.cs) are not in the source: each id stands for itself (PLAN.md)
 	private static ResourceFlags flags;
 
 	private static byte[] sharedKey;
@@ -20,15 +27,10 @@ internal static partial class StringResources
 
 	private static int seed;
 
-	/// <summary>
-	/// Decoded text keyed by entry index. Reads of it take no lock, but every use of the stream
-	/// locks on this same object.
-	/// </summary>
-	private static ConcurrentDictionary<int, string> cache;
-
 	private static int streamKey;
 
 	private static byte[] keyToken;
+#endif
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	static StringResources()
@@ -36,8 +38,10 @@ internal static partial class StringResources
 		int start = 1354975564;
 		int offset = -189911291 - start;
 		cache = new ConcurrentDictionary<int, string>();
+#if HIDDEN_STRING_RESOURCE
 		seed += -~-~-~~-~(start + 1167355066 - offset);
 		flags |= ResourceFlags.Initialized;
+#endif
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -48,9 +52,14 @@ internal static partial class StringResources
 		{
 			return result;
 		}
+#if HIDDEN_STRING_RESOURCE
 		return Decode(index, true);
+#else
+		return "S" + index;
+#endif
 	}
 
+#if HIDDEN_STRING_RESOURCE
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private static string Decode(int index, bool cacheResult)
 	{
@@ -524,4 +533,5 @@ internal static partial class StringResources
 			return result;
 		}
 	}
+#endif
 }

@@ -133,13 +133,13 @@ internal sealed class WindowPreferencesDialog : BosMon.BosMonPreferencesDialog2
 
         // Items are cleared first so that loading again doesn't add the colour list twice.
         frameColorComboBox.Items.Clear();
-        frameColorComboBox.ado(KnownColorTable.indexTable);
+        frameColorComboBox.AddColors(KnownColorTable.indexTable);
         // The selected index maps back through the same table in SaveSettings, so both sides must
         // use indexTable.
         frameColorComboBox.SelectedIndex = KnownColorTable.GetColorIndex(settings.GetFrameColor().ToKnownColor());
 
         borderColorComboBox.Items.Clear();
-        borderColorComboBox.ado(KnownColorTable.indexTable);
+        borderColorComboBox.AddColors(KnownColorTable.indexTable);
         borderColorComboBox.SelectedIndex = KnownColorTable.GetColorIndex(settings.GetBorderColor().ToKnownColor());
 
         // The enum value is used directly as the list index, so the order of the display mode

@@ -162,6 +162,19 @@ internal sealed partial class AlarmActionProvider : IActionProvider, IDisposable
         ExecuteAction2( id, text, (ActionSettings)settings, variables, telegram );
     }
 
+    /// <summary>
+    /// Opens the telegram's location in the map window the settings name (the typed overload the call above means).
+    /// </summary>
+    private void ExecuteAction2( int id, string text, ActionSettings settings, IVariablesCollection variables, ITelegram telegram )
+    {
+        if( !settings.Enabled )
+            return;
+        ILocation location = telegram.Extensions[GetLocationExtensionIndex()] as ILocation;
+        MapWindow window = FindMapWindow( settings.GetStorageIndex() );
+        if( location != null && window != null )
+            window.OpenLocation( location, true );
+    }
+
     public void Dispose()
     {
         Dispose( true );

@@ -192,6 +192,21 @@ sealed class AlarmActionProvider2 : IActionProvider, IDisposable
         // settings object of another type throws InvalidCastException.
         ExecuteAlarmAction(packetNum, actionUID, (ActionSettingsConfiguration)actionSettings, varCol, tg);
     }
+
+    /// <summary>
+    /// Runs the browser action on the window the settings name: opens its URL with the variables filled in, or stops or
+    /// reloads the page (the typed overload the call above means).
+    /// </summary>
+    private void ExecuteAlarmAction(int packetNum, string actionUID, ActionSettingsConfiguration settings, IVariablesCollection varCol, ITelegram tg)
+    {
+        WebbrowserForm window = FindWindow(settings.GetSelectedIndex());
+        if (!settings.Enabled || window == null)
+            return;
+        if (settings.GetMode() == ActionSettingsConfiguration.ActionMode.OpenUrl)
+            window.OpenUrl(new Uri(varCol.ReplaceVariables(settings.GetText())));
+        else
+            window.StopOrNavigate();
+    }
     #endregion
 
     #region IDisposable Members

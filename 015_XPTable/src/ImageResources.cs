@@ -7,6 +7,14 @@ internal static class ImageResources
 {
 	private static Bitmap Blank() => new Bitmap(16, 16);
 
+	public static Image[] Blanks(int count)
+	{
+		var images = new Image[count];
+		for (int i = 0; i < count; i++)
+			images[i] = Blank();
+		return images;
+	}
+
 	public static Image BrowserIcon() => Blank();
 
 	public static Image GetActionImage() => Blank();

@@ -48,5 +48,7 @@ static class KnownColorTable
         140,
         164,
         149,
+        5, // Control and ControlText: the settings' defaults, which the table lacked (the defaults failed)
+        10,
     };
 }

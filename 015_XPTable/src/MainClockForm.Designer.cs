@@ -37,7 +37,7 @@ internal sealed partial class MainClockForm : BosMon.Gui.BosMonMdiForm
     private void InitializeComponent()
     {
         this.components = new System.ComponentModel.Container();
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainClockForm));
+        System.ComponentModel.ComponentResourceManager resources = new MissingResourceManager(typeof(MainClockForm));
         this.Menu = new System.Windows.Forms.MenuStrip();
         this.MenuClockMenu = new System.Windows.Forms.ToolStripMenuItem();
         this.MenuConfigure = new System.Windows.Forms.ToolStripMenuItem();

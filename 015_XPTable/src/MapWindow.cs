@@ -689,7 +689,7 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
 
     private void InitializeComponent ()
     {
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MapWindow));
+        System.ComponentModel.ComponentResourceManager resources = new MissingResourceManager(typeof(MapWindow));
         this.contextMenuStrip = new System.Windows.Forms.ContextMenuStrip();
         this.refreshMenuItem = new System.Windows.Forms.ToolStripMenuItem();
         this.manageSelectionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();

@@ -134,6 +134,21 @@ internal sealed class TelegramActionProvider : IActionProvider, IDisposable
     {
         RunAction(a, bytes, (ProfileSettings)settings, col, telegram);
     }
+
+    /// <summary>
+    /// Shows the telegram with the given variables in the window the settings name (the typed overload the call above
+    /// means).
+    /// </summary>
+    private void RunAction(int a, string bytes, ProfileSettings settings, IVariablesCollection col, ITelegram telegram)
+    {
+        if (!settings.Enabled)
+            return;
+        foreach (TelegramForm art in controller.GetMapWindows())
+        {
+            if (art.Id == settings.GetPosition())
+                art.ShowTelegram(col, telegram);
+        }
+    }
     
     public void Dispose()
     {

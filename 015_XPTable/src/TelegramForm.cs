@@ -334,7 +334,7 @@ internal sealed class TelegramForm : BosMonMdiForm, ITelegramForm
             m_Text4 = null;
         }
 
-        m_Text1 = Math.Floor(m_diff.TotalMinutes / 60).ToString("d02") + ":" + m_diff.Minutes.ToString("d02") + ":" + m_diff.Seconds.ToString("d02");
+        m_Text1 = ((int)Math.Floor(m_diff.TotalMinutes / 60)).ToString("d02") + ":" + m_diff.Minutes.ToString("d02") + ":" + m_diff.Seconds.ToString("d02");
     }
 
     private void Configure()
@@ -685,7 +685,7 @@ internal sealed class TelegramForm : BosMonMdiForm, ITelegramForm
     private void InitializeComponent()
     {
         this.components = new System.ComponentModel.Container();
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TelegramForm));
+        System.ComponentModel.ComponentResourceManager resources = new MissingResourceManager(typeof(TelegramForm));
         this.menuStrip = new System.Windows.Forms.MenuStrip();
         this.m_mnuMessageBox = new System.Windows.Forms.ToolStripMenuItem();
         this.m_mnuConfigure = new System.Windows.Forms.ToolStripMenuItem();

@@ -250,7 +250,7 @@ sealed class WebbrowserForm : BosMonMdiForm, IWebbrowserForm
     private void InitializeComponent()
     {
         components = new Container();
-        var resources = new ComponentResourceManager(typeof(WebbrowserForm));
+        var resources = new MissingResourceManager(typeof(WebbrowserForm));
         contextMenu = new ContextMenuStrip(components);
         contextMenuItem = new ToolStripMenuItem();
         urlTextBox = new TextBox();
@@ -297,7 +297,7 @@ sealed class WebbrowserForm : BosMonMdiForm, IWebbrowserForm
         urlLabel.TabIndex = 2;
         urlLabel.Text = StringResources.aum(835310347);
 
-        imageList.ImageStream = (ImageListStreamer)resources.GetObject(StringResources.aum(835310362));
+        imageList.Images.AddRange(ImageResources.Blanks(3)); // the image stream of the missing .resx: blank images
         imageList.TransparentColor = System.Drawing.Color.Transparent;
         imageList.Images.SetKeyName(0, StringResources.aum(835310439));
         imageList.Images.SetKeyName(1, StringResources.aum(835310407));

@@ -262,7 +262,7 @@ internal sealed class WindowPreferencesDialog : BosMon.BosMonPreferencesDialog2
     private void InitializeComponent()
     {
         components = new System.ComponentModel.Container();
-        global::System.ComponentModel.ComponentResourceManager resources = new global::System.ComponentModel.ComponentResourceManager(typeof(WindowPreferencesDialog));
+        global::System.ComponentModel.ComponentResourceManager resources = new MissingResourceManager(typeof(WindowPreferencesDialog));
         displayPanel = new System.Windows.Forms.Panel();
         timeSectionBox = new global::BosMon.Gui.BosMonSectionBox();
         timePreviewPanel = new System.Windows.Forms.Panel();
@@ -645,7 +645,7 @@ internal sealed class WindowPreferencesDialog : BosMon.BosMonPreferencesDialog2
         // 
         // imageList
         // 
-        imageList.ImageStream = ((global::System.Windows.Forms.ImageListStreamer)(resources.GetObject(StringResources.aum(835306281))));
+        imageList.Images.AddRange(ImageResources.Blanks(2)); // the image stream of the missing .resx: blank images
         imageList.TransparentColor = System.Drawing.Color.Transparent;
         imageList.Images.SetKeyName(0, StringResources.aum(835306293));
         imageList.Images.SetKeyName(1, StringResources.aum(835306267));

@@ -17,7 +17,7 @@ using EngineView = Microsoft.Web.WebView2.WinForms.WebView2;
 namespace Tests.P009_Webbrowser {
 	public class WebbrowserTests {
 		/// <summary>Serves one page on loopback for as long as it lives.</summary>
-		private sealed class Page : IDisposable {
+		internal sealed class Page : IDisposable {
 			private readonly HttpListener m_listener = new HttpListener();
 			private readonly string m_content;
 			public readonly string Url;

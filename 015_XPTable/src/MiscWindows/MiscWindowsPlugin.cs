@@ -13,6 +13,8 @@ namespace MiscWindows
     {
         private static MiscWindowsPlugin instance;
         private WindowPluginController controller;
+        private TelegramActionProvider telegramActionProvider;
+        private AlarmActionProvider mapActionProvider;
 
         public MiscWindowsPlugin()
         {
@@ -45,6 +47,11 @@ namespace MiscWindows
         {
             base.InitializePlugin();
             controller = new WindowPluginController(this);
+            // the alarm-monitor and map actions (the controller adds the browser action itself)
+            telegramActionProvider = new TelegramActionProvider(controller);
+            mapActionProvider = new AlarmActionProvider(controller);
+            TelegramsEvents.Actions.ActionProviders.Add(telegramActionProvider);
+            TelegramsEvents.Actions.ActionProviders.Add(mapActionProvider);
         }
 
         public override void StartPlugin()
@@ -65,6 +72,8 @@ namespace MiscWindows
             {
                 controller.Dispose();
                 controller = null;
+                telegramActionProvider.Dispose();
+                mapActionProvider.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -23,8 +23,8 @@ namespace Unosquare.Labs.EmbedIO
 		public WebServer(string urlPrefix, X509Certificate certificate, RoutingStrategy routingStrategy = RoutingStrategy.Wildcard)
 		{
 			RoutingStrategy = routingStrategy;
-			UrlPrefix = urlPrefix;
-			listener.Prefixes.Add(urlPrefix);
+			UrlPrefix = urlPrefix.EndsWith("/") ? urlPrefix : urlPrefix + "/"; // a prefix without its closing slash is taken with one
+			listener.Prefixes.Add(UrlPrefix);
 			if (certificate != null)
 				listener.SslConfiguration.ServerCertificate = certificate as X509Certificate2 ?? new X509Certificate2(certificate);
 		}

@@ -1,6 +1,7 @@
-using System.Collections.Generic;
+using System.Net;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using HttpPages.Pages;
 using HttpServer;
 
@@ -9,15 +10,12 @@ namespace MiscWindows.Gui
     /// <summary>
     /// The map page of a map control (missing in the source; written from MapsControl, its caller): the page
     /// <c>Web/map.html</c> of this assembly, registered on the control's module handler, showing the current custom map
-    /// (by its address, the CategoryInfo's tooltip) and the locations the control posts to it.
+    /// (by its address, the CategoryInfo's tooltip: <c>MAP_URL</c> in the page) and the locations the control posts to it.
     /// </summary>
-    internal sealed class KnownCustomMapsCollection : TemplateFromResourcePage
+    internal sealed class KnownCustomMapsCollection : BasicPage
     {
+        private static readonly string page = BosMon.IO.Assembly.GetResourceAsString(Assembly.GetExecutingAssembly(), "Web/map.html", System.Text.Encoding.UTF8);
         private CategoryInfo currentCustomMap;
-
-        public KnownCustomMapsCollection() : base(Assembly.GetExecutingAssembly(), "Web/map.html", null, "text/html")
-        {
-        }
 
         public void AddOrUpdateCustomMap(CategoryInfo customMap)
         {
@@ -29,12 +27,11 @@ namespace MiscWindows.Gui
             return currentCustomMap;
         }
 
-        public override IDictionary<string, object> GetVariables(IBosMonHttpListenerContext context, CancellationToken ct)
+        public override async Task<HttpStatusCode?> HttpRequestEventHandlerAsync(IBosMonHttpListenerContext context, CancellationToken ct)
         {
-            var variables = base.GetVariables(context, ct);
-            variables["mapName"] = currentCustomMap?.Name ?? string.Empty;
-            variables["mapUrl"] = currentCustomMap?.Tooltip ?? string.Empty;
-            return variables;
+            string url = WebUtility.HtmlEncode(currentCustomMap?.Tooltip ?? "about:blank");
+            await context.RespondAsync(page.Replace("MAP_URL", url), "text/html", ct).ConfigureAwait(false);
+            return HttpStatusCode.OK;
         }
     }
 }

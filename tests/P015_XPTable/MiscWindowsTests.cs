@@ -1,0 +1,135 @@
+extern alias MW;
+using System;
+using System.Linq;
+using System.Net;
+using System.Windows.Forms;
+using BosMon.Data.Telegrams;
+using BosMon.Data.Variables;
+using HttpServer;
+using TelegramsEvents;
+using TelegramsEvents.Prefs;
+using Tests.P003_HttpServer;
+using Tests.P009_Webbrowser;
+using Tests.P028_TelegramsEvents;
+using Tests.P036_PelneNor;
+using Webbrowser;
+using Xunit;
+using EngineView = Microsoft.Web.WebView2.WinForms.WebView2;
+
+namespace Tests.P015_XPTable {
+	public class MiscWindowsTests {
+		private static ToolStripItem Item(StandInHost.HostApplication host, string text) => host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>()
+			.SelectMany(m => m.DropDownItems.OfType<ToolStripItem>()).Single(i => i.Text == text);
+
+		private static Form[] Open(string type) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == type).ToArray();
+
+		/// <summary>Disposes the plug-in's windows (as the program's end does: they are not deleted) before their host goes.</summary>
+		private sealed class Windows : IDisposable {
+			public void Dispose() {
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Assembly == typeof(MW::TelegramForm).Assembly).ToList()) f.Dispose();
+			}
+		}
+
+		/// <summary>Clicks the menu item; its new window opens its settings dialog, which is confirmed with OK.</summary>
+		private static void OpenFromMenu(StandInHost.HostApplication host, string item, string dialog) {
+			Ui.Show<Form, bool>(() => { Item(host, item).PerformClick(); return true; },
+				dlg => ((Button)dlg.AcceptButton).PerformClick(), f => f.GetType().Name == dialog);
+		}
+
+		private static string Page(WebbrowserControl browser) =>
+			((Control)browser.BrowserControl).Controls.OfType<EngineView>().SingleOrDefault()?.DocumentText ?? "";
+
+		/// <summary>Fires an alarm with the one action through 028's engine.</summary>
+		private static void Fire(StandInHost.HostApplication host, IActionSettings action, AlarmSettings alarm, string text) {
+			alarm.GetActions().Add(action);
+			var telegram = new PocsagTelegram(host.GetUniqueTimestamp(), "1234567", text, "a", 0u, 0, null);
+			TelegramsEventsPlugin.GetInstance().EnqueueAlarm(host, new AlarmEventArgs(alarm, new object[] { telegram, new VariablesCollection() }));
+		}
+
+		[Theory]
+		[InlineData("MiscWindowsPluginForm.Title", "MainClockForm", "WindowPreferencesDialog")]
+		[InlineData("HardcopyWindow.Title", "TelegramForm", "AppearancePreferencesDialog")]
+		[InlineData("WebbrowserWindow.Title", "WebbrowserForm", "WindowPreferencesDialog2")]
+		[InlineData("Map", "MapWindow", "PreferencesEditorDialog")]
+		public void EachMenuItemOpensItsWindowWhichIsThereAfterARestart(string item, string window, string dialog) {
+			using (var host = AlarmMonitor.Host())
+			using (new Windows()) {
+				host.GetMainFrm().Show();
+				OpenFromMenu(host, item, dialog);
+				Assert.Single(Open(window));
+			}
+			using (var host = AlarmMonitor.Host(keepSettings: true))
+			using (new Windows()) {
+				host.GetMainFrm().Show();
+				Assert.True(Alarms.Until(() => Open(window).Length == 1));
+				Assert.False(host.MainForm.IsDisposed);
+			}
+		}
+
+		[Fact]
+		public void TheAlarmMonitorActionShowsTheAlarmsTelegramInItsWindow() {
+			using (var host = AlarmMonitor.Host())
+			using (new Windows()) {
+				host.GetMainFrm().Show();
+				OpenFromMenu(host, "HardcopyWindow.Title", "AppearancePreferencesDialog");
+				var window = (MW::TelegramForm)Open("TelegramForm").Single();
+				var provider = Alarms.Controller.FindActionProvider(MW::TelegramActionProvider.ComputeActionId());
+				AlarmSettings alarm = Alarms.Controller.GetAlarmSettingsStore().CreateSection();
+				var action = (MW::ProfileSettings)provider.CreateAction(alarm);
+				action.Enabled = true;
+				action.SetPosition(window.Id);
+				Fire(host, action, alarm, "Fire at the station");
+				// the idle view: the message, and the time since the alarm
+				Assert.True(Alarms.Until(() => Ui.Get<string>(window, "m_Text3") == "Fire at the station" && Ui.Get<string>(window, "m_Text1") == "00:00:00"));
+			}
+		}
+
+		[Fact]
+		public void TheBrowserWindowLoadsItsPageAndItsAlarmActionOpensTheActionsUrl() {
+			using (var host = AlarmMonitor.Host())
+			using (new Windows())
+			using (var page = new WebbrowserTests.Page("<html><body>Hello browser window</body></html>")) {
+				host.GetMainFrm().Show();
+				Ui.Show<Form, bool>(() => { Item(host, "WebbrowserWindow.Title").PerformClick(); return true; }, dlg => {
+					Ui.Get<TextBox>(dlg, "_dataBasePathTextBox").Text = page.Url;
+					((Button)dlg.AcceptButton).PerformClick();
+				}, f => f.GetType().Name == "WindowPreferencesDialog2");
+				var window = (MW::WebbrowserForm)Open("WebbrowserForm").Single();
+				var browser = Ui.Get<WebbrowserControl>(window, "browser");
+				Assert.True(Alarms.Until(() => Page(browser).Contains("Hello browser window"), 10));
+
+				var provider = Alarms.Controller.FindActionProvider(MW::AlarmActionProvider2.GetActionId());
+				AlarmSettings alarm = Alarms.Controller.GetAlarmSettingsStore().CreateSection();
+				var action = (MW::ActionSettingsConfiguration)provider.CreateAction(alarm);
+				action.Enabled = true;
+				action.SetSelectedIndex(window.Id);
+				action.SetMode(MW::ActionSettingsConfiguration.ActionMode.OpenUrl);
+				action.SetText(page.Url + "alarm");
+				Fire(host, action, alarm, "Fire");
+				Assert.True(Alarms.Until(() => browser.Url == page.Url + "alarm", 10));
+			}
+		}
+
+		[Fact]
+		public void TheMapWindowsControlNavigatesToItsPageOnTheModuleHandler() {
+			using (var host = AlarmMonitor.Host())
+			using (new Windows()) {
+				// the local server's address is a hidden text: the test starts it on loopback as the plug-in's start does
+				var plugin = HttpServerPlugin.GetInstance();
+				var server = (WebHost)plugin.PrivateWebserver;
+				int port = HttpServerTests.FreePort();
+				server.Start("http://127.0.0.1:" + port + "/", port);
+				plugin.OnEvent(new HttpServerStatusChangedEventArgs(HttpServerStatusChangedEventArgs.STATE.Started, plugin.ServerName, "127.0.0.1:" + port + "/", port));
+				// the module is named "miscwindows", its map pages begin with "map" (see README)
+				server.RegisterHttpHandler("map", server.GetHttpHandlers()["miscwindows"].Handler);
+				host.GetMainFrm().Show();
+				OpenFromMenu(host, "Map", "PreferencesEditorDialog");
+				var control = Ui.Get<MW::MiscWindows.Gui.MapsControl>(Open("MapWindow").Single(), "mapsControl");
+				string path = "/map/" + MW::StringResources.Resolve(835312033) + "/";
+				Assert.True(Alarms.Until(() => control.Webbrowser.Url == "http://127.0.0.1:" + port + path + "#evririo_gis_basic"));
+				using (var client = new WebClient())
+					Assert.Contains("<iframe id=\"map\"", client.DownloadString("http://127.0.0.1:" + port + path + "iframe_content.html"));
+			}
+		}
+	}
+}

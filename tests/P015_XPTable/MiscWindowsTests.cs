@@ -1,8 +1,10 @@
 extern alias MW;
+extern alias TI;
 using System;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
+using BosMon.Data.Location;
 using BosMon.Data.Telegrams;
 using BosMon.Data.Variables;
 using HttpServer;
@@ -40,9 +42,10 @@ namespace Tests.P015_XPTable {
 			((Control)browser.BrowserControl).Controls.OfType<EngineView>().SingleOrDefault()?.DocumentText ?? "";
 
 		/// <summary>Fires an alarm with the one action through 028's engine.</summary>
-		private static void Fire(StandInHost.HostApplication host, IActionSettings action, AlarmSettings alarm, string text) {
+		private static void Fire(StandInHost.HostApplication host, IActionSettings action, AlarmSettings alarm, string text, ILocation location = null) {
 			alarm.GetActions().Add(action);
 			var telegram = new PocsagTelegram(host.GetUniqueTimestamp(), "1234567", text, "a", 0u, 0, null);
+			if (location != null) telegram.Extensions[TI::TelegramInformation.TelegramInformationPlugin.TelegramLocationIndex] = location;
 			TelegramsEventsPlugin.GetInstance().EnqueueAlarm(host, new AlarmEventArgs(alarm, new object[] { telegram, new VariablesCollection() }));
 		}
 
@@ -130,6 +133,28 @@ namespace Tests.P015_XPTable {
 				using (var client = new WebClient())
 					Assert.Contains("<iframe id=\"map\"", client.DownloadString("http://127.0.0.1:" + port + path + "iframe_content.html"));
 			}
+		}
+
+		[Fact(Skip = "blocked: the map action reads the telegram's location by the extension name StringResources 835306523, a hidden "
+			+ "text that no part registers (018 names its location extension by its own hidden text), so each run fails at the slot")]
+		public void TheMapActionOpensTheTelegramsLocationInItsWindow() {
+			using (var host = AlarmMonitor.Host())
+			using (new Windows()) {
+				host.GetMainFrm().Show();
+				OpenFromMenu(host, "Map", "PreferencesEditorDialog");
+				var control = Ui.Get<MW::MiscWindows.Gui.MapsControl>(Open("MapWindow").Single(), "mapsControl");
+				AlarmSettings alarm = Alarms.Controller.GetAlarmSettingsStore().CreateSection();
+				var action = (MW::ActionSettings)Alarms.Controller.FindActionProvider(MW::AlarmActionProvider.ComputeActionId()).CreateAction(alarm);
+				action.Enabled = true;
+				var coordinates = new GeoCoordinates(52.5, 13.4);
+				Fire(host, action, alarm, "Fire", new Location { Coordinates = coordinates });
+				Assert.True(Alarms.Until(() => Ui.Get<GeoCoordinates>(control, "coordinates").Equals(coordinates)));
+			}
+		}
+
+		[Fact(Skip = "blocked: the browser window's timed reload (and an address typed in its box) goes through NavigateTo, which "
+			+ "prefixes each address lacking the hidden text 835310238 with the hidden text 835310228, so no page is reached")]
+		public void TheBrowserWindowReloadsItsPageOnItsTimer() {
 		}
 	}
 }

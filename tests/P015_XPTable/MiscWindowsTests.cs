@@ -70,6 +70,29 @@ namespace Tests.P015_XPTable {
 		}
 
 		[Fact]
+		public void TheClocksSettingsAndFontAreKeptAcrossARestart() {
+			using (var host = AlarmMonitor.Host())
+			using (new Windows()) {
+				host.GetMainFrm().Show();
+				Ui.Show<Form, bool>(() => { Item(host, "MiscWindowsPluginForm.Title").PerformClick(); return true; }, dlg => {
+					Ui.Get<TextBox>(dlg, "titleTextBox").Text = "Station clock";
+					Ui.Get<ComboBox>(dlg, "displayModeComboBox").SelectedIndex = 1;
+					Ui.Get<Label>(dlg, "titleFontNameLabel").Tag = new System.Drawing.Font(System.Drawing.FontFamily.GenericSerif, 20f); // as its font dialog leaves it
+					((Button)dlg.AcceptButton).PerformClick();
+				}, f => f.GetType().Name == "WindowPreferencesDialog");
+			}
+			using (var host = AlarmMonitor.Host(keepSettings: true))
+			using (new Windows()) {
+				host.GetMainFrm().Show();
+				Assert.True(Alarms.Until(() => Open("MainClockForm").Length == 1));
+				var settings = Ui.Get<MW::MdiFormSettings>(Open("MainClockForm").Single(), "_clockConfig");
+				Assert.Equal("Station clock", settings.GetTitleText());
+				Assert.Equal(MW::MdiFormSettings.DisplayMode.Clock, settings.GetDisplayMode());
+				Assert.Equal(20f, settings.GetMainFont().Size);
+			}
+		}
+
+		[Fact]
 		public void TheAlarmMonitorActionShowsTheAlarmsTelegramInItsWindow() {
 			using (var host = AlarmMonitor.Host())
 			using (new Windows()) {
@@ -110,6 +133,12 @@ namespace Tests.P015_XPTable {
 				action.SetText(page.Url + "alarm");
 				Fire(host, action, alarm, "Fire");
 				Assert.True(Alarms.Until(() => browser.Url == page.Url + "alarm", 10));
+				// 010's way in: the plug-in's browser windows by id
+				var plugin = MW::MiscWindows.MiscWindowsPlugin.GetInstance();
+				Assert.Same(window, plugin.WebbrowserForms.Single());
+				plugin.OpenUrl(new Uri(page.Url + "opened"), window.Id);
+				Assert.True(Alarms.Until(() => browser.Url == page.Url + "opened", 10));
+				Assert.Throws<BosMon.Exceptions.BosMonNotFoundException>(() => plugin.OpenUrl(new Uri(page.Url), window.Id + 1));
 			}
 		}
 

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using BosMon.Plugins;
 
 namespace MiscWindows
@@ -36,7 +35,7 @@ namespace MiscWindows
 
         public ITelegramForm[] TelegramInformationForms => controller?.GetMapWindows();
 
-        public IWebbrowserForm[] WebbrowserForms => controller?.GetWebBrowserWindows().Cast<IWebbrowserForm>().ToArray();
+        public IWebbrowserForm[] WebbrowserForms => controller?.GetWebBrowserWindows();
 
         public void OpenUrl(Uri uri, int formId)
         {

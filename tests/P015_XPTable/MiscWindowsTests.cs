@@ -161,6 +161,13 @@ namespace Tests.P015_XPTable {
 				Assert.True(Alarms.Until(() => control.Webbrowser.Url == "http://127.0.0.1:" + port + path + "#evririo_gis_basic"));
 				using (var client = new WebClient())
 					Assert.Contains("<iframe id=\"map\"", client.DownloadString("http://127.0.0.1:" + port + path + "iframe_content.html"));
+				// the vehicle markers (033's page over 008's positions and 014's statuses), registered by the plug-in's start
+				var received = new System.Collections.Concurrent.ConcurrentQueue<string>();
+				using (var ws = new WebSocketSharp.WebSocket("ws://127.0.0.1:" + port + "/MarkersAPI")) {
+					ws.OnMessage += (s, e) => received.Enqueue(e.Data);
+					ws.Connect();
+					Assert.True(Alarms.Until(() => received.Any(m => m.Contains("bosmon"))));
+				}
 			}
 		}
 

@@ -9,6 +9,8 @@ internal sealed class AppConfiguration : BosMonConfiguration
     private BosMonConfigurationList<PreferencesForm> channelConfigurations;
     private BosMonConfigurationList<MdiFormSettings> talkgroupConfigurations;
     private BosMonConfigurationList<MdiFormConfiguration> alarmConfigurations;
+    public AppConfiguration(IBosMonConfigurationStorage storage) : base(storage) { }
+
     public BosMonConfigurationList<DisplayConfiguration> GetConfigurationEntries() 
 	{
         return configurationEntries;

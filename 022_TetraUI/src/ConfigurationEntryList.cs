@@ -5,6 +5,8 @@ using BosMon.Prefs;
 /// </summary>
 internal sealed class ConfigurationEntryList : BosMonConfigurationList<DisplayConfiguration>
 {
+    public ConfigurationEntryList(IBosMonConfigurationStorage storage) : base(storage, string.Empty, CreateEntry) { }
+
     /// <summary>
     /// Each entry is built over its own storage object.
     /// </summary>

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using BosMon;
 using BosMon.Exceptions;
 using BosMon.Gui;
-using BosMon.Gui.Plugins;
 using TetraInput;
 using TetraInput.Models;
 using TetraInput.Utils;

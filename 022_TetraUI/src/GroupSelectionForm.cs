@@ -148,14 +148,14 @@ internal sealed partial class GroupSelectionForm : Form
     {
         // Groups picked in the network tree always switch in network mode; history items keep the
         // mode they were stored with.
-        var operationMode = OPERATION_MODE.QUICK_GROUP_CALL;
+        var operationMode = OPERATION_MODE.TMO;
         var tsi = TsiUtils.GetTsi(e.Gssi, "<T01>");
         await WaitUntilGroupOnAirAsync(operationMode, tsi);
     }
 
     private async void OnAvailableGroupDMOSelected(object sender, RegionTreeControl.GroupSelectedEventArgs e)
     {
-        var operationMode = OPERATION_MODE.DMO_QUICK_GROUP_CALL;
+        var operationMode = OPERATION_MODE.DMO;
         var tsi = TsiUtils.GetTsi(e.Gssi, "<T01>");
         await WaitUntilGroupOnAirAsync(operationMode, tsi);
     }

@@ -408,7 +408,7 @@ internal static class IntegrityCheck
 
 internal sealed class PreferencesForm : BosMon.Prefs.BosMonMdiFormConfiguration
 {
-	private readonly string _defaultTimeFormat;
+	private readonly string _defaultTimeFormat = "dd.MM.yyyy HH:mm:ss";
 
 	private int[] _monitoredGroups;
 
@@ -422,7 +422,29 @@ internal sealed class PreferencesForm : BosMon.Prefs.BosMonMdiFormConfiguration
 
 	private Font _displayFont;
 
-	public ScanOptions[] Columns;
+	// Set before the base constructor reads the settings: the log's columns in the order of its rows' GetCellText.
+	public ScanOptions[] Columns = CreateColumns();
+
+	public PreferencesForm() { }
+
+	public PreferencesForm(BosMon.Prefs.IBosMonConfigurationStorage storage) : base(storage) { }
+
+	private static ScanOptions[] CreateColumns()
+	{
+		var titles = new[] { "Time", "Duration", "OPTA", "ISSI", "Short description", "Description", "Location", "Site",
+			"Vehicle type", "External id", "Called party description", "Called party", "Source state", "Dispo status", "Gas/diesel/power" };
+		var columns = new ScanOptions[titles.Length];
+		for (var i = 0; i < titles.Length; i++)
+		{
+			columns[i] = new ScanOptions();
+			columns[i].SetTitle(titles[i]);
+			columns[i].SetEnabled(true);
+			columns[i].SetPriority(i);
+			columns[i].Level = 100;
+			columns[i].SetMode(i == 13 ? ScanOptions.ScanMode.DispoStatis : i == 14 ? ScanOptions.ScanMode.GasDieselStrom : ScanOptions.ScanMode.Text);
+		}
+		return columns;
+	}
 
 	/// <summary>
 	/// This returns the stored array itself, not a copy.

@@ -3,12 +3,13 @@ using BosMon.Prefs;
 using BosMon.Gui;
 using BosMon.Exceptions;
 using BosMon;
-using MiscWindows;
 using TetraInput.Models;
 using TetraInput;
 
 internal sealed class MdiFormConfigurationList : BosMonConfigurationList<MdiFormConfiguration>
 {
+	public MdiFormConfigurationList(IBosMonConfigurationStorage storage) : base(storage, string.Empty, NewEntry) { }
+
 	/// <summary>
 	/// Builds each window configuration entry on the storage backend it is given.
 	/// </summary>

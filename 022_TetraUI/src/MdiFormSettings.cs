@@ -3,6 +3,10 @@ using BosMon.Prefs;
 internal sealed class MdiFormSettings : BosMon.Prefs.BosMonMdiFormConfiguration {
     private int storedValue = 0;
 
+    public MdiFormSettings() { }
+
+    public MdiFormSettings(IBosMonConfigurationStorage storage) : base(storage) { }
+
     public int GetStoredValue() {
         return storedValue;
     }

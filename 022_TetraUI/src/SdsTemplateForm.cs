@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using BosMon.Exceptions;
-using BosMon.UI;
 using TetraInput.Models;
 
 /// <summary>

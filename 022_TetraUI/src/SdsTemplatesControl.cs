@@ -6,6 +6,7 @@ using BosMon;
 using BosMon.Data;
 using BosMon.Exceptions;
 using BosMon.Gui;
+using BosMon.Prefs;
 using TetraInput;
 using TetraInput.Models;
 
@@ -404,16 +405,16 @@ internal sealed class SdsTemplatesControl : UserControl, IPreferencesUserControl
 	{
 		switch (messageType)
 		{
-			case SDS_MESSAGE_TYPE.SDS_TL:
+			case SDS_MESSAGE_TYPE.TEXT_MESSAGE:
 				return Resources.SdsMessageType_SDS_TL;
 
-			case SDS_MESSAGE_TYPE.SDS_TYPE1:
+			case SDS_MESSAGE_TYPE.SIMPLE_MESSAGE:
 				return Resources.SdsMessageType_SDS_TYPE1;
 
-			case SDS_MESSAGE_TYPE.SDS_TYPE2:
+			case SDS_MESSAGE_TYPE.SIMPLE_IMMEDIATE_TEXTMESSAGE:
 				return Resources.SdsMessageType_SDS_TYPE2;
 
-			case SDS_MESSAGE_TYPE.SDS_TYPE3:
+			case SDS_MESSAGE_TYPE.IMMEDIATE_TEXTMESSAGE:
 				return Resources.SdsMessageType_SDS_TYPE3;
 		}
 

@@ -133,7 +133,7 @@ internal sealed class TalkgroupListPanel:UserControl
 
 					// Column order must match the headers: mode first, then the group name.
 					string[] subItems=new string[] {
-						(group.Mode==OPERATION_MODE.CONFERENCE) ? "Conference" : "Dispatch",
+						(group.Mode==OPERATION_MODE.DMO) ? "Conference" : "Dispatch",
 						name
 					};
 

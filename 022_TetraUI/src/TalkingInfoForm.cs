@@ -203,7 +203,7 @@ internal sealed class TalkingInfoForm : BosMonMdiForm
   {
     // Deleting the window also removes its configuration from the store, so it is not restored
     // later.
-    this.config.GetConfigStore().GetTalkingConfigurations().Remove(this.formConfig);
+    this.config.GetConfigStore().GetConfigurationEntries().Remove(this.formConfig);
   }
 
   /// <inheritdoc/>

@@ -16,6 +16,7 @@ using TetraInput.Utils;
 using TetraUI;
 using TetraUI.Gui;
 using TetraUI.Properties;
+using Resources = TetraUI.Properties.Resources; // BosMon.Resources is public here
 
 internal sealed class TelegramLogForm : BosMonMdiForm
 {
@@ -415,7 +416,7 @@ internal sealed class TelegramLogForm : BosMonMdiForm
 
         // The description extensions are cast with "as", so a description of another type becomes
         // null. GetCellText then shows an empty string for it.
-        var row = new TelegramRow(this, e.Data, e.Data.CallingPartyExtensions[TetraProcessor.TetraDescriptionProcessor] as TetraIssiDescription, e.Data.CalledPartyExtensions[TetraProcessor.TetraDescriptionProcessor] as IDescription);
+        var row = new TelegramRow(this, e.Data, e.Data.CallingPartyExtensions[AddTelegramDescriptions.AddTelegramDescriptionsPlugin.TelegramDescriptionIndex] as TetraIssiDescription, e.Data.CalledPartyExtensions[AddTelegramDescriptions.AddTelegramDescriptionsPlugin.TelegramDescriptionIndex] as IDescription);
         AddRowsToDataGridView(new []{ row});
     }
 
@@ -458,7 +459,7 @@ internal sealed class TelegramLogForm : BosMonMdiForm
 
     private void MainForm_FormDeleting(object sender, EventArgs e)
     {
-        pluginHost.GetConfigStore().GetTelegramLogForms().Remove(mainFormConfiguration);
+        pluginHost.GetConfigStore().GetChannelConfigurations().Remove(mainFormConfiguration);
     }
 
     /// <summary>

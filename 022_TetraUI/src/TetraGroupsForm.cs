@@ -236,7 +236,7 @@ internal sealed partial class TetraGroupsForm : BosMonMdiForm
     {
         // Deleting the window also drops its settings from the config store so it is not restored
         // later.
-        m_instance.GetConfigStore().afb().Remove(m_conf);
+        m_instance.GetConfigStore().GetTalkgroupConfigurations().Remove(m_conf);
     }
 
 

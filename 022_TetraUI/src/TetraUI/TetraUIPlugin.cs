@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using TetraInput;
 using TetraInput.Models;
 using TetraInput.Utils;
+using TetraUI.Properties;
 
 namespace TetraUI
 {

@@ -9,12 +9,9 @@ using BosMon.Data.Variables;
 using BosMon.Exceptions;
 using BosMon.Log;
 using TelegramsEvents.Actions;
-using TelegramsEvents.DataRetriever.Db;
 using BosMon.Data.Telegrams;
 using BosMon.Utils;
-using TelegramsEvents.Actions.EventHandlers;
 
-using BosMon.Data.Events;
 using TelegramsEvents.Gui;
 using TetraEvents.Provider;
 

@@ -182,7 +182,7 @@ namespace TetraEvents.Prefs
                     new TKeyVal<int>(CFG_ACTION_ID, ControlDeviceActionProvider.ActionId),
                     new TKeyVal<int>(CFG_ID, 0),
 					new TKeyVal<int>(CFG_SOURCE_ID, 0),
-					new TKeyVal<int>(CFG_MODE, (int)OPERATION_MODE.OPERATING_MODE_NORMAL),
+					new TKeyVal<int>(CFG_MODE, (int)OPERATION_MODE.TMO),
 				};
 
                 return Merge(localIntVariables, base.IntVariables);

@@ -109,7 +109,7 @@ namespace TetraEvents.Prefs
 		/// tables.
 		/// </summary>
 		private bool m_enabled = true;
-		private SDS_MESSAGE_TYPE m_messageType = SDS_MESSAGE_TYPE.SDS_TL;
+		private SDS_MESSAGE_TYPE m_messageType = SDS_MESSAGE_TYPE.TEXT_MESSAGE;
 		private string m_message = "";
 
 		public SendSDSActionConfiguration(TetraSdsActionProvider actionProvider, IBosMonConfigurationStorage storage) : base(storage)
@@ -147,7 +147,7 @@ namespace TetraEvents.Prefs
 			m_id = ReadInteger(CFG_ID);
 			m_sourceId = Storage.ReadInteger(CFG_SOURCE_ID);
 			m_enabled = Storage.ReadBoolean(CFG_ENABLED);
-			m_messageType = Storage.ReadEnum<SDS_MESSAGE_TYPE>(CFG_MESSAGE_TYPE, SDS_MESSAGE_TYPE.SDS_TL);
+			m_messageType = Storage.ReadEnum<SDS_MESSAGE_TYPE>(CFG_MESSAGE_TYPE, SDS_MESSAGE_TYPE.TEXT_MESSAGE);
 			m_message = Storage.ReadString(CFG_MESSAGE);
 			// ",a,,b" gives { "a", "b" }. An empty stored string gives an empty array.
 			m_recipients = Storage.ReadString(CFG_RECIPIENTS).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -212,7 +212,7 @@ namespace TetraEvents.Prefs
                     new TKeyVal<int>(CFG_ACTION_ID, ControlDeviceActionProvider.ActionId),
                     new TKeyVal<int>(CFG_ID, 0),
 					new TKeyVal<int>(CFG_SOURCE_ID, 0),
-					new TKeyVal<int>(CFG_MESSAGE_TYPE, (int)SDS_MESSAGE_TYPE.SDS_TL),
+					new TKeyVal<int>(CFG_MESSAGE_TYPE, (int)SDS_MESSAGE_TYPE.TEXT_MESSAGE),
 				};
 
                 return Merge(localIntVariables, base.IntVariables);

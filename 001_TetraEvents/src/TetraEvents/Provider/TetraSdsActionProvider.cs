@@ -111,14 +111,13 @@ namespace TetraEvents.Provider
 
             try
             {
-                // Always sends to the fixed destination "0" as SDS_TL. The configured Recipients
-                // and MessageType are not used here.
-                await tetraPort.Sds.SendMessageAsync(
-                    "0",
-                    CALLED_PARTY_IDENTITY_TYPE.GTSI,
-                    SDS_MESSAGE_TYPE.SDS_TL,
-                    message,
-                    cancellationToken);
+                // Sends to each configured recipient in turn, with the configured message type.
+                foreach (var recipient in configuration.Recipients ?? new string[0])
+                {
+                    if (!TetraInput.Utils.TsiUtils.TryParseCalledParty(recipient, out var tsi, out var calledPartyType))
+                        throw new BosMon.Exceptions.BosMonFormatException(recipient);
+                    await tetraPort.Sds.SendMessageAsync(tsi, calledPartyType, configuration.MessageType, message, cancellationToken);
+                }
             }
             catch (Exception ex)
             {

@@ -43,7 +43,12 @@ internal sealed class AppResources {
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
     internal static System.Drawing.Bitmap GetBitmap() {
-        object obj = GetResourceManager().GetObject("telephone_185", resourceCulture);
-        return ((System.Drawing.Bitmap)(obj));
+        // The image resource is not in the repo: while it is missing, the image is a blank placeholder bitmap.
+        try {
+            object obj = GetResourceManager().GetObject("telephone_185", resourceCulture);
+            return ((System.Drawing.Bitmap)(obj));
+        } catch (global::System.Resources.MissingManifestResourceException) {
+            return new System.Drawing.Bitmap(16, 16);
+        }
     }
 }

@@ -354,7 +354,7 @@ internal sealed class DisplayPreferencesPage : BosMonPreferencesDialog2
 
 	private void InitializeComponent()
 	{
-		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DisplayPreferencesPage));
+		var resources = new FormImages();
 		this.flpConfigFields = new System.Windows.Forms.Panel();
 		this.bosMonSectionBox2 = new BosMon.Gui.BosMonSectionBox();
 		this.btnFont = new System.Windows.Forms.Button();

@@ -22,6 +22,17 @@ internal sealed class ImageResources {
     }
 
     /// <summary>
+    /// The image resources are not in the repo: while they are missing, each image is a blank placeholder bitmap.
+    /// </summary>
+    private static System.Drawing.Bitmap GetBitmap(string name, System.Globalization.CultureInfo culture) {
+        try {
+            return (System.Drawing.Bitmap)GetResourceManager().GetObject(name, culture);
+        } catch (MissingManifestResourceException) {
+            return new System.Drawing.Bitmap(16, 16);
+        }
+    }
+
+    /// <summary>
     /// Culture stays null unless set, in which case lookups use the current UI culture.
     /// </summary>
     internal static System.Globalization.CultureInfo GetCulture() {
@@ -36,42 +47,42 @@ internal sealed class ImageResources {
     /// The cast throws if the resource exists but is not a Bitmap; a missing resource yields null.
     /// </summary>
     internal static System.Drawing.Bitmap GetStartBitmap() {
-        return (System.Drawing.Bitmap)GetResourceManager().GetObject(StringTable.Get(831891559), culture);
+        return GetBitmap(StringTable.Get(831891559), culture);
     }
 
     internal static System.Drawing.Bitmap GetStopBitmap() {
-        return (System.Drawing.Bitmap)GetResourceManager().GetObject(StringTable.Get(831891577), culture);
+        return GetBitmap(StringTable.Get(831891577), culture);
     }
 
     internal static System.Drawing.Bitmap GetRefreshBitmap() {
-        return (System.Drawing.Bitmap)GetResourceManager().GetObject(StringTable.Get(831891535), culture);
+        return GetBitmap(StringTable.Get(831891535), culture);
     }
 
     internal static System.Drawing.Bitmap GetSaveBitmap() {
-        return (System.Drawing.Bitmap)GetResourceManager().GetObject(StringTable.Get(831891536), culture);
+        return GetBitmap(StringTable.Get(831891536), culture);
     }
 
     internal static System.Drawing.Bitmap GetOpenBitmap() {
-        return (System.Drawing.Bitmap)GetResourceManager().GetObject(StringTable.Get(831891492), culture);
+        return GetBitmap(StringTable.Get(831891492), culture);
     }
 
     internal static System.Drawing.Bitmap GetCloseBitmap() {
-        return (System.Drawing.Bitmap)GetResourceManager().GetObject(StringTable.Get(831891515), culture);
+        return GetBitmap(StringTable.Get(831891515), culture);
     }
 
     internal static System.Drawing.Bitmap GetMapBitmap() {
-        return (System.Drawing.Bitmap)GetResourceManager().GetObject(StringTable.Get(831891463), culture);
+        return GetBitmap(StringTable.Get(831891463), culture);
     }
 
     internal static System.Drawing.Bitmap GetChartBitmap() {
-        return (System.Drawing.Bitmap)GetResourceManager().GetObject(StringTable.Get(831891474), culture);
+        return GetBitmap(StringTable.Get(831891474), culture);
     }
 
     internal static System.Drawing.Bitmap GetPortBitmap() {
-        return (System.Drawing.Bitmap)GetResourceManager().GetObject(StringTable.Get(831891936), culture);
+        return GetBitmap(StringTable.Get(831891936), culture);
     }
 
     internal static System.Drawing.Bitmap GetSignalBitmap() {
-        return (System.Drawing.Bitmap)GetResourceManager().GetObject(StringTable.Get(831891958), culture);
+        return GetBitmap(StringTable.Get(831891958), culture);
     }
 }

@@ -224,7 +224,7 @@ internal sealed class TalkingInfoForm : BosMonMdiForm
   /// </summary>
   private void InitializeComponent()
   {
-    var resources = new ComponentResourceManager(typeof(TalkingInfoForm));
+    var resources = new FormImages();
     this.lblDataText = new Label();
     this.mnuMenu = new MenuStrip();
     this.itmMenu = new System.Windows.Forms.ToolStripMenuItem();

@@ -815,7 +815,7 @@ internal sealed class TelegramLogForm : BosMonMdiForm
         var columnHeadersCellStyle = new DataGridViewCellStyle();
         var defaultCellStyle = new DataGridViewCellStyle();
         var rowHeadersCellStyle = new DataGridViewCellStyle();
-        var resources = new ComponentResourceManager(typeof(TelegramLogForm));
+        var resources = new FormImages();
         this.panelOverlay = new Panel();
         this.linkLabelSetupHelp = new HintTextBox();
         this.menuStrip = new MenuStrip();

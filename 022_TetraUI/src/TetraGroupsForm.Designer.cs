@@ -38,8 +38,7 @@ internal partial class TetraGroupsForm
 	private void InitializeComponent()
 	{
         components = new Container();
-        var resources = new System.ComponentModel.ComponentResourceManager(
-                typeof(TetraGroupsForm));
+        var resources = new FormImages();
         m_infoBox = new BosMonSectionBox();
         m_dgnaList = new TalkgroupListPanel();
         m_currentModeInfoBox = new BosMonSectionBox();

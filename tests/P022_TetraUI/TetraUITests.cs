@@ -1,0 +1,129 @@
+extern alias TU;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using StandInHost;
+using TetraInput;
+using Tests.P007_TetraInput;
+using Tests.P028_TelegramsEvents;
+using Tests.P036_PelneNor;
+using Xunit;
+
+namespace Tests.P022_TetraUI {
+	/// <summary>The TETRA windows and dialogs as the program joins them: the plug-in loaded by the host, 007's source
+	/// connected to the radio stand-in past its hidden connection texts (<see cref="Tetra.Connect"/>).</summary>
+	public class TetraUITests {
+		private const string Calls = "blocked: calls reach the windows only through 007's call tracking, whose reports (TX grant and the like) "
+			+ "are parsed under hidden texts (e.g. 444647647, separator 444649922), so no call comes from the radio";
+
+		private static TetraInputPlugin Input(HostApplication host) => host.Plugins.OfType<TetraInputPlugin>().Single();
+
+		/// <summary>The open windows of that type (MDI children of the main window, or free).</summary>
+		private static int Open<T>(HostApplication host) => host.MainForm.MdiChildren.OfType<T>().Concat(Application.OpenForms.OfType<T>()).Distinct().Count();
+
+		/// <summary>The three menu items open the call, log and groups windows (each first with its settings dialog);
+		/// a restart of the program restores them from the plug-in's settings.</summary>
+		[Fact]
+		public void WindowsOpenedFromTheMenuAreRestoredAfterRestart() {
+			using (var host = TestHost.Create(true)) {
+				var items = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "Menu 4").DropDownItems.OfType<ToolStripMenuItem>().ToList();
+				Assert.Equal(3, items.Count);
+				foreach (var item in items) {
+					Ui.Show<Form, int>(() => { item.PerformClick(); return 0; }, d => d.Close(), f => f.Modal);
+				}
+				Assert.Equal(1, Open<TU::TalkingInfoForm>(host));
+				Assert.Equal(1, Open<TU::TelegramLogForm>(host));
+				Assert.Equal(1, Open<TU::TetraGroupsForm>(host));
+			}
+			using (var host = TestHost.Create(true, true)) {
+				Assert.Equal(1, Open<TU::TalkingInfoForm>(host));
+				Assert.Equal(1, Open<TU::TelegramLogForm>(host));
+				Assert.Equal(1, Open<TU::TetraGroupsForm>(host));
+			}
+		}
+
+		/// <summary>A click on the source's status icon opens the device popup with the radio's data; its send button
+		/// opens the send dialog, where an SDS typed to an ISSI reaches the radio; a second click closes the popup.</summary>
+		[Fact]
+		public void StatusIconOpensTheDevicePopupWhoseSendDialogSendsATypedSds() {
+			using (var host = TestHost.Create(true))
+			using (var radio = Tetra.Radio())
+			using (var source = Tetra.Connect(Input(host), radio)) {
+				var icon = Ui.Get<ToolStripStatusLabel>(source, "statusLabel");
+				icon.PerformClick();
+				var popup = Application.OpenForms.OfType<TU::DeviceInfoForm>().Single();
+				var rows = Ui.Get<ListView>(popup, "m_ListView").Items;
+				Assert.Equal("Sepura", rows[0].SubItems[1].Text);
+				Assert.Equal("SRG3900", rows[1].SubItems[1].Text);
+				Ui.Show<TU::SendSdsDlg, int>(() => { Ui.Click(popup, "m_ShowSendSdsDlg"); return 0; }, d => {
+					d.RecipientsBox.Text = "1234567";
+					d.MessageBox.Text = "Hallo";
+					d.MessageTypeCombo.SelectedIndex = 0; // a simple text: a text with transport layer waits for the radio's report, which is blocked (007)
+					d.SendButton.PerformClick();
+					Assert.True(Alarms.Until(() => !d.Visible, 20), string.Join(" | ", radio.Commands));
+				});
+				Assert.Contains(radio.Commands, c => c.StartsWith("AT+CMGS=01234567,"));
+				Assert.EndsWith("48616C6C6F", radio.SdsData.Single());
+				icon.PerformClick();
+				Assert.Empty(Application.OpenForms.OfType<TU::DeviceInfoForm>());
+			}
+		}
+
+		/// <summary>The simple send dialog (used by other windows with their recipients) sends the typed text through the
+		/// chosen radio to the given ISSI.</summary>
+		[Fact]
+		public void SimpleSendDialogSendsToTheGivenIssi() {
+			using (var host = TestHost.Create(true))
+			using (var radio = Tetra.Radio())
+			using (var source = Tetra.Connect(Input(host), radio)) {
+				// the licence limit keeps the source out of the plug-in's list of ports; the test adds it there
+				var session = Input(host).Session;
+				((System.Collections.Generic.List<TetraSource>)typeof(TetraInputSession).GetField("_sources", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(session)).Add(source);
+				using (var dlg = new TU::TetraUI.Gui.SimpleSendSdsDlg(new[] { "7654321" })) {
+					Ui.Show<TU::TetraUI.Gui.SimpleSendSdsDlg, DialogResult>(() => dlg.ShowDialog(), d => {
+						Ui.Get<ComboBox>(d, "_messageTypeCombo").SelectedIndex = 0; // a simple text (see above)
+						Ui.Get<TextBox>(d, "_textBox").Text = "Hallo";
+						Ui.Get<Button>(d, "_sendButton").PerformClick();
+						Assert.True(Alarms.Until(() => !d.Visible, 20), string.Join(" | ", radio.Commands));
+					});
+				}
+				Assert.Contains(radio.Commands, c => c.StartsWith("AT+CMGS=07654321,"));
+			}
+		}
+
+		/// <summary>A template added on the SDS templates page is stored in the TETRA plug-in's templates and is there
+		/// after a restart.</summary>
+		[Fact]
+		public void TemplateAddedOnThePageIsKeptAcrossRestart() {
+			using (var host = TestHost.Create(true)) {
+				var page = (TU::SdsTemplatesControl)host.ConfigPages.Single(p => p.Item3 is TU::SdsTemplatesControl).Item3;
+				using (var form = new Form()) {
+					form.Controls.Add(page);
+					form.Show();
+					page.LoadSettings();
+					Ui.Show<TU::SdsTemplateForm, int>(() => { Ui.Click(page, "buttonAddSdsTemplate"); return 0; }, d => {
+						Ui.Get<TextBox>(d, "shortDescriptionTextBox").Text = "Alarm";
+						Ui.Get<TextBox>(d, "messageTextBox").Text = "Bitte melden";
+						Ui.Click(d, "okButton");
+					});
+					Assert.Equal("Alarm", Ui.Get<ListView>(page, "listSdsTemplates").Items.Cast<ListViewItem>().Single().Text);
+					form.Controls.Remove(page);
+				}
+			}
+			using (var host = TestHost.Create(true, true)) {
+				var template = TetraInputPlugin.SdsTemplates.Single();
+				Assert.Equal("Alarm", template.ShortDescription);
+				Assert.Equal("Bitte melden", template.Text);
+			}
+		}
+
+		[Fact(Skip = Calls)]
+		public void CallWindowShowsTheCurrentCall() { }
+
+		[Fact(Skip = Calls)]
+		public void CallLogListsEndedCallsAndResendsAnSds() { }
+
+		[Fact(Skip = "blocked: the group select command is a hidden text (007: 444651823, 444650334), so the radio cannot switch groups")]
+		public void GroupSwitchedInTheGroupsWindowIsSentAndConfirmed() { }
+	}
+}

@@ -43,7 +43,8 @@ namespace Tests.P022_TetraUI {
 		}
 
 		/// <summary>A click on the source's status icon opens the device popup with the radio's data; its send button
-		/// opens the send dialog, where an SDS typed to an ISSI reaches the radio; a second click closes the popup.</summary>
+		/// opens the send dialog, where an SDS typed to an ISSI reaches the radio, its groups button the group selection; a
+		/// second click closes the popup.</summary>
 		[Fact]
 		public void StatusIconOpensTheDevicePopupWhoseSendDialogSendsATypedSds() {
 			using (var host = TestHost.Create(true))
@@ -64,6 +65,7 @@ namespace Tests.P022_TetraUI {
 				});
 				Assert.Contains(radio.Commands, c => c.StartsWith("AT+CMGS=01234567,"));
 				Assert.EndsWith("48616C6C6F", radio.SdsData.Single());
+				Ui.Show<TU::GroupSelectionForm, int>(() => { Ui.Click(popup, "m_ShowCommunicationDialogButton"); return 0; }, d => d.Close());
 				icon.PerformClick();
 				Assert.Empty(Application.OpenForms.OfType<TU::DeviceInfoForm>());
 			}

@@ -14,7 +14,7 @@ internal sealed class SendSdsDlg : Form
     private readonly ITetraPort port;
     internal readonly TextBox RecipientsBox = new TextBox { Left = 90, Top = 10, Width = 250 };
     internal readonly ComboBox MessageTypeCombo = new ComboBox { Left = 90, Top = 40, Width = 250, DropDownStyle = ComboBoxStyle.DropDownList };
-    internal readonly TextBox MessageBox = new TextBox { Left = 90, Top = 70, Width = 250, Height = 80, Multiline = true };
+    internal readonly TextBox MessageText = new TextBox { Left = 90, Top = 70, Width = 250, Height = 80, Multiline = true };
     internal readonly Button SendButton = new Button { Left = 265, Top = 160, Text = "Send" };
 
     public SendSdsDlg(ITetraPort port, string[] recipients)
@@ -30,7 +30,7 @@ internal sealed class SendSdsDlg : Form
         Controls.AddRange(new Control[] {
             new Label { Left = 5, Top = 13, Width = 80, Text = "Recipients" }, RecipientsBox,
             new Label { Left = 5, Top = 43, Width = 80, Text = "Type" }, MessageTypeCombo,
-            new Label { Left = 5, Top = 73, Width = 80, Text = "Message" }, MessageBox, SendButton });
+            new Label { Left = 5, Top = 73, Width = 80, Text = "Message" }, MessageText, SendButton });
         AcceptButton = SendButton;
         StartPosition = FormStartPosition.CenterParent;
     }
@@ -44,8 +44,8 @@ internal sealed class SendSdsDlg : Form
         try
         {
             bool sent = MessageTypeCombo.SelectedIndex == 4
-                ? await TetraUIPlugin.SendStatusWithDialogAsync(port.Sds, recipients, TetraUIPlugin.ParseStatusCode(MessageBox.Text))
-                : await TetraUIPlugin.SendMessageWithWaitDialogAsync(port.Sds, recipients, SdsComboBoxHelper.GetMessageType(MessageTypeCombo), MessageBox.Text);
+                ? await TetraUIPlugin.SendStatusWithDialogAsync(port.Sds, recipients, TetraUIPlugin.ParseStatusCode(MessageText.Text))
+                : await TetraUIPlugin.SendMessageWithWaitDialogAsync(port.Sds, recipients, SdsComboBoxHelper.GetMessageType(MessageTypeCombo), MessageText.Text);
             if (sent)
                 Close();
         }

@@ -43,7 +43,7 @@ namespace Tests.P001_TetraEvents {
 					d.SourceCombo.SelectedIndex = 0;
 					d.RecipientsBox.Text = "1234567, 7654321";
 					d.MessageTypeCombo.SelectedItem = SDS_MESSAGE_TYPE.SIMPLE_MESSAGE; // a text with transport layer waits for the radio's report (blocked, 007)
-					d.MessageBox.Text = "%meldung% %kanal%";
+					d.MessageText.Text = "%meldung% %kanal%";
 					d.AcceptButton.PerformClick();
 				});
 				Assert.Equal(source.Id, action.SourceId);

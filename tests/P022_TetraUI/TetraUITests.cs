@@ -58,7 +58,7 @@ namespace Tests.P022_TetraUI {
 				Assert.Equal("SRG3900", rows[1].SubItems[1].Text);
 				Ui.Show<TU::SendSdsDlg, int>(() => { Ui.Click(popup, "m_ShowSendSdsDlg"); return 0; }, d => {
 					d.RecipientsBox.Text = "1234567";
-					d.MessageBox.Text = "Hallo";
+					d.MessageText.Text = "Hallo";
 					d.MessageTypeCombo.SelectedIndex = 0; // a simple text: a text with transport layer waits for the radio's report, which is blocked (007)
 					d.SendButton.PerformClick();
 					Assert.True(Alarms.Until(() => !d.Visible, 20), string.Join(" | ", radio.Commands));

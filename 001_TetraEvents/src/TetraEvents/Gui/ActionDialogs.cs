@@ -20,7 +20,7 @@ namespace TetraEvents.Gui
         internal readonly ComboBox SourceCombo = ActionDialogs.SourceCombo(40);
         internal readonly TextBox RecipientsBox = new TextBox { Left = 100, Top = 70, Width = 170 };
         internal readonly ComboBox MessageTypeCombo = new ComboBox { Left = 100, Top = 100, Width = 250, DropDownStyle = ComboBoxStyle.DropDownList };
-        internal readonly TextBox MessageBox = new TextBox { Left = 100, Top = 130, Width = 250, Height = 60, Multiline = true };
+        internal readonly TextBox MessageText = new TextBox { Left = 100, Top = 130, Width = 250, Height = 60, Multiline = true };
 
         public TetraSdsActionDlg(SendSDSActionConfiguration settings)
         {
@@ -31,7 +31,7 @@ namespace TetraEvents.Gui
             RecipientsBox.Text = string.Join(", ", settings.Recipients ?? new string[0]);
             MessageTypeCombo.Items.AddRange(Enum.GetValues(typeof(SDS_MESSAGE_TYPE)).Cast<object>().ToArray());
             MessageTypeCombo.SelectedItem = settings.MessageType;
-            MessageBox.Text = settings.Message;
+            MessageText.Text = settings.Message;
             var addButton = new Button { Left = 275, Top = 69, Width = 75, Text = "Add..." };
             addButton.Click += (s, e) =>
             {
@@ -42,7 +42,7 @@ namespace TetraEvents.Gui
                 }
             };
             Controls.AddRange(new Control[] { EnabledBox, ActionDialogs.Label("Source", 40), SourceCombo, ActionDialogs.Label("Recipients", 70),
-                RecipientsBox, addButton, ActionDialogs.Label("Type", 100), MessageTypeCombo, ActionDialogs.Label("Message", 130), MessageBox });
+                RecipientsBox, addButton, ActionDialogs.Label("Type", 100), MessageTypeCombo, ActionDialogs.Label("Message", 130), MessageText });
             ActionDialogs.AddButtons(this, 200, Save);
         }
 
@@ -55,7 +55,7 @@ namespace TetraEvents.Gui
             m_settings.SourceId = ActionDialogs.SelectedSourceId(SourceCombo, m_settings.SourceId);
             m_settings.Recipients = Recipients();
             m_settings.MessageType = (SDS_MESSAGE_TYPE)MessageTypeCombo.SelectedItem;
-            m_settings.Message = MessageBox.Text;
+            m_settings.Message = MessageText.Text;
         }
     }
 

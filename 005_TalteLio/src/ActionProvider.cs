@@ -52,17 +52,20 @@ internal sealed partial class ActionProvider : IActionProvider, IDisposable {
         return ShowActionDialog((ActionSettings)action);
     }
     public void Init(BosMon.Prefs.IBosMonConfigurationStorage storage, TelegramsEventsPlugin plugin) { }
+    // the alarm plug-in's contract: reading is CreateAction with a storage, execution sits in the settings
+    public IActionSettings ReadAction(IAlarmSettings alarmSettings, BosMon.Prefs.IBosMonConfigurationStorage storage) => CreateAction(alarmSettings, storage);
+    public void ExecuteAction(IActionSettings settings, AlarmEvent alarmEvent, string description, AlarmEventArgs args) => ((ActionSettings)settings).ExecuteAction(alarmEvent, description, args);
     public async Task RunActionAsync(int eventId, string actionProviderName, ActionSettings settings, IVariablesCollection variables, ITelegram telegram, CancellationToken cancellationToken) {
         if (settings.Enabled) {
-            var groupsettings = settings.GetGroupAbonentsSettings();
+            var groupsettings = settings.GetCommands();
             if (groupsettings != null) {
                 foreach (var abonent in groupsettings) {
                     // A fresh connection is created for every recipient group, from the same
                     // connect id.
-                    var dme = ConnectionFactory.Create(settings.GetConnectId());
+                    var dme = ConnectionFactory.CreateGroupsClient(settings.GetApiKey());
                     PostMessageData body = new PostMessageData {
                         GroupIdentifier = abonent.GetIdentifier(),
-                        Text = variables.ReplaceVariables(settings.GetMessageText()),
+                        Text = variables.ReplaceVariables(settings.GetNotificationFormatString()),
                         Keyword = variables.ReplaceVariables(settings.GetMessageKeyword()),
                         Information = settings.GetInformation(),
                         ResponseRequired = settings.GetResponseRequired()

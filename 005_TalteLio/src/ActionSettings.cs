@@ -187,6 +187,30 @@ internal sealed class ActionSettings : BosMon.Prefs.BosMonConfiguration, IAction
     }
 
     /// <summary>
+    /// Ключ API службы, прокси и данные сообщения (ключевое слово, информация, ответ).
+    /// </summary>
+    private string m_ApiKey = string.Empty, m_ProxyAddress = string.Empty, m_ProxyUser = string.Empty, m_ProxyPassword = string.Empty, m_ProxyPort = string.Empty, m_MessageKeyword = string.Empty;
+    private bool m_UseDefaultCredentials, m_UseSystemProxy, m_Information, m_ResponseRequired;
+
+    public string GetApiKey() => m_ApiKey;
+    public void SetApiKey(string Value) { m_ApiKey = Value; WriteIfNotNull(nameof(m_ApiKey), Value); }
+    public string GetProxyAddress() => m_ProxyAddress;
+    public void SetProxyAddress(string Value) { m_ProxyAddress = Value; WriteIfNotNull(nameof(m_ProxyAddress), Value); }
+    public string GetProxyUser() => m_ProxyUser;
+    public void SetProxyUser(string Value) { m_ProxyUser = Value; WriteIfNotNull(nameof(m_ProxyUser), Value); }
+    public string GetProxyPassword() => m_ProxyPassword;
+    public void SetProxyPassword(string Value) { m_ProxyPassword = Value; WriteIfNotNull(nameof(m_ProxyPassword), Value); }
+    public string GetProxyPort() => m_ProxyPort;
+    public void SetProxyPort(string Value) { m_ProxyPort = Value; WriteIfNotNull(nameof(m_ProxyPort), Value); }
+    public bool GetUseDefaultCredentials() => m_UseDefaultCredentials;
+    public void SetUseDefaultCredentials(bool Value) { m_UseDefaultCredentials = Value; WriteIfNotNull(nameof(m_UseDefaultCredentials), Value); }
+    public bool GetUseSystemProxy() => m_UseSystemProxy;
+    public void SetUseSystemProxy(bool Value) { m_UseSystemProxy = Value; WriteIfNotNull(nameof(m_UseSystemProxy), Value); }
+    public string GetMessageKeyword() => m_MessageKeyword;
+    public bool GetInformation() => m_Information;
+    public bool GetResponseRequired() => m_ResponseRequired;
+
+    /// <summary>
     /// Действие включено.
     /// </summary>
     public bool Enabled { get => m_Enabled; set { m_Enabled = value; WriteIfNotNull(StringDecoder.GetString(1148697244), value); } }
@@ -280,7 +304,7 @@ internal sealed class ActionSettings : BosMon.Prefs.BosMonConfiguration, IAction
         {
             // Matching ignores case, so an identifier of "ab" matches a group "AB"; with several
             // matches the first group wins.
-            GetGroupData group = Groups.Where(p => p.Identifier.Equals(cmd.GetCommand(), StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
+            GetGroupData group = Groups.Where(p => p.Identifier.Equals(cmd.GetIdentifier(), StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
             // A command with no matching group gets an empty name rather than keeping its old one,
             // so names never go stale.
             if (group == null)
@@ -358,6 +382,16 @@ internal sealed class ActionSettings : BosMon.Prefs.BosMonConfiguration, IAction
         m_TelegramsFormatString = ReadString(StringDecoder.GetString(1148697229));
         m_ManualTelegramOnly = ReadBoolean(StringDecoder.GetString(1148697273));
         m_ProvideManualTelegramResult = ReadBoolean(StringDecoder.GetString(1148697285));
+        m_ApiKey = ReadString(nameof(m_ApiKey));
+        m_ProxyAddress = ReadString(nameof(m_ProxyAddress));
+        m_ProxyUser = ReadString(nameof(m_ProxyUser));
+        m_ProxyPassword = ReadString(nameof(m_ProxyPassword));
+        m_ProxyPort = ReadString(nameof(m_ProxyPort));
+        m_MessageKeyword = ReadString(nameof(m_MessageKeyword));
+        m_UseDefaultCredentials = ReadBoolean(nameof(m_UseDefaultCredentials));
+        m_UseSystemProxy = ReadBoolean(nameof(m_UseSystemProxy));
+        m_Information = ReadBoolean(nameof(m_Information));
+        m_ResponseRequired = ReadBoolean(nameof(m_ResponseRequired));
 
         // The count drives the loop directly; a stored value of zero yields an empty array, not
         // null, so SetGroupsInfo and GetCommands see an empty list after reading.
@@ -397,6 +431,16 @@ internal sealed class ActionSettings : BosMon.Prefs.BosMonConfiguration, IAction
         Write(StringDecoder.GetString(1148697229), m_TelegramsFormatString);
         Write(StringDecoder.GetString(1148697273), m_ManualTelegramOnly);
         Write(StringDecoder.GetString(1148697285), m_ProvideManualTelegramResult);
+        Write(nameof(m_ApiKey), m_ApiKey);
+        Write(nameof(m_ProxyAddress), m_ProxyAddress);
+        Write(nameof(m_ProxyUser), m_ProxyUser);
+        Write(nameof(m_ProxyPassword), m_ProxyPassword);
+        Write(nameof(m_ProxyPort), m_ProxyPort);
+        Write(nameof(m_MessageKeyword), m_MessageKeyword);
+        Write(nameof(m_UseDefaultCredentials), m_UseDefaultCredentials);
+        Write(nameof(m_UseSystemProxy), m_UseSystemProxy);
+        Write(nameof(m_Information), m_Information);
+        Write(nameof(m_ResponseRequired), m_ResponseRequired);
 
         // A null array is stored as a count of zero, so the next read produces an empty array
         // rather than null.
@@ -474,6 +518,10 @@ internal sealed class ActionSettings : BosMon.Prefs.BosMonConfiguration, IAction
                 new BosMon.Prefs.TKeyVal<bool>(StringDecoder.GetString(1148697244), true),
                 new BosMon.Prefs.TKeyVal<bool>(StringDecoder.GetString(1148697273), false),
                 new BosMon.Prefs.TKeyVal<bool>(StringDecoder.GetString(1148697285), false),
+                new BosMon.Prefs.TKeyVal<bool>(nameof(m_UseDefaultCredentials), false),
+                new BosMon.Prefs.TKeyVal<bool>(nameof(m_UseSystemProxy), false),
+                new BosMon.Prefs.TKeyVal<bool>(nameof(m_Information), false),
+                new BosMon.Prefs.TKeyVal<bool>(nameof(m_ResponseRequired), false),
             });
         }
     }
@@ -508,6 +556,12 @@ internal sealed class ActionSettings : BosMon.Prefs.BosMonConfiguration, IAction
                 new BosMon.Prefs.TKeyVal<string>(StringDecoder.GetString(1148697438), StringDecoder.GetString(1148697490)),
                 new BosMon.Prefs.TKeyVal<string>(StringDecoder.GetString(1148697471), StringDecoder.GetString(1148697539)),
                 new BosMon.Prefs.TKeyVal<string>(StringDecoder.GetString(1148697229), StringDecoder.GetString(1148697121)),
+                new BosMon.Prefs.TKeyVal<string>(nameof(m_ApiKey), string.Empty),
+                new BosMon.Prefs.TKeyVal<string>(nameof(m_ProxyAddress), string.Empty),
+                new BosMon.Prefs.TKeyVal<string>(nameof(m_ProxyUser), string.Empty),
+                new BosMon.Prefs.TKeyVal<string>(nameof(m_ProxyPassword), string.Empty),
+                new BosMon.Prefs.TKeyVal<string>(nameof(m_ProxyPort), string.Empty),
+                new BosMon.Prefs.TKeyVal<string>(nameof(m_MessageKeyword), string.Empty),
             });
         }
     }

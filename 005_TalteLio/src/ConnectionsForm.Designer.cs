@@ -300,7 +300,7 @@ internal sealed class ConnectionsForm
                     this.apiKeyTextBox.Text)
                 .GetGroupsWithWaitAsync();
 
-        this.settings.SetGroups(data);
+        this.settings.SetGroupsInfo(data);
 
         using var lvUpdate =
             new BosMon.Gui.ListViewBeginEndUpdateHelper(
@@ -317,9 +317,9 @@ internal sealed class ConnectionsForm
         {
             this.connectionsListView.Items.Clear();
 
-            if (this.settings.GetConnections() != null)
+            if (this.settings.GetCommands() != null)
             {
-                foreach (ConnectionEntry entry in this.settings.GetConnections())
+                foreach (ConnectionEntry entry in this.settings.GetCommands())
                 {
                     var item =
                         new System.Windows.Forms.ListViewItem(
@@ -344,9 +344,9 @@ internal sealed class ConnectionsForm
     StoreConnections()
     {
         if (this.connectionsListView.Items.Count == 0)
-            this.settings.SetConnections(null);
+            this.settings.SetCommands(null);
 
-        this.settings.SetConnections(
+        this.settings.SetCommands(
             System.Linq.Enumerable.ToArray(
                 System.Linq.Enumerable.Select(
                     from System.Windows.Forms.ListViewItem item in this.connectionsListView.Items

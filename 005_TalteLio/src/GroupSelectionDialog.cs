@@ -238,14 +238,14 @@ internal sealed partial class GroupSelectionDialog : Form
             selectedItem.Tag is GetGroupData tagGroup)
         {
             connectionEntry.mn(tagGroup.Identifier);
-            connectionEntry.mm(tagGroup.Name);
+            connectionEntry.SetName(tagGroup.Name);
         }
         else if (combobox_existingGroup.Text.Length > 0)
         {
             // Typed text is stored as the identifier with an empty name, because nothing here
             // knows which name belongs to it.
             connectionEntry.mn(combobox_existingGroup.Text);
-            connectionEntry.mm(string.Empty);
+            connectionEntry.SetName(string.Empty);
         }
         else
         {

@@ -46,7 +46,15 @@ internal sealed class Resources2
 
     internal static Bitmap GetBitmap()
     {
-        return (Bitmap)GetResourceManager().GetObject("fireboard", resourceCulture);
+        // The image resource is not in the source: a blank placeholder stands in for it.
+        try
+        {
+            return (Bitmap)GetResourceManager().GetObject("fireboard", resourceCulture);
+        }
+        catch (MissingManifestResourceException)
+        {
+            return new Bitmap(16, 16);
+        }
     }
 
     private static ResourceManager resourceManager;
@@ -130,6 +138,12 @@ internal sealed class ActionProvider : IActionProvider, IDisposable
     {
     }
 
+    // the alarm plug-in's contract: reading is CreateAction with a storage; execution posts the alarm's telegram
+    public IActionSettings ReadAction(IAlarmSettings alarmSettings, IBosMonConfigurationStorage storage) => CreateAction(alarmSettings, storage);
+
+    public void ExecuteAction(IActionSettings settings, AlarmEvent alarmEvent, string description, AlarmEventArgs args) =>
+        _ = ExecuteAsync(alarmEvent.Id, description, (AlarmActionSettings)settings, args.GetAdditionalData<IVariablesCollection>(), args.GetAdditionalData<ITelegram>(), CancellationToken.None);
+
     public async Task ExecuteAsync(int sourceId, string messageText, AlarmActionSettings action, IVariablesCollection variables, ITelegram telegram, CancellationToken cancellationToken)
     {
         bool flag = !host.HasUserLicense;
@@ -204,6 +218,10 @@ internal sealed class MessageEnvelope : IBosMonSerializable
 
 internal sealed class AppSettings : BosMonConfiguration
 {
+    public AppSettings(IBosMonConfigurationStorage storage) : base(storage)
+    {
+    }
+
     public string GetBaseUrl()
     {
         return baseUrl;

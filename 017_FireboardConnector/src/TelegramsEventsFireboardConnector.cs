@@ -69,6 +69,12 @@ internal sealed class ActionProvider2 : IActionProvider, IDisposable {
   public void Init(IBosMonConfigurationStorage prefs, TelegramsEventsPlugin plugin) {
   }
 
+  // the alarm plug-in's contract: reading is CreateAction with a storage; execution posts the alarm's telegram
+  public IActionSettings ReadAction(IAlarmSettings alarmSettings, IBosMonConfigurationStorage prefs) => CreateAction(alarmSettings, prefs);
+
+  public void ExecuteAction(IActionSettings settings, AlarmEvent alarmEvent, string description, AlarmEventArgs args) =>
+    _ = ExecuteAsync(alarmEvent.Id, description, (AlarmActionSettings2)settings, args.GetAdditionalData<IVariablesCollection>(), args.GetAdditionalData<ITelegram>(), CancellationToken.None);
+
   /// <summary>
   /// Executes an action to post a telegram to Fireboard.
   /// </summary>

@@ -15,7 +15,7 @@ namespace StandInRemote {
 		public readonly List<Dictionary<string, string>> Messages = new List<Dictionary<string, string>>();
 
 		/// <param name="groups">The account's groups: identifier and name.</param>
-		public GroupAlarmService(string apiKey, Dictionary<string, string> groups) {
+		public GroupAlarmService(string apiKey, Dictionary<string, string> groups, int port = 0) : base(port) {
 			m_apiKey = apiKey;
 			m_groups = groups;
 		}

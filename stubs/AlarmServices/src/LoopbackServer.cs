@@ -15,11 +15,14 @@ namespace StandInRemote {
 		/// <summary>The server's address, ending in "/".</summary>
 		public readonly string BaseUrl;
 
-		protected LoopbackServer() {
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
+		/// <param name="port">The port; 0: a free one.</param>
+		protected LoopbackServer(int port) {
+			if (port == 0) {
+				TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+				free.Start();
+				port = ((IPEndPoint)free.LocalEndpoint).Port;
+				free.Stop();
+			}
 			BaseUrl = "http://127.0.0.1:" + port + "/";
 			m_http.Prefixes.Add(BaseUrl);
 			m_http.Start();

@@ -7,6 +7,9 @@ namespace StandInRemote {
 		/// <summary>The posts received: path and query, and body.</summary>
 		public readonly List<KeyValuePair<string, string>> Posts = new List<KeyValuePair<string, string>>();
 
+		public OperationsBoard(int port = 0) : base(port) {
+		}
+
 		protected override KeyValuePair<int, string> Handle(string method, string pathAndQuery, string apiKey, string body) {
 			if (method != "POST") {
 				return new KeyValuePair<int, string>(405, "{}");

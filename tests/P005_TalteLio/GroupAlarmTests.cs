@@ -10,7 +10,6 @@ using TelegramsEvents;
 using TelegramsEvents.Actions;
 using Tests.P028_TelegramsEvents;
 using Xunit;
-using ActionSettings = TL::ActionSettings;
 using ConnectionEntry = TL::ConnectionEntry;
 
 namespace Tests.P005_TalteLio {
@@ -18,10 +17,10 @@ namespace Tests.P005_TalteLio {
 		private static readonly Dictionary<string, string> Groups = new Dictionary<string, string> { { "g1", "Engine 1" }, { "g2", "Ladder" } };
 
 		/// <summary>The group-alarm action as the alarm editor adds it, with the service's key and the given groups.</summary>
-		private static ActionSettings NewAction(AlarmSettings alarm, GroupAlarmService service, params string[] groups) {
+		private static TL::ActionSettings NewAction(AlarmSettings alarm, GroupAlarmService service, params string[] groups) {
 			TL::PluginEventRouter.Current.Plugin.GetConfigBridge().SetServerUrl(service.BaseUrl.TrimEnd('/'));
 			IActionProvider provider = ActionProviders.GetProviders().Single(p => p is TL::ActionProvider);
-			var action = (ActionSettings)provider.CreateAction(alarm);
+			var action = (TL::ActionSettings)provider.CreateAction(alarm);
 			action.SetApiKey("key1");
 			action.SetCommands(groups.Select(g => { var entry = new ConnectionEntry(); entry.mn(g); return entry; }).ToArray());
 			return action;
@@ -32,7 +31,7 @@ namespace Tests.P005_TalteLio {
 			using (var service = new GroupAlarmService("key1", Groups))
 			using (var host = CountingProvider.Start(out var counting)) {
 				AlarmSettings alarm = Alarms.Controller.GetAlarmSettingsStore().CreateSection();
-				ActionSettings action = NewAction(alarm, service, "g1", "gone", "g2");
+				TL::ActionSettings action = NewAction(alarm, service, "g1", "gone", "g2");
 				// the message template (its default is a hidden text, and no dialog edits it)
 				action.SetNotificationFormatString("Alarm: %meldung%");
 				alarm.GetActions().Add(action);
@@ -49,7 +48,7 @@ namespace Tests.P005_TalteLio {
 		public void ConnectionsDialogNamesTheGroupsTheServiceReturnsAndAWrongKeyIsRefused() {
 			using (var service = new GroupAlarmService("key1", Groups))
 			using (var host = TestHost.Create(true)) {
-				ActionSettings action = NewAction(null, service, "g2", "gone");
+				TL::ActionSettings action = NewAction(null, service, "g2", "gone");
 				using (var form = new TL::ConnectionsForm(TL::PluginEventRouter.Current, action)) {
 					form.Show();
 					var refresh = (System.Threading.Tasks.Task)typeof(TL::ConnectionsForm).GetMethod("RefreshGroupsAsync", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, null);

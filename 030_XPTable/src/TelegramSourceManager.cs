@@ -45,11 +45,10 @@ internal sealed class TelegramSourceManager
         this.telegramSerialInput = plugin;
         this.pluginHost = plugin.PluginHost;
 
-        // The cast yields null if the host's processor is not an ITelegramEventProcessor; the
-        // provider registration below would then fail.
-        eventProcessor = this.pluginHost.GetEventProcessor(
-            TelegramEventProcessor.Name)
-            as ITelegramEventProcessor;
+        // Null if the host has no ITelegramEventProcessor; the provider registration below would
+        // then fail.
+        eventProcessor = this.pluginHost.GetEventProcessor<ITelegramEventProcessor>(
+            BosMon.Strings.EventProcessors_TelegramEventProcessorName);
 
         configurationStorage = new SettingsStore(
             plugin.ConfigurationStorage);
@@ -150,8 +149,10 @@ internal sealed class TelegramSourceManager
     {
         configurationStorage.Remove(source.GetSettings());
         dataSources.Remove(source);
-        // The source is also dropped from the processor and disposed, so it must not be used after
-        // this call.
+        // The source is also stopped, dropped from the processor and disposed, so it must not be used
+        // after this call. (Stopped first, as DisposeSource does: the sources' disposal leaves their
+        // monitored-source entry before the port is closed.)
+        source.Stop();
         eventProcessor.Sources.Remove((ITelegramSource)source);
         ((IDisposable)source).Dispose();
     }
@@ -167,7 +168,7 @@ internal sealed class TelegramSourceManager
             // Stop comes before Reload so the source is not running while its settings are reread.
             source.Stop();
             source.Reload();
-            if (source.GetSettings().IsEnabled())
+            if (source.GetSettings().IsEnabled)
             {
                 source.Start();
             }
@@ -230,7 +231,7 @@ internal sealed class TelegramSourceManager
                 try
                 {
                     source.Reload();
-                    if (source.GetSettings().IsEnabled())
+                    if (source.GetSettings().IsEnabled)
                     {
                         source.Start();
                     }

@@ -5,8 +5,9 @@ namespace MiscWindows
 {
     /// <summary>
     /// The misc windows plug-in (clock, alarm-monitor, web-browser and map windows): runs a WindowPluginController
-    /// while loaded. The controller adds its alarm actions to the alarm plug-in's providers when it is made (here, before
-    /// the alarm plug-in starts); its start adds the menu items, the web handlers and the saved windows.
+    /// while loaded. The plug-in and the controller add their alarm actions (alarm monitor and map; browser) to the alarm
+    /// plug-in's providers when they are made (here, before the alarm plug-in starts); the controller's start adds the
+    /// menu items, the web handlers and the saved windows.
     /// </summary>
     public class MiscWindowsPlugin : BosMonPlugin, IMiscWindowsPlugin
     {

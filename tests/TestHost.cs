@@ -12,9 +12,8 @@ namespace Tests {
 		public static readonly string PluginFolder = AppDomain.CurrentDomain.BaseDirectory;
 
 		/// <summary>A host; with <paramref name="loadPlugins"/> it loads and starts every plug-in beside the tests.
-		/// It starts from empty settings unless <paramref name="keepSettings"/> (a restart of the program); <paramref name="beforeStart"/>
-		/// gives it what the host stand-in lacks before the plug-ins load.</summary>
-		public static HostApplication Create(bool loadPlugins, bool keepSettings = false, Action<HostApplication> beforeStart = null) {
+		/// It starts from empty settings unless <paramref name="keepSettings"/> (a restart of the program).</summary>
+		public static HostApplication Create(bool loadPlugins, bool keepSettings = false) {
 			if (!keepSettings) {
 				File.Delete(Path.Combine(Directory.CreateDirectory(AppData).FullName, "settings.xml"));
 			}
@@ -30,7 +29,6 @@ namespace Tests {
 			}
 			string folder = loadPlugins ? PluginFolder : Directory.CreateDirectory(Path.Combine(AppData, "no-plugins")).FullName;
 			HostApplication host = new HostApplication(folder, AppData);
-			beforeStart?.Invoke(host);
 			host.Start();
 			return host;
 		}

@@ -55,13 +55,13 @@ namespace Tests.P015_XPTable {
 		[InlineData("WebbrowserWindow.Title", "WebbrowserForm", "WindowPreferencesDialog2")]
 		[InlineData("Map", "MapWindow", "PreferencesEditorDialog")]
 		public void EachMenuItemOpensItsWindowWhichIsThereAfterARestart(string item, string window, string dialog) {
-			using (var host = AlarmMonitor.Host())
+			using (var host = TestHost.Create(true))
 			using (new Windows()) {
 				host.GetMainFrm().Show();
 				OpenFromMenu(host, item, dialog);
 				Assert.Single(Open(window));
 			}
-			using (var host = AlarmMonitor.Host(keepSettings: true))
+			using (var host = TestHost.Create(true, true))
 			using (new Windows()) {
 				host.GetMainFrm().Show();
 				Assert.True(Alarms.Until(() => Open(window).Length == 1));
@@ -71,7 +71,7 @@ namespace Tests.P015_XPTable {
 
 		[Fact]
 		public void TheClocksSettingsAndFontAreKeptAcrossARestart() {
-			using (var host = AlarmMonitor.Host())
+			using (var host = TestHost.Create(true))
 			using (new Windows()) {
 				host.GetMainFrm().Show();
 				Ui.Show<Form, bool>(() => { Item(host, "MiscWindowsPluginForm.Title").PerformClick(); return true; }, dlg => {
@@ -81,7 +81,7 @@ namespace Tests.P015_XPTable {
 					((Button)dlg.AcceptButton).PerformClick();
 				}, f => f.GetType().Name == "WindowPreferencesDialog");
 			}
-			using (var host = AlarmMonitor.Host(keepSettings: true))
+			using (var host = TestHost.Create(true, true))
 			using (new Windows()) {
 				host.GetMainFrm().Show();
 				Assert.True(Alarms.Until(() => Open("MainClockForm").Length == 1));
@@ -94,7 +94,7 @@ namespace Tests.P015_XPTable {
 
 		[Fact]
 		public void TheAlarmMonitorActionShowsTheAlarmsTelegramInItsWindow() {
-			using (var host = AlarmMonitor.Host())
+			using (var host = TestHost.Create(true))
 			using (new Windows()) {
 				host.GetMainFrm().Show();
 				OpenFromMenu(host, "HardcopyWindow.Title", "AppearancePreferencesDialog");
@@ -112,7 +112,7 @@ namespace Tests.P015_XPTable {
 
 		[Fact]
 		public void TheBrowserWindowLoadsItsPageAndItsAlarmActionOpensTheActionsUrl() {
-			using (var host = AlarmMonitor.Host())
+			using (var host = TestHost.Create(true))
 			using (new Windows())
 			using (var page = new WebbrowserTests.Page("<html><body>Hello browser window</body></html>")) {
 				host.GetMainFrm().Show();
@@ -144,7 +144,7 @@ namespace Tests.P015_XPTable {
 
 		[Fact]
 		public void TheMapWindowsControlNavigatesToItsPageOnTheModuleHandler() {
-			using (var host = AlarmMonitor.Host())
+			using (var host = TestHost.Create(true))
 			using (new Windows()) {
 				// the local server's address is a hidden text: the test starts it on loopback as the plug-in's start does
 				var plugin = HttpServerPlugin.GetInstance();
@@ -174,7 +174,7 @@ namespace Tests.P015_XPTable {
 		[Fact(Skip = "blocked: the map action reads the telegram's location by the extension name StringResources 835306523, a hidden "
 			+ "text that no part registers (018 names its location extension by its own hidden text), so each run fails at the slot")]
 		public void TheMapActionOpensTheTelegramsLocationInItsWindow() {
-			using (var host = AlarmMonitor.Host())
+			using (var host = TestHost.Create(true))
 			using (new Windows()) {
 				host.GetMainFrm().Show();
 				OpenFromMenu(host, "Map", "PreferencesEditorDialog");

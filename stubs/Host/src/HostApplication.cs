@@ -81,6 +81,7 @@ namespace StandInHost {
 
 			RegisterEventProcessor("TelegramEventProcessor", new TelegramEventProcessor(this, "TelegramEventProcessor"));
 			RegisterEventProcessor("WaveEventProcessor", new WaveEventProcessor("WaveEventProcessor"));
+			RegisterEventProcessor("Alarm-Monitor-Event-Processor", new AlarmMonitorEventProcessor());
 
 			Instance.Host = this;
 			MainForm = new MainForm(this);

@@ -790,7 +790,7 @@ internal sealed class AlarmSettings : IBosMonConfigurationTemplate, ICloneable, 
             }
             if (this.timeFilter != null)
             {
-                this.timeFilter = MoveTimeFilter(this.timeFilter, backend.GetSection(CONFIG_ALARM_DATE_TIME_FILTER));
+                this.timeFilter.ConfigBackend = backend.GetSection(CONFIG_ALARM_DATE_TIME_FILTER);
             }
 
             // Create excluded time filter section if not created yet
@@ -800,7 +800,7 @@ internal sealed class AlarmSettings : IBosMonConfigurationTemplate, ICloneable, 
             }
             if (this.timeEvtFilter != null)
             {
-                this.timeEvtFilter = MoveTimeFilter(this.timeEvtFilter, backend.GetSection(CONFIG_ALARM_DATE_TIME_EVT_FILTER));
+                this.timeEvtFilter.ConfigBackend = backend.GetSection(CONFIG_ALARM_DATE_TIME_EVT_FILTER);
             }
 
             // Write selected and ignored lists
@@ -814,20 +814,6 @@ internal sealed class AlarmSettings : IBosMonConfigurationTemplate, ICloneable, 
             SaveActions();
             SaveEventSources();
         }
-    }
-
-    /// <summary>
-    /// A time filter list on the given section holding the items of the list (026's list takes its storage when made).
-    /// </summary>
-    private static ITimeFilterList MoveTimeFilter(ITimeFilterList list, IBosMonConfigurationStorage storage)
-    {
-        TimeFilterList moved = new TimeFilterList(storage, list.Mode);
-        moved.Clear();
-        foreach (ITimeFilterItem item in list)
-        {
-            moved.Add(item);
-        }
-        return moved;
     }
 
     /// <summary>

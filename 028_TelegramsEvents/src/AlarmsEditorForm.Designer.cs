@@ -578,11 +578,13 @@ partial class AlarmsEditorForm
         | System.Windows.Forms.AnchorStyles.Left) 
         | System.Windows.Forms.AnchorStyles.Right)));
         this.etcTimeFilterList.FilterList = null;
+        this.etcTimeFilterList.GridLines = true;
         this.etcTimeFilterList.Location = new System.Drawing.Point(1, 1);
         this.etcTimeFilterList.Margin = new System.Windows.Forms.Padding(4);
         this.etcTimeFilterList.Name = "etcTimeFilterList";
         this.etcTimeFilterList.Size = new System.Drawing.Size(703, 206);
         this.etcTimeFilterList.TabIndex = 0;
+        this.etcTimeFilterList.TimeFilterPlugin = null;
         // 
         // events
         // 

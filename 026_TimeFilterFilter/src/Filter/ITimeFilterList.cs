@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BosMon.Data.Telegrams;
+using BosMon.Prefs;
 
 namespace TimeFilter.Filter
 {
@@ -10,6 +11,8 @@ namespace TimeFilter.Filter
     public interface ITimeFilterList : IList<ITimeFilterItem>
     {
         TIME_FILTER_MODE Mode { get; }
+
+        IBosMonConfigurationStorage ConfigBackend { get; set; }
 
         ITimeFilterItem MatchingFilterItem(ITelegram telegram);
         ITimeFilterItem MatchingFilterItem(DateTime date);

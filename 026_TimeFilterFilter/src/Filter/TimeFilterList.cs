@@ -12,7 +12,7 @@ namespace TimeFilter.Filter
     public class TimeFilterList : Collection<ITimeFilterItem>, ITimeFilterList, ICloneable
     {
         private const string SECTION = "TimeFilter_";
-        private readonly IBosMonConfigurationStorage m_storage;
+        private IBosMonConfigurationStorage m_storage;
         private readonly TIME_FILTER_MODE m_mode;
 
         public TimeFilterList(IBosMonConfigurationStorage storage, TIME_FILTER_MODE mode)
@@ -26,6 +26,9 @@ namespace TimeFilter.Filter
         }
 
         public TIME_FILTER_MODE Mode => m_mode;
+
+        /// <summary>The storage of the list: set, the items are written there.</summary>
+        public IBosMonConfigurationStorage ConfigBackend { get { return m_storage; } set { m_storage = value; WriteAll(); } }
 
         protected override void InsertItem(int index, ITimeFilterItem item) { base.InsertItem(index, item); WriteAll(); }
         protected override void SetItem(int index, ITimeFilterItem item) { base.SetItem(index, item); WriteAll(); }

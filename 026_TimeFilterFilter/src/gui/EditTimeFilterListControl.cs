@@ -15,6 +15,10 @@ namespace TimeFilter.gui
 
         public event EventHandler FilterModified;
 
+        public bool GridLines { get; set; }
+
+        public TimeFilterPlugin TimeFilterPlugin { get; set; }
+
         public EditTimeFilterListControl()
         {
             FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Right, FlowDirection = FlowDirection.TopDown, Width = 90 };

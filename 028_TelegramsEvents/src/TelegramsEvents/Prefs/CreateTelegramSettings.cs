@@ -15,7 +15,7 @@ namespace TelegramsEvents.Prefs
     class CreateTelegramSettings : ActionSettings, IBosMonConfigurationTemplate
     {
         private const string NAME = "Telegramm generieren";
-        private const string CFG_ACTION_ID = "actionId";
+        private static readonly string CFG_ACTION_ID = StringResolver.GetString(-1844668745);
         private const string CFG_ENABLED = "enabled";
         private const string CFG_CHANNEL_ID = "chanId";
         private const string CFG_TELEGRAM_TYPE = "telegramType";

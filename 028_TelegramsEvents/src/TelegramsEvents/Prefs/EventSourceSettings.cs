@@ -10,10 +10,10 @@ namespace TelegramsEvents.Prefs
     abstract class EventSourceSettings : BosMonConfiguration
     {
         /// <summary>
-        /// Set once by the constructor and written under sourceId on every write.
+        /// Set once by the constructor and written under the provider id key on every write.
         /// </summary>
         protected int m_id;
-        protected const string CFG_EVENT_SOURCE_ID = "sourceId";
+        protected static readonly string CFG_EVENT_SOURCE_ID = StringResolver.GetString(-1844669320);
         public abstract string Name
         {
             get;

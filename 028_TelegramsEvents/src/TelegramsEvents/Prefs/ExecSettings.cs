@@ -14,7 +14,7 @@ namespace TelegramsEvents.Prefs
     {
         private const string NAME = "Programm ausführen";
 
-        private const string CFG_ACTION_ID = "actionId";
+        private static readonly string CFG_ACTION_ID = StringResolver.GetString(-1844668745);
         private const string CFG_ENABLED = "enabled";
         private const string CFG_EXEC_CONCURRENT = "execConcurrent";
         private const string CFG_EXEC_DELAY = "execDelay";

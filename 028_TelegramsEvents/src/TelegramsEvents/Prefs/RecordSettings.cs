@@ -15,7 +15,7 @@ namespace TelegramsEvents.Prefs
     {
         private const string NAME = "Audio aufnehmen";
 
-        private const string CFG_ACTION_ID = "actionId";
+        private static readonly string CFG_ACTION_ID = StringResolver.GetString(-1844668745);
         private const string CFG_ENABLED = "enabled";
         private const string CFG_RECORD_DELAY = "recordDelay";
         private const string CFG_RECORD_DURATION = "recordDuration";

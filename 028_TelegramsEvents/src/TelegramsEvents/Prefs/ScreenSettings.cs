@@ -29,7 +29,7 @@ namespace TelegramsEvents.Prefs
         private const string CFG_WAIT_TIME = "wakeupTime";
         private int m_waitTime = 0;
 
-        private const string CFG_ACTION_ID = "actionId";
+        private static readonly string CFG_ACTION_ID = StringResolver.GetString(-1844668745);
         private const string CFG_START_WINDOWSTATE = "startWindowState";
         private const string CFG_STOP_WINDOWSTATE = "stopWindowState";
         private const string CFG_ENABLE_START_WINDOWSTATE = "enableStartWindowState";

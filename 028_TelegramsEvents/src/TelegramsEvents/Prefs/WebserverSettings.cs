@@ -17,7 +17,7 @@ namespace TelegramsEvents.Prefs
     {
         private const string NAME = "Über Server bereitstellen";
 
-        private const string CFG_ACTION_ID = "actionId";
+        private static readonly string CFG_ACTION_ID = StringResolver.GetString(-1844668745);
         private const string CFG_ENABLED = "enabled";
 
         IAlarmSettings m_parent;

@@ -4,12 +4,11 @@ using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
 using BosMon.Data.Variables;
 using BosMon.Exceptions;
-using BosMon.Trace;
 using TelegramsEvents.Gui;
 using TelegramsEvents.Prefs;
 using System;
 using System.Windows.Forms;
-using TelegramsEvents.Properties;
+using Resources = TelegramsEvents.Properties.Resources;
 
 namespace TelegramsEvents
 {

@@ -11,12 +11,19 @@ namespace TelegramsEvents.Actions
     {
         protected IBosMonConfigurationStorage Storage { get; private set; }
 
-        protected TelegramsEventsPlugin Plugin { get; private set; }
+        protected TelegramsEventsPlugin EventsPlugin { get; private set; }
 
         public virtual void Init(IBosMonConfigurationStorage storage, TelegramsEventsPlugin plugin)
         {
             Storage = storage;
-            Plugin = plugin;
+            EventsPlugin = plugin;
+        }
+
+        /// <summary>Settings are made, read and edited only once the alarm plug-in has attached the provider (Init).</summary>
+        protected void ThrowExceptionIfNotInitialized()
+        {
+            if (EventsPlugin == null)
+                throw new BosMon.Exceptions.BosMonIllegalStateException();
         }
 
         public virtual void Dispose()

@@ -112,7 +112,7 @@ namespace TelegramsEvents.Gui
                 {
                     foreach (IWaveSource source in waveSources)
                     {
-                        ListBoxItem item = new ListBoxItem(source.Description);
+                        ComboBoxItem item = new ComboBoxItem(source.Description);
                         // The cast at the save step expects Tag to hold the source id as an int.
                         item.Tag = source.Id;
                         if (source.Id == m_settings.RecordChanId)
@@ -163,7 +163,7 @@ namespace TelegramsEvents.Gui
             if (settingsGroupBox.Checked && string.IsNullOrEmpty(recordFileTBox.Text))
                 throw new BosMonArgumentException("Dateipfad: Keine gültige Datei");
 
-            ListBoxItem item = recordChannelComboBox.SelectedItem as ListBoxItem;
+            ComboBoxItem item = recordChannelComboBox.SelectedItem as ComboBoxItem;
             // No selection leaves RecordChanId as it was.
             if (item != null)
                 m_settings.RecordChanId = (int)item.Tag;

@@ -12,8 +12,11 @@ namespace TelegramsEvents.Prefs
     /// Settings for the action that generates a telegram: enabled flag, target channel and one
     /// telegram whose fields are flattened into separate keys of the configuration store.
     /// </summary>
-    class CreateTelegramSettings : ActionSettings, IBosMonConfigurationTemplate
+    class CreateTelegramSettings : ActionSettings, IBosMonConfigurationTemplate, IActionSettings
     {
+        /// <summary>The ZVEI alarm tones, in the order of the dialog's combo box.</summary>
+        public enum DTMF { Keine, Feuer, Probe, Zivilwarnung, Zivilalarm, Entwarnung }
+
         private const string NAME = "Telegramm generieren";
         private static readonly string CFG_ACTION_ID = StringResolver.GetString(-1844668745);
         private const string CFG_ENABLED = "enabled";

@@ -10,7 +10,7 @@ namespace TelegramsEvents.Prefs
     /// Provide configuration of the file name, arguments and other properties
     /// for exec action.
     /// </summary>
-    class ExecSettings : ActionSettings, IBosMonConfigurationTemplate
+    class ExecSettings : ActionSettings, IBosMonConfigurationTemplate, IActionSettings
     {
         private const string NAME = "Programm ausführen";
 

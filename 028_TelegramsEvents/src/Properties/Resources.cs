@@ -1,0 +1,16 @@
+using System.Drawing;
+
+namespace TelegramsEvents.Properties
+{
+    /// <summary>
+    /// Images of the actions. The image files are not in the source: each is a blank placeholder bitmap.
+    /// </summary>
+    internal static class Resources
+    {
+        internal static Bitmap cmd => new Bitmap(24, 24);
+
+        internal static Bitmap mic_24x24 => new Bitmap(24, 24);
+
+        internal static Bitmap move_group_24x24 => new Bitmap(24, 24);
+    }
+}

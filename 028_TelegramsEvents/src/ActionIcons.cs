@@ -15,6 +15,7 @@ internal sealed partial class ActionIcons
     internal static Bitmap GetDeleteIcon() => Blank();
     internal static Bitmap GetUpIcon() => Blank();
     internal static Bitmap GetDownIcon() => Blank();
+    internal static Bitmap amw() => Blank();
 }
 
 /// <summary>

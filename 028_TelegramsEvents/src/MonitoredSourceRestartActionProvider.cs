@@ -11,7 +11,7 @@ using TelegramsEvents.Prefs;
 /// <summary>
 /// Restart network event Provider
 /// </summary>
-internal sealed class MonitoredSourceRestartActionProvider : ActionProvider
+internal sealed class MonitoredSourceRestartActionProvider : ActionProvider, IActionProvider
 {
     /// <summary>
     /// Name

@@ -134,13 +134,18 @@ namespace Tests.P028_TelegramsEvents {
 			return true;
 		}
 
-		[Fact(Skip = "blocked: AlarmSettings reads each action's and event source's provider id under hidden keys (StringResolver -1844668745, "
-			+ "-1844669320) that no settings class writes (they write actionId/sourceId), so after a restart an alarm has no actions or event sources")]
-		public void AlarmActionsAreThereAfterRestart() {
-			using (var host = CountingProvider.Start(out var provider))
-				Alarms.Create(provider, "With action", 0);
-			using (var host = CountingProvider.Start(out var provider, keepSettings: true))
-				Assert.Single(Alarms.Controller.GetAlarmSettingsStore().GetSections().Single().GetActions());
+		[Fact]
+		public void AlarmActionsAndEventSourcesAreThereAfterRestart() {
+			using (var host = CountingProvider.Start(out var provider)) {
+				AlarmSettings alarm = Alarms.Create(provider, "With action", 0);
+				alarm.GetActions().Add(Alarms.Controller.FindActionProvider(12).CreateAction(alarm));
+				alarm.GetEventSources().Add(Alarms.Controller.GetEventSourceProviders().Single(p => p is RangeAlarmEventSourceProvider).CreateEventSource(alarm));
+			}
+			using (var host = CountingProvider.Start(out var provider, keepSettings: true)) {
+				AlarmSettings alarm = Alarms.Controller.GetAlarmSettingsStore().GetSections().Single();
+				Assert.Equal(12, alarm.GetActions().Single().ActionProvider.ActionId); // the counting action writes no provider id
+				Assert.IsType<TelegramsEvents.Prefs.RangeAlarmEventSourceSettings>(alarm.GetEventSources().Single());
+			}
 		}
 	}
 }

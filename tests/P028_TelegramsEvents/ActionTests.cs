@@ -1,6 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using BosMon.Data;
+using BosMon.Data.Telegrams;
+using BosMon.Data.Variables;
+using PelneNor;
+using TelegramsEvents.Actions;
+using Tests.P036_PelneNor;
 using TelegramsEvents;
 using TelegramsEvents.Prefs;
 using Xunit;
@@ -18,8 +23,67 @@ namespace Tests.P028_TelegramsEvents {
 			return alarm;
 		}
 
-		internal static void Fire(AlarmSettings alarm, params object[] data) =>
-			TelegramsEventsPlugin.GetInstance().EnqueueAlarm(null, new AlarmEventArgs(alarm, data));
+		/// <summary>Queues the alarm with a telegram and its variables, as the alarm editor's test alarm does.</summary>
+		internal static void Fire(AlarmSettings alarm) {
+			var telegram = new PayloadTelegram(System.DateTime.Now.Ticks, "Test", "Payload");
+			var variables = new RootContainerVariablesCollection(telegram, System.DateTime.Now, telegram.Payload, "Channel");
+			TelegramsEventsPlugin.GetInstance().EnqueueAlarm(null, new AlarmEventArgs(alarm, new object[] { variables, telegram }));
+		}
+
+		[Fact]
+		public void CreateTelegramPutsItsTelegramOnTheTelegramProcessorOfTheChosenSource() {
+			using (var host = CountingProvider.Start(out _)) {
+				var c = WaveDemodController.GetInstance();
+				var zvei = (ZveiReceiver)c.GetNetworkProvider().CreateSettings();
+				c.RefreshSources();
+				var received = new List<ITelegram>();
+				c.GetTelegramEventProcessor().TelegramEvent += (s, e) => { lock (received) received.Add(e.Telegram); };
+				Fire(Alarm<CreateTelegramSettings>(7, a => { a.ChanId = zvei.Id; a.Telegram = new PocsagTelegram(0, "1234567", "Fire", "a", 0, 0, null); }));
+				Fire(Alarm<CreateTelegramSettings>(7, a => { a.ChanId = zvei.Id + 100; a.Telegram = new PocsagTelegram(0, "7654321", "None", "a", 0, 0, null); }));
+				Assert.True(Alarms.Until(() => { lock (received) return received.Count == 1; }));
+				System.Threading.Thread.Sleep(300);
+				var created = (PocsagTelegram)received.Single();
+				Assert.Equal(new object[] { "1234567", "Fire", zvei.Id }, new object[] { created.Address, created.Message, created.SourceId });
+			}
+		}
+
+		private static string TempFile(string name) => System.IO.Path.Combine(System.IO.Directory.CreateDirectory(TestHost.AppData).FullName, name + "-" + System.Guid.NewGuid().ToString("N"));
+
+		[Fact]
+		public void RunProgramIsRefusedWithoutLicenceAndBehindTheGateStartsTheCommandAfterItsDelay() {
+			using (var host = CountingProvider.Start(out _)) {
+				string refused = TempFile("refused"), run = TempFile("run");
+				Fire(Alarm<ExecSettings>(1, a => a.ExecFilename = "/usr/bin/touch " + refused));
+				var provider = (ExecActionProvider)Alarms.Controller.FindActionProvider(1);
+				var item = new ExecItem(1, null, new RootContainerVariablesCollection(null, System.DateTime.Now, "", ""),
+					new ExecSettings(provider) { ExecFilename = "\"/usr/bin/touch\" " + run, ExecDelay = 300, ExecHidden = true });
+				var list = new ExecEventList(provider);
+				list.Add(item);
+				Assert.False(item.IsStarted); // waits for its delay
+				Assert.True(Alarms.Until(() => list.RecheckStatus() == 0 && System.IO.File.Exists(run)));
+				Assert.False(System.IO.File.Exists(refused));
+			}
+		}
+
+		[Fact]
+		public void RecordAudioWritesTheSourcesWaveBetweenItsPreAndPostCommands() {
+			using (var host = CountingProvider.Start(out _)) {
+				var wave = WaveDemodController.GetInstance().GetWaveEventProcessor();
+				var input = new DecodingTests.TestWaveSource { Id = 9 };
+				wave.Register(input);
+				string file = TempFile("rec") + ".wav", pre = TempFile("pre"), post = TempFile("post");
+				Fire(Alarm<RecordSettings>(5, a => { a.RecordChanId = 9; a.RecordDuration = 500; a.RecordFilename = file;
+					a.PreTriggerEnabled = a.PostTriggerEnabled = a.PreTriggerWait = true; a.PreTriggerCmd = "/usr/bin/touch " + pre; a.PostTriggerCmd = "/usr/bin/touch " + post; }));
+				Assert.True(Alarms.Until(() => System.IO.File.Exists(pre) && System.IO.File.Exists(file)));
+				var pcm = new List<short>();
+				Pcm.Silence(pcm, 100);
+				DecodingTests.Feed(wave, input, pcm);
+				Assert.True(Alarms.Until(() => System.IO.File.Exists(post)));
+				byte[] wav = System.IO.File.ReadAllBytes(file);
+				Assert.Equal(44 + pcm.Count * 2, wav.Length);
+				Assert.Equal(pcm.Count * 2, System.BitConverter.ToInt32(wav, 40));
+			}
+		}
 
 		[Fact]
 		public void RestartChannelStopsAndStartsTheChosenRunningSource() {

@@ -65,6 +65,26 @@ namespace Tests.P028_TelegramsEvents {
 			}
 		}
 
+		[Fact(Skip = "blocked: the event's serialisation (NetworkEventItem.GetData) leaves out 032's short-description slot, and 032 cannot start "
+			+ "(its FMS direction addresses are hidden texts), so the slot index is -1 and GetData fails on every telegram")]
+		public void NetworkEventIsRefusedWithoutLicenceAndBehindTheGateSendsTheTelegramAsJsonToTheListener() {
+			using (var host = CountingProvider.Start(out _)) {
+				var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+				listener.Start();
+				int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+				Fire(Alarm<NetworkSettings>(2, a => { a.NetworkHostname = "127.0.0.1"; a.NetworkPort = port; a.NetworkFormat = NETWORK_EVENT_FORMAT.LEGACY_FULL; }));
+				System.Threading.Thread.Sleep(500);
+				Assert.False(listener.Pending());
+				var item = new NetworkEventItem(1, new BosMon.Data.Serialization.BosMonJsonSerializationWriterFactory()) {
+					HostName = "127.0.0.1", Port = port, Format = NETWORK_EVENT_FORMAT.LEGACY_FULL, Name = "Fire",
+					Telegram = new PocsagTelegram(0, "1234567", "Fire", "a", 0, 0, null) };
+				new NetworkEventList((NetworkActionProvider)Alarms.Controller.FindActionProvider(2)).Add(item);
+				using (var client = listener.AcceptTcpClient())
+					Assert.Contains("1234567", new System.IO.StreamReader(client.GetStream()).ReadToEnd());
+				listener.Stop();
+			}
+		}
+
 		[Fact]
 		public void RecordAudioWritesTheSourcesWaveBetweenItsPreAndPostCommands() {
 			using (var host = CountingProvider.Start(out _)) {

@@ -9,6 +9,8 @@ namespace TelegramsEvents.Properties
     {
         internal static Bitmap cmd => new Bitmap(24, 24);
 
+        internal static Bitmap settings_ethernet_24x24 => new Bitmap(24, 24);
+
         internal static Bitmap mic_24x24 => new Bitmap(24, 24);
 
         internal static Bitmap move_group_24x24 => new Bitmap(24, 24);

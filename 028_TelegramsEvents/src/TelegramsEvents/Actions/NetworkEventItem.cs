@@ -4,7 +4,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Security.Cryptography.X509Certificates;
 
-using BosMon.Data.Calls;
 using BosMon.Data.Serialization;
 using BosMon.Data.Telegrams;
 using BosMon.Data.Variables;

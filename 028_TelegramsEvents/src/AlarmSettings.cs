@@ -244,6 +244,12 @@ internal sealed class AlarmSettings : IBosMonConfigurationTemplate, ICloneable, 
     /// Gets configuration storage instance
     /// </summary>
     /// <returns></returns>
+    public IBosMonConfigurationStorage ConfigBackend { get { return GetStorage(); } set { SetStorage(value); } }
+
+    /// <summary>
+    /// Gets configuration storage instance
+    /// </summary>
+    /// <returns></returns>
     public IBosMonConfigurationStorage GetStorage()
     {
         return this.backend;

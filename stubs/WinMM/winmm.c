@@ -6,6 +6,11 @@
  * (queued buffers come back empty), unprepare, close. The file is converted to the format opened (channels, rate);
  * after its end, and without a file, the device delivers silence. Built by 020's project as libwinmm.so; Mono finds
  * it through the dllmap in WaveInput.dll.config.
+ * It also stands in for the MCI string commands that 028's play-sound action sends (mciSendString: open, status
+ * length/position, play, stop, close; mciGetErrorString), for 16-bit PCM WAV files: there is no sound device, so a
+ * play only runs its time (the position follows the clock from "from" to "to"). 028 imports kernel32's
+ * GetShortPathName for the open command: it is here too and answers the path as given.
+ * TelegramsEvents.dll.config points Mono at this library for those functions.
  */
 #include <pthread.h>
 #include <stdio.h>
@@ -202,4 +207,90 @@ int waveInClose(Device *d) {
 	pthread_mutex_destroy(&d->lock); pthread_cond_destroy(&d->wake);
 	free(d->pcm); free(d);
 	return OK;
+}
+
+/* ---- MCI string commands: one entry per alias ---- */
+enum { MCI_BADCOMMAND = 261, MCI_BADALIAS = 263, MCI_NOFILE = 275, MCI_BADPARAM = 274 };
+#define ALIASES 32
+typedef struct { char alias[128]; long length, from, to, stoppedAt; struct timespec started; int used, playing; } Media;
+static Media media[ALIASES];
+static pthread_mutex_t mciLock = PTHREAD_MUTEX_INITIALIZER;
+
+static long nowMs(void) { struct timespec t; clock_gettime(CLOCK_MONOTONIC, &t); return t.tv_sec * 1000L + t.tv_nsec / 1000000; }
+
+static Media *find(const char *alias) {
+	for (int i = 0; i < ALIASES; i++) if (media[i].used && !strcmp(media[i].alias, alias)) return &media[i];
+	return NULL;
+}
+
+static long position(Media *m) {
+	long at;
+	if (!m->playing) return m->stoppedAt;
+	at = m->from + nowMs() - (m->started.tv_sec * 1000L + m->started.tv_nsec / 1000000);
+	if (at >= m->to) { m->playing = 0; m->stoppedAt = at = m->to; }
+	return at;
+}
+
+/* "open <file> [type <t>] alias <a>": the file's length in ms from its WAV header. */
+static int mciOpen(const char *args) {
+	char path[1024], alias[128];
+	const char *end = strstr(args, " type "), *as = strstr(args, " alias ");
+	Device d;
+	if (!as || sscanf(as + 7, "%127s", alias) != 1) return MCI_BADPARAM;
+	if (!end || end > as) end = as;
+	snprintf(path, sizeof path, "%.*s", (int)(end - args), args);
+	memset(&d, 0, sizeof d);
+	if (!load(&d, path)) return MCI_NOFILE;
+	for (int i = 0; i < ALIASES; i++)
+		if (!media[i].used) {
+			memset(&media[i], 0, sizeof media[i]);
+			media[i].used = 1; strcpy(media[i].alias, alias);
+			media[i].length = (long)(d.frames * 1000.0 / d.fileRate);
+			free(d.pcm);
+			return OK;
+		}
+	free(d.pcm);
+	return ERROR;
+}
+
+int mciSendString(const char *command, char *ret, int retLength, void *window) {
+	char verb[16], alias[128], what[32];
+	int result = OK, n = 0;
+	Media *m;
+	if (ret && retLength > 0) *ret = 0;
+	if (!command || sscanf(command, "%15s %n", verb, &n) != 1) return MCI_BADCOMMAND;
+	pthread_mutex_lock(&mciLock);
+	if (!strcmp(verb, "open")) result = mciOpen(command + n);
+	else if (sscanf(command + n, "%127s", alias) != 1 || !(m = find(alias))) result = MCI_BADALIAS;
+	else if (!strcmp(verb, "status")) {
+		if (sscanf(command + n, "%*s %31s", what) != 1) result = MCI_BADPARAM;
+		else if (ret && retLength > 0) snprintf(ret, retLength, "%ld", !strcmp(what, "length") ? m->length : position(m));
+	} else if (!strcmp(verb, "play")) {
+		const char *from = strstr(command, " from "), *to = strstr(command, " to ");
+		m->from = from ? atol(from + 6) : position(m);
+		m->to = to ? atol(to + 4) : m->length;
+		if (m->to > m->length) m->to = m->length;
+		clock_gettime(CLOCK_MONOTONIC, &m->started);
+		m->playing = 1;
+	} else if (!strcmp(verb, "stop")) { m->stoppedAt = position(m); m->playing = 0; }
+	else if (!strcmp(verb, "close")) m->used = 0;
+	else result = MCI_BADCOMMAND;
+	pthread_mutex_unlock(&mciLock);
+	return result;
+}
+
+int mciGetErrorString(int error, char *text, int length) {
+	const char *message = error == MCI_BADCOMMAND ? "unknown command" : error == MCI_BADALIAS ? "no such device (alias)"
+		: error == MCI_NOFILE ? "file not found or not a 16-bit PCM WAV file" : error == MCI_BADPARAM ? "missing parameter" : "error";
+	if (!text || length <= 0) return 0;
+	snprintf(text, length, "%s", message);
+	return 1;
+}
+
+/* kernel32 GetShortPathName: paths have no short form here, the path is answered as it is. */
+int GetShortPathName(const char *longPath, char *shortPath, int length) {
+	int needed = (int)strlen(longPath);
+	if (needed >= length) return needed + 1;
+	strcpy(shortPath, longPath);
+	return needed;
 }

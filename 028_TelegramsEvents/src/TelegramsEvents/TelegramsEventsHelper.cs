@@ -1,5 +1,7 @@
 using TelegramsEvents.Actions;
 using TelegramsEvents.EventSources;
+using TelegramsEvents.Gui;
+using TelegramsEvents.Prefs;
 
 namespace TelegramsEvents
 {
@@ -21,6 +23,31 @@ namespace TelegramsEvents
         {
             TelegramsPluginController controller = TelegramsPluginController.GetCurrent();
             return controller == null ? null : new TelegramsEventsHelper(controller);
+        }
+
+        /// <summary>The namespaced layer's settings (mute, mail, speech) and status-bar audio icon, one per running controller.</summary>
+        private static TelegramsPluginController s_owner;
+        private static PluginConfiguration s_configuration;
+        private static AudioStatusIcon s_audioStatusIcon;
+
+        public static implicit operator TelegramsPluginController(TelegramsEventsHelper helper) => helper.m_controller;
+
+        public PluginConfiguration Configuration => Parts().Item1;
+
+        public AudioStatusIcon AudioStatusIcon => Parts().Item2;
+
+        private System.Tuple<PluginConfiguration, AudioStatusIcon> Parts()
+        {
+            lock (typeof(TelegramsEventsHelper))
+            {
+                if (s_owner != m_controller)
+                {
+                    s_configuration = new PluginConfiguration(this, m_controller.GetPlugin().ConfigurationStorage);
+                    s_audioStatusIcon = new AudioStatusIcon(s_configuration);
+                    s_owner = m_controller;
+                }
+                return System.Tuple.Create(s_configuration, s_audioStatusIcon);
+            }
         }
 
         public AlarmEventProcessor AlarmEventProcessor => m_controller.GetEventProcessor();

@@ -6,17 +6,14 @@ using BosMon;
 using BosMon.Data;
 using BosMon.Prefs;
 using BosMon.Gui;
-using BosMon.Message;
 using BosMon.Utils;
 using BosMon.Log;
-using BosMon.Data.Demodulator;
 using BosMon.Data.Telegrams;
-using BosMon.Base.Sound;
 
 using TelegramsEvents.Gui;
 using TelegramsEvents.Prefs;
 using System.Diagnostics;
-using TelegramsEvents.Properties;
+using Resources = TelegramsEvents.Properties.Resources;
 using System.Drawing;
 using AddTelegramDescriptions;
 using BosMon.Data.Variables;

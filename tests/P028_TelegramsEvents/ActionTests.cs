@@ -125,6 +125,17 @@ namespace Tests.P028_TelegramsEvents {
 		}
 
 		[Fact]
+		public void ScreenSetsTheMainWindowStateOnTheAlarmAndTheAfterAlarmStateAfterItsDelay() {
+			using (var host = CountingProvider.Start(out _)) {
+				host.SetMainFrmState(BosMon.Gui.ExtendedWindowState.Normal);
+				Fire(Alarm<ScreenSettings>(10, a => { a.EnableStartWindowState = a.EnableStopWindowState = true; a.StopDelayTime = 1;
+					a.StartMainWindowState = BosMon.Gui.ExtendedWindowState.Maximized; a.StopMainWindowState = BosMon.Gui.ExtendedWindowState.Normal; }));
+				Assert.True(Alarms.Until(() => host.GetMainFrmState() == BosMon.Gui.ExtendedWindowState.Maximized));
+				Assert.True(Alarms.Until(() => host.GetMainFrmState() == BosMon.Gui.ExtendedWindowState.Normal));
+			}
+		}
+
+		[Fact]
 		public void RestartChannelStopsAndStartsTheChosenRunningSource() {
 			using (var host = CountingProvider.Start(out _)) {
 				var steps = new List<string>();

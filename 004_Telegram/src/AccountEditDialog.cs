@@ -20,10 +20,10 @@ sealed class AccountEditDialog : Form
     private System.Windows.Forms.Label label2;
     private System.Windows.Forms.TextBox TextBoxName;
     private System.Windows.Forms.TextBox TextBoxPath;
-    private Gui.TagsControl mTagsControlTags;
+    private BosMon.Gui.TagsControl mTagsControlTags;
     private System.Windows.Forms.Label LabelTags;
     private System.Windows.Forms.Button ButtonEditTags;
-    private Gui.BosMonSectionBox SectionTags;
+    private BosMon.Gui.BosMonSectionBox SectionTags;
 
     /// <summary>
     /// A null configuration leaves the fields empty on load; Account then returns null until OK is

@@ -32,9 +32,9 @@ internal abstract class BackgroundJob : IExpirable
         SetAttemptCount(0);
     }
 
-    public long StartOffset
+    public long GetChatId()
     {
-        get { return mStartOffset; }
+        return mStartOffset;
     }
 
     protected void SetStartOffset(long value)
@@ -55,6 +55,11 @@ internal abstract class BackgroundJob : IExpirable
     public CommandResult CurrentState()
     {
         return mState;
+    }
+
+    public bool IsCompleted()
+    {
+        return mState == CommandResult.Finished || mState == CommandResult.Failed;
     }
 
     protected void SetState(CommandResult value)

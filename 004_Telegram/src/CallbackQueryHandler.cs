@@ -21,6 +21,10 @@ internal sealed class CallbackQueryHandler : BackgroundJob, IBotHandler, IExpira
 	/// </summary>
 	public bool IsExpired => DateTime.Now.Ticks / 10000 - lastUpdate > 900000;
 
+	public CallbackQueryHandler(TelegramBotSource source, long chatId, DateTime deadline) : base(source, chatId, deadline)
+	{
+	}
+
 	public long GetIndex()
 	{
         return id;
@@ -30,7 +34,7 @@ internal sealed class CallbackQueryHandler : BackgroundJob, IBotHandler, IExpira
 	{
 	    var telegrameventProcess = BosMon.Instance.Host.GetEventProcessor<IResponseEventProcessor>(ResourceStrings2.GetString(694528118));
         // Users without an account get a notice sent to their own id.
-        var device = this.owner.GetTelegramAccountSettings(queryData.From.Id);
+        var device = this.owner.FindAccountByChatId(queryData.From.Id);
         if (device != null)
         {
             // Callback data is this handler's id plus a suffix, so only presses on this handler's
@@ -42,13 +46,13 @@ internal sealed class CallbackQueryHandler : BackgroundJob, IBotHandler, IExpira
             else if (queryData.Data == $"{id}{ResourceStrings2.GetString(694527702)}")
                 telegrameventProcess.GetResponseAccount(device).Update(new Response(ResponseManagementPlugin.GetInstance().Statuses[3]));
             else
-                await this.owner.ClientTelegram().SendMessage(this.GetChatId(), ResourceStrings2.GetString(694527580)).ConfigureAwait(false);
+                await this.owner.GetBotClient().SendMessage(this.GetChatId(), ResourceStrings2.GetString(694527580)).ConfigureAwait(false);
 
             // Any press by a known user ends the handler, even when the data matched no button.
             return this.Finish();
         }
 
-        await this.owner.ClientTelegram().SendMessage(queryData.From.Id, ResourceStrings2.GetString(694527653)).ConfigureAwait(false); 
+        await this.owner.GetBotClient().SendMessage(queryData.From.Id, ResourceStrings2.GetString(694527653)).ConfigureAwait(false); 
         return this.Finish();
     }
 
@@ -67,7 +71,7 @@ internal sealed class CallbackQueryHandler : BackgroundJob, IBotHandler, IExpira
             new InlineKeyboardButton[] {InlineKeyboardButton.WithCallbackData(ResourceStrings2.GetString(694527887), $"{id}{ResourceStrings2.GetString(694527711)}"), InlineKeyboardButton.WithCallbackData(ResourceStrings2.GetString(694527903), $"{id}{ResourceStrings2.GetString(694527702)}")}
         });
         this.Activate();
-        await this.owner.ClientTelegram().SendMessage(this.GetChatId(), MessageText, replyMarkup: keyboardMarkup, cancellationToken: ct).ConfigureAwait(false);
+        await this.owner.GetBotClient().SendMessage(this.GetChatId(), MessageText, replyMarkup: keyboardMarkup, cancellationToken: ct).ConfigureAwait(false);
         return this.Resume();
     }
 }

@@ -10,6 +10,10 @@ internal sealed class LocationCommand : BackgroundJob
 {
     public GeoCoordinates Coordinates;
 
+    public LocationCommand(TelegramBotSource source, long chatId, System.DateTime deadline) : base(source, chatId, deadline)
+    {
+    }
+
     public override async Task<CommandResult> ExecuteAsync(CancellationToken cancellation)
     {
         // Activate is called before sending and Finish only after the send completes.

@@ -16,6 +16,10 @@ internal sealed class MenuCallbackHandler : BackgroundJob, IBotHandler, IExpirab
     private readonly int _uuid;
     private long _lastActionMillies;
 
+    public MenuCallbackHandler(TelegramBotSource source, long chatId, DateTime deadline) : base(source, chatId, deadline)
+    {
+    }
+
     public long GetMenuId()
     {
         return _uuid;
@@ -31,9 +35,9 @@ internal sealed class MenuCallbackHandler : BackgroundJob, IBotHandler, IExpirab
     {
         // Callbacks from users the owner does not know are answered with a notice and end the job
         // without evaluating the button.
-        if (owner.GetUser(query.From.Id) == null)
+        if (owner.FindAccountByChatId(query.From.Id) == null)
         {
-            await owner.GetClient().SendMessage(query.From.Id, ResourceStrings2.GetString(694527653), ParseMode.None).ConfigureAwait(false);
+            await owner.GetBotClient().SendMessage(query.From.Id, ResourceStrings2.GetString(694527653), ParseMode.None).ConfigureAwait(false);
             return Finish();
         }
 
@@ -47,7 +51,7 @@ internal sealed class MenuCallbackHandler : BackgroundJob, IBotHandler, IExpirab
             case string qqq when qqq == _uuid + ResourceStrings2.GetString(694527702):
                 break;
             default:
-                await owner.GetClient().SendMessage(query.From.Id, @"Unbekannte Anwort -> bitte im Chat //hilfe eingeben um den Hilfetext anzuzeigen und ins Hauptmenü zu gelangen.", ParseMode.None).ConfigureAwait(false);
+                await owner.GetBotClient().SendMessage(query.From.Id, @"Unbekannte Anwort -> bitte im Chat //hilfe eingeben um den Hilfetext anzuzeigen und ins Hauptmenü zu gelangen.", ParseMode.None).ConfigureAwait(false);
                 break;
         }
         return Finish();
@@ -75,7 +79,7 @@ internal sealed class MenuCallbackHandler : BackgroundJob, IBotHandler, IExpirab
         // already active.
         Activate();
 
-        await owner.GetClient().SendMessage(GetChatId(), text, ParseMode.None, replyMarkup: inlineKeyboardMarkup, cancellationToken: cancellationToken).ConfigureAwait(false);
+        await owner.GetBotClient().SendMessage(GetChatId(), text, ParseMode.None, replyMarkup: inlineKeyboardMarkup, cancellationToken: cancellationToken).ConfigureAwait(false);
 
         // The job stays open after sending and waits for a button press.
         return Resume();

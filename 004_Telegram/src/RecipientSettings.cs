@@ -91,6 +91,10 @@ internal sealed class RecipientSettings : IRecipientSettings
 		return false;
 	}
 	
+	RECIPIENT_TYPE IRecipientSettings.GetRecipientType() => MessageOptionsMode;
+
+	bool IRecipientSettings.TryGetChatId(out long id) => TryGetAccountId(out id);
+
 	/// <summary>
 	/// Gets the current account settings object.
 	/// </summary>

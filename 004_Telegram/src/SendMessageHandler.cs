@@ -13,6 +13,10 @@ using BosMon.UserManagement;
 /// </summary>
 internal sealed class SendMessageHandler : CommandHandler
 {
+	public SendMessageHandler() : base("/hilfe")
+	{
+	}
+
 	public override async Task<CacheItem> HandleAsync(TelegramBotSource source, IDeviceAccountSettings settings, Message message, CancellationToken token)
 	{
 		string text = ResourceStrings2.GetString(694528109);

@@ -16,6 +16,7 @@ using ResponseManager;
 using Telegram.Bot.Types.Enums;
 
 using TelegramBot;
+using Prefs = TelegramBot.Prefs;
 
 internal sealed partial class SettingsForm : System.Windows.Forms.Form {
     private bool isModified;
@@ -84,7 +85,7 @@ internal sealed partial class SettingsForm : System.Windows.Forms.Form {
         if (item.Tag is IDeviceAccountSettings account) {
             // The first configured address field is used as the key. This requires at least one
             // address field and that key in the account's addresses.
-            string address = account.Addresses[TelegramBotIntegration.GetInstance().Configuration.GetAddressFields()[0].GetKey()];
+            string address = account.Addresses[TelegramBotIntegration.GetInstance().Configuration.GetItems()[0].GetInterval()];
             item.Text = account.Description + @" (" + address + @")";
         } else {
             if (item.Tag is ChatContext chatRoom) {
@@ -100,7 +101,7 @@ internal sealed partial class SettingsForm : System.Windows.Forms.Form {
             item.SubItems.Add(string.Empty);
         }
         item.SubItems[0].Text = account.Description;
-        item.SubItems[1].Text = account.Addresses[TelegramBotIntegration.GetInstance().Configuration.GetAddressFields()[0].GetKey()];
+        item.SubItems[1].Text = account.Addresses[TelegramBotIntegration.GetInstance().Configuration.GetItems()[0].GetInterval()];
     }
     private void InitializeFilterData() {
         IEnumerable<ListViewItem> accountItems = Enumerable.Empty<ListViewItem>();
@@ -128,7 +129,7 @@ internal sealed partial class SettingsForm : System.Windows.Forms.Form {
             IEnumerable<long> safeTags = (tags == null) ? null : tags.Where(t => t.GetRecipientType() == Prefs.RECIPIENT_TYPE.GroupId).Select(t => t.GetChatId());
             // Any missing link in the chain yields null, which is replaced by an empty sequence
             // when the items are combined.
-            chatItems = TelegramBotIntegration.GetInstance()?.GetMonitor()?.GetChatRooms()?.Values.Select(chatRoom => {
+            chatItems = TelegramBotIntegration.GetInstance()?.GetMonitor()?.GetChatSessions()?.Values.Select(chatRoom => {
                                                                                                               ListViewItem item = new ListViewItem();
                                                                                                               item.Text = chatRoom.GetChatTitle() ?? string.Empty;
                                                                                                               item.Checked = safeTags != null && safeTags.Contains(chatRoom.GetChatId());
@@ -181,7 +182,7 @@ internal sealed partial class SettingsForm : System.Windows.Forms.Form {
                                            select item).ToArray()) {
                 this._bosMonListView.Items.Remove(item);
             }
-            IEnumerable<ChatContext> chatRooms = TelegramBotIntegration.GetInstance()?.GetMonitor()?.GetChatRooms()?.Values;
+            IEnumerable<ChatContext> chatRooms = TelegramBotIntegration.GetInstance()?.GetMonitor()?.GetChatSessions()?.Values;
             // Only GroupId recipients are matched against chat ids. UserId entries are handled by
             // the filter list.
             RecipientConfiguration[] safety = this.updater.GetAccounts();
@@ -201,6 +202,13 @@ internal sealed partial class SettingsForm : System.Windows.Forms.Form {
                 }
             }
         }
+    }
+    private void InitializeMultipleAccountsTagsFromSettings() {
+        this.settingsTagsConnectorHelper.Items = this.updater.GetAccountTags();
+        this.InitializeMultipleAccounts();
+    }
+    private static bool IsAccountTagged(IDeviceAccountSettings account, AccountTag[] tags) {
+        return BosMon.Utils.ArrayEx.Intersect(tags, account.Tags);
     }
     private void InitializeMultipleAccounts() {
         IAccessManager accessManager = AccessManager.GetInstance();
@@ -427,7 +435,7 @@ internal sealed partial class SettingsForm : System.Windows.Forms.Form {
                                         this.updater.Enabled = this._bosMonSectionCheckBox.Checked;
                                         this.updater.SetNotifyAdmins(this._checkBox1.Checked);
                                         this.updater.SetNotifyOwner(this._checkBox2.Checked);
-                                        this.updater.SetSelectionMode(this._radioButton2.Checked ? TelegramActionSettings.SelectionMode.Tags : TelegramActionSettings.SelectionMode.AllUsers);
+                                        this.updater.SetSelectionMode(this._radioButton2.Checked ? TelegramActionSettings.SelectionMode.Tags : TelegramActionSettings.SelectionMode.Manual);
                                         this.updater.SetParseMode(this.GetParseMode(this._comboBox2));
                                         this.isModified = false;
                                     }
@@ -660,7 +668,7 @@ internal sealed partial class SettingsForm : System.Windows.Forms.Form {
                           this.InitializeMultipleAccountsTagsFromSettings();
                           this.Initialize15MinBatchSettings(this._comboBox1, this.updater.GetMaxCount());
                           this.InitializeParseMode(this._comboBox2, this.updater.GetParseMode());
-                          if (this.updater.GetSelectionMode() == TelegramActionSettings.SelectionMode.AllUsers) {
+                          if (this.updater.GetSelectionMode() == TelegramActionSettings.SelectionMode.Manual) {
                               this._radioButton1.Checked = true;
                           } else if (this.updater.GetSelectionMode() == TelegramActionSettings.SelectionMode.Tags) {
                               this._radioButton2.Checked = true;

@@ -7,6 +7,9 @@ internal sealed class StateSection : BosMonConfiguration {
     private long ActiveProfile;
     private string BotToken;
 
+    public StateSection(IBosMonConfigurationStorage storage) : base(storage) {
+    }
+
     public string GetLabel() {
         return BotToken;
     }

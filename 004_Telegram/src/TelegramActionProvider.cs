@@ -102,12 +102,12 @@ internal sealed class TelegramActionProvider : IActionProvider, IDisposable
         // recipient does not stop the loop for the others.
         foreach (var r in actionSettings.EnumerateRecipients())
         {
-            if (!r.TryGetUserId(out var userId))
+            if (!r.TryGetChatId(out var userId))
             {
                 switch (r.GetRecipientType())
                 {
                     case TelegramBot.Prefs.RECIPIENT_TYPE.UserId:
-                        BosMon.Instance.Host.AddMessage(MessageType.Warning, ResourceStrings2.GetString(694533640) + r.GetAccount().UserName + ResourceStrings2.GetString(694533694));
+                        BosMon.Instance.Host.AddMessage(MessageType.Warning, ResourceStrings2.GetString(694533640) + r.GetAccountSettings().UserName + ResourceStrings2.GetString(694533694));
                         break;
                     case TelegramBot.Prefs.RECIPIENT_TYPE.GroupId:
                         BosMon.Instance.Host.AddMessage(MessageType.Warning, "Telegram: Action -> Gruppe nicht unterstützt!");
@@ -123,7 +123,7 @@ internal sealed class TelegramActionProvider : IActionProvider, IDisposable
                 // DateTime.MaxValue is passed as the expiry, so these jobs are not limited by a
                 // deadline.
                 var locationCommand = new LocationCommand(_plugin.GetMonitor(), userId, DateTime.MaxValue) { Coordinates = location.Coordinates };
-                await _plugin.GetMonitor().EnqueueAsync(locationCommand, cancellationToken).ConfigureAwait(false);
+                await _plugin.GetMonitor().SubmitRequestAsync(locationCommand, cancellationToken).ConfigureAwait(false);
             }
 
             //Wenn eine Nachricht abgesetzt werden soll, dann auch gleich Option anbieten
@@ -131,13 +131,13 @@ internal sealed class TelegramActionProvider : IActionProvider, IDisposable
             {
                 var a = new CallbackQueryHandler(_plugin.GetMonitor(), userId, DateTime.MaxValue) { MessageText = eventMessage };
                 a.AddStateChangedHandler(Request_OnAnswer);
-                await _plugin.GetMonitor().EnqueueAsync(a, cancellationToken).ConfigureAwait(false);
+                await _plugin.GetMonitor().SubmitRequestAsync(a, cancellationToken).ConfigureAwait(false);
             }
             else
             {
                 var a = new MessageResponse(_plugin.GetMonitor(), userId, DateTime.MaxValue) { Text = eventMessage, Format = actionSettings.GetParseMode() };
                 a.AddStateChangedHandler(Request_OnAnswer);
-                await _plugin.GetMonitor().EnqueueAsync(a, cancellationToken).ConfigureAwait(false);
+                await _plugin.GetMonitor().SubmitRequestAsync(a, cancellationToken).ConfigureAwait(false);
             }
         }
     }
@@ -177,12 +177,12 @@ internal sealed class TelegramActionProvider : IActionProvider, IDisposable
             // chat list.
             if (e.Session.GetChatId() >= 0L)
             {
-                if (_plugin.GetMonitor().TryGetDeviceAccount(e.Session.GetChatId(), out IDeviceAccountSettings account))
+                if (_plugin.GetMonitor().TryFindAccountByChatId(e.Session.GetChatId(), out IDeviceAccountSettings account))
                     return ResourceStrings2.GetString(694530189) + account.Description;
                 return ResourceStrings2.GetString(694530205);
             }
 
-            var chats = _plugin.GetMonitor().GetChats();
+            var chats = _plugin.GetMonitor().GetChatSessions();
             if (chats.TryGetValue(e.Session.GetChatId(), out var chat))
                 return ResourceStrings2.GetString(694533996) + chat.GetChatTitle();
             return ResourceStrings2.GetString(694534014);

@@ -464,5 +464,7 @@ internal sealed partial class TelegramActionSettings : BosMonConfiguration, IAct
 	private sealed partial class RecipientFilter
 	{
 		public AccountTag[] AccountTags;
+
+		public bool Matches(IDeviceAccountSettings account) => ArrayEx.Intersect(AccountTags, account.Tags);
 	}
 }

@@ -45,6 +45,7 @@ internal sealed class TelegramBotIntegration {
         
         SubscribeForActions();
         SubscribeForSettings();
+        RegisterMenuItems();
     }
 
     public TelegramBotSource GetMonitor() {

@@ -148,7 +148,7 @@ internal sealed partial class TelegramBotSettingsControl : UserControl, IPrefere
 	{
 		// The null-conditional chain lets the one-second tick run before a monitor exists; no bot
 		// identity means the licence text is shown instead.
-		User objUser = m_objIntegration?.GetMonitor()?.GetMe();
+		User objUser = m_objIntegration?.GetMonitor()?.GetBotUser();
 		if (objUser == null)
 		{
 			gbInfo.Text = "Not licensed";
@@ -158,7 +158,7 @@ internal sealed partial class TelegramBotSettingsControl : UserControl, IPrefere
 		string strBots = string.Empty;
 		// Chat titles are joined one per line; with no watched chats the list under the heading
 		// stays empty.
-		foreach (ChatContext objChatContext in m_objIntegration.GetMonitor().GetChats().Values)
+		foreach (ChatContext objChatContext in m_objIntegration.GetMonitor().GetChatSessions().Values)
 		{
 			if (strBots.Length > 0)
 			{
@@ -188,6 +188,15 @@ internal sealed partial class TelegramBotSettingsControl : UserControl, IPrefere
 	private void m_tmrInfo_Tick(object sender, EventArgs e)
 	{
 		UpdateStatus();
+	}
+
+	/// <summary>
+	/// Click event: clears the bot's token (saved, the bot no longer starts).
+	/// </summary>
+	private void m_cmdClearAllBots_Click(object sender, EventArgs e)
+	{
+		m_txtCode.Text = string.Empty;
+		m_blnChanged = true;
 	}
 
 	private void m_txtCheckCode_TextChanged(object sender, EventArgs e)

@@ -66,7 +66,7 @@ internal sealed class TelegramBotSource : MonitoredSource
 		CommandsStore.Register(new TimeReplyHandler());
 		CommandsStore.Register(new SendMessageHandler());
 
-		foreach (AccountPrefsConfiguration accessData in TelegramBotIntegration.GetInstance().Configuration.all())
+		foreach (AccountPrefsConfiguration accessData in TelegramBotIntegration.GetInstance().Configuration.GetLoadedItems())
 		{
 			TelegramConsoleCommand command = new TelegramConsoleCommand(accessData.GetPrimaryValue(), accessData.GetSecondaryValue(), accessData.GetAccountTags());
 			CommandsStore.Register(command);
@@ -264,7 +264,7 @@ internal sealed class TelegramBotSource : MonitoredSource
 
 			if (this.activeResponses.TryGetValue(key, out response))
 			{
-				await response.acceptUserReply(query, CancellationToken.None).ConfigureAwait(false);
+				await response.HandleCallbackAsync(query, CancellationToken.None).ConfigureAwait(false);
 				// A handler that still expects more replies stays registered for the next button
 				// press.
 				if (response.IsCompleted()) this.activeResponses.Remove(key);

@@ -8,6 +8,10 @@ using Telegram.Bot.Types;
 
 internal sealed partial class TimeReplyHandler : CommandHandler
 {
+	public TimeReplyHandler() : base("/time")
+	{
+	}
+
 	/// <summary>
 	/// Replies with the current date and time as plain text; it always marks the command completed
 	/// and returns no cache item.

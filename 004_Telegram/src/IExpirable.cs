@@ -1,0 +1,3 @@
+/// <summary>A job kept aside until it expires.</summary>
+internal interface IExpirable {
+}

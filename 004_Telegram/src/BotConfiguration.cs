@@ -13,6 +13,7 @@ internal sealed class BotConfiguration : BosMonConfiguration {
     int ProfileId;
     string BotToken;
     bool AllowEveryone;
+    string ApiUrl;
 
     public BotConfiguration(IBosMonConfigurationStorage section) : base(section) {
     }
@@ -94,6 +95,13 @@ internal sealed class BotConfiguration : BosMonConfiguration {
         Write("token", token);
     }
 
+    /// <summary>
+    /// Base URL of the bot API server the client calls (key "url"; a bot API server on this machine by default).
+    /// </summary>
+    public string GetApiUrl() {
+        return ApiUrl;
+    }
+
     public bool IsEnabled() {
         return AllowEveryone;
     }
@@ -118,6 +126,7 @@ internal sealed class BotConfiguration : BosMonConfiguration {
         ProfileId = ReadInteger("profile");
         BotToken = ReadString("token");
         AllowEveryone = ReadBoolean("everyone");
+        ApiUrl = ReadString("url");
         // Sections are read after the scalar values, and they add to Profiles without clearing it,
         // so reading twice would duplicate entries.
         ReadUsers();
@@ -141,7 +150,8 @@ internal sealed class BotConfiguration : BosMonConfiguration {
 
     public override TKeyVal<string>[] StringVariables => Merge(base.StringVariables,
         new TKeyVal<string>[] {
-                    new TKeyVal<string>("token", string.Empty)
+                    new TKeyVal<string>("token", string.Empty),
+                    new TKeyVal<string>("url", "http://127.0.0.1:8081")
         });
 
     public override TKeyVal<int>[] IntVariables => Merge(base.IntVariables,

@@ -56,7 +56,7 @@ internal sealed class TelegramBotSource : MonitoredSource
 			  true, true)
 	{
 		this.m_configuration = configuration ?? throw new BosMonArgumentNullException();
-		this.telegramClient = new Telegram.Bot.TelegramBotClient(configuration.GetLabel());
+		this.telegramClient = new Telegram.Bot.TelegramBotClient(new Telegram.Bot.TelegramBotClientOptions(configuration.GetLabel(), configuration.GetApiUrl()));
 
 		this.OnStartRequested += this.onStartRequested;
 		this.OnStopRequested += this.onStopRequested;

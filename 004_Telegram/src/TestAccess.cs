@@ -1,0 +1,2 @@
+// The tests (tests/P004_Telegram) reach the part's internal classes.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]

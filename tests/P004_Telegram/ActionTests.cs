@@ -1,0 +1,95 @@
+extern alias TB;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using BosMon.Data.Location;
+using BosMon.Gui;
+using BosMon.UserManagement;
+using StandInBotApi;
+using StandInHost;
+using TelegramsEvents;
+using Tests.P028_TelegramsEvents;
+using Tests.P036_PelneNor;
+using Xunit;
+using TelegramBotIntegration = TB::TelegramBotIntegration;
+
+namespace Tests.P004_Telegram {
+	public class ActionTests {
+		/// <summary>The address lists the page offers (the host has none).</summary>
+		private sealed class Addresses : List<string>, IAddressManager, IAddressListDescriptions {
+			public Addresses() : base(new[] { "Phone" }) { }
+			public IAddressListDescriptions AddressListDescriptions => this;
+		}
+
+		[Fact]
+		public void TheBotActionFiredThroughTheAlarmsStopsAtTheLicenceAndItsJobsSendTheLocationAndTheMessage() {
+			using (var server = new BotApiServer())
+			using (HostApplication host = CountingProvider.Start(out var counting)) {
+				var source = BotTests.StartBot(server);
+				// the running bot as StartMonitor registers it behind the licence gate
+				typeof(TelegramBotIntegration).GetField("Source", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(TelegramBotIntegration.GetInstance(), source);
+				var provider = Alarms.Controller.GetActionProviders().OfType<TB::TelegramActionProvider>().Single();
+				var alarm = Alarms.Create(counting, "Fire", 0);
+				var action = (TB::TelegramActionSettings)provider.CreateAction(alarm);
+				var recipient = new TB::RecipientConfiguration();
+				recipient.SetRecipientType(TB::TelegramBot.Prefs.RECIPIENT_TYPE.ChatId);
+				recipient.SetChatId(42);
+				action.SetAccounts(new[] { recipient });
+				alarm.GetActions().Add(action);
+
+				TelegramsEventsPlugin.GetInstance().EnqueueAlarm(this, new AlarmEventArgs(alarm, new object[0]));
+				Assert.True(Alarms.Until(() => counting.Count == 1));
+				Assert.False(server.WaitFor("sendmessage", 1000));   // not licensed
+
+				// behind the gate: the jobs the action queues for the recipient, location first
+				BotTests.Run(() => source.SubmitRequestAsync(new TB::LocationCommand(source, 42, DateTime.MaxValue) { Coordinates = new GeoCoordinates(52.5, 13.25) }, CancellationToken.None));
+				BotTests.Run(() => source.SubmitRequestAsync(new TB::MessageResponse(source, 42, DateTime.MaxValue) { Text = action.GetMessageText(), Format = action.GetParseMode() }, CancellationToken.None));
+				Assert.True(server.WaitFor("sendlocation", 5000, a => (long)a["chat_id"] == 42 && (double)a["latitude"] == 52.5 && (double)a["longitude"] == 13.25));
+				Assert.True(server.WaitFor("sendmessage", 5000, a => (string)a["text"] == "S694532239"));
+				source.StopBot();
+			}
+		}
+
+		[Fact]
+		public void ThePreferencesPageKeepsTheTokenNotEnabledWithoutALicenceAndTheStatusWindowSaysSo() {
+			using (HostApplication host = TestHost.Create(true)) {
+				host.AddressManager = new Addresses();
+				var page = host.ConfigPages.Select(p => p.Item3).OfType<TB::TelegramBotSettingsControl>().Single();
+				page.LoadSettings();
+				Ui.Get<TextBox>(page, "m_txtCode").Text = BotTests.Token;
+				var enabled = Ui.Get<BosMonSectionCheckBox>(page, "m_chkEnabled");
+				Ui.Show<Form, int>(() => { enabled.Checked = true; return 0; }, f => f.Close(), f => f.Text == "S694529531");
+				Assert.False(enabled.Checked);
+				Assert.True(page.SaveSettings());
+
+				var file = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "File");
+				file.DropDownItems.OfType<ToolStripMenuItem>().Single(m => m.Text == "S694533322").PerformClick();
+				var status = Application.OpenForms.OfType<TB::StatusForm>().Single();
+				Assert.Equal("Not licensed", Ui.Get<ListBox>(status, "list").Items[0]);
+				status.Close();
+			}
+			using (HostApplication host = TestHost.Create(true, keepSettings: true)) {
+				host.AddressManager = new Addresses();
+				var page = host.ConfigPages.Select(p => p.Item3).OfType<TB::TelegramBotSettingsControl>().Single();
+				page.LoadSettings();
+				Assert.Equal(BotTests.Token, Ui.Get<TextBox>(page, "m_txtCode").Text);
+				Assert.Null(TelegramBotIntegration.GetInstance().GetMonitor());
+			}
+		}
+
+		[Fact]
+		public void TheConsoleProgramRefusesAMadeUpLicenceAndItsSendingPostsTheMessageAsHtml() {
+			Assert.False(new TelegramBot.LicenseClass().LicensOK(new string('7', 45), "123456789", "@SampleVendor", DateTime.Now.AddDays(1), "0000", "mail=user@example.org"));
+			using (var server = new BotApiServer()) {
+				var program = typeof(TelegramBot.LicenseClass).Assembly.GetType("TelegramBot.Program");
+				var send = program.GetMethod("SendTelegramMessage", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(string), typeof(string), typeof(string) }, null);
+				send.Invoke(null, new object[] { server.Url + "bot" + BotTests.Token + "/sendMessage?chat_id=123456789", "Position changed", "Quik" });
+				Assert.True(server.WaitFor("sendmessage", 5000, a => (string)a["chat_id"] == "123456789" && (string)a["parse_mode"] == "HTML"
+					&& ((string)a["text"]).Contains("<pre>Position changed</pre>")));
+			}
+		}
+	}
+}

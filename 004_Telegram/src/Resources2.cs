@@ -46,12 +46,19 @@ internal sealed class Resources2 {
     }
     
     /// <summary>
+    ///   The images' resource (TelegramBot.Resources.Resources) is not in the repo: each image is a blank placeholder.
+    /// </summary>
+    private static object GetImage(string name, global::System.Globalization.CultureInfo culture) {
+        return new System.Drawing.Bitmap(16, 16);
+    }
+
+    /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
     internal static System.Drawing.Bitmap GetBitmap1() {
         // The direct cast throws InvalidCastException if the resource is not a Bitmap; a missing
         // resource returns null instead.
-        object obj = GetResourceManager().GetObject(ResourceStrings2.GetString(694532585), resourceCulture);
+        object obj = GetImage(ResourceStrings2.GetString(694532585), resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
     
@@ -59,7 +66,7 @@ internal sealed class Resources2 {
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
     internal static System.Drawing.Bitmap GetBitmap2() {
-        object obj = GetResourceManager().GetObject(ResourceStrings2.GetString(694532583), resourceCulture);
+        object obj = GetImage(ResourceStrings2.GetString(694532583), resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
     
@@ -67,7 +74,7 @@ internal sealed class Resources2 {
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
     internal static System.Drawing.Bitmap GetBitmap3() {
-        object obj = GetResourceManager().GetObject(ResourceStrings2.GetString(694532594), resourceCulture);
+        object obj = GetImage(ResourceStrings2.GetString(694532594), resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
     
@@ -75,7 +82,7 @@ internal sealed class Resources2 {
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
     internal static System.Drawing.Bitmap GetBitmap4() {
-        object obj = GetResourceManager().GetObject(ResourceStrings2.GetString(694532358), resourceCulture);
+        object obj = GetImage(ResourceStrings2.GetString(694532358), resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
     
@@ -83,7 +90,7 @@ internal sealed class Resources2 {
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
     internal static System.Drawing.Bitmap GetBitmap5() {
-        object obj = GetResourceManager().GetObject(ResourceStrings2.GetString(694532369), resourceCulture);
+        object obj = GetImage(ResourceStrings2.GetString(694532369), resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
     
@@ -91,7 +98,7 @@ internal sealed class Resources2 {
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
     internal static System.Drawing.Bitmap GetBitmap6() {
-        object obj = GetResourceManager().GetObject(ResourceStrings2.GetString(694532413), resourceCulture);
+        object obj = GetImage(ResourceStrings2.GetString(694532413), resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
 }

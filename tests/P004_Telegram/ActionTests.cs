@@ -1,13 +1,11 @@
 extern alias TB;
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BosMon.Data.Location;
 using BosMon.Gui;
-using BosMon.UserManagement;
 using StandInBotApi;
 using StandInHost;
 using TelegramsEvents;
@@ -18,11 +16,6 @@ using TelegramBotIntegration = TB::TelegramBotIntegration;
 
 namespace Tests.P004_Telegram {
 	public class ActionTests {
-		/// <summary>The address lists the page offers (the host has none).</summary>
-		private sealed class Addresses : List<string>, IAddressManager, IAddressListDescriptions {
-			public Addresses() : base(new[] { "Phone" }) { }
-			public IAddressListDescriptions AddressListDescriptions => this;
-		}
 
 		[Fact]
 		public void TheBotActionFiredThroughTheAlarmsStopsAtTheLicenceAndItsJobsSendTheLocationAndTheMessage() {
@@ -56,7 +49,6 @@ namespace Tests.P004_Telegram {
 		[Fact]
 		public void ThePreferencesPageKeepsTheTokenNotEnabledWithoutALicenceAndTheStatusWindowSaysSo() {
 			using (HostApplication host = TestHost.Create(true)) {
-				host.AddressManager = new Addresses();
 				var page = host.ConfigPages.Select(p => p.Item3).OfType<TB::TelegramBotSettingsControl>().Single();
 				page.LoadSettings();
 				Ui.Get<TextBox>(page, "m_txtCode").Text = BotTests.Token;
@@ -72,11 +64,33 @@ namespace Tests.P004_Telegram {
 				status.Close();
 			}
 			using (HostApplication host = TestHost.Create(true, keepSettings: true)) {
-				host.AddressManager = new Addresses();
 				var page = host.ConfigPages.Select(p => p.Item3).OfType<TB::TelegramBotSettingsControl>().Single();
 				page.LoadSettings();
 				Assert.Equal(BotTests.Token, Ui.Get<TextBox>(page, "m_txtCode").Text);
 				Assert.Null(TelegramBotIntegration.GetInstance().GetMonitor());
+			}
+		}
+
+		[Fact]
+		public void ACommandTemplateAddedInTheAccountListIsKeptAndBecomesAChatCommand() {
+			using (var server = new BotApiServer()) {
+				using (HostApplication host = TestHost.Create(true)) {
+					var page = host.ConfigPages.Select(p => p.Item3).OfType<TB::TelegramBotSettingsControl>().Single();
+					Ui.Show<TB::AccountListForm, int>(() => { page.GetType().GetMethod("m_cmdSendCode_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { null, null }); return 0; }, list => {
+						Ui.Show<TB::AccountEditDialog, int>(() => { Ui.Click(list, "addButton"); return 0; }, edit => {
+							Ui.Get<TextBox>(edit, "TextBoxName").Text = "/pump";
+							Ui.Get<TextBox>(edit, "TextBoxPath").Text = "pump start {{0}}";
+							Ui.Click(edit, "ButtonOk");
+						});
+						Ui.Click(list, "okButton");
+					});
+				}
+				using (HostApplication host = TestHost.Create(true, keepSettings: true)) {
+					var source = BotTests.StartBot(server);
+					var command = (TB::TelegramConsoleCommand)Ui.Get<TB::CommandRegistry>(source, "CommandsStore").FindByPrefix("/pump fast");
+					Assert.Equal("pump start {{0}}", command.GetTemplate());
+					source.StopBot();
+				}
 			}
 		}
 

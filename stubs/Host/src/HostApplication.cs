@@ -48,8 +48,8 @@ namespace StandInHost {
 		public readonly List<Tuple<string, string, UserControl>> ConfigPages = new List<Tuple<string, string, UserControl>>();
 		/// <summary>The accounts (<see cref="AccountManager"/>, also <c>AccessManager.Instance</c>), read from the settings at start.</summary>
 		public IAccessManager AccessManager { get; set; }
+		public IAddressManager AddressManager { get; set; } = new AddressLists();
 		/// <summary>No implementation of these is in the parts yet: null until one is set.</summary>
-		public IAddressManager AddressManager { get; set; }
 		public IPerspectiveCollection Perspectives { get; set; }
 
 		/// <param name="pluginFolder">Folder whose DLLs are loaded (null: the program's folder).</param>

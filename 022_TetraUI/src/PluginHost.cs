@@ -38,11 +38,11 @@ internal sealed class PluginHost {
 
     private List<TelegramLogForm> iFormsForms = new List<TelegramLogForm>();
 
-#if HTTP_PAGES // the cell monitor (MainForm) and the web controller need 033_HttpPages, not built yet
+#if CELL_MONITOR // the cell monitor (MainForm) is left out: nothing opens it
     private List<MainForm> iPageGraphForms = new List<MainForm>();
+#endif
 
     private HttpPagesHandler iConfigurationStorage = new HttpPagesHandler();
-#endif
 
     public PluginHost(TetraUIPlugin aPlugin) {
         // The host is required. Construction fails when BosMon has no host instance.
@@ -54,11 +54,9 @@ internal sealed class PluginHost {
         return iConfiguration;
     }
 
-#if HTTP_PAGES
     public HttpPagesHandler GetLayoutStore() {
         return iConfigurationStorage;
     }
-#endif
 
     /// <summary>
     /// The status-icon hook and menu come first. Saved windows are restored last, so each group
@@ -318,7 +316,7 @@ internal sealed class PluginHost {
     }
 
     private void CleanupPageGraphicalMonitors() {
-#if HTTP_PAGES
+#if CELL_MONITOR
         iPageGraphForms.Clear();
 #endif
     }

@@ -1,7 +1,10 @@
+extern alias MW;
 extern alias TU;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
+using HttpServer;
 using StandInHost;
 using TetraInput;
 using Tests.P007_TetraInput;
@@ -116,6 +119,29 @@ namespace Tests.P022_TetraUI {
 				var template = TetraInputPlugin.SdsTemplates.Single();
 				Assert.Equal("Alarm", template.ShortDescription);
 				Assert.Equal("Bitte melden", template.Text);
+			}
+		}
+
+		/// <summary>The plug-in's web controller (a module under its hidden route's stand-in), on a loopback server, serves the
+		/// map page that the cell monitor adds to it (the monitor is left out: nothing opens it).</summary>
+		[Fact]
+		public void WebControllerServesTheCellMonitorsMapPage() {
+			using (var host = TestHost.Create(true))
+			using (var map = new MW::MiscWindows.Gui.MapsControl()) {
+				var plugin = host.Plugins.OfType<TU::TetraUI.TetraUIPlugin>().Single();
+				var handler = ((TU::PluginHost)typeof(TU::TetraUI.TetraUIPlugin).GetField("ui", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(plugin)).GetLayoutStore();
+				Assert.Equal("s831890812", handler.ModuleName);
+				var server = (WebHost)HttpServerPlugin.GetInstance().PrivateWebserver;
+				int port = Tests.P003_HttpServer.HttpServerTests.FreePort();
+				server.Start("http://127.0.0.1:" + port + "/", port);
+				handler.Register(server);
+				// as the monitor registers it: its hidden path prefix and the window title; 003 dispatches by the first segment
+				string path = "/" + TU::StringTable.Get(831894143) + "Cells/";
+				server.RegisterHttpHandler(path.Trim('/').ToLower(), server.GetHttpHandlers()["s831890812"].Handler);
+				map.RegisterAtHttpServer(handler, path);
+				using (var client = new WebClient())
+					Assert.Contains("<iframe id=\"map\"", client.DownloadString("http://127.0.0.1:" + port + path + "iframe_content.html"));
+				handler.Unregister();
 			}
 		}
 

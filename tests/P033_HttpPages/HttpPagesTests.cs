@@ -260,7 +260,7 @@ namespace Tests.P033_HttpPages {
 			});
 		}
 
-		[Fact(Skip = "blocked: the markers come from the position and status processors of 008 and 014, which are not built")]
+		[Fact]
 		public void MarkersPageSendsTheVehicleListOnOpening() {
 			Run(false, (host, url) => {
 				// registered as 015 registers it

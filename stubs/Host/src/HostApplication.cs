@@ -45,6 +45,8 @@ namespace StandInHost {
 		public readonly MainForm MainForm;
 		public readonly XmlConfigurationStorage Settings;
 		public readonly List<IBosMonPlugin> Plugins = new List<IBosMonPlugin>();
+		/// <summary>The wait dialog of the parts' running tasks (the core's <c>WaitDialogHandler</c>).</summary>
+		public readonly WaitDialogForm WaitDialog;
 		public readonly List<Tuple<string, string, UserControl>> ConfigPages = new List<Tuple<string, string, UserControl>>();
 		/// <summary>The accounts (<see cref="AccountManager"/>, also <c>AccessManager.Instance</c>), read from the settings at start.</summary>
 		public IAccessManager AccessManager { get; set; }
@@ -87,6 +89,7 @@ namespace StandInHost {
 			MainForm = new MainForm(this);
 			IntPtr handle = MainForm.Handle;
 			BosMon.Log.BosMonLog.Logger = new HostLog(MainForm);
+			WaitDialog = new WaitDialogForm();
 		}
 
 		/// <summary>Loads the plug-ins, then initializes and starts them in the order StartPluginAfter asks (a plug-in
@@ -168,6 +171,7 @@ namespace StandInHost {
 
 		public void Dispose() {
 			Stop();
+			WaitDialog.Dispose();
 			MainForm.Dispose();
 		}
 

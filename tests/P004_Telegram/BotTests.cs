@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using BosMon.Data.Location;
+using BosMon.UserManagement;
 using StandInBotApi;
 using StandInHost;
 using Tests.P028_TelegramsEvents;
@@ -90,8 +91,32 @@ namespace Tests.P004_Telegram {
 			}
 		}
 
-		[Fact(Skip = "the host stand-in has no device accounts and no account extensions (its account collection finds none by address or extension), so no account can be linked")]
+		/// <summary>A device account of the host with its phone number in the bot's address list (0).</summary>
+		internal static DeviceAccount AddPhone(HostApplication host, int id, string number) {
+			var phone = new DeviceAccount(id, "phone" + id, "x") { Description = "Phone " + id };
+			phone.Addresses[0] = number;
+			host.AccessManager.Accounts.Add(phone);
+			return phone;
+		}
+
+		[Fact]
 		public void AContactLinksTheAccountAndTheTimeCommandAnswers() {
+			using (var server = new BotApiServer())
+			using (HostApplication host = TestHost.Create(true)) {
+				var phone = AddPhone(host, 4001, "0170123");
+				var source = StartBot(server);
+				server.SendContact(42, "49170123", 42);   // the stored 0170123 without its leading 0
+				Assert.True(Sent(server, 42, "GetLocalizedString2"));   // linked
+				Assert.Same(phone, source.FindAccountByChatId(42));
+				var saved = new AccountManager();   // the link is kept in the settings and read back by the plug-in's provider
+				saved.Load(host.Settings.GetSection("AccessManager"));
+				Assert.Equal(4001, saved.Accounts.GetByExtension<IDeviceAccountSettings, IAccountExtension>("S694523756", (a, e) => true)?.Id);
+				server.SendContact(42, "49170123", 42);
+				Assert.True(Sent(server, 42, "GetLocalizedString7"));   // the same account again
+				server.SendText(42, 42, "/time");
+				Assert.True(server.WaitFor("sendmessage", 5000, a => (long)a["chat_id"] == 42 && ((string)a["text"]).StartsWith("S694528451")));
+				source.StopBot();
+			}
 		}
 
 		[Fact]
@@ -109,8 +134,23 @@ namespace Tests.P004_Telegram {
 			}
 		}
 
-		[Fact(Skip = "the host stand-in has no device accounts and no account extensions, so a press finds no linked account to hand to the responses")]
+		[Fact]
 		public void AnInlineButtonPressOfALinkedAccountSetsItsResponse() {
+			using (var server = new BotApiServer())
+			using (HostApplication host = TestHost.Create(true)) {
+				var phone = AddPhone(host, 4002, "+49170777");
+				var source = StartBot(server);
+				server.SendContact(78, "49170777", 78);
+				Assert.True(Sent(server, 78, "GetLocalizedString2"));
+				var job = new TB::CallbackQueryHandler(source, 78, DateTime.MaxValue) { MessageText = "Alarm" };
+				Run(() => source.SubmitRequestAsync(job, CancellationToken.None));
+				Assert.True(server.WaitFor("sendmessage", 5000, a => (string)a["text"] == "Alarm"));
+				server.PressButton(78, 78, "0S694527680");
+				Assert.True(Alarms.Until(job.IsCompleted));
+				var responses = host.GetEventProcessor<ResponseManager.IResponseEventProcessor>("Response");
+				Assert.Same(ResponseManager.ResponseManagementPlugin.GetInstance().Statuses[1], responses.GetResponseAccount(phone).Response.Status);
+				source.StopBot();
+			}
 		}
 	}
 

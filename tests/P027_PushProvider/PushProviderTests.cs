@@ -89,7 +89,7 @@ namespace Tests.P027_PushProvider {
 			}
 		}
 
-		[Fact(Skip = BlockedScript + "; and the host stand-in has no device accounts, the recipients (each gets a request to its address)")]
+		[Fact(Skip = BlockedScript)]
 		public void ARequestPastTheGateReachesTheEndpointWithTheAlarmText() {
 			using (var host = TestHost.Create(true))
 			using (var listener = new HttpListener()) {

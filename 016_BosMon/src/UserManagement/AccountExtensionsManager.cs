@@ -18,5 +18,11 @@ namespace BosMon.UserManagement {
 				return providers.Count - 1;
 			}
 		}
+
+		public IAccountExtensionProvider[] ToArray() {
+			lock (providers) {
+				return providers.ToArray();
+			}
+		}
 	}
 }

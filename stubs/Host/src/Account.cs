@@ -9,7 +9,8 @@ using BosMon.UserManagement;
 namespace StandInHost {
 	/// <summary>
 	/// An account: login name, password, account type, the access rules assigned to it (by id) and its tags.
-	/// Extensions, storage containers, parent and value are not kept: no built part uses them.
+	/// Its extensions are kept (<see cref="AccountExtensionList"/>); storage containers, parent and value are not: no
+	/// built part uses them.
 	/// </summary>
 	public class Account : IAccountSettings {
 		private readonly LazyAccountTagsArray m_tags = new LazyAccountTagsArray();
@@ -55,10 +56,10 @@ namespace StandInHost {
 		public AccountTag[] Tags { get { return m_tags.Values; } set { m_tags.Values = value; } }
 		public int[] TagIds { get { return m_tags.Ids; } set { m_tags.Ids = value; } }
 		public IEnumerable<AccountTag> GetTags() { return Tags ?? new AccountTag[0]; }
+		public IAccountExtensionCollection Extensions { get; } = new AccountExtensionList();
 		public bool ContainsAnyTagOf(IEnumerable<AccountTag> tags) { return GetTags().Any(t => tags.Any(x => x.Id == t.Id)); }
 
 		// not kept (no built part uses them)
-		public IAccountExtensionCollection Extensions { get { return null; } }
 		public IUserStorageCollection StorageContainers { get { return null; } }
 		public IAccountSettings Parent { get; set; }
 		public string GetValue() { return null; }

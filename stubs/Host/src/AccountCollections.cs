@@ -79,10 +79,16 @@ namespace StandInHost {
 		public bool TryGetByLoginName<T>(string name, out T item) where T : IAccountSettings { item = GetByLoginName<T>(name); return item != null; }
 		public bool TryGetValue<T>(int id, out T item) where T : IAccountSettings { item = Get<T>(id); return item != null; }
 
-		// The host keeps no account extensions and no device accounts (no built part asks for them).
-		public T GetByExtension<T, U>(string name, Func<T, U, bool> func) where T : IAccountSettings where U : IAccountExtension { return default(T); }
-		public T GetByAddress<T>(int idx, string searchFor) where T : IDeviceAccountSettings { return default(T); }
-		public T GetByAddress<T>(int idx, Func<string, bool> func) where T : IDeviceAccountSettings { return default(T); }
+		/// <summary>The first account whose extension of that name the function accepts.</summary>
+		public T GetByExtension<T, U>(string name, Func<T, U, bool> func) where T : IAccountSettings where U : IAccountExtension {
+			return this.OfType<T>().FirstOrDefault(a => a.Extensions.TryGetValue(name, out U e) && func(a, e));
+		}
+
+		/// <summary>The first device account whose address of that index (the address manager's list) matches.</summary>
+		public T GetByAddress<T>(int idx, string searchFor) where T : IDeviceAccountSettings { return GetByAddress<T>(idx, a => a == searchFor); }
+		public T GetByAddress<T>(int idx, Func<string, bool> func) where T : IDeviceAccountSettings {
+			return this.OfType<T>().FirstOrDefault(a => idx >= 0 && idx < a.Addresses.Count && func(a.Addresses[idx] ?? string.Empty));
+		}
 	}
 
 	/// <summary>Mappings of account tags to objects (no built part registers any).</summary>

@@ -1,5 +1,6 @@
-// Stand-in for the host program (the original is missing): its access manager, with the accounts and account tags
-// kept in the settings file and the access rules, tag rules and tag mappings the plug-ins register at run time.
+// Stand-in for the host program (the original is missing): its access manager, with the accounts (device accounts and
+// the accounts' extensions too) and account tags kept in the settings file and the access rules, tag rules and tag
+// mappings the plug-ins register at run time.
 using System;
 using System.Linq;
 
@@ -9,7 +10,9 @@ using BosMon.UserManagement;
 namespace StandInHost {
 	/// <summary>
 	/// The accounts (login name, password, account type) and account tags, read from and saved to one settings section:
-	/// &lt;section name="Accounts"&gt; with a section per login name, &lt;section name="Tags"&gt; with a section per tag id.
+	/// &lt;section name="Accounts"&gt; with a section per login name (a device account: Type Device, Description and
+	/// the section Addresses, a section per address in order; the section Extensions: a section per name with its Json),
+	/// &lt;section name="Tags"&gt; with a section per tag id.
 	/// </summary>
 	public class AccountManager : IAccessManager {
 		private IBosMonConfigurationStorage m_section;
@@ -19,7 +22,7 @@ namespace StandInHost {
 		public IAccountCollection Accounts { get; } = new AccountCollection();
 		public IAccountTags AccountTags { get; } = new AccountTagList();
 		public ITagsMappings TagsMappings { get; } = new TagsMappingList();
-		/// <summary>The host has no device accounts (nothing built reads this).</summary>
+		/// <summary>The host assigns no account to unknown devices (nothing built reads this).</summary>
 		public int? UnknownDeviceAccountId { get { return null; } }
 
 		/// <summary>Replaces the accounts and tags by those of the section.</summary>
@@ -33,7 +36,13 @@ namespace StandInHost {
 				AccountTags.Add(tag);
 			}
 			foreach (IBosMonConfigurationStorage s in section.GetSection("Accounts").Sections) {
-				Account a = new Account(s.ReadInteger("Id"), s.Name, s.ReadString("Password"), s.ReadEnum<AccountType>("Type", (int)AccountType.User));
+				AccountType type = s.ReadEnum<AccountType>("Type", (int)AccountType.User);
+				Account a = type == AccountType.Device ? new DeviceAccount(s.ReadInteger("Id"), s.Name, s.ReadString("Password")) : new Account(s.ReadInteger("Id"), s.Name, s.ReadString("Password"), type);
+				if (a is DeviceAccount d) {
+					d.Description = s.ReadString("Description");
+					((AddressList)d.Addresses).AddRange(s.GetSection("Addresses").Sections.Select(x => x.ReadString("Value")));
+				}
+				foreach (IBosMonConfigurationStorage e in s.GetSection("Extensions").Sections) ((AccountExtensionList)a.Extensions).Store(e.Name, e.ReadString("Json"));
 				a.IsActive = s.ReadBoolean("Active", true);
 				a.RuleIds = s.ReadIntegerArray("Rules");
 				a.TagIds = s.ReadIntegerArray("Tags");
@@ -61,6 +70,15 @@ namespace StandInHost {
 				s.Write("Active", a.IsActive);
 				s.Write("Rules", a.RuleIds);
 				s.Write("Tags", a.TagIds ?? new int[0]);
+				if (a is DeviceAccount d) {
+					s.Write("Description", d.Description);
+					IBosMonConfigurationStorage addresses = s.GetSection("Addresses");
+					addresses.ClearSections();
+					for (int i = 0; i < d.Addresses.Count; i++) addresses.AddSection(i.ToString()).Write("Value", d.Addresses[i]);
+				}
+				IBosMonConfigurationStorage extensions = s.GetSection("Extensions");
+				extensions.ClearSections();
+				foreach (var e in ((AccountExtensionList)a.Extensions).ToJson()) extensions.AddSection(e.Key).Write("Json", e.Value);
 			}
 		}
 

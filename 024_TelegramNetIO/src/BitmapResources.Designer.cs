@@ -34,18 +34,27 @@ internal sealed class BitmapResources {
     }
     
     /// <summary>
+    ///   The image resources are not in the repo: while they are missing, each image is a blank placeholder bitmap.
+    /// </summary>
+    private static System.Drawing.Bitmap GetBitmap(string name) {
+        try {
+            return (System.Drawing.Bitmap)GetResourceManager().GetObject(name, resourceCulture);
+        } catch (global::System.Resources.MissingManifestResourceException) {
+            return new System.Drawing.Bitmap(16, 16);
+        }
+    }
+    
+    /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
     internal static System.Drawing.Bitmap GetPrimaryBitmap() {
-        object obj = GetResourceManager().GetObject("TelegramNet", resourceCulture);
-        return ((System.Drawing.Bitmap)(obj));
+        return GetBitmap("TelegramNet");
     }
     
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
     internal static System.Drawing.Bitmap GetSecondaryBitmap() {
-        object obj = GetResourceManager().GetObject("TelegramNetLarge", resourceCulture);
-        return ((System.Drawing.Bitmap)(obj));
+        return GetBitmap("TelegramNetLarge");
     }
 }

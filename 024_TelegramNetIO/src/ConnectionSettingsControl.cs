@@ -84,8 +84,7 @@ internal sealed class ConnectionSettingsControl : UserControl, IPreferencesUserC
 
     private void FillDbsComboBox(int selectedId, ComboBox combobox)
     {
-        // Falls back to the first entry when no id matches; with no databases, setting index 0 on
-        // an empty list throws.
+        // Falls back to the first entry when no id matches; with no databases nothing is selected.
         int selection = 0;
         IBosMonDBConfiguration[] dbs = server.GetPluginHost().GetDatabases();
 
@@ -109,7 +108,7 @@ internal sealed class ConnectionSettingsControl : UserControl, IPreferencesUserC
             combobox.EndUpdate();
         }
 
-        combobox.SelectedIndex = selection;
+        combobox.SelectedIndex = dbs.Length > 0 ? selection : -1;
     }
 
     private int GetSelectedDb(ComboBox combobox)

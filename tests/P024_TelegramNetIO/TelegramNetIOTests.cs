@@ -225,8 +225,6 @@ namespace Tests.P024_TelegramNetIO {
 				var bridge = Bridge(host);
 				var input = (NIO::HttpTelegramInput)bridge.GetPrimaryInputProvider().CreateSettings();
 				sourceId = input.Id;
-				// the page lists the databases (it fails to load without one)
-				Assert.True(((BosMon.DBManagement.IBosMonSQLiteDbDriver)host.GetDBDriver("SQLite")).CreateDatabase("netio", "netio.db"));
 				var settingsPage = Page<NIO::ConnectionSettingsControl>(host);
 				settingsPage.LoadSettings();
 				P036_PelneNor.Ui.Get<System.Windows.Forms.ComboBox>(settingsPage, "cbNotification").SelectedIndex = 2;

@@ -13,7 +13,6 @@ internal abstract class TelegramSourceBase : ITelegramSource, IMonitoredSource
 	private readonly TelegramBridge bridge;
 	private InChannelState channelState;
 	private DateTime stateModifiedUtc = DateTime.UtcNow;
-	private bool paused;
 
 	/// <summary>Receivers of the input's telegrams.</summary>
 	protected EventHandler<TelegramEventArgs2> stateChangedHandler;
@@ -54,10 +53,13 @@ internal abstract class TelegramSourceBase : ITelegramSource, IMonitoredSource
 
 	public void RemoveStatusChangedHandler(EventHandler<InChannelStateEventArgs> handler) => statusChangedHandler -= handler;
 
-	/// <summary>Held back from the host's start until the bridge resumes it; the connection stays as it is.</summary>
-	public void Pause() => paused = true;
+	/// <summary>
+	/// The bridge pauses each module it adds and resumes it when it lets it go; a paused input stays open and holds
+	/// nothing back, so neither changes it.
+	/// </summary>
+	public void Pause() { }
 
-	public void Resume() => paused = false;
+	public void Resume() { }
 
 	public InChannelState GetChannelState() => channelState;
 
@@ -94,7 +96,7 @@ internal abstract class TelegramSourceBase : ITelegramSource, IMonitoredSource
 
 	public bool IsSourceEnabled => GetEnabled();
 
-	public bool IsSourceControllable => !paused;
+	public bool IsSourceControllable => true;
 
 	public void SourceStart()
 	{

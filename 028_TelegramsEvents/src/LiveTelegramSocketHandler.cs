@@ -73,7 +73,7 @@ internal sealed class LiveTelegramSocketHandler : BosMonWsControllerBase
     {
         // DateTime.Now is local time, and the false flag is passed through unchanged to the
         // conversion.
-        return new LiveTelegram(Misc.ConvertToUnixTimestampMilli(DateTime.Now.Ticks, false));
+        return new LiveTelegram(DateTime.Now);
     }
 
     /// <summary>

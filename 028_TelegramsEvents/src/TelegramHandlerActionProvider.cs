@@ -12,7 +12,7 @@ using TelegramsEvents.Prefs;
 /// <summary>
 /// Das PlugIn für die Weitergabe von Telegrammen an Handler.
 /// </summary>
-internal sealed class TelegramHandlerActionProvider : ActionProvider
+internal sealed class TelegramHandlerActionProvider : ActionProvider, IActionProvider
 {
 
     /// <summary>
@@ -49,12 +49,12 @@ internal sealed class TelegramHandlerActionProvider : ActionProvider
     /// <summary>
     /// Der Name, der in der GUI angezeigt wird.
     /// </summary>
-    public string Name => "E-Mail";
+    public string Name => "Über Server bereitstellen"; // the code said "E-Mail" (id 9's name); the namespaced copy of id 6 names it so
 
     /// <summary>
     /// Die Beschreibung, die in der GUI angezeigt wird.
     /// </summary>
-    public string Description => "E-Mail";
+    public string Description => "Über Server bereitstellen";
 
     /// <summary>
     /// Die Kategorie der Aktion

@@ -18,6 +18,7 @@ using BosMon.Utils;
 #if HTTP_PAGES
 using HttpPages.Handlers;
 using HttpServer;
+using TelegramsEvents.Http;
 #endif
 using TelegramsEvents;
 using TelegramsEvents.Actions;
@@ -90,6 +91,7 @@ internal sealed class TelegramsPluginController : IDisposable
 #if HTTP_PAGES
         // httpHandler must exist before RebuildWebHandlers registers paths on it.
         httpHandler = new HttpHandler();
+        httpHandler.Register(HttpServerPlugin.GetInstance().PublicWebserver); // the "eventio" module: registered nowhere else
 #endif
         RefreshWebHandlers();
     }

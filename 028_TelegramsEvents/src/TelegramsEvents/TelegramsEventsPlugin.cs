@@ -25,6 +25,8 @@ namespace TelegramsEvents
         public override string PluginDescription => "Alarms";
         public override int PluginVersion => 1;
         public override PluginType PluginType => PluginType.Processor;
+        /// <summary>The controller registers the live alarm endpoints on the public web server as it is made.</summary>
+        public override string[] StartPluginAfter => new[] { "HttpServer" };
 
         internal TelegramsPluginController Controller => m_controller;
 

@@ -1,7 +1,6 @@
 using BosMon.Collections;
 using BosMon.Data.Serialization;
 using BosMon.Data.Telegrams;
-using BosMon.Debug;
 using HttpPages.Handlers;
 using HttpServer;
 

@@ -591,12 +591,16 @@ internal sealed class TelegramsPluginController : IDisposable
                     // Description. For example, "Fire" becomes "/fire/". Each enabled action
                     // registers another XML/JSON pair on that same path, so two enabled actions
                     // give four factories at "/fire/".
+                    // Mended: 033's module refuses a path twice and the server keeps the first, so JSON gets
+                    // "/fire/json/" and one pair per alarm is registered (the hub is the alarm's); the
+                    // WebSocket paths lack the last "/" (the server stand-in answers no handshake there).
                     bosMonWsControllerFactory2.RegisterHttpHandler(httpHandler, "/" + item.Description.ToLower() + "/");
-                    bosMonWsControllerFactory3.RegisterHttpHandler(httpHandler, "/" + item.Description.ToLower() + "/");
-                    bosMonWsControllerFactory2.RegisterWsAtHttpWebServer(HttpServerPlugin.GetInstance().PublicWebserver, "/" + item.Description.ToLower() + "/");
-                    bosMonWsControllerFactory3.RegisterWsAtHttpWebServer(HttpServerPlugin.GetInstance().PublicWebserver, "/" + item.Description.ToLower() + "/");
+                    bosMonWsControllerFactory3.RegisterHttpHandler(httpHandler, "/" + item.Description.ToLower() + "/json/");
+                    bosMonWsControllerFactory2.RegisterWsAtHttpWebServer(HttpServerPlugin.GetInstance().PublicWebserver, "/" + item.Description.ToLower());
+                    bosMonWsControllerFactory3.RegisterWsAtHttpWebServer(HttpServerPlugin.GetInstance().PublicWebserver, "/" + item.Description.ToLower() + "/json");
                     list.Add(bosMonWsControllerFactory2);
                     list.Add(bosMonWsControllerFactory3);
+                    break;
                 }
 
                 list2.Add(hub);

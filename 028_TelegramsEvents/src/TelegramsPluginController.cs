@@ -18,6 +18,7 @@ using BosMon.Utils;
 #if HTTP_PAGES
 using HttpPages.Handlers;
 using HttpServer;
+using TelegramsEvents.Http;
 #endif
 using TelegramsEvents;
 using TelegramsEvents.Actions;
@@ -90,6 +91,7 @@ internal sealed class TelegramsPluginController : IDisposable
 #if HTTP_PAGES
         // httpHandler must exist before RebuildWebHandlers registers paths on it.
         httpHandler = new HttpHandler();
+        httpHandler.Register(HttpServerPlugin.GetInstance().PublicWebserver); // the "eventio" module: registered nowhere else
 #endif
         RefreshWebHandlers();
     }
@@ -589,12 +591,16 @@ internal sealed class TelegramsPluginController : IDisposable
                     // Description. For example, "Fire" becomes "/fire/". Each enabled action
                     // registers another XML/JSON pair on that same path, so two enabled actions
                     // give four factories at "/fire/".
+                    // Mended: 033's module refuses a path twice and the server keeps the first, so JSON gets
+                    // "/fire/json/" and one pair per alarm is registered (the hub is the alarm's); the
+                    // WebSocket paths lack the last "/" (the server stand-in answers no handshake there).
                     bosMonWsControllerFactory2.RegisterHttpHandler(httpHandler, "/" + item.Description.ToLower() + "/");
-                    bosMonWsControllerFactory3.RegisterHttpHandler(httpHandler, "/" + item.Description.ToLower() + "/");
-                    bosMonWsControllerFactory2.RegisterWsAtHttpWebServer(HttpServerPlugin.GetInstance().PublicWebserver, "/" + item.Description.ToLower() + "/");
-                    bosMonWsControllerFactory3.RegisterWsAtHttpWebServer(HttpServerPlugin.GetInstance().PublicWebserver, "/" + item.Description.ToLower() + "/");
+                    bosMonWsControllerFactory3.RegisterHttpHandler(httpHandler, "/" + item.Description.ToLower() + "/json/");
+                    bosMonWsControllerFactory2.RegisterWsAtHttpWebServer(HttpServerPlugin.GetInstance().PublicWebserver, "/" + item.Description.ToLower());
+                    bosMonWsControllerFactory3.RegisterWsAtHttpWebServer(HttpServerPlugin.GetInstance().PublicWebserver, "/" + item.Description.ToLower() + "/json");
                     list.Add(bosMonWsControllerFactory2);
                     list.Add(bosMonWsControllerFactory3);
+                    break;
                 }
 
                 list2.Add(hub);

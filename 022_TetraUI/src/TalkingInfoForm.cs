@@ -203,7 +203,7 @@ internal sealed class TalkingInfoForm : BosMonMdiForm
   {
     // Deleting the window also removes its configuration from the store, so it is not restored
     // later.
-    this.config.GetConfigStore().GetTalkingConfigurations().Remove(this.formConfig);
+    this.config.GetConfigStore().GetConfigurationEntries().Remove(this.formConfig);
   }
 
   /// <inheritdoc/>
@@ -224,7 +224,7 @@ internal sealed class TalkingInfoForm : BosMonMdiForm
   /// </summary>
   private void InitializeComponent()
   {
-    var resources = new ComponentResourceManager(typeof(TalkingInfoForm));
+    var resources = new FormImages();
     this.lblDataText = new Label();
     this.mnuMenu = new MenuStrip();
     this.itmMenu = new System.Windows.Forms.ToolStripMenuItem();

@@ -9,6 +9,11 @@ internal sealed class ColoredItem : LabeledValue
 
     private Color backgroundColor;
 
+    public ColoredItem(string text)
+        : this(text, SystemColors.WindowText, SystemColors.Window)
+    {
+    }
+
     public ColoredItem(string text, Color foreground, Color background)
         : base(text)
     {

@@ -21,7 +21,7 @@ internal sealed partial class FilterPreferencesDialog : BosMon.BosMonPreferences
 	private void InitializeComponent()
 	{
 		// resources
-		var resources = new System.ComponentModel.ComponentResourceManager(typeof(FilterPreferencesDialog));
+		var resources = new MissingResourceManager(typeof(FilterPreferencesDialog));
 
 		// controls
 		this.panel1 = new System.Windows.Forms.Panel();

@@ -16,7 +16,7 @@ internal sealed class ImageResources
 	{
 		if (resourceManager == null)
 		{
-			resourceManager = new ResourceManager(ResourceStrings.GetString(-2076586575), typeof(ImageResources).Assembly);
+			resourceManager = new PlaceholderImages(ResourceStrings.GetString(-2076586575), typeof(ImageResources).Assembly);
 		}
 		return resourceManager;
 	}

@@ -9,6 +9,11 @@ using System.Runtime.CompilerServices;
 /// </summary>
 internal sealed class LocationRow : TelegramDescriptionBase<LocationTelegram, VehicleDescription>
 {
+    public LocationRow(MainFormConfiguration configuration, System.Windows.Forms.DataGridViewCellStyle cellStyle, LocationTelegram telegram)
+        : base(telegram, configuration, cellStyle)
+    {
+    }
+
     /// <summary>
     /// Uses the same SDS/location icon as SdsStatusRow.
     /// </summary>

@@ -21,7 +21,7 @@ internal sealed partial class MainFormConfiguration : BosMonMdiFormConfiguration
 
     private IFilterList secondaryFilters;
 
-    private v[] channelViews;
+    private StationConfiguration[] channelViews;
 
     /// <summary>
     /// Fallback used whenever a stored date format is missing or fails validation when settings are
@@ -80,7 +80,7 @@ internal sealed partial class MainFormConfiguration : BosMonMdiFormConfiguration
         this.secondaryFilters = filters;
     }
 
-    public v[] GetChannelViews()
+    public StationConfiguration[] GetChannelViews()
     {
         return this.channelViews;
     }
@@ -351,18 +351,18 @@ internal sealed partial class MainFormConfiguration : BosMonMdiFormConfiguration
         int index = 0;
         // One view per column definition, in the same order, each bound to its own indexed
         // section.
-        this.channelViews = new v[TelegramsForm.abs.Length];
-        foreach (ColumnDefinition column in TelegramsForm.abs)
+        this.channelViews = new StationConfiguration[TelegramsForm.ColumnDefs.Length];
+        foreach (ColumnDefinition column in TelegramsForm.ColumnDefs)
         {
             IBosMonConfigurationStorage section = this.Storage.GetSection(ResourceStrings.GetString(-2076586628) + index.ToString());
-            this.channelViews[index] = new v(section, column);
+            this.channelViews[index] = new StationConfiguration(section, column);
 
             index++;
         }
 
         // The first column also gets a secondary value taken from its definition. This assumes at
         // least one column exists.
-        this.channelViews[0].SetSecondaryValue(TelegramsForm.abs[0].mn);
+        this.channelViews[0].SetSecondaryValue(TelegramsForm.ColumnDefs[0].DefaultSecondaryValue);
     }
 
     /// <summary>Načtení proměnných</summary>
@@ -523,7 +523,7 @@ internal sealed partial class MainFormConfiguration : BosMonMdiFormConfiguration
 
             // Pro jistotu doplnime vsechny sloupce
             int count;
-            for (count = 0; count < TelegramsForm.abs.Length; count++)
+            for (count = 0; count < TelegramsForm.ColumnDefs.Length; count++)
             {
                 values.Add(new TKeyVal<bool>(ResourceStrings.GetString(-2076586628) + count.ToString(), true));
             }

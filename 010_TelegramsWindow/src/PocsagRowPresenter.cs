@@ -8,6 +8,11 @@ using BosMon.Data.Telegrams;
 /// </summary>
 internal sealed class PocsagRowPresenter : TelegramDescriptionBase<PocsagTelegram, PocsagDescription>
 {
+    public PocsagRowPresenter(MainFormConfiguration configuration, System.Windows.Forms.DataGridViewCellStyle cellStyle, PocsagTelegram telegram)
+        : base(telegram, configuration, cellStyle)
+    {
+    }
+
     #region Static fields
 
     /// <summary>
@@ -33,7 +38,7 @@ internal sealed class PocsagRowPresenter : TelegramDescriptionBase<PocsagTelegra
     /// </summary>
     public override string GetTextField23()
     {
-        return telegram.Message;
+        return Telegram.Message;
     }
 	#endregion
 
@@ -43,10 +48,10 @@ internal sealed class PocsagRowPresenter : TelegramDescriptionBase<PocsagTelegra
 	/// </summary>
 	public override string GetTextField22()
     {
-        string s = description?.FunctionDescription?.GetDisplayLongDescription();
+        string s = Description?.FunctionDescription?.GetDisplayLongDescription();
         // A missing description, a missing function description, or an empty long text all fall
         // back to the function value as text.
-        return (s != null && s.Length > 0) ? s : telegram.Func.ToString();
+        return (s != null && s.Length > 0) ? s : Telegram.Func.ToString();
     }
 	#endregion
 
@@ -56,8 +61,8 @@ internal sealed class PocsagRowPresenter : TelegramDescriptionBase<PocsagTelegra
 	/// </summary>
 	public override string GetTextField21()
     {
-        string s = description?.FunctionDescription?.GetDisplayShortDescription();
-        return ((s != null) && (s.Length > 0)) ? s : telegram.Func.ToString();
+        string s = Description?.FunctionDescription?.GetDisplayShortDescription();
+        return ((s != null) && (s.Length > 0)) ? s : Telegram.Func.ToString();
     }
     #endregion
 }

@@ -156,10 +156,10 @@ internal sealed partial class PreferencesPanel : UserControl, IPreferencesUserCo
 	/// </summary>
 	public void LoadSettings()
     {
-        telegramLimitTextBox.Text = _extension.GetConfigStorage().GetTelegramLimit().ToString();
+        telegramLimitTextBox.Text = _extension.GetConfigStorage().GetInterval().ToString();
 
-        InitializeListBoxItems(pocsagListBox, _extension.GetConfigStorage().GetPocsagColumns());
-        InitializeListBoxItems(tetraListBox, _extension.GetConfigStorage().GetSdsColumns());
+        InitializeListBoxItems(pocsagListBox, _extension.GetConfigStorage().GetPrimaryMode());
+        InitializeListBoxItems(tetraListBox, _extension.GetConfigStorage().GetSecondaryMode());
     }
     
     /// <summary>
@@ -173,10 +173,10 @@ internal sealed partial class PreferencesPanel : UserControl, IPreferencesUserCo
         // saved partially. Failure is signalled by the exception, not by returning false.
         int telegramLimit = ReadTelegramLimit();
 
-        _extension.GetConfigStorage().SetTelegramLimit(telegramLimit);
+        _extension.GetConfigStorage().SetInterval(telegramLimit);
 
-        _extension.GetConfigStorage().SetPocsagColumns(GetListBoxItems(pocsagListBox));
-        _extension.GetConfigStorage().SetSdsColumns(GetListBoxItems(tetraListBox));
+        _extension.GetConfigStorage().SetPrimaryMode(GetListBoxItems(pocsagListBox));
+        _extension.GetConfigStorage().SetSecondaryMode(GetListBoxItems(tetraListBox));
 
         return true;
     }

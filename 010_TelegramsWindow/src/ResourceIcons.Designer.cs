@@ -11,7 +11,7 @@ internal sealed class ResourceIcons {
     
     internal static global::System.Resources.ResourceManager GetResourceManager() {
         if (object.ReferenceEquals(resourceMan, null)) {
-            global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager(ResourceStrings.GetString(-2076587195), typeof(ResourceIcons).Assembly);
+            global::System.Resources.ResourceManager temp = new PlaceholderImages(ResourceStrings.GetString(-2076587195), typeof(ResourceIcons).Assembly);
             resourceMan = temp;
         }
         return resourceMan;

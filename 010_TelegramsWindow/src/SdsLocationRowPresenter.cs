@@ -8,6 +8,11 @@ using BosMon.Data.Telegrams;
 /// </summary>
 internal sealed class SdsLocationRowPresenter : TelegramDescriptionBase<SdsLocationTelegram, TetraIssiDescription>
 {
+    public SdsLocationRowPresenter(MainFormConfiguration configuration, System.Windows.Forms.DataGridViewCellStyle cellStyle, SdsLocationTelegram telegram)
+        : base(telegram, configuration, cellStyle)
+    {
+    }
+
     #region static fields
 
     /// <summary>
@@ -33,7 +38,7 @@ internal sealed class SdsLocationRowPresenter : TelegramDescriptionBase<SdsLocat
 	/// </summary>
 	public override string GetTextField03()
     {
-        return ((SdsTelegram)telegram).To;
+        return ((SdsTelegram)Telegram).To;
     }
     #endregion
 
@@ -43,7 +48,7 @@ internal sealed class SdsLocationRowPresenter : TelegramDescriptionBase<SdsLocat
     /// </summary>
     public override string GetTextField06()
     {
-        string s = description?.GetDisplayLocation();
+        string s = Description?.GetDisplayLocation();
         // A missing description or location gives an empty string, so the cell never receives
         // null.
         return (s != null) ? s : string.Empty;
@@ -56,7 +61,7 @@ internal sealed class SdsLocationRowPresenter : TelegramDescriptionBase<SdsLocat
 	/// </summary>
 	public override string GetTextField17()
     {
-        string s = description?.GetDisplayLongDescription();
+        string s = Description?.GetDisplayLongDescription();
         return (s != null) ? s : string.Empty;
     }
     #endregion
@@ -67,7 +72,7 @@ internal sealed class SdsLocationRowPresenter : TelegramDescriptionBase<SdsLocat
 	/// </summary>
 	public override string GetTextField18()
     {
-        string s = description?.GetDisplayShortDescription();
+        string s = Description?.GetDisplayShortDescription();
         return (s != null) ? s : string.Empty;
     }
     #endregion
@@ -78,7 +83,7 @@ internal sealed class SdsLocationRowPresenter : TelegramDescriptionBase<SdsLocat
     /// </summary>
     public override string GetTextField23()
     {
-        return telegram.Coordinates.ToString();
+        return Telegram.Coordinates.ToString();
     }
     #endregion
 
@@ -91,7 +96,7 @@ internal sealed class SdsLocationRowPresenter : TelegramDescriptionBase<SdsLocat
         // The cast throws if description is set but is not this parent-carrying type. A null
         // description passes the cast, and the null-conditionals yield null. A missing parent or
         // an empty site gives an empty string.
-        string siteDescription = ((DescriptionWithLocationAndParent<TetraIssiDescription, VehicleDescription>)description)?.Parent?.Site;
+        string siteDescription = ((DescriptionWithLocationAndParent<TetraIssiDescription, VehicleDescription>)Description)?.Parent?.Site;
         return (siteDescription != null && siteDescription.Length > 0) ? siteDescription : string.Empty;
     }
     #endregion
@@ -104,7 +109,7 @@ internal sealed class SdsLocationRowPresenter : TelegramDescriptionBase<SdsLocat
     {
         // Same cast rule as the site column. A missing parent or an empty vehicle type gives an
         // empty string.
-        string vehicleType = ((DescriptionWithLocationAndParent<TetraIssiDescription, VehicleDescription>)description)?.Parent?.VehicleType;
+        string vehicleType = ((DescriptionWithLocationAndParent<TetraIssiDescription, VehicleDescription>)Description)?.Parent?.VehicleType;
         return (vehicleType != null && vehicleType.Length > 0) ? vehicleType : string.Empty;
     }
     #endregion
@@ -117,7 +122,7 @@ internal sealed class SdsLocationRowPresenter : TelegramDescriptionBase<SdsLocat
     {
         // Same cast rule as the site column. A missing parent or an empty external id gives an
         // empty string.
-        string externalId = ((DescriptionWithLocationAndParent<TetraIssiDescription, VehicleDescription>)description)?.Parent?.ExternalId;
+        string externalId = ((DescriptionWithLocationAndParent<TetraIssiDescription, VehicleDescription>)Description)?.Parent?.ExternalId;
         return (externalId != null && externalId.Length > 0) ? externalId : string.Empty;
     }
 	#endregion

@@ -5,6 +5,11 @@ using BosMon.Data.Descriptions;
 
 internal sealed class SdsMessageItem : TelegramDescriptionBase<SdsMessageTelegram, TetraIssiDescription>
 {
+    public SdsMessageItem(MainFormConfiguration configuration, System.Windows.Forms.DataGridViewCellStyle cellStyle, SdsMessageTelegram telegram)
+        : base(telegram, configuration, cellStyle)
+    {
+    }
+
     private static Image previewImage = ResourceIcons.GetSdsLocationIcon();
 
     public override Image GetPreviewImage() => previewImage;

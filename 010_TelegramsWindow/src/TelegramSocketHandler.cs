@@ -73,7 +73,7 @@ internal sealed class TelegramSocketHandler :
         {
             var result = writer.Serialize( desc, desc.GetSerializedObjectName( info ), info );
 
-            await this.RespondAsync( result, exceptionMessageToSend: "Failed to send existing telegrams" ).ConfigureAwait( false );
+            await this.RespondAsync( result ).ConfigureAwait( false );
         }
 
         // Return 200 if everything went fine with closing the connection
@@ -200,7 +200,7 @@ internal sealed class TelegramSocketHandler :
         // - descriptions since timestamp
         if ( channelArguments.Since >= 0 )
         {
-            foreach ( var telegramItem in mTelegramsManager.GetTelegramList().QueryDescriptions( channelArguments.Since ) )
+            foreach ( var telegramItem in mTelegramsManager.GetTelegramList().GetItemsSince( channelArguments.Since ) )
             {
                 // Flag 1 marks a repeated telegram; these are skipped unless the client asked for
                 // repetitions.

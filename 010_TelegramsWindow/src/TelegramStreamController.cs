@@ -36,11 +36,11 @@ internal sealed class TelegramStreamController : BosMonWsControllerBase
         {
             // The list is walked while the disposable from pj() is held, and every index read
             // happens inside that scope.
-            using (form.GetTelegramList().pj())
+            using (form.GetTelegramList().AcquireReadLock())
             {
                 // Walks from the last index down to 0, so the result holds the matching telegrams
                 // in reverse list order.
-                for (index = form.GetTelegramList().pu() - 1;
+                for (index = form.GetTelegramList().GetCount() - 1;
                     index >= 0;
                     index--)
                 {
@@ -60,12 +60,12 @@ internal sealed class TelegramStreamController : BosMonWsControllerBase
             return result;
         }
 
-        using (form.GetTelegramList().pj())
+        using (form.GetTelegramList().AcquireReadLock())
         {
             // Num is clamped to the list count, e.g. Num 50 with 20 entries reads indices 19 down
             // to 0; with Num 5 it reads 4 down to 0.
-            for (index = (channelArguments.Num > form.GetTelegramList().pu()
-                    ? form.GetTelegramList().pu()
+            for (index = (channelArguments.Num > form.GetTelegramList().GetCount()
+                    ? form.GetTelegramList().GetCount()
                     : channelArguments.Num) - 1;
                 index >= 0;
                 index--)

@@ -34,7 +34,7 @@ partial class TelegramsForm
     private void InitializeComponent()
     {
         this.components = new System.ComponentModel.Container();
-        System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TelegramsForm));
+        System.ComponentModel.ComponentResourceManager resources = new MissingResourceManager(typeof(TelegramsForm));
         this.telegramsDataGrid = new System.Windows.Forms.DataGridView();
         this.contextMenuBSWheader = new System.Windows.Forms.ContextMenuStrip(this.components);
         this.registerChangeToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();

@@ -25,6 +25,7 @@ using TelegramFilter.Filter;
 using TelegramInformation;
 using TelegramNetIO.Models;
 using TelegramsWindow;
+using TelegramsWindow.Gui;
 using TetraInput;
 using TetraInput.Models;
 using TetraUI;
@@ -663,7 +664,7 @@ internal sealed partial class TelegramsForm : BosMonMdiForm, ITelegramsWindow, I
     private void ShowTelegramDetailsDialog(int _telegramIndex)
     {
         ITelegram telegram = this.telegramCollection.GetVisibleItems()[_telegramIndex].GetTelegram();
-        using (var detailsDlg = new TelegramDetailsDlg(this, telegram.Extensions))
+        using (var detailsDlg = new TelegramDetailsDlg(this.Text, telegram, true))
         {
             detailsDlg.ShowDialog();
         }
@@ -1129,7 +1130,7 @@ internal sealed partial class TelegramsForm : BosMonMdiForm, ITelegramsWindow, I
         if (item is not null)
         {
             this.telegramCollection.Enqueue(item);
-            this.plugin.GetEventProcessor().NotifyTelegramProcessed(this, item);
+            this.plugin.GetEventProcessor().RaiseTelegramProcessed(this, item);
         }
 
         // Off the UI thread the item has already been enqueued above. The marshalled call passes
@@ -1703,10 +1704,12 @@ internal sealed partial class TelegramsForm : BosMonMdiForm, ITelegramsWindow, I
             }
             else
             {
+#if SEND_SDS_DLG // 022's SendSdsDlg is internal and takes recipients, not a text (README, 010 section)
                 using (var sendSdsDlg = new SendSdsDlg(null, this.telegramCollection.GetVisibleItems()[this.telegramsDataGrid.SelectedRows[0].Index].GetTextField23()))
                 {
                     sendSdsDlg.ShowDialog();
                 }
+#endif
             }
         }
     }

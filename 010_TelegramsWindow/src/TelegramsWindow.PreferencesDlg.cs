@@ -235,9 +235,9 @@ internal sealed partial class FilterPreferencesDialog : BosMon.BosMonPreferences
 	private void UpdateColumns()
 	{
 		lstSources.BeginUpdate();
-		for (int index = 0; index < TelegramsForm.ColumnDefinitions.Length; index++)
+		for (int index = 0; index < TelegramsForm.ColumnDefs.Length; index++)
 		{
-			LabeledValue item = new LabeledValue(TelegramsForm.ColumnDefinitions[index].Caption);
+			LabeledValue item = new LabeledValue(TelegramsForm.ColumnDefs[index].Caption);
 			// Column definitions and channel views are paired by index; the views collection must
 			// hold at least as many entries as there are definitions.
 			item.Value = MyTelegramForm.GetChannelViews()[index];

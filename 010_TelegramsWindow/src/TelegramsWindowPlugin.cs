@@ -17,6 +17,11 @@ using System.Windows.Forms;
 
 internal sealed class SdsTelegramRow : TelegramDescriptionBase<SdsTelegram, TetraIssiDescription>
 {
+    public SdsTelegramRow(MainFormConfiguration configuration, System.Windows.Forms.DataGridViewCellStyle cellStyle, SdsTelegram telegram)
+        : base(telegram, configuration, cellStyle)
+    {
+    }
+
     private static Image image = ResourceIcons.GetSdsLocationIcon();
 
     public override Image GetPreviewImage()

@@ -8,6 +8,11 @@ using BosMon.Data.Telegrams;
 /// </summary>
 internal class ZveiRowPresenter : TelegramDescriptionBase<ITelegram, ZveiDescription>
 {
+    public ZveiRowPresenter(MainFormConfiguration configuration, System.Windows.Forms.DataGridViewCellStyle cellStyle, ITelegram telegram)
+        : base(telegram, configuration, cellStyle)
+    {
+    }
+
     #region Static fields
 
     /// <summary>
@@ -33,9 +38,9 @@ internal class ZveiRowPresenter : TelegramDescriptionBase<ITelegram, ZveiDescrip
     /// </summary>
     public override string GetTextField23()
     {
-        string s = description?.GetDisplayLongDescription();
+        string s = Description?.GetDisplayLongDescription();
         // A missing or empty long description is replaced by GetFallbackText.
-        return (s != null && s.Length > 0) ? s : GetFallbackText();
+        return (s != null && s.Length > 0) ? s : base.GetTextField23();
     }
     #endregion
 }

@@ -414,7 +414,7 @@ namespace TelegramsWindow.Gui
                     if (mbfs != null && mbfs.Length > 0)
                     {
                         foreach (IMapForm mbf in mbfs)
-                            mbf.OpenLocation(this.location);
+                            mbf.OpenLocation(this.location, true);
                     }
                     else
                         BosMonMessageBox.Show("No Mapping plugin is selected!");
@@ -461,7 +461,7 @@ namespace TelegramsWindow.Gui
             ListViewItem listViewItem1 = new ListViewItem("Telegram", 0);
             ListViewItem listViewItem2 = new ListViewItem("Location", 3);
             ListViewItem listViewItem3 = new ListViewItem("Keywords", 2);
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(TelegramDetailsDlg));
+            ComponentResourceManager resources = new MissingResourceManager(typeof(TelegramDetailsDlg));
             this.lvMenu = new ListView();
             this.ilMenu = new ImageList(this.components);
             this.horizontalLine = new HorizontalLine();

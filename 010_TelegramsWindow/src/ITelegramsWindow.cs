@@ -1,0 +1,4 @@
+/// <summary>A telegram list window (TelegramsForm).</summary>
+internal interface ITelegramsWindow
+{
+}

@@ -1,15 +1,23 @@
-using HttpPages.Handlers;
+using System.Collections.Generic;
 
 /// <summary>
-/// The plug-in's controller on the public web server (registered under its path by the plug-in);
-/// the windows' own pages and APIs are registered by each window.
+/// The plug-in's controller on the public web server (registered under its path by the plug-in):
+/// the index of the telegram windows' pages the account may open.
 /// </summary>
-internal sealed class ApiController : BosMonApiControllerBase
+internal sealed class ApiController : PageIndexHandler
 {
-    private readonly TelegramsPlugin plugin;
-
     public ApiController(TelegramsPlugin plugin)
+        : base(Routes(plugin))
     {
-        this.plugin = plugin;
+    }
+
+    /// <summary>The open windows' pages, read again on each request.</summary>
+    private static IEnumerable<PageRoute> Routes(TelegramsPlugin plugin)
+    {
+        foreach (TelegramsForm window in plugin.GetWindows())
+        {
+            string title = window.GetFormConfiguration().WindowTitle;
+            yield return new PageRoute("/BosMon/Telegrams/" + title.Trim() + "/", title);
+        }
     }
 }

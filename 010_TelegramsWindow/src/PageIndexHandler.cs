@@ -5,11 +5,9 @@ using System.Threading.Tasks;
 using HttpPages;
 using HttpServer;
 using HttpServer.Routing;
-using HttpServer.Routing.DIHandlers;
 using BosMon.UserManagement;
 using BosMon.Exceptions;
 using HttpPages.Handlers;
-using BosMon.Security;
 using BosMon.Data.Serialization;
 using TelegramInformation;
 

@@ -37,7 +37,8 @@ internal abstract partial class TelegramRecordBase<T0, T1> : ITelegramView, IBos
         this.Telegram = telegram;
         // The "as" casts leave Description, Location and Keywords null when an extension is
         // missing or of another type, and every getter below checks for that null before use.
-        this.Description = telegram.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex] as T1;
+        // Without 032's description slot (index -1, 032 not started) a row has no description.
+        this.Description = AddTelegramDescriptionsPlugin.TelegramDescriptionIndex < 0 ? null : telegram.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex] as T1;
         this.Location = telegram.Extensions[TelegramInformationPlugin.TelegramLocationIndex] as ILocation;
         this.Keywords = telegram.Extensions[TelegramInformationPlugin.TelegramKeywordsIndex] as IAlarmKeywords;
 

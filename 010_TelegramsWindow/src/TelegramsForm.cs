@@ -904,7 +904,8 @@ internal sealed partial class TelegramsForm : BosMonMdiForm, ITelegramsWindow, I
         }
         if (this.configuration.GetShowFilteredOnly())
         {
-            if (telegram.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex] is VehicleWithStatusDescription CompleteTelegram &&
+            if (AddTelegramDescriptionsPlugin.TelegramDescriptionIndex >= 0 &&
+                telegram.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex] is VehicleWithStatusDescription CompleteTelegram &&
                 CompleteTelegram.StatusDescription != null)
             {
                 return DescriptionStyleCache.GetCellStyle(CompleteTelegram.StatusDescription);

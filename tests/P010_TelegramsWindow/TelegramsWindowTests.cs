@@ -1,0 +1,42 @@
+extern alias TW;
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BosMon.Data;
+using BosMon.Data.Processors;
+using BosMon.Data.Telegrams;
+using Tests.P028_TelegramsEvents;
+using Xunit;
+
+namespace Tests.P010_TelegramsWindow {
+	public class TelegramsWindowTests {
+		private static TW::TelegramsForm[] Windows() => TW::TelegramsPlugin.GetInstance().GetWindows();
+
+		/// <summary>Opens a new window as the menu item does, without its settings dialog (which a restored window skips too).</summary>
+		private static TW::TelegramsForm Open() {
+			var plugin = TW::TelegramsPlugin.GetInstance();
+			TW::MainFormConfiguration configuration = plugin.GetConfigStorage().AddSection();
+			configuration.SetPageNumbers(new[] { 0 }); // the sources it shows: the one the test's telegrams come from
+			return (TW::TelegramsForm)typeof(TW::TelegramsPlugin).GetMethod("AddNewWindow", BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(plugin, new object[] { configuration, false });
+		}
+
+		private static void Raise(StandInHost.HostApplication host, ITelegram telegram) =>
+			host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor").NewEvent(host, new TelegramEventArgs(telegram));
+
+		[Fact]
+		public void ATelegramRaisedOnTheProcessorAppearsInAWindowOpenedFromTheMenuWhichIsThereAfterARestart() {
+			using (var host = TestHost.Create(true)) {
+				host.GetMainFrm().Show();
+				TW::TelegramsForm window = Open();
+				Raise(host, new PocsagTelegram(host.GetUniqueTimestamp(), "1234567", "fire", "a", 0u, 0, null));
+				Assert.True(Alarms.Until(() => window.GetTelegramList().GetCount() == 1));
+			}
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				host.GetMainFrm().Show();
+				Assert.True(Alarms.Until(() => Windows().Length == 1));
+			}
+		}
+	}
+}

@@ -7,6 +7,8 @@ using BosMon.Data;
 using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
 using Tests.P028_TelegramsEvents;
+using AddTelegramDescriptions;
+using TelegramFilter.Filter;
 using Xunit;
 
 namespace Tests.P010_TelegramsWindow {
@@ -14,10 +16,11 @@ namespace Tests.P010_TelegramsWindow {
 		private static TW::TelegramsForm[] Windows() => TW::TelegramsPlugin.GetInstance().GetWindows();
 
 		/// <summary>Opens a new window as the menu item does, without its settings dialog (which a restored window skips too).</summary>
-		private static TW::TelegramsForm Open() {
+		private static TW::TelegramsForm Open(Action<TW::MainFormConfiguration> setUp = null) {
 			var plugin = TW::TelegramsPlugin.GetInstance();
 			TW::MainFormConfiguration configuration = plugin.GetConfigStorage().AddSection();
 			configuration.SetPageNumbers(new[] { 0 }); // the sources it shows: the one the test's telegrams come from
+			setUp?.Invoke(configuration);
 			return (TW::TelegramsForm)typeof(TW::TelegramsPlugin).GetMethod("AddNewWindow", BindingFlags.Instance | BindingFlags.NonPublic)
 				.Invoke(plugin, new object[] { configuration, false });
 		}
@@ -36,6 +39,24 @@ namespace Tests.P010_TelegramsWindow {
 			using (var host = TestHost.Create(true, keepSettings: true)) {
 				host.GetMainFrm().Show();
 				Assert.True(Alarms.Until(() => Windows().Length == 1));
+			}
+		}
+	
+		[Fact]
+		public void AWindowsFilterHidesTheTelegramsItDoesNotMatch() {
+			using (var host = TestHost.Create(true)) {
+				// filters read 032's description slot, which 032 cannot register here (README): registered as its start would
+				AddTelegramDescriptionsPlugin.SetTelegramDescriptionIndex(TelegramExtensionManager.GetInstance().Add(new DescriptionExtensionProvider()));
+				try {
+					host.GetMainFrm().Show();
+					TW::TelegramsForm window = Open(c => c.GetPrimaryFilters().Add(new PocsagFilterItem(true, "^77", null, null, null)));
+					Raise(host, new PocsagTelegram(host.GetUniqueTimestamp(), "1234567", "hidden", "a", 0u, 0, null));
+					Raise(host, new PocsagTelegram(host.GetUniqueTimestamp(), "7712345", "shown", "a", 0u, 0, null));
+					Assert.True(Alarms.Until(() => window.GetTelegramList().GetCount() == 1));
+					Assert.Equal("7712345", window.GetTelegramList()[0].GetTelegram().Address);
+				} finally {
+					AddTelegramDescriptionsPlugin.SetTelegramDescriptionIndex(-1);
+				}
 			}
 		}
 	}

@@ -59,5 +59,20 @@ namespace Tests.P010_TelegramsWindow {
 				}
 			}
 		}
+	
+		[Fact]
+		public void AShownTelegramIsReportedAsProcessedAndFlaggedForThePopupsWhereTheWindowAsksForThem() {
+			using (var host = TestHost.Create(true)) {
+				host.GetMainFrm().Show();
+				TW::TelegramsForm window = Open(c => c.SetPrintHeader(true)); // the popup option (read by 034 through the flag)
+				ITelegram processed = null;
+				TW::TelegramsPlugin.GetInstance().GetEventProcessor().TelegramProcessedEvent += (s, e) => processed = e.Telegram;
+				var telegram = new PocsagTelegram(host.GetUniqueTimestamp(), "1234567", "fire", "a", 0u, 0, null);
+				Raise(host, telegram);
+				Assert.Same(telegram, processed);
+				Assert.True(telegram.IsFlagSet(0x20000000u));
+				Assert.Same(TW::TelegramsPlugin.GetInstance().GetEventProcessor(), host.GetEventProcessor<ITelegramProcessedEventProcessor>(null));
+			}
+		}
 	}
 }

@@ -1,5 +1,7 @@
 extern alias TW;
 using System;
+using System.Collections.Concurrent;
+using System.Threading.Tasks;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -9,6 +11,8 @@ using BosMon.Data.Telegrams;
 using Tests.P028_TelegramsEvents;
 using AddTelegramDescriptions;
 using TelegramFilter.Filter;
+using HttpServer;
+using Tests.P003_HttpServer;
 using Xunit;
 
 namespace Tests.P010_TelegramsWindow {
@@ -72,6 +76,36 @@ namespace Tests.P010_TelegramsWindow {
 				Assert.Same(telegram, processed);
 				Assert.True(telegram.IsFlagSet(0x20000000u));
 				Assert.Same(TW::TelegramsPlugin.GetInstance().GetEventProcessor(), host.GetEventProcessor<ITelegramProcessedEventProcessor>(null));
+			}
+		}
+	
+		[Fact]
+		public void AWindowsWebSocketStreamSendsANewTelegram() {
+			using (var host = TestHost.Create(true)) {
+				host.GetMainFrm().Show();
+				TW::TelegramsForm window = Open();
+				var plugin = HttpServerPlugin.GetInstance();
+				var server = (EmbeddedWebHost)plugin.PublicWebserver;
+				server.SetAuthenticationEnabled(false);
+				var lookup = (AccountLookupHandler)typeof(ServerController).GetMethod("_AuthEvalFunc", BindingFlags.NonPublic | BindingFlags.Instance)
+					.CreateDelegate(typeof(AccountLookupHandler), plugin.Controller);
+				int port = HttpServerTests.FreePort();
+				server.Listen("http://127.0.0.1:" + port + "/", port, lookup);
+				HttpServerTests.Until(() => server.GetIsRunning());
+				var received = new ConcurrentQueue<string>();
+				try {
+					string url = "ws://127.0.0.1:" + port + "/BosMon/Telegrams/" + window.GetFormConfiguration().WindowTitle.Trim() + "/ws";
+					using (var ws = new WebSocketSharp.WebSocket(url)) {
+						ws.OnMessage += (s, e) => received.Enqueue(e.Data);
+						var connect = Task.Run(() => ws.Connect());
+						Assert.True(Alarms.Until(() => connect.IsCompleted && received.Count > 0)); // the live marker after the (empty) replay
+						Raise(host, new PocsagTelegram(host.GetUniqueTimestamp(), "7712345", "fire", "a", 0u, 0, null));
+						Assert.True(Alarms.Until(() => received.Any(m => m.Contains("7712345"))));
+					}
+				} finally {
+					server.StopListen();
+					HttpServerTests.Pump();
+				}
 			}
 		}
 	}

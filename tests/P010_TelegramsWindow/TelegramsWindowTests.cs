@@ -29,6 +29,16 @@ namespace Tests.P010_TelegramsWindow {
 				.Invoke(plugin, new object[] { configuration, false });
 		}
 
+		/// <summary>Clicks the plug-in's menu item; the new window opens its settings dialog, which is confirmed with OK.</summary>
+		private static TW::TelegramsForm OpenFromMenu(StandInHost.HostApplication host) {
+			ToolStripItem item = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripItem>())
+				.Single(i => i.Text == "S-2076579342");
+			Tests.P036_PelneNor.Ui.Show<Form, bool>(() => { item.PerformClick(); return true; }, dlg => {
+				dlg.GetType().GetMethod("OkButtonClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dlg, new object[] { null, EventArgs.Empty });
+			}, f => f.GetType().Name == "FilterPreferencesDialog");
+			return Windows().Single();
+		}
+
 		private static void Raise(StandInHost.HostApplication host, ITelegram telegram) =>
 			host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor").NewEvent(host, new TelegramEventArgs(telegram));
 
@@ -36,7 +46,8 @@ namespace Tests.P010_TelegramsWindow {
 		public void ATelegramRaisedOnTheProcessorAppearsInAWindowOpenedFromTheMenuWhichIsThereAfterARestart() {
 			using (var host = TestHost.Create(true)) {
 				host.GetMainFrm().Show();
-				TW::TelegramsForm window = Open();
+				TW::TelegramsForm window = OpenFromMenu(host);
+				window.GetFormConfiguration().SetPageNumbers(new[] { 0 }); // the sources it shows: the one the test's telegrams come from
 				Raise(host, new PocsagTelegram(host.GetUniqueTimestamp(), "1234567", "fire", "a", 0u, 0, null));
 				Assert.True(Alarms.Until(() => window.GetTelegramList().GetCount() == 1));
 			}

@@ -1,4 +1,3 @@
-using System.IO;
 using BosMon.Data;
 using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
@@ -25,12 +24,7 @@ namespace Tests.P015_XPTable {
 
 		/// <summary>A host as <see cref="TestHost.Create"/> makes it, owning the alarm-monitor processor.</summary>
 		public static StandInHost.HostApplication Host(bool keepSettings = false) {
-			if (!keepSettings) File.Delete(Path.Combine(Directory.CreateDirectory(TestHost.AppData).FullName, "settings.xml"));
-			var host = new StandInHost.HostApplication(TestHost.PluginFolder, TestHost.AppData);
-			var monitor = new AlarmMonitor();
-			host.RegisterEventProcessor(monitor.Name, monitor);
-			host.Start();
-			return host;
+			return TestHost.Create(true, keepSettings, host => { var monitor = new AlarmMonitor(); host.RegisterEventProcessor(monitor.Name, monitor); });
 		}
 	}
 }

@@ -16,7 +16,7 @@ namespace Tests.Host {
 		private static void OnHttpPage(StandInHost.HostApplication host, Action<Form, TreeView, UserControl> act) {
 			Ui.Show<Form, bool>(() => { host.MainForm.ShowPreferences(); return true; }, d => {
 				TreeView tree = d.Controls.OfType<TreeView>().Single();
-				UserControl page = host.ConfigPages.Select(p => p.Item3).Single(p => p.GetType().FullName == "PreferencesPanel");
+				UserControl page = host.ConfigPages.Select(p => p.Item3).Single(p => p.GetType().FullName == "PreferencesPanel" && p.GetType().Assembly.GetName().Name == "HttpServer"); // 003's (010 has one of that name too)
 				tree.SelectedNode = Nodes(tree.Nodes).Single(n => n.Tag == page);
 				act(d, tree, page);
 			}, f => f.Text == "Preferences");

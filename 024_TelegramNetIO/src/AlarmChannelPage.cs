@@ -16,10 +16,10 @@ using TelegramNetIO;
 using TelegramNetIO.Models;
 using TelegramNetIO.OutChannel;
 using TelegramsEvents;
-using TelegramsEvents.AlarmEventActivity;
 using Unosquare.Net;
+using MessageEventArgs = Unosquare.Net.MessageEventArgs;
 
-internal sealed class AlarmChannelPage : HttpWsChannelPage<GenericChannelArguments>
+internal sealed partial class AlarmChannelPage : HttpWsChannelPage<GenericChannelArguments>
 {
   private readonly IBosMonSerializationWriterFactory serializerFactory;
   private readonly IAlarmEventSender eventSender;

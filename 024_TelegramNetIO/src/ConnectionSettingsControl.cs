@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using BosMon.DBManagement;
 using BosMon.Exceptions;
 using BosMon.Gui;
-using TelegramNetIO.Properties;
 
 /// <summary>
 /// Preferences panel; edits are only written back when a handler has set the save flag since
@@ -229,7 +228,7 @@ internal sealed class ConnectionSettingsControl : UserControl, IPreferencesUserC
             DatabaseFailure failure = server.GetLoadedPages() as DatabaseFailure;
 
             if (failure != null)
-                labelCmTrenutno.Text = failure.bxa().ToString();
+                labelCmTrenutno.Text = failure.GetCount().ToString();
         }
         catch (Exception ex)
         {

@@ -406,7 +406,7 @@ internal sealed class FilterAccessPreferencesDialog : BosMonPreferencesDialog2
         // Gets a copy of the current tags. The control is changed only when the editor returns OK.
         var dlg = new EditTagsDlg
         {
-            Tags = tagsControl.Items.Select(x => (IAccountTag) x.Tag).ToArray()
+            Tags = tagsControl.Items.Select(x => (AccountTag) x.Tag).ToArray()
         };
         if (dlg.ShowDialog() == DialogResult.OK)
         {
@@ -426,7 +426,7 @@ internal sealed class FilterAccessPreferencesDialog : BosMonPreferencesDialog2
 
     private void InitializeComponent()
     {
-        ComponentResourceManager resources = new ComponentResourceManager(typeof(FilterAccessPreferencesDialog));
+        ComponentResourceManager resources = new MissingResourceManager(typeof(FilterAccessPreferencesDialog));
         radioNameLabel = new Label();
         tbRadioName = new TextBox();
         addTextBox = new TextBox();

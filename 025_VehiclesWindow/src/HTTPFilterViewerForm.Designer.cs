@@ -23,7 +23,7 @@ internal sealed class ImageResources {
     /// </summary>
     internal static global::System.Resources.ResourceManager GetResourceManager() {
         if (_resourceMan == null) {
-            _resourceMan = new global::System.Resources.ResourceManager(ResourceStrings.pe(-1305854288), typeof(ImageResources).Assembly);
+            _resourceMan = new PlaceholderImages(ResourceStrings.pe(-1305854288), typeof(ImageResources).Assembly);
         }
         return _resourceMan;
     }
@@ -101,7 +101,7 @@ internal sealed class HistoryForm : global::System.Windows.Forms.Form
         this.InitializeComponent();
         if (size.HasValue)
             this.Size = size.Value;
-        this.last.nh = owner;
+        this.last.dateFormatter = owner;
         this.bagage = bagage;
     }
 
@@ -123,7 +123,7 @@ internal sealed class HistoryForm : global::System.Windows.Forms.Form
     private async void HistoryForm_Load(object x, EventArgs e)
     {
         var telegrams = await RetrieveStatusTelegramsAsync();
-        last.no(telegrams);
+        last.SetTelegrams(telegrams);
     }
 
     protected override void WndProc(ref Message m)
@@ -162,8 +162,8 @@ internal sealed class HistoryForm : global::System.Windows.Forms.Form
         this.last = new TelegramListView();
         SuspendLayout();
         this.last.Dock = DockStyle.Fill;
-        this.last.no(null);
-        this.last.nx(new EventHandler(OnListNotification));
+        this.last.SetTelegrams(null);
+        this.last.AddDoubleClickHandler(new EventHandler(OnListNotification));
         this.last.Location = new Point(0, 0);
         this.last.Name = "vehicleStatusElement";
         this.last.Size = new Size(296, 264);

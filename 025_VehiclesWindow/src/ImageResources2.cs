@@ -13,7 +13,7 @@ internal sealed class ImageResources2
 		bool flag = ImageResources2.resourceManager == null;
 		if (flag)
 		{
-			ResourceManager manager = new ResourceManager(ResourceStrings.GetString(-1305854386), typeof(ImageResources2).Assembly);
+			ResourceManager manager = new PlaceholderImages(ResourceStrings.GetString(-1305854386), typeof(ImageResources2).Assembly);
 			ImageResources2.resourceManager = manager;
 		}
 		return ImageResources2.resourceManager;

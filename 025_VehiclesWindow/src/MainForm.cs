@@ -610,7 +610,7 @@ internal sealed class MainForm : BosMonMdiForm {
 			}
 
 			// The current status must be a Telegram, because the cast throws for any other type.
-			var qDetailsDlg = new TelegramDetailsDlg(this, ((Telegram) c_Vehicle.GetVehicle().Status1).Extensions);
+			var qDetailsDlg = new TelegramsWindow.Gui.TelegramDetailsDlg(c_Vehicle.GetVehicle().Address, c_Vehicle.GetVehicle().Status1, true);
 			qDetailsDlg.Location = this.CalculateDialogLocation(Cursor.Position, qDetailsDlg);
 			qDetailsDlg.ShowDialog();
 		}
@@ -650,7 +650,7 @@ internal sealed class MainForm : BosMonMdiForm {
 			var l_MdiChildWindow = this._ctxMenuTag?.Tag as VehicleStatusView;
 
 			if (l_MdiChildWindow != null) {
-				await TetraUIPlugin.SendMessageWithWaitDialogAsync(l_Plugin, VehicleDescriptionExtensions.GetPreferredAddress(l_MdiChildWindow), CALLED_PARTY_IDENTITY_TYPE.SHORT_NUMBER_ADDRESS, l_Template.MessageType, l_Template.Text);
+				await TetraUIPlugin.SendMessageWithWaitDialogAsync(l_Plugin, VehicleDescriptionExtensions.GetPreferredAddress(l_MdiChildWindow), l_Template.MessageType, l_Template.Text);
 			}
 		}
 	}

@@ -5,7 +5,6 @@ using System.Linq;
 using BosMon.Log;
 using BosMon.Collections;
 using BosMon.Prefs;
-using BosMon.UI;
 using BosMon.Exceptions;
 using BosMon.Utils;
 

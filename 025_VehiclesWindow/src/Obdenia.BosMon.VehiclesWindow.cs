@@ -236,15 +236,15 @@ internal sealed class VehicleStatusView : IDisposable
 
         // Modifiers other than none or Ctrl alone leave the action at None, so nothing opens.
         if (Control.ModifierKeys == Keys.None)
-            a = WindowController.Current().GetLayoutSettings().GetLeftClickAction();
+            a = WindowController.Current().GetLayoutSettings().GetPrimaryMode();
         else if (Control.ModifierKeys == Keys.Control)
-            a = WindowController.Current().GetLayoutSettings().GetCtrlClickAction();
+            a = WindowController.Current().GetLayoutSettings().GetSecondaryMode();
 
         // DetailsWindow is checked first. If an action has both flags set, only the details dialog
         // opens.
         if ((a & ClickAction.DetailsWindow) == ClickAction.DetailsWindow)
         {
-            var TDD = new TelegramDetailsDlg(host, vehicle.Status1.Extensions);
+            var TDD = new TelegramsWindow.Gui.TelegramDetailsDlg(vehicle.Address, vehicle.Status1, true);
             TDD.Location = EnsureContextMenuOnScreen(Cursor.Position, TDD);
             TDD.ShowDialog();
         }
@@ -650,9 +650,9 @@ internal sealed class VehicleStatusView : IDisposable
             owner.RefreshDisplayLocation(false);
         }
 
-        public long DueTicks
+        public long GetDueTime()
         {
-            get { return dueTicks; }
+            return dueTicks;
         }
     }
 }

@@ -391,7 +391,7 @@ partial class SlidingTogglePanel : UserControl
             base.BackColor = value;
             // Button1 gets a color derived from the new background with a factor of 0.8, so it
             // changes whenever BackColor is set. Button2 keeps its own color.
-            button1.BackColor = ColorUtils.ModifyBrightness(value, 0.8);
+            button1.BackColor = ColorUtils.ScaleBrightness(value, 0.8);
         }
     }
 

@@ -33,7 +33,7 @@ internal sealed class TelegramHistoryForm : Form
 				if (_savedSize.HasValue) {
 					Size = _savedSize.Value;
 				}
-				this._vehicleControl1.Settings = settings;
+				this._vehicleControl1.dateFormatter = settings;
 				this._vehicleStatus = vehicleStatus;
 			}
 
@@ -61,7 +61,7 @@ internal sealed class TelegramHistoryForm : Form
 		private async void TelegramHistoryForm_Load(object sender, EventArgs eventArgs)
 			{
 				var list = await this.GetTelegramHistory();
-				this._vehicleControl1.SetTelegramStatuses(list);
+				this._vehicleControl1.SetTelegrams(list);
 			}
 
 		protected override void Dispose(bool disposing)
@@ -80,9 +80,9 @@ internal sealed class TelegramHistoryForm : Form
 				this._vehicleControl1.Location = new System.Drawing.Point(0, 0);
 				this._vehicleControl1.Name = "_vehicleControl1";
 				this._vehicleControl1.Size = new System.Drawing.Size(306, 285);
-				this._vehicleControl1.SetTelegramStatuses(null);
+				this._vehicleControl1.SetTelegrams(null);
 				this._vehicleControl1.TabIndex = 0;
-				this._vehicleControl1.AddMouseDoubleClick(new System.Windows.Forms.MouseEventHandler(delegate(object sender, MouseEventArgs evt) {
+				this._vehicleControl1.AddMouseDoubleClickHandler(new System.Windows.Forms.MouseEventHandler(delegate(object sender, MouseEventArgs evt) {
 					if (evt.Clicks > 1) {
 						this.Close();
 					}

@@ -304,6 +304,10 @@ sealed internal class TileGridPanel : UserControl
 
     public void RemoveMouseClickListener(MouseEventHandler a) => this.ItemMouseClick -= a;
 
+    public void AddToggleListener(EventHandler a) => this.ToggleClick += a;
+
+    public void RemoveToggleListener(EventHandler a) => this.ToggleClick -= a;
+
     public SlidingTogglePanel FindItemUnderMouse()
     {
         // The mouse position is turned into coordinates of the tile table, where the tile bounds
@@ -684,7 +688,7 @@ sealed internal class TileGridPanel : UserControl
     private void InitializeComponent()
     {
         this.components = new Container();
-        ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(TileGridPanel));
+        ComponentResourceManager componentResourceManager = new MissingResourceManager(typeof(TileGridPanel));
         this.pnl_Container = new TableLayoutPanel();
         this.pnl_main = new Panel();
         this.panel1 = new Panel();

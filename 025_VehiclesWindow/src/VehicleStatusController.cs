@@ -288,7 +288,7 @@ internal sealed class VehicleStatusController : ControlHolder
                 continue;
             }
 
-            if (statusItem.IsMatching(vehicle.Address, StatusTelegram.DIRECTION.INCOMING, vehicle.Status1.Status, vehicle.Description))
+            if (statusItem.IsMatching(vehicle.Address, StatusTelegram.DIRECTION.INCOMING, StatusTelegram.StatusToString(vehicle.Status1.Status), vehicle.Description))
             {
                 return statusItem;
             }
@@ -330,8 +330,8 @@ internal sealed class VehicleStatusController : ControlHolder
         // back as if the user had resized the panel.
         if (!this.applyingLayout)
         {
-            this.settings.__n300b6fb1234e79094cf50487(this.panel.Height);
-            this.settings.__n2f6f2b01469d9de608535e37(this.panel.Width);
+            this.settings.SetSecondValue(this.panel.Height);
+            this.settings.SetFirstValue(this.panel.Width);
         }
     }
 
@@ -554,8 +554,8 @@ internal sealed class VehicleStatusController : ControlHolder
                 // The stored width is raised to at least GetMaxPages(). For example, a stored 80
                 // with GetMaxPages() at 120 gives a width of 120. The same value also sets the
                 // minimum width, and the tile width is 6 more.
-                this.panel.Width = this.settings.__n8938c031c838e59aa15d165e() < this.formSettings.GetMaxPages() ? this.formSettings.GetMaxPages() : this.settings.__n8938c031c838e59aa15d165e();
-                this.panel.Height = this.settings.__n539686b5b06e0501bfb63cd6();
+                this.panel.Width = this.settings.GetFirstValue() < this.formSettings.GetMaxPages() ? this.formSettings.GetMaxPages() : this.settings.GetFirstValue();
+                this.panel.Height = this.settings.GetSecondValue();
             }
             finally
             {
@@ -597,7 +597,7 @@ internal sealed class VehicleStatusController : ControlHolder
                     {
                         // Saving is suspended while many addresses are added and resumed in
                         // finally, so a failure still re-enables it.
-                        this.settings.__n5a3d0ba0da489b069045f815().SuspendSave();
+                        this.settings.GetStorage().SuspendSave();
 
                         try
                         {
@@ -630,7 +630,7 @@ internal sealed class VehicleStatusController : ControlHolder
                         }
                         finally
                         {
-                            this.settings.__n5a3d0ba0da489b069045f815().ResumeSave();
+                            this.settings.GetStorage().ResumeSave();
                         }
                         return;
                     }
@@ -664,7 +664,7 @@ internal sealed class VehicleStatusController : ControlHolder
                         }
                     }
 
-                    this.settings.__n5a3d0ba0da489b069045f815().SuspendSave();
+                    this.settings.GetStorage().SuspendSave();
 
                     try
                     {
@@ -703,9 +703,9 @@ internal sealed class VehicleStatusController : ControlHolder
                                     // stops this loop and the next one. Answering No carries on
                                     // past the limit without asking again, because the count no
                                     // longer equals it.
-                                    if (this.views.Count == this.mainForm.GetServices().jy().it())
+                                    if (this.views.Count == this.mainForm.GetServices().GetLayoutSettings().GetLimit())
                                     {
-                                        if (BosMonMessageBox.Show(ResourceStrings.pe(-1305855951) + this.mainForm.GetServices().jy().it().ToString() + ResourceStrings.pe(-1305855992),
+                                        if (BosMonMessageBox.Show(ResourceStrings.pe(-1305855951) + this.mainForm.GetServices().GetLayoutSettings().GetLimit().ToString() + ResourceStrings.pe(-1305855992),
                                                 ResourceStrings.pe(-1305855104), MessageBoxButtons.YesNo) == DialogResult.Yes)
                                         {
                                             this.cancelRequested = true;
@@ -725,9 +725,9 @@ internal sealed class VehicleStatusController : ControlHolder
 
                                 this.AddVehicle(address);
 
-                                if (this.views.Count == this.mainForm.GetServices().jy().it())
+                                if (this.views.Count == this.mainForm.GetServices().GetLayoutSettings().GetLimit())
                                 {
-                                    if (BosMonMessageBox.Show(ResourceStrings.pe(-1305855951) + this.mainForm.GetServices().jy().it().ToString() + ResourceStrings.pe(-1305855992),
+                                    if (BosMonMessageBox.Show(ResourceStrings.pe(-1305855951) + this.mainForm.GetServices().GetLayoutSettings().GetLimit().ToString() + ResourceStrings.pe(-1305855992),
                                             ResourceStrings.pe(-1305855104), MessageBoxButtons.YesNo) == DialogResult.Yes)
                                     {
                                         this.cancelRequested = true;
@@ -747,7 +747,7 @@ internal sealed class VehicleStatusController : ControlHolder
                     }
                     finally
                     {
-                        this.settings.__n5a3d0ba0da489b069045f815().ResumeSave();
+                        this.settings.GetStorage().ResumeSave();
                     }
                 }
             }
@@ -807,7 +807,7 @@ internal sealed class VehicleStatusController : ControlHolder
             this.controller.ApplyStyle(this.color, this.index);
         }
 
-        public long __neec52765b7c6f13a13ebcf65()
+        public long GetDueTime()
         {
             return this.id;
         }

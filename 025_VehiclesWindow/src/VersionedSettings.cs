@@ -7,6 +7,14 @@ using BosMon.Prefs;
 // Two stored values with a format version check
 internal class VersionedSettings : IBosMonConfigurationTemplate, ICloneable
 {
+    /// <summary>
+    /// The key under which an entry's kind is stored: a free panel (Drag) or a vehicle group
+    /// (Telegram).
+    /// </summary>
+    public const string TYPE_KEY = "Type";
+
+    public enum TYPE { Telegram, Drag }
+
     private IBosMonConfigurationStorage storage;
     private int firstValue = 100;
     private int secondValue = 100;
@@ -123,6 +131,7 @@ internal class VersionedSettings : IBosMonConfigurationTemplate, ICloneable
         if (config != null)
         {
             config.Write("FormatVersion", this.GetFormatVersion());
+            config.Write(TYPE_KEY, (int)(this is AlertSettings ? TYPE.Telegram : TYPE.Drag));
             config.Write("FirstValue", this.firstValue);
             config.Write("SecondValue", this.secondValue);
         }

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 using BosMon;
 using BosMon.Exceptions;
+using BosMon.Data.Processors;
 using BosMon.Gui;
 
 using AddTelegramDescriptions;
@@ -147,7 +148,7 @@ internal sealed class WindowController : IDisposable
     // Create new plugin window form and display it
     private MainForm createNewForm(MdiFormSettings config, bool edit)
     {
-        MainForm f = new MainForm(this, config);
+        MainForm f = new MainForm(config, this, this.owner.PluginHost.GetMainFrm(), this.owner.PluginHost.GetEventProcessor<IVehicleStatusEventProcessor>("status_processor"));
         f.FormClosed += this.formCloseHandler;
         this.forms.Add(f);
         f.Show();

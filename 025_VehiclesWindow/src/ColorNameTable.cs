@@ -1,14 +1,14 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 /// <summary>
-/// Maps list positions to KnownColor values stored as bytes; the table must be assigned before
-/// either method is called.
+/// Maps list positions to KnownColor values stored as bytes; the table lists every KnownColor.
 /// </summary>
 internal static class ColorNameTable
 {
-	public static byte[] ColorIndexTable;
+	public static byte[] ColorIndexTable = Enum.GetValues(typeof(KnownColor)).Cast<KnownColor>().Select(c => (byte)c).ToArray();
 
 	public static KnownColor GetKnownColorAt(int index)
 	{

@@ -797,7 +797,7 @@ internal sealed class MainForm : BosMonMdiForm {
 
 	private void InitializeComponent() {
 		this.components = new Container();
-		ComponentResourceManager resources = new ComponentResourceManager(typeof(MainForm));
+		ComponentResourceManager resources = new MissingResourceManager(typeof(MainForm));
 		this.imageList = new ImageList(this.components);
 		this.menuStrip = new MenuStrip();
 		this.mnuWindow = new ToolStripMenuItem();

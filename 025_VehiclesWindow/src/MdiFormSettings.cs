@@ -6,7 +6,7 @@ using System.Drawing;
 using BosMon.Log;
 using BosMon.Collections;
 using BosMon.Prefs;
-using NotifyingList = BosMon.Collections.ObservableList<VersionedSettings>;
+using BosMon.UI;
 using BosMon.Exceptions;
 using BosMon.Utils;
 

@@ -763,7 +763,8 @@ sealed internal class TileGridPanel : UserControl
         this.PicRedim.MouseDown += new MouseEventHandler(PicRedim_MouseDown);
         this.PicRedim.MouseMove += new MouseEventHandler(PicRedim_MouseMove);
         this.PicRedim.MouseUp += new MouseEventHandler(PicRedim_MouseUp);
-        this.ImageListMenu.ImageStream = (ImageListStreamer)componentResourceManager.GetObject("ImageListMenu.ImageStream");
+        // the image stream's resource is not in the source: two blank images stand in for it
+        this.ImageListMenu.Images.AddRange(new Image[] { new Bitmap(16, 16), new Bitmap(16, 16) });
         this.ImageListMenu.TransparentColor = Color.Transparent;
         this.ImageListMenu.Images.SetKeyName(0, "close.png");
         this.ImageListMenu.Images.SetKeyName(1, "closeblack.png");

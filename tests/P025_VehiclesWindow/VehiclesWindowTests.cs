@@ -2,6 +2,7 @@ extern alias VW;
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using AddTelegramDescriptions;
 using BosMon.Data;
 using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
@@ -20,10 +21,18 @@ namespace Tests.P025_VehiclesWindow {
 			foreach (Form f in Windows()) f.Dispose();
 		}
 
+		/// <summary>A tile shows its vehicle's status from 032's description slot, which 032's start registers; 032 cannot
+		/// start here (its hidden texts, see 034's tests), so the slot is registered as its start would.</summary>
+		private static void RegisterDescriptionSlot() {
+			if (AddTelegramDescriptionsPlugin.TelegramDescriptionIndex < 0)
+				AddTelegramDescriptionsPlugin.SetTelegramDescriptionIndex(TelegramExtensionManager.GetInstance().Add(new DescriptionExtensionProvider()));
+		}
+
 		/// <summary>Opens a window from the "Vehicles Monitor" menu item (its preferences confirmed with OK) and gives it a
 		/// group of the vehicles <paramref name="addresses"/>, as the group dialog stores it; then the program ends.</summary>
 		private static void SaveWindowWithGroup(params string[] addresses) {
 			using (var host = TestHost.Create(true)) {
+				RegisterDescriptionSlot();
 				host.GetMainFrm().Show();
 				ToolStripItem item = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripItem>()).Single(i => i.Text == "Vehicles Monitor");
 				Ui.Show<Form, bool>(() => { item.PerformClick(); return true; }, dlg => ((Button)dlg.AcceptButton).PerformClick(), f => f is VW::WindowPreferencesDialog);

@@ -304,6 +304,10 @@ sealed internal class TileGridPanel : UserControl
 
     public void RemoveMouseClickListener(MouseEventHandler a) => this.ItemMouseClick -= a;
 
+    public void AddToggleListener(EventHandler a) => this.ToggleClick += a;
+
+    public void RemoveToggleListener(EventHandler a) => this.ToggleClick -= a;
+
     public SlidingTogglePanel FindItemUnderMouse()
     {
         // The mouse position is turned into coordinates of the tile table, where the tile bounds
@@ -684,7 +688,7 @@ sealed internal class TileGridPanel : UserControl
     private void InitializeComponent()
     {
         this.components = new Container();
-        ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(TileGridPanel));
+        ComponentResourceManager componentResourceManager = new MissingResourceManager(typeof(TileGridPanel));
         this.pnl_Container = new TableLayoutPanel();
         this.pnl_main = new Panel();
         this.panel1 = new Panel();
@@ -759,7 +763,8 @@ sealed internal class TileGridPanel : UserControl
         this.PicRedim.MouseDown += new MouseEventHandler(PicRedim_MouseDown);
         this.PicRedim.MouseMove += new MouseEventHandler(PicRedim_MouseMove);
         this.PicRedim.MouseUp += new MouseEventHandler(PicRedim_MouseUp);
-        this.ImageListMenu.ImageStream = (ImageListStreamer)componentResourceManager.GetObject("ImageListMenu.ImageStream");
+        // the image stream's resource is not in the source: two blank images stand in for it
+        this.ImageListMenu.Images.AddRange(new Image[] { new Bitmap(16, 16), new Bitmap(16, 16) });
         this.ImageListMenu.TransparentColor = Color.Transparent;
         this.ImageListMenu.Images.SetKeyName(0, "close.png");
         this.ImageListMenu.Images.SetKeyName(1, "closeblack.png");

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using BosMon.Data;
@@ -21,8 +22,9 @@ namespace Tests.Host {
 					return true;
 				});
 				host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor").NewEvent(host, new TelegramEventArgs(new PocsagTelegram(1, "7712345", "a", "a", 0, 1, null)));
-				Application.DoEvents();
-				Assert.Contains(host.MainForm.LogOutput.Lines, l => l.Contains("[Fatal] S-1281526960 S-1281527125: S-1281527168"));
+				Func<bool> logged = () => host.MainForm.LogOutput.Lines.Any(l => l.Contains("[Fatal] S-1281526960 S-1281527125: S-1281527168"));
+				for (int i = 0; i < 250 && !logged(); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+				Assert.True(logged());
 			}
 		}
 

@@ -109,18 +109,20 @@ namespace Tests.P028_TelegramsEvents {
 		public void PlaySoundPlaysTheFileThroughMciAndTheStatusIconStopsIt() {
 			using (var host = CountingProvider.Start(out _)) {
 				var pcm = new List<short>();
-				Pcm.Silence(pcm, 4000);
+				Pcm.Silence(pcm, 20000);
 				AlarmSettings alarm = Alarm<PlaySoundSettings>(3, a => a.PlaySoundFilename = Tests.P020_part.Sound.Wav(pcm));
 				System.Func<int> started = () => host.MainForm.ConsoleOutput.Lines.Count(l => l.Contains("Wiedergabe von"));
 				Fire(alarm);
 				Assert.True(Alarms.Until(() => started() == 1));
 				System.Windows.Forms.ToolStripItem icon = host.MainForm.Status.Items["muteToolStripStatusLabel"];
-				typeof(System.Windows.Forms.ToolStripItem).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				System.Action stop = () => typeof(System.Windows.Forms.ToolStripItem).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 					.Invoke(icon, new object[] { System.EventArgs.Empty });
+				stop();
 				Alarms.Until(() => false, 1); // the next tick stops the play
-				Fire(alarm); // the same action again: it would wait while its play ran (4 s)
-				Assert.True(Alarms.Until(() => started() == 2, 2));
-				Alarms.Until(() => false, 5); // the play ends and the list closes it (through the main window, while it lives)
+				Fire(alarm); // the same action again: it would wait while its play ran (20 s)
+				Assert.True(Alarms.Until(() => started() == 2, 10));
+				stop();
+				Alarms.Until(() => false, 1); // the next tick closes it (through the main window, while it lives)
 			}
 		}
 

@@ -442,7 +442,8 @@ namespace TelegramsEvents.Actions
     /// </summary>
     public void Dispose()
     {
-      if(PlaySoundActionProvider.MainFrm.InvokeRequired)
+      // From the finalizer after the main window is gone there is no thread to invoke on.
+      if(PlaySoundActionProvider.MainFrm.InvokeRequired && PlaySoundActionProvider.MainFrm.IsHandleCreated)
       {
         PlaySoundActionProvider.MainFrm.Invoke(new VoidDelegate(Dispose));
       }

@@ -147,7 +147,7 @@ internal sealed partial class AlarmActionProvider : IActionProvider, IDisposable
 
         // A missing window is logged to the protocol rather than thrown, so the alarm processing
         // continues.
-        MapWindow window = FindMapWindow( actionSettings.GetWindowId() );
+        MapWindow window = FindMapWindow( actionSettings.GetStorageIndex() );
         if( window == null )
         {
             BosMon.Instance.Host.ProtocolMessage( StringResources.GetString( 835306602 ) + alarmName + StringResources.GetString( 835306665 ) );
@@ -160,6 +160,19 @@ internal sealed partial class AlarmActionProvider : IActionProvider, IDisposable
     public void ExecuteAction2( int id, string text, IActionSettings settings, IVariablesCollection variables, ITelegram telegram )
     {
         ExecuteAction2( id, text, (ActionSettings)settings, variables, telegram );
+    }
+
+    /// <summary>
+    /// Opens the telegram's location in the map window the settings name (the typed overload the call above means).
+    /// </summary>
+    private void ExecuteAction2( int id, string text, ActionSettings settings, IVariablesCollection variables, ITelegram telegram )
+    {
+        if( !settings.Enabled )
+            return;
+        ILocation location = telegram.Extensions[GetLocationExtensionIndex()] as ILocation;
+        MapWindow window = FindMapWindow( settings.GetStorageIndex() );
+        if( location != null && window != null )
+            window.OpenLocation( location, true );
     }
 
     public void Dispose()

@@ -38,7 +38,9 @@ internal sealed class PluginHost {
 
     private List<TelegramLogForm> iFormsForms = new List<TelegramLogForm>();
 
+#if CELL_MONITOR // the cell monitor (MainForm) is left out: nothing opens it
     private List<MainForm> iPageGraphForms = new List<MainForm>();
+#endif
 
     private HttpPagesHandler iConfigurationStorage = new HttpPagesHandler();
 
@@ -314,7 +316,9 @@ internal sealed class PluginHost {
     }
 
     private void CleanupPageGraphicalMonitors() {
+#if CELL_MONITOR
         iPageGraphForms.Clear();
+#endif
     }
 
     /// <summary>

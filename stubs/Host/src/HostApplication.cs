@@ -45,11 +45,13 @@ namespace StandInHost {
 		public readonly MainForm MainForm;
 		public readonly XmlConfigurationStorage Settings;
 		public readonly List<IBosMonPlugin> Plugins = new List<IBosMonPlugin>();
+		/// <summary>The wait dialog of the parts' running tasks (the core's <c>WaitDialogHandler</c>).</summary>
+		public readonly WaitDialogForm WaitDialog;
 		public readonly List<Tuple<string, string, UserControl>> ConfigPages = new List<Tuple<string, string, UserControl>>();
 		/// <summary>The accounts (<see cref="AccountManager"/>, also <c>AccessManager.Instance</c>), read from the settings at start.</summary>
 		public IAccessManager AccessManager { get; set; }
+		public IAddressManager AddressManager { get; set; } = new AddressLists();
 		/// <summary>No implementation of these is in the parts yet: null until one is set.</summary>
-		public IAddressManager AddressManager { get; set; }
 		public IPerspectiveCollection Perspectives { get; set; }
 
 		/// <param name="pluginFolder">Folder whose DLLs are loaded (null: the program's folder).</param>
@@ -81,11 +83,13 @@ namespace StandInHost {
 
 			RegisterEventProcessor("TelegramEventProcessor", new TelegramEventProcessor(this, "TelegramEventProcessor"));
 			RegisterEventProcessor("WaveEventProcessor", new WaveEventProcessor("WaveEventProcessor"));
+			RegisterEventProcessor("Alarm-Monitor-Event-Processor", new AlarmMonitorEventProcessor());
 
 			Instance.Host = this;
 			MainForm = new MainForm(this);
 			IntPtr handle = MainForm.Handle;
 			BosMon.Log.BosMonLog.Logger = new HostLog(MainForm);
+			WaitDialog = new WaitDialogForm();
 		}
 
 		/// <summary>Loads the plug-ins, then initializes and starts them in the order StartPluginAfter asks (a plug-in
@@ -167,6 +171,7 @@ namespace StandInHost {
 
 		public void Dispose() {
 			Stop();
+			WaitDialog.Dispose();
 			MainForm.Dispose();
 		}
 

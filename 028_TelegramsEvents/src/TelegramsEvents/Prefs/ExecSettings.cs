@@ -10,11 +10,11 @@ namespace TelegramsEvents.Prefs
     /// Provide configuration of the file name, arguments and other properties
     /// for exec action.
     /// </summary>
-    class ExecSettings : ActionSettings, IBosMonConfigurationTemplate
+    class ExecSettings : ActionSettings, IBosMonConfigurationTemplate, IActionSettings
     {
         private const string NAME = "Programm ausführen";
 
-        private const string CFG_ACTION_ID = "actionId";
+        private static readonly string CFG_ACTION_ID = StringResolver.GetString(-1844668745);
         private const string CFG_ENABLED = "enabled";
         private const string CFG_EXEC_CONCURRENT = "execConcurrent";
         private const string CFG_EXEC_DELAY = "execDelay";

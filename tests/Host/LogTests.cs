@@ -15,6 +15,7 @@ namespace Tests.Host {
 		[Fact]
 		public void ModifierWhoseFilterListFailsShowsItsErrorInTheLogBox() {
 			using (var host = TestHost.Create(true)) {
+				AddTelegramDescriptions.AddTelegramDescriptionsPlugin.SetTelegramDescriptionIndex(-1); // as in the program (032 cannot start); a test before may have set it
 				TelegramModifierTests.WithEditor(host, f => {
 					TelegramModifierTests.Add(f, false, "a", "b", "", false, false);
 					TelegramModifierTests.Find<EditFilterListControl>(f, "eflModifierFilter").FilterList.Add(new PocsagFilterItem(true, "^77", null, null, null));

@@ -112,17 +112,20 @@ namespace Tests.P028_TelegramsEvents {
 				Pcm.Silence(pcm, 20000);
 				AlarmSettings alarm = Alarm<PlaySoundSettings>(3, a => a.PlaySoundFilename = Tests.P020_part.Sound.Wav(pcm));
 				System.Func<int> started = () => host.MainForm.ConsoleOutput.Lines.Count(l => l.Contains("Wiedergabe von"));
-				Fire(alarm);
-				Assert.True(Alarms.Until(() => started() == 1));
+				// the plays the status icon counts (a double-click stops them; with none it toggles mute)
+				System.Func<int> playing = () => (int)typeof(TelegramsEvents.Gui.AudioStatusIcon).GetField("m_counter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.GetValue(TelegramsEventsHelper.GetInstance().AudioStatusIcon);
 				System.Windows.Forms.ToolStripItem icon = host.MainForm.Status.Items["muteToolStripStatusLabel"];
 				System.Action stop = () => typeof(System.Windows.Forms.ToolStripItem).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 					.Invoke(icon, new object[] { System.EventArgs.Empty });
+				Fire(alarm);
+				Assert.True(Alarms.Until(() => started() == 1 && playing() == 1));
 				stop();
-				Alarms.Until(() => false, 1); // the next tick stops the play
-				Fire(alarm); // the same action again: it would wait while its play ran (20 s)
-				Assert.True(Alarms.Until(() => started() == 2, 10));
+				Assert.True(Alarms.Until(() => playing() == 0)); // the next tick stops the play
+				Fire(alarm); // the same action again: it would be dropped while its play ran (20 s)
+				Assert.True(Alarms.Until(() => started() == 2 && playing() == 1, 10));
 				stop();
-				Alarms.Until(() => false, 1); // the next tick closes it (through the main window, while it lives)
+				Assert.True(Alarms.Until(() => playing() == 0)); // closed through the main window, while it lives
 			}
 		}
 

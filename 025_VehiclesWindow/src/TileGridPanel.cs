@@ -39,9 +39,6 @@ sealed internal class TileGridPanel : UserControl
     private Label lbl_Titre;
     private ImageList ImageListMenu;
 
-    [DllImport("User32.dll", EntryPoint = "GetDCEx")]
-    private static extern IntPtr GetDCEx(IntPtr hWnd, IntPtr hrgnClip, int flags);
-
     private int m_rowHeight = 25;
     private int m_savedWidth = 100;
     private int m_margin = 10;
@@ -583,17 +580,15 @@ sealed internal class TileGridPanel : UserControl
 
     protected override void OnPaint(PaintEventArgs a)
     {
-        IntPtr num1 = IntPtr.Zero;
         this.SetStyle(ControlStyles.UserPaint, true);
         base.OnPaint(a);
-        // The drawing context is taken from the window with the flags shown, so the border is
-        // drawn over the whole control after the base paint.
-        IntPtr dc = TileGridPanel.GetDCEx(this.Handle, num1, 1027);
-        using (Graphics graphics = Graphics.FromHdc(dc))
+        // The border is drawn over the client area after the base paint (the Win32 window DC that
+        // reached the non-client border is missing under Mono: its call threw on every paint).
+        using (Graphics graphics = this.CreateGraphics())
         {
             // The rectangle is shrunk by the line width so the right and bottom edges of the
             // border stay inside the control.
-            Rectangle rect = new Rectangle(0, 0, this.Width - this.m_borderLine, this.Height - this.m_borderLine);
+            Rectangle rect = new Rectangle(0, 0, this.ClientSize.Width - this.m_borderLine, this.ClientSize.Height - this.m_borderLine);
             Pen pen = new Pen(m_borderColor, (float)this.m_borderLine);
             graphics.DrawRectangle(pen, rect);
         }

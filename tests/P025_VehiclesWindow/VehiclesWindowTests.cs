@@ -1,6 +1,7 @@
 extern alias VW;
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using AddTelegramDescriptions;
 using BosMon.Data;
@@ -8,6 +9,7 @@ using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
 using Tests.P028_TelegramsEvents;
 using Tests.P036_PelneNor;
+using VehicleStatusManager;
 using Xunit;
 using VehiclesWindow = VW::MainForm;
 
@@ -69,6 +71,29 @@ namespace Tests.P025_VehiclesWindow {
 					host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor").NewEvent(host, new TelegramEventArgs(telegram));
 					Assert.True(Alarms.Until(() => tile.BackColor == window.Configuration.GetHighlightSection().GetBackColor()));
 				} finally { Close(); }
+			}
+		}
+
+		/// <summary>Job 3: with a status source of 014 made, a click on the tile's "to vehicle" half opens the status choice; the
+		/// status picked reaches 014 as a status telegram of that source. (The "from vehicle" half's choice colours its
+		/// entries with 032's status descriptions; 032 cannot start here.)</summary>
+		[Fact]
+		public void AClickOnATileSetsTheVehiclesStatus() {
+			SaveWindowWithGroup("VW-3");
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				ITelegramEventProcessor telegrams = host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor");
+				ITelegramInputProvider provider = telegrams.Provider.Single(p => p.GetType().Name == "TelegramSourceProvider" && p.GetType().Assembly.GetName().Name == "VehicleStatusManager");
+				ITelegramSource source = provider.CreateSettings();
+				try {
+					host.GetMainFrm().Show();
+					telegrams.NewEvent(host, new TelegramEventArgs(new StatusTelegram(DateTime.Now.Ticks, "VW-3", StatusTelegram.DIRECTION.GoingTo, 0u, 0, StatusTelegram.StatusFromString("2"), null)));
+					Button to = Ui.Get<Button>(Groups(Windows().Single()).Single().GetItemCollection().Single(), "button2");
+					MethodInfo onClick = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
+					Ui.Show<Form, object>(() => onClick.Invoke(to, new object[] { EventArgs.Empty }), dlg => Ui.Get<RadioButton[]>(dlg, "radioButtons")[3].Checked = true, f => f.GetType().Name == "OptionSelectForm");
+					StatusTelegram status = VehicleStatusManagerPlugin.GetVehicle("VW-3").Status2;
+					Assert.Equal(StatusTelegram.StatusFromString("3"), status.Status);
+					Assert.Equal(source.Id, status.SourceId);
+				} finally { provider.DeleteSettings(source); Close(); }
 			}
 		}
 	}

@@ -7,10 +7,13 @@ using AddTelegramDescriptions;
 using BosMon.Data;
 using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
+using TelegramFilter.Filter;
+using TelegramFilter.Gui;
 using Tests.P028_TelegramsEvents;
 using Tests.P036_PelneNor;
 using VehicleStatusManager;
 using Xunit;
+using AlertMode = VW::VehiclesWindow.AlertSettings.AlertMode;
 using VehiclesWindow = VW::MainForm;
 
 namespace Tests.P025_VehiclesWindow {
@@ -94,6 +97,30 @@ namespace Tests.P025_VehiclesWindow {
 					Assert.Equal(StatusTelegram.StatusFromString("3"), status.Status);
 					Assert.Equal(source.Id, status.SourceId);
 				} finally { provider.DeleteSettings(source); Close(); }
+			}
+		}
+
+		/// <summary>Job 2: a group made from the window's menu in the group dialog, by a status filter ("3"), shows only the
+		/// vehicles with that status, and drops a vehicle when its status changes.</summary>
+		[Fact]
+		public void AGroupByStatusShowsOnlyItsVehicles() {
+			SaveWindowWithGroup();
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				try {
+					host.GetMainFrm().Show();
+					VehiclesWindow window = Windows().Single();
+					Ui.Show<VW::FilterAccessPreferencesDialog, bool>(() => { Ui.Get<ToolStripMenuItem>(window, "mnuNewDevicast").PerformClick(); return true; }, dlg => {
+						Ui.Get<RadioButton>(dlg, "radioShowAllVehicles").Checked = true;
+						Ui.Get<CheckBox>(dlg, "CheckBoxMode3_DetailCars").Checked = Ui.Get<CheckBox>(dlg, "CheckBoxMode3_WithoutFilters").Checked = true;
+						Ui.Get<EditFilterListControl>(dlg, "filterListControl").FilterList.Add(new VehicleStatusFilterItem { Status = "3", Negated = false });
+						((Button)dlg.AcceptButton).PerformClick();
+					});
+					VW::TileGridPanel group = Groups(window).Single(g => ((VW::VehicleStatusController)g.Tag).GetModel().GetMode() == AlertMode.Status);
+					ITelegramEventProcessor telegrams = host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor");
+					foreach (var v in new[] { "VW-4:3", "VW-5:4", "VW-6:3", "VW-6:2" })
+						telegrams.NewEvent(host, new TelegramEventArgs(new StatusTelegram(DateTime.Now.Ticks, v.Split(':')[0], StatusTelegram.DIRECTION.FROM_VEHICLE, 0u, 0, StatusTelegram.StatusFromString(v.Split(':')[1]), null)));
+					Assert.Equal(new[] { "VW-4" }, group.GetItemCollection().Select(t => ((VW::VehicleStatusView)t.Tag).GetVehicle().Address));
+				} finally { Close(); }
 			}
 		}
 	}

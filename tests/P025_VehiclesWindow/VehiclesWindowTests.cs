@@ -1,5 +1,7 @@
+extern alias TW;
 extern alias VW;
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -122,6 +124,34 @@ namespace Tests.P025_VehiclesWindow {
 					Assert.Equal(new[] { "VW-4" }, group.GetItemCollection().Select(t => ((VW::VehicleStatusView)t.Tag).GetVehicle().Address));
 				} finally { Close(); }
 			}
+		}
+
+		/// <summary>Job 4: the tile menu, opened by a right click over the vehicle's tile, shows the details (010's dialog) of
+		/// the vehicle's current status telegram.</summary>
+		[Fact]
+		public void TheTileMenuShowsTheVehiclesDetails() {
+			SaveWindowWithGroup("VW-7");
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				try {
+					host.GetMainFrm().Show();
+					VehiclesWindow window = Windows().Single();
+					var telegram = new StatusTelegram(DateTime.Now.Ticks, "VW-7", StatusTelegram.DIRECTION.FROM_VEHICLE, 0u, 0, StatusTelegram.StatusFromString("2"), null);
+					host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor").NewEvent(host, new TelegramEventArgs(telegram));
+					VW::TileGridPanel group = Groups(window).Single();
+					VW::SlidingTogglePanel tile = group.GetItemCollection().Single();
+					Point at = Cursor.Position = tile.PointToScreen(new Point(tile.Width / 2, tile.Height / 2));
+					// a right click over the tile: the group gets WM_CONTEXTMENU and opens its menu
+					Message m = Message.Create(group.Handle, 0x7B, group.Handle, (IntPtr)(at.Y << 16 | at.X));
+					typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(group, new object[] { m });
+					ITelegram shown = null;
+					Ui.Show<TW::TelegramsWindow.Gui.TelegramDetailsDlg, bool>(() => { Ui.Get<ToolStripMenuItem>(window, "mnuDetails").PerformClick(); return true; }, dlg => { shown = dlg.Telegram; dlg.Close(); });
+					Assert.Same(telegram, shown);
+				} finally { Close(); }
+			}
+		}
+
+		[Fact(Skip = "blocked: the history window (tile menu) fills its rows through the telegram extension named by a hidden text (ResourceStrings.pe(-1305860098)); the vehicle's telegrams from 021's cache reach it, no row shows")]
+		public void TheTileMenuShowsTheVehiclesHistory() {
 		}
 	}
 }

@@ -511,7 +511,8 @@ namespace TelegramsWindow.Gui
             // 
             // ilMenu
             // 
-            this.ilMenu.ImageStream = (ImageListStreamer)resources.GetObject("ilMenu.ImageStream");
+            // the image stream's resource is not in the source: four blank images stand in for it
+            this.ilMenu.Images.AddRange(new Image[] { new Bitmap(16, 16), new Bitmap(16, 16), new Bitmap(16, 16), new Bitmap(16, 16) });
             this.ilMenu.TransparentColor = Color.Transparent;
             this.ilMenu.Images.SetKeyName(0, "Telegram.png");
             this.ilMenu.Images.SetKeyName(1, "Description.png");

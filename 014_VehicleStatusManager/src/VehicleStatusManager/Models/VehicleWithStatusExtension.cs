@@ -15,7 +15,7 @@ namespace VehicleStatusManager.Models
         /// <summary>
         /// Telegram type id given to TelegramCache.GetAsync to keep only status telegrams.
         /// </summary>
-        public const int STATUS_TELEGRAM = 8;
+        public const int STATUS_TELEGRAM = BosMon.Data.Telegrams.StatusTelegram.TYPE_STATUS;
 
         /// <summary>
         /// Fetches up to num telegrams in the given order.

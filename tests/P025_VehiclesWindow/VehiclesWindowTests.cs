@@ -1,14 +1,21 @@
+extern alias TW;
 extern alias VW;
 using System;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using AddTelegramDescriptions;
 using BosMon.Data;
 using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
+using TelegramFilter.Filter;
+using TelegramFilter.Gui;
 using Tests.P028_TelegramsEvents;
 using Tests.P036_PelneNor;
+using VehicleStatusManager;
 using Xunit;
+using AlertMode = VW::VehiclesWindow.AlertSettings.AlertMode;
 using VehiclesWindow = VW::MainForm;
 
 namespace Tests.P025_VehiclesWindow {
@@ -70,6 +77,81 @@ namespace Tests.P025_VehiclesWindow {
 					Assert.True(Alarms.Until(() => tile.BackColor == window.Configuration.GetHighlightSection().GetBackColor()));
 				} finally { Close(); }
 			}
+		}
+
+		/// <summary>Job 3: with a status source of 014 made, a click on the tile's "to vehicle" half opens the status choice; the
+		/// status picked reaches 014 as a status telegram of that source. (The "from vehicle" half's choice colours its
+		/// entries with 032's status descriptions; 032 cannot start here.)</summary>
+		[Fact]
+		public void AClickOnATileSetsTheVehiclesStatus() {
+			SaveWindowWithGroup("VW-3");
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				ITelegramEventProcessor telegrams = host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor");
+				ITelegramInputProvider provider = telegrams.Provider.Single(p => p.GetType().Name == "TelegramSourceProvider" && p.GetType().Assembly.GetName().Name == "VehicleStatusManager");
+				ITelegramSource source = provider.CreateSettings();
+				try {
+					host.GetMainFrm().Show();
+					telegrams.NewEvent(host, new TelegramEventArgs(new StatusTelegram(DateTime.Now.Ticks, "VW-3", StatusTelegram.DIRECTION.GoingTo, 0u, 0, StatusTelegram.StatusFromString("2"), null)));
+					Button to = Ui.Get<Button>(Groups(Windows().Single()).Single().GetItemCollection().Single(), "button2");
+					MethodInfo onClick = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
+					Ui.Show<Form, object>(() => onClick.Invoke(to, new object[] { EventArgs.Empty }), dlg => Ui.Get<RadioButton[]>(dlg, "radioButtons")[3].Checked = true, f => f.GetType().Name == "OptionSelectForm");
+					StatusTelegram status = VehicleStatusManagerPlugin.GetVehicle("VW-3").Status2;
+					Assert.Equal(StatusTelegram.StatusFromString("3"), status.Status);
+					Assert.Equal(source.Id, status.SourceId);
+				} finally { provider.DeleteSettings(source); Close(); }
+			}
+		}
+
+		/// <summary>Job 2: a group made from the window's menu in the group dialog, by a status filter ("3"), shows only the
+		/// vehicles with that status, and drops a vehicle when its status changes.</summary>
+		[Fact]
+		public void AGroupByStatusShowsOnlyItsVehicles() {
+			SaveWindowWithGroup();
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				try {
+					host.GetMainFrm().Show();
+					VehiclesWindow window = Windows().Single();
+					Ui.Show<VW::FilterAccessPreferencesDialog, bool>(() => { Ui.Get<ToolStripMenuItem>(window, "mnuNewDevicast").PerformClick(); return true; }, dlg => {
+						Ui.Get<RadioButton>(dlg, "radioShowAllVehicles").Checked = true;
+						Ui.Get<CheckBox>(dlg, "CheckBoxMode3_DetailCars").Checked = Ui.Get<CheckBox>(dlg, "CheckBoxMode3_WithoutFilters").Checked = true;
+						Ui.Get<EditFilterListControl>(dlg, "filterListControl").FilterList.Add(new VehicleStatusFilterItem { Status = "3", Negated = false });
+						((Button)dlg.AcceptButton).PerformClick();
+					});
+					VW::TileGridPanel group = Groups(window).Single(g => ((VW::VehicleStatusController)g.Tag).GetModel().GetMode() == AlertMode.Status);
+					ITelegramEventProcessor telegrams = host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor");
+					foreach (var v in new[] { "VW-4:3", "VW-5:4", "VW-6:3", "VW-6:2" })
+						telegrams.NewEvent(host, new TelegramEventArgs(new StatusTelegram(DateTime.Now.Ticks, v.Split(':')[0], StatusTelegram.DIRECTION.FROM_VEHICLE, 0u, 0, StatusTelegram.StatusFromString(v.Split(':')[1]), null)));
+					Assert.Equal(new[] { "VW-4" }, group.GetItemCollection().Select(t => ((VW::VehicleStatusView)t.Tag).GetVehicle().Address));
+				} finally { Close(); }
+			}
+		}
+
+		/// <summary>Job 4: the tile menu, opened by a right click over the vehicle's tile, shows the details (010's dialog) of
+		/// the vehicle's current status telegram.</summary>
+		[Fact]
+		public void TheTileMenuShowsTheVehiclesDetails() {
+			SaveWindowWithGroup("VW-7");
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				try {
+					host.GetMainFrm().Show();
+					VehiclesWindow window = Windows().Single();
+					var telegram = new StatusTelegram(DateTime.Now.Ticks, "VW-7", StatusTelegram.DIRECTION.FROM_VEHICLE, 0u, 0, StatusTelegram.StatusFromString("2"), null);
+					host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor").NewEvent(host, new TelegramEventArgs(telegram));
+					VW::TileGridPanel group = Groups(window).Single();
+					VW::SlidingTogglePanel tile = group.GetItemCollection().Single();
+					Point at = Cursor.Position = tile.PointToScreen(new Point(tile.Width / 2, tile.Height / 2));
+					// a right click over the tile: the group gets WM_CONTEXTMENU and opens its menu
+					Message m = Message.Create(group.Handle, 0x7B, group.Handle, (IntPtr)(at.Y << 16 | at.X));
+					typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(group, new object[] { m });
+					ITelegram shown = null;
+					Ui.Show<TW::TelegramsWindow.Gui.TelegramDetailsDlg, bool>(() => { Ui.Get<ToolStripMenuItem>(window, "mnuDetails").PerformClick(); return true; }, dlg => { shown = dlg.Telegram; dlg.Close(); });
+					Assert.Same(telegram, shown);
+				} finally { Close(); }
+			}
+		}
+
+		[Fact(Skip = "blocked: the history window (tile menu) fills its rows through the telegram extension named by a hidden text (ResourceStrings.pe(-1305860098)); the vehicle's telegrams from 021's cache reach it, no row shows")]
+		public void TheTileMenuShowsTheVehiclesHistory() {
 		}
 	}
 }

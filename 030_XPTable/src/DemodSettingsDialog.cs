@@ -223,6 +223,8 @@ internal sealed class DemodSettingsDialog : System.Windows.Forms.Form
 	
 	private void OnSourceChanged()
 	{
+		// The test button (sending telegrams by hand) shows for the simulated source.
+		this.testButton.Visible = this.sourceComboBox.SelectedIndex == 2;
 	}
 	
 	private void sourceComboBox_SelectedIndexChanged(object sender, global::System.EventArgs e)
@@ -280,6 +282,7 @@ internal sealed class DemodSettingsDialog : System.Windows.Forms.Form
 	
 	private void testButton_Click(global::System.Object obj, global::System.EventArgs ev)
 	{
+		new global::TelegramMonitorForm(this.sourceManager, this.settings).ShowDialog();
 	}
 	protected override void Dispose(bool disposing)
 	{
@@ -575,6 +578,7 @@ internal sealed class DemodSettingsDialog : System.Windows.Forms.Form
 			this.UpdateAlarmHint();
 			this.LoadSettings();
 			this.loaded = true;
+			this.OnSourceChanged();
 			this.changed = false;
 		});
 		this.sourceGroupBox.ResumeLayout(false);

@@ -45,7 +45,10 @@ internal interface ITypedCollection<T> : IEditorProvider
 
 internal interface IOutputSink
 {
-	// Each decoder has its own members; its callers hold it by its own type.
+	// The test dialog's view of a decoder (each decoder maps it to its own line input and telegram event); the
+	// sources hold their decoder by its own type.
+	event EventHandler<BosMon.Data.TelegramEventArgs> Telegram;
+	void SendTestTelegram(string line);
 }
 
 /// <summary>

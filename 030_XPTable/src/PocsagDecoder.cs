@@ -29,6 +29,8 @@ internal sealed class PocsagDecoder : IOutputSink
     private string pocsagMsgIndex = string.Empty;
 
     public event EventHandler<TelegramEventArgs> TelegramReceived = delegate { };
+    event EventHandler<TelegramEventArgs> IOutputSink.Telegram { add => TelegramReceived += value; remove => TelegramReceived -= value; }
+    void IOutputSink.SendTestTelegram(string line) => ProcessMessage(line);
 
     public PocsagDecoder(DecoderSettings parent)
     {

@@ -29,6 +29,8 @@ internal sealed class PocsagFrameDecoder : IOutputSink
     private string flexMsgIndex = string.Empty;
 
     public event EventHandler<TelegramEventArgs> TelegramReceived = delegate { };
+    event EventHandler<TelegramEventArgs> IOutputSink.Telegram { add => TelegramReceived += value; remove => TelegramReceived -= value; }
+    void IOutputSink.SendTestTelegram(string line) => ProcessFrame(line);
 
     public PocsagFrameDecoder(FrameDecoderSettings parent)
     {

@@ -59,6 +59,10 @@ internal sealed class PocsagTelegramParser : IOutputSink
 		_telegramEventHandler -= value;
 	}
 
+	event EventHandler<TelegramEventArgs> IOutputSink.Telegram { add => AddTelegramEventHandler(value); remove => RemoveTelegramEventHandler(value); }
+
+	void IOutputSink.SendTestTelegram(string line) => ReceiveMessage(line);
+
 	/**
 	 * Translates raw data
 	 */

@@ -42,6 +42,8 @@ sealed class TcpDecoder : IOutputSink
 
     #region events
     private event EventHandler<TelegramEventArgs> telegramReceived;
+    event EventHandler<TelegramEventArgs> IOutputSink.Telegram { add => telegramReceived += value; remove => telegramReceived -= value; }
+    void IOutputSink.SendTestTelegram(string line) => ProcessRawLine(line);
 
     public void AddTelegramReceived(EventHandler<TelegramEventArgs> handler)
     {

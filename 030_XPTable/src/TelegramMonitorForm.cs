@@ -37,8 +37,15 @@ internal sealed partial class TelegramMonitorForm : System.Windows.Forms.Form
 
     #region Methods
 
+    /// <summary>
+    /// Decodes the typed lines with a decoder over the settings it was opened with (the source's alarm list) and shows
+    /// its telegrams; the connection is the source of those settings.
+    /// </summary>
     private void InitializeDialog()
     {
+        this.connection = this.sourceManager.GetSources().Find(s => (object)s.GetSettings() == this.receiverSettings);
+        this.telSource = this.receiverSettings is FrameDecoderSettings frame ? new PocsagFrameDecoder(frame) : (IOutputSink)new PocsagDecoder((DecoderSettings)this.receiverSettings);
+        this.telSource.Telegram += this.telSource_Telegram;
     }
 
     /// <summary>

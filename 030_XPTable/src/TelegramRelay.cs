@@ -19,4 +19,8 @@ internal sealed class TelegramRelay : IOutputSink
 	public void RemoveTelegramHandler(EventHandler<TelegramEventArgs> handler) => decoder.TelegramReceived -= handler;
 
 	public void AddData(string line) => decoder.ProcessMessage(line);
+
+	event EventHandler<TelegramEventArgs> IOutputSink.Telegram { add => AddTelegramHandler(value); remove => RemoveTelegramHandler(value); }
+
+	void IOutputSink.SendTestTelegram(string line) => AddData(line);
 }

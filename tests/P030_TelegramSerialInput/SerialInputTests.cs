@@ -222,6 +222,33 @@ namespace Tests.P030_TelegramSerialInput {
 		}
 
 		[Fact]
+		public void LineSourceDialogEditsTheAlarmListAndItsTestDialogDecodesTelegramsTypedByHand() {
+			using (var host = TestHost.Create(true)) {
+				Ui.Show<StandInHost.SourcesDialog, bool>(() => { host.MainForm.ShowSources(); return true; }, list => {
+					list.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag is TSI::InputProvider3).Selected = true;
+					Ui.Show<TSI::DemodSettingsDialog, bool>(() => { ((Button)list.Controls.Find("Add", true).Single()).PerformClick(); return true; }, dlg => {
+						Ui.Get<CheckBox>(dlg, "enabledCheckBox").Checked = true;
+						Ui.Show<TSI::AlarmViewerDlg, bool>(() => { Ui.Click(dlg, "alarmsButton"); return true; }, viewer => {
+							Ui.Get<DataGridView>(viewer, "dataGridView").Rows.Add("1234567a", "1234567b");
+							Ui.Click(viewer, "okButton");
+						});
+						Assert.False(Ui.Get<Button>(dlg, "testButton").Visible);
+						Ui.Get<ComboBox>(dlg, "sourceComboBox").SelectedIndex = 2; // the simulated source
+						Ui.Show<TSI::TelegramMonitorForm, bool>(() => { Ui.Click(dlg, "testButton"); return true; }, monitor => {
+							Ui.Get<TextBox>(monitor, "textBox1").Lines = new[] { "20261213210000", "1234567c", "not in the list", "20261213210000", "1234567a", "Probealarm" };
+							Ui.Click(monitor, "btnSend");
+							Assert.Equal("1234567b", Ui.Get<TextBox>(monitor, "rcvTextBox").Text.Trim()); // the telegram's address and function
+							monitor.Close();
+						});
+						Ui.Click(dlg, "cancelButton");
+					});
+					list.Close();
+				});
+				Assert.Empty(Processor(host).Sources.OfType<TSI::MonitoredSourceItem>());
+			}
+		}
+
+		[Fact]
 		public void SourcesAreMadeAgainFromTheSettingsAtTheNextStart() {
 			using (var receiver = new Receiver()) {
 				using (var host = TestHost.Create(true)) {

@@ -208,7 +208,7 @@ namespace Tests.P030_TelegramSerialInput {
 			}
 		}
 
-		[Fact(Skip = "the dialog's port pattern is a stripped text (an empty pattern): it matches every port, so the alarm list button stays disabled")]
+		[Fact(Skip = "the grouping dialog's port pattern is a hidden text (stripped to an empty pattern): it matches every port, so its alarm list button stays disabled")]
 		public void AlarmListIsEditedInTheAlarmViewer() {
 			using (var host = TestHost.Create(true))
 			using (var receiver = new Receiver()) {
@@ -222,7 +222,7 @@ namespace Tests.P030_TelegramSerialInput {
 		}
 
 		[Fact]
-		public void LineSourceDialogEditsTheAlarmListAndItsTestDialogDecodesTelegramsTypedByHand() {
+		public void LineSourceDialogEditsTheAlarmListAndTheEntryAndItsTestDialogDecodesTelegramsTypedByHand() {
 			using (var host = TestHost.Create(true)) {
 				Ui.Show<StandInHost.SourcesDialog, bool>(() => { host.MainForm.ShowSources(); return true; }, list => {
 					list.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag is TSI::InputProvider3).Selected = true;
@@ -232,6 +232,12 @@ namespace Tests.P030_TelegramSerialInput {
 							Ui.Get<DataGridView>(viewer, "dataGridView").Rows.Add("1234567a", "1234567b");
 							Ui.Click(viewer, "okButton");
 						});
+						Ui.Get<CheckBox>(dlg, "timestampCheckBox").Checked = true;
+						Ui.Show<TSI::EntryEditDialog, bool>(() => { Ui.Click(dlg, "timestampButton"); return true; }, entry => {
+							Ui.Get<TextBox>(entry, "m_PortTextBox").Text = "Zeit";
+							Ui.Click(entry, "okButton");
+						});
+						Assert.Equal("Zeit", Ui.Get<TSI::DecoderSettings>(dlg, "settings").GetLabel());
 						Assert.False(Ui.Get<Button>(dlg, "testButton").Visible);
 						Ui.Get<ComboBox>(dlg, "sourceComboBox").SelectedIndex = 2; // the simulated source
 						Ui.Show<TSI::TelegramMonitorForm, bool>(() => { Ui.Click(dlg, "testButton"); return true; }, monitor => {

@@ -140,8 +140,8 @@ public sealed class HeaderContextMenu : ContextMenu
     /// <param name="e">Contains event data</param>
     private void columnMenuItem_Click(object sender, EventArgs e)
     {
-        ColumnSelectionDialog column_dlg = new ColumnSelectionDialog();
-        column_dlg.SetColumnModel(columnModel);
+        ColumnEditorDialog column_dlg = new ColumnEditorDialog();
+        column_dlg.LoadColumns(columnModel);
         var dialogResult = column_dlg.ShowDialog(SourceControl);
 
     }

@@ -2,18 +2,18 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using BosMon.Log;
+using XPTable.Events;
 using XPTable.Models;
 
 internal sealed partial class ColumnEditorDialog : Form
 {
 	private IContainer components;
 
-	private ColumnList columns;
+	private ColumnModel columns;
 
 	private Label selectTagLabel;
 
-	private TileModel table;
+	private Table table;
 
 	private Button moveUpButton;
 
@@ -44,53 +44,94 @@ internal sealed partial class ColumnEditorDialog : Form
 	/// Builds one single-cell row per column in list order. If any row exists, the first is
 	/// selected and sets the move buttons and width box.
 	/// </summary>
-	public void LoadColumns(ColumnList columnList)
+	public void LoadColumns(ColumnModel columnList)
 	{
 		columns = columnList;
 		// A single style instance is shared by every cell created below.
 		CellStyle cellPadding = new CellStyle
 		{
-			edq = new CellPadding(6, 0, 0, 0)
+			Padding = new CellPadding(6, 0, 0, 0)
 		};
-		table.abw();
-		for (int i = 0; i < columnList.edh.Count; i++)
+		table.BeginUpdate();
+		for (int i = 0; i < columnList.Columns.Count; i++)
 		{
-			ChannelItem row = new ChannelItem();
-			CellItem cell = new CellItem(columnList.edh[i].Text, columnList.edh[i].eeg)
+			Row row = new Row();
+			Cell cell = new Cell(columnList.Columns[i].Text, columnList.Columns[i].Visible)
 			{
-				eez = columnList.edh[i].Width,
-				efa = cellPadding
+				Tag = columnList.Columns[i].Width,
+				Style = cellPadding
 			};
-			row.efz.bgc(cell);
-			table.ecq.egq.cxb(row);
+			row.Cells.Add(cell);
+			table.TableModel.Rows.Add(row);
 		}
-		table.zr(new SelectionEventHandler(chr));
-		table.xb(new CellDataHandler(OnCellDataChanged));
-		if (table.eca)
+		table.SelectionChanged += new SelectionEventHandler(chr);
+		table.CellPropertyChanged += new CellEventHandler(OnCellDataChanged);
+		if (table.VScroll)
 		{
-			table.ebd.edh[0].Width -= SystemInformation.VerticalScrollBarWidth;
+			table.ColumnModel.Columns[0].Width -= SystemInformation.VerticalScrollBarWidth;
 		}
 		// With no rows nothing is selected, and the buttons and width box keep their designer
 		// defaults.
-		if (table.ecq.egq.Count > 0)
+		if (table.TableModel.Rows.Count > 0)
 		{
-			table.ecq.pYcZ8YpOwmmr0FW0bZtm01HbkJHk().drc(0, 0);
-			// Exactly one of the two move buttons is enabled, depending on the first column's eeg
-			// flag.
-			moveRightButton.Enabled = !columns.edh[0].eeg;
-			moveLeftButton.Enabled = columns.edh[0].eeg;
-			columnWidthTextBox.Text = columns.edh[0].Width.ToString();
+			table.TableModel.Selections.SelectCell(0, 0);
+			// Exactly one of the two move buttons is enabled, depending on whether the first column
+			// is shown.
+			moveRightButton.Enabled = !columns.Columns[0].Visible;
+			moveLeftButton.Enabled = columns.Columns[0].Visible;
+			columnWidthTextBox.Text = columns.Columns[0].Width.ToString();
 		}
-		table.abx();
+		table.EndUpdate();
 	}
 
 	/// <summary>
 	/// Keeps the two move buttons mutually exclusive for the changed cell.
 	/// </summary>
-	private void OnCellDataChanged(object sender, CellDataArgs e)
+	private void OnCellDataChanged(object sender, CellEventArgs e)
 	{
-		moveRightButton.Enabled = !e.bxz().efg;
-		moveLeftButton.Enabled = e.bxz().efg;
+		moveRightButton.Enabled = !e.Cell.Checked;
+		moveLeftButton.Enabled = e.Cell.Checked;
+	}
+
+	// The handlers that the designer code wires are in no file; written from their buttons: ">" shows the selected
+	// column, "<" hides it, a new selection shows its column's state and width (the width typed for the one before is
+	// kept in its cell), OK ("Close") hands the shown state and the widths to the columns.
+	private Cell shownCell;
+
+	private void cho(object sender, EventArgs e) => shownCell.Checked = true;
+
+	private void chp(object sender, EventArgs e) => shownCell.Checked = false;
+
+	private void chr(object sender, SelectionEventArgs e)
+	{
+		KeepWidth();
+		if (e.NewSelectedRows.Length == 0)
+		{
+			return;
+		}
+		shownCell = e.NewSelectedRows[0].Cells[0];
+		OnCellDataChanged(sender, new CellEventArgs(shownCell, 0, shownCell.Row.Index, CellEventType.Unknown, null));
+		columnWidthTextBox.Text = shownCell.Tag.ToString();
+	}
+
+	private void KeepWidth()
+	{
+		if (shownCell != null && int.TryParse(columnWidthTextBox.Text, out int width))
+		{
+			shownCell.Tag = width;
+		}
+	}
+
+	private void chq(object sender, EventArgs e)
+	{
+		KeepWidth();
+		for (int i = 0; i < table.TableModel.Rows.Count; i++)
+		{
+			Cell cell = table.TableModel.Rows[i].Cells[0];
+			columns.Columns[i].Visible = cell.Checked;
+			columns.Columns[i].Width = (int)cell.Tag;
+		}
+		DialogResult = DialogResult.OK;
 	}
 
 	/// <summary>
@@ -99,10 +140,11 @@ internal sealed partial class ColumnEditorDialog : Form
 	/// </summary>
 	private void OnColumnWidthKeyPress(object sender, KeyPressEventArgs e)
 	{
-		if (!char.IsDigit(e.KeyChar) && e.KeyChar != KeyChars.ani && e.KeyChar != KeyChars.arx && (Control.ModifierKeys & (Keys.Control | Keys.Alt)) == 0)
+		// The two key characters and the beep's class are in no file: backspace and delete, the system beep.
+		if (!char.IsDigit(e.KeyChar) && e.KeyChar != '\b' && e.KeyChar != '\u007f' && (Control.ModifierKeys & (Keys.Control | Keys.Alt)) == 0)
 		{
 			e.Handled = true;
-			ay.ast(0);
+			System.Media.SystemSounds.Beep.Play();
 		}
 	}
 
@@ -121,7 +163,7 @@ internal sealed partial class ColumnEditorDialog : Form
 	private void InitializeComponent()
 	{
 		selectTagLabel = new Label();
-		table = new TileModel();
+		table = new Table();
 		moveUpButton = new Button();
 		moveDownButton = new Button();
 		moveRightButton = new Button();
@@ -138,15 +180,15 @@ internal sealed partial class ColumnEditorDialog : Form
 		selectTagLabel.Size = new Size(324, 28);
 		selectTagLabel.TabIndex = 0;
 		selectTagLabel.Text = Strings.LabelSelectTag;
-		table.ebo = ColumnHeaderStyle.None;
+		table.HeaderStyle = ColumnHeaderStyle.None;
 		table.Location = new Point(12, 52);
 		table.Name = "tableTelegramHeaders";
 		table.Size = new Size(231, 240);
 		table.TabIndex = 1;
-		table.ebd = new ColumnList();
-		table.ebd.edh.lq(new CheckBoxColumn(Strings.TagName, 227));
-		table.ecq = new EditorHost();
-		table.ecq.egr += 3;
+		table.ColumnModel = new ColumnModel();
+		table.ColumnModel.Columns.Add(new CheckBoxColumn(Strings.TagName, 227));
+		table.TableModel = new TableModel();
+		table.TableModel.RowHeight += 3;
 		moveUpButton.FlatStyle = FlatStyle.System;
 		moveUpButton.Location = new Point(253, 52);
 		moveUpButton.Name = "buttonMoveUp";

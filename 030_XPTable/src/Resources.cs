@@ -17,19 +17,10 @@ internal static class IconLoader
 internal static class Strings
 {
 	public static string ArgumentIsNull => nameof(ArgumentIsNull);
-	public static string Cancel => nameof(Cancel);
-	public static string Close => nameof(Close);
 	public static string ExtensionInfo => nameof(ExtensionInfo);
-	public static string LabelCheckboxExpandHeader => nameof(LabelCheckboxExpandHeader);
-	public static string LabelColumnWidth => nameof(LabelColumnWidth);
 	public static string LabelMessageTag => nameof(LabelMessageTag);
-	public static string LabelSelectTag => nameof(LabelSelectTag);
-	public static string MoveDown => nameof(MoveDown);
-	public static string MoveUp => nameof(MoveUp);
-	public static string Properties => nameof(Properties);
 	public static string SettingsComPort => nameof(SettingsComPort);
 	public static string SettingsStopBits => nameof(SettingsStopBits);
-	public static string TagName => nameof(TagName);
 	public static string TelegramInputProviderCategory => nameof(TelegramInputProviderCategory);
 	public static string TelegramSerialInputProviderName => nameof(TelegramSerialInputProviderName);
 	public static string ReceiverInputProviderName => nameof(ReceiverInputProviderName);

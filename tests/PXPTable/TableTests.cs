@@ -150,6 +150,29 @@ namespace Tests.PXPTable {
 		}
 
 		[Fact]
+		public void HeaderMenuFromTheEleventhColumnOpensTheColumnChooserThatHidesAndSizesAColumn() {
+			using (var form = new Form()) {
+				var table = new Table { ColumnModel = new ColumnModel(), TableModel = new TableModel(), Size = new Size(300, 100) };
+				for (int i = 0; i < 11; i++) table.ColumnModel.Columns.Add(new TextColumn { Text = "Spalte " + i, Width = 80 });
+				form.Controls.Add(table);
+				form.Show();
+				HeaderContextMenu menu = table.HeaderContextMenu; // as a right click on the header opens it
+				typeof(HeaderContextMenu).GetField("columnModel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(menu, table.ColumnModel);
+				typeof(HeaderContextMenu).GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { System.EventArgs.Empty });
+				MenuItem chooser = menu.MenuItems.Cast<MenuItem>().Last();
+				Assert.Equal(12, menu.MenuItems.Count); // ten columns, the separator, "Select Columns..."
+				Tests.P036_PelneNor.Ui.Show<Form, bool>(() => { chooser.PerformClick(); return true; }, dlg => {
+					Tests.P036_PelneNor.Ui.Click(dlg, "moveLeftButton");   // hides the selected first column
+					Assert.True(Tests.P036_PelneNor.Ui.Get<Button>(dlg, "moveRightButton").Enabled);
+					Tests.P036_PelneNor.Ui.Get<TextBox>(dlg, "columnWidthTextBox").Text = "50";
+					Tests.P036_PelneNor.Ui.Click(dlg, "okButton");
+				}, f => f.GetType().Name == "ColumnEditorDialog");
+				Assert.Equal((false, 50), (table.ColumnModel.Columns[0].Visible, table.ColumnModel.Columns[0].Width));
+				Assert.True(table.ColumnModel.Columns[1].Visible);
+			}
+		}
+
+		[Fact]
 		public void CheckBoxCellTogglesOnAClickOnItsBoxOnly() {
 			using (var form = new Form()) {
 				// the status list of 031's profile dialog: one check-box column

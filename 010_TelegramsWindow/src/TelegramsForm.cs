@@ -1705,12 +1705,10 @@ internal sealed partial class TelegramsForm : BosMonMdiForm, ITelegramsWindow, I
             }
             else
             {
-#if SEND_SDS_DLG // 022's SendSdsDlg is internal and takes recipients, not a text (README, 010 section)
                 using (var sendSdsDlg = new SendSdsDlg(null, this.telegramCollection.GetVisibleItems()[this.telegramsDataGrid.SelectedRows[0].Index].GetTextField23()))
                 {
                     sendSdsDlg.ShowDialog();
                 }
-#endif
             }
         }
     }

@@ -7,9 +7,10 @@ using TetraUI.Gui;
 
 /// <summary>
 /// Sends an SDS (a message of the chosen type, or a status) through one radio to recipients typed by the user
-/// (several separated by commas), written from its caller, the device popup. Given recipients are filled in.
+/// (several separated by commas), written from its callers: the device popup (its radio, no text) and 010's row menu (no
+/// radio: the default SDS radio; the row's text filled in).
 /// </summary>
-internal sealed class SendSdsDlg : Form
+public sealed class SendSdsDlg : Form
 {
     private readonly ITetraPort port;
     internal readonly TextBox RecipientsBox = new TextBox { Left = 90, Top = 10, Width = 250 };
@@ -17,12 +18,12 @@ internal sealed class SendSdsDlg : Form
     internal readonly TextBox MessageText = new TextBox { Left = 90, Top = 70, Width = 250, Height = 80, Multiline = true };
     internal readonly Button SendButton = new Button { Left = 265, Top = 160, Text = "Send" };
 
-    public SendSdsDlg(ITetraPort port, string[] recipients)
+    public SendSdsDlg(ITetraPort port, string text)
     {
-        this.port = port;
-        Text = Strings.SendSdsTitle + " " + port.SourceDescription;
+        this.port = port ?? TetraInputPlugin.RequireSdsDefaultPort();
+        Text = Strings.SendSdsTitle + " " + this.port.SourceDescription;
         ClientSize = new System.Drawing.Size(350, 195);
-        RecipientsBox.Text = recipients == null ? string.Empty : string.Join(", ", recipients);
+        MessageText.Text = text;
         // The same choices as the simple send dialog: the four message types by index, then "Status".
         MessageTypeCombo.Items.AddRange(new object[] { "Message type 1", "Message type 2", "Message type 3", "Message type 4", "Status" });
         SdsComboBoxHelper.SetMessageType(MessageTypeCombo, TetraInput.Models.SDS_MESSAGE_TYPE.TEXT_MESSAGE);

@@ -57,7 +57,7 @@ namespace Tests.P004_Telegram {
 				Assert.False(enabled.Checked);
 				Assert.True(page.SaveSettings());
 
-				var file = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "File");
+				var file = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == StandInHost.MainForm.FileMenu);
 				file.DropDownItems.OfType<ToolStripMenuItem>().Single(m => m.Text == "S694533322").PerformClick();
 				var status = Application.OpenForms.OfType<TB::StatusForm>().Single();
 				Assert.Equal("Not licensed", Ui.Get<ListBox>(status, "list").Items[0]);

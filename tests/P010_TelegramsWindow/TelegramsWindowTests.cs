@@ -5,7 +5,9 @@ using System.Threading.Tasks;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Drawing.Printing;
 using BosMon.Data;
+using BosMon.Data.Descriptions;
 using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
 using Tests.P028_TelegramsEvents;
@@ -13,6 +15,7 @@ using AddTelegramDescriptions;
 using TelegramFilter.Filter;
 using HttpServer;
 using Tests.P003_HttpServer;
+using Tests.P036_PelneNor;
 using Xunit;
 
 namespace Tests.P010_TelegramsWindow {
@@ -41,6 +44,17 @@ namespace Tests.P010_TelegramsWindow {
 
 		private static void Raise(StandInHost.HostApplication host, ITelegram telegram) =>
 			host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor").NewEvent(host, new TelegramEventArgs(telegram));
+
+		/// <summary>Opens the row menu as a right click on the selected row does and clicks the item (Mono's PerformClick of a menu
+		/// item raises only its own Click, not the menu's ItemClicked that a mouse click raises).</summary>
+		private static void RowMenu(TW::TelegramsForm window, string item) {
+			var menu = Ui.Get<ContextMenuStrip>(window, "contextMenuStrip");
+			var clicked = Ui.Get<ToolStripMenuItem>(window, item);
+			menu.Show(window, System.Drawing.Point.Empty);
+			Assert.True(clicked.Available);
+			typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { new ToolStripItemClickedEventArgs(clicked) });
+			menu.Close();
+		}
 
 		[Fact]
 		public void ATelegramRaisedOnTheProcessorAppearsInAWindowOpenedFromTheMenuWhichIsThereAfterARestart() {
@@ -117,6 +131,67 @@ namespace Tests.P010_TelegramsWindow {
 					server.StopListen();
 					HttpServerTests.Pump();
 				}
+			}
+		}
+	
+		[Fact]
+		public void TheRowMenusDetailsDialogEditsTheRowsDescriptionAndDeleteRemovesTheRow() {
+			using (var host = TestHost.Create(true)) {
+				// descriptions are 032's, which cannot start here (README): its slot registered, the description set as 032 would
+				int slot = TelegramExtensionManager.GetInstance().Add(new DescriptionExtensionProvider());
+				AddTelegramDescriptionsPlugin.SetTelegramDescriptionIndex(slot);
+				try {
+					host.GetMainFrm().Show();
+					TW::TelegramsForm window = Open();
+					Raise(host, new PocsagTelegram(host.GetUniqueTimestamp(), "7654321", "other", "a", 0u, 0, null));
+					var telegram = new PocsagTelegram(host.GetUniqueTimestamp(), "1234567", "fire", "a", 0u, 0, null);
+					telegram.Extensions[slot] = new PocsagDescription(new PocsagAddressDescription("1234567a", null, "Engine 1", null), null);
+					Raise(host, telegram);
+					Assert.True(Alarms.Until(() => window.GetTelegramList().GetCount() == 2));
+					var grid = Ui.Get<DataGridView>(window, "telegramsDataGrid");
+					grid.ClearSelection();
+					grid.Rows[0].Selected = true; // the newest
+					Ui.Show<Form, bool>(() => { RowMenu(window, "openTelegramDetailsToolStripMenuItem"); return true; }, dlg => {
+						Control editor = Ui.Get<Panel>(dlg, "pnDescription").Controls[0];
+						Func<string, TextBox> box = name => (TextBox)editor.GetType().BaseType.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
+						Assert.Equal("Engine 1", box("shortDescrTBox").Text);
+						box("shortDescrTBox").Text = "Engine 2";
+						box("locationTBox").Text = "Main street";
+						Ui.Click(dlg, "btnOk");
+					}, f => f is TW::TelegramsWindow.Gui.TelegramDetailsDlg);
+					Assert.Equal("Main street", grid.Rows[0].Cells[3].Value); // the address column shows the location, the status description column the short text
+					Assert.Equal("Engine 2", grid.Rows[0].Cells[19].Value);
+					RowMenu(window, "deleteSelectedTelegramToolStripMenuItem");
+					Assert.Equal("7654321", window.GetTelegramList().Single().GetTelegram().Address);
+				} finally {
+					AddTelegramDescriptionsPlugin.SetTelegramDescriptionIndex(-1);
+				}
+			}
+		}
+
+		[Fact(Skip = "Mono's print preview needs an installed printer (CUPS): without one its PreviewPrintController stops with "
+			+ "InvalidPrinterException (\"No printers are installed\") before the first page, and the preview shows an error box")]
+		public void PrintFromTheFileMenuPreviewsTheSelectedRows() {
+			using (var host = TestHost.Create(true)) {
+				host.GetMainFrm().Show();
+				TW::TelegramsForm window = Open();
+				foreach (string address in new[] { "1111111", "2222222", "3333333" })
+					Raise(host, new PocsagTelegram(host.GetUniqueTimestamp(), address, "fire", "a", 0u, 0, null));
+				Assert.True(Alarms.Until(() => window.GetTelegramList().GetCount() == 3));
+				var grid = Ui.Get<DataGridView>(window, "telegramsDataGrid");
+				grid.ClearSelection();
+				grid.Rows[0].Selected = grid.Rows[1].Selected = true; // neither one nor all rows: no question before printing
+				window.Activate(); // its file menu merges into the host's
+				ToolStripItem print = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == StandInHost.MainForm.FileMenu)
+					.DropDownItems.OfType<ToolStripItem>().Single(i => i.Text == "Print");
+				int pages = 0;
+				Ui.Get<PrintDocument>(window, "printDoc").PrintPage += (s, e) => pages++;
+				Ui.Show<PrintPreviewDialog, bool>(() => { print.PerformClick(); return true; }, preview => {
+					Assert.True(Alarms.Until(() => pages > 0));
+					preview.Close();
+				});
+				Assert.Equal(1, pages);
+				Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.GetType().Name.Contains("MessageBox"));
 			}
 		}
 	}

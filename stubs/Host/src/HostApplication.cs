@@ -299,7 +299,7 @@ namespace StandInHost {
 
 		// main window
 		public void RegisterMenuItem(int type, ToolStripMenuItem menuItem) { MainForm.AddMenuItem("Menu " + type, menuItem); }
-		public void RegisterMenuItem(MenuItemLocation location, ToolStripMenuItem menuItem) { MainForm.AddMenuItem(location.ToString(), menuItem); }
+		public void RegisterMenuItem(MenuItemLocation location, ToolStripMenuItem menuItem) { MainForm.AddMenuItem(location == MenuItemLocation.File ? MainForm.FileMenu : location.ToString(), menuItem); }
 		public void UnregisterMenuItem(ToolStripMenuItem menuItem) { MainForm.RemoveMenuItem(menuItem); }
 		public void UnRegisterMenuItem(ToolStripMenuItem menuItem) { UnregisterMenuItem(menuItem); }
 		public void RegisterStatusItem(int type, ToolStripItem item) { MainForm.Status.Items.Add(item); }

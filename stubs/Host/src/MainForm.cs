@@ -24,13 +24,15 @@ namespace StandInHost {
 		/// <summary>The lines of the core log (<see cref="HostLog"/>).</summary>
 		public readonly TextBox LogOutput = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Bottom, Height = 120 };
 		private readonly ToolStripMenuItem m_windowMenu = new ToolStripMenuItem("Window");
+		/// <summary>The file menu's text: the MDI windows' own file menus (010's) merge into the menu of this text.</summary>
+		public const string FileMenu = "Datei";
 
 		public MainForm(HostApplication host) {
 			m_host = host;
 			Text = "Host";
 			IsMdiContainer = true;
 			Size = new Size(1024, 768);
-			ToolStripMenuItem file = new ToolStripMenuItem("File");
+			ToolStripMenuItem file = new ToolStripMenuItem(FileMenu);
 			file.DropDownItems.Add("Preferences...", null, (s, e) => ShowPreferences());
 			file.DropDownItems.Add("Databases...", null, (s, e) => m_host.ShowEditDatabasesDialog());
 			file.DropDownItems.Add("Sources...", null, (s, e) => ShowSources());
@@ -119,7 +121,7 @@ namespace StandInHost {
 				item.Owner.Items.Remove(item);
 			}
 			ToolStripMenuItem top = owner as ToolStripMenuItem;
-			if (top != null && top.Owner == MenuBar && !top.HasDropDownItems && top != m_windowMenu && top.Text != "File") {
+			if (top != null && top.Owner == MenuBar && !top.HasDropDownItems && top != m_windowMenu && top.Text != FileMenu) {
 				MenuBar.Items.Remove(top);
 			}
 		}

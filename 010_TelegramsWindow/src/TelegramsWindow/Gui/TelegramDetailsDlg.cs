@@ -101,7 +101,8 @@ namespace TelegramsWindow.Gui
                 {
                     // Each extension slot is cast directly; a slot holding another type throws
                     // InvalidCastException here.
-                    iDescription = (IDescription)telegram.Extensions[AddTelegramDescriptions.AddTelegramDescriptionsPlugin.TelegramDescriptionIndex];
+                    // Without 032's description slot (index -1, 032 not started) there is no description.
+                    iDescription = AddTelegramDescriptions.AddTelegramDescriptionsPlugin.TelegramDescriptionIndex < 0 ? null : (IDescription)telegram.Extensions[AddTelegramDescriptions.AddTelegramDescriptionsPlugin.TelegramDescriptionIndex];
                     alarmKeywords = (IAlarmKeywords)telegram.Extensions[TelegramInformation.TelegramInformationPlugin.TelegramKeywordsIndex];
                     location = (ILocation)telegram.Extensions[TelegramInformation.TelegramInformationPlugin.TelegramLocationIndex];
                 }
@@ -511,7 +512,7 @@ namespace TelegramsWindow.Gui
             // 
             // ilMenu
             // 
-            this.ilMenu.ImageStream = (ImageListStreamer)resources.GetObject("ilMenu.ImageStream");
+            for (int i = 0; i < 4; i++) this.ilMenu.Images.Add(new Bitmap(16, 16)); // the image stream of the missing .resx: blank images
             this.ilMenu.TransparentColor = Color.Transparent;
             this.ilMenu.Images.SetKeyName(0, "Telegram.png");
             this.ilMenu.Images.SetKeyName(1, "Description.png");

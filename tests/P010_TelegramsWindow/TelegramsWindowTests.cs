@@ -1,4 +1,5 @@
 extern alias TW;
+extern alias TU;
 using System;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
@@ -16,6 +17,8 @@ using TelegramFilter.Filter;
 using HttpServer;
 using Tests.P003_HttpServer;
 using Tests.P036_PelneNor;
+using Tests.P007_TetraInput;
+using TetraInput;
 using Xunit;
 
 namespace Tests.P010_TelegramsWindow {
@@ -166,6 +169,32 @@ namespace Tests.P010_TelegramsWindow {
 				} finally {
 					AddTelegramDescriptionsPlugin.SetTelegramDescriptionIndex(-1);
 				}
+			}
+		}
+
+		[Fact]
+		public void TheRowMenuSendsANonSdsRowsTextAsAnSdsThroughTheDefaultRadio() {
+			using (var host = TestHost.Create(true))
+			using (var radio = Tetra.Radio())
+			using (var source = Tetra.Connect(host.Plugins.OfType<TetraInputPlugin>().Single(), radio)) {
+				// the licence limit keeps the source out of the plug-in's ports (007); added there, and chosen as the default radio
+				var session = host.Plugins.OfType<TetraInputPlugin>().Single().Session;
+				((System.Collections.Generic.List<TetraSource>)typeof(TetraInputSession).GetField("_sources", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(session)).Add(source);
+				TetraInputPlugin.SdsDefaultPort = source;
+				host.GetMainFrm().Show();
+				TW::TelegramsForm window = Open();
+				Raise(host, new PocsagTelegram(host.GetUniqueTimestamp(), "1234567", "Hallo", "a", 0u, 0, null));
+				Assert.True(Alarms.Until(() => window.GetTelegramList().GetCount() == 1));
+				Ui.Get<DataGridView>(window, "telegramsDataGrid").Rows[0].Selected = true;
+				Ui.Show<TU::SendSdsDlg, bool>(() => { RowMenu(window, "sendSDStoTetraPortToolStripMenuItem"); return true; }, d => {
+					Assert.Equal("Hallo", d.MessageText.Text);
+					d.RecipientsBox.Text = "7654321";
+					d.MessageTypeCombo.SelectedIndex = 0; // a simple text: a text with transport layer waits for the radio's report (blocked, 007)
+					d.SendButton.PerformClick();
+					Assert.True(Alarms.Until(() => !d.Visible, 20), string.Join(" | ", radio.Commands));
+				});
+				Assert.Contains(radio.Commands, c => c.StartsWith("AT+CMGS=07654321,"));
+				Assert.EndsWith("48616C6C6F", radio.SdsData.Single());
 			}
 		}
 

@@ -394,8 +394,8 @@ internal sealed partial class TelegramsForm : BosMonMdiForm, ITelegramsWindow, I
         workArea = new RectangleF(workArea.X / scaleFact, workArea.Y / scaleFact, workArea.Width / scaleFact, workArea.Height / scaleFact);
         pageArea = new RectangleF(pageArea.X / scaleFact, pageArea.Y / scaleFact, pageArea.Width / scaleFact, pageArea.Height / scaleFact);
         graph.ScaleTransform(scaleFact, scaleFact);
-        graph.PageUnit = GraphicsUnit.Inch;
-        graph.PageScale = 0.01f;
+        // Drawn in the page's own unit, which on a print page is already 1/100 inch: Mono's preview pages have no
+        // resolution, so switching to inches (PageUnit Inch, PageScale 0.01) drew the table at zero size there.
 
         nextColumn = 0;
         yPos = pageArea.Top;

@@ -198,8 +198,8 @@ namespace Tests.P010_TelegramsWindow {
 			}
 		}
 
-		[Fact(Skip = "Mono's print preview needs an installed printer (CUPS): without one its PreviewPrintController stops with "
-			+ "InvalidPrinterException (\"No printers are installed\") before the first page, and the preview shows an error box")]
+		[Fact(Skip = "needs an installed printer: Mono's print preview stops without one (InvalidPrinterException \"No printers are "
+			+ "installed\", an error box, no page); with a CUPS queue (a private cupsd, CUPS_SERVER set) it passes")]
 		public void PrintFromTheFileMenuPreviewsTheSelectedRows() {
 			using (var host = TestHost.Create(true)) {
 				host.GetMainFrm().Show();

@@ -1,6 +1,6 @@
 /// <summary>
 /// Named constants of the part (header, key, path and tag names). Their values are not in the repository: each
-/// stands for its own name.
+/// stands for its own name, but the request method, which its name gives.
 /// </summary>
 internal static class Constants
 {
@@ -27,7 +27,7 @@ internal static class Constants
 	public const string LinkFormWarningNoAccountSelected = nameof(LinkFormWarningNoAccountSelected);
 	public const string LongObjectNameTelegramMobileEvent = nameof(LongObjectNameTelegramMobileEvent);
 	public const string ObjectNameTelegramMobileEvent = nameof(ObjectNameTelegramMobileEvent);
-	public const string PostMethod = nameof(PostMethod);
+	public const string PostMethod = "POST";
 	public const string PushEndPoint = nameof(PushEndPoint);
 	public const string PushMessageBodyType = nameof(PushMessageBodyType);
 	public const string Tag_Backlog = nameof(Tag_Backlog);

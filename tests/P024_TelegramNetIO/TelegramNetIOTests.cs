@@ -32,11 +32,11 @@ namespace Tests.P024_TelegramNetIO {
 			"</message>\n<flags>0</flags>\n<timestamp>" + unixMs + "</timestamp>\n</telegram>\n";
 
 		/// <summary>Runs <paramref name="test"/> with the plug-ins started and the web server's public server (the part's
-		/// modules registered by its start) listening on loopback, as the 003 tests do; it gets the host and the base URL.</summary>
-		internal static void Run(Action<HostApplication, string> test) {
-			using (var host = TestHost.Create(true)) {
+		/// modules registered by its start) listening on loopback, as the 003 tests do (with the settings of the last run, with log-in); it gets the host and the base URL.</summary>
+		internal static void Run(Action<HostApplication, string> test, bool keepSettings = false, bool authentication = false) {
+			using (var host = TestHost.Create(true, keepSettings)) {
 				var server = (EmbeddedWebHost)HttpServerPlugin.GetInstance().PublicWebserver;
-				server.SetAuthenticationEnabled(false);
+				server.SetAuthenticationEnabled(authentication);
 				var lookup = (AccountLookupHandler)typeof(ServerController).GetMethod("_AuthEvalFunc", BindingFlags.NonPublic | BindingFlags.Instance)
 					.CreateDelegate(typeof(AccountLookupHandler), HttpServerPlugin.GetInstance().Controller);
 				int port = FreePort();

@@ -4,7 +4,7 @@ using HttpServer;
 namespace TelegramNetIO
 {
 	/// <summary>
-	/// An HTTP page of this part under a name: its paths (by default the name) go on a module handler
+	/// An HTTP page of this part under a name: its paths (by default "/" + the name, a request path) go on a module handler
 	/// of that name, which <see cref="Register"/> puts on the given web servers.
 	/// </summary>
 	public abstract class HttpTelegramPageBase : HttpPageBase
@@ -14,7 +14,7 @@ namespace TelegramNetIO
 		protected HttpTelegramPageBase(string name)
 		{
 			module = new HttpModuleHandler(name);
-			AbsoulutePaths = new[] { name };
+			AbsoulutePaths = new[] { "/" + name };
 		}
 
 		public void Register(params IBosMonWebServer[] servers)

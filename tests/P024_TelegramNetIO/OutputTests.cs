@@ -62,10 +62,11 @@ namespace Tests.P024_TelegramNetIO {
 			return ws;
 		}
 
-		/// <summary>The admin account and a device account "device_SN1" (the login name that registration looks up).</summary>
+		/// <summary>The admin account and a device account "device_SN1" (the login name that registration looks up); given a
+		/// password, it is registered (its password locked: 003 logs in no other device).</summary>
 		private static DeviceAccount Device(HostApplication host, string password) {
 			host.AccessManager.Accounts.Add(new StandInHost.Account(4100, "admin", "adminpw", AccountType.Admin));
-			var device = new DeviceAccount(4101, "device_SN1", password);
+			var device = new DeviceAccount(4101, "device_SN1", password) { PasswordLocked = password != null };
 			host.AccessManager.Accounts.Add(device);
 			return device;
 		}

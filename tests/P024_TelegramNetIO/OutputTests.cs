@@ -154,6 +154,34 @@ namespace Tests.P024_TelegramNetIO {
 			});
 		}
 
+		/// <summary>A registered device whose account keeps storage containers (the host's accounts keep none).</summary>
+		private sealed class StoreDevice : DeviceAccount, IAccountSettings {
+			public StoreDevice() : base(4101, "device_SN1", "pw") { PasswordLocked = true; }
+			public new IUserStorageCollection StorageContainers { get; } = new UserStorageCollection();
+		}
+
+		/// <summary>Job 4 (per-device settings): a device sends its settings on the alarm stream and gets their revision back;
+		/// connecting again with an older revision ("cfgver") it gets the stored settings. The message's key is a text not in
+		/// the source (the payload class's name here).</summary>
+		[Fact]
+		public void ADeviceStoresItsSettingsAndGetsThemBackWhenItsRevisionIsOlder() {
+			Run((host, url) => WithDescriptionSlots(() => {
+				host.AccessManager.Accounts.Add(new StoreDevice());
+				new AccessRule(-3103, "alarm stream", new[] { "/telegramjson" }, AccountType.Device).Register();
+				var received = new ConcurrentQueue<string>();
+				using (var ws = Client(url + "/telegramjson", received, "device_SN1:pw")) {
+					Until(() => received.Any(m => m.IndexOf("timestamp", StringComparison.OrdinalIgnoreCase) >= 0));
+					ws.Send("{\"SettingsPayload\":{\"volume\":7}}");
+					Until(() => received.Any(m => m.Contains("version")));
+				}
+				Assert.Contains("\"version\":1", received.Last());
+				var again = new ConcurrentQueue<string>();
+				using (Client(url + "/telegramjson?cfgver=0", again, "device_SN1:pw"))
+					Until(() => again.Any(m => m.IndexOf("timestamp", StringComparison.OrdinalIgnoreCase) >= 0));
+				Assert.Contains(again, m => m.Contains("\"volume\":7"));
+			}), authentication: true);
+		}
+
 		private static string Decrypt(string payload, string password) {
 			byte[] data = Convert.FromBase64String(payload);
 			Assert.Equal(new byte[] { 1, 0 }, data.Take(2));

@@ -101,7 +101,8 @@ namespace TelegramsWindow.Gui
                 {
                     // Each extension slot is cast directly; a slot holding another type throws
                     // InvalidCastException here.
-                    iDescription = (IDescription)telegram.Extensions[AddTelegramDescriptions.AddTelegramDescriptionsPlugin.TelegramDescriptionIndex];
+                    // Without 032's description slot (index -1, 032 not started) there is no description.
+                    iDescription = AddTelegramDescriptions.AddTelegramDescriptionsPlugin.TelegramDescriptionIndex < 0 ? null : (IDescription)telegram.Extensions[AddTelegramDescriptions.AddTelegramDescriptionsPlugin.TelegramDescriptionIndex];
                     alarmKeywords = (IAlarmKeywords)telegram.Extensions[TelegramInformation.TelegramInformationPlugin.TelegramKeywordsIndex];
                     location = (ILocation)telegram.Extensions[TelegramInformation.TelegramInformationPlugin.TelegramLocationIndex];
                 }

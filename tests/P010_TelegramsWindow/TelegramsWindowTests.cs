@@ -198,8 +198,8 @@ namespace Tests.P010_TelegramsWindow {
 			}
 		}
 
-		[Fact(Skip = "needs an installed printer: Mono's print preview stops without one (InvalidPrinterException \"No printers are "
-			+ "installed\", an error box, no page); with a CUPS queue (a private cupsd, CUPS_SERVER set) it passes")]
+		/// <summary>Needs a printer (Mono's preview stops without one): run.sh starts a private CUPS queue.</summary>
+		[Fact]
 		public void PrintFromTheFileMenuPreviewsTheSelectedRows() {
 			using (var host = TestHost.Create(true)) {
 				host.GetMainFrm().Show();

@@ -16,6 +16,7 @@ internal sealed partial class ActionIcons
     internal static Bitmap GetUpIcon() => Blank();
     internal static Bitmap GetDownIcon() => Blank();
     internal static Bitmap amw() => Blank();
+    internal static Bitmap GetMailImage() => Blank();
 }
 
 /// <summary>

@@ -7,10 +7,7 @@ using System.Diagnostics;
 using BosMon;
 using BosMon.Prefs;
 using BosMon.UserManagement;
-using BosMon.TelegramFilters;
 using BosMon.Exceptions;
-using BosMon.Codecs;
-using BosMon.Demodulators;
 using BosMon.Gui;
 
 /// <summary>
@@ -72,17 +69,17 @@ internal sealed class DeviceAccountForm : Form {
 	private void UpdateTransmissionFromDialog() {
 		// Rebuilds the destination list from the checked items only, so unchecking an account
 		// removes it; with no checked items an empty array is stored.
-		transmission.SetTelegramDestinations(this.channelListControl.Items.Where(a => a.Checked).Select(a => {
+		transmission.SetSections(this.channelListControl.Items.Where(a => a.Checked).Select(a => {
 			PluginConfiguration configuration = new PluginConfiguration();
 			configuration.SetAccountId(((IDeviceAccountSettings)a.Tag).Id);
 			return configuration;
 		}).ToArray());
 	}
 	private void SetDialogControlsToAlertTransmission() {
-		PluginConfiguration[] transmissions = transmission.GetTelegramDestinations();
+		PluginConfiguration[] transmissions = transmission.GetSections();
 		// A null destination array leaves every account unchecked.
 		Int32[] supportedfilterIds = (transmissions != null) ? transmissions.Select(b => b.GetAccountId()).ToArray() : null;
-		transmission.GetAddressListIndex();
+		transmission.GetPriority();
 		IAccessManager accessManager = AccessManager.GetInstance();
 		channelListControl.Items = accessManager.Accounts.Get<IDeviceAccountSettings>().Select(account => {
 			ListViewItem result = new ListViewItem();
@@ -96,7 +93,7 @@ internal sealed class DeviceAccountForm : Form {
 	}
 	private void FillAddressComboBox() {
 		IAddressManager addressManager = Instance.Host.GetAddressManager();
-		Int32 currentSelectionIndex = transmission.GetAddressListIndex();
+		Int32 currentSelectionIndex = transmission.GetPriority();
 		using(ComboBoxBeginEndUpdateHelper autoUpdateHelper = new ComboBoxBeginEndUpdateHelper(this.addressComboBox)) {
 			this.addressComboBox.Items.Clear();
 			foreach(String item in addressManager.AddressListDescriptions) {
@@ -139,8 +136,8 @@ internal sealed class DeviceAccountForm : Form {
 		this.FillAddressComboBox();
 
 		this.transmissionSection.Checked = this.transmission.Enabled;
-		this.contentText.Text = this.transmission.GetFilterAlert();
-		this.aliasText.Text = this.transmission.GetFilterName();
+		this.contentText.Text = this.transmission.GetDescription();
+		this.aliasText.Text = this.transmission.GetTitle();
 
 
 		// Loading the controls fires the change handlers; clearing the flag here keeps a plain
@@ -171,10 +168,10 @@ internal sealed class DeviceAccountForm : Form {
 			this.UpdateTransmissionFromDialog();
 			// SelectedIndex may be -1 when the stored index was out of range; that value is stored
 			// as is.
-			this.transmission.SetAddressListIndex(this.addressComboBox.SelectedIndex);
+			this.transmission.SetPriority(this.addressComboBox.SelectedIndex);
 			this.transmission.Enabled = this.transmissionSection.Checked;
-			this.transmission.SetFilterAlert(this.contentText.Text);
-			this.transmission.SetFilterName(this.aliasText.Text);
+			this.transmission.SetDescription(this.contentText.Text);
+			this.transmission.SetTitle(this.aliasText.Text);
 			this.preventFormValidation = false;
 		}
 		this.DialogResult = DialogResult.OK;

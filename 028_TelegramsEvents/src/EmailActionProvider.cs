@@ -20,7 +20,7 @@ using BosMon.UserManagement;
 /// Queues alarm e-mails and sends them from the event processor's start handler, one mail per
 /// linked device account.
 /// </summary>
-internal sealed class EmailActionProvider : ActionProvider
+internal sealed class EmailActionProvider : ActionProvider, IActionProvider
 {
     public EmailActionProvider()
     {
@@ -59,7 +59,7 @@ internal sealed class EmailActionProvider : ActionProvider
         {
             if (!handlerRegistered)
             {
-                TelegramsPluginController.GetCurrent().GetEventProcessor().AddStartHandler(new EventHandler<EventArgs>(OnStart));
+                TelegramsPluginController.GetCurrent().GetEventProcessor().Tick += OnStart;
                 handlerRegistered = true;
             }
         }
@@ -77,7 +77,7 @@ internal sealed class EmailActionProvider : ActionProvider
                 {
                     // Removal works with a new delegate because delegates compare equal by target
                     // and method.
-                    TelegramsPluginController.GetCurrent().GetEventProcessor().RemoveStartHandler(new EventHandler<EventArgs>(OnStart));
+                    TelegramsPluginController.GetCurrent().GetEventProcessor().Tick -= OnStart;
                     handlerRegistered = false;
                 }
             }
@@ -109,7 +109,7 @@ internal sealed class EmailActionProvider : ActionProvider
 				{
 					Interlocked.Decrement(ref queued);
 					AlarmSource source = context.GetAlarmSource();
-					PluginConfiguration[] configurations = source.GetConfigurations();
+					PluginConfiguration[] configurations = source.GetSections();
 					if (configurations != null)
 					{
 						for (int i = 0; i < configurations.Length; i++)
@@ -117,17 +117,17 @@ internal sealed class EmailActionProvider : ActionProvider
                             IDeviceAccountSettings ca = configurations[i].GetAccount() as IDeviceAccountSettings;
                             // The alarm's address index picks one address per account; accounts
                             // with too few addresses are skipped silently.
-                            if (ca != null && ca.Addresses.Count > source.GetAddressIndex())
+                            if (ca != null && ca.Addresses.Count > source.GetPriority())
                             {
-                                string address = ca.Addresses[source.GetAddressIndex()];
+                                string address = ca.Addresses[source.GetPriority()];
                                 EventsPlugin.PluginHost.AddMessage(MessageType.Status, StringResolver.GetString(-1844663501) + ca.Description);
                                 try
                                 {
                                     controller.GetWorkerSession().SendMail(
-                                        controller.GetAlarmSettingsStore().GetMailSettings().GetSenderAddress(),
+                                        controller.GetAlarmSettingsStore().GetAlarmSettings().GetListenAddress(),
                                         address,
-                                        context.GetVariables().ReplaceVariables(context.GetAlarmSource().GetSubject()),
-                                        context.GetVariables().ReplaceVariables(context.GetAlarmSource().GetBody()));
+                                        context.GetVariables().ReplaceVariables(context.GetAlarmSource().GetTitle()),
+                                        context.GetVariables().ReplaceVariables(context.GetAlarmSource().GetDescription()));
                                     EventsPlugin.PluginHost.AddMessage(MessageType.Status, StringResolver.GetString(-1844663342) + address + StringResolver.GetString(-1844663305));
                                 }
                                 catch (Exception exc)

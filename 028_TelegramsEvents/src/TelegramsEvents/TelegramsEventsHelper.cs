@@ -5,6 +5,7 @@ using TelegramsEvents.Prefs;
 
 namespace TelegramsEvents
 {
+    using PluginConfiguration = Prefs.PluginConfiguration; // the global layer's PluginConfiguration (e-mail receivers) would hide it
     /// <summary>
     /// The namespaced layer's view of the running alarm plug-in: its members forward to TelegramsPluginController, which
     /// holds the processor and the attached providers.

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using BosMon.DBManagement;
 using BosMon.Exceptions;
 using BosMon.Gui;
-using TelegramNetIO.Properties;
 
 /// <summary>
 /// Preferences panel; edits are only written back when a handler has set the save flag since
@@ -85,8 +84,7 @@ internal sealed class ConnectionSettingsControl : UserControl, IPreferencesUserC
 
     private void FillDbsComboBox(int selectedId, ComboBox combobox)
     {
-        // Falls back to the first entry when no id matches; with no databases, setting index 0 on
-        // an empty list throws.
+        // Falls back to the first entry when no id matches; with no databases nothing is selected.
         int selection = 0;
         IBosMonDBConfiguration[] dbs = server.GetPluginHost().GetDatabases();
 
@@ -110,7 +108,7 @@ internal sealed class ConnectionSettingsControl : UserControl, IPreferencesUserC
             combobox.EndUpdate();
         }
 
-        combobox.SelectedIndex = selection;
+        combobox.SelectedIndex = dbs.Length > 0 ? selection : -1;
     }
 
     private int GetSelectedDb(ComboBox combobox)
@@ -229,7 +227,7 @@ internal sealed class ConnectionSettingsControl : UserControl, IPreferencesUserC
             DatabaseFailure failure = server.GetLoadedPages() as DatabaseFailure;
 
             if (failure != null)
-                labelCmTrenutno.Text = failure.bxa().ToString();
+                labelCmTrenutno.Text = failure.GetCount().ToString();
         }
         catch (Exception ex)
         {

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 
 using HttpPages;
 using TelegramNetIO;
+using InChannel = TelegramNetIO.InChannel;
 
 internal sealed class TelegramBridge : IDisposable
 {
@@ -511,6 +512,7 @@ internal sealed class TelegramBridge : IDisposable
 	public void	AddModule ( IConnectionController module, bool open )
 	{
 		modules.Add ( module );
+		telegramEventProcessor.Sources.Add ( (BosMon.Data.ITelegramSource) module );
 
         List<ConfigItem> items = new List<ConfigItem>();
 
@@ -551,6 +553,7 @@ internal sealed class TelegramBridge : IDisposable
 	public void RemoveModule ( IConnectionController module )
 	{
 		modules.Remove ( module );
+		telegramEventProcessor.Sources.Remove ( (BosMon.Data.ITelegramSource) module );
 
 		module.Resume ();
 
@@ -588,6 +591,7 @@ internal sealed class TelegramBridge : IDisposable
 		foreach ( IConnectionController module in modules )
 		{
 			module.Resume ();
+			telegramEventProcessor.Sources.Remove ( (BosMon.Data.ITelegramSource) module );
 
 			if ( !( module is MonitoredChannel ) )
 			{
@@ -689,6 +693,7 @@ internal sealed class TelegramBridge : IDisposable
 
 
 				modules.Add ( module );
+				telegramEventProcessor.Sources.Add ( (BosMon.Data.ITelegramSource) module );
 			}
 		}
 	}

@@ -46,7 +46,7 @@ namespace Tests.P028_TelegramsEvents {
 			}
 		});
 
-		[Fact(Skip = "passes (the mail reaches the listener), but the alarm worker thread is still polling when the test domain unloads and the run hangs there: not yet found why")]
+		[Fact]
 		public void EMailIsRefusedWithoutLicenceAndBehindTheGateIsSentToTheAccountsAddress() {
 			using (var host = CountingProvider.Start(out _)) {
 				var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -72,12 +72,13 @@ namespace Tests.P028_TelegramsEvents {
 				var telegram = new PayloadTelegram(System.DateTime.Now.Ticks, "Test", "Payload");
 				var context = new TelegramContext(new RootContainerVariablesCollection(telegram, System.DateTime.Now, "", ""), "Alarm", settings, telegram);
 				((System.Collections.Concurrent.ConcurrentQueue<TelegramContext>)typeof(EmailActionProvider).GetField("queue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(provider)).Enqueue(context);
+				typeof(EmailActionProvider).GetField("queued", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(provider, 1); // as ExecuteAction counts it: else the handler stays on and the worker polls on
 				typeof(EmailActionProvider).GetMethod("RegisterHandler", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(provider, null);
 				bool done = Alarms.Until(() => session.IsCompleted, 10);
-				Alarms.Until(() => false, 1); // the queue drain ends (its status messages reach the window)
+				bool off = Alarms.Until(() => !(bool)typeof(EmailActionProvider).GetField("handlerRegistered", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(provider)); // the drained queue takes its handler off
 				listener.Stop();
 				AccessManager.GetInstance().Accounts.RemoveAt(AccessManager.GetInstance().Accounts.Count - 1); // the host's own code can't stop with a test's fake account in place
-				Assert.True(done);
+				Assert.True(done && off);
 				string sent = session.Result;
 				Assert.Contains("MAIL FROM:<alarm@localhost>", sent);
 				Assert.Contains("RCPT TO:<fire@localhost>", sent);

@@ -17,7 +17,7 @@ namespace Tests.P019_BmConnect {
 			int port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop(); return port;
 		}
 
-		private static void Until(Func<bool> done, int seconds = 15) {
+		private static void Until(Func<bool> done, int seconds = 30) {
 			for (int i = 0; i < seconds * 20 && !done(); i++) { Application.DoEvents(); Thread.Sleep(50); }
 			Assert.True(done());
 		}

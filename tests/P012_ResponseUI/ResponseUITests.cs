@@ -11,6 +11,7 @@ using Xunit;
 using static Tests.P003_HttpServer.HttpServerTests;
 using static Tests.P024_TelegramNetIO.TelegramNetIOTests;
 using static Tests.P031_ResponseManager.ResponseTests;
+using static Tests.P032_AddTelegramDescriptions.WindowTests;
 
 namespace Tests.P012_ResponseUI {
 	public class ResponseUITests {
@@ -24,19 +25,6 @@ namespace Tests.P012_ResponseUI {
 		static RUI::BrowserMdiForm[] Windows(HostApplication host) => host.MainForm.MdiChildren.OfType<RUI::BrowserMdiForm>().ToArray();
 
 		static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-
-		/// <summary>Runs the action once on the first shown form that matches (a UI timer, so it also runs inside a modal loop).</summary>
-		static void WhenShown(Func<Form, bool> match, Action<Form> action) {
-			var timer = new Timer { Interval = 50 };
-			timer.Tick += (s, e) => {
-				Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
-				if (form == null)
-					return;
-				timer.Dispose();
-				action(form);
-			};
-			timer.Start();
-		}
 
 		/// <summary>Opens a window with the menu item; its settings dialog chooses the profile and title and OK applies them.</summary>
 		static RUI::BrowserMdiForm OpenWindow(HostApplication host, IResponseProfile profile, string title) {

@@ -28,7 +28,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 		}
 
 		/// <summary>Runs the action once on the first shown form that matches (a UI timer, so it also runs inside a modal loop).</summary>
-		static void WhenShown(Func<Form, bool> match, Action<Form> action) {
+		internal static void WhenShown(Func<Form, bool> match, Action<Form> action) {
 			var timer = new Timer { Interval = 50 };
 			timer.Tick += (s, e) => {
 				Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));

@@ -17,6 +17,7 @@ using HttpServer;
 using StandInHost;
 using Xunit;
 using static Tests.P003_HttpServer.HttpServerTests;
+using NetIOTests = Tests.P024_TelegramNetIO.TelegramNetIOTests;
 
 namespace Tests.P033_HttpPages {
 	public class HttpPagesTests {
@@ -50,35 +51,9 @@ namespace Tests.P033_HttpPages {
 			}
 		}
 
-		/// <summary>Runs <paramref name="test"/> with a host whose plug-ins have started and the plug-in's public server (its
-		/// pages registered by the plug-in's start) listening on loopback with the controller's account check; it gets the
-		/// host and the server's base URL. A failure shows the host's console.</summary>
+		/// <summary>Runs the test with 003's public server listening on loopback (024's tests share it).</summary>
 		private static void Run(bool authentication, Action<HostApplication, string> test) {
-			using (var host = TestHost.Create(true)) {
-				var plugin = HttpServerPlugin.GetInstance();
-				var server = (EmbeddedWebHost)plugin.PublicWebserver;
-				server.SetAuthenticationEnabled(authentication);
-				var lookup = (AccountLookupHandler)typeof(ServerController).GetMethod("_AuthEvalFunc", BindingFlags.NonPublic | BindingFlags.Instance)
-					.CreateDelegate(typeof(AccountLookupHandler), plugin.Controller);
-				int port = FreePort();
-				server.Listen("http://127.0.0.1:" + port + "/", port, lookup);
-				Until(() => server.GetIsRunning());
-				try {
-					test(host, "http://127.0.0.1:" + port);
-				} catch (Exception e) {
-					throw new Exception(host.MainForm.ConsoleOutput.Text, e);
-				} finally {
-					server.StopListen();
-					Pump();
-				}
-			}
-		}
-
-		/// <summary>The plug-in's routes begin with other hidden texts than its module names ("S" + id each): the module is
-		/// registered under the route's first segment as well.</summary>
-		private static void Alias(string segment, string module) {
-			var server = (WebServer2)HttpServerPlugin.GetInstance().PublicWebserver;
-			server.RegisterHttpHandler(segment.ToLowerInvariant(), server.GetHttpHandlers()[module.ToLowerInvariant()].Handler);
+			NetIOTests.Run(test, authentication: authentication);
 		}
 
 		private static (int status, string body, WebHeaderCollection headers) Send(string method, string url, string body = null,
@@ -110,7 +85,7 @@ namespace Tests.P033_HttpPages {
 				Assert.Equal(200, page.status);
 				Assert.Contains("action=\"/S303062107/login.json\"", page.body);
 
-				Alias("S303062107", "S303062095");
+				NetIOTests.Alias("S303062107", "S303062095");
 				Assert.Equal(401, Send("POST", url + "/S303062107/login.json", Login("operator", "wrong")).status);
 				Assert.Equal(401, Send("POST", url + "/S303062107/login.json", Login("nobody", "secret")).status);
 				var ok = Send("POST", url + "/S303062107/login.json", Login("operator", "secret") + "&S303060398=S303060794");
@@ -122,7 +97,7 @@ namespace Tests.P033_HttpPages {
 				var store = HttpServerPlugin.GetInstance().GetSessionStore();
 				Assert.Equal("operator", store[sid]["S303060605"]);
 
-				Alias("S303061830", "S303060252");
+				NetIOTests.Alias("S303061830", "S303060252");
 				var logout = Send("GET", url + "/S303061830/index.html", cookie: "sid_b=" + sid);
 				Assert.Equal(302, logout.status);
 				Assert.Equal("/user.html", logout.headers["Location"]);
@@ -142,7 +117,7 @@ namespace Tests.P033_HttpPages {
 					host.AccessManager.Accounts.Add(new StandInHost.Account(1, "operator", "secret", AccountType.User));
 					// the API's access rule names hidden paths: the test opens the route
 					new AccessRule(-3301, "api", new[] { "/s303061509/*", "/probe/*" }, AccountType.User).Register();
-					Alias("S303061509", "S303061519");
+					NetIOTests.Alias("S303061509", "S303061519");
 					Assert.Equal(401, Send("GET", url + "/S303061509/settings.json", cookie: "BasicAuthUserPwd=operator:wrong").status);
 					var settings = Send("GET", url + "/S303061509/settings.json", cookie: "BasicAuthUserPwd=operator:secret");
 					Assert.Equal(200, settings.status);
@@ -163,7 +138,7 @@ namespace Tests.P033_HttpPages {
 				host.AccessManager.Accounts.Add(account);
 				new AccessRule(-3302, "files", new[] { "/s303061610/*" }, AccountType.User).Register();
 				string url = server + "/S303061610/file.json?id=";
-				Alias("S303061610", "S303061519");
+				NetIOTests.Alias("S303061610", "S303061519");
 				string login = "BasicAuthUserPwd=operator:secret";
 				Assert.Equal(200, Send("POST", url + "notes", "{\"a\":\"b\",\"n\":2}", "application/json", login).status);
 				var got = Send("GET", url + "notes", cookie: login);
@@ -183,7 +158,7 @@ namespace Tests.P033_HttpPages {
 		[Fact]
 		public void AssetsComeFromTheResourcesWithETagOrFromTheLocalFolder() {
 			Run(false, (host, url) => {
-				Alias("main", "S303062382");
+				NetIOTests.Alias("main", "S303062382");
 				var css = Send("GET", url + "/main/style.css");
 				Assert.Equal(200, css.status);
 				Assert.Equal("text/css", css.headers["Content-Type"]);

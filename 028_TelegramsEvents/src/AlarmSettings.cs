@@ -202,6 +202,8 @@ internal sealed class AlarmSettings : IBosMonConfigurationTemplate, ICloneable, 
         switch (e.Action)
         {
             case NotifyListChangedAction.Add:
+            case NotifyListChangedAction.AddRange:
+            case NotifyListChangedAction.RemoveRange:
             case NotifyListChangedAction.Replace:
             case NotifyListChangedAction.Clear:
             case NotifyListChangedAction.Remove:
@@ -223,6 +225,8 @@ internal sealed class AlarmSettings : IBosMonConfigurationTemplate, ICloneable, 
         switch (e.Action)
         {
             case NotifyListChangedAction.Add:
+            case NotifyListChangedAction.AddRange:
+            case NotifyListChangedAction.RemoveRange:
             case NotifyListChangedAction.Replace:
             case NotifyListChangedAction.Clear:
             case NotifyListChangedAction.Remove:

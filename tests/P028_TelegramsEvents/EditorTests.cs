@@ -135,17 +135,54 @@ namespace Tests.P028_TelegramsEvents {
 		}
 
 		[Fact]
-		public void AlarmActionsAndEventSourcesAreThereAfterRestart() {
+		public void AlarmActionsAndEventSourcesSavedByTheEditorAreThereAfterRestart() {
 			using (var host = CountingProvider.Start(out var provider)) {
-				AlarmSettings alarm = Alarms.Create(provider, "With action", 0);
-				alarm.GetActions().Add(Alarms.Controller.FindActionProvider(12).CreateAction(alarm));
-				alarm.GetEventSources().Add(Alarms.Controller.GetEventSourceProviders().Single(p => p is RangeAlarmEventSourceProvider).CreateEventSource(alarm));
+				Steps(() => Item(host).PerformClick(),
+					f => {
+						Ui.Get<ToolStripButton>(f, "tsbAddAlarm").PerformClick();
+						Ui.Get<TextBox>(f, "tbDescription").Text = "Fire North";
+						return Open(f, "btnAddAction");
+					},
+					f => f is ActionPickerDialog && Pick(f, 12),
+					f => {
+						if (f.GetType().Name != "SettingsDialog2") return false;
+						var enabled = Ui.Get<BosMon.Gui.BosMonSectionCheckBox>(f, "m_sectionTimeStamps");
+						enabled.Checked = !enabled.Checked; // the dialog answers OK only after a change
+						enabled.Checked = !enabled.Checked;
+						return Press(f, "OK");
+					},
+					f => f.GetType().Name == "AlarmsEditorForm" && Open(f, "btnAddAction"),
+					f => f is ActionPickerDialog && Pick(f, 3),
+					f => f.GetType().Name == "EditPlaySoundActionDlg" && Press(f, "OK"),
+					f => {
+						if (f.GetType().Name != "AlarmsEditorForm") return false;
+						Ui.Get<TabControl>(f, "businessLogicTabControl").SelectedTab = Ui.Get<TabPage>(f, "events");
+						return Open(f, "btnAddEventSource");
+					},
+					f => {
+						if (f.GetType().Name != "EventSourcePickerForm") return false;
+						Ui.Get<ListView>(f, "m_ListView").Items.Cast<ListViewItem>().Single(i => i.Tag is RangeAlarmEventSourceProvider).Selected = true;
+						return Press(f, "OK");
+					},
+					f => f.GetType().Name == "EditRangeAlarmEventDlg" && Press(f, "OK"),
+					f => f.GetType().Name == "AlarmsEditorForm" && Click(f, "tsbClose"));
 			}
 			using (var host = CountingProvider.Start(out var provider, keepSettings: true)) {
 				AlarmSettings alarm = Alarms.Controller.GetAlarmSettingsStore().GetSections().Single();
-				Assert.Equal(12, alarm.GetActions().Single().ActionProvider.ActionId); // the counting action writes no provider id
+				Assert.Equal(new[] { 12, 3 }, alarm.GetActions().Select(a => a.ActionProvider.ActionId));
 				Assert.IsType<TelegramsEvents.Prefs.RangeAlarmEventSourceSettings>(alarm.GetEventSources().Single());
 			}
+		}
+
+		/// <summary>Clicks a button of the editor that opens a dialog, once its modal loop runs again.</summary>
+		private static bool Open(Form f, string button) {
+			f.BeginInvoke((System.Action)(() => Ui.Get<Button>(f, button).PerformClick()));
+			return true;
+		}
+
+		private static bool Pick(Form f, int actionId) {
+			All(f).OfType<ListBox>().Single().SelectedItem = Alarms.Controller.FindActionProvider(actionId);
+			return Press(f, "OK");
 		}
 	}
 }

@@ -1461,7 +1461,7 @@ internal sealed partial class TelegramsForm : BosMonMdiForm, ITelegramsWindow, I
                 e.Value = item.GetPreviewImage();
                 break;
             case TelegramColumn.TIMESTAMP:
-                e.Value = item.GetTextField02();
+                e.Value = item.GetTextField01();
                 break;
             case TelegramColumn.TYPE:
                 e.Value = item.GetTextField05();

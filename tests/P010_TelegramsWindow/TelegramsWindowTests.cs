@@ -60,13 +60,16 @@ namespace Tests.P010_TelegramsWindow {
 		}
 
 		[Fact]
-		public void ATelegramRaisedOnTheProcessorAppearsInAWindowOpenedFromTheMenuWhichIsThereAfterARestart() {
+		public void ATelegramRaisedOnTheProcessorAppearsWithItsTimeInAWindowOpenedFromTheMenuWhichIsThereAfterARestart() {
 			using (var host = TestHost.Create(true)) {
 				host.GetMainFrm().Show();
 				TW::TelegramsForm window = OpenFromMenu(host);
 				window.GetFormConfiguration().SetPageNumbers(new[] { 0 }); // the sources it shows: the one the test's telegrams come from
-				Raise(host, new PocsagTelegram(host.GetUniqueTimestamp(), "1234567", "fire", "a", 0u, 0, null));
+				window.GetFormConfiguration().SetDateFormat("dd.MM.yyyy HH:mm:ss");
+				long time = host.GetUniqueTimestamp();
+				Raise(host, new PocsagTelegram(time, "1234567", "fire", "a", 0u, 0, null));
 				Assert.True(Alarms.Until(() => window.GetTelegramList().GetCount() == 1));
+				Assert.Equal(new DateTime(time).ToString("dd.MM.yyyy HH:mm:ss"), Ui.Get<DataGridView>(window, "telegramsDataGrid").Rows[0].Cells[1].Value); // the Timestamp column
 			}
 			using (var host = TestHost.Create(true, keepSettings: true)) {
 				host.GetMainFrm().Show();

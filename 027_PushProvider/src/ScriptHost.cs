@@ -72,7 +72,7 @@ internal sealed class ScriptHost
 
 		Params.ReferencedAssemblies.AddRange(new string[]
 		{
-			"BosMonClasses.dll",
+			typeof(BosMon.Instance).Assembly.Location,
 			"System.Drawing.dll",
 			"System.Windows.Forms.dll",
 			"System.Xml.dll"

@@ -1,6 +1,6 @@
 /// <summary>
 /// The part's texts (not in the source). The numbered ones (zq, Get) are hidden texts and stand in as "S" + id; the
-/// named ones return their own names.
+/// named ones return their own names (the modes are the request methods; the last version is the one written).
 /// </summary>
 internal static class StringTable
 {
@@ -16,8 +16,8 @@ internal static class StringTable
     internal const string BE2105 = "BE2105";
     internal const string BE2120 = "BE2120";
     internal const string BE2150 = "BE2150";
-    internal const string CFG_MODE_OWNDIR = "CFG_MODE_OWNDIR";
-    internal const string CFG_MODE_SHAREDDIR = "CFG_MODE_SHAREDDIR";
+    internal const string CFG_MODE_OWNDIR = PushProvider.Properties.Resources.RequestTypeGet;
+    internal const string CFG_MODE_SHAREDDIR = PushProvider.Properties.Resources.RequestTypePost;
     internal const string Configuration_APIKey = "Configuration_APIKey";
     internal const string Configuration_DefaultName = "Configuration_DefaultName";
     internal const string Configuration_Desc = "Configuration_Desc";
@@ -28,7 +28,7 @@ internal static class StringTable
     internal const string Configuration_UserAgent = "Configuration_UserAgent";
     internal const string Configuration_WorkingDir = "Configuration_WorkingDir";
     internal const string Configuration_XmlTemplateFile = "Configuration_XmlTemplateFile";
-    internal const string FileHeader_LastVersion = "FileHeader_LastVersion";
+    internal const string FileHeader_LastVersion = "1"; // the version _writeFile writes
     internal const string FileHeader_PluginTag = "FileHeader_PluginTag";
     internal const string FileHeader_PluginTagIdent = "FileHeader_PluginTagIdent";
     internal const string FileHeader_Version = "FileHeader_Version";

@@ -7,16 +7,13 @@ using System.Windows.Forms;
 using BosMon.Data.Variables;
 using TelegramsEvents;
 using Tests.P028_TelegramsEvents;
+using Tests.P036_PelneNor;
 using Xunit;
 using Stage = PP::SendRequestEventArgs.SendStage;
 using Template = PP::ConfigurationTemplate;
 
 namespace Tests.P027_PushProvider {
 	public class PushProviderTests {
-		private const string BlockedScript = "blocked: every template compiles its script into the script wrapper, a hidden text (Properties.Resources."
-			+ "PushNotificationScript), so no template gets its script host: a new or edited one is refused, a stored one is not loaded, and "
-			+ "the sender (which asks the script host first) fails; the request's method texts (CFG_MODE_*, RequestTypeGet/Post) are hidden too";
-
 		private static PP::AlarmActionProvider Provider() => Alarms.Controller.GetActionProviders().OfType<PP::AlarmActionProvider>().Single();
 
 		[Fact]
@@ -75,35 +72,110 @@ namespace Tests.P027_PushProvider {
 			}
 		}
 
-		[Fact(Skip = BlockedScript)]
-		public void AStoredTemplateIsThereAfterARestart() {
-			string name;
-			using (var host = TestHost.Create(true)) {
-				var template = new Template();
-				template.SetConfigPath(string.Empty);
-				PP::PushProviderHost.GetCurrent().GetStore().AddAction(template);
-				name = template.GetFileName();
+		/// <summary>Preferences > the templates page > New: the template dialog given a name and an address, and OK.</summary>
+		private static Template NewTemplate(StandInHost.HostApplication host, string name, string address) {
+			var page = host.ConfigPages.Select(p => p.Item3).OfType<PP::PushSettingsControl>().Single();
+			bool refused = false; // a refused template shows an error box over the dialog: closed, and the test fails
+			using (var guard = new Timer { Interval = 100 }) {
+				guard.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Text == "Fehler").ToList().ForEach(f => { refused = true; f.Close(); });
+				guard.Start();
+				Ui.Show<Form, bool>(() => { host.MainForm.ShowPreferences(); return true; }, d => {
+					TreeView tree = d.Controls.OfType<TreeView>().Single();
+					tree.SelectedNode = Nodes(tree.Nodes).Single(n => n.Tag == page);
+					Ui.Show<PP::SettingsDialog, bool>(() => { Ui.Click(page, "m_ebBtnNewAction"); return true; }, dlg => {
+						Ui.Get<TextBox>(dlg, "mDisplayName").Text = name;
+						Ui.Get<TextBox>(dlg, "mAddress").Text = address;
+						Ui.Click(dlg, "mOk");
+						if (dlg.Visible) dlg.Close();
+					});
+					((Button)d.AcceptButton).PerformClick();
+				});
 			}
+			Assert.False(refused);
+			return PP::PushProviderHost.GetCurrent().GetStore().GetActions().Single(t => t.GetDisplayName() == name);
+		}
+
+		private static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
+
+		[Fact]
+		public void ATemplateMadeInItsDialogIsListedAgainAfterARestart() {
+			using (var host = TestHost.Create(true))
+				Assert.NotNull(NewTemplate(host, "Pager service", "http://127.0.0.1/push").GetConfigFile());
 			using (var host = TestHost.Create(true, true)) {
-				Assert.Equal(name, PP::PushProviderHost.GetCurrent().GetStore().GetActions().Single().GetFileName());
+				PP::EntryStore store = PP::PushProviderHost.GetCurrent().GetStore();
+				Template template = store.GetActions().Single(t => t.GetDisplayName() == "Pager service");
+				try {
+					Assert.NotNull(template.GetConfigFile());
+					Assert.Equal("http://127.0.0.1/push", template.GetAddress());
+					var page = host.ConfigPages.Select(p => p.Item3).OfType<PP::PushSettingsControl>().Single();
+					page.LoadSettings();
+					Assert.Contains("Pager service", page.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.Text));
+				} finally {
+					store.DelAction(template);
+				}
 			}
 		}
 
-		[Fact(Skip = BlockedScript)]
-		public void ARequestPastTheGateReachesTheEndpointWithTheAlarmText() {
-			using (var host = TestHost.Create(true))
+		[Fact]
+		public void BehindTheGateAnAlarmSendsTheTemplatesGetToEachRecipient() {
+			var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			using (var host = CountingProvider.Start(out var counting))
 			using (var listener = new HttpListener()) {
-				listener.Prefixes.Add("http://127.0.0.1:18427/");
+				listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 				listener.Start();
-				var template = new Template();
-				template.SetAddress("http://127.0.0.1:18427/push?title=AlertType_V");
-				template.SetConfigPath(string.Empty);
-				var request = new PP::ActionRequest();
-				request.SetSource(template);
-				request.SetTitle("Fire");
-				request.SetRecipients(new BosMon.UserManagement.IDeviceAccountSettings[0]);
-				PP::PushProviderHost.GetCurrent().GetRetryTimer().Dispatch(request);
-				Assert.Equal("Fire", listener.GetContext().Request.QueryString["title"]);
+				var requests = new List<(string Method, string Path, System.Collections.Specialized.NameValueCollection Query)>();
+				System.Threading.Tasks.Task.Run(() => {
+					while (listener.IsListening) {
+						HttpListenerContext context;
+						try { context = listener.GetContext(); } catch (HttpListenerException) { return; } catch (System.ObjectDisposedException) { return; }
+						lock (requests) requests.Add((context.Request.HttpMethod, context.Request.Url.AbsolutePath, context.Request.QueryString));
+						context.Response.Close();
+					}
+				});
+				Template template = NewTemplate(host, "Pager", "http://127.0.0.1:" + port + "/push?to=MsgBreak_V&title=AlertType_V&text=RadarSystemName_V");
+				try {
+					foreach (var (id, token) in new[] { (4201, "token-a"), (4202, "token-b") }) {
+						var device = new StandInHost.DeviceAccount(id, "device" + id, "x") { Description = "Device " + id };
+						device.Addresses[0] = token;
+						host.AccessManager.Accounts.Add(device);
+					}
+					var stages = new List<PP::SendRequestEventArgs>();
+					PP::PushProviderHost.GetCurrent().GetRetryTimer().AddDispatchedHandler((s, e) => { lock (stages) stages.Add(e); });
+					AlarmSettings alarm = Alarms.Create(counting, "Fire", 0);
+					var action = (PP::NotifyActionSettings)Provider().CreateAction(alarm);
+					action.SetTargetItem(template);
+					action.SetDeviceAccounts(host.AccessManager.Accounts.Get<BosMon.UserManagement.IDeviceAccountSettings>().ToArray());
+					action.SetLabel("Fire");
+					action.SetComment("Smoke in hall 2");
+					alarm.GetActions().Insert(0, action);
+					var args = new AlarmEventArgs(alarm, new object[] { new VariablesCollection() });
+					TelegramsEventsPlugin.GetInstance().EnqueueAlarm(this, args);
+					Assert.True(Alarms.Until(() => counting.Count == 1));
+					Assert.Empty(stages); // not licensed: nothing is sent
+
+					// behind the gate, the tail of the action's ExecuteAction
+					BosMon.Data.Variables.IVariablesCollection variables = args.GetAdditionalData<BosMon.Data.Variables.IVariablesCollection>();
+					var request = new PP::ActionRequest();
+					request.SetVariables(variables);
+					request.SetTitle(variables.ReplaceVariables(action.GetLabel()));
+					request.SetSource(action.FindTargetItem());
+					request.SetAction(action);
+					request.SetLevel(action.GetAddressIndex());
+					request.SetBody(variables.ReplaceVariables(action.GetComment()));
+					request.SetRecipients(action.GetMatchingAccounts(true, true));
+					PP::PushProviderHost.GetCurrent().GetRetryTimer().Dispatch(request);
+					Assert.True(Alarms.Until(() => { lock (stages) return stages.Count(e => e.Stage == Stage.Success) == 2; }));
+					System.Threading.Thread.Sleep(300);
+					lock (requests) {
+						Assert.Equal(new[] { "token-a", "token-b" }, requests.Select(r => r.Query["to"]).OrderBy(t => t));
+						Assert.All(requests, r => Assert.Equal(new[] { "GET", "/push", "Fire", "Smoke in hall 2" }, new[] { r.Method, r.Path, r.Query["title"], r.Query["text"] }));
+					}
+				} finally {
+					PP::PushProviderHost.GetCurrent().GetStore().DelAction(template);
+				}
 			}
 		}
 	}

@@ -1,7 +1,8 @@
 namespace PushProvider.Properties
 {
     /// <summary>
-    /// The part's resource texts (the resource file is not in the source): each returns its own name.
+    /// The part's resource texts (the resource file is not in the source): each returns its own name, but the request
+    /// methods, which their names give, and the script wrapper, the embedded PushNotificationScript.txt.
     /// </summary>
     internal static class Resources
     {
@@ -27,12 +28,12 @@ namespace PushProvider.Properties
         internal const string MessageSendTo = "MessageSendTo";
         internal const string MsgBreak = "MsgBreak";
         internal const string MsgBreak_V = "MsgBreak_V";
-        internal const string PushNotificationScript = "PushNotificationScript";
+        internal static readonly string PushNotificationScript = new System.IO.StreamReader(typeof(Resources).Assembly.GetManifestResourceStream(nameof(PushNotificationScript))).ReadToEnd();
         internal const string RadarSystemName = "RadarSystemName";
         internal const string RadarSystemName_V = "RadarSystemName_V";
         internal const string RequestBodyString = "RequestBodyString";
-        internal const string RequestTypeGet = "RequestTypeGet";
-        internal const string RequestTypePost = "RequestTypePost";
+        internal const string RequestTypeGet = "GET";
+        internal const string RequestTypePost = "POST";
         internal const string ServerResponce = "ServerResponce";
         internal const string SourceLocationHeight = "SourceLocationHeight";
         internal const string SourceLocationHeight_V = "SourceLocationHeight_V";

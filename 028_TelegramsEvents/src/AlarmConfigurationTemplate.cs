@@ -160,9 +160,9 @@ internal sealed class AlarmConfigurationTemplate : TelegramsEvents.Prefs.ActionS
 
 	private void Write()
 	{
-		// The template version is stored under "WorkerType", whose default is -1 when nothing was
-		// written.
-		m_configurationStorage.Write( "WorkerType", TemplateVersion );
+		// The template version (the action id) is stored under the provider-id key AlarmSettings
+		// reads, whose default is -1 when nothing was written.
+		m_configurationStorage.Write( StringResolver.GetString( -1844668745 ), TemplateVersion );
 
 		m_configurationStorage.Write( "Enabled", m_Enabled );
 		
@@ -193,7 +193,7 @@ internal sealed class AlarmConfigurationTemplate : TelegramsEvents.Prefs.ActionS
 		{
 			return new TKeyVal<int>[]
 				{ 
-					new TKeyVal<int>( "WorkerType", -1 ),
+					new TKeyVal<int>( StringResolver.GetString( -1844668745 ), -1 ),
 					new TKeyVal<int>( "Port", 0 ),
 				};
 		}

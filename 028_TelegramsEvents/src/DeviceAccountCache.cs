@@ -12,7 +12,7 @@ internal sealed class DeviceAccountCache : SynchronizedList<SpeechAnnouncement>
     {
         viewSource = pViewSource;
         // Any change of sound play parameters empties the whole queue.
-        TelegramsPluginController.GetCurrent().GetSettingsPresenter().gy(changedSoundPlayParams);
+        TelegramsPluginController.GetCurrent().GetSettingsPresenter().AddActivatedHandler(changedSoundPlayParams);
         return;
     }
 
@@ -77,7 +77,7 @@ internal sealed class DeviceAccountCache : SynchronizedList<SpeechAnnouncement>
     {
         // Clearing here before GetLimit lets the next due announcement start.
         activeAnnouncement = null;
-        TelegramsPluginController.GetCurrent().GetSettingsPresenter().hb();
+        TelegramsPluginController.GetCurrent().GetSettingsPresenter().EndBusy();
         if (!isClearing)
             GetLimit();
         return;
@@ -86,7 +86,7 @@ internal sealed class DeviceAccountCache : SynchronizedList<SpeechAnnouncement>
     private void disabledSoundPlayTelegramArrivedEvent(object pSender, System.EventArgs pEventArgs)
     {
         activeAnnouncement = (SpeechAnnouncement)pSender;
-        TelegramsPluginController.GetCurrent().GetSettingsPresenter().ha();
+        TelegramsPluginController.GetCurrent().GetSettingsPresenter().BeginBusy();
         return;
     }
 
@@ -102,7 +102,7 @@ internal sealed class DeviceAccountCache : SynchronizedList<SpeechAnnouncement>
         {
             if (activeAnnouncement == null) // no sound playing process
             {
-                bool playSound = TelegramsPluginController.GetCurrent().GetAlarmSettingsStore().auf();
+                bool playSound = TelegramsPluginController.GetCurrent().GetAlarmSettingsStore().GetIsActive();
 
                 nextTelegramEventForPlaySound = null;
                 for (n = 0; n < items.Count; ++n)

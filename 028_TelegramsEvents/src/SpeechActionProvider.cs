@@ -158,7 +158,7 @@ internal sealed class SpeechActionProvider : ActionProvider, IActionProvider, ID
         {
             if (!handlerAttached)
             {
-                TelegramsPluginController.GetCurrent().GetEventProcessor().AddTickHandler(new EventHandler<EventArgs>(OnProcessorTick));
+                TelegramsPluginController.GetCurrent().GetEventProcessor().Tick += new EventHandler<EventArgs>(OnProcessorTick);
                 handlerAttached = true;
             }
         }
@@ -179,7 +179,7 @@ internal sealed class SpeechActionProvider : ActionProvider, IActionProvider, ID
                 {
                     // A new delegate instance works for removal because delegates compare equal by
                     // target and method.
-                    TelegramsPluginController.GetCurrent().GetEventProcessor().RemoveTickHandler(new EventHandler<EventArgs>(OnProcessorTick));
+                    TelegramsPluginController.GetCurrent().GetEventProcessor().Tick -= new EventHandler<EventArgs>(OnProcessorTick);
                     handlerAttached = false;
                 }
             }

@@ -110,7 +110,7 @@ internal class SynchronizedList<T>
         return found;
     }
 
-    public virtual int GetFormatVersion()
+    public virtual int GetLimit()
     {
         return 0;
     }

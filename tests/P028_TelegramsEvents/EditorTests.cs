@@ -107,11 +107,11 @@ namespace Tests.P028_TelegramsEvents {
 				Assert.Single(Alarms.Controller.GetAlarmSettingsStore().GetSections().Single().GetExcludedTimeFilter());
 		}
 
-		private static ToolStripItem Item(StandInHost.HostApplication host) => host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>()
+		internal static ToolStripItem Item(StandInHost.HostApplication host) => host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>()
 			.SelectMany(m => m.DropDownItems.OfType<ToolStripItem>()).Single(i => i.Text == "Список телеграмм");
 
 		/// <summary>Clicks a tool-strip button of the editor once its modal loop runs again.</summary>
-		private static bool Click(Form f, string button) {
+		internal static bool Click(Form f, string button) {
 			f.BeginInvoke((System.Action)(() => Ui.Get<ToolStripButton>(f, button).PerformClick()));
 			return true;
 		}

@@ -54,7 +54,7 @@ internal sealed class AlarmActionSettings : ActionSettings, IBosMonConfiguration
     }
 
     /// <summary>
-    /// Written under "SETTINGS ACTION TYPE" each time storage is attached.
+    /// The provider id, written under the key AlarmSettings reads it by each time storage is attached.
     /// </summary>
     public int GetSettingsVersion()
     {
@@ -109,7 +109,7 @@ internal sealed class AlarmActionSettings : ActionSettings, IBosMonConfiguration
     
     private void WriteSettings()
     {
-        Storage.Write("SETTINGS ACTION TYPE", GetSettingsVersion());
+        Storage.Write(StringResolver.GetString(-1844668745), GetSettingsVersion());
         Storage.Write("SETTINGS ACTION ENABLED", m_Enabled);
     }
     

@@ -154,6 +154,12 @@ namespace Tests.P028_TelegramsEvents {
 					f => f.GetType().Name == "AlarmsEditorForm" && Open(f, "btnAddAction"),
 					f => f is ActionPickerDialog && Pick(f, 3),
 					f => f.GetType().Name == "EditPlaySoundActionDlg" && Press(f, "OK"),
+					f => f.GetType().Name == "AlarmsEditorForm" && Open(f, "btnAddAction"),
+					f => f is ActionPickerDialog && Pick(f, 6),
+					f => f.GetType().Name == "AlarmSettingsDialog" && Press(f, "OK"),
+					f => f.GetType().Name == "AlarmsEditorForm" && Open(f, "btnAddAction"),
+					f => f is ActionPickerDialog && Pick(f, 10),
+					f => f.GetType().Name == "EditScreenActionDlg" && Press(f, "OK"),
 					f => {
 						if (f.GetType().Name != "AlarmsEditorForm") return false;
 						Ui.Get<TabControl>(f, "businessLogicTabControl").SelectedTab = Ui.Get<TabPage>(f, "events");
@@ -169,7 +175,7 @@ namespace Tests.P028_TelegramsEvents {
 			}
 			using (var host = CountingProvider.Start(out var provider, keepSettings: true)) {
 				AlarmSettings alarm = Alarms.Controller.GetAlarmSettingsStore().GetSections().Single();
-				Assert.Equal(new[] { 12, 3 }, alarm.GetActions().Select(a => a.ActionProvider.ActionId));
+				Assert.Equal(new[] { 10, 12, 6, 3 }, alarm.GetActions().Select(a => a.ActionProvider.ActionId)); // the editor's order: its list sorts by name
 				Assert.IsType<TelegramsEvents.Prefs.RangeAlarmEventSourceSettings>(alarm.GetEventSources().Single());
 			}
 		}

@@ -51,8 +51,8 @@ namespace StandInHost {
 		/// <summary>The accounts (<see cref="AccountManager"/>, also <c>AccessManager.Instance</c>), read from the settings at start.</summary>
 		public IAccessManager AccessManager { get; set; }
 		public IAddressManager AddressManager { get; set; } = new AddressLists();
-		/// <summary>No implementation of these is in the parts yet: null until one is set.</summary>
-		public IPerspectiveCollection Perspectives { get; set; }
+		/// <summary>No part implements these: the host's own list (empty until one is created).</summary>
+		public IPerspectiveCollection Perspectives { get; set; } = new PerspectiveList();
 
 		/// <param name="pluginFolder">Folder whose DLLs are loaded (null: the program's folder).</param>
 		/// <param name="appDataPath">Settings folder (null: "Host" under the user's application data); the first host of a process fixes it.</param>

@@ -2,9 +2,13 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Forms;
 
+using BosMon;
 using BosMon.Collections;
 using BosMon.Data;
+using BosMon.Gui;
+using BosMon.Prefs;
 
 namespace StandInHost {
 	/// <summary>A list that reports adds and removes through CollectionChanged.</summary>
@@ -71,5 +75,34 @@ namespace StandInHost {
 		public bool Contains(IMonitoredGroup item) { return m_groups.Contains(item); }
 		IEnumerator<IMonitoredGroup> IMonitoredGroupCollection.GetEnumerator() { return m_groups.GetEnumerator(); }
 		IMonitoredGroup IMonitoredGroupCollection.this[int index] { get { return m_groups[index]; } }
+	}
+
+	/// <summary>The perspectives (no part creates one, so none until <see cref="Create"/>); activating one puts the open
+	/// MDI windows it names back in their place, size and state.</summary>
+	public class PerspectiveList : List<IPerspective>, IPerspectiveCollection {
+		public event PerspectiveEventHandler PerspectiveChanged;
+
+		public IPerspective Create() {
+			Perspective p = new Perspective();
+			Add(p);
+			return p;
+		}
+
+		public void Activate(IPerspective perspective) {
+			foreach (Form form in Instance.Host.GetMainFrm().MdiChildren) {
+				BosMonFormConfiguration c = (perspective.Forms ?? new BosMonFormConfiguration[0]).FirstOrDefault(f => form is IBosMonMdiForm m && m.Configuration.Id == f.Id);
+				if (c != null) { form.WindowState = c.WindowState; form.Location = c.WindowLocation; form.Size = c.WindowSize; }
+			}
+		}
+
+		public IPerspective Get(int id) { return this.FirstOrDefault(p => p.Id == id); }
+		public bool TryGet(int id, out IPerspective perspective) { return (perspective = Get(id)) != null; }
+	}
+
+	public class Perspective : IPerspective {
+		public int Id { get; } = BosMon.Utils.Misc.CreateUID();
+		public string Title { get; set; }
+		public bool FormsFixed { get; set; }
+		public BosMonFormConfiguration[] Forms { get; set; }
 	}
 }

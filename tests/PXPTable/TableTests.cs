@@ -1,12 +1,16 @@
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading.Tasks;
+using IntPtr = System.IntPtr;
 using System.Windows.Forms;
 using XPTable.Editors;
 using XPTable.Events;
 using XPTable.Models;
 using XPTable.Sorting;
 using Xunit;
+using Ui = Tests.P036_PelneNor.Ui;
 
 namespace Tests.PXPTable {
 	public class TableTests {
@@ -47,6 +51,37 @@ namespace Tests.PXPTable {
 		}
 
 		private static string[] Column(Table table, int column) => table.TableModel.Rows.Cast<Row>().Select(r => r.Cells[column].Text).ToArray();
+
+		/// <summary>The user's mouse and keys: real input events into the X display (XTEST), as a user's click and key reach Mono's WinForms.</summary>
+		private static class User {
+			[DllImport("libX11.so.6")] private static extern IntPtr XOpenDisplay(IntPtr name);
+			[DllImport("libX11.so.6")] private static extern int XFlush(IntPtr display);
+			[DllImport("libX11.so.6")] private static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
+			[DllImport("libXtst.so.6")] private static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, IntPtr delay);
+			[DllImport("libXtst.so.6")] private static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, IntPtr delay);
+			[DllImport("libXtst.so.6")] private static extern int XTestFakeKeyEvent(IntPtr display, uint keycode, bool press, IntPtr delay);
+			private static readonly IntPtr display = XOpenDisplay(IntPtr.Zero);
+			public const int Return = 0xff0d, Escape = 0xff1b, Up = 0xff52, Down = 0xff54;
+
+			/// <summary>Sends the event, then lets the program's own message loop handle it.</summary>
+			private static Task Send(int sent) {
+				XFlush(display);
+				return Task.Delay(200);
+			}
+
+			public static async Task Click(Control control, Point at) {
+				Point p = control.PointToScreen(at);
+				await Send(XTestFakeMotionEvent(display, -1, p.X, p.Y, IntPtr.Zero));
+				await Send(XTestFakeButtonEvent(display, 1, true, IntPtr.Zero));
+				await Send(XTestFakeButtonEvent(display, 1, false, IntPtr.Zero));
+			}
+
+			public static async Task Key(int keysym) {
+				uint code = XKeysymToKeycode(display, (IntPtr)keysym);
+				await Send(XTestFakeKeyEvent(display, code, true, IntPtr.Zero));
+				await Send(XTestFakeKeyEvent(display, code, false, IntPtr.Zero));
+			}
+		}
 
 		[Fact]
 		public void TableShowsItsRowsThroughTheColumnsRenderers() {
@@ -193,6 +228,48 @@ namespace Tests.PXPTable {
 				table.CellClick += (s, e) => e.SetHandled(true);   // as 013's warnings list swallows its clicks
 				Click(table, r.X + 8, r.Y + r.Height / 2);
 				Assert.False(table.TableModel.Rows[0].Cells[0].Checked);
+			}
+		}
+
+		[Fact]
+		public void KindClickedInTheCellsListIsKeptAndReturnEndsTheEditWithThePreferencesOpen() {
+			using (var host = TestHost.Create(true)) {
+				var page = host.ConfigPages.Select(p => p.Item3).OfType<ResponseStatusPreferences>().Single();
+				Table table = Ui.Get<Table>(page, "tableStatus");
+				Task steps = null;
+				// the steps await the user's events, so that the dialog's own message loop handles them (keys to its buttons)
+				Ui.Show<Form, bool>(() => { host.MainForm.ShowPreferences(); return true; }, d => steps = Steps(d), f => f.Text == "Preferences");
+				while (!steps.IsCompleted) Application.DoEvents();
+				steps.GetAwaiter().GetResult();
+
+				async Task Steps(Form d) {
+					try {
+						TreeView tree = d.Controls.OfType<TreeView>().Single();
+						Rectangle node = tree.Nodes.Cast<TreeNode>().Single(n => n.Tag == page).Bounds;   // "Beantwortungsmanager"
+						await User.Click(tree, new Point(node.X + 5, node.Y + node.Height / 2));
+						Rectangle cell = table.CellRect(4, 0);                                              // "Ignorieren"
+						Point kind = new Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2);
+						await User.Click(table, kind);
+						ComboBox box = ((ComboBoxCellEditor)table.EditingCellEditor).ComboBox;
+						await User.Click(box, new Point(box.Width - 6, box.Height / 2));                   // its arrow drops the list
+						Assert.True(box.DroppedDown);
+						await User.Click(box, new Point(box.Width / 2, box.Height + box.ItemHeight * 5 / 2));   // the list's third item
+						Assert.Equal(("Zeit wird nachgereicht", false), (table.TableModel.Rows[4].Cells[0].Text, table.IsEditing));
+
+						await User.Click(table, kind);
+						await User.Key(User.Up);
+						await User.Key(User.Return);
+						Assert.Equal(("Verfügbar", false), (table.TableModel.Rows[4].Cells[0].Text, table.IsEditing));
+						Assert.Equal(DialogResult.None, d.DialogResult);
+						await User.Click(table, kind);
+						await User.Key(User.Down);
+						await User.Key(User.Escape);
+						Assert.Equal(("Verfügbar", false), (table.TableModel.Rows[4].Cells[0].Text, table.IsEditing));
+						Assert.True(d.Visible);
+					} finally {
+						d.Close();
+					}
+				}
 			}
 		}
 	}

@@ -13,7 +13,18 @@ namespace XPTable.Editors
 		{
 			ComboBox box = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
 			box.SelectionChangeCommitted += (s, e) => GetEditTarget()?.StopEditing();
+			// as the text editor: Return keeps the choice, Escape drops it, leaving the box keeps it (the dialog's
+			// default button takes the focus for Return, which ends the edit and goes back to the table)
+			box.KeyPress += (s, e) => { if (e.KeyChar == (char)Keys.Enter) GetEditTarget()?.StopEditing(); else if (e.KeyChar == (char)Keys.Escape) GetEditTarget()?.CancelEditing(); };
+			box.LostFocus += (s, e) => GetEditTarget()?.StopEditing();
 			SetEditorControl(box);
+		}
+
+		/// <summary>A press in the dropped-down list (a window of its own) chooses there, where the list's mouse-up
+		/// commits the choice; it does not end the edit.</summary>
+		public override bool ProcessMouseMessage(Control target, WindowMessage msg, long wParam, long lParam)
+		{
+			return !ComboBox.DroppedDown && base.ProcessMouseMessage(target, msg, wParam, lParam);
 		}
 
 		public ComboBox ComboBox => (ComboBox)GetEditorControl();

@@ -8,6 +8,10 @@ using Telegram.Bot.Types;
 /// </summary>
 internal sealed partial class MessageHandler : CommandHandler
 {
+    public MessageHandler() : base(null)
+    {
+    }
+
     /// <summary>
     /// Every non-command message gets the same default reply and nothing is cached, so the message
     /// content is never inspected.

@@ -30,6 +30,12 @@ internal sealed class ResponseStatusPage : HttpPages.Handlers.ApiPage<ResponseSt
     }
         private readonly BosMon.Data.Serialization.IBosMonSerializationWriterFactory _resultWriterFactory;
         private ResponseManager.IResponseAccountConnectorCollection _accountConnectors;
+        public ResponseStatusPage(BosMon.Data.Serialization.IBosMonSerializationWriterFactory resultWriterFactory, ResponseManager.IResponseAccountConnectorCollection accountConnectors)
+            : base(context => new StatusUpdateArguments(context))
+        {
+            _resultWriterFactory = resultWriterFactory;
+            _accountConnectors = accountConnectors;
+        }
         protected void SerializeTo(BosMon.Data.Serialization.IBosMonSerializable data, StringBuilder stringBuilder)
         {
             var result = _resultWriterFactory.CreateInstance();

@@ -17,3 +17,14 @@ namespace Plugin
         public static string VehicleWindow_SimulationSourceNotFound => nameof(VehicleWindow_SimulationSourceNotFound);
     }
 }
+
+namespace VehiclesWindow.Properties
+{
+    /// <summary>
+    /// The images' resource file is not in the source: each image is a blank placeholder bitmap.
+    /// </summary>
+    internal static class Resources
+    {
+        public static System.Drawing.Bitmap ResizeThumb => new System.Drawing.Bitmap(12, 12);
+    }
+}

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BosMon.Data.Variables;
 using BosMon.Exceptions;
-using BosMon.HelperFunctions;
 
 internal sealed class DictionaryVariablesCollection : VariablesCollection
 {

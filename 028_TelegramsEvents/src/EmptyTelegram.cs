@@ -3,7 +3,6 @@ using System.Text;
 using BosMon.Data;
 using BosMon.Data.Serialization;
 using BosMon.Data.Telegrams;
-using BosMon.Data.TextMessages;
 
 /// <summary>
 /// Placeholder message: every text and format member yields an empty string, flags always read 0

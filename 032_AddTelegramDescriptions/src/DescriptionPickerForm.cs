@@ -12,7 +12,7 @@ using BosMon.Gui;
 /// </summary>
 sealed partial class DescriptionPickerForm : Form
 {
-    private readonly TetraIssiCache _issiCache;
+    private readonly AddTelegramDescriptions.TetraIssiCache _issiCache;
     /// <summary>
     /// Static, so a size the user resized to is reused by later instances.
     /// </summary>
@@ -23,7 +23,7 @@ sealed partial class DescriptionPickerForm : Form
 
     public DescriptionPickerForm(TetraIssiDescription[] originalSelectedDescriptions)
     {
-        _issiCache = AddTelegramDescriptionsController.GetInstance().GetTetraIssiProvider().TetraIssiStore;
+        _issiCache = AddTelegramDescriptionsController.GetInstance().GetTetraIssiProvider().LocationDescriptions;
         if (_issiCache == null)
             throw new BosMonArgumentNullException(ResourceStrings.GetString(401569479));
 

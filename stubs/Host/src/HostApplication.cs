@@ -138,7 +138,16 @@ namespace StandInHost {
 				AddMessage(MessageType.Message, file + ": " + ex.Message);
 				return new Type[0];
 			}
-			return types.Where(t => t != null && t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && typeof(IBosMonPlugin).IsAssignableFrom(t));
+			return types.Where(IsPluginType);
+		}
+
+		/// <summary>A type that does not load (a field of a class the runtime lacks, e.g. 007's cipher under Mono) is no plug-in, as for a loader.</summary>
+		private static bool IsPluginType(Type t) {
+			try {
+				return t != null && t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && typeof(IBosMonPlugin).IsAssignableFrom(t);
+			} catch (TypeLoadException) {
+				return false;
+			}
 		}
 
 		private bool Try(string what, System.Action action) {

@@ -11,6 +11,10 @@ internal sealed class DtmfDevice : SourceConfiguration
     private bool response;
     private uint index;
 
+    public DtmfDevice() : base(false)
+    {
+    }
+
     public override string SourceDescription
     {
         get

@@ -55,6 +55,39 @@ namespace Tests.P001_TetraEvents {
 			}
 		}
 
+		/// <summary>An alarm's TETRA actions, set up in their dialogs, are there after a restart with their settings (their
+		/// sections keep the provider id under the key the alarm reads it by).</summary>
+		[Fact]
+		public void AlarmsTetraActionsAreKeptAcrossARestart() {
+			using (var host = TestHost.Create(true))
+			using (var radio = Tetra.Radio())
+			using (var source = Tetra.Connect(host.Plugins.OfType<TetraInputPlugin>().Single(), radio)) {
+				AlarmSettings alarm = Alarms.Controller.GetAlarmSettingsStore().CreateSection();
+				var sds = (SendSDSActionConfiguration)((IActionProvider)Provider<TetraSdsActionProvider>()).CreateAction(alarm);
+				Ui.Show<TetraSdsActionDlg, DialogResult>(() => ((IActionProvider)Provider<TetraSdsActionProvider>()).EditAction(sds), d => {
+					d.SourceCombo.SelectedIndex = 0;
+					d.RecipientsBox.Text = "1234567";
+					d.MessageText.Text = "Alarm";
+					d.AcceptButton.PerformClick();
+				});
+				var group = (ControlDeviceActionConfiguration)((IActionProvider)Provider<ControlDeviceActionProvider>()).CreateAction(alarm);
+				Ui.Show<ControlDeviceDlg, DialogResult>(() => ((IActionProvider)Provider<ControlDeviceActionProvider>()).EditAction(group), d => {
+					d.SourceCombo.SelectedIndex = 0;
+					d.GroupBox.Text = "2620011234567";
+					d.AcceptButton.PerformClick();
+				});
+				alarm.GetActions().Add(sds);
+				alarm.GetActions().Add(group);
+			}
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				var actions = Alarms.Controller.GetAlarmSettingsStore().GetSections().Single().GetActions();
+				var sds = actions.OfType<SendSDSActionConfiguration>().Single();
+				Assert.Equal(new[] { "1234567" }, sds.Recipients);
+				Assert.Equal("Alarm", sds.Message);
+				Assert.Equal("2620011234567", actions.OfType<ControlDeviceActionConfiguration>().Single().Gtsi);
+			}
+		}
+
 		/// <summary>The switch-group action, set up in its dialog, fires through the alarm engine and sends the device's
 		/// group selection; the command is a hidden text (007: 444651823, 444650334), so it reaches the radio as its
 		/// stand-in, the radio refuses it and the action reports the failure on the host.</summary>

@@ -52,7 +52,7 @@ namespace TetraEvents.Prefs
 		public const string CFG_GROUP = "group";
 		public const string CFG_MODE = "mode";
         public const string CFG_ENABLED = "enabled";
-		private const string CFG_ACTION_ID = "actionId";
+		private static readonly string CFG_ACTION_ID = ActionProviders.ProviderIdKey;
 
 		/// <summary>
 		/// Defaults to false in memory, while the registered default for "enabled" is true.

@@ -93,7 +93,7 @@ namespace TetraEvents.Prefs
 		public const string CFG_SOURCE_ID = "sourceId";
 		private int m_sourceId;
 		public const string CFG_ENABLED = "enabled";
-		private const string CFG_ACTION_ID = "actionId";
+		private static readonly string CFG_ACTION_ID = ActionProviders.ProviderIdKey;
 		private const string CFG_RECIPIENTS = "recipients";
 		private const string CFG_MESSAGE = "message";
 		/// <summary>

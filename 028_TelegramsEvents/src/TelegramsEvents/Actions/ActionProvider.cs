@@ -38,6 +38,9 @@ namespace TelegramsEvents.Actions
     {
         private static readonly List<IActionProvider> s_providers = new List<IActionProvider>();
 
+        /// <summary>The key of an action's section under which an alarm reads the id of the action's provider.</summary>
+        public static readonly string ProviderIdKey = StringResolver.GetString(-1844668745);
+
         public static void Add(IActionProvider provider)
         {
             lock (s_providers)

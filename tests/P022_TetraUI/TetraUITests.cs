@@ -122,6 +122,29 @@ namespace Tests.P022_TetraUI {
 			}
 		}
 
+		/// <summary>A template edited on the SDS templates page (its dialog's OK) keeps the change after a restart.</summary>
+		[Fact]
+		public void TemplateEditedOnThePageKeepsTheChangeAcrossRestart() {
+			using (var host = TestHost.Create(true)) {
+				TetraInputPlugin.SdsTemplates.Add(new TetraInput.Models.SdsTemplate { ShortDescription = "Alarm", Text = "Bitte melden" });
+				var page = (TU::SdsTemplatesControl)host.ConfigPages.Single(p => p.Item3 is TU::SdsTemplatesControl).Item3;
+				using (var form = new Form()) {
+					form.Controls.Add(page);
+					form.Show();
+					page.LoadSettings();
+					Ui.Get<ListView>(page, "listSdsTemplates").Items[0].Selected = true;
+					Ui.Show<TU::SdsTemplateForm, int>(() => { Ui.Click(page, "buttonEditSdsTemplate"); return 0; }, d => {
+						Ui.Get<TextBox>(d, "messageTextBox").Text = "Sofort melden";
+						Ui.Click(d, "okButton");
+					});
+					form.Controls.Remove(page);
+				}
+			}
+			using (var host = TestHost.Create(true, true)) {
+				Assert.Equal("Sofort melden", TetraInputPlugin.SdsTemplates.Single().Text);
+			}
+		}
+
 		/// <summary>The plug-in's web controller (a module under its hidden route's stand-in), on a loopback server, serves the
 		/// map page that the cell monitor adds to it (the monitor is left out: nothing opens it).</summary>
 		[Fact]

@@ -52,7 +52,7 @@ namespace Tests.Host {
 					Ui.Get<TextBox>(page, "txtHttpPort").Text = "no port";
 					tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Tag != null && n.Tag != page);
 					// the page shows its message and answers invalid
-					Ui.Show<Form, bool>(() => { ((Button)d.AcceptButton).PerformClick(); return true; }, box => box.Close(), f => f != d);
+					Ui.Show<Form, bool>(() => { ((Button)d.AcceptButton).PerformClick(); return true; }, box => box.Close(), f => f != d && f != host.MainForm);
 					stayed = d.Visible && tree.SelectedNode.Tag == page;
 					// without the HTTP section the port is not read (a changed port would restart the servers, which fail here)
 					Ui.Get<BosMon.Gui.BosMonSectionCheckBox>(page, "sectionHttp").Checked = false;

@@ -26,7 +26,7 @@ namespace Tests.P010_TelegramsWindow {
 		private static TW::TelegramsForm[] Windows() => TW::TelegramsPlugin.GetInstance().GetWindows();
 
 		/// <summary>Opens a new window as the menu item does, without its settings dialog (which a restored window skips too).</summary>
-		private static TW::TelegramsForm Open(Action<TW::MainFormConfiguration> setUp = null) {
+		internal static TW::TelegramsForm Open(Action<TW::MainFormConfiguration> setUp = null) {
 			var plugin = TW::TelegramsPlugin.GetInstance();
 			TW::MainFormConfiguration configuration = plugin.GetConfigStorage().AddSection();
 			configuration.SetPageNumbers(new[] { 0 }); // the sources it shows: the one the test's telegrams come from

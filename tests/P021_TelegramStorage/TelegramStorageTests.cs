@@ -1,3 +1,4 @@
+extern alias TW;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -113,6 +114,25 @@ namespace Tests.P021_TelegramStorage {
 				// the latest lines only
 				WaitFor(() => Cached(10, TelegramCache.ORDER.ASCENDING).Count == 2);
 				Assert.Equal(new[] { "1000002", "1000003" }, Cached(10, TelegramCache.ORDER.ASCENDING).Select(t => t.Address));
+			}
+		}
+
+		[Fact]
+		public void TelegramsStoredInOneRunAppearInTheWindowRestoredAtTheNextStartInTheirOrder() {
+			string[] shown;
+			using (var host = TestHost.Create(true)) {
+				IBosMonDBConfiguration db = Sqlite(host, "storage-window");
+				ChooseDatabase(host, db);
+				TW::TelegramsForm window = P010_TelegramsWindow.TelegramsWindowTests.Open(c => c.SetPageNumbers(new[] { 3 }));
+				Raise(host, Pocsag(3, "1100001", "first"), Pocsag(2, "1100002", "second"), Pocsag(1, "1100003", "third"));
+				WaitFor(() => { try { return Count(db, "S1490389661") == 3; } catch (Exception) { return false; } });
+				WaitFor(() => window.GetTelegramList().GetCount() == 3);
+				shown = Enumerable.Range(0, 3).Select(i => window.GetTelegramList()[i].GetTelegram().Address).ToArray();
+			}
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				TW::TelegramsForm window = TW::TelegramsPlugin.GetInstance().GetWindows().Single();
+				WaitFor(() => window.GetTelegramList().GetCount() == 3);
+				Assert.Equal(shown, Enumerable.Range(0, 3).Select(i => window.GetTelegramList()[i].GetTelegram().Address));
 			}
 		}
 

@@ -132,6 +132,7 @@ namespace Tests.P028_TelegramsEvents {
 		[Fact]
 		public void ScreenSetsTheMainWindowStateOnTheAlarmAndTheAfterAlarmStateAfterItsDelay() {
 			using (var host = CountingProvider.Start(out _)) {
+				host.MainForm.Hide(); // Xvfb has no window manager: under Mono a shown window is never maximized there
 				host.SetMainFrmState(BosMon.Gui.ExtendedWindowState.Normal);
 				Fire(Alarm<ScreenSettings>(10, a => { a.EnableStartWindowState = a.EnableStopWindowState = true; a.StopDelayTime = 1;
 					a.StartMainWindowState = BosMon.Gui.ExtendedWindowState.Maximized; a.StopMainWindowState = BosMon.Gui.ExtendedWindowState.Normal; }));

@@ -22,7 +22,7 @@ namespace Tests.P036_PelneNor {
 					tree.SelectedNode = Nodes(tree.Nodes).Single(n => n.Tag == page);
 					Ui.Get<ComboBox>(page, "cmbRepetitionMode").SelectedIndex = 2;
 					((Button)d.AcceptButton).PerformClick();
-				});
+				}, f => f.Text == "Preferences");
 				Assert.Equal(REPEATITION_MODE.RicEqual, c.GetSourceRegistry().GetRepetitionMode());
 
 				var input = new DecodingTests.TestWaveSource();

@@ -23,7 +23,7 @@ using BosMon.Utils;
 
 namespace StandInHost {
 	/// <summary>
-	/// The host: creates the main window (its handle, not shown), loads the plug-ins of a folder on <see cref="Start"/>,
+	/// The host: creates the main window, shows it and loads the plug-ins of a folder on <see cref="Start"/>,
 	/// stops and disposes them on <see cref="Stop"/>. Registration and licence answers are "not licensed".
 	/// </summary>
 	public class HostApplication : IBosMonHost, IDisposable {
@@ -92,9 +92,11 @@ namespace StandInHost {
 			WaitDialog = new WaitDialogForm();
 		}
 
-		/// <summary>Loads the plug-ins, then initializes and starts them in the order StartPluginAfter asks (a plug-in
-		/// that failed to initialize is not started).</summary>
+		/// <summary>Shows the main window, loads the plug-ins, then initializes and starts them in the order StartPluginAfter
+		/// asks (a plug-in that failed to initialize is not started). The main window shows first, so a window that a
+		/// plug-in restores loads as it is shown.</summary>
 		public void Start() {
+			MainForm.Show();
 			foreach (string file in Directory.GetFiles(m_pluginFolder, "*.dll")) {
 				foreach (Type t in PluginTypes(file)) {
 					Try(t.FullName, () => Plugins.Add((IBosMonPlugin)Activator.CreateInstance(t, true)));

@@ -1,7 +1,11 @@
+extern alias TSI;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using BosMon.Console;
 using BosMon.Data;
+using Tests.P028_TelegramsEvents;
+using Tests.P036_PelneNor;
 using Xunit;
 
 namespace Tests.Host {
@@ -26,6 +30,28 @@ namespace Tests.Host {
 				await host.MainForm.RunCommand("test missing");
 				Application.DoEvents();
 				Assert.DoesNotContain("a+b", host.MainForm.ConsoleOutput.Lines[host.MainForm.ConsoleOutput.Lines.Length - 2]);
+			}
+		}
+
+		[Fact]
+		public void AMistakeThrownInADialogsClickIsReportedAndTheDialogAndTheMainWindowStay() {
+			using (var host = TestHost.Create(true)) {
+				Ui.Show<StandInHost.SourcesDialog, bool>(() => { host.MainForm.ShowSources(); return true; }, list => {
+					list.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag is TSI::InputProvider).Selected = true;
+					Ui.Show<TSI::OptionsForm, bool>(() => { ((Button)list.Controls.Find("Add", true).Single()).PerformClick(); return true; }, dlg => {
+						Ui.Get<ComboBox>(dlg, "comboBoxPort").Text = "";
+						bool reported = false;
+						// OK with the port box empty: the click handler throws (S-1339911272); the error box is closed
+						Ui.Show<Form, bool>(() => { Mouse.Click(Ui.Get<Button>(dlg, "buttonOk")); return Alarms.Until(() => reported); },
+							box => { reported = true; box.Close(); }, f => f.Text == "Fehler");
+						Assert.True(dlg.Visible);
+						Assert.True(host.MainForm.Visible);
+						Assert.Contains(host.MainForm.LogOutput.Lines, l => l.Contains("[Error] Host ThreadException") && l.Contains("S-1339911272"));
+						dlg.Close();
+					});
+					list.Close();
+				});
+				Assert.True(host.MainForm.Visible);
 			}
 		}
 

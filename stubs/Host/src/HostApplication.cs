@@ -90,6 +90,15 @@ namespace StandInHost {
 			IntPtr handle = MainForm.Handle;
 			BosMon.Log.BosMonLog.Logger = new HostLog(MainForm);
 			WaitDialog = new WaitDialogForm();
+			Application.ThreadException += ShowThreadException;
+		}
+
+		/// <summary>An exception left unhandled in a UI event, taken as the framework on Windows takes it: written to the core
+		/// log and shown in the core's error box; the program goes on, its windows and dialogs stay open (with no handler Mono
+		/// prints it and closes every window).</summary>
+		public static void ShowThreadException(object sender, System.Threading.ThreadExceptionEventArgs e) {
+			BosMon.Log.BosMonLog.WriteException(BosMon.Log.LogSeverity.Error, "Host", "ThreadException", e.Exception);
+			BosMonErrorBox.Show(e.Exception);
 		}
 
 		/// <summary>Shows the main window, loads the plug-ins, then initializes and starts them in the order StartPluginAfter
@@ -173,6 +182,7 @@ namespace StandInHost {
 
 		public void Dispose() {
 			Stop();
+			Application.ThreadException -= ShowThreadException;
 			WaitDialog.Dispose();
 			MainForm.Dispose();
 		}
@@ -304,7 +314,11 @@ namespace StandInHost {
 		public void RegisterMenuItem(MenuItemLocation location, ToolStripMenuItem menuItem) { MainForm.AddMenuItem(location == MenuItemLocation.File ? MainForm.FileMenu : location.ToString(), menuItem); }
 		public void UnregisterMenuItem(ToolStripMenuItem menuItem) { MainForm.RemoveMenuItem(menuItem); }
 		public void UnRegisterMenuItem(ToolStripMenuItem menuItem) { UnregisterMenuItem(menuItem); }
-		public void RegisterStatusItem(int type, ToolStripItem item) { MainForm.Status.Items.Add(item); }
+		/// <summary>Adds the item to the status strip and lays the strip out (Mono gives an item added later no width until then).</summary>
+		public void RegisterStatusItem(int type, ToolStripItem item) {
+			MainForm.Status.Items.Add(item);
+			MainForm.Status.PerformLayout();
+		}
 		public void UnRegisterStatusItem(ToolStripItem item) { MainForm.Status.Items.Remove(item); }
 
 		public void RegisterDialog(Form frm) {

@@ -23,7 +23,7 @@ using BosMon.Utils;
 
 namespace StandInHost {
 	/// <summary>
-	/// The host: creates the main window (its handle, not shown), loads the plug-ins of a folder on <see cref="Start"/>,
+	/// The host: creates the main window, shows it and loads the plug-ins of a folder on <see cref="Start"/>,
 	/// stops and disposes them on <see cref="Stop"/>. Registration and licence answers are "not licensed".
 	/// </summary>
 	public class HostApplication : IBosMonHost, IDisposable {
@@ -90,11 +90,22 @@ namespace StandInHost {
 			IntPtr handle = MainForm.Handle;
 			BosMon.Log.BosMonLog.Logger = new HostLog(MainForm);
 			WaitDialog = new WaitDialogForm();
+			Application.ThreadException += ShowThreadException;
 		}
 
-		/// <summary>Loads the plug-ins, then initializes and starts them in the order StartPluginAfter asks (a plug-in
-		/// that failed to initialize is not started).</summary>
+		/// <summary>An exception left unhandled in a UI event, taken as the framework on Windows takes it: written to the core
+		/// log and shown in the core's error box; the program goes on, its windows and dialogs stay open (with no handler Mono
+		/// prints it and closes every window).</summary>
+		public static void ShowThreadException(object sender, System.Threading.ThreadExceptionEventArgs e) {
+			BosMon.Log.BosMonLog.WriteException(BosMon.Log.LogSeverity.Error, "Host", "ThreadException", e.Exception);
+			BosMonErrorBox.Show(e.Exception);
+		}
+
+		/// <summary>Shows the main window, loads the plug-ins, then initializes and starts them in the order StartPluginAfter
+		/// asks (a plug-in that failed to initialize is not started). The main window shows first, so a window that a
+		/// plug-in restores loads as it is shown.</summary>
 		public void Start() {
+			MainForm.Show();
 			foreach (string file in Directory.GetFiles(m_pluginFolder, "*.dll")) {
 				foreach (Type t in PluginTypes(file)) {
 					Try(t.FullName, () => Plugins.Add((IBosMonPlugin)Activator.CreateInstance(t, true)));
@@ -180,6 +191,7 @@ namespace StandInHost {
 
 		public void Dispose() {
 			Stop();
+			Application.ThreadException -= ShowThreadException;
 			WaitDialog.Dispose();
 			MainForm.Dispose();
 		}
@@ -311,7 +323,11 @@ namespace StandInHost {
 		public void RegisterMenuItem(MenuItemLocation location, ToolStripMenuItem menuItem) { MainForm.AddMenuItem(location == MenuItemLocation.File ? MainForm.FileMenu : location.ToString(), menuItem); }
 		public void UnregisterMenuItem(ToolStripMenuItem menuItem) { MainForm.RemoveMenuItem(menuItem); }
 		public void UnRegisterMenuItem(ToolStripMenuItem menuItem) { UnregisterMenuItem(menuItem); }
-		public void RegisterStatusItem(int type, ToolStripItem item) { MainForm.Status.Items.Add(item); }
+		/// <summary>Adds the item to the status strip and lays the strip out (Mono gives an item added later no width until then).</summary>
+		public void RegisterStatusItem(int type, ToolStripItem item) {
+			MainForm.Status.Items.Add(item);
+			MainForm.Status.PerformLayout();
+		}
 		public void UnRegisterStatusItem(ToolStripItem item) { MainForm.Status.Items.Remove(item); }
 
 		public void RegisterDialog(Form frm) {

@@ -89,7 +89,7 @@ namespace Tests.P027_PushProvider {
 						if (dlg.Visible) dlg.Close();
 					});
 					((Button)d.AcceptButton).PerformClick();
-				});
+				}, f => f.Text == "Preferences");
 			}
 			Assert.False(refused);
 			return PP::PushProviderHost.GetCurrent().GetStore().GetActions().Single(t => t.GetDisplayName() == name);

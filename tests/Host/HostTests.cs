@@ -42,7 +42,7 @@ namespace Tests.Host {
 						Ui.Get<ComboBox>(dlg, "comboBoxPort").Text = "";
 						bool reported = false;
 						// OK with the port box empty: the click handler throws (S-1339911272); the error box is closed
-						Ui.Show<Form, bool>(() => { Mouse.Click(Ui.Get<Button>(dlg, "buttonOk")); return Alarms.Until(() => reported); },
+						Ui.Show<Form, bool>(() => { User.Click(Ui.Get<Button>(dlg, "buttonOk")); return Alarms.Until(() => reported); },
 							box => { reported = true; box.Close(); }, f => f.Text == "Fehler");
 						Assert.True(dlg.Visible);
 						Assert.True(host.MainForm.Visible);

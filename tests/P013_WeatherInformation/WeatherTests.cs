@@ -135,7 +135,7 @@ namespace Tests.P013_WeatherInformation {
 				var item = host.MainForm.Status.Items.OfType<ToolStripStatusLabel>().Last();
 				Assert.Contains("Küste Nord", item.ToolTipText);
 				// clicked where the strip shows it, as a user's mouse clicks it
-				Tests.Host.Mouse.Click(host.MainForm.Status, new Point(item.Bounds.X + item.Bounds.Width / 2, item.Bounds.Y + item.Bounds.Height / 2));
+				Tests.Host.User.Click(host.MainForm.Status, new Point(item.Bounds.X + item.Bounds.Width / 2, item.Bounds.Y + item.Bounds.Height / 2));
 				Assert.True(Alarms.Until(() => Application.OpenForms.OfType<WI::WeatherWarningsWindow>().Any()));
 				Warn(Cell, WeatherWarningSeverity.Moderate);
 				Form popup = Application.OpenForms.OfType<WI::WeatherWarningsWindow>().Single();

@@ -1,9 +1,7 @@
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Threading.Tasks;
-using IntPtr = System.IntPtr;
 using System.Windows.Forms;
 using XPTable.Editors;
 using XPTable.Events;
@@ -11,6 +9,7 @@ using XPTable.Models;
 using XPTable.Sorting;
 using Xunit;
 using Ui = Tests.P036_PelneNor.Ui;
+using User = Tests.Host.User;
 
 namespace Tests.PXPTable {
 	public class TableTests {
@@ -51,37 +50,6 @@ namespace Tests.PXPTable {
 		}
 
 		private static string[] Column(Table table, int column) => table.TableModel.Rows.Cast<Row>().Select(r => r.Cells[column].Text).ToArray();
-
-		/// <summary>The user's mouse and keys: real input events into the X display (XTEST), as a user's click and key reach Mono's WinForms.</summary>
-		private static class User {
-			[DllImport("libX11.so.6")] private static extern IntPtr XOpenDisplay(IntPtr name);
-			[DllImport("libX11.so.6")] private static extern int XFlush(IntPtr display);
-			[DllImport("libX11.so.6")] private static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
-			[DllImport("libXtst.so.6")] private static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, IntPtr delay);
-			[DllImport("libXtst.so.6")] private static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, IntPtr delay);
-			[DllImport("libXtst.so.6")] private static extern int XTestFakeKeyEvent(IntPtr display, uint keycode, bool press, IntPtr delay);
-			private static readonly IntPtr display = XOpenDisplay(IntPtr.Zero);
-			public const int Return = 0xff0d, Escape = 0xff1b, Up = 0xff52, Down = 0xff54;
-
-			/// <summary>Sends the event, then lets the program's own message loop handle it.</summary>
-			private static Task Send(int sent) {
-				XFlush(display);
-				return Task.Delay(200);
-			}
-
-			public static async Task Click(Control control, Point at) {
-				Point p = control.PointToScreen(at);
-				await Send(XTestFakeMotionEvent(display, -1, p.X, p.Y, IntPtr.Zero));
-				await Send(XTestFakeButtonEvent(display, 1, true, IntPtr.Zero));
-				await Send(XTestFakeButtonEvent(display, 1, false, IntPtr.Zero));
-			}
-
-			public static async Task Key(int keysym) {
-				uint code = XKeysymToKeycode(display, (IntPtr)keysym);
-				await Send(XTestFakeKeyEvent(display, code, true, IntPtr.Zero));
-				await Send(XTestFakeKeyEvent(display, code, false, IntPtr.Zero));
-			}
-		}
 
 		[Fact]
 		public void TableShowsItsRowsThroughTheColumnsRenderers() {

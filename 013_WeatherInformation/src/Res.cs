@@ -1,5 +1,6 @@
 /// <summary>
-/// The plug-in's resource texts. The resource file is not in the source: each text is its own name.
+/// The plug-in's resource texts. The resource file is not in the source: each text is its own name, but the
+/// date format is a pattern and the missing-resource message has a place for the resource's name.
 /// </summary>
 internal static class Res
 {
@@ -8,10 +9,10 @@ internal static class Res
 	public const string WeatherInformationPlugin_Imperial = "WeatherInformationPlugin_Imperial";
 	public const string WeatherInformationPlugin_ImperialBold = "WeatherInformationPlugin_ImperialBold";
 	public const string WeatherInformationPlugin_Name = "WeatherInformationPlugin_Name";
-	public const string WeatherInformationPlugin_NoSuchEmbededResource = "WeatherInformationPlugin_NoSuchEmbededResource";
+	public const string WeatherInformationPlugin_NoSuchEmbededResource = "WeatherInformationPlugin_NoSuchEmbededResource {0}";
 	public const string WeatherWarningEditor_Area = "WeatherWarningEditor_Area";
 	public const string WeatherWarningEditor_BR = "WeatherWarningEditor_BR";
-	public const string WeatherWarningEditor_DateFormat = "WeatherWarningEditor_DateFormat";
+	public const string WeatherWarningEditor_DateFormat = "g";
 	public const string WeatherWarningEditor_Expires = "WeatherWarningEditor_Expires";
 	public const string WeatherWarningEditor_NoWarnings = "WeatherWarningEditor_NoWarnings";
 	public const string WeatherWarningEditor_Onset = "WeatherWarningEditor_Onset";

@@ -1,7 +1,8 @@
 namespace BosMon
 {
 	/// <summary>
-	/// Common texts of the core by name. The texts are not in the repository: each returns its own name.
+	/// Common texts of the core by name. The texts are not in the repository: each returns its own name, but the
+	/// hour-and-minute format.
 	/// </summary>
 	public static class Strings
 	{
@@ -14,7 +15,7 @@ namespace BosMon
 		public static string Gui_Talking_TalkingForm_TalkDurationPrepend => nameof(Gui_Talking_TalkingForm_TalkDurationPrepend);
 		public static string Gui_Talking_TalkingForm_WhoCalled => nameof(Gui_Talking_TalkingForm_WhoCalled);
 		public static string Gui_Talking_TalkingForm_WhoCalledAppendix => nameof(Gui_Talking_TalkingForm_WhoCalledAppendix);
-		public static string Miscellaneous_HourMinuteFormatString => nameof(Miscellaneous_HourMinuteFormatString);
+		public static string Miscellaneous_HourMinuteFormatString => "HH:mm";
 		public static string Miscellaneous_QuotationMark => nameof(Miscellaneous_QuotationMark);
 		/// <summary>The extension name the core files descriptions under (see Variables, VehicleWithStatusDescription).</summary>
 		public static string Miscellaneous_DescriptionExtensionName => "Description";

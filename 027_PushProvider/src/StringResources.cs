@@ -1,5 +1,6 @@
 /// <summary>
-/// The texts of the config page (its resource is not in the source): each returns its own name.
+/// The texts of the config page (its resource is not in the source): each returns its own name, but the import's
+/// file filter (all files).
 /// </summary>
 internal static class StringResources
 {
@@ -21,7 +22,7 @@ internal static class StringResources
     internal const string LoadFileEqualFileErrorMessagePart2 = "LoadFileEqualFileErrorMessagePart2";
     internal const string NewAction = "NewAction";
     internal const string NewActionButton = "NewActionButton";
-    internal const string OpenFileDialog_Filter = "OpenFileDialog_Filter";
+    internal const string OpenFileDialog_Filter = "*.*|*.*";
     internal const string OpenFileDialog_Title = "OpenFileDialog_Title";
     internal const string SystemActionDescription = "SystemActionDescription";
     internal const string TestLinkText = "TestLinkText";

@@ -73,7 +73,7 @@ namespace Tests.P027_PushProvider {
 		}
 
 		/// <summary>Preferences > the templates page > New: the template dialog given a name and an address, and OK.</summary>
-		private static Template NewTemplate(StandInHost.HostApplication host, string name, string address) {
+		private static Template NewTemplate(StandInHost.HostApplication host, string name, string address, string text = "") {
 			var page = host.ConfigPages.Select(p => p.Item3).OfType<PP::PushSettingsControl>().Single();
 			bool refused = false; // a refused template shows an error box over the dialog: closed, and the test fails
 			using (var guard = new Timer { Interval = 100 }) {
@@ -85,6 +85,7 @@ namespace Tests.P027_PushProvider {
 					Ui.Show<PP::SettingsDialog, bool>(() => { Ui.Click(page, "m_ebBtnNewAction"); return true; }, dlg => {
 						Ui.Get<TextBox>(dlg, "mDisplayName").Text = name;
 						Ui.Get<TextBox>(dlg, "mAddress").Text = address;
+						Ui.Get<TextBox>(dlg, "mTemplateText").Text = text;
 						Ui.Click(dlg, "mOk");
 						if (dlg.Visible) dlg.Close();
 					});
@@ -126,16 +127,17 @@ namespace Tests.P027_PushProvider {
 			using (var listener = new HttpListener()) {
 				listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 				listener.Start();
-				var requests = new List<(string Method, string Path, System.Collections.Specialized.NameValueCollection Query)>();
+				var requests = new List<(string Method, string Path, System.Collections.Specialized.NameValueCollection Query, string Authorization)>();
 				System.Threading.Tasks.Task.Run(() => {
 					while (listener.IsListening) {
 						HttpListenerContext context;
 						try { context = listener.GetContext(); } catch (HttpListenerException) { return; } catch (System.ObjectDisposedException) { return; }
-						lock (requests) requests.Add((context.Request.HttpMethod, context.Request.Url.AbsolutePath, context.Request.QueryString));
+						lock (requests) requests.Add((context.Request.HttpMethod, context.Request.Url.AbsolutePath, context.Request.QueryString, context.Request.Headers["Authorization"]));
 						context.Response.Close();
 					}
 				});
-				Template template = NewTemplate(host, "Pager", "http://127.0.0.1:" + port + "/push?to=MsgBreak_V&title=AlertType_V&text=RadarSystemName_V");
+				// the template's text is its address's query; the address's user and password go as Basic credentials
+				Template template = NewTemplate(host, "Pager", "http://pager:secret@127.0.0.1:" + port + "/push", "to=MsgBreak_V&title=AlertType_V&text=RadarSystemName_V");
 				try {
 					foreach (var (id, token) in new[] { (4201, "token-a"), (4202, "token-b") }) {
 						var device = new StandInHost.DeviceAccount(id, "device" + id, "x") { Description = "Device " + id };
@@ -171,7 +173,8 @@ namespace Tests.P027_PushProvider {
 					System.Threading.Thread.Sleep(300);
 					lock (requests) {
 						Assert.Equal(new[] { "token-a", "token-b" }, requests.Select(r => r.Query["to"]).OrderBy(t => t));
-						Assert.All(requests, r => Assert.Equal(new[] { "GET", "/push", "Fire", "Smoke in hall 2" }, new[] { r.Method, r.Path, r.Query["title"], r.Query["text"] }));
+						Assert.All(requests, r => Assert.Equal(new[] { "GET", "/push", "Fire", "Smoke in hall 2", "Basic " + System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("pager:secret")) },
+							new[] { r.Method, r.Path, r.Query["title"], r.Query["text"], r.Authorization }));
 					}
 				} finally {
 					PP::PushProviderHost.GetCurrent().GetStore().DelAction(template);

@@ -2,7 +2,8 @@ namespace PushProvider.Properties
 {
     /// <summary>
     /// The part's resource texts (the resource file is not in the source): each returns its own name, but the request
-    /// methods, which their names give, and the script wrapper, the embedded PushNotificationScript.txt.
+    /// methods, which their names give, the query delimiter, the HTTP Basic credentials' texts (RFC 7617), and the script
+    /// wrapper, the embedded PushNotificationScript.txt.
     /// </summary>
     internal static class Resources
     {
@@ -12,13 +13,13 @@ namespace PushProvider.Properties
         internal const string AlertTime_V = "AlertTime_V";
         internal const string AlertType = "AlertType";
         internal const string AlertType_V = "AlertType_V";
-        internal const string AuthorizationHeader = "AuthorizationHeader";
-        internal const string AuthorizationScheme = "AuthorizationScheme";
+        internal const string AuthorizationHeader = "Authorization";
+        internal const string AuthorizationScheme = "Basic ";
         internal const string BosMonDeviceId = "BosMonDeviceId";
         internal const string ClassName = "ClassName";
-        internal const string CredentialEncoding = "CredentialEncoding";
-        internal const string CredentialSeparator = "CredentialSeparator";
-        internal const string Delimiter = "Delimiter";
+        internal const string CredentialEncoding = "utf-8";
+        internal const string CredentialSeparator = ":";
+        internal const string Delimiter = "?";
         internal const string DeviceAccountDescription = "DeviceAccountDescription";
         internal const string DeviceAccountDescription_V = "DeviceAccountDescription_V";
         internal const string EnterValue = "EnterValue";

@@ -679,10 +679,13 @@ internal sealed partial class SettingsForm : System.Windows.Forms.Form {
                           this._checkBox1.Checked = this.updater.GetNotifyAdmins();
                           this.isModified = false;
                           if (!BosMon.Instance.Host.GetRegistrationData().HasUserLicense) {
-                              if (BosMon.Gui.BosMonMessageBox.Show(BosMon.Resources.RegistrationStatusFree_Plugin_IsNotFullyFeatured_OpenOnlineShopMessage, BosMon.Resources.TelegramBot_WarningCaption, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.OK) {
-                                  Process.Start(@"https://www.telnovel.de/onlineshop/");
+                              try {
+                                  if (BosMon.Gui.BosMonMessageBox.Show(BosMon.Resources.RegistrationStatusFree_Plugin_IsNotFullyFeatured_OpenOnlineShopMessage, BosMon.Resources.TelegramBot_WarningCaption, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.OK) {
+                                      Process.Start(@"https://www.telnovel.de/onlineshop/");
+                                  }
+                              } finally {
+                                  this.Close(); // also when the shop can't be opened
                               }
-                              this.Close();
                           }
                       });
         this._panel1.ResumeLayout(false);

@@ -245,19 +245,25 @@ internal sealed partial class TelegramBotSettingsControl : UserControl, IPrefere
 			// so a save cannot enable the bot.
 			if (!BosMon.Instance.Host.GetRegistrationData().HasUserLicense)
 			{
-				if (BosMonMessageBox.Show(
-							ResourceStrings2.GetString(694529046),
-							ResourceStrings2.GetString(694529531),
-							MessageBoxButtons.OKCancel,
-							MessageBoxIcon.Exclamation
-							) == DialogResult.OK)
+				try
 				{
-					// The licence link opens only if the user confirms with OK.
-					System.Diagnostics.Process.Start(ResourceStrings2.GetString(694529288));
+					if (BosMonMessageBox.Show(
+								ResourceStrings2.GetString(694529046),
+								ResourceStrings2.GetString(694529531),
+								MessageBoxButtons.OKCancel,
+								MessageBoxIcon.Exclamation
+								) == DialogResult.OK)
+					{
+						// The licence link opens only if the user confirms with OK.
+						System.Diagnostics.Process.Start(ResourceStrings2.GetString(694529288));
+					}
 				}
-				// Setting Checked here raises this handler again, which then takes the unchecked
-				// path and sets the change flag.
-				m_chkEnabled.Checked = false;
+				finally
+				{
+					// Also when the link can't be opened: setting Checked here raises this handler
+					// again, which then takes the unchecked path and sets the change flag.
+					m_chkEnabled.Checked = false;
+				}
 				return;
 			}
 		}

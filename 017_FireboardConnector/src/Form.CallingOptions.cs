@@ -118,12 +118,18 @@ internal sealed partial class SettingsForm : Form
         // Without a user license the dialog offers the reseller page, then closes.
         if (!Host.GetRegistrationData().HasUserLicense)
         {
-            if (BosMon.Gui.BosMonMessageBox.Show("Licentievan Oproepgegevens is niet gevonden.\nVraag uw licentie aan bij uw BosMon dealer", "Oproepgegevens licentie", MessageBoxButtons.OKCancel,
-            MessageBoxIcon.Warning) == DialogResult.OK)
+            try
             {
-                Process.Start("http://www.bosmon.info/resellers");
+                if (BosMon.Gui.BosMonMessageBox.Show("Licentievan Oproepgegevens is niet gevonden.\nVraag uw licentie aan bij uw BosMon dealer", "Oproepgegevens licentie", MessageBoxButtons.OKCancel,
+                MessageBoxIcon.Warning) == DialogResult.OK)
+                {
+                    Process.Start("http://www.bosmon.info/resellers");
+                }
             }
-            this.Close();
+            finally
+            {
+                this.Close(); // also when the page can't be opened
+            }
         }
         // The controls are filled on Load rather than in the constructor, after the designer has
         // created them.

@@ -53,12 +53,19 @@ internal sealed partial class DeviceSettingsDialog : Form
 		modified = false;
 		if (!Instance.Host.GetRegistrationData().HasUserLicense)
 		{
-			if (BosMonMessageBox.Show("No license has been found for using the push function. Push function is available in LORVENEX Explorer.\nDownload LORVENEX Explorer now?", "No license found", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
+			try
 			{
-				System.Diagnostics.Process.Start("http://help.vendor.example/explorer/ExplorerUserGuide.html#Push");
+				if (BosMonMessageBox.Show("No license has been found for using the push function. Push function is available in LORVENEX Explorer.\nDownload LORVENEX Explorer now?", "No license found", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
+				{
+					System.Diagnostics.Process.Start("http://help.vendor.example/explorer/ExplorerUserGuide.html#Push");
+				}
 			}
-			// The dialog closes without a license even when the user declines the download.
-			this.Close();
+			finally
+			{
+				// The dialog closes without a license even when the user declines the download or
+				// the page can't be opened.
+				this.Close();
+			}
 		}
 	}
 	/// <summary>

@@ -135,15 +135,20 @@ internal sealed class ActionSettingsDialog : Form
         if (!BosMon.Instance.Host.GetRegistrationData().HasUserLicense)
         {
             // Im Demomodus ist es nicht zulässig die Funktion verwenden
-            if (BosMon.Gui.BosMonMessageBox.Show(new BosMonString(001, 322).ToString(), new BosMonString(001, 323).ToString(), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) == DialogResult.OK)
+            try
             {
-                //            Im Demo sind Benutzerlizenzen inaktiv.      Mehr Infos...
-                System.Diagnostics.Process.Start(new BosMonString(001, 324).ToString());
+                if (BosMon.Gui.BosMonMessageBox.Show(new BosMonString(001, 322).ToString(), new BosMonString(001, 323).ToString(), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) == DialogResult.OK)
+                {
+                    //            Im Demo sind Benutzerlizenzen inaktiv.      Mehr Infos...
+                    System.Diagnostics.Process.Start(new BosMonString(001, 324).ToString());
+                }
             }
-
-            // Closing from Load ends the dialog before the user can edit anything. ShowInfoData
-            // has already filled the controls by then.
-            Close();
+            finally
+            {
+                // Closing from Load ends the dialog before the user can edit anything, also when the
+                // page can't be opened. ShowInfoData has already filled the controls by then.
+                Close();
+            }
         }
     }
 

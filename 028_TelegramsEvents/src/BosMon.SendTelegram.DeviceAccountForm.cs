@@ -146,12 +146,15 @@ internal sealed class DeviceAccountForm : Form {
 
 		if(!Instance.Host.GetRegistrationData().HasUserLicense) {
 			// Show the order page.
-			if(BosMonMessageBox.Show(Telegram_Transmit.Strings.UnregisteredUseMessage, Telegram_Transmit.Strings.UnregisteredUseCaption, MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) == DialogResult.OK) {
-				Process.Start(Telegram_Transmit.Strings.OrderUrl);
+			try {
+				if(BosMonMessageBox.Show(Telegram_Transmit.Strings.UnregisteredUseMessage, Telegram_Transmit.Strings.UnregisteredUseCaption, MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) == DialogResult.OK) {
+					Process.Start(Telegram_Transmit.Strings.OrderUrl);
+				}
+			} finally {
+				// Without a user license the dialog closes right after loading, whatever the answer to
+				// the message box, also when the order page can't be opened.
+				this.Close();
 			}
-			// Without a user license the dialog closes right after loading, whatever the answer to
-			// the message box.
-			this.Close();
 		}
 	}
 

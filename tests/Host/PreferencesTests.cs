@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Host {
 	public class PreferencesTests {
-		private static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) {
+		internal static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) {
 			return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
 		}
 

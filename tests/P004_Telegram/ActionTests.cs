@@ -72,6 +72,32 @@ namespace Tests.P004_Telegram {
 		}
 
 		[Fact]
+		public void OkOnTheNoticeOfTheEnableBoxUnticksItAndThePreferencesStoreItNotEnabled() {
+			using (HostApplication host = TestHost.Create(true)) {
+				var page = host.ConfigPages.Select(p => p.Item3).OfType<TB::TelegramBotSettingsControl>().Single();
+				var enabled = Ui.Get<BosMonSectionCheckBox>(page, "m_chkEnabled");
+				bool ticked = true;
+				EditorTests.Steps(() => host.MainForm.ShowPreferences(),
+					f => {
+						TreeView tree = f.Controls.OfType<TreeView>().Single();
+						tree.SelectedNode = Tests.Host.PreferencesTests.Nodes(tree.Nodes).Single(n => n.Tag == page);
+						Ui.Get<TextBox>(page, "m_txtCode").Text = BotTests.Token;
+						f.BeginInvoke((Action)(() => Tests.Host.User.Click(enabled.Controls.OfType<CheckBox>().Single())));
+						return true;
+					},
+					f => f.Text == "S694529531" && EditorTests.Press(f, "OK"),
+					f => f.Text == "Fehler" && EditorTests.Press(f, "OK"), // the licence page can't be opened here
+					f => {
+						ticked = enabled.Checked;
+						((Button)f.AcceptButton).PerformClick();
+						return true;
+					});
+				Assert.False(ticked);
+				Assert.False(TelegramBotIntegration.GetInstance().Configuration.GetItems()[0].IsEnabled());
+			}
+		}
+
+		[Fact]
 		public void ACommandTemplateAddedInTheAccountListIsKeptAndBecomesAChatCommand() {
 			using (var server = new BotApiServer()) {
 				using (HostApplication host = TestHost.Create(true)) {

@@ -86,5 +86,21 @@ namespace Tests.P028_TelegramsEvents {
 				Assert.Contains("Body text", sent);
 			}
 		}
+
+		[Fact]
+		public void OkOnTheNoticeWithoutALicenceClosesTheDialogAndAddsNoAction() {
+			using (var host = CountingProvider.Start(out _)) {
+				EditorTests.Steps(() => EditorTests.Item(host).PerformClick(),
+					f => {
+						Tests.P036_PelneNor.Ui.Get<System.Windows.Forms.ToolStripButton>(f, "tsbAddAlarm").PerformClick();
+						return EditorTests.Open(f, "btnAddAction");
+					},
+					f => f is ActionPickerDialog && EditorTests.Pick(f, 9),
+					f => f.Text == "UnregisteredUseCaption" && EditorTests.Press(f, "OK"),
+					f => f.Text == "Fehler" && EditorTests.Press(f, "OK"), // the order page can't be opened here
+					f => f.GetType().Name == "AlarmsEditorForm" && EditorTests.Click(f, "tsbClose"));
+				Assert.Empty(Alarms.Controller.GetAlarmSettingsStore().GetSections().Single().GetActions());
+			}
+		}
 	}
 }

@@ -181,12 +181,12 @@ namespace Tests.P028_TelegramsEvents {
 		}
 
 		/// <summary>Clicks a button of the editor that opens a dialog, once its modal loop runs again.</summary>
-		private static bool Open(Form f, string button) {
+		internal static bool Open(Form f, string button) {
 			f.BeginInvoke((System.Action)(() => Ui.Get<Button>(f, button).PerformClick()));
 			return true;
 		}
 
-		private static bool Pick(Form f, int actionId) {
+		internal static bool Pick(Form f, int actionId) {
 			All(f).OfType<ListBox>().Single().SelectedItem = Alarms.Controller.FindActionProvider(actionId);
 			return Press(f, "OK");
 		}

@@ -64,8 +64,7 @@ internal sealed class SettingsDialog : Form {
     }
 
     /// <summary>
-    /// The first database is selected when selectedId is negative or not found. An empty list sets
-    /// SelectedIndex to 0, which throws.
+    /// The first database is selected when selectedId is negative or not found.
     /// </summary>
     private void FillDatabaseList(int selectedId, ComboBox comboBox) {
         int selectedIndex = 0;
@@ -82,7 +81,7 @@ internal sealed class SettingsDialog : Form {
         } finally {
             comboBox.EndUpdate();
         }
-        comboBox.SelectedIndex = selectedIndex;
+        comboBox.SelectedIndex = databases.Length > 0 ? selectedIndex : -1;
     }
 
     private int GetSelectedDatabaseId(ComboBox comboBox) {

@@ -161,6 +161,24 @@ namespace Tests.P018_TelegramInformation {
 			}
 		}
 
+		/// <summary>Job 2, geocoder, no database set up: its dialog loads whole (the cache size is shown), and OK keeps no
+		/// database (-1).</summary>
+		[Fact]
+		public void GeocoderDialogWithoutADatabaseLoadsAndKeepsNone() {
+			using (var host = TestHost.Create(true)) {
+				UserControl page = Page(host);
+				ComboBox providers = F<ComboBox>(page, "cbSearchProvider");
+				providers.SelectedItem = providers.Items.Cast<object>().First(p => p.GetType().Name == "GeocodingSearchProvider");
+				((BosMon.Gui.IPreferencesUserControl)page).SaveSettings();
+				var geocoder = (TI::GeocodingSearchProvider)Controller.GetInstance().GetLocationSearchProvider();
+				OnDialog(F<Button>(page, "bSelectProperties"), f => {
+					Assert.Equal(geocoder.GetCacheSize().ToString(), F<TextBox>(f, "cacheSizeTextBox").Text);
+					F<Button>(f, "okButton").PerformClick();
+				});
+				Assert.Equal(-1, geocoder.GetDatabaseId());
+			}
+		}
+
 		[Fact(Skip = HiddenUrls)]
 		public void GeocoderServiceIsAskedOnceAndThenTheCacheAnswers() {
 		}

@@ -48,6 +48,7 @@ namespace Tests.P018_TelegramInformation {
 				} catch (Exception ex) {
 					errors.Add(ex);
 					top.Close();
+					timer.Start(); // a dialog that opens after a failed one is closed too: the test fails, it does not hang
 				}
 			};
 			timer.Start();

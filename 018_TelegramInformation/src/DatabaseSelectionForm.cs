@@ -78,9 +78,7 @@ internal sealed class DatabaseSelectionForm : Form
         {
             comboBox.EndUpdate();
         }
-        // This throws when the host returns no databases, because index 0 is out of range on an
-        // empty list.
-        comboBox.SelectedIndex = num;
+        comboBox.SelectedIndex = databases.Length > 0 ? num : -1;
     }
 
     private int GetSelectedDatabaseId(ComboBox db)

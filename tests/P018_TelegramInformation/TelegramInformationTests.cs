@@ -162,21 +162,24 @@ namespace Tests.P018_TelegramInformation {
 			}
 		}
 
-		/// <summary>Job 2, geocoder, no database set up: its dialog loads whole (the cache size is shown), and OK keeps no
-		/// database (-1).</summary>
-		[Fact]
-		public void GeocoderDialogWithoutADatabaseLoadsAndKeepsNone() {
+		/// <summary>Job 2, no database set up: the geocoder's and the address service's dialogs load whole (the cache size is
+		/// shown), and OK keeps no database (-1).</summary>
+		[Theory]
+		[InlineData("GeocodingSearchProvider", "cacheSizeTextBox", "okButton")]
+		[InlineData("AddressSearchProvider", "_scriptsTimeouts", "_ok")]
+		public void ProviderDialogWithoutADatabaseLoadsAndKeepsNone(string provider, string cacheSizeBox, string ok) {
 			using (var host = TestHost.Create(true)) {
 				UserControl page = Page(host);
 				ComboBox providers = F<ComboBox>(page, "cbSearchProvider");
-				providers.SelectedItem = providers.Items.Cast<object>().First(p => p.GetType().Name == "GeocodingSearchProvider");
+				providers.SelectedItem = providers.Items.Cast<object>().First(p => p.GetType().Name == provider);
 				((BosMon.Gui.IPreferencesUserControl)page).SaveSettings();
-				var geocoder = (TI::GeocodingSearchProvider)Controller.GetInstance().GetLocationSearchProvider();
+				object chosen = Controller.GetInstance().GetLocationSearchProvider();
+				Func<string, object> call = name => chosen.GetType().GetMethod(name).Invoke(chosen, null);
 				OnDialog(F<Button>(page, "bSelectProperties"), f => {
-					Assert.Equal(geocoder.GetCacheSize().ToString(), F<TextBox>(f, "cacheSizeTextBox").Text);
-					F<Button>(f, "okButton").PerformClick();
+					Assert.Equal(call("GetCacheSize").ToString(), F<TextBox>(f, cacheSizeBox).Text);
+					F<Button>(f, ok).PerformClick();
 				});
-				Assert.Equal(-1, geocoder.GetDatabaseId());
+				Assert.Equal(-1, call("GetDatabaseId"));
 			}
 		}
 

@@ -91,10 +91,7 @@ namespace Tests.P028_TelegramsEvents {
 		public void OkOnTheNoticeWithoutALicenceClosesTheDialogAndAddsNoAction() {
 			using (var host = CountingProvider.Start(out _)) {
 				EditorTests.Steps(() => EditorTests.Item(host).PerformClick(),
-					f => {
-						Tests.P036_PelneNor.Ui.Get<System.Windows.Forms.ToolStripButton>(f, "tsbAddAlarm").PerformClick();
-						return EditorTests.Open(f, "btnAddAction");
-					},
+					f => EditorTests.NewAlarmAddingAnAction(f, "Mailed"),
 					f => f is ActionPickerDialog && EditorTests.Pick(f, 9),
 					f => f.Text == "UnregisteredUseCaption" && EditorTests.Press(f, "OK"),
 					f => f.Text == "Fehler" && EditorTests.Press(f, "OK"), // the order page can't be opened here

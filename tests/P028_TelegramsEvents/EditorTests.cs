@@ -53,12 +53,7 @@ namespace Tests.P028_TelegramsEvents {
 		public void ActionsAreAddedFromTheAttachedProvidersAndTheTestAlarmRunsThem() {
 			using (var host = CountingProvider.Start(out var provider)) {
 				Steps(() => Item(host).PerformClick(),
-					f => {
-						Ui.Get<ToolStripButton>(f, "tsbAddAlarm").PerformClick();
-						Ui.Get<TextBox>(f, "tbDescription").Text = "Tested";
-						f.BeginInvoke((System.Action)(() => Ui.Get<Button>(f, "btnAddAction").PerformClick()));
-						return true;
-					},
+					f => NewAlarmAddingAnAction(f, "Tested"),
 					f => {
 						if (!(f is ActionPickerDialog)) return false;
 						ListBox list = All(f).OfType<ListBox>().Single();
@@ -138,11 +133,7 @@ namespace Tests.P028_TelegramsEvents {
 		public void AlarmActionsAndEventSourcesSavedByTheEditorAreThereAfterRestart() {
 			using (var host = CountingProvider.Start(out var provider)) {
 				Steps(() => Item(host).PerformClick(),
-					f => {
-						Ui.Get<ToolStripButton>(f, "tsbAddAlarm").PerformClick();
-						Ui.Get<TextBox>(f, "tbDescription").Text = "Fire North";
-						return Open(f, "btnAddAction");
-					},
+					f => NewAlarmAddingAnAction(f, "Fire North"),
 					f => f is ActionPickerDialog && Pick(f, 12),
 					f => {
 						if (f.GetType().Name != "SettingsDialog2") return false;
@@ -178,6 +169,13 @@ namespace Tests.P028_TelegramsEvents {
 				Assert.Equal(new[] { 10, 12, 6, 3 }, alarm.GetActions().Select(a => a.ActionProvider.ActionId)); // the editor's order: its list sorts by name
 				Assert.IsType<TelegramsEvents.Prefs.RangeAlarmEventSourceSettings>(alarm.GetEventSources().Single());
 			}
+		}
+
+		/// <summary>The editor's New, a description, and "add action" (the action picker opens).</summary>
+		internal static bool NewAlarmAddingAnAction(Form f, string description) {
+			Ui.Get<ToolStripButton>(f, "tsbAddAlarm").PerformClick();
+			Ui.Get<TextBox>(f, "tbDescription").Text = description;
+			return Open(f, "btnAddAction");
 		}
 
 		/// <summary>Clicks a button of the editor that opens a dialog, once its modal loop runs again.</summary>

@@ -12,17 +12,8 @@ namespace Tests.P028_TelegramsEvents {
 			string voice = new SpeechSynthesizer().GetInstalledVoices()[0].VoiceInfo.Name;
 			using (var host = CountingProvider.Start(out _)) {
 				EditorTests.Steps(() => EditorTests.Item(host).PerformClick(),
-					f => {
-						Ui.Get<ToolStripButton>(f, "tsbAddAlarm").PerformClick();
-						Ui.Get<TextBox>(f, "tbDescription").Text = "Spoken";
-						f.BeginInvoke((System.Action)(() => Ui.Get<Button>(f, "btnAddAction").PerformClick()));
-						return true;
-					},
-					f => {
-						if (!(f is ActionPickerDialog)) return false;
-						EditorTests.All(f).OfType<ListBox>().Single().SelectedItem = Alarms.Controller.FindActionProvider(11);
-						return EditorTests.Press(f, "OK");
-					},
+					f => EditorTests.NewAlarmAddingAnAction(f, "Spoken"),
+					f => f is ActionPickerDialog && EditorTests.Pick(f, 11),
 					f => {
 						if (!(f is VoiceSettingsForm)) return false;
 						Ui.Get<ComboBox>(f, "voicesComboBox").SelectedIndex = 0;

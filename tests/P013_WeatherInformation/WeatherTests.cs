@@ -139,6 +139,7 @@ namespace Tests.P013_WeatherInformation {
 				Assert.True(Alarms.Until(() => Application.OpenForms.OfType<WI::WeatherWarningsWindow>().Any()));
 				Warn(Cell, WeatherWarningSeverity.Moderate);
 				Form popup = Application.OpenForms.OfType<WI::WeatherWarningsWindow>().Single();
+				Assert.True(host.MainForm.Bounds.Contains(popup.Bounds), popup.Bounds + " outside " + host.MainForm.Bounds);
 				Table table = All(popup).OfType<Table>().Single();
 				Assert.True(Alarms.Until(() => table.TableModel.Rows.Count == 1));
 				Assert.Equal(Color.Orange, table.TableModel.Rows[0].Cells[0].BackColor);

@@ -323,9 +323,10 @@ namespace StandInHost {
 		public void RegisterMenuItem(MenuItemLocation location, ToolStripMenuItem menuItem) { MainForm.AddMenuItem(location == MenuItemLocation.File ? MainForm.FileMenu : location.ToString(), menuItem); }
 		public void UnregisterMenuItem(ToolStripMenuItem menuItem) { MainForm.RemoveMenuItem(menuItem); }
 		public void UnRegisterMenuItem(ToolStripMenuItem menuItem) { UnregisterMenuItem(menuItem); }
-		/// <summary>Adds the item to the status strip and lays the strip out (Mono gives an item added later no width until then).</summary>
+		/// <summary>Adds the item to the status strip, an item of type 1 (a status icon) at its right end, the others in order at
+		/// its left, and lays the strip out (Mono gives an item added later no width until then).</summary>
 		public void RegisterStatusItem(int type, ToolStripItem item) {
-			MainForm.Status.Items.Add(item);
+			MainForm.Status.Items.Insert(type == 1 ? MainForm.Status.Items.Count : MainForm.Status.Items.IndexOf(MainForm.StatusSpring), item);
 			MainForm.Status.PerformLayout();
 		}
 		public void UnRegisterStatusItem(ToolStripItem item) { MainForm.Status.Items.Remove(item); }

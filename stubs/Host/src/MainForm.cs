@@ -19,6 +19,9 @@ namespace StandInHost {
 		private readonly HostApplication m_host;
 		public readonly MenuStrip MenuBar = new MenuStrip();
 		public readonly StatusStrip Status = new StatusStrip();
+		/// <summary>Stands between the status items of type 1 and the others and pushes those to the strip's right end (Mono's
+		/// strip ignores <see cref="ToolStripItemAlignment.Right"/>).</summary>
+		public readonly ToolStripStatusLabel StatusSpring = new ToolStripStatusLabel { Spring = true };
 		public readonly TextBox ConsoleOutput = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill };
 		public readonly TextBox ConsoleInput = new TextBox { Dock = DockStyle.Bottom };
 		/// <summary>The lines of the core log (<see cref="HostLog"/>).</summary>
@@ -53,6 +56,7 @@ namespace StandInHost {
 					RunCommand(line);
 				}
 			};
+			Status.Items.Add(StatusSpring);
 			Controls.Add(LogOutput);
 			Controls.Add(console);
 			Controls.Add(Status);

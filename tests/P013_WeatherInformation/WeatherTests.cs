@@ -134,7 +134,8 @@ namespace Tests.P013_WeatherInformation {
 				Assert.True(Alarms.Until(() => host.MainForm.Status.Items.Count == before + 1));
 				var item = host.MainForm.Status.Items.OfType<ToolStripStatusLabel>().Last();
 				Assert.Contains("Küste Nord", item.ToolTipText);
-				// clicked where the strip shows it, as a user's mouse clicks it
+				// clicked where the strip shows it once laid out (at its right end the item moves with the strip), as a user's mouse clicks it
+				Application.DoEvents();
 				Tests.Host.User.Click(host.MainForm.Status, new Point(item.Bounds.X + item.Bounds.Width / 2, item.Bounds.Y + item.Bounds.Height / 2));
 				Assert.True(Alarms.Until(() => Application.OpenForms.OfType<WI::WeatherWarningsWindow>().Any()));
 				Warn(Cell, WeatherWarningSeverity.Moderate);

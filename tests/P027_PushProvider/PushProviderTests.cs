@@ -72,7 +72,7 @@ namespace Tests.P027_PushProvider {
 			}
 		}
 
-		/// <summary>Preferences > the templates page > New: the template dialog given a name and an address, and OK.</summary>
+		/// <summary>Preferences > the templates page > New: the template dialog given a name, an address and a text, and OK.</summary>
 		private static Template NewTemplate(StandInHost.HostApplication host, string name, string address, string text = "") {
 			var page = host.ConfigPages.Select(p => p.Item3).OfType<PP::PushSettingsControl>().Single();
 			bool refused = false; // a refused template shows an error box over the dialog: closed, and the test fails

@@ -20,7 +20,7 @@ namespace Tests.Host {
 		/// <summary>Clicks the control at <paramref name="at"/> (its client coordinates; by default its middle), its window
 		/// raised first (Xvfb has no window manager: a window of an earlier test may lie above it).</summary>
 		public static Task Click(Control control, Point? at = null) {
-			control.FindForm().BringToFront();
+			control.FindForm()?.BringToFront(); // a drop-down is a window of its own
 			Application.DoEvents();
 			Point p = control.PointToScreen(at ?? new Point(control.Width / 2, control.Height / 2));
 			IntPtr display = XOpenDisplay(IntPtr.Zero);

@@ -92,6 +92,50 @@ namespace Tests.P015_XPTable {
 			}
 		}
 
+		/// <summary>Opens the host's Window menu and chooses the item, by the user's mouse.</summary>
+		private static void ChooseInWindowMenu(StandInHost.HostApplication host, ToolStripItem item) {
+			ToolStripMenuItem window = host.MainForm.MenuBar.MdiWindowListItem;
+			Tests.Host.User.Click(host.MainForm.MenuBar, Center(window.Bounds));
+			Assert.True(Alarms.Until(() => window.DropDown.Visible));
+			Tests.Host.User.Click(window.DropDown, Center(item.Bounds));
+		}
+
+		private static System.Drawing.Point Center(System.Drawing.Rectangle r) => new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+
+		[Fact]
+		public void TheActiveClocksOwnMenuStandsInTheWindowMenuAndOpensItsSettings() {
+			using (var host = TestHost.Create(true))
+			using (new Windows()) {
+				host.GetMainFrm().Show();
+				OpenFromMenu(host, "MiscWindowsPluginForm.Title", "WindowPreferencesDialog");
+				Form clock = Open("MainClockForm").Single();
+				var settings = Ui.Get<ToolStripMenuItem>(clock, "MenuConfigure");
+				ToolStripItemCollection windowItems = host.MainForm.MenuBar.MdiWindowListItem.DropDownItems;
+				Assert.True(Alarms.Until(() => windowItems.Contains(settings)));
+				bool set = false;
+				Ui.Show<Form, bool>(() => { ChooseInWindowMenu(host, settings); return Alarms.Until(() => set); }, dlg => {
+					Ui.Get<TextBox>(dlg, "titleTextBox").Text = "Station clock";
+					((Button)dlg.AcceptButton).PerformClick();
+					set = true;
+				}, f => f.GetType().Name == "WindowPreferencesDialog");
+				Assert.Equal("Station clock", Ui.Get<MW::MdiFormSettings>(clock, "_clockConfig").GetTitleText());
+				// another window active: the clock's items are back in its own menu
+				OpenFromMenu(host, "Map", "PreferencesEditorDialog");
+				Assert.True(Alarms.Until(() => settings.OwnerItem == Ui.Get<ToolStripMenuItem>(clock, "MenuClockMenu")));
+				Assert.DoesNotContain(settings, windowItems.Cast<ToolStripItem>());
+				// the clock chosen in the window list is active again; closed by its own item, its items are gone
+				ChooseInWindowMenu(host, windowItems.Cast<ToolStripItem>().Single(i => i.Text.EndsWith(clock.Text)));
+				Assert.True(Alarms.Until(() => windowItems.Contains(settings)));
+				// a mistake in the click shows the host's error box: closed, so that the test fails instead of hanging
+				using (var errorBox = new Timer { Interval = 100, Enabled = true }) {
+					errorBox.Tick += (s, e) => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Fehler")?.Close();
+					ChooseInWindowMenu(host, Ui.Get<ToolStripMenuItem>(clock, "MenuClose"));
+					Assert.True(Alarms.Until(() => clock.IsDisposed && !windowItems.Contains(settings)));
+				}
+				Assert.DoesNotContain("ThreadException", host.MainForm.LogOutput.Text);
+			}
+		}
+
 		[Fact]
 		public void TheAlarmMonitorActionShowsTheAlarmsTelegramInItsWindow() {
 			using (var host = TestHost.Create(true))

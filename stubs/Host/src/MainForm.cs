@@ -29,11 +29,25 @@ namespace StandInHost {
 		private readonly ToolStripMenuItem m_windowMenu = new ToolStripMenuItem("Window");
 		/// <summary>The file menu's text: the MDI windows' own file menus (010's) merge into the menu of this text.</summary>
 		public const string FileMenu = "Datei";
+		/// <summary>The active MDI window's own top items whose items stand in the Window menu (<see cref="MergeWindowMenu"/>), with those items.</summary>
+		private readonly List<Tuple<ToolStripMenuItem, ToolStripItem[]>> m_windowItems = new List<Tuple<ToolStripMenuItem, ToolStripItem[]>>();
 
 		public MainForm(HostApplication host) {
 			m_host = host;
 			Text = "Host";
 			IsMdiContainer = true;
+			// each MDI window's items join the Window menu as it is activated (Mono raises MdiChildActivate on some activations
+			// only: not from the window list, not when the active window closes); after the click that did it (a Window menu
+			// item that closes its window is still handling its click)
+			Controls.OfType<MdiClient>().Single().ControlAdded += (s, e) => {
+				Action merge = () => {
+					if (IsHandleCreated) {
+						BeginInvoke(new Action(() => MergeWindowMenu(ActiveMdiChild)));
+					}
+				};
+				((Form)e.Control).Activated += (s2, e2) => merge();
+				((Form)e.Control).FormClosed += (s2, e2) => merge();
+			};
 			Size = new Size(1024, 768);
 			ToolStripMenuItem file = new ToolStripMenuItem(FileMenu);
 			file.DropDownItems.Add("Preferences...", null, (s, e) => ShowPreferences());
@@ -172,6 +186,35 @@ namespace StandInHost {
 
 		private static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) {
 			return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
+		}
+
+		/// <summary>
+		/// Does the part of the MDI menu merge that Mono lacks: Mono merges a window's <see cref="MergeAction.MatchOnly"/> top
+		/// item only into the main-menu item of its text; WinForms falls back to the main-menu item at its MergeIndex. The
+		/// windows' own such items (MergeIndex 3) are Window menus, so their items stand in the Window menu while the window
+		/// is active, and go back to it when another window becomes active or it closes.
+		/// </summary>
+		private void MergeWindowMenu(Form child) {
+			// Mono's item collections don't take an added item out of its former one
+			foreach (Tuple<ToolStripMenuItem, ToolStripItem[]> moved in m_windowItems) {
+				foreach (ToolStripItem item in moved.Item2) {
+					m_windowMenu.DropDownItems.Remove(item);
+					moved.Item1.DropDownItems.Add(item);
+				}
+			}
+			m_windowItems.Clear();
+			MenuStrip menu = child?.Controls.OfType<MenuStrip>().FirstOrDefault();
+			int at = 0;
+			foreach (ToolStripMenuItem top in menu?.Items.OfType<ToolStripMenuItem>().ToArray() ?? new ToolStripMenuItem[0]) {
+				if (top.MergeAction == MergeAction.MatchOnly && !MenuBar.Items.Cast<ToolStripItem>().Any(m => m.Text == top.Text)) {
+					ToolStripItem[] items = top.DropDownItems.Cast<ToolStripItem>().ToArray();
+					m_windowItems.Add(Tuple.Create(top, items));
+					foreach (ToolStripItem item in items) {
+						top.DropDownItems.Remove(item);
+						m_windowMenu.DropDownItems.Insert(at++, item);
+					}
+				}
+			}
 		}
 
 		protected override void OnFormClosing(FormClosingEventArgs e) {

@@ -66,9 +66,9 @@ internal sealed class TetraChannelForm : Form
     /// </summary>
     private void OkButton_Click( object sender, EventArgs e )
     {
-        DialogResult = DialogResult.OK;
-
         SetActionSettings();
+
+        DialogResult = DialogResult.OK;
         Close();
     }
 
@@ -132,9 +132,9 @@ internal sealed class TetraChannelForm : Form
             {
                 var id = talkgroupsComboBox.Items.Add(new GssiItem(talkGroup));
 
-                // The stored label is written through TsiUtils.GetTsi, so this matches only where
-                // that stored value equals the raw Address.
-                if ( talkGroup.Address == settings.GetLabel() )
+                // The stored label is written through TsiUtils.GetTsi, so the Address is formatted
+                // the same way before it is compared.
+                if ( TsiUtils.GetTsi(talkGroup.Address, "TSI") == settings.GetLabel() )
                 {
                     index = id;
                 }

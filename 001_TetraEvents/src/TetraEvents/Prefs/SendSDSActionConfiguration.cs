@@ -209,7 +209,7 @@ namespace TetraEvents.Prefs
             get
             {
                 var localIntVariables = new TKeyVal<int>[] {
-                    new TKeyVal<int>(CFG_ACTION_ID, ControlDeviceActionProvider.ActionId),
+                    new TKeyVal<int>(CFG_ACTION_ID, TetraSdsActionProvider.ActionId),
                     new TKeyVal<int>(CFG_ID, 0),
 					new TKeyVal<int>(CFG_SOURCE_ID, 0),
 					new TKeyVal<int>(CFG_MESSAGE_TYPE, (int)SDS_MESSAGE_TYPE.TEXT_MESSAGE),

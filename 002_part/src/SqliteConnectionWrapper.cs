@@ -228,9 +228,9 @@ internal sealed class SqliteConnectionWrapper : DbConnection, IBosMonDbConnectio
         using (IDbCommand getLastInsertedAutoIncrementIdCmd = connection.CreateCommand())
         {
             getLastInsertedAutoIncrementIdCmd.Transaction = transaction;
-            // sqlite_sequence only exists once some AUTOINCREMENT table has been created. An empty
-            // count returns null early, before the lookup by name.
-            getLastInsertedAutoIncrementIdCmd.CommandText = "SELECT COUNT(*) FROM sqlite_sequence;";
+            // sqlite_sequence only exists once some AUTOINCREMENT table has been created. If it is
+            // absent, null is returned early, before the lookup by name.
+            getLastInsertedAutoIncrementIdCmd.CommandText = "SELECT COUNT(*) FROM sqlite_master WHERE type = 'table' AND name = 'sqlite_sequence';";
             if (Convert.ToInt64(getLastInsertedAutoIncrementIdCmd.ExecuteScalar()) == 0)
             {
                 // No autoincrement values recorded

@@ -333,7 +333,8 @@ namespace HttpServer
                 this.parent.Response.StatusCode = statusCode;
                 this.parent.Response.StatusDescription = statusDescription;
                 this.parent.Response.ContentType = contentType;
-                this.parent.Response.ContentLength64 = buffer.Length;
+                if (!this.parent.Response.SendChunked)
+                    this.parent.Response.ContentLength64 = buffer.Length;
                 if (headers != null)
                     this.parent.Response.Headers.Add(headers);
             }
@@ -351,7 +352,7 @@ namespace HttpServer
             CancellationToken ct)
         {
             // Chunked mode must be set before the shared path writes, since it decides how the
-            // body is framed. The shared path still sets ContentLength64 to this piece's size.
+            // body is framed. The shared path then leaves ContentLength64 unset.
             if (!this.parent!.Response.HeadersSent)
                 this.parent.Response.SendChunked = true;
             await this.RespondAsync(statusCode, statusDescription, content, contentType, cookies, headers, ct).ConfigureAwait(false);
@@ -390,7 +391,8 @@ namespace HttpServer
                 this.parent.Response.StatusCode = statusCode;
                 this.parent.Response.StatusDescription = statusDescription;
                 this.parent.Response.ContentType = contentType;
-                this.parent.Response.ContentLength64 = buf.Length;
+                if (!this.parent.Response.SendChunked)
+                    this.parent.Response.ContentLength64 = buf.Length;
                 if (headers != null)
                     this.parent.Response.Headers.Add(headers);
             }

@@ -18,8 +18,8 @@ namespace HttpServer.Extensions
         }
 
         /// <summary>
-        /// Recursively collects every value that follows the delimiter, up to the next comma. A
-        /// comma is appended to the delimiter if it lacks one. Null data returns null, and data
+        /// Recursively collects every value that follows the delimiter, up to the next comma. An
+        /// equals sign is appended to the delimiter if it lacks one. Null data returns null, and data
         /// without the delimiter returns an empty list. For example, "CN=a,O=b,CN=c" with "CN="
         /// gives ["a", "c"].
         /// </summary>
@@ -30,8 +30,8 @@ namespace HttpServer.Extensions
                 return null;
             }
 
-            if (!delimiter.EndsWith(",")) 
-                delimiter += ",";
+            if (!delimiter.EndsWith("=")) 
+                delimiter += "=";
 
             if (!data.Contains(delimiter))
             {

@@ -272,6 +272,7 @@ namespace HttpServer
                 this._is_started = false;
                 this.StopListeners();
                 this.StopServer();
+                this._web_server.Stop();
                 this.UnRegisterConfigurationScreen();
                 this.UpdateWebServerStatus();
             }

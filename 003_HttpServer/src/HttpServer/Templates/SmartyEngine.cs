@@ -115,7 +115,10 @@ namespace HttpServer.Templates
 
             try
             {
-                return cachedTemplate.template.RunTemplate(variables);
+                lock (cachedTemplate)
+                {
+                    return cachedTemplate.template.RunTemplate(variables);
+                }
             }
             catch (Exception ex)
             {
@@ -226,6 +229,7 @@ namespace HttpServer.Templates
 
             sb.AppendLine();
             //变量方法结束
+            sb.AppendLine("\t\t_tmpStr = sb.ToString();");
             sb.AppendLine("\t\treturn _tmpStr;");
             sb.AppendLine("\t}");
             //类结束
@@ -337,13 +341,15 @@ namespace HttpServer.Templates
             int start;
             string html;
             // Scans for the next "{" from the end of the previous tag; text outside tags is copied
-            // verbatim. A "{" with no closing "}" leaves end at -1, so the next search restarts
-            // from 0 and the loop can revisit the same brace without advancing.
+            // verbatim. A "{" with no closing "}" ends the scan, and the rest is output as text.
             while ((start = text.IndexOf("{", end)) != -1)
             {
                 lastEnd = end;
                 if ((end = text.IndexOf("}", start)) == -1)
-                    continue;
+                {
+                    end = lastEnd;
+                    break;
+                }
 
                 // end starts at 0, so the first chunk would skip the first character; -1 makes the
                 // slice start at index 0. A tag that genuinely ended at index 0 is treated the

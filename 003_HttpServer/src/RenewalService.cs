@@ -366,9 +366,10 @@ internal sealed class RenewalService
                 SetStatusChange(StringResolver.Resolve(-712205527));
 
                 var challengeStatus = await account.ValidateChallengeAsync(acmeChallengeContext).ConfigureAwait(false);
-                // Polls every 10 seconds while pending. Any final status other than Valid aborts
-                // the attempt.
-                while (challengeStatus.Status == ChallengeStatus.Pending)
+                // Polls every 10 seconds while pending or processing. Any final status other than
+                // Valid aborts the attempt.
+                while (challengeStatus.Status == ChallengeStatus.Pending
+                       || challengeStatus.Status == ChallengeStatus.Processing)
                 {
                     SetStatusChange(StringResolver.Resolve(-712205566));
 

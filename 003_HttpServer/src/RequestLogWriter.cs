@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using BosMon.UserManagement;
 using HttpServer;
@@ -15,6 +16,8 @@ internal sealed class RequestLogWriter : IDisposable {
 	private readonly string path;
 
 	private StreamWriter writer;
+
+	private readonly SemaphoreSlim writeLock = new SemaphoreSlim(1, 1);
 
 	private bool disposed;
 
@@ -49,9 +52,14 @@ internal sealed class RequestLogWriter : IDisposable {
 	}
 
 	private void Close() {
-		if (writer != null) {
-			writer.Close();
-			writer = null;
+		writeLock.Wait();
+		try {
+			if (writer != null) {
+				writer.Close();
+				writer = null;
+			}
+		} finally {
+			writeLock.Release();
 		}
 	}
 
@@ -78,9 +86,14 @@ internal sealed class RequestLogWriter : IDisposable {
 	public async Task WriteLogAsync(DateTime timestamp, BmHttpListenerContext context) {
 		// Read once into a local so a concurrent Close cannot null it between the check and the
 		// write.
-		StreamWriter current = writer;
-		if (current != null) {
-			await current.WriteLineAsync(FormatEntry(timestamp, context)).ConfigureAwait(false);
+		await writeLock.WaitAsync().ConfigureAwait(false);
+		try {
+			StreamWriter current = writer;
+			if (current != null) {
+				await current.WriteLineAsync(FormatEntry(timestamp, context)).ConfigureAwait(false);
+			}
+		} finally {
+			writeLock.Release();
 		}
 	}
 

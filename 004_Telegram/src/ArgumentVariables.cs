@@ -44,7 +44,7 @@ internal sealed class ArgumentVariables : ContainerVariablesCollection
 		if(match.Groups[2].Success)
 		{
 			if (match.Groups[3].Success)
-				endIndex = int.Parse(match.Groups[1].Value);
+				endIndex = int.Parse(match.Groups[3].Value);
 			else
 				endIndex = int.MaxValue;
 		}

@@ -14,7 +14,7 @@ internal sealed class MenuCallbackHandler : BackgroundJob, IBotHandler, IExpirab
 {
     public string text;
     private readonly int _uuid;
-    private long _lastActionMillies;
+    private long _lastActionMillies = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 
     public MenuCallbackHandler(TelegramBotSource source, long chatId, DateTime deadline) : base(source, chatId, deadline)
     {

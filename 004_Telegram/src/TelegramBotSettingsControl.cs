@@ -107,6 +107,7 @@ internal sealed partial class TelegramBotSettingsControl : UserControl, IPrefere
 				}
 			}
 		}
+		m_blnChanged = false;
 	}
 
 	/// <summary>

@@ -126,7 +126,14 @@ internal sealed class TelegramBotSource : MonitoredSource
 	/// </summary>
 	private async void onStartRequested(object sender, EventArgs e)
 	{
-		await this.StartAsync();
+		try
+		{
+			await this.StartAsync();
+		}
+		catch (Exception ex)
+		{
+			BosMonLog.WriteException(LogSeverity.ERROR, ResourceStrings2.GetString(694526565), ex.Message, ex);
+		}
 	}
 
 	private async Task handle_InlineQuery(Telegram.Bot.ITelegramBotClient sender, Telegram.Bot.Types.InlineQuery query)
@@ -509,9 +516,13 @@ internal sealed class TelegramBotSource : MonitoredSource
 		}
 	}
 
-	private Task handleUpdatesExceptionAsync(Telegram.Bot.ITelegramBotClient client, Exception e, CancellationToken cancellationToken)
+	private async Task handleUpdatesExceptionAsync(Telegram.Bot.ITelegramBotClient client, Exception e, CancellationToken cancellationToken)
 	{
-		return Task.CompletedTask;
+		BosMonLog.WriteException(LogSeverity.ERROR, ResourceStrings2.GetString(694526565), e.Message, e);
+		// The receiver polls again at once after a failed request: a pause keeps a lost
+		// connection from filling the log.
+		if (e is Telegram.Bot.Exceptions.RequestException)
+			await Task.Delay(TimeSpan.FromSeconds(2), cancellationToken).ConfigureAwait(false);
 	}
 
 	public async Task HandleUpdateAsync(Telegram.Bot.ITelegramBotClient sender, Telegram.Bot.Types.Update update, CancellationToken cancellationToken)

@@ -16,10 +16,10 @@ using Telegram.Bot.Types;
 internal sealed class TelegramConsoleCommand : CommandHandler
 {
 	/// <summary>
-	/// Keeps only runs of ASCII letters and underscores, so digits, punctuation and quotes are
-	/// dropped: "dev1 run" yields "dev", "run".
+	/// Keeps only runs of ASCII letters, digits and underscores, so punctuation and quotes are
+	/// dropped: "dev1 run" yields "dev1", "run".
 	/// </summary>
-	private static Regex NameFilter = new Regex(@"([a-zA-Z_]+)");
+	private static Regex NameFilter = new Regex(@"([a-zA-Z0-9_]+)");
 
 	private string _strPattern;
 

@@ -285,7 +285,15 @@ internal sealed class ConnectionsForm
         object                  sender,
         System.EventArgs        e)
     {
-        await this.RefreshGroupsAsync();
+        try
+        {
+            await this.RefreshGroupsAsync();
+        }
+        catch (System.Exception ex)
+        {
+            BosMon.Gui.BosMonMessageBox.Show(ex.Message);
+            return;
+        }
 
         BosMon.Gui.BosMonMessageBox.Show(
             StringDecoder.GetString(1148697992),

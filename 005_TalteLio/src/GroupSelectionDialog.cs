@@ -214,8 +214,18 @@ internal sealed partial class GroupSelectionDialog : Form
     private async void OnComboBoxClicked(object? sender, EventArgs e)
     {
         // async void is required by the DropDown event signature; an exception thrown while
-        // loading groups is not observed by any caller.
-        await OnComboBoxDropDown();
+        // loading groups is handled here because no caller observes it.
+        try
+        {
+            await OnComboBoxDropDown();
+        }
+        catch (OperationCanceledException)
+        {
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
     }
 
     /// <summary>

@@ -14,35 +14,35 @@ namespace TalteLio.Models
         /// One entry per recipient reply. It stays null until assigned, because no initializer is
         /// given.
         /// </summary>
-        private IList<ResponseData> Responses;
-        private int Id { get; set; }
-        private string DepartmentName { get; set; }
-        private int GroupId { get; set; }
-        private string GroupPreMessageText { get; set; }
-        private string Keyword { get; set; }
-        private string Text { get; set; }
-        private string LocationPlain { get; set; }
-        private string LocationStreet { get; set; }
-        private string LocationZip { get; set; }
-        private string LocationCity { get; set; }
-        private string LocationFloor { get; set; }
-        private string LocationResidentName { get; set; }
+        public IList<ResponseData> Responses;
+        public int Id { get; set; }
+        public string DepartmentName { get; set; }
+        public int GroupId { get; set; }
+        public string GroupPreMessageText { get; set; }
+        public string Keyword { get; set; }
+        public string Text { get; set; }
+        public string LocationPlain { get; set; }
+        public string LocationStreet { get; set; }
+        public string LocationZip { get; set; }
+        public string LocationCity { get; set; }
+        public string LocationFloor { get; set; }
+        public string LocationResidentName { get; set; }
         /// <summary>
         /// LocationLat and LocationLng are non-nullable here, unlike in PostMessageData, so a
         /// missing coordinate reads as 0.
         /// </summary>
-        private double LocationLat { get; set; }
-        private double LocationLng { get; set; }
-        private string LocationObject { get; set; }
-        private string LocationObjectIdentifier { get; set; }
-        private string ReferenceNumber { get; set; }
-        private bool ResponseRequired { get; set; }
-        private bool Information { get; set; }
+        public double LocationLat { get; set; }
+        public double LocationLng { get; set; }
+        public string LocationObject { get; set; }
+        public string LocationObjectIdentifier { get; set; }
+        public string ReferenceNumber { get; set; }
+        public bool ResponseRequired { get; set; }
+        public bool Information { get; set; }
         /// <summary>
         /// An unset value is DateTime.MinValue, never null.
         /// </summary>
-        private DateTime CreatedOn { get; set; }
-        private string Location { get; set; }
+        public DateTime CreatedOn { get; set; }
+        public string Location { get; set; }
 
     }
 }

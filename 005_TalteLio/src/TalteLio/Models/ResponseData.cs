@@ -9,15 +9,15 @@ namespace TalteLio.Models
     /// </summary>
     internal class ResponseData
     {
-        private int UserId { get; set; }
-        private string UserFirstName { get; set; }
-        private string UserLastName { get; set; }
-        private string QualificationShort { get; set; }
+        public int UserId { get; set; }
+        public string UserFirstName { get; set; }
+        public string UserLastName { get; set; }
+        public string QualificationShort { get; set; }
         /// <summary>
         /// ReadOn and RespondOn are non-nullable, so an unset time reads as DateTime.MinValue.
         /// </summary>
-        private DateTime ReadOn { get; set; }
-        private DateTime RespondOn { get; set; }
-        private int Response { get; set; }
+        public DateTime ReadOn { get; set; }
+        public DateTime RespondOn { get; set; }
+        public int Response { get; set; }
     }
 }

@@ -138,7 +138,7 @@ namespace FmsStatusStorage
                 {
                     // Stop must precede Deinitalize, since StopPlugin throws once the initialized
                     // flag is cleared.
-                    StopPlugin();
+                    if (m_initialized) StopPlugin();
                     Deinitalize();
                 }
 

@@ -137,9 +137,8 @@ internal sealed class BosMonSettings : BosMon.Prefs.BosMonConfiguration
         Storage.Write("InfoTimeoutSec", _InfoTimeoutSec);
         Storage.Write("AnswerToAck", _AnswerToAck);
         Storage.Write("UseGPS", _UseGPS); // сохраняем состояние
-        // The GSSI list is written one entry per line, but ParseGssis splits only on commas. A
-        // list of several entries written here reads back as one comma-free part and then fails
-        // the two-field check.
+        // The GSSI list is written one entry per line, and ParseGssis splits on newlines as well
+        // as commas.
         Storage.Write("RelaxedGssis", WriteGssiAndModes(_RelaxedGssis));
     }
     /// <summary>
@@ -364,7 +363,7 @@ internal sealed class BosMonSettings : BosMon.Prefs.BosMonConfiguration
     }
 
     /// <summary>
-    /// Null or empty input gives an empty array and never null. Empty comma parts are dropped.
+    /// Null or empty input gives an empty array and never null. Empty comma or newline parts are dropped.
     /// </summary>
     public static GssiAndMode[] ParseGssis(string value)
     {
@@ -373,7 +372,7 @@ internal sealed class BosMonSettings : BosMon.Prefs.BosMonConfiguration
             return new GssiAndMode[0];
         }
 
-        string[] parts = value.Split(new char[1] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] parts = value.Split(new char[2] { ',', '\n' }, StringSplitOptions.RemoveEmptyEntries);
         return (from x in ReadGssiAndModesInternal(parts)
                 select x).ToArray();
     }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using TetraInput.Models;
 
 internal sealed class CellUpdateRecord : CommandProcessorBase
@@ -58,9 +59,8 @@ internal sealed class CellUpdateRecord : CommandProcessorBase
 		SetHeader(array[0]);
 		int cellId = int.Parse(array[1]);
 		int locationArea = int.Parse(array[3]);
-		// float.Parse uses the current culture, so the decimal separator of the reply must match
-		// it.
-		float rfPower = float.Parse(array[4]);
+		// float.Parse uses the invariant culture, so the reply's decimal separator is a dot.
+		float rfPower = float.Parse(array[4], CultureInfo.InvariantCulture);
 		int reservationRes = int.Parse(array[5]);
 		int reservationLocationArea = int.Parse(array[8]);
 		int resCellId = int.Parse(array[6]);

@@ -59,8 +59,8 @@ internal sealed class GroupDirectory : IGroupList, IATBase
     }
 
     /// <summary>
-    /// Expects exactly five columns per row: timestamp, region id, region name, group id, group
-    /// name. Any other count aborts the whole load.
+    /// Expects five columns per row: timestamp, region id, region name, group id, group name,
+    /// after the five empty leading ones that WriteCsv writes. Any other count aborts the whole load.
     /// </summary>
     public static GroupDirectory ReadCsv(string file_path)
     {
@@ -73,6 +73,8 @@ internal sealed class GroupDirectory : IGroupList, IATBase
             List<string> row;
             while ((row = reader.ReadRow()) != null)
             {
+                if (row.Count == 10)
+                    row.RemoveRange(0, 5);
                 if (row.Count != 5)
                     throw new BosMonFormatException("Неверный формат файла");
 

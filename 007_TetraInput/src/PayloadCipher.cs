@@ -16,14 +16,14 @@ internal static class PayloadCipher
     /// The characteristic of the prime field used in elliptic curve Secp256r1.
     /// </summary>
     private static readonly BigInteger FieldPrime = BigInteger.Parse(
-        "ffffffff00000001000000000000000000000000ffffffffffffffffffffffff",
+        "0ffffffff00000001000000000000000000000000ffffffffffffffffffffffff",
         NumberStyles.HexNumber);
 
     /// <summary>
     /// The second coefficient in elliptic curve equation of Secp256r1.
     /// </summary>
     private static readonly BigInteger CoefficientB = BigInteger.Parse(
-        "b3ebbd55769886bc651d06b0cc53b0f63bce3c3e27d2604b",
+        "05ac635d8aa3a93e7b3ebbd55769886bc651d06b0cc53b0f63bce3c3e27d2604b",
         NumberStyles.HexNumber);
 
     /// <summary>

@@ -196,8 +196,8 @@ sealed partial class TetraMonitorForm : Form {
             listView.Items.Clear();
             // Bei Anfragen immer an der ersten Stelle einfügen!
             foreach(var i in sessions) {
-                // Each row's Tag holds its session, because UpdateCommands later reads the current
-                // state back from it.
+                // Each row's Tag holds its session, and UpdateCommands keeps it matched to the
+                // current list.
                 listView.Items.Insert(0, new System.Windows.Forms.ListViewItem(new string[] {
                         TetraInput.Utils.Misc.UtcTicksToLocalTimeString(i.UtcTimestampBegin),
                         i.ToString(), i.Connect().ToString()
@@ -212,9 +212,11 @@ sealed partial class TetraMonitorForm : Form {
     void UpdateCommands(BosMonListView listView, IList<IDeviceSession> sessions) {
         using (new ListViewBeginEndUpdateHelper(listView)) {
             foreach(System.Windows.Forms.ListViewItem lvi in listView.Items) {
-                // Every row's Tag was set to an IDeviceSession in FillCommands. A row with any
-                // other Tag would make this cast throw.
-                var ar = (IDeviceSession)lvi.Tag;
+                // FillCommands inserts every row at the top, so row k shows the session at
+                // sessions.Count-1-k. The row's Tag is moved to that session.
+                var ar = sessions[sessions.Count - 1 - lvi.Index];
+                lvi.Tag = ar;
+                lvi.SubItems[0].Text = TetraInput.Utils.Misc.UtcTicksToLocalTimeString(ar.UtcTimestampBegin);
                 if(lvi.SubItems[1].Text != ar.ToString()) {
                     lvi.SubItems[1].Text = ar.ToString();
                 }
@@ -306,9 +308,8 @@ sealed partial class TetraMonitorForm : Form {
     /// </summary>
     void UpdateCommandList() {
         var ar=Client.GetDevice().GetTransport().Commands2().ToArray();
-        // A change in count rebuilds the whole list. With an equal count, the rows are assumed to
-        // still belong to the same sessions in the same order, and only their text and icon are
-        // refreshed.
+        // A change in count rebuilds the whole list. With an equal count, the rows are matched to
+        // the current sessions by position, and only their time, text, icon and tag are refreshed.
         if(ar.Length != lvStatus.Items.Count) {
             FillCommands(lvStatus, ar);
         } else {

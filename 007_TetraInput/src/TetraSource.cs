@@ -311,8 +311,14 @@ internal sealed class TetraSource : ConnectionBase, ITetraPort, ITelegramSource,
         // 由于更新状态图标不影响业务，就用BeginInvoke执行。
         BosMon.Instance.Host.BeginInvoke((System.Action)(() =>
         {
-            statusLabel.Image = image;
-            statusLabel.ToolTipText = message;
+            ToolStripStatusLabel label = statusLabel;
+            if (label == null)
+            {
+                return;
+            }
+
+            label.Image = image;
+            label.ToolTipText = message;
         }));
     }
 

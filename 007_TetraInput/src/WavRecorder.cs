@@ -58,6 +58,7 @@ internal sealed partial class WavRecorder
 			try
 			{
 				this.Open();
+				this.SetCompleted(true);
 			}
 			catch (Exception)
 			{

@@ -171,9 +171,8 @@ internal class PositionStorage : IDisposable {
 		}
 	}
 	protected virtual void OnPositionModified (object sender, EventArgs e) {
-		// Invoke has no null check, so a position changing while nothing is subscribed throws
-		// NullReferenceException on the thread that raised the change.
-		PositionModified.Invoke (sender, new PositionModifiedEventArgs (null, (Position)sender));
+		// A position changing while nothing is subscribed raises nothing.
+		PositionModified?.Invoke (sender, new PositionModifiedEventArgs (null, (Position)sender));
 	}
 	/// <summary>
 	/// Returns a snapshot array, so callers can iterate and modify the storage at the same time;

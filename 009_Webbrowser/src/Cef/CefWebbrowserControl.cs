@@ -23,6 +23,7 @@ namespace Webbrowser.Cef
 
         protected string m_cefPath = BosMonEnvironment.AppExecPath + @"\Library\Cef\CefSharp\x86";
         protected ChromiumWebBrowser m_webbrowser = null;
+        protected IContextMenuHandler m_menuHandler = null;
 
         #endregion
         #region Constructor & Destructor
@@ -39,6 +40,7 @@ namespace Webbrowser.Cef
         public CefWebbrowserControl(IContextMenuHandler menuHandler)
         {
             InitializeComponent();
+            m_menuHandler = menuHandler;
         }
 
         #endregion
@@ -53,7 +55,7 @@ namespace Webbrowser.Cef
         {
             m_webbrowser = new ChromiumWebBrowser(url);
             m_webbrowser.LoadingStateChanged += Browser_LoadingStateChanged;
-            m_webbrowser.MenuHandler = new CefBrowserCustomMenuHandler();
+            m_webbrowser.MenuHandler = menuHandler;
             m_webbrowser.LoadError += Browser_LoadError;
             m_webbrowser.StatusMessage += Browser_StatusMessage;
             Controls.Add(m_webbrowser);
@@ -122,7 +124,7 @@ namespace Webbrowser.Cef
         {
             if (m_webbrowser == null)
             {
-                InitBrowser(uri, null);
+                InitBrowser(uri, m_menuHandler);
             }
             else
             {

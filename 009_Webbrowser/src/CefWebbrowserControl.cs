@@ -19,6 +19,7 @@ namespace Webbrowser
         protected ChromiumWebBrowser m_webbrowser;
 
         private IContainer components;
+        private IContextMenuHandler m_menuHandler;
 
         public CefWebbrowserControl() :
             this(new CefBrowserCustomMenuHandler())
@@ -30,6 +31,7 @@ namespace Webbrowser
 
         public CefWebbrowserControl(IContextMenuHandler menuHandler)
         {
+            m_menuHandler = menuHandler;
             InitializeComponent();
         }
 
@@ -39,9 +41,8 @@ namespace Webbrowser
         {
             m_webbrowser = new ChromiumWebBrowser(url);
             m_webbrowser.LoadingStateChanged += OnLoadingStateChanged;
-            // A fresh handler with showReload false is assigned here, so the reload item never
-            // appears whatever the constructor received.
-            m_webbrowser.MenuHandler = new CefBrowserCustomMenuHandler();
+            // The given handler is used; without one, a default handler with showReload false is assigned.
+            m_webbrowser.MenuHandler = menuHandler ?? new CefBrowserCustomMenuHandler();
             m_webbrowser.LoadError += OnLoadError;
             m_webbrowser.StatusMessage += OnStatusMessage;
             Controls.Add(m_webbrowser);
@@ -100,7 +101,7 @@ namespace Webbrowser
             {
                 // The first call creates the browser with the URL as its start address instead of
                 // calling Load.
-                InitBrowser(uri, null);
+                InitBrowser(uri, m_menuHandler);
             }
             else
             {

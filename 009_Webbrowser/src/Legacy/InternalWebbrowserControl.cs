@@ -69,10 +69,13 @@ namespace Webbrowser.Legacy
             _Completed?.Invoke(this, e);
 
             // This runs on every DocumentCompleted, which can fire more than once per navigation,
-            // so the same handler may be attached several times and a click can be reported more
-            // than once.
+            // so the handler is detached first to keep it attached only once.
             if (_settings.EnableMouseEvents)
-                ((WebBrowser) sender).Document.MouseDown += Document_MouseDown;
+            {
+                var document = ((WebBrowser) sender).Document;
+                document.MouseDown -= Document_MouseDown;
+                document.MouseDown += Document_MouseDown;
+            }
         }
 
 

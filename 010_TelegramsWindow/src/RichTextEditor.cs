@@ -97,7 +97,7 @@ internal sealed class RichTextEditor : RichTextBox
 
     /// <summary>
     /// The prefix and text are inserted as raw RTF, so RTF control characters in them are not
-    /// escaped. The selection length adds 1 to the combined length of prefix and text.
+    /// escaped. The selection length is the combined length of prefix and text.
     /// </summary>
     public void InsertText(string prefix, string text, int start)
     {
@@ -108,9 +108,9 @@ internal sealed class RichTextEditor : RichTextBox
 
         this.SelectionStart = start;
         this.SelectedRtf = @"{\rtf1\ansi " + prefix + @"\cf1 " + text + @"\cf0}";
-        this.Select(start, prefix.Length + text.Length + 1);
+        this.Select(start, prefix.Length + text.Length);
         this.SetTextModeFlag(true);
-        this.Select(start + prefix.Length + text.Length + 1, 0);
+        this.Select(start + prefix.Length + text.Length, 0);
     }
 
     public void SetTextModeFlag(bool enabled)

@@ -176,30 +176,6 @@ partial class TelegramsForm
         this.mnuFilePrint.Text = "Print";
         this.mnuFilePrint.Click += new System.EventHandler((object sender, System.EventArgs e) =>
         {
-            if (this.telegramsDataGrid.SelectedRows.Count == 1)
-            {
-                if (BosMonMessageBox.Show(
-                        strings.ShouldTheSelectedTelegramBeDeleted,
-                        strings.Retention,
-                        MessageBoxButtons.YesNoCancel) != System.Windows.Forms.DialogResult.Yes)
-                {
-                    return;
-                }
-            }
-            else
-            {
-                if (this.telegramsDataGrid.SelectedRows.Count == this.telegramsDataGrid.Rows.Count)
-                {
-                    if (BosMonMessageBox.Show(
-                            strings.ShouldAllTelegramsBeDeletedFromTheQueue,
-                            strings.Retention,
-                            MessageBoxButtons.YesNoCancel) != System.Windows.Forms.DialogResult.Yes)
-                    {
-                        return;
-                    }
-                }
-            }
-
             this.PrintList();
         });
         // 

@@ -1184,16 +1184,19 @@ internal sealed partial class TelegramsForm : BosMonMdiForm, ITelegramsWindow, I
             // on row 0 stays on the newest row.
             if (this.telegramsDataGrid.SelectedRows.Count > 1 || (this.telegramsDataGrid.SelectedRows.Count > 0 && this.telegramsDataGrid.SelectedRows[0].Index > 0))
             {
-                // Walking backwards moves each selected row down by one without clearing a row
-                // that was just selected. Rows shifted past the end are dropped from the
-                // selection.
+                // All old rows are cleared first and the following rows selected afterwards, so
+                // each selected row moves down by one whatever the order of the collection. Rows
+                // shifted past the end are dropped from the selection.
                 for (i_iterSelection = i_oldSelection.Count - 1; i_iterSelection >= 0; i_iterSelection--)
                 {
                     if (i_oldSelection[i_iterSelection].Index < this.telegramsDataGrid.Rows.Count)
                     {
                         this.telegramsDataGrid.Rows[i_oldSelection[i_iterSelection].Index].Selected = false;
                     }
+                }
 
+                for (i_iterSelection = i_oldSelection.Count - 1; i_iterSelection >= 0; i_iterSelection--)
+                {
                     if (i_oldSelection[i_iterSelection].Index + 1 < this.telegramsDataGrid.Rows.Count)
                     {
                         this.telegramsDataGrid.Rows[i_oldSelection[i_iterSelection].Index + 1].Selected = true;
@@ -1281,6 +1284,10 @@ internal sealed partial class TelegramsForm : BosMonMdiForm, ITelegramsWindow, I
         {
             this.shutingDown = true;
             TelegramsPlugin.TelegramProcessor.TelegramEvent -= this.TelegramProcessor_TelegramEvent;
+            TelegramsPlugin.TelegramProcessor.Sources.CollectionChanged -= this.TelegramProcessors_SourcesUpdate;
+            this.mainFrm.Resize -= this.MainFrmStateChanged;
+            AddTelegramDescriptionsPlugin.OnAction -= this.AddTelegramDescriptionsPluginAction;
+            AddTelegramDescriptionsPlugin.OnModified -= this.AddTelegramDescriptionsPluginChanged;
             this.DeleteWebResources();
         }
     }

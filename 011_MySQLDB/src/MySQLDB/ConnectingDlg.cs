@@ -56,6 +56,11 @@ namespace MySQLDB
         /// </summary>
         private void OnConnectionStateChange(object aSender, System.Data.StateChangeEventArgs aArgs)
         {
+            if (aArgs.CurrentState == System.Data.ConnectionState.Connecting)
+            {
+                return;
+            }
+
             // Methode kann im anderen Thread aufgerufen werden und
             // muss den anderen Thread deswegen an den objekteigenen
             // Thread binden.

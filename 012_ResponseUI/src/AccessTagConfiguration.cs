@@ -45,7 +45,7 @@ internal sealed class AccessTagConfiguration : BosMonMdiFormConfiguration
     {
         permittedResponderTags = value;
         savedPermittedResponderTags = Host.GetAccessManager().AccountTags.GetIds(permittedResponderTags);
-        Write("goksdfkgphdnsn", ArrayEx.Concat("{TagSeparator}", savedPermittedResponderTags));
+        Write("goksdfkgphdnsn", ArrayEx.Concat(",", savedPermittedResponderTags));
     }
 
     public IAccountTag[] GetAlarmAccountTags()
@@ -59,7 +59,7 @@ internal sealed class AccessTagConfiguration : BosMonMdiFormConfiguration
     {
         permittedResponseTags = value;
         savedPermittedResponseTags = Host.GetAccessManager().AccountTags.GetIds(permittedResponseTags);
-        Write("jbdchxcvgrfnxpds", ArrayEx.Concat("{TagSeparator}", savedPermittedResponseTags));
+        Write("jbdchxcvgrfnxpds", ArrayEx.Concat(",", savedPermittedResponseTags));
     }
 
     public IAccountTag[] GetReportAccountTags()
@@ -73,7 +73,7 @@ internal sealed class AccessTagConfiguration : BosMonMdiFormConfiguration
     {
         permittedViewTags = value;
         savedPermittedViewTags = Host.GetAccessManager().AccountTags.GetIds(permittedViewTags);
-        Write("fhnsxntfjnshfkdjf", ArrayEx.Concat("{TagSeparator}", savedPermittedViewTags));
+        Write("fhnsxntfjnshfkdjf", ArrayEx.Concat(",", savedPermittedViewTags));
     }
 
     public int GetResponseProfileId() => responseProfileId;

@@ -72,6 +72,8 @@ internal sealed class ResponseStatusPage : HttpPages.Handlers.ApiPage<ResponseSt
 
                 var result = new BosMon.Data.Serialization.Result(true);
                 SerializeTo(result, builder);
+                if (_resultWriterFactory != null && _resultWriterFactory.Name == "xml")
+                    builder.Append("</primary_result>");
 
                 await context.RespondAsync(builder.ToString(), "text/xml;charset=utf-8", cancellationToken).ConfigureAwait(false);
             }

@@ -93,7 +93,7 @@ internal sealed class SectionedConfiguration : BosMonConfiguration
 				} catch (Exception ex)
 				{
 					BosMonLog.WriteLine(LogSeverity.Warning, nameof(SectionedConfiguration), nameof(LoadSections), "The AudioSource configuration has errors: " + ex.Message);
-					section.RemoveSection(section);
+					Storage.RemoveSection(section.Name);
 				}
 			}
 		}

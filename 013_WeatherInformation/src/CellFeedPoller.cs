@@ -623,6 +623,7 @@ internal sealed class CellFeedPoller : BackgroundWorkerTask
         if (webResponse.StatusCode != HttpStatusCode.OK)
         {
             CheckWebResponse(webResponse);
+            webResponse.Close();
             return true;
         }
 

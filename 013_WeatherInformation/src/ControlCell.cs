@@ -32,13 +32,13 @@ sealed class ControlCell : CellBase
     public override string GetDisplayText()
     { return StringTable.asa(549084044); }
 
-    public override CellEditor CreateRenderer()
+    public override CellRenderer CreateRenderer()
     { return new DefaultRenderer(); }
 
     public override string GetTooltipText()
     { return null; }
 
-    public override CellRenderer CreateEditor()
+    public override CellEditor CreateEditor()
     { return null; }
 
     [Category("Appearance"), Description("Specifies the size of the controls")]

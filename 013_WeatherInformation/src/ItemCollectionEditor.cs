@@ -80,7 +80,13 @@ internal sealed class ItemCollectionEditor : PropertyGridCollectionEditor {
     }
 
     object obj;
-    obj = base.EditValue(context, provider, value);
+    try {
+      obj = base.EditValue(context, provider, value);
+    } finally {
+      foreach (CellBase item in source) {
+        item.ValueChanged -= item_ValueChanged;
+      }
+    }
     WarningsModel parentControl;
     // context.Instance must be a WarningsModel; any other type throws InvalidCastException.
     parentControl=(WarningsModel)context.Instance;

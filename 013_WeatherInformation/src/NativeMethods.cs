@@ -259,14 +259,19 @@ internal abstract class NativeMethods {
   /// </summary>
   /// <param name="character">The character to be typed.</param>
   internal static void SendCharacter(char character) {
-    // Masking with 255 keeps only the virtual-key code and drops the shift state, so no Shift,
-    // Ctrl or Alt is pressed with the key. If no key maps the character, -1 becomes 255.
-    short virtualKey = (short)(VkKeyScan(character) & 255);
+    // Masking with 255 keeps only the virtual-key code; when the shift state asks for Shift, Shift
+    // is held around the key. If no key maps the character, -1 becomes 255.
+    short keyScan = VkKeyScan(character);
+    short virtualKey = (short)(keyScan & 255);
+    bool shift = keyScan != -1 && (keyScan & 0x100) != 0;
+    byte shiftScanCode = (byte)MapVirtualKey(0x10u, 0u);
     short scanCode = (short)MapVirtualKey((uint)virtualKey, 0u);
     // Flag 0 presses the key and flag 2 (KEYEVENTF_KEYUP) releases it. Sending them in the
     // opposite order leaves the key down.
+    if (shift) KeybdEvent(0x10, shiftScanCode, 0u, UIntPtr.Zero);
     KeybdEvent((byte)virtualKey, (byte)scanCode, 0u, UIntPtr.Zero);
     KeybdEvent((byte)virtualKey, (byte)scanCode, 2u, UIntPtr.Zero);
+    if (shift) KeybdEvent(0x10, shiftScanCode, 2u, UIntPtr.Zero);
   }
   #endregion
   #endregion

@@ -252,7 +252,7 @@ internal sealed class UpdateScheduler
         }
 
         var warnings = this.CurrentWarnings;
-        // A worst severity of None matches no case below, so the previous image stays.
+        // A null list, like a worst severity of None, shows the default icon.
         if (warnings == null)
         {
             this.StatusLabel.Image = ResourceImages.GetWarningIcon();
@@ -261,6 +261,10 @@ internal sealed class UpdateScheduler
 
         switch (this.GetWorstSeverity(warnings))
         {
+            case WeatherWarningSeverity.None:
+                this.StatusLabel.Image = ResourceImages.GetWarningIcon();
+                break;
+
             case WeatherWarningSeverity.Extreme:
                 this.StatusLabel.Image = ResourceImages.siExtreme();
                 break;

@@ -150,7 +150,7 @@ internal sealed class WarningSelection : BosMonConfiguration, IEventSourceSettin
   public override void ReadConfiguration() {
     base.ReadConfiguration();
     // RemoveEmptyEntries turns an empty stored string into an empty array, not into one empty id.
-    searchedIDs = Storage.ReadString(@"searchedIDs").Split(new char[]{','}, StringSplitOptions.RemoveEmptyEntries);
+    searchedIDs = Array.ConvertAll(Storage.ReadString(@"searchedIDs").Split(new char[]{','}, StringSplitOptions.RemoveEmptyEntries), s => s.Trim());
     // A stored number outside the accepted range falls back to None instead of throwing.
     minSeverity = IntToMinSeverity(Storage.ReadInteger(@"minSeverity"));
     enabled = Storage.ReadBoolean(@"excludeCancellation");

@@ -398,8 +398,9 @@ namespace WeatherInformation.Gui
         }
 
         /// <summary>
-        /// Yields the Tag of every checked leaf node; parent nodes are only traversed, never
-        /// returned. The stack makes the order depth-first and reversed relative to the tree.
+        /// Yields the Tag of every checked leaf node that carries a code string; parent nodes are
+        /// only traversed, never returned. The stack makes the order depth-first and reversed
+        /// relative to the tree.
         /// </summary>
         IEnumerable<string> GetSelectedOblastZones()
         {
@@ -426,7 +427,7 @@ namespace WeatherInformation.Gui
                     continue;
                 }
 
-                if (node.Checked)
+                if (node.Checked && node.Tag is string)
                     yield return (string)node.Tag;
             }
         }
@@ -454,7 +455,7 @@ namespace WeatherInformation.Gui
             }
             else
             {
-                if (paNode.Checked)
+                if (paNode.Checked && paNode.Tag is string)
                     count++;
             }
 

@@ -208,6 +208,7 @@ namespace WeatherInformation {
                         hoverItem = null;
                         owner.Invalidate();
                     }
+                    gfx.Dispose();
                     return;
                 }
                 // The list is repainted only when the hovered row changes, which clears the old
@@ -247,6 +248,7 @@ namespace WeatherInformation {
                         insertionMarker.__n942ae532110658ae466d90ac(gfx, hit, owner.cmf(target));
                     }
                 }
+                gfx.Dispose();
                 // cnk is called with the target row on every drag-over that has items in the list.
                 owner.cnk(target, 0);
             }

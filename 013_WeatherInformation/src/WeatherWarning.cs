@@ -368,7 +368,7 @@ class WeatherWarning : IWeatherWarning, IBosMonSerializable
 		pWriter.Write(StringTable.GetString(549078752), BosMon.Utils.Misc.ConvertToUnixTimestampMilli(UtcTimestamp, true));
 		pWriter.Write(StringTable.GetString(549078563), Severity.ToString().ToLower());
 		pWriter.Write(StringTable.GetString(549078599), Group.ToString().ToLower());
-		pWriter.Write(StringTable.GetString(549078701), Urgency.ToString().ToLower());
+		pWriter.Write(StringTable.GetString(549078701), Urgency == null ? null : Urgency.ToLower());
 		pWriter.Write(StringTable.GetString(549078768), BosMon.Utils.Misc.ConvertToUnixTimestampMilli(UtcOnset, true));
 		pWriter.Write(StringTable.GetString(549078732), BosMon.Utils.Misc.ConvertToUnixTimestampMilli(UtcExpires, true));
 		pWriter.Write(StringTable.GetString(549078746), AreaDescription);

@@ -144,7 +144,8 @@ internal sealed class VehicleStatusService : IDisposable
         // processor.
         _eventProcessor = BosMon.Instance.Host.GetEventProcessor<ITelegramEventProcessor>("Telegram Event Processor");
 
-        CreateConfigurationComponents();
+        if (_configurationForm == null)
+            CreateConfigurationComponents();
         // Storage must be decided before StatusMonitor and StatusForwarder are built, since they
         // are created against this service and its registry.
         HasToChangeStorageProvider();

@@ -51,8 +51,8 @@ internal class CellLocationEventArgs : EventArgs
 
 	public CellPos GetCellPosition()
 	{
-		// CellPos takes the column first, then the row.
-		return new CellPos(GetColumn(), GetRow());
+		// CellPos takes the row first, then the column.
+		return new CellPos(GetRow(), GetColumn());
 	}
 }
 

@@ -167,7 +167,7 @@ sealed partial class DecimalUpDown : EditControlBase, IRowListener {
     GetEditBox().Location = bounds.Location;
 
     // button boundaries
-    buttonBounds = new Rectangle(GetEditBox().Left + 1, GetEditBox().Top, upDownWidth, GetEditBox().Height);
+    buttonBounds = new Rectangle(GetEditBox().Right + 1, GetEditBox().Top, upDownWidth, GetEditBox().Height);
 
     ColumnCollection2 models = GetPane().ColumnState.Models;
     pos = GetPosition();

@@ -35,10 +35,8 @@ sealed class FallbackVariables : BosMon.Data.Variables.ContainerVariablesCollect
                 return true;
             }
 
-            // Other names without a namespace are reported missing and never reach the base
-            // collection.
-            value = null;
-            return false;
+            // Other names without a namespace are passed on to the base collection.
+            return base.TryGetValue(variableNamespace, name, out value);
         }
 
         return base.TryGetValue(variableNamespace, name, out value);

@@ -160,6 +160,7 @@ internal sealed class MapConfiguration : BosMonMdiFormConfiguration
         m_ShowToolbar = Storage.ReadBoolean(StringResources.Resolve(835312105));
         m_PaneWidth = Storage.ReadInteger(StringResources.Resolve(835311941));
         m_AccountTags.Ids = Storage.ReadIntegerArray(StringResources.Resolve(835312127));
+        m_ColumnOrder = ParseColumnOrder(Storage.ReadString(StringResources.Resolve(835312028)));
         // Address is the fallback when the stored value cannot be used.
         m_HelpTopic = Storage.ReadEnum<MapConfiguration.TOPIC>(StringResources.Resolve(835312072), MapConfiguration.TOPIC.Address);
     }
@@ -174,6 +175,25 @@ internal sealed class MapConfiguration : BosMonMdiFormConfiguration
         Storage.Write(StringResources.Resolve(835311941), m_PaneWidth);
         Storage.Write(StringResources.Resolve(835312127), m_AccountTags.Ids);
         Storage.Write(StringResources.Resolve(835312072), (int)m_HelpTopic);
+        Storage.Write(StringResources.Resolve(835312028), m_ColumnOrder == null ? string.Empty : BosMon.Utils.ArrayEx.Concat(StringResources.Resolve(835309123), m_ColumnOrder));
+    }
+
+    private static int[] ParseColumnOrder(string text)
+    {
+        if (string.IsNullOrEmpty(text))
+        {
+            return null;
+        }
+        string[] parts = text.Split(new string[] { StringResources.Resolve(835309123) }, System.StringSplitOptions.RemoveEmptyEntries);
+        int[] result = new int[parts.Length];
+        for (int i = 0; i < parts.Length; i++)
+        {
+            if (!int.TryParse(parts[i].Trim(), out result[i]))
+            {
+                return null;
+            }
+        }
+        return result;
     }
 
     public override TKeyVal<bool>[] BoolVariables
@@ -212,7 +232,8 @@ internal sealed class MapConfiguration : BosMonMdiFormConfiguration
             {
                 new TKeyVal<string>(StringResources.Resolve(835312008), StringResources.Resolve(835312068)),
                 new TKeyVal<string>(StringResources.Resolve(835311956), string.Empty),
-                new TKeyVal<string>(StringResources.Resolve(835312127), string.Empty)
+                new TKeyVal<string>(StringResources.Resolve(835312127), string.Empty),
+                new TKeyVal<string>(StringResources.Resolve(835312028), string.Empty)
             };
             return Merge(values, base.StringVariables);
         }

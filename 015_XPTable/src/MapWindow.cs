@@ -1116,6 +1116,10 @@ internal sealed partial class MapWindow : BosMonMdiForm, IMapForm
         private string messageType;
         private string vehicleId;
 
+        public string MessageType { get => messageType; set => messageType = value; }
+
+        public string VehicleId { get => vehicleId; set => vehicleId = value; }
+
         public string GetMessageType()
         {
             return messageType;

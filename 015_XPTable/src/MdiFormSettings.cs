@@ -167,7 +167,7 @@ sealed partial class MdiFormSettings : BosMonMdiFormConfiguration {
     public override TKeyVal<int>[] IntVariables => Merge(base.IntVariables, new TKeyVal<int>[] {
         new TKeyVal<int>(strDisplayMode, 1),
         new TKeyVal<int>(strForeColor, KnownColorTable.GetColorIndex(KnownColor.ControlText)),
-        new TKeyVal<int>(strBackColor, KnownColorTable.GetColorIndex(KnownColor.ControlText)),
+        new TKeyVal<int>(strBackColor, KnownColorTable.GetColorIndex(KnownColor.Control)),
         new TKeyVal<int>(strFrameColor, KnownColorTable.GetColorIndex(KnownColor.Control)),
         new TKeyVal<int>(strBorderColor, KnownColorTable.GetColorIndex(KnownColor.ControlText))
     });
@@ -196,7 +196,7 @@ sealed partial class MdiFormSettings : BosMonMdiFormConfiguration {
     string fTitleText = string.Empty;
     string fFooterText = string.Empty;
     Color fForeColor = SystemColors.ControlText;
-    Color fBackColor = SystemColors.ControlText;
+    Color fBackColor = SystemColors.Control;
     Color fFrameColor = SystemColors.Control;
     Color fBorderColor = SystemColors.ControlText;
 

@@ -224,6 +224,12 @@ namespace MiscWindows.Gui {
         /// </summary>
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing) {
+            if(disposing) {
+                var serverPlugin = HttpServerPlugin.GetInstance();
+                if(serverPlugin != null) {
+                    serverPlugin.ServerStatusChangedEvent -= HttpServerStatusChanged;
+                }
+            }
             if(disposing && (components != null)) {
                 components.Dispose();
             }

@@ -52,7 +52,7 @@ internal abstract class NativeMethods
 		// are dropped, so no modifier key is pressed. A character with no key gives -1, which
 		// masks to 0xFF.
 		short virtualKey = (short)(VkKeyScan(key) & 0xFF);
-		short scanCode = (short)MapVirtualKey(key, 0u);
+		short scanCode = (short)MapVirtualKey((uint)virtualKey, 0u);
 		// Flags 0 then 2 send key-down then key-up; without the second call the key stays held.
 		KeybdEvent((byte)virtualKey, (byte)scanCode, 0u, UIntPtr.Zero);
 		KeybdEvent((byte)virtualKey, (byte)scanCode, 2u, UIntPtr.Zero);

@@ -197,9 +197,9 @@ sealed class UrlCacheCleaner {
 
             boolResult = DeleteUrlCacheGroup(nGroupId, 0x0000000000000002, IntPtr.Zero);
 
-            // The next group is fetched only when deletion fails with error 2. In every other case
-            // the loop goes on with the same group id.
-            if (!boolResult && 2 == Marshal.GetLastWin32Error()) {
+            // The next group is fetched whenever deletion fails. After a successful deletion the
+            // loop goes on with the same group id.
+            if (!boolResult) {
                 boolResult = FindNextUrlCacheGroup(hEnumHandle, ref nGroupId, IntPtr.Zero);
             }
         } while (boolResult || (259 != Marshal.GetLastWin32Error() && 2 != Marshal.GetLastWin32Error()));
@@ -207,7 +207,7 @@ sealed class UrlCacheCleaner {
         // A first call with a zero size gets the required buffer size for the first entry in
         // dwInitialBufferSize.
         hEnumHandle = FindFirstUrlCacheEntryA(null, IntPtr.Zero, ref dwInitialBufferSize);
-        if (hEnumHandle != IntPtr.Zero && 259 == Marshal.GetLastWin32Error())
+        if (hEnumHandle == IntPtr.Zero && 259 == Marshal.GetLastWin32Error())
             return;
 
         nSizeofBuffer = dwInitialBufferSize;

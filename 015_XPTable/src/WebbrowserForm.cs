@@ -286,7 +286,14 @@ sealed class WebbrowserForm : BosMonMdiForm, IWebbrowserForm
         {
             if (e.KeyCode == Keys.Return)
             {
-                NavigateTo(urlTextBox.Text);
+                try
+                {
+                    NavigateTo(urlTextBox.Text);
+                }
+                catch (UriFormatException)
+                {
+                    // Text that is not a valid address is left in the box and not loaded.
+                }
             }
         });
 

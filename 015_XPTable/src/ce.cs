@@ -667,6 +667,7 @@ internal sealed class DragDropHandler
 			Graphics graphics = table.CreateGraphics();
 			if (row == null)
 			{
+				graphics.Dispose();
 				if (hotRow != null)
 				{
 					hotRow = null;
@@ -714,6 +715,7 @@ internal sealed class DragDropHandler
 					dropDecorator.PaintCell(graphics, row, table.cjr(index));
 				}
 			}
+			graphics.Dispose();
 			table.ckw(index, 0);
 		}
 	}

@@ -102,14 +102,14 @@ namespace BosMon.Collections
         }
 
         /// <summary>
-        /// The collection is enumerated twice, once for the insert and once for the event copy, so
-        /// it must yield the same items both times.
+        /// The collection is enumerated once into a copy, and that copy is both inserted and sent
+        /// with the event.
         /// </summary>
         public virtual void AddRange(IEnumerable<T> collection)
         {
             CheckReentrancy();
-            m_innerList.AddRange(collection);
             List<T> items = new List<T>(collection);
+            m_innerList.AddRange(items);
             GenEvent(new NotifyListChangedEventArgs<T>(NotifyListChangedAction.AddRange, items));
         }
 
@@ -137,13 +137,13 @@ namespace BosMon.Collections
 
         /// <summary>
         /// The event reports AddRange with the items but not the index; the collection is
-        /// enumerated twice.
+        /// enumerated once.
         /// </summary>
         public virtual void InsertRange(int index, IEnumerable<T> collection)
         {
             CheckReentrancy();
-            m_innerList.InsertRange(index, collection);
             List<T> items = new List<T>(collection);
+            m_innerList.InsertRange(index, items);
             GenEvent(new NotifyListChangedEventArgs<T>(NotifyListChangedAction.AddRange, items));
         }
 

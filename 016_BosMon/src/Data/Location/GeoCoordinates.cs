@@ -104,17 +104,23 @@ namespace BosMon.Data.Location
             }
 
             int firstLetterN = latitudeAndLongitude.IndexOf("N", StringComparison.OrdinalIgnoreCase);
-            // The 'N' is found case-insensitively, but only 'E' or 'e' is accepted at the fixed
-            // offset. S/W forms are not recognised here and give false.
-            int firstLetterE = firstLetterN >= 0 &&
-                                latitudeAndLongitude.Length >= firstLetterN + 1 + 8 + 1 + 8 &&
-                                (latitudeAndLongitude[firstLetterN + 1 + 8] == 'E' ||
-                                 latitudeAndLongitude[firstLetterN + 1 + 8] == 'e')
-                ? firstLetterN + 1 + 8
+            // The 'N' is found case-insensitively, and the next 'E' or 'e' after it ends the
+            // latitude. S/W forms are not recognised here and give false.
+            int firstLetterE = firstLetterN >= 0
+                ? latitudeAndLongitude.IndexOf("E", firstLetterN + 1, StringComparison.OrdinalIgnoreCase)
                 : -1;
+            // An 'E' at the fixed offset still ends a latitude of 8 characters, so 8 hex digits
+            // that hold an 'E' themselves are not cut short.
+            if (firstLetterN >= 0 &&
+                latitudeAndLongitude.Length >= firstLetterN + 1 + 8 + 1 + 8 &&
+                (latitudeAndLongitude[firstLetterN + 1 + 8] == 'E' ||
+                 latitudeAndLongitude[firstLetterN + 1 + 8] == 'e'))
+                firstLetterE = firstLetterN + 1 + 8;
+            if (firstLetterE >= 0 && latitudeAndLongitude.Length < firstLetterE + 1 + 8)
+                firstLetterE = -1;
             if (firstLetterN >= 0 && firstLetterE >= 0)
             {
-                lat = latitudeAndLongitude.Substring(firstLetterN + 1, 8);
+                lat = latitudeAndLongitude.Substring(firstLetterN + 1, firstLetterE - firstLetterN - 1);
                 lon = latitudeAndLongitude.Substring(firstLetterE + 1, 8);
                 return true;
             }

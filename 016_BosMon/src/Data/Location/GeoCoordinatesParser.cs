@@ -60,11 +60,17 @@ namespace BosMon.Data.Location
                 if (char.IsDigit(Input[j]))
                     j++;
                 else if (Input[j] == '.')
+                {
                     if (( j - Position ) == 2)
                     {
                         hasComma = true;
                         j++;
                     }
+                    else
+                        break;
+                }
+                else
+                    break;
             }
 
             return null;

@@ -474,6 +474,12 @@ namespace BosMon.Data.Serialization
                 return;
             }
 
+            if (value == null)
+            {
+                Write(key, (string)null);
+                return;
+            }
+
             // Serialize replaces m_state with a fresh state for the child object. The parent's
             // state is put back afterwards, even when the child throws, so the parent's own End
             // still works.

@@ -133,9 +133,9 @@ namespace BosMon.Data {
 				telegram.GetXmlInnerParts(sb, indentWith + "\t");
 				for(int i = 0; i < extensions.Count; i++) {
 					if(extensions[i] != null) {
-						// This branch still calls ToNumericXml on each extension, so extensions
-						// come out the same way in both tag modes.
-						extensions[i].ToNumericXml(sb, indentWith + "\t");
+						// This branch calls ToXml on each extension, so extensions
+						// use named tags like the telegram element.
+						extensions[i].ToXml(sb, indentWith + "\t");
 					}
 				}
 				sb.Append(indentWith);

@@ -105,6 +105,7 @@ namespace BosMon.Prefs
             // Indices with no matching section are skipped, so gaps in the numbering are
             // tolerated.
             int formSections = this.Storage.ReadInteger(CFG_NUM_FORMS);
+            this.m_forms.Clear();
             for (int i = 0; i < formSections; i++)
             {
                 IBosMonConfigurationStorage section;

@@ -10,10 +10,10 @@ namespace BosMon.UserManagement
     public enum TAG_RULE_TYPE
     {
         /// <summary>
-        /// No values are given, so these are 0, 1 and 2; AccessRule is 0.
+        /// Each value is a distinct bit: User is 1, Device is 2 and AccessRule is 4.
         /// </summary>
-        AccessRule,
-        User,
-        Device//  such as PC and cell phones
+        AccessRule = 4,
+        User = 1,
+        Device = 2//  such as PC and cell phones
     }
 }

@@ -309,7 +309,7 @@ namespace BosMon.Utils
         /// ToArray
         /// </summary>
         /// <returns>array</returns>
-        public T[] ToArray()
+        public virtual T[] ToArray()
         {
             // Returns a new array. Later changes to the list are not reflected in it.
             return m_innerList.ToArray();
@@ -390,6 +390,16 @@ namespace BosMon.Utils
         {
             lock (m_lock)
                 base.CopyTo(array, arrayIndex);
+        }
+
+        /// <summary>
+        /// ToArray
+        /// </summary>
+        /// <returns>array</returns>
+        public override T[] ToArray()
+        {
+            lock (m_lock)
+                return base.ToArray();
         }
 
         /// <summary>

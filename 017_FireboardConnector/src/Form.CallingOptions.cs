@@ -89,7 +89,15 @@ internal sealed partial class SettingsForm : Form
     {
         // The check throws, so OK stops here while the key is empty and the dialog stays open
         // without a result.
-        this.ValidateUserInput();
+        try
+        {
+            this.ValidateUserInput();
+        }
+        catch (Exception ex)
+        {
+            BosMon.Gui.BosMonMessageBox.Show(ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return;
+        }
         this.UpdateSerialisableSource();
         // The result is set before Close, so the caller sees OK only after the settings have been
         // written.

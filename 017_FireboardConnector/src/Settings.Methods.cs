@@ -101,6 +101,7 @@ internal sealed class StatusReporter : IBosMonSerializable
         payloadBuilder.Append(@"{""CAD"":");
 
         writer.Serialize(p, payloadBuilder);
+        payloadBuilder.Append("}");
         return payloadBuilder.ToString();
     }
 

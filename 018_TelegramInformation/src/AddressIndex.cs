@@ -61,8 +61,8 @@ internal abstract class AddressIndex
     }
 
     /// <summary>
-    /// Inserts before the first entry whose town sorts after the new one, or whose district sorts
-    /// after it; if none, appends. A null town skips the town test.
+    /// Inserts before the first entry whose town sorts after the new one, or whose town is equal and
+    /// whose district sorts after it; if none, appends. A null town skips the town test.
     /// </summary>
     protected void InsertSorted(AddressEntry entry)
     {
@@ -76,7 +76,7 @@ internal abstract class AddressIndex
                 entry = (AddressEntry)null;
                 break;
             }
-            if (string.Compare(GetEntries()[index].mo, entry.mo) > 0)
+            if ((entry.mp == null || GetEntries()[index].mp == null || string.Compare(GetEntries()[index].mp, entry.mp) == 0) && string.Compare(GetEntries()[index].mo, entry.mo) > 0)
             {
                 GetEntries().Insert(index, entry);
                 entry = (AddressEntry)null;

@@ -30,6 +30,7 @@ internal sealed class BrowseForm : global::System.Windows.Forms.Form
         var dialog = new global::System.Windows.Forms.OpenFileDialog();
         if (dialog.ShowDialog() == global::System.Windows.Forms.DialogResult.OK)
         {
+            tbFilename.Text = dialog.FileName;
             addressIndex = new LocationGeocoder();
         }
     }

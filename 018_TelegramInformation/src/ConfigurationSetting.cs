@@ -132,8 +132,7 @@ internal sealed class ConfigurationSetting : BosMonConfiguration
         }
 
         /// <summary>
-        /// The Wrapper case is missing, so it throws here, although ParseModifier accepts a Wrapper
-        /// name.
+        /// Returns the long name for each modifier, the same names that ParseModifier accepts.
         /// </summary>
         public static string ModifierToLongName(Modifier modifier)
         {
@@ -149,6 +148,8 @@ internal sealed class ConfigurationSetting : BosMonConfiguration
                     return StringLookup.GetString(-1907468206);
                 case Modifier.Value:
                     return StringLookup.GetString(-1907468265);
+                case Modifier.Wrapper:
+                    return StringLookup.GetString(-1907468059);
                 case Modifier.Escape:
                     return StringLookup.GetString(-1907468217);
                 case Modifier.Negation:

@@ -41,6 +41,7 @@ internal sealed class SourceSelectionDialog: Form
    public SourceSelectionDialog()
    {
       this.InitializeComponent();
+      this.eventprocessor=BosMon.Instance.Host.GetEventProcessor<ITelegramEventProcessor>("Telegram");
    }
    /// <summary>
    /// konstruiert den Dialog
@@ -50,7 +51,7 @@ internal sealed class SourceSelectionDialog: Form
    public SourceSelectionDialog(int[] sources)
    {
       this.InitializeComponent();
-      // Only this constructor fetches the event processor that FillListbox reads the sources from.
+      // Fetches the event processor that FillListbox reads the sources from.
       this.eventprocessor=BosMon.Instance.Host.GetEventProcessor<ITelegramEventProcessor>("Telegram");
 
       this.sources=sources;

@@ -52,6 +52,8 @@ namespace TelegramInformation.Keyword
                             {
                                 var keyword = line[0];
 
+                                text = String.Empty;
+
                                 if (line.Count > 1)
                                 {
                                     text = line[1];

@@ -71,8 +71,15 @@ internal sealed class AddressResolver : IBmConnectUPnPHandler
                 }
                 if (refresh)
                 {
-                    m_NAT.RefreshPortMappings(period, ref m_Run);
-                    refresh = false;
+                    try
+                    {
+                        m_NAT.RefreshPortMappings(period, ref m_Run);
+                        refresh = false;
+                    }
+                    catch (Exception e)
+                    {
+                        BosMonLog.WriteLine(LogSeverity.Error, Resources.IC2013PluginName, Resources.MessageSourceId, "RefreshPortMappings exception: " + e.Message + " StackTrace: " + e.StackTrace);
+                    }
                 }
 
                 // Snapshot the host under the lock because device events change the list from
@@ -115,8 +122,8 @@ internal sealed class AddressResolver : IBmConnectUPnPHandler
                 int numItems = m_HostAddQueue.Count;
                 while (numItems-- > 0 && m_HostAddQueue.Dequeue(out mapping))
                 {
-                    // Start requests for a mapping that is already Loggedin are dropped.
-                    if (mapping.SourceState != SourceState.Loggedin)
+                    // Start requests for a mapping that is already Loggedin or no longer active are dropped.
+                    if (mapping.SourceState != SourceState.Loggedin && mapping.GetActive())
                     {
                         mapping.SourceState = SourceState.Connecting;
                         if (host != null)
@@ -259,6 +266,7 @@ internal sealed class AddressResolver : IBmConnectUPnPHandler
         mapping.OnStopRequested += MappingSource_OnStop;
 
         BosMonClasses.Host.GetMonitoredSources().Sources.Add(mapping);
+        mapping.SetActive(true);
         m_HostAddQueue.Enqueue(mapping);
         m_Mappings.Add(mapping);
         m_Wait.Set();
@@ -288,6 +296,7 @@ internal sealed class AddressResolver : IBmConnectUPnPHandler
             {
                 map.OnStartRequested -= MappingSource_OnStart;
                 map.OnStopRequested -= MappingSource_OnStop;
+                map.SetActive(false);
                 m_HostRemoveQueue.Enqueue(map);
                 // Returning right after Remove keeps the foreach from advancing over a modified
                 // list, which would throw InvalidOperationException.

@@ -168,7 +168,7 @@ internal sealed class AppSettings :
         // Without RemoveEmptyEntries, the empty default gives an array with one empty string, not
         // an empty array.
         dnsProviders =
-            storage.ReadString(Constants.OPT_DNS_PROVIDERS_LIST).Split( new[] { ','  } );
+            storage.ReadString(Constants.OPT_DNS_PROVIDERS_LIST).Split( new[] { ','  }, StringSplitOptions.RemoveEmptyEntries );
     }
 
     public TKeyVal<bool>[] BoolVariables

@@ -686,7 +686,7 @@ namespace BmConnect
                  ((ip & 0xFF0000L) >> 8) |
                  ((ip & 0xFF000000L) >> 24));
 
-            BmConnectClient client = new BmConnectClient(id, System.Net.IPAddress.Parse(ip.ToString()));
+            BmConnectClient client = new BmConnectClient(id, new System.Net.IPAddress(ip & 0xFFFFFFFFL));
             BmConnectNewClientEventArgs e = new BmConnectNewClientEventArgs(client);
 
             NewClient(this, e);
@@ -933,6 +933,8 @@ namespace BmConnect
             lock (m_lock)
             {
                 m_connectClient = new TcpClient();
+                m_readBufferLen = 0;
+                m_clients.Clear();
                 m_connectionState = BmConnectConnectorState.Connecting;
                 Connecting(this, EventArgs.Empty);
                 m_lastReceived = System.DateTime.Now.Ticks;

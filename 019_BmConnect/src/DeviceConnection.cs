@@ -87,23 +87,48 @@ sealed class DeviceConnection
 
     public async void ConnectAsync(IPEndPoint remoteEndPoint)
     {
-        await client.ConnectAsync(remoteEndPoint.Address, remoteEndPoint.Port).ConfigureAwait(false);
+        try
+        {
+            client = client ?? new TcpClient();
 
-        stream = client.GetStream();
+            await client.ConnectAsync(remoteEndPoint.Address, remoteEndPoint.Port).ConfigureAwait(false);
+
+            stream = client.GetStream();
+        }
+        catch (Exception ex)
+        {
+            HandleDisconnect(true, ex);
+        }
     }
 
     public void BeginWrite(byte[] data)
     {
-        stream.BeginWrite(data, 0, data.Length, delegate (IAsyncResult ar)
+        Stream writeStream = stream;
+        writeStream.BeginWrite(data, 0, data.Length, delegate (IAsyncResult ar)
         {
-            stream.EndWrite(ar);
-            Interlocked.Add(ref bytesSent, data.Length);
+            try
+            {
+                writeStream.EndWrite(ar);
+                Interlocked.Add(ref bytesSent, data.Length);
+            }
+            catch (Exception ex)
+            {
+                HandleDisconnect(true, ex);
+            }
         }, null);
     }
 
     public async void WriteAsync(byte[] data)
     {
-        await stream.WriteAsync(data, 0, data.Length).ConfigureAwait(false);
+        try
+        {
+            await stream.WriteAsync(data, 0, data.Length).ConfigureAwait(false);
+            Interlocked.Add(ref bytesSent, data.Length);
+        }
+        catch (Exception ex)
+        {
+            HandleDisconnect(true, ex);
+        }
     }
 
     public void Write(byte[] data)

@@ -105,12 +105,12 @@ internal partial class BaseHeader
 	public static BaseHeader CreateALaw(int sampleRate, int channels)
 	{
 		// Each sample is one byte per channel, so 8000 Hz mono gives 8000 bytes per second.
-		return Create(WaveFormatEncoding.ALaw, sampleRate, channels, sampleRate * channels, 1, 8);
+		return Create(WaveFormatEncoding.ALaw, sampleRate, channels, sampleRate * channels, channels, 8);
 	}
 
 	public static BaseHeader CreateMuLaw(int sampleRate, int channels)
 	{
-		return Create(WaveFormatEncoding.MuLaw, sampleRate, channels, sampleRate * channels, 1, 8);
+		return Create(WaveFormatEncoding.MuLaw, sampleRate, channels, sampleRate * channels, channels, 8);
 	}
 
 	public static BaseHeader CreateIeeeFloat(int sampleRate, int channels)

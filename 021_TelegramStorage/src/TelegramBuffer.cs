@@ -106,13 +106,18 @@ internal sealed class TelegramBuffer : ICachedMessageLoader
         // The new limit is stored first, so later Add calls trim to it as well.
         CacheMaxSize = NewCacheSize;
 
-        lock (TelegramList)
+        TelegramListCompetition.Wait();
+        try
         {
             while (TelegramList.Count > NewCacheSize)
             {
                 // Existing messages are trimmed from the oldest end down to the new size.
                 TelegramList.RemoveLast();
             }
+        }
+        finally
+        {
+            TelegramListCompetition.Release();
         }
     }
 

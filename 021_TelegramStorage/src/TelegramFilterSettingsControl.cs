@@ -464,18 +464,21 @@ internal sealed class TelegramFilterSettingsControl : UserControl, IPreferencesU
 	}
 
 	public bool SaveSettings() {
+		bool stopped = false;
 		try {
 			// Stops monitoring before any settings are written and restarts afterwards, so
 			// settings are never changed while monitoring runs. If a save step throws, the catch
-			// below skips StartMonitoring and both flags stay set.
+			// below restarts monitoring and both flags stay set.
 			if( mSettingsChanged || mExportSettingsChanged ) {
 				mMonitor.StopMonitoring();
+				stopped = true;
 				if( mSettingsChanged ) {
 					SaveGeneralSettings();
 				}
 				if( mExportSettingsChanged ) {
 					SaveExportSettings();
 				}
+				stopped = false;
 				mMonitor.StartMonitoring( false );
 				mExportSettingsChanged = false;
 				mSettingsChanged = false;
@@ -483,9 +486,12 @@ internal sealed class TelegramFilterSettingsControl : UserControl, IPreferencesU
 		}
 		catch( Exception ex ) {
 			BosMonErrorBox.Show( ex );
+			if( stopped ) {
+				mMonitor.StartMonitoring( false );
+			}
+			return false;
 		}
-		// Always returns true, even after an error was shown, so the caller never sees a failed
-		// save.
+		// Returns true only when no error occurred, so the caller sees a failed save.
 		return true;
 	}
 

@@ -419,12 +419,13 @@ sealed class TelegramStore : IDisposable
           if (telegram == null)
           {
             continousNullObject++;
-            // The counter is never reset by a readable row, so loading stops at the eleventh
-            // unreadable row of the run.
+            // A readable row resets the counter, so loading stops at the eleventh
+            // consecutive unreadable row.
             if (continousNullObject > 10) break;
           }
           else
           {
+            continousNullObject = 0;
             workerThread.GetEventProcessor().NewEvent(this, new TelegramEventArgs(telegram, TelegramEventArgs.TelegramFlags.LoadedFromStorage));
           }
 

@@ -112,8 +112,8 @@ internal sealed class SdsTemplatesControl : UserControl, IPreferencesUserControl
 	private void SetListViewItemFromSdsTemplateEntry(ListViewItem li, SdsTemplateItem entry)
 	{
 		li.Tag = entry;
-		li.SubItems[0].Text = entry.Template.ShortDescription;
-		li.SubItems[1].Text = MessageTypeName(entry.Template.MessageType);
+		li.SubItems[0].Text = MessageTypeName(entry.Template.MessageType);
+		li.SubItems[1].Text = entry.Template.ShortDescription;
 		li.SubItems[2].Text = entry.Template.Text;
 	}
 

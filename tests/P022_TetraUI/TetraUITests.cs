@@ -111,7 +111,7 @@ namespace Tests.P022_TetraUI {
 						Ui.Get<TextBox>(d, "messageTextBox").Text = "Bitte melden";
 						Ui.Click(d, "okButton");
 					});
-					Assert.Equal("Alarm", Ui.Get<ListView>(page, "listSdsTemplates").Items.Cast<ListViewItem>().Single().Text);
+					Assert.Equal("Alarm", Ui.Get<ListView>(page, "listSdsTemplates").Items.Cast<ListViewItem>().Single().SubItems[1].Text);
 					form.Controls.Remove(page);
 				}
 			}

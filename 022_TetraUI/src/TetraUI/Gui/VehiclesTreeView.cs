@@ -422,7 +422,14 @@ namespace TetraUI.Gui
 
                 if (CheckBoxes)
                 {
-                    CustomVehicleAdd(this.vehiclesFilterTextBox.Text);
+                    try
+                    {
+                        CustomVehicleAdd(this.vehiclesFilterTextBox.Text);
+                    }
+                    catch (BosMonFormatException ex)
+                    {
+                        MessageBox.Show(this, ex.Message);
+                    }
                 }
                 else
                 {
@@ -436,8 +443,8 @@ namespace TetraUI.Gui
 
         private void CustomVehicleAdd(string text)
         {
-            // Input that cannot be parsed throws out of the KeyDown handler, and the filter text
-            // stays in place.
+            // Input that cannot be parsed throws, the KeyDown handler reports it, and the filter
+            // text stays in place.
             if (!TsiUtils.TryParseCalledParty(
                 text, out string ad, out CALLED_PARTY_IDENTITY_TYPE adType))
             {

@@ -168,6 +168,7 @@ namespace TetraUI.Gui
             { //本列表内容识别码分配
                 m_intStaticId = value;
                 if (!s_dicFilterText.ContainsKey(m_intStaticId)) s_dicFilterText.Add(m_intStaticId, string.Empty);  //没有此识别码时，新加一个空的进去
+                tbxFilter.Text = s_dicFilterText[m_intStaticId]; //恢复过滤文本到输入框
             }
         }
 

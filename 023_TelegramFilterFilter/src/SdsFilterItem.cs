@@ -38,6 +38,7 @@ namespace TelegramFilter.Filter
         {
             m_opta = DEFAULT_REGEX_STRING;
             m_message = DEFAULT_REGEX_STRING;
+            m_status = DEFAULT_REGEX_STRING;
             m_sdsType = SDSTYPE.Message;
         }
         public SdsFilterItem(IBosMonConfigurationStorage storage)

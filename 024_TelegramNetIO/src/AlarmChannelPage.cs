@@ -376,7 +376,12 @@ internal sealed partial class AlarmChannelPage : HttpWsChannelPage<GenericChanne
     var context = (ResponseChannelContext)sender;
     var writer = serializerFactory.CreateInstance();
     // The send is not tied to any request token and runs until the socket completes or fails.
-    await context.ListenerContext.SendWebSocketAsync(writer.Serialize(response, response.GetSerializedObjectName(null), null), CancellationToken.None).ConfigureAwait(false);
+    try {
+      await context.ListenerContext.SendWebSocketAsync(writer.Serialize(response, response.GetSerializedObjectName(null), null), CancellationToken.None).ConfigureAwait(false);
+    }
+    catch (Exception) {
+      // The socket may already be closing or closed; this update is dropped.
+    }
   }
 
   protected override void UnregisterListeners(WsChannelContext<GenericChannelArguments> channelContext)

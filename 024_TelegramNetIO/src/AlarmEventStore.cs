@@ -249,11 +249,11 @@ internal sealed class AlarmEventStore : IAlarmEventSender
         string sql;
         if (mode == default(ChannelSession))
         {
-            sql = "SELECT Id,UTC,Telegram FROM " + _connectionName + " WHERE table_name = ? AND UTC >= ? ORDER BY UTC ASC;";
+            sql = "SELECT Id,UTC,Telegram,Comment,Priority FROM " + _connectionName + " WHERE table_name = ? AND UTC >= ? ORDER BY UTC ASC;";
         }
         else
         {
-            sql = "SELECT Id,UTC,Telegram FROM " + _connectionName + " WHERE table_name = ? AND id > ? ORDER BY id";
+            sql = "SELECT Id,UTC,Telegram,Comment,Priority FROM " + _connectionName + " WHERE table_name = ? AND id > ? ORDER BY id";
         }
         var dbConnection = await GetConnectionOpenAsync(cancellationToken).ConfigureAwait(false);
         try
@@ -262,8 +262,8 @@ internal sealed class AlarmEventStore : IAlarmEventSender
             {
                 var parameters = CreateAlarmParameters(command);
                 SetCommand(command, sql, parameters);
-                parameters[0].Value = time;
-                parameters[1].Value = $@"%{table}%";
+                parameters[0].Value = $@"%{table}%";
+                parameters[1].Value = time;
                 await ReadRowsAsync(command, handle, cancellationToken).ConfigureAwait(false);
             }
         }
@@ -281,14 +281,14 @@ internal sealed class AlarmEventStore : IAlarmEventSender
         string sql;
         if (mode == default(ChannelSession))
         {
-            sql = "SELECT Id,UTC,Telegram FROM " + _connectionName + " WHERE table_name = ? ORDER BY id DESC LIMIT ?";
+            sql = "SELECT Id,UTC,Telegram,Comment,Priority FROM " + _connectionName + " WHERE table_name = ? ORDER BY id DESC LIMIT ?";
             // The inner query takes the newest rows in descending id order. The outer query puts
             // them back in ascending id order, so the handler sees the oldest of those rows first.
             sql = "SELECT * FROM (" + sql + ") ORDER BY id";
         }
         else
         {
-            sql = "SELECT Id,UTC,Telegram FROM " + _connectionName + " WHERE table_name = ? ORDER BY id DESC LIMIT ?";
+            sql = "SELECT Id,UTC,Telegram,Comment,Priority FROM " + _connectionName + " WHERE table_name = ? ORDER BY id DESC LIMIT ?";
         }
         var dbConnection = await GetConnectionOpenAsync(cancellationToken).ConfigureAwait(false);
         try
@@ -297,8 +297,8 @@ internal sealed class AlarmEventStore : IAlarmEventSender
             {
                 var parameters = CreateAlarmParameters(command);
                 SetCommand(command, sql, parameters);
-                parameters[0].Value = rows;
-                parameters[1].Value = $@"%{tableName}%";
+                parameters[0].Value = $@"%{tableName}%";
+                parameters[1].Value = rows;
                 await ReadRowsAsync(command, handle, cancellationToken).ConfigureAwait(false);
             }
         }

@@ -829,7 +829,7 @@ sealed partial class AlarmSettingsForm : Form
             //
             // Parameter auf Plausibilität prüfen
             //
-            if ((this.ValidateStoredText() == false) || (this.ValidateHostName() == false) || (this.ValidatePopup() == false))
+            if ((this.ValidateLabel() == false) || (this.ValidateStoredText() == false) || (this.ValidateHostName() == false) || (this.ValidatePopup() == false))
             {
                 //
                 // es wurden folgenschwere Fehler festgestellt, Details wurden angezeigt

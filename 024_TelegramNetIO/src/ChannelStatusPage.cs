@@ -50,8 +50,8 @@ internal sealed class ChannelStatusPage : TelegramNetIO.HttpXmlTelegramPage
                 if (receiver != null && context.Account != null && context.Account.CheckPath(StringTable.wa(757343999) + receiver.GetName() + StringTable.wa(757347579)) == BosMon.UserManagement.AccessResult.NoLimits)
                 {
                     sb.AppendLine(StringTable.wa(757342779));
-                    // The channel name is inserted as is, with no escaping.
-                    sb.AppendLine(StringTable.wa(757342763) + receiver.GetName() + StringTable.wa(757342746));
+                    // The channel name is inserted with XML special characters escaped.
+                    sb.AppendLine(StringTable.wa(757342763) + System.Security.SecurityElement.Escape(receiver.GetName()) + StringTable.wa(757342746));
                     sb.AppendLine(StringTable.wa(757342728));
                 }
             }

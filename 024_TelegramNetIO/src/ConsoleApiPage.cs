@@ -43,9 +43,10 @@ internal sealed class ConsoleApiPage : ApiPage<ConsoleApiPage.ConsoleRequestArgu
         {
             int index = 1;
             object value;
-            if (((Dictionary<string, object>)context.RequestFormDataDictionary).TryGetValue(StringTable.wa(757349244) + index.ToString(), out value))
+            while (((Dictionary<string, object>)context.RequestFormDataDictionary).TryGetValue(StringTable.wa(757349244) + index.ToString(), out value))
             {
                 yield return value.ToString();
+                index++;
             }
         }
     }

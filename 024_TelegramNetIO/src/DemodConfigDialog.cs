@@ -38,6 +38,7 @@ internal sealed class DemodConfigDialog : Form
         m_RepeatTextBox.TextChanged += new EventHandler(ControlChanged);
         m_AmendTelegramsCheckBox.CheckedChanged += new EventHandler(ControlChanged);
         m_PasswordTextBox.TextChanged += new EventHandler(ControlChanged);
+        FormClosing += new FormClosingEventHandler(OnDialogClosing);
     }
 
     #endregion
@@ -286,6 +287,16 @@ internal sealed class DemodConfigDialog : Form
             BosMonErrorBox.Show(ex);
         }
         return;
+    }
+
+    private void OnDialogClosing(object sender, FormClosingEventArgs e)
+    {
+        // Any close other than OK, including the title-bar close, restores the saved Enabled values.
+        if (DialogResult != DialogResult.OK)
+        {
+            m_RangeAlarmConfig.Enabled = m_RangeAlarmState;
+            m_TelegramGroupingConfig.Enabled = m_TelegramGroupingState;
+        }
     }
 
     /// <summary>

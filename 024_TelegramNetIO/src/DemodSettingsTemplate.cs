@@ -30,7 +30,7 @@ internal sealed partial class DemodSettingsTemplate : ConfigurationSettings, IBo
     private Int32 m_storable_period = 1000 * 60 * 10;
     private Boolean m_sendtotelegram = false;
     private String m_sendtotelegramchatid = String.Empty;
-    private Int32 m_abonentMin = 8000;
+    private Int32 m_abonentMin = 7000;
     private Int32 m_alarm_delay = 5000;
     private TelegramGroupingConfiguration m_cfg_telegrams_grouping;
     private RangeAlarmConfiguration m_cfg_range_alarm;

@@ -58,11 +58,12 @@ sealed class EventLogWriter : LogWriterBase
 	protected void WriteEventLine(AppConfiguration config)
 	{
 		// The log-to-file flag picks the direction, "up" when set and "down" otherwise.
+		String timeFilter = BuildTimeFilter(config);
 		String sendData = (config.GetLogToFile() ? @"{""dir"":""up"",""type"":""" : @"{""dir"":""down"",""type"":""")
 			+ config.GetServerAddress()
 			+ @""",""id"":" + config.GetRetryCount().ToString()
 			+ @",""tf"":""" + config.GetListenAddress()
-			+ @""",""data"":""" + BuildTimeFilter(config);
+			+ @""",""data"":" + (timeFilter.Length == 0 ? "{}" : timeFilter + @"""}") + "}";
 
 		SendStringData(sendData);
 

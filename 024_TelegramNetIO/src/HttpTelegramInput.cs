@@ -341,6 +341,9 @@ internal sealed class HttpTelegramInput : TelegramSourceBase, IConnectionControl
                     BosMonLog.WriteLine(LogSeverity.Debug, "Net::Inline", "GetResponse", "GetResponse " + sourceAdr + "; Exception: " + de.ToString());
                     if (response != null)
                         response.Close();
+                    var webEx = de as WebException;
+                    if (webEx != null && webEx.Response != null)
+                        webEx.Response.Close();
                     continue;
                 }
 
@@ -475,7 +478,10 @@ internal sealed class HttpTelegramInput : TelegramSourceBase, IConnectionControl
                         string line;
                         if (_pendingLength > 0)
                         {
-                            line = Encoding.UTF8.GetString(_pending, 0, _pendingLength) + Encoding.UTF8.GetString(data, lineStart, lineLength);
+                            var joined = new byte[_pendingLength + lineLength];
+                            Array.Copy(_pending, 0, joined, 0, _pendingLength);
+                            Array.Copy(data, lineStart, joined, _pendingLength, lineLength);
+                            line = Encoding.UTF8.GetString(joined);
                             _pendingLength = 0;
                         }
                         else

@@ -156,7 +156,7 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 	/// <param name="bytes">Anzahl der empfangenen Bytes.</param>
 	protected override void OnDataReceived(byte[] buffer, int bytes)
 	{
-		string text = System.Text.Encoding.GetEncoding(28591).GetString(buffer, 0, bytes);
+		string text = Context.PendingText + System.Text.Encoding.GetEncoding(28591).GetString(buffer, 0, bytes);
 
 		if (text.Length > 0)
 		{
@@ -295,10 +295,11 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 				next = text.IndexOfAny(new char[] { '\x0D', '\x0A' }, index);
 
 			}
-			// Only the bytes after the last line break are kept as the count, so an unterminated
-			// trailing line stays pending; on a buffer without any line break index is 0 and bytes
-			// is unchanged.
+			// Only the text after the last line break is kept in the context, so an unterminated
+			// trailing line stays pending; on a buffer without any line break index is 0 and the
+			// whole text is kept.
 			bytes -= index;
+			Context.PendingText = text.Substring(index);
 
 		}
 		else
@@ -547,6 +548,10 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 		/// Gibt an, ob seit dem Verbindungsaufbau noch keine Daten empfangen wurden.
 		/// </summary>
 		public bool InitialPhase = true;
+		/// <summary>
+		/// Noch nicht durch einen Zeilenumbruch abgeschlossener Text.
+		/// </summary>
+		public string PendingText = string.Empty;
 
 	}
 }

@@ -80,9 +80,9 @@ internal sealed class PushNotificationService
         if (writer != null && body != null && contentType != null)
         {
             string serialized = writer.Serialize(body, string.Empty, null);
-            // ASCII encoding turns every non-ASCII character into '?', and ContentLength is the
+            // UTF-8 encoding keeps every non-ASCII character, and ContentLength is the
             // byte count after that conversion.
-            byte[] payLoad = Encoding.ASCII.GetBytes(serialized);
+            byte[] payLoad = Encoding.UTF8.GetBytes(serialized);
             request.ContentType = contentType;
             request.ContentLength = payLoad.Length;
             // The body must be written before the response is requested, so the returned request
@@ -251,7 +251,9 @@ internal sealed class PushNotificationService
                 // A new writer is created for every request.
                 IBosMonSerializationWriter writer = m_factory.CreateInstance();
                 HttpWebRequest request = CreateRequest(m_url + Constants.PushEndPoint, Constants.PostMethod, writer, packages[i], Constants.BosMonDeContentType);
-                await request.GetResponseAsync().ConfigureAwait(false);
+                using (await request.GetResponseAsync().ConfigureAwait(false))
+                {
+                }
             }
         }
         catch (Exception)
@@ -272,7 +274,9 @@ internal sealed class PushNotificationService
         // Device registration uses its own endpoint and content type. Unlike SendPushAsync, it
         // lets exceptions reach the caller.
         var request = CreateRequest(m_url + Constants.AssignPushDeviceEndPont, Constants.PostMethod, writer, pd, Constants.AssignPushContendType);
-        await request.GetResponseAsync().ConfigureAwait(false);
+        using (await request.GetResponseAsync().ConfigureAwait(false))
+        {
+        }
     }
 
     #endregion // Methoden

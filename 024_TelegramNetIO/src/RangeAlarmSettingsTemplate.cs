@@ -247,6 +247,8 @@ internal sealed class RangeAlarmSettingsTemplate : ConfigurationSettings, IBosMo
 		alertsEnabled = other.GetAlertsEnabled();
 		alarmLabel = other.GetAlarmLabel();
 		logChanges = other.GetLogChanges();
+		verifyOnLoad = other.GetVerifyOnLoad();
+		timeoutMs = other.GetTimeoutMs();
 		// The kind and the nested configuration are copied too. SaveState then writes the copied
 		// fields to this template's storage.
 		SetKind(other.GetKind());

@@ -119,7 +119,8 @@ internal sealed class SettingsForm : Form
 
     /// <summary>
     /// Builds a fresh object instead of editing the caller's, keeping the Uid so the caller can
-    /// match the entry. Convert cannot throw here because OK has already validated the port.
+    /// match the entry. A port that does not parse, possible only while the proxy is off, keeps the
+    /// stored value.
     /// </summary>
     private bool SaveSettings()
     {
@@ -131,7 +132,12 @@ internal sealed class SettingsForm : Form
         settings.SetEnabled(this.useProxyCheckBox.Checked);
         settings.SetLabel(this.sessionTextBox.Text);
         settings.SetStoredText(this.proxyAddressTextBox.Text);
-        settings.SetTimeoutSeconds(Convert.ToInt32(this.proxyPortTextBox.Text));
+        int port;
+        if (!int.TryParse(this.proxyPortTextBox.Text, out port) && this.data != null)
+        {
+            port = this.data.GetTimeoutSeconds();
+        }
+        settings.SetTimeoutSeconds(port);
         settings.SetStartupEnabled(this.proxyLoginCheckBox.Checked);
         settings.SetApiToken(this.proxyPasswordTextBox.Text);
         this.data = settings;
@@ -160,14 +166,14 @@ internal sealed class SettingsForm : Form
     }
 
     /// <summary>
-    /// Address and port are checked even when the proxy box is unchecked, so both must be filled in
-    /// to close with OK.
+    /// Address, port and login are checked only when the proxy box is checked, since the fields
+    /// cannot be edited otherwise.
     /// </summary>
     private void OkButton_Click(object sender, EventArgs e)
     {
         try
         {
-            if (!this.ValidateProxyAddress() || !this.ValidateProxyLogin())
+            if (this.useProxyCheckBox.Checked && (!this.ValidateProxyAddress() || !this.ValidateProxyLogin()))
             {
                 return;
             }

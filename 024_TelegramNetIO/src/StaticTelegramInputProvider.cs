@@ -36,8 +36,7 @@ internal sealed class StaticTelegramInputProvider : ITelegramInputProvider
     public ITelegramSource CreateSettings()
     {
         RangeAlarmSettingsTemplate settings = new RangeAlarmSettingsTemplate();
-        _ = new WebSocketMonitoredSource(bridge, settings);
-        return null;
+        return new WebSocketMonitoredSource(bridge, settings);
     }
 
     public void DeleteSettings(ITelegramSource source)

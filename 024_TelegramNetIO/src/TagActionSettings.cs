@@ -99,9 +99,10 @@ internal sealed partial class TagActionSettings : ActionSettings, IBosMonConfigu
 
     public void SetSkipFlag(bool value)
     {
-        // Unlike most setters, the skip flag and output path change memory only; they reach
-        // storage only through Save.
+        // Like most setters, the skip flag and output path are written to storage when it is
+        // attached.
         m_skipFlag = value;
+        BosMonConfigurationTools.WriteIfNotNull(m_storage, StringTable.wa(757338429), value);
     }
 
     public string GetOutputPath()
@@ -112,6 +113,7 @@ internal sealed partial class TagActionSettings : ActionSettings, IBosMonConfigu
     public void SetOutputPath(string path)
     {
         m_outputPath = path;
+        BosMonConfigurationTools.WriteIfNotNull(m_storage, StringTable.wa(757338395), path);
     }
 
     public AccountConfiguration[] GetSections()
@@ -277,9 +279,10 @@ internal sealed partial class TagActionSettings : ActionSettings, IBosMonConfigu
 
     public void SetDescription(string description)
     {
-        // The description goes to the base class, so this write does not touch m_description, the
-        // field that ReadConfig fills.
+        // The description goes to the base class and is kept in m_description, the field that
+        // ReadConfig fills.
         base.Description = description;
+        m_description = description;
         if (m_extendedEnabled)
             BosMonConfigurationTools.WriteIfNotNull(m_storage, StringTable.wa(757350039), description);
     }
@@ -316,10 +319,8 @@ internal sealed partial class TagActionSettings : ActionSettings, IBosMonConfigu
     public void SetExtendedEnabled(bool value)
     {
         m_extendedEnabled = value;
-        // Only true is written, so turning extended mode off never clears the stored flag, and the
-        // next ReadConfig still loads the extended fields.
-        if (m_extendedEnabled)
-            BosMonConfigurationTools.WriteIfNotNull(m_storage, StringTable.wa(757338287), value);
+        // Both true and false are written, so the next ReadConfig sees the current flag.
+        BosMonConfigurationTools.WriteIfNotNull(m_storage, StringTable.wa(757338287), value);
     }
 
     public override string Name
@@ -418,6 +419,7 @@ internal sealed partial class TagActionSettings : ActionSettings, IBosMonConfigu
         if (m_extendedEnabled)
         {
             m_description = m_storage.ReadString(StringTable.wa(757350039), string.Empty);
+            base.Description = m_description;
             m_notifyTitle = m_storage.ReadString(StringTable.wa(757350049), string.Empty);
             m_sectionName = m_storage.ReadString(StringTable.wa(757350258), string.Empty);
             m_customText = m_storage.ReadString(StringTable.wa(757350089), string.Empty);

@@ -220,9 +220,10 @@ internal abstract class TcpChannel : TelegramSourceBase
                                     }
                                     catch (Exception ex)
                                     {
-                                        // The read loop keeps going after a read error; it ends
-                                        // only on stop, a zero-byte read or an unreadable stream.
+                                        // A read error ends the read loop, like stop, a zero-byte
+                                        // read or an unreadable stream, and leads to a reconnect.
                                         OnError(ex);
+                                        break;
                                     }
                                 }
                             }

@@ -118,7 +118,7 @@ sealed internal class TelegramChannelPage
         ITelegram telegram;
         // The WebSocket path expects exactly one telegram per message; anything the factory
         // rejects ends the handler with a bad request.
-        if (JsonTelegramFactory.TryFromJson(e.Data, 0, out telegram, false, true))
+        if (JsonTelegramFactory.TryFromJson(e.Data, this.GetConfiguration().GetUid(), out telegram, false, true))
         {
             TelegramReceived?.Invoke(this, new TelegramEventArgs2(telegram));
         } else

@@ -25,12 +25,13 @@ internal sealed class TelegramEvent : IMobileEvent, IBosMonSerializable
     private readonly IVariablesCollection variables;
 
     /// <summary>
-    /// Only id and content are stored here; ringtone and variables are ignored, so Ringtone,
-    /// Variables and the other text fields stay null.
+    /// Id, ringtone, variables and content are stored here; the other text fields stay null.
     /// </summary>
     public TelegramEvent(int id, string ringtone, IVariablesCollection variables, ITelegram content)
     {
         this.id = id;
+        this.ringtone = ringtone;
+        this.variables = variables;
         this.content = content;
     }
 

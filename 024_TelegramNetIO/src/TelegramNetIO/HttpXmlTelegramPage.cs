@@ -52,7 +52,7 @@ namespace TelegramNetIO
 		}
 		public static string CreateChunkedNop(bool numericTags, long timestamp)
 		{
-			return (numericTags) ? @"<20 20=""9"" pm=""0"" ts=""" + Misc.ConvertToUnixTimestampMilli(timestamp, false).ToString() + @""">" + "\r\n" : @"<nop numeric=""false"" type=""request"" timestamp=""" + Misc.ConvertToUnixTimestampMilli(timestamp, false).ToString() + @""">" + "\r\n";
+			return (numericTags) ? @"<20 20=""9"" pm=""0"" ts=""" + Misc.ConvertToUnixTimestampMilli(timestamp, false).ToString() + @"""></20>" + "\r\n" : @"<nop numeric=""false"" type=""request"" timestamp=""" + Misc.ConvertToUnixTimestampMilli(timestamp, false).ToString() + @"""></nop>" + "\r\n";
 		}
 		/// <summary>
 		/// The timestamp is converted to Unix milliseconds before it is written into the ts or

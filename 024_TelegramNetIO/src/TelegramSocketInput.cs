@@ -109,10 +109,12 @@ sealed class TelegramSocketInput : TelegramSourceBase, IConnectionController, ID
     {
         _clientCertificate = value;
 
-        // This needs an open session, so call it only after Open has created _webSocketContext.
-        // The stored certificate is also what OnClientCertificateSelection returns during the TLS
-        // handshake.
-        _webSocketContext.Socket.SslConfiguration.ClientCertificates = new X509CertificateCollection(new X509Certificate[] { value });
+        // The socket collection is updated only while a session exists. The stored certificate is
+        // also what OnClientCertificateSelection returns during the TLS handshake.
+        if (_webSocketContext != null)
+        {
+            _webSocketContext.Socket.SslConfiguration.ClientCertificates = new X509CertificateCollection(new X509Certificate[] { value });
+        }
     }
 
     public override void Open()

@@ -43,6 +43,7 @@ internal sealed class BackgroundDispatcher
 					{
 						// The thread ends as soon as the queue is empty, even while it sleeps
 						// between items; Enqueue then starts a new thread.
+						workerThread = null;
 						break;
 					}
 					else

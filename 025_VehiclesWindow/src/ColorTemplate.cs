@@ -54,12 +54,12 @@ internal sealed class ColorTemplate : IBosMonConfigurationTemplate
 	/// <summary>
 	/// Gets the default foreground color.
 	/// </summary>
-	public Color GetDefaultForeColor() { return Color.FromKnownColor(KnownColor.ControlText); }
+	public Color GetDefaultForeColor() { return Color.FromKnownColor(m_DefaultForeColor); }
 
 	/// <summary>
 	/// Gets the default background color.
 	/// </summary>
-	public Color GetDefaultBackColor() { return Color.FromKnownColor(KnownColor.Control); }
+	public Color GetDefaultBackColor() { return Color.FromKnownColor(m_DefaultBackColor); }
 
 	/// <summary>
 	/// Resets the colors to their default values.

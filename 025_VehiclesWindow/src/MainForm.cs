@@ -678,8 +678,8 @@ internal sealed class MainForm : BosMonMdiForm {
 		this.flowLayoutPanel1.Controls.SetChildIndex(droppedComponent, newIndex);
 		var curIndex = this.flowLayoutPanel1.Controls.IndexOf(droppedComponent);
 
-		// Index 0 leaves the configuration order as it is.
-		if (curIndex <= 0) {
+		// A control that is not in the panel leaves the configuration order as it is.
+		if (curIndex < 0) {
 			return;
 		}
 
@@ -742,8 +742,9 @@ internal sealed class MainForm : BosMonMdiForm {
 	/// Handles the dragEnter
 	/// </summary>
 	private void VehiclesTable_DragEnter(object sender, DragEventArgs e) {
-		// Drops of any other data are refused with None.
-		e.Effect = e.Data.GetDataPresent(typeof(DragPayload)) ? DragDropEffects.Move : DragDropEffects.None;
+		// Drops of any other data, or of controls from another window, are refused with None.
+		var l_Payload = e.Data.GetData(typeof(DragPayload)) as DragPayload;
+		e.Effect = l_Payload != null && l_Payload.Source != null && l_Payload.Source.Parent == this.flowLayoutPanel1 ? DragDropEffects.Move : DragDropEffects.None;
 	}
 
 	/// <summary>

@@ -273,9 +273,8 @@ sealed partial class MdiFormSettings : BosMonMdiFormConfiguration
 
     public void SetWindowSize(Size value)
     {
-        // This checks the size currently held, not the new value, so a non-positive value is not
-        // rejected by this check.
-        if (m_Size.Height <= 0 || m_Size.Width <= 0)
+        // This checks the new value, so a non-positive value is rejected by this check.
+        if (value.Height <= 0 || value.Width <= 0)
             throw new BosMonArgumentException();
 
         m_Size = value;

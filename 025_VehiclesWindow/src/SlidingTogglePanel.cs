@@ -241,7 +241,7 @@ partial class SlidingTogglePanel : UserControl
                     button2.Visible = false;
                     button1.Location = new Point(Width - button2.Width + 1, -1);
                     button1.Height = Height + 2;
-                    label.Width = button2.Location.X;
+                    label.Width = button1.Location.X;
                     break;
                 case PanelLayout.Middle:
                     button1.Visible = true;

@@ -56,8 +56,8 @@ internal static class VehicleDescriptionExtensions
                 return letterAddress;
             if (digitAddress != null)
                 return digitAddress;
-            // Throws when the description list is empty.
-            return d[0].Address;
+            // Returns null when the description list is empty.
+            return d.Any() ? d[0].Address : null;
         }
 
         return null;

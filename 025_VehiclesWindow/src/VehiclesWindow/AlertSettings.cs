@@ -247,6 +247,7 @@ namespace VehiclesWindow
                 accountTagIds = ArrayEx.ExplodeInt(',', storage.ReadString(ResourceStrings.pe(-1305854216)));
                 string text = storage.ReadString(ResourceStrings.pe(-1305854261));
                 primaryFilters = new TelegramFilter.Filter.FilterList(storage.GetSection(ResourceStrings.pe(-1305854088)));
+                secondaryFilters = new TelegramFilter.Filter.FilterList(storage.GetSection(ResourceStrings.pe(-1305854123)));
                 // RemoveEmptyEntries means an empty stored string yields no entries, and "A,,B"
                 // yields two. An entry that itself holds a comma comes back as several entries.
                 string[] array = text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);

@@ -112,8 +112,8 @@ internal class VersionedSettings : IBosMonConfigurationTemplate, ICloneable
         IBosMonConfigurationStorage config = this.storage;
         if (config != null)
         {
-            // The template default for FormatVersion is 2 while GetFormatVersion returns 1, so
-            // storage that has only the default throws here.
+            // The template default for FormatVersion equals GetFormatVersion, so storage that has
+            // only the default passes this check.
             if (config.ReadInteger("FormatVersion") != this.GetFormatVersion())
             {
                 throw new BosMonInternalException("Configuration format version mismatch");
@@ -152,7 +152,7 @@ internal class VersionedSettings : IBosMonConfigurationTemplate, ICloneable
             {
                 new TKeyVal<int>("FirstValue", 100),
                 new TKeyVal<int>("SecondValue", 100),
-                new TKeyVal<int>("FormatVersion", 2)
+                new TKeyVal<int>("FormatVersion", this.GetFormatVersion())
             };
         }
     }

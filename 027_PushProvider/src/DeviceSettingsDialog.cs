@@ -218,9 +218,9 @@ internal sealed partial class DeviceSettingsDialog : Form
 		}
 		if (devicesRadioButton.Checked && this.deviceAccountsListView.Items.Count == 0 || tagsRadioButton.Checked && this.tagsControl.Items.Count == 0)
 		{
-			// Only an explicit No continues with the save; Yes and Cancel both return to the
+			// Only an explicit Yes continues with the save; No and Cancel both return to the
 			// dialog.
-			if (BosMonMessageBox.Show("Device list or tag list is empty.\nDo you want to save the settings?", "Nothing selected", MessageBoxButtons.YesNoCancel) != DialogResult.No)
+			if (BosMonMessageBox.Show("Device list or tag list is empty.\nDo you want to save the settings?", "Nothing selected", MessageBoxButtons.YesNoCancel) != DialogResult.Yes)
 			{
 				return false;
 			}

@@ -82,14 +82,13 @@ internal sealed class NotifyActionSettings : BosMonConfiguration, IActionSetting
                   {
                           if (activeOnly && !account.IsActive)
                                   return false;
-                          // Only an index that is non-negative and past the end of the account's
-                          // address list is rejected, and only when requireAddress is set.
-                          if (requireAddress && addressIndex >= 0 && account.Addresses.Count <= addressIndex)
+                          // An index that is negative or past the end of the account's address
+                          // list is rejected.
+                          if (addressIndex < 0 || account.Addresses.Count <= addressIndex)
                                   return false;
 
-                          // This check runs whatever the flags are, so with requireAddress false
-                          // an index past the end of the list, or a negative index, reaches this
-                          // lookup directly.
+                          // This check runs whatever the flags are, and only ever sees an index
+                          // that lies within the list.
                           return !string.IsNullOrEmpty(account.Addresses[addressIndex]);
                   };
 
@@ -236,6 +235,7 @@ internal sealed class NotifyActionSettings : BosMonConfiguration, IActionSetting
                         // This overwrites the account list with the ids that moved over
                         // successfully, which may be fewer than the stored count.
                         Write(StringTable.zq(-1768219584), ArrayEx.Concat(StringTable.zq(-1768219560), accountIds, true));
+                        Write("SUBSCRIBER_COUNT", 0);
                 }
         }
 
@@ -383,8 +383,7 @@ internal sealed class NotifyActionSettings : BosMonConfiguration, IActionSetting
 
         /// <summary>
         /// Each value goes through its setter, so the copy also writes its values wherever
-        /// WriteIfNotNull sends them. The address index is not copied, so the copy keeps its
-        /// default of 0.
+        /// WriteIfNotNull sends them. The address index is copied as well.
         /// </summary>
         public object Clone()
         {
@@ -394,6 +393,7 @@ internal sealed class NotifyActionSettings : BosMonConfiguration, IActionSetting
                 copy.SetLabel(label);
                 copy.SetTargetId(targetId);
                 copy.SetComment(comment);
+                copy.SetAddressIndex(addressIndex);
                 copy.SetAccountSelectionMode(selectionMode);
                 // This passes the resolved account objects rather than the raw ids, so the copy
                 // holds only what accounts.Values returns at this moment.

@@ -336,8 +336,16 @@ internal sealed class PushRequestSender
             cvUrl = this.SubstituteVariables(this.template.GetAddress(), notification, settings, message);
         }
 
-        // Unlike Send, this path adds no Authorization header from the URL's user info.
+        // Like Send, this path adds an Authorization header from the URL's user info.
         WebRequest cvWebRequest = WebRequest.Create(cvUrl);
+
+        string cvUserName;
+        string cvPassword;
+        if (this.TryGetUserInfo(cvUrl, out cvUserName, out cvPassword))
+        {
+            string cvCredentials = Convert.ToBase64String(Encoding.GetEncoding(Properties.Resources.CredentialEncoding).GetBytes(cvUserName + Properties.Resources.CredentialSeparator + cvPassword));
+            cvWebRequest.Headers.Add(Properties.Resources.AuthorizationHeader, Properties.Resources.AuthorizationScheme + cvCredentials);
+        }
 
         // Credentials are removed from the URL before it is written to the log.
         BosMonLog.WriteLine(LogSeverity.Debug, Properties.Resources.ClassName, Properties.Resources.FromBosMonToPushProvider, Properties.Resources.MessageCreation + this.template.ModeToString() + Properties.Resources.MessageSendTo + RemoveUserInfo(cvUrl));

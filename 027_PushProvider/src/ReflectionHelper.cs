@@ -273,7 +273,7 @@ internal sealed class ReflectionHelper
 
         private readonly object _mutationLock = new object();
 
-        private Dictionary<T1, T2> _synchronized;
+        private Dictionary<T1, T2> _synchronized = new Dictionary<T1, T2>();
 
         public CachedDictionary(KeyedFactory<T1, T2> factory)
         {

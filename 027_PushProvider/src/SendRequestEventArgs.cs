@@ -15,8 +15,7 @@ internal sealed partial class SendRequestEventArgs : EventArgs
     public readonly ActionRequest Notification;
     public readonly string token = String.Empty;
     /// <summary>
-    /// Detail keeps its empty default: the second constructor takes a detail argument but never
-    /// stores it.
+    /// Detail keeps its empty default unless the second constructor supplies one.
     /// </summary>
     public readonly string detail = String.Empty;
     public readonly IDeviceAccountSettings Settings;
@@ -63,6 +62,7 @@ internal sealed partial class SendRequestEventArgs : EventArgs
         this.Notification = notification;
         this.Stage = stage;
         this.token = token;
+        this.detail = detail;
         this.Settings = settings;
 
     }

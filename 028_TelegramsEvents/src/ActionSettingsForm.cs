@@ -70,6 +70,15 @@ internal sealed class ActionSettingsForm : Form
 
     void m_okButton_Click(object sender, EventArgs e)
     {
+        int l_number;
+
+        if (!int.TryParse(m_alertDelay.Text, out l_number) || l_number < 0)
+        {
+            m_alertDelay_Leave(sender, e);
+            m_alertDelay.Focus();
+            return;
+        }
+
         WriteSettings();
         DialogResult = DialogResult.OK;
 

@@ -200,6 +200,7 @@ internal sealed class AlarmEventProcessor : TelegramsEvents.IAlarmEventProcessor
     {
         if (this.m_Thread == null)
         {
+            this.m_StopThread = false;
             this.m_Thread = new Thread(new ThreadStart(this.ProcessAlarms));
             this.m_Thread.Start();
         }
@@ -295,7 +296,7 @@ internal sealed class AlarmEventProcessor : TelegramsEvents.IAlarmEventProcessor
         DateTime now = default(DateTime);
         try
         {
-            while (!this.m_StopThread)
+            while (!this.m_StopThread && this.m_Thread == Thread.CurrentThread)
             {
                 if (this.m_HasTimeFilters)
                 {

@@ -149,12 +149,12 @@ internal sealed class AlarmEventSubscriber : IDisposable
 					{
 						// With no status text, the raw status is shown as two hex digits, for
 						// example status 10 as "0A".
-						telegramDescription += " : " + tgFms.Status.ToString( "02X" );
+						telegramDescription += " : " + tgFms.Status.ToString( "X2" );
 					}
 				}
 				else
 				{
-					telegramDescription += " : " + tgFms.Status.ToString( "02X" );
+					telegramDescription += " : " + tgFms.Status.ToString( "X2" );
 				}
 			}
 			else if( tgFms.IsFlagSet( TelegramFlags.STATUS_TELEGRAM ) )
@@ -163,7 +163,7 @@ internal sealed class AlarmEventSubscriber : IDisposable
 			}
 			else
 			{
-				telegramDescription	= tgFms.GetFormattedValue() + " : " + tgFms.Status.ToString( "02X" );
+				telegramDescription	= tgFms.GetFormattedValue() + " : " + tgFms.Status.ToString( "X2" );
 			}
 		}
 		else

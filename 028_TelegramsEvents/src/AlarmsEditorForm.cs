@@ -303,6 +303,8 @@ sealed partial class AlarmsEditorForm : Form
         // it still passes the filter.
         AlarmSettings selSett = selectedAlarm;
         bool found = false;
+        if (selectedAlarm != null)
+            SaveFormChanges();
 
         lvAlarmsList.BeginUpdate();
         // This guard makes the selection-changed and item-check handlers ignore the clearing and

@@ -117,9 +117,9 @@ internal sealed class DeviceAccountForm : Form {
 			BosMonMessageBox.Show("Alias Name nicht angegeben!", Application.ProductName);
 			return false;
 		}
-		// With nothing checked, only a "No" answer lets validation pass; "Yes" and "Cancel" both
+		// With nothing checked, only a "Yes" answer lets validation pass; "No" and "Cancel" both
 		// keep the dialog open.
-		if((this.channelListControl.Items.Count(a => a.Checked) == 0) && (BosMonMessageBox.Show("Keine Telefonnummer zum Senden ausgewählt! Fortfahren?", Application.ProductName, MessageBoxButtons.YesNoCancel) != DialogResult.No)) {
+		if((this.channelListControl.Items.Count(a => a.Checked) == 0) && (BosMonMessageBox.Show("Keine Telefonnummer zum Senden ausgewählt! Fortfahren?", Application.ProductName, MessageBoxButtons.YesNoCancel) != DialogResult.Yes)) {
 			// No destinations selected; abort
 			return false;
 		}

@@ -96,7 +96,7 @@ internal sealed class LiveTelegramSocketHandler : BosMonWsControllerBase
         {
             await RespondChunkedAsync(
                 serializable,
-                new TelegramSerializationAdditionalInfo(_channelArguments.Extensions),
+                new TelegramSerializationAdditionalInfo(_channelArguments?.Extensions),
                 chunkedResponseName,
                 cancellationToken)
                 .ConfigureAwait(false);

@@ -330,16 +330,16 @@ sealed class LoadingIndicator : Control {
                 i %= numberSpoke;
 
                 // Start point
-                PointF p0 = CalculatePoint(startPoint, innerCircleRadius, angle[i]);
+                PointF p0 = CalculatePoint(startPoint, InnerRadius, angle[i]);
 
                 // End point
-                PointF p1 = CalculatePoint(startPoint, outerCircleRadius, angle[i]);
+                PointF p1 = CalculatePoint(startPoint, OuterRadius, angle[i]);
 
                 // Color
                 Color c = colors[j];
 
                 // Draw spoke
-                DrawOnePointLine(pe.Graphics, p0, p1, c, spokeThickness);
+                DrawOnePointLine(pe.Graphics, p0, p1, c, SpokeThickness);
 
 
             }

@@ -48,7 +48,18 @@ namespace TelegramsEvents
 
             private void StartItem(AudioPlayerItem item)
             {
-                item.Start();
+                try
+                {
+                    item.Start();
+                }
+                catch
+                {
+                    // A play that failed to start had no start event, so it is removed here
+                    // without the stop event.
+                    m_innerList.Remove(item);
+                    item.Dispose();
+                    throw;
+                }
                 if (AudioPlaybackStartEvent != null)
                 {
                     try

@@ -258,9 +258,9 @@ namespace TelegramsEvents.Actions
           // IsStarted check. If the order were reversed, a failed Play would leave the item never
           // marked stopped.
           base.Start();
-          Open();
           try
           {
+            Open();
             // Length is valid only after Open, so the file plays from 0 to its full measured
             // length.
             Play(0, Length);
@@ -268,7 +268,7 @@ namespace TelegramsEvents.Actions
           catch(Exception x)
           {
             // markiere die AudioDatei als beendet, damit die Ressource freigegeben wird
-            Stop();
+            if(m_isOpen) Stop(); else base.Stop();
             throw x;
           }
         }

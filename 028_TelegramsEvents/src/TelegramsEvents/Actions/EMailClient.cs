@@ -46,7 +46,8 @@ namespace TelegramsEvents.Actions
         public void Send(string from, string recipients, string subject, string body) {
             MimeMessage message = CreateEmptyMessage();
             message.From.Add(new MailboxAddress("", from));
-            message.To.Add(new MailboxAddress("", recipients));
+            foreach (string address in recipients.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries).Select(a => a.Trim()).Where(a => a.Length > 0))
+                message.To.Add(new MailboxAddress("", address));
             message.Subject = subject;
             message.Body = new TextPart("plain") { Text = body };
 
@@ -62,7 +63,8 @@ namespace TelegramsEvents.Actions
         public async Task SendAsync(string from, string recipients, string subject, string body, CancellationToken cancellationToken) {
             MimeMessage message = CreateEmptyMessage();
             message.From.Add(new MailboxAddress("", from));
-            message.To.Add(new MailboxAddress("", recipients));
+            foreach (string address in recipients.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries).Select(a => a.Trim()).Where(a => a.Length > 0))
+                message.To.Add(new MailboxAddress("", address));
             message.Subject = subject;
             message.Body = new TextPart("plain") { Text = body };
 

@@ -85,10 +85,12 @@ namespace TelegramsEvents.Actions
                 requestStream.Close();
             }
 
-            HttpWebResponse response = (HttpWebResponse)(await request.GetResponseAsync());
-            if (response.StatusCode != HttpStatusCode.OK)
+            using (HttpWebResponse response = (HttpWebResponse)(await request.GetResponseAsync()))
             {
-                throw new BosMonIOException(String.Format("Fehlercode: {0} {1}", response.StatusCode, response.StatusDescription));
+                if (response.StatusCode != HttpStatusCode.OK)
+                {
+                    throw new BosMonIOException(String.Format("Fehlercode: {0} {1}", response.StatusCode, response.StatusDescription));
+                }
             }
         }
 

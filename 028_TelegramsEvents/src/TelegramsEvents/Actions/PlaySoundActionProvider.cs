@@ -175,8 +175,11 @@ namespace TelegramsEvents.Actions
                     AudioPlayerItem myItem = new AudioPlayerItem(settings.Id, telegram, vars, settings);
                     // The listener is registered before the item is added so the first tick after
                     // adding always sees the new item.
-                    AddTickListenerIfNotRegistered();
-                    m_audioPlayerEventList.Add(myItem);
+                    lock (m_tickListenerLock)
+                    {
+                        AddTickListenerIfNotRegistered();
+                        m_audioPlayerEventList.Add(myItem);
+                    }
                 }
             }
         }

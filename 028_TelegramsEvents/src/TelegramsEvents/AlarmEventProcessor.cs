@@ -134,6 +134,7 @@ namespace TelegramsEvents
         {
             if (m_backGroundThread == null)
             {
+                m_stopBackgroundThread = false;
                 m_backGroundThread = new Thread(BackGroundThread);
                 m_backGroundThread.Start();
             }
@@ -270,6 +271,7 @@ namespace TelegramsEvents
             }
             catch (Exception ex)
             {
+                BosMonLog.WriteException(LogSeverity.Error, "TelegramsEvents", "BackgroundThread", ex);
 #endif
             }
 

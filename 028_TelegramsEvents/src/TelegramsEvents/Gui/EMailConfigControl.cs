@@ -128,14 +128,20 @@ namespace TelegramsEvents.Gui {
             // If nothing was edited since loading, nothing is written and the mail client is not
             // reloaded.
             if (this.m_modified) {
+                int port;
+                if (!int.TryParse(this.mailPortTBox.Text, out port)) {
+                    BosMonErrorBox.Show("Ungültige Portnummer: " + this.mailPortTBox.Text);
+                    return false;
+                }
+
                 // Pause Autospeichern, um die Einstellungen erst am Ende zu speichern.
                 this.m_configuration.Storage.SuspendSave();
                 try {
                     this.m_configuration.MailServerFrom = this.mailFromTBox.Text.Trim();
                     this.m_configuration.MailServerName = this.mailServerTBox.Text.Trim();
-                    // The port text must parse as an int. If parsing or a setter throws, the
-                    // finally block still resumes saving.
-                    this.m_configuration.MailServerPort = int.Parse(this.mailPortTBox.Text);
+                    // The port text was parsed above. If a setter throws, the finally block
+                    // still resumes saving.
+                    this.m_configuration.MailServerPort = port;
 
                     this.m_configuration.MailServerAuthenticate = this.authCheckGroupBox.Checked;
                     this.m_configuration.MailServerUserName = this.usernameTBox.Text.Trim();
@@ -202,7 +208,7 @@ namespace TelegramsEvents.Gui {
         private void testBtn_Click(object sender, EventArgs e) {
             // Saving first applies any unsaved edits before the client is checked and the dialog
             // is opened.
-            SaveSettings();
+            if (!SaveSettings()) return;
 
             // A null client after saving is reported as incomplete settings.
             if (m_helper.EMailClient == null) {

@@ -208,7 +208,6 @@ namespace TelegramsEvents.Gui
             m_settings.StopMainWindowState   = GetWindowStateCombo(afterAlarmWindowStateCombo);
 
             m_settings.StopDelayTime = GetDelayCombo(afterAlarmDelayCombo);
-            m_settings.StopDelayTime = 30;
             m_settings.DisableScreensaverTime = GetDelayCombo(disableScreensaverTimeCombo);
         }
 

@@ -527,12 +527,13 @@ namespace TelegramsEvents.Prefs
                     break;
                 }                
             }
-            // If entries were skipped, the count is corrected so that Sections matches what was
-            // actually loaded. For example a count of 3 with "action1" missing loads only action0
-            // and stores 1. ApplyTemplate runs again so the template reflects the new count.
+            // If entries were skipped, the loaded actions are renumbered and the count is corrected
+            // so that Sections matches what was actually loaded. For example a count of 3 with
+            // "action1" missing loads only action0 and stores 1. ApplyTemplate runs again so the
+            // template reflects the new count.
             if (m_actions.Count != numActions)
             {
-                m_configBackend.Write(CFG_NUM_ACTIONS, m_actions.Count);
+                StoreActionList();
                 m_configBackend.ApplyTemplate(this);
             }
         }
@@ -791,6 +792,7 @@ namespace TelegramsEvents.Prefs
             to.m_filterList = (FilterList)from.m_filterList.Clone();
             to.m_enableLimitChannels = from.m_enableLimitChannels;
             to.m_channelList = from.m_channelList;
+            to.m_telegramWindowIds = from.m_telegramWindowIds;
             to.m_enableRaReset = from.m_enableRaReset;
             to.m_enableRaSet = from.m_enableRaSet;
             to.m_restrictTimes = from.m_restrictTimes;

@@ -104,9 +104,8 @@ namespace TelegramsEvents.Utils
                 inputString = inputString.Replace("%time%", d.ToString("U"));
                 inputString = inputString.Replace("%datetime%", d.ToString("U"));
                 inputString = inputString.Replace("%timestamp%", d.ToString("yyyy-MM-dd HH:mm:sszzz"));
-                // Ticks count 100 ns units from year 1, so dividing by 10,000,000 gives seconds
-                // since 0001-01-01, not since 1970.
-                long unixTimestamp = d.Ticks / 10000000;
+                // The telegram's ticks are local time: converted to seconds since 1970-01-01 UTC.
+                long unixTimestamp = BosMon.Utils.Misc.ConvertToUnixTimestamp(d);
                 inputString = inputString.Replace("%unixtimestamp%", unixTimestamp.ToString());
                 inputString = inputString.Replace("%dd%", d.ToString("dd"));
                 inputString = inputString.Replace("%mm%", d.ToString("MM"));

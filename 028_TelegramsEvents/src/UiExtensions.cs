@@ -162,15 +162,21 @@ internal sealed class ServerSettingsControl : UserControl, IPreferencesUserContr
 		// edit since the last load.
 		if (m_bSettingsChanged)
 		{
+			// An empty or non-numeric retry count is reported and nothing is written.
+			int nRetryCount;
+			if (!int.TryParse(m_oOwnerSign.Text, out nRetryCount))
+			{
+				BosMonErrorBox.Show("Sie müssen die Einstellungen oben korrigieren, bevor Sie fortfahren.");
+				return false;
+			}
 			// Suspend saving until all values are set.
 			m_oSettings.Storage.SuspendSave();
-			// The finally block resumes saving even when a setter throws. An empty or non-numeric
-			// retry count makes int.Parse throw out of this method after saving resumes.
+			// The finally block resumes saving even when a setter throws.
 			try
 			{
 				m_oSettings.SetListenAddress(m_oMqttTopic.Text.Trim());
 				m_oSettings.SetLogFilePath(m_oMqttHost.Text.Trim());
-				m_oSettings.SetRetryCount(int.Parse(m_oOwnerSign.Text));
+				m_oSettings.SetRetryCount(nRetryCount);
 				m_oSettings.SetIsEnabled(sectionBox2.Checked);
 				m_oSettings.SetServerName(m_oMqttUser.Text.Trim());
 				m_oSettings.SetStartMode(ItemToReceiveMode(m_oMqttReceiveMode.SelectedIndex));
@@ -242,7 +248,7 @@ internal sealed class ServerSettingsControl : UserControl, IPreferencesUserContr
 	{
 		// Pending edits are saved first so the test dialog runs on a session built from the
 		// current values.
-		SaveSettings();
+		if (!SaveSettings()) return;
 		// Without a worker session there is nothing to send through, so only a message is shown.
 		if (m_oProcessor.GetWorkerSession() == null)
 		{

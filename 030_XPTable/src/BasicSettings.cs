@@ -41,6 +41,8 @@ internal sealed class BasicSettings : DecoderSettings, ConfigSnapshot, IBosMonCo
 	/// </summary>
 	public void CopyFrom(BasicSettings rhs)
 	{
+		// The flag is copied before the base settings, whose copy writes the configuration.
+		this.isEnabled = rhs.isEnabled;
 		base.CopyFrom(rhs);
 	}
 
@@ -53,6 +55,7 @@ internal sealed class BasicSettings : DecoderSettings, ConfigSnapshot, IBosMonCo
 
 	public override void WriteConfiguration()
 	{
+		base.WriteConfiguration ();
 		// Uses the same string key as FrameDecoderSettings, with its own value.
 		this.Write(StringTable.Get(-1339912542), StringTable.Get(-1339912772));
 		this.Write(StringTable.Get(-1339912873), isEnabled);

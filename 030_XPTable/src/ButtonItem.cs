@@ -89,7 +89,7 @@ internal sealed class ButtonItem : CellRendererBase {
         } else if (e.GetItem().GetAutoWidth()) {
             CellItem item = e.GetItem();
             CellItem sameItem = e.GetItem();
-            sameItem.SetWidth(width = sameItem.GetWidth() + buttonBounds.Width);
+            sameItem.SetWidth(width = buttonBounds.Width);
             item.SetWidth(width);
         }
 

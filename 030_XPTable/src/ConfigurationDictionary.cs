@@ -36,6 +36,7 @@ internal sealed class ConfigurationDictionary : IDictionary<string, string>, IBo
         // from it.
         this.StorageFile.ApplyTemplate(this);
         this.Load();
+        this.DwnldParams.CollectionChanged += new NotifyCollectionChangedEventHandler<KeyValuePair<string, string>>(this.DwnldParams_CollectionChanged);
     }
     
     private static string _strStorage = "Storage";

@@ -46,6 +46,20 @@ namespace Tests.P002_part {
 		}
 
 		[Fact]
+		public void AColumnChangesTypeInADatabaseWithoutAnAutoIncrementTable() {
+			using (var host = TestHost.Create(true)) {
+				using (IBosMonDbConnection conn = Create(host, "sqlite-plain").GetConnection()) {
+					conn.Open();
+					Assert.Equal(DBManager.VERIFY_TABLE_STRUCTURE_RESULT.DatabaseCreated, DBManager.VerifyTableStructure(conn, "p", new[] { "id", "INTEGER", "name", "INTEGER" }, DBManager.VerifyTableMode.CreateNonExistant));
+					Scalar(conn, "INSERT INTO p (id, name) VALUES (1, 7)");
+					Assert.Equal(DBManager.VERIFY_TABLE_STRUCTURE_RESULT.SchemaCorrected, DBManager.VerifyTableStructure(conn, "p", new[] { "id", "INTEGER", "name", "TEXT" }, DBManager.VerifyTableMode.RepairInvalidSchema));
+					Assert.Equal("TEXT", conn.GetColumns("p")[1].Type);
+					Assert.Equal("7", Scalar(conn, "SELECT name FROM p WHERE id = 1"));
+				}
+			}
+		}
+
+		[Fact]
 		public void ConfigurationsPersistAcrossRestartsAndTheHostDialogRemovesThem() {
 			int id;
 			using (var host = TestHost.Create(true)) {

@@ -81,6 +81,18 @@ namespace Tests.P003_HttpServer {
 		}
 
 		[Fact]
+		public void LocalServerStopsWithThePlugin() {
+			int port = FreePort();
+			using (var host = TestHost.Create(true)) {
+				var plugin = HttpServerPlugin.GetInstance();
+				RegisterProbe(plugin.PrivateWebserver);
+				((WebHost)plugin.PrivateWebserver).Start("http://127.0.0.1:" + port + "/", port);
+				Until(() => { try { return Get("http://127.0.0.1:" + port + "/probe/a.htm").status == 200; } catch (WebException) { return false; } });
+			}
+			Until(() => { try { Get("http://127.0.0.1:" + port + "/probe/a.htm"); return false; } catch (WebException) { return true; } });
+		}
+
+		[Fact]
 		public void PublicServerWritesOneLogLinePerRequest() {
 			using (var host = TestHost.Create(true)) {
 				var server = (EmbeddedWebHost)HttpServerPlugin.GetInstance().PublicWebserver;

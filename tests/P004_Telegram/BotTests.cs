@@ -120,6 +120,24 @@ namespace Tests.P004_Telegram {
 		}
 
 		[Fact]
+		public void ALinkedAccountsCommandRunsTheConsoleMethodOfItsTemplateWithItsDigits() {
+			using (var server = new BotApiServer())
+			using (HostApplication host = TestHost.Create(true)) {
+				string[] got = null;
+				host.GetConsoleHandler().AddMethod("pump2", "start", "", (args, ct) => { got = args; return Task.FromResult<BosMon.Console.ConsoleResult>(new BosMon.Console.ConsoleResultAsString(true, "started")); });
+				AddPhone(host, 4003, "0170125");
+				var source = StartBot(server);
+				Ui.Get<TB::CommandRegistry>(source, "CommandsStore").Register(new TB::TelegramConsoleCommand("/pump", "pump2 start 5", null));
+				server.SendContact(44, "49170125", 44);
+				Assert.True(Sent(server, 44, "GetLocalizedString2"));
+				server.SendText(44, 44, "/pump");
+				Assert.True(Sent(server, 44, "started"));
+				Assert.Equal(new[] { "5" }, got);
+				source.StopBot();
+			}
+		}
+
+		[Fact]
 		public void AnInlineButtonPressReachesTheWaitingJob() {
 			using (var server = new BotApiServer())
 			using (HostApplication host = TestHost.Create(true)) {

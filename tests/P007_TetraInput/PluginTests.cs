@@ -1,7 +1,9 @@
+using System.IO;
 using System.Linq;
 using BosMon.Data.Processors;
 using BosMon.Exceptions;
 using TetraInput;
+using TetraInput.Models;
 using Xunit;
 
 namespace Tests.P007_TetraInput {
@@ -23,6 +25,26 @@ namespace Tests.P007_TetraInput {
 				Assert.Empty(TetraInputPlugin.Ports);
 				Assert.Throws<BosMonInternalException>(() => plugin.Session.CreateSource());
 				plugin.StopPlugin();
+			}
+		}
+
+		/// <summary>Stored lists read back: the radio's group list in its file (as it was saved) and a source's recent
+		/// groups across a restart.</summary>
+		[Fact]
+		public void TheSavedGroupListAndTheRecentGroupsReadBack() {
+			string file = Path.GetTempFileName();
+			try {
+				File.WriteAllText(file, ",,,,,0,1,North,1001,Fire\n,,,,,0,1,North,1002,Rescue\n");
+				GroupDirectory.WriteCsv(file, GroupDirectory.ReadCsv(file));
+				Assert.Equal(new[] { "Fire", "Rescue" }, GroupDirectory.ReadCsv(file).GroupsTree["1"].Groups.Values.Select(g => g.Name));
+			} finally {
+				File.Delete(file);
+			}
+			using (var host = TestHost.Create(false)) {
+				new BosMonSettings(host.Settings.GetSection("Source")).SetGssiList(new[] { new GssiAndMode(OPERATION_MODE.TMO, "1001"), new GssiAndMode(OPERATION_MODE.DMO, "1002") });
+			}
+			using (var host = TestHost.Create(false, keepSettings: true)) {
+				Assert.Equal(new[] { "TMO:1001", "DMO:1002" }, new BosMonSettings(host.Settings.GetSection("Source")).GetGssiList().Select(g => g.Mode + ":" + g.Gssi));
 			}
 		}
 

@@ -67,6 +67,24 @@ namespace Tests.P012_ResponseUI {
 		}
 	
 
+		/// <summary>Job 2: a window's account tags (here two) are back with the window after a restart.</summary>
+		[Fact]
+		public void AWindowsAccountTagsAreBackAfterARestart() {
+			using (var host = TestHost.Create(true)) {
+				host.MainForm.Show();
+				var tags = new[] { new BosMon.UserManagement.AccountTag(0, "Crew"), new BosMon.UserManagement.AccountTag(0, "Driver") };
+				foreach (var tag in tags)
+					((System.Collections.Generic.ICollection<BosMon.UserManagement.AccountTag>)host.AccessManager.AccountTags).Add(tag);
+				host.AccessManager.Save();
+				Field<RUI::AccessTagConfiguration>(OpenWindow(host, AddProfile("Engine"), "Lage"), "conf").SetAlarmAccountTags(tags);
+			}
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				host.MainForm.Show();
+				var window = Windows(host).Single();
+				Assert.Equal(new[] { "Crew", "Driver" }, Field<RUI::AccessTagConfiguration>(window, "conf").GetAlarmAccountTags().Select(t => t.Name));
+			}
+		}
+
 		/// <summary>A window (on a profile) showing the responses of an account that answered; <paramref name="test"/> gets the
 		/// window's JSON channel page, its path made reachable: the path is a hidden text without a leading "/", so the test adds
 		/// it under the request path the server hands on (and the module under the path's first segment).</summary>

@@ -224,7 +224,7 @@ internal sealed class WarningSettingsForm : Form
 
     /// <summary>
     /// This is an iterative depth-first walk that yields only checked leaves. Checked set or page
-    /// nodes are ignored, and every leaf's Tag must be a string. Because of the stack, codes come
+    /// nodes are ignored, and so is a leaf whose Tag is no code string (a set without cells). Because of the stack, codes come
     /// out in reverse sibling order, not in display order.
     /// </summary>
     private IEnumerable<string> GetDestinationsAdded()
@@ -244,7 +244,7 @@ internal sealed class WarningSettingsForm : Form
                     stack.Push(tn2);
                 }
             }
-            else if (tn.Checked)
+            else if (tn.Checked && tn.Tag is string)
             {
                 yield return (string)tn.Tag;
             }
@@ -264,7 +264,7 @@ internal sealed class WarningSettingsForm : Form
                 n += this.CountCheckedNodes(node);
             }
         }
-        else if (branch.Checked)
+        else if (branch.Checked && branch.Tag is string)
         {
             n++;
         }

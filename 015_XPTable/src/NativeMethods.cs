@@ -48,13 +48,17 @@ internal abstract class NativeMethods
 	/// </summary>
 	internal static void SendKeyPress(char key)
 	{
-		// Only the low byte is the virtual-key code; the high byte holds shift-state bits, which
-		// are dropped, so no modifier key is pressed. A character with no key gives -1, which
-		// masks to 0xFF.
-		short virtualKey = (short)(VkKeyScan(key) & 0xFF);
+		// Only the low byte is the virtual-key code; when the high byte's shift state asks for
+		// Shift, Shift is held around the key. A character with no key gives -1, which masks to 0xFF.
+		short keyScan = VkKeyScan(key);
+		short virtualKey = (short)(keyScan & 0xFF);
+		bool shift = keyScan != -1 && (keyScan & 0x100) != 0;
+		byte shiftScanCode = (byte)MapVirtualKey(0x10u, 0u);
 		short scanCode = (short)MapVirtualKey((uint)virtualKey, 0u);
 		// Flags 0 then 2 send key-down then key-up; without the second call the key stays held.
+		if (shift) KeybdEvent(0x10, shiftScanCode, 0u, UIntPtr.Zero);
 		KeybdEvent((byte)virtualKey, (byte)scanCode, 0u, UIntPtr.Zero);
 		KeybdEvent((byte)virtualKey, (byte)scanCode, 2u, UIntPtr.Zero);
+		if (shift) KeybdEvent(0x10, shiftScanCode, 2u, UIntPtr.Zero);
 	}
 }

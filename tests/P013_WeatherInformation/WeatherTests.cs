@@ -192,6 +192,21 @@ namespace Tests.P013_WeatherInformation {
 		}
 
 		[Fact]
+		public void AnEventSourceReadFromItsSettingsKeepsEachOfItsRegions() {
+			using (var host = CountingProvider.Start(out var provider)) {
+				IEventSourceProvider weather = Alarms.Controller.GetEventSourceProviders().Single(p => p is WI::WeatherInformation.WeatherWarningEventSource);
+				AlarmSettings alarm = Alarms.Create(provider, "Weather", 0);
+				var selection = (Selection)weather.CreateEventSource(alarm);
+				alarm.GetEventSources().Add(selection);
+				selection.SetSourceIds(new[] { Cell, "102001000" });
+				// read from its settings section, as the program's start reads it
+				var read = (Selection)weather.CreateEventSource(alarm, selection.Storage);
+				Assert.Equal(new[] { Cell, "102001000" }, read.GetSourceIds());
+				Assert.Equal("Meteo: Küste Nord, Flussland", read.Name);
+			}
+		}
+
+		[Fact]
 		public void AnOpenWindowOpensAgainAtTheNextStartAndAClosedOneDoesNot() {
 			using (var host = TestHost.Create(true)) {
 				host.MainForm.Show();

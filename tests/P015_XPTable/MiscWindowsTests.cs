@@ -215,6 +215,35 @@ namespace Tests.P015_XPTable {
 			}
 		}
 
+		[Fact]
+		public void TheMapPagesVehicleMessageOpensItsDetailsAndAClosedMapWindowLetsTheServerStop() {
+			using (var host = TestHost.Create(true))
+			using (new Windows()) {
+				var plugin = HttpServerPlugin.GetInstance();
+				var server = (WebHost)plugin.PrivateWebserver;
+				int port = HttpServerTests.FreePort();
+				server.Start("http://127.0.0.1:" + port + "/", port);
+				plugin.OnEvent(new HttpServerStatusChangedEventArgs(HttpServerStatusChangedEventArgs.STATE.Started, plugin.ServerName, "127.0.0.1:" + port + "/", port));
+				host.GetMainFrm().Show();
+				OpenFromMenu(host, "Map", "PreferencesEditorDialog");
+				Form window = Open("MapWindow").Single();
+				var control = Ui.Get<MW::MiscWindows.Gui.MapsControl>(window, "mapsControl");
+				Assert.True(Alarms.Until(() => control.Webbrowser.Url != null));
+				// a vehicle with a status; the page asks for its details
+				host.GetEventProcessor<BosMon.Data.Processors.ITelegramEventProcessor>("TelegramEventProcessor").NewEvent(host, new BosMon.Data.TelegramEventArgs(
+					new StatusTelegram(host.GetUniqueTimestamp(), "FL-9", StatusTelegram.DIRECTION.FROM_VEHICLE, 0u, 0, StatusTelegram.StatusFromString("3"), null)));
+				var engine = ((Control)control.Webbrowser.BrowserControl).Controls.OfType<EngineView>().Single();
+				bool shown = false;
+				Assert.True(Ui.Show<Form, bool>(() => {
+					engine.CoreWebView2.PostMessageFromPage("{\"MessageType\":\"" + MW::StringResources.Resolve(835308891) + "\",\"VehicleId\":\"FL-9\"}");
+					return Alarms.Until(() => shown);
+				}, dlg => { shown = true; dlg.Close(); }, f => f.GetType().Name == "TelegramDetailsDlg"));
+				// the server stops after the window is gone
+				window.Close();
+				plugin.OnEvent(new HttpServerStatusChangedEventArgs(HttpServerStatusChangedEventArgs.STATE.Stopped, plugin.ServerName, "127.0.0.1:" + port + "/", port));
+			}
+		}
+
 		[Fact(Skip = "blocked: the map action reads the telegram's location by the extension name StringResources 835306523, a hidden "
 			+ "text that no part registers (018 names its location extension by its own hidden text), so each run fails at the slot")]
 		public void TheMapActionOpensTheTelegramsLocationInItsWindow() {

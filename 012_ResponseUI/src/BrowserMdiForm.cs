@@ -351,6 +351,10 @@ internal sealed class BrowserMdiForm : global::BosMon.Gui.BosMonMdiForm
 
     protected override void Dispose(bool disposing)
     {
+        if (disposing && global::HttpServer.HttpServerPlugin.GetInstance() != null)
+        {
+            global::HttpServer.HttpServerPlugin.GetInstance().ServerStatusChangedEvent -= this.ServerStatusChangedEventHandler;
+        }
         if (disposing && components != null)
         {
             components.Dispose();

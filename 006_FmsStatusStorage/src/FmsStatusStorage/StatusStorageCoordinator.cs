@@ -306,7 +306,8 @@ namespace FmsStatusStorage
                 statusProcessor = new FmsStatusProcessor(this);
 
                 RegisterEventProcessor();
-                RegisterConfigPage();
+                if (settingsPanel == null)
+                    RegisterConfigPage();
                 statusRecorder.Initialize();
                 statusRecorder.Attach();
 

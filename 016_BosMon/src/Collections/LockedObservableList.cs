@@ -103,10 +103,10 @@ namespace BosMon.Collections
 
             lock (m_lock)
             {
-                // Both enumerations of the collection happen under the lock, so the list and the
-                // event report the same items if the collection is stable.
-                m_innerList.AddRange(collection);
+                // The collection is enumerated once into a copy, and that copy is both inserted
+                // and sent with the event.
                 items = new List<T>(collection);
+                m_innerList.AddRange(items);
             }
             EmitEvent(new NotifyListChangedEventArgs<T>(NotifyListChangedAction.AddRange, items));
         }
@@ -134,12 +134,15 @@ namespace BosMon.Collections
 
         public virtual void InsertRange(int index, IEnumerable<T> collection)
         {
+            List<T> items;
+
             lock (m_lock)
             {
-                m_innerList.InsertRange(index, collection);
+                // The collection is enumerated once, and the copy is inserted and sent with the
+                // event.
+                items = new List<T>(collection);
+                m_innerList.InsertRange(index, items);
             }
-            // This second enumeration of the collection runs outside the lock.
-            List<T> items = new List<T>(collection);
 
             EmitEvent(new NotifyListChangedEventArgs<T>(NotifyListChangedAction.AddRange, items));
         }

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using BosMon.Collections;
+using BosMon.Data.Location;
 using BosMon.Utils;
 using BosMon.Xml;
 using Xunit;
@@ -52,6 +55,38 @@ namespace Tests.P016_BosMon {
 			Assert.Equal("t<u", node["b"].Value);
 			Assert.NotNull(node["c"]);
 			Assert.Contains(node.Attributes, a => a.Value == "1 & 2");
+		}
+
+		/// <summary>The lines of a reader, read as the sequence is enumerated (so only once).</summary>
+		private static IEnumerable<string> Lines(TextReader reader) {
+			for (string line; (line = reader.ReadLine()) != null; )
+				yield return line;
+		}
+
+		/// <summary>A sequence that can be read once is added, and the event carries the items added.</summary>
+		[Fact]
+		public void ObservableListsReportTheItemsOfARangeReadOnce() {
+			var list = new ObservableList<string>();
+			var locked = new LockedObservableList<string>();
+			IList<string> added = null;
+			list.OnModified += (s, e) => added = e.NewItems;
+			locked.OnModified += (s, e) => added = e.NewItems;
+			list.AddRange(Lines(new StringReader("a\nb")));
+			Assert.Equal(new[] { "a", "b" }, added);
+			list.InsertRange(0, Lines(new StringReader("c")));
+			Assert.Equal(new[] { "c" }, added);
+			Assert.Equal(new[] { "c", "a", "b" }, list);
+			locked.AddRange(Lines(new StringReader("a\nb")));
+			Assert.Equal(new[] { "a", "b" }, added);
+			locked.InsertRange(0, Lines(new StringReader("c")));
+			Assert.Equal(new[] { "c" }, added);
+			Assert.Equal(new[] { "c", "a", "b" }, locked.ToArray());
+		}
+
+		/// <summary>A position in the N/E form with a latitude of 9 characters is read.</summary>
+		[Fact]
+		public void CoordinatesInTheNorthEastFormAreRead() {
+			Assert.Equal(new GeoCoordinates(54.721485, 55.93048), GeoCoordinates.FromString("N54.721485E55.9304896*"));
 		}
 	}
 }

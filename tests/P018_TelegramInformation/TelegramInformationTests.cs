@@ -128,6 +128,17 @@ namespace Tests.P018_TelegramInformation {
 			}
 		}
 
+		/// <summary>Job 2, local address file: its streets are kept by town, then district, so that a town prefix finds the
+		/// first town in that order, whatever the order of the file.</summary>
+		[Fact]
+		public void AddressFileIsSearchedInTheOrderOfTownThenDistrict() {
+			string file = Temp("streets.xml", "<Streets><Street Locality=\"Musterdorf\" SubLocality=\"Zentrum\" Name=\"Hauptstraße\" />"
+				+ "<Street Locality=\"Musterstadt\" SubLocality=\"Altstadt\" Name=\"Hauptstraße\" /></Streets>");
+			var index = new TI::LocationGeocoder();
+			index.ImportFromFile(file);
+			Assert.Equal("Musterdorf", index.FindLocation(null, "Muster", null, "Hauptstraße", null).LocalityName);
+		}
+
 		/// <summary>Job 2, geocoder: its dialog puts its cache in a database; a cached address is answered from there without a
 		/// request, an address not cached is asked of the service (counted; it fails here, see HiddenUrls).</summary>
 		[Fact]

@@ -308,18 +308,21 @@ internal sealed partial class CacheSettingsControl : UserControl, BosMon.Gui.IPr
   /// <summary>
   /// Speichert die Einstellungen.
   /// </summary>
-  /// <returns>Immer <c>true</c>.</returns>
+  /// <returns><c>false</c> nach einem Fehler.</returns>
   public bool SaveSettings()
   {
+    bool disabled = false;
     try
     {
       if (this.hasChanged)
       {
         // The cache is disabled before the new values are written and enabled again afterwards, so
-        // it is rebuilt from the stored settings; if StoreUserCtrl throws, EnableCache is skipped
-        // and the error is only shown.
+        // it is rebuilt from the stored settings; if StoreUserCtrl throws, the catch below enables
+        // it again.
         this.myPlugin.DisableCache();
+        disabled = true;
         this.StoreUserCtrl();
+        disabled = false;
         this.myPlugin.EnableCache();
         this.hasChanged = false;
       }
@@ -328,8 +331,13 @@ internal sealed partial class CacheSettingsControl : UserControl, BosMon.Gui.IPr
     {
       Exception exception = exception1;
       BosMonErrorBox.Show(exception);
+      if (disabled)
+      {
+        this.myPlugin.EnableCache();
+      }
+      return false;
     }
-    // Errors are shown to the user and never block closing the dialog.
+    // An error keeps the dialog open on this page.
     return true;
   }
 

@@ -324,5 +324,66 @@ namespace Tests.P021_TelegramStorage {
 				}
 			}
 		}
+
+		[Fact]
+		public void TelegramsBetweenUnreadableRowsAreAllReloadedAtTheNextStart() {
+			IBosMonDBConfiguration db;
+			using (var host = TestHost.Create(true)) {
+				db = Sqlite(host, "storage-unreadable");
+				ChooseDatabase(host, db);
+				Raise(host, Pocsag(5, "1200001", "first"), Pocsag(3, "1200002", "second"), Pocsag(1, "1200003", "third"));
+				WaitFor(() => { try { return Count(db, "S1490389661") == 3; } catch (Exception) { return false; } });
+				// six rows of an unknown type after the first and after the second telegram: never eleven in a row
+				using (IBosMonDbConnection conn = db.GetConnection()) {
+					conn.Open();
+					List<long> times = new List<long>();
+					using (IDbCommand cmd = conn.CreateCommand()) {
+						cmd.CommandText = "SELECT UnixTimestamp FROM S1490389661 ORDER BY UnixTimestamp";
+						using (IDataReader reader = cmd.ExecuteReader()) {
+							while (reader.Read()) times.Add(Convert.ToInt64(reader[0]));
+						}
+					}
+					foreach (long time in times.Take(2)) {
+						for (int i = 1; i <= 6; i++) {
+							using (IDbCommand cmd = conn.CreateCommand()) {
+								cmd.CommandText = "INSERT INTO S1490389661 (UnixTimestamp, TelegramType, SourceId, Flags, Address, Msg, Extensions) VALUES (@time, 99, 3, 0, '1', '', '')";
+								IDbDataParameter param = cmd.CreateParameter();
+								param.ParameterName = "@time";
+								param.Value = time + i;
+								cmd.Parameters.Add(param);
+								cmd.ExecuteNonQuery();
+							}
+						}
+					}
+				}
+			}
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				WaitFor(() => Cached(10, TelegramCache.ORDER.ASCENDING).Count == 3);
+				Assert.Equal(new[] { "first", "second", "third" }, Texts(Cached(10, TelegramCache.ORDER.ASCENDING)));
+			}
+		}
+
+		/// <summary>Closes the error box that a failed save shows; returns what the save answered.</summary>
+		private static bool SaveWithError(BosMon.Gui.IPreferencesUserControl page) {
+			return P036_PelneNor.Ui.Show<Form, bool>(() => page.SaveSettings(), box => box.Close(), box => box.GetType().Name.Contains("MessageBox"));
+		}
+
+		[Fact]
+		public void APageWhoseSaveFailsAnswersInvalidAndTelegramsAreStillStoredAndCached() {
+			using (var host = TestHost.Create(true)) {
+				IBosMonDBConfiguration db = Sqlite(host, "storage-failed-save");
+				ChooseDatabase(host, db);
+				var page = Page<TelegramFilterSettingsControl>(host);
+				Field<TextBox>(page, "txtBatchSize").Text = "many";
+				Assert.False(SaveWithError(page));
+				var cachePage = Page<CacheSettingsControl>(host);
+				Field<TextBox>(cachePage, "txtBufferSize").Text = "many";
+				Assert.False(SaveWithError(cachePage));
+				WaitForThread(true);
+				Raise(host, Pocsag(1, "1300001", "kept"));
+				WaitFor(() => { try { return Count(db, "S1490389661") == 1; } catch (Exception) { return false; } });
+				Assert.Equal(new[] { "kept" }, Texts(Cached(10, TelegramCache.ORDER.DESC)));
+			}
+		}
 	}
 }

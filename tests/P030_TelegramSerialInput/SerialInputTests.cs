@@ -271,5 +271,26 @@ namespace Tests.P030_TelegramSerialInput {
 				}
 			}
 		}
+
+		[Fact]
+		public void StatusSourceKeepsItsIdAndSettingsAndALaterAlarmListEntryAcrossRestarts() {
+			using (var receiver = new Receiver()) {
+				int id;
+				using (var host = TestHost.Create(true)) {
+					id = AddInSourceList(host, receiver).Id;
+				}
+				using (var host = TestHost.Create(true, keepSettings: true)) {
+					var source = Processor(host).Sources.OfType<TSI::TelegramSource>().Single();
+					Assert.Equal(id, source.Id); // the telegrams' source id
+					Assert.Equal(new[] { receiver.PortName, "Leitstelle" }, new[] { source.GetSourceConfig().HostAddress, source.GetSourceConfig().DeviceName });
+					source.GetSourceConfig().GetAlarmListDictionary().Add("1234567a", "1234567b");
+				}
+				using (var host = TestHost.Create(true, keepSettings: true)) {
+					var source = Processor(host).Sources.OfType<TSI::TelegramSource>().Single();
+					Assert.Equal("1234567b", source.GetSourceConfig().GetAlarmListDictionary()["1234567a"]);
+					Delete(source);
+				}
+			}
+		}
 	}
 }

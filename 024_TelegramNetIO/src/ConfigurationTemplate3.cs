@@ -7,8 +7,8 @@ using System;
 internal sealed class ConfigurationTemplate3 : ConfigurationSettings, IBosMonConfigurationTemplate
 {
     private bool showNotifications = true;
-    private int maxQueueSize = 8000;
-    private int retryIntervalMs = 7000;
+    private int maxQueueSize = 7000;
+    private int retryIntervalMs = 5000;
     private int timeoutMs = 600000;
     private int pollIntervalMs = 10000;
     private bool startupEnabled;

@@ -117,6 +117,71 @@ namespace Tests.P024_TelegramNetIO {
 			}
 		}
 	
+		/// <summary>Job 1: a telegram line whose multi-byte characters are split between two reads of the stream (it reads
+		/// 256 bytes at a time) keeps its text.</summary>
+		[Fact]
+		public void HttpStreamKeepsCharactersSplitBetweenReads() {
+			using (var receiver = new TelegramStreamServer())
+			using (var host = TestHost.Create(true)) {
+				var received = Received();
+				var bridge = Bridge(host);
+				var input = (NIO::HttpTelegramInput)bridge.GetPrimaryInputProvider().CreateSettings();
+				var settings = input.GetCurrentSettings();
+				settings.SetStoredText("127.0.0.1");
+				settings.SetTimeoutSeconds(receiver.Port);
+				settings.SetAlarmLabel("rx1");
+				bridge.AttachModule(input);
+				try {
+					Until(() => receiver.Clients == 1);
+					// the message starts at byte 96 of the stream: byte 256 falls inside a two-byte character
+					string message = "x" + new string('\u00e4', 200);
+					receiver.Send("noise\n" + Xml("1234567", message, 1700000000000));
+					Until(() => { lock (received) return received.Count == 1; });
+					Assert.Equal(message, Assert.IsType<PocsagTelegram>(received[0]).Message);
+				} finally {
+					input.Close2();
+				}
+			}
+		}
+
+		/// <summary>Job 1 (network module): a line that reaches the input in two reads is taken whole.</summary>
+		[Fact]
+		public void NetworkModuleTakesALineSplitBetweenReads() {
+			var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			try {
+				using (var host = TestHost.Create(true)) {
+					var received = Received();
+					var bridge = Bridge(host);
+					var provider = NIO::TelegramBridge.GetEventProcessor().Provider.OfType<NIO::ChannelInputProvider>().Single();
+					var input = (NIO::SocketTelegramInput)provider.CreateSettings();
+					var settings = (NIO::ConfigurationTemplate3)((NIO::IConnectionController)input).GetConfiguration();
+					settings.SetStoredText("127.0.0.1");
+					settings.SetTimeoutSeconds(((IPEndPoint)listener.LocalEndpoint).Port);
+					settings.SetEnabled(true);
+					var accept = listener.AcceptTcpClientAsync();
+					bridge.AttachModule(input);
+					try {
+						Until(() => accept.IsCompleted);
+						using (var client = accept.Result) {
+							var stream = client.GetStream();
+							foreach (string part in new[] { "TwoToneZv", "eiTelegram\t12345\t0\r\n" }) {
+								byte[] data = Encoding.ASCII.GetBytes(part);
+								stream.Write(data, 0, data.Length);
+								System.Threading.Thread.Sleep(500);
+							}
+							Until(() => { lock (received) return received.Count > 0; });
+							Assert.Equal("12345", Assert.IsType<ZveiTelegram>(received[0]).Address);
+						}
+					} finally {
+						input.Close2();
+					}
+				}
+			} finally {
+				listener.Stop();
+			}
+		}
+
 		/// <summary>Job 5: a console command posted to the console page runs on the host's console and its result is the
 		/// answer. The page takes only requests of the method and command field named by hidden texts ("S" + id here), which
 		/// the test sends; a request without the command gets the page's error answer.</summary>
@@ -134,6 +199,18 @@ namespace Tests.P024_TelegramNetIO {
 			});
 		}
 	
+		/// <summary>Job 5: each numbered argument field of the console request reaches the command, in order.</summary>
+		[Fact]
+		public void ConsoleCommandOverHttpGetsAllItsArguments() {
+			Run((host, url) => {
+				host.GetConsoleHandler().AddMethod("test", "echo", "",
+					(args, ct) => Task.FromResult<ConsoleResult>(new ConsoleResultAsString(true, "echoed " + string.Join(",", args))));
+				Alias("netio", "TelegramNetIO_NetTelegrams");
+				var answer = Send("S757349227", url + "/netio/channels/states/get", "S757349206=test&mode=echo&S7573492441=one&S7573492442=two&S7573492443=three");
+				Assert.Contains("echoed one,two,three", answer.body);
+			});
+		}
+
 		/// <summary>Job 4: an inbound channel made by its provider and attached takes the telegrams another instance posts to
 		/// its pages (XML and JSON) and raises them as the channel's telegrams; a body that holds no valid telegram is answered
 		/// 400. The pages' paths are hidden texts without a leading "/" ("S" + id around the channel name); the test adds

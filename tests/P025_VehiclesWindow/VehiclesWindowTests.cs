@@ -150,6 +150,39 @@ namespace Tests.P025_VehiclesWindow {
 			}
 		}
 
+		/// <summary>Job 2: a group dragged onto the first group takes the first place, and keeps it after a restart.</summary>
+		[Fact]
+		public void AGroupDraggedToTheFirstPlaceKeepsItAfterARestart() {
+			SaveWindowWithGroup("VW-9");
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				host.GetMainFrm().Show();
+				var second = new VW::VehiclesWindow.AlertSettings();
+				second.GetEntries().Add("VW-10");
+				Windows().Single().Configuration.GetEntries().Add(second);
+				Close();
+			}
+			string First(VehiclesWindow w) => ((VW::VehicleStatusView)Groups(w).First().GetItemCollection().Single().Tag).GetVehicle().Address;
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				host.GetMainFrm().Show();
+				VehiclesWindow window = Windows().Single();
+				VW::TileGridPanel[] groups = Groups(window);
+				Assert.Equal("VW-9", First(window));
+				Type payload = typeof(VehiclesWindow).GetNestedType("DragPayload", BindingFlags.NonPublic);
+				var data = new DataObject(payload.FullName, Activator.CreateInstance(payload, groups[1]));
+				Point at = groups[0].PointToScreen(new Point(groups[0].Width / 2, groups[0].Height / 2));
+				typeof(VehiclesWindow).GetMethod("VehiclesTable_DragDrop", BindingFlags.Instance | BindingFlags.NonPublic)
+					.Invoke(window, new object[] { groups[0].Parent, new DragEventArgs(data, 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move) });
+				Assert.Equal("VW-10", First(window));
+				Close();
+			}
+			using (var host = TestHost.Create(true, keepSettings: true)) {
+				try {
+					host.GetMainFrm().Show();
+					Assert.Equal("VW-10", First(Windows().Single()));
+				} finally { Close(); }
+			}
+		}
+
 		[Fact(Skip = "blocked: the history window (tile menu) fills its rows through the telegram extension named by a hidden text (ResourceStrings.pe(-1305860098)); the vehicle's telegrams from 021's cache reach it, no row shows")]
 		public void TheTileMenuShowsTheVehiclesHistory() {
 		}

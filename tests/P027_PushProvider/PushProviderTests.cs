@@ -117,6 +117,40 @@ namespace Tests.P027_PushProvider {
 			}
 		}
 
+		/// <summary>The action's recipients are the devices with an address in its address list: with none chosen (the
+		/// dialog stores -1) no device is one, and a copy of the action (an alarm's copy) keeps the list.</summary>
+		[Fact]
+		public void TheRecipientsAreTheDevicesWithAnAddressInTheActionsAddressList() {
+			using (var host = TestHost.Create(true)) {
+				var device = new StandInHost.DeviceAccount(4211, "device4211", "x") { Description = "Device 4211" };
+				device.Addresses[1] = "token";
+				host.AccessManager.Accounts.Add(device);
+				var action = (PP::NotifyActionSettings)Provider().CreateAction(null);
+				action.SetDeviceAccounts(new BosMon.UserManagement.IDeviceAccountSettings[] { device });
+				action.SetAddressIndex(-1);
+				Assert.Empty(action.GetMatchingAccounts(true, true));
+				action.SetAddressIndex(1);
+				var copy = (PP::NotifyActionSettings)action.Clone();
+				Assert.Equal(new[] { 4211 }, copy.GetMatchingAccounts(true, true).Select(a => a.Id));
+			}
+		}
+
+		/// <summary>An action stored in the older layout (one section per device) has its devices moved into its list at
+		/// the first start, and still has them at the next.</summary>
+		[Fact]
+		public void AnActionOfTheOlderLayoutKeepsItsDevicesAtTheNextStart() {
+			using (var host = TestHost.Create(true)) {
+				host.AccessManager.Accounts.Add(new StandInHost.DeviceAccount(4221, "device4221", "x"));
+				var stored = host.Settings.AddSection("PushAction");
+				stored.Write("SUBSCRIBER_COUNT", 1);
+				stored.AddSection("Account_0").Write("accountId", 4221);
+				foreach (int start in new[] { 1, 2 }) {
+					var action = (PP::NotifyActionSettings)Provider().ReadAction(null, stored);
+					Assert.Equal(new[] { 4221 }, action.GetDeviceAccounts().Select(a => a.Id));
+				}
+			}
+		}
+
 		[Fact]
 		public void BehindTheGateAnAlarmSendsTheTemplatesGetToEachRecipient() {
 			var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);

@@ -668,10 +668,11 @@ internal sealed class AlarmSettings : IBosMonConfigurationTemplate, ICloneable, 
             }
         }
 
-        // If action count is not the same as number stored in the root config, update it
+        // If action count is not the same as number stored in the root config, renumber the
+        // sections of the loaded actions and update it
         if (this.actions.Count != ic)
         {
-            backend.Write(CONFIG_ALARM_ACTIONS_COUNT, this.actions.Count);
+            SaveActions();
             backend.ApplyTemplate(this);
         }
     }

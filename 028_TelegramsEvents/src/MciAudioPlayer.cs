@@ -143,14 +143,14 @@ internal sealed class MciAudioPlayer : RecorderBase, IDisposable
 		if (!IsRunning())
 		{
 			base.Start();
-			MCIInit();
 			try
 			{
+				MCIInit();
 				MCIPlay(0, GetDuration());
 			}
 			catch (Exception e)
 			{
-				Stop();
+				if (played) Stop(); else base.Stop();
 				throw e;
 			}
 		}

@@ -130,6 +130,28 @@ namespace Tests.P028_TelegramsEvents {
 		}
 
 		[Fact]
+		public void PlaySoundOfAMissingFileLetsTheActionPlayAgainAndTheStatusIconStopThatPlay() {
+			using (var host = CountingProvider.Start(out _)) {
+				var pcm = new List<short>();
+				Pcm.Silence(pcm, 20000);
+				string wav = Tests.P020_part.Sound.Wav(pcm);
+				PlaySoundSettings sound = null;
+				AlarmSettings alarm = Alarm<PlaySoundSettings>(3, a => { sound = a; a.PlaySoundFilename = wav + ".missing"; });
+				System.Func<int> playing = () => (int)typeof(TelegramsEvents.Gui.AudioStatusIcon).GetField("m_counter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.GetValue(TelegramsEventsHelper.GetInstance().AudioStatusIcon);
+				Fire(alarm);
+				Assert.True(Alarms.Until(() => host.MainForm.ConsoleOutput.Lines.Any(l => l.Contains("Alarm filter 'Action 3' action"))));
+				System.Threading.Thread.Sleep(1000); // the ticks after the failed play
+				sound.PlaySoundFilename = wav;
+				Fire(alarm);
+				Assert.True(Alarms.Until(() => host.MainForm.ConsoleOutput.Lines.Any(l => l.Contains("Wiedergabe von " + wav)) && playing() == 1));
+				typeof(System.Windows.Forms.ToolStripItem).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(host.MainForm.Status.Items["muteToolStripStatusLabel"], new object[] { System.EventArgs.Empty });
+				Assert.True(Alarms.Until(() => playing() == 0));
+			}
+		}
+
+		[Fact]
 		public void ScreenSetsTheMainWindowStateOnTheAlarmAndTheAfterAlarmStateAfterItsDelay() {
 			using (var host = CountingProvider.Start(out _)) {
 				host.MainForm.Hide(); // Xvfb has no window manager: under Mono a shown window is never maximized there

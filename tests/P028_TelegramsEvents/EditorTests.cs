@@ -50,6 +50,38 @@ namespace Tests.P028_TelegramsEvents {
 		}
 
 		[Fact]
+		public void EditsOfTheShownAlarmAreKeptWhenTheListIsSearched() {
+			using (var host = CountingProvider.Start(out var provider)) {
+				Steps(() => Item(host).PerformClick(), f => {
+					Ui.Get<ToolStripButton>(f, "tsbAddAlarm").PerformClick();
+					Ui.Get<TextBox>(f, "tbDescription").Text = "Searched alarm";
+					Ui.Get<TextBox>(f, "tbWaitingTime").Text = "5";
+					Ui.Get<TextBox>(f, "lvItemText").Text = "Searched";
+					return Click(f, "tsbClose");
+				});
+				Assert.Equal(5000, Alarms.Controller.GetAlarmSettingsStore().GetSections().Single().GetRetryCount());
+			}
+		}
+
+		[Fact]
+		public void ActionsAfterOneOfAnUnknownProviderAreThereAfterTwoRestarts() {
+			using (var host = CountingProvider.Start(out _)) {
+				AlarmSettings alarm = ActionTests.Alarm<TimeoutActionSettings>(12, a => a.SetTimeoutSeconds(1));
+				foreach (int source in new[] { 2, 3 }) {
+					var action = (TimeoutActionSettings)Alarms.Controller.FindActionProvider(12).CreateAction(alarm);
+					action.SetTimeoutSeconds(source);
+					alarm.GetActions().Add(action);
+				}
+				// the second action's provider is not there at the next starts (its plug-in left out)
+				alarm.GetActions().ElementAt(1).Storage.Write(TelegramsEvents.Actions.ActionProviders.ProviderIdKey, 990099);
+			}
+			using (var host = CountingProvider.Start(out _, keepSettings: true)) { }
+			using (var host = CountingProvider.Start(out _, keepSettings: true))
+				Assert.Equal(new[] { 1, 3 }, Alarms.Controller.GetAlarmSettingsStore().GetSections().Single().GetActions()
+					.Cast<TimeoutActionSettings>().Select(a => a.GetTimeoutSeconds()));
+		}
+
+		[Fact]
 		public void ActionsAreAddedFromTheAttachedProvidersAndTheTestAlarmRunsThem() {
 			using (var host = CountingProvider.Start(out var provider)) {
 				Steps(() => Item(host).PerformClick(),

@@ -39,6 +39,18 @@ namespace Tests.P028_TelegramsEvents {
 		}
 
 		[Fact]
+		public void QueuedAlarmRunsAfterTheEngineIsStoppedAndStartedAgain() {
+			using (var host = CountingProvider.Start(out var provider)) {
+				AlarmSettings alarm = Alarms.Create(provider, "Fire", 0);
+				Alarms.Controller.GetEventProcessor().Stop();
+				System.Threading.Thread.Sleep(300); // the stopped worker ends
+				Alarms.Controller.GetEventProcessor().Start();
+				TelegramsEventsPlugin.GetInstance().EnqueueAlarm(this, new AlarmEventArgs(alarm, null));
+				Assert.True(Alarms.Until(() => provider.Count == 1));
+			}
+		}
+
+		[Fact]
 		public void TimedAlarmFiresAtItsMinute() {
 			using (var host = CountingProvider.Start(out var provider)) {
 				if (DateTime.Now.Second > 50)

@@ -186,16 +186,22 @@ namespace Tests.P015_XPTable {
 			}
 		}
 
+		/// <summary>The local server started on loopback as the plug-in's start does (its address is a hidden text).</summary>
+		static WebHost StartLocalServer(HttpServerPlugin plugin, out int port) {
+			var server = (WebHost)plugin.PrivateWebserver;
+			port = HttpServerTests.FreePort();
+			server.Start("http://127.0.0.1:" + port + "/", port);
+			plugin.OnEvent(new HttpServerStatusChangedEventArgs(HttpServerStatusChangedEventArgs.STATE.Started, plugin.ServerName, "127.0.0.1:" + port + "/", port));
+			return server;
+		}
+
 		[Fact]
 		public void TheMapWindowsControlNavigatesToItsPageOnTheModuleHandler() {
 			using (var host = TestHost.Create(true))
 			using (new Windows()) {
 				// the local server's address is a hidden text: the test starts it on loopback as the plug-in's start does
 				var plugin = HttpServerPlugin.GetInstance();
-				var server = (WebHost)plugin.PrivateWebserver;
-				int port = HttpServerTests.FreePort();
-				server.Start("http://127.0.0.1:" + port + "/", port);
-				plugin.OnEvent(new HttpServerStatusChangedEventArgs(HttpServerStatusChangedEventArgs.STATE.Started, plugin.ServerName, "127.0.0.1:" + port + "/", port));
+				var server = StartLocalServer(plugin, out int port);
 				// the module is named "miscwindows", its map pages begin with "map" (see README)
 				server.RegisterHttpHandler("map", server.GetHttpHandlers()["miscwindows"].Handler);
 				host.GetMainFrm().Show();
@@ -220,10 +226,7 @@ namespace Tests.P015_XPTable {
 			using (var host = TestHost.Create(true))
 			using (new Windows()) {
 				var plugin = HttpServerPlugin.GetInstance();
-				var server = (WebHost)plugin.PrivateWebserver;
-				int port = HttpServerTests.FreePort();
-				server.Start("http://127.0.0.1:" + port + "/", port);
-				plugin.OnEvent(new HttpServerStatusChangedEventArgs(HttpServerStatusChangedEventArgs.STATE.Started, plugin.ServerName, "127.0.0.1:" + port + "/", port));
+				StartLocalServer(plugin, out int port);
 				host.GetMainFrm().Show();
 				OpenFromMenu(host, "Map", "PreferencesEditorDialog");
 				Form window = Open("MapWindow").Single();

@@ -87,6 +87,18 @@ namespace Tests.P024_TelegramNetIO {
 			}
 		}
 
+		/// <summary>An HTTP stream input made by its provider for the receiver, attached as its settings dialog does on OK.</summary>
+		static NIO::HttpTelegramInput AttachHttpInput(HostApplication host, TelegramStreamServer receiver) {
+			var bridge = Bridge(host);
+			var input = (NIO::HttpTelegramInput)bridge.GetPrimaryInputProvider().CreateSettings();
+			var settings = input.GetCurrentSettings();
+			settings.SetStoredText("127.0.0.1");
+			settings.SetTimeoutSeconds(receiver.Port);
+			settings.SetAlarmLabel("rx1");
+			bridge.AttachModule(input);
+			return input;
+		}
+
 		/// <summary>Job 1: an HTTP stream input made by its provider and attached as its settings dialog does on OK reads the
 		/// receiver's stream; each telegram becomes a telegram of the input on the processor.</summary>
 		[Fact]
@@ -94,13 +106,8 @@ namespace Tests.P024_TelegramNetIO {
 			using (var receiver = new TelegramStreamServer())
 			using (var host = TestHost.Create(true)) {
 				var received = Received();
-				var bridge = Bridge(host);
-				var input = (NIO::HttpTelegramInput)bridge.GetPrimaryInputProvider().CreateSettings();
+				var input = AttachHttpInput(host, receiver);
 				var settings = input.GetCurrentSettings();
-				settings.SetStoredText("127.0.0.1");
-				settings.SetTimeoutSeconds(receiver.Port);
-				settings.SetAlarmLabel("rx1");
-				bridge.AttachModule(input);
 				try {
 					Until(() => receiver.Clients == 1);
 					Assert.Equal("GET /kap/rx1/debugInf?reset_buf_02_sAKfb3ypdubNcO HTTP/1.1", receiver.Requests[0]);
@@ -124,13 +131,7 @@ namespace Tests.P024_TelegramNetIO {
 			using (var receiver = new TelegramStreamServer())
 			using (var host = TestHost.Create(true)) {
 				var received = Received();
-				var bridge = Bridge(host);
-				var input = (NIO::HttpTelegramInput)bridge.GetPrimaryInputProvider().CreateSettings();
-				var settings = input.GetCurrentSettings();
-				settings.SetStoredText("127.0.0.1");
-				settings.SetTimeoutSeconds(receiver.Port);
-				settings.SetAlarmLabel("rx1");
-				bridge.AttachModule(input);
+				var input = AttachHttpInput(host, receiver);
 				try {
 					Until(() => receiver.Clients == 1);
 					// the message starts at byte 96 of the stream: byte 256 falls inside a two-byte character

@@ -195,20 +195,10 @@ namespace Tests.P024_TelegramNetIO {
 				var answer = Send("S757349227", url + "/netio/channels/states/get", "S757349206=test&mode=echo&S7573492441=one");
 				Assert.Equal(200, answer.status);
 				Assert.Contains("echoed one", answer.body);
+				// each numbered argument field reaches the command, in order
+				Assert.Contains("echoed one,two,three", Send("S757349227", url + "/netio/channels/states/get", "S757349206=test&mode=echo&S7573492441=one&S7573492442=two&S7573492443=three").body);
 				Assert.Contains("unknown command", Send("S757349227", url + "/netio/channels/states/get", "S757349206=test&mode=nothing").body);
 				Assert.Equal(400, Send("S757349227", url + "/netio/channels/states/get", "mode=echo").status);
-			});
-		}
-	
-		/// <summary>Job 5: each numbered argument field of the console request reaches the command, in order.</summary>
-		[Fact]
-		public void ConsoleCommandOverHttpGetsAllItsArguments() {
-			Run((host, url) => {
-				host.GetConsoleHandler().AddMethod("test", "echo", "",
-					(args, ct) => Task.FromResult<ConsoleResult>(new ConsoleResultAsString(true, "echoed " + string.Join(",", args))));
-				Alias("netio", "TelegramNetIO_NetTelegrams");
-				var answer = Send("S757349227", url + "/netio/channels/states/get", "S757349206=test&mode=echo&S7573492441=one&S7573492442=two&S7573492443=three");
-				Assert.Contains("echoed one,two,three", answer.body);
 			});
 		}
 

@@ -11,7 +11,7 @@ internal sealed class ItemNumericComparer : ItemComparerBase {
             }
         }
 
-        // Non-null values are not compared with each other here, so two non-null values always tie
+        // Non-null values are compared with each other here, so two non-null values tie only when equal
         // at this step.
         if (x.Value == null) {
             if (y.Value != null) {
@@ -19,6 +19,8 @@ internal sealed class ItemNumericComparer : ItemComparerBase {
             }
         } else if (y.Value == null) {
             result = 1;
+        } else {
+            result = System.Collections.Comparer.Default.Compare(x.Value, y.Value);
         }
 
         if (result == 0 && ((ColumnInfo)GetOwner().GetListView().Header.Columns[GetColumnIndex()]).CompareTextOnTie) {

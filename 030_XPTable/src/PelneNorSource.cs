@@ -208,10 +208,13 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 				t.Extensions[m_extensionIdx] = x;
 			}
 
-			// Every decoded telegram goes through the repetition handler. If the connection is not
-			// started and the handler is null, the exception is caught below and the message is
-			// lost.
-			m_repeatitionHandler.AddTelegram(t);
+			// Every decoded telegram goes through the grouping handler when grouping is enabled,
+			// otherwise through the repetition handler. If the connection is not started and the
+			// handler is null, the exception is caught below and the message is lost.
+			if (m_groupingHandler != null)
+				m_groupingHandler.AddTelegram(t);
+			else
+				m_repeatitionHandler.AddTelegram(t);
 		}
 		catch (Exception ex)
 		{
@@ -402,7 +405,7 @@ internal sealed class PelneNorSource : PortConnectionBase, ISettingsHolder, ITel
 				m_state = ProtocolState.WAIT_FOR_COMMAND_RESPONSE;
 				// Startup commands are queued and only the first is sent. Each later one is sent
 				// from the success handler when the previous reply arrives.
-				EnqueueActionOnce(m_startupCommands);
+				ProcessQueue();
 				ProcessActionQueueOnce();
 				break;
 			case ProtocolState.SEND_RX_MODE:

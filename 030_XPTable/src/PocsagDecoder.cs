@@ -143,7 +143,7 @@ internal sealed class PocsagDecoder : IOutputSink
     }
 
     /// <summary>
-    /// Only 14- or 16-character lines are tried. Any other length fails without parsing. The ticks
+    /// Only 14- or 17-character lines are tried. Any other length fails without parsing. The ticks
     /// come from a DateTime of unspecified kind, parsed with the current culture.
     /// </summary>
     private static bool ParseDateTimeFromString(string str, out long timestamp)
@@ -156,7 +156,7 @@ internal sealed class PocsagDecoder : IOutputSink
                 return true;
             }
         }
-        if (str.Length == 16)
+        if (str.Length == 17)
         {
             if (DateTime.TryParseExact(str, "yyyyMMddHHmmssfff", null, System.Globalization.DateTimeStyles.None, out DateTime dt))
             {
@@ -271,10 +271,10 @@ internal sealed class PocsagDecoder : IOutputSink
 
                     // With conversion on, a non-ASCII body sets discard when that option is set.
                     // Otherwise, with a check string, discard becomes whether any replacement
-                    // happened. With conversion on but neither case true, the flag keeps its
-                    // previous value.
+                    // happened. With conversion on but neither case true, the flag is cleared.
                     if (telegramInputXml.GetConvertUnknownCharacters())
                     {
+                        DiscardMessage = false;
                         // Binary data only?
                         if (UTF8Characters && telegramInputXml.GetConvertSourceWasUTF8())
                         {

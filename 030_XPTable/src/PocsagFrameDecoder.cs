@@ -155,7 +155,7 @@ internal sealed class PocsagFrameDecoder : IOutputSink
         }
         if (str.Length == 16)
         {
-            if (DateTime.TryParseExact(str, "yyMMddHHmmssfff", null, System.Globalization.DateTimeStyles.None, out DateTime dt))
+            if (DateTime.TryParseExact(str, "yyMMddHHmmssffff", null, System.Globalization.DateTimeStyles.None, out DateTime dt))
             {
                 timestamp = dt.Ticks;
                 return true;
@@ -261,7 +261,8 @@ internal sealed class PocsagFrameDecoder : IOutputSink
                     }
 
                     // Discard is set by non-ASCII input when that option is on, or by any
-                    // check-string replacement. It is cleared only when conversion is off.
+                    // check-string replacement. It is cleared at the start of each message body.
+                    DiscardMessage = false;
                     if (telegramInputXml.GetConvertUnknownCharacters())
                     {
                         // Binary data only?

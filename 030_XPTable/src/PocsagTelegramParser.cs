@@ -127,9 +127,9 @@ internal sealed class PocsagTelegramParser : IOutputSink
 	private bool TryGetTime(string date, out long time)
 	{
 		DateTime dt;
-		// An invariant-free parse with exact format, e.g. "5-3-2021,T,14:07:09". With a null
+		// An invariant-free parse with exact format, e.g. "05.03.21 14:07:09". With a null
 		// provider the current culture is used. Ticks are local, not UTC.
-		if (DateTime.TryParseExact(date, "d-M-yyyy,T,HH:mm:ss", null, System.Globalization.DateTimeStyles.None, out dt))
+		if (DateTime.TryParseExact(date, "dd.MM.yy HH:mm:ss", null, System.Globalization.DateTimeStyles.None, out dt))
 		{
 			time = dt.Ticks;
 			return true;
@@ -209,6 +209,7 @@ internal sealed class PocsagTelegramParser : IOutputSink
 		{
 			// format is 7 digit address + 0
 			divi = diviStringShort;
+			value = value.Substring(0, 7);
 		}
 		else
 		if (_source.GetSources().ContainsKey(addressStringShort) && (value = _source.GetSources()[addressStringShort]).Length == 7 && diviStringShort.Length == 1 && diviStringShort[0] >= 'a' && diviStringShort[0] <= 'd')

@@ -40,7 +40,7 @@ sealed class SelectedPorts : IBosMonConfigurationTemplate
     }
 
     /// <summary>
-    /// The indexer is 1-based: this[1] is list slot 0. It writes under key "COM1", though
+    /// The indexer is 1-based: this[1] is list slot 0. It writes under key "COM0", as
     /// LoadValues and SaveValues use keys "COM0" up to "COM" + (ports - 1).
     /// </summary>
     public int this[int i]
@@ -55,7 +55,7 @@ sealed class SelectedPorts : IBosMonConfigurationTemplate
             selectedCOM[i - 1] = value;
             if (this.configStorage != null)
             {
-                configStorage.Write("COM" + i, value);
+                configStorage.Write("COM" + (i - 1), value);
             }
         }
     }

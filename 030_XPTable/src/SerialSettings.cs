@@ -298,6 +298,8 @@ internal sealed class SerialSettings : BosMonConfiguration, IBosMonConfiguration
 		Storage.Write("ApplyRangeAlarms", reverseLogic);
 		Storage.Write("DisableDtrEnable", autoStart);
 		Storage.Write("DetectReadBlockSize", visible);
+		Storage.Write("ReadTimeout", frequency);
+		Storage.Write("WriteTimeout", signalingRate);
 		Storage.Write("Compile time", "28.12.2019 21:32:46");
 	}
 

@@ -76,9 +76,9 @@ public sealed class DataSourceColumnBinder
         // through to the default cell.
         switch (col.GetType().Name)
         {
-            case "DateDataItemColumn":
+            case "DateTimeColumn":
                 return value == null ? new Cell() : new Cell(value.ToString());
-            case "BooleanDataItemColumn":
+            case "CheckBoxColumn":
                 // Anything that is not a boxed bool, including null, shows as unchecked.
                 bool val = value is bool && ((bool)value);
                 return new Cell(String.Empty, val);

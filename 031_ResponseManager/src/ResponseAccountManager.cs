@@ -143,9 +143,9 @@ internal sealed class ResponseProcessor : ResponseManager.IResponseEventProcesso
 
     private void GroupAccountsChanged(object a, NotifyListChangedEventArgs<ResponseManager.IResponseAccount> e)
     {
-        // Move and Reset detach only, while Update attaches only, so an item reported by Move or
-        // Reset ends up unwatched unless a later Add, Update or Replace lists it again.
-        if (e.Action == NotifyListChangedAction.Remove || e.Action == NotifyListChangedAction.Move || e.Action == NotifyListChangedAction.Replace || e.Action == NotifyListChangedAction.Reset)
+        // Reset detaches only, while Update attaches only, so an item reported by Reset ends up
+        // unwatched unless a later Add, Update or Replace lists it again.
+        if (e.Action == NotifyListChangedAction.Remove || e.Action == NotifyListChangedAction.Replace || e.Action == NotifyListChangedAction.Reset)
         {
             foreach (ResponseManager.IResponseAccount responseAccount in e.OldItems)
             {

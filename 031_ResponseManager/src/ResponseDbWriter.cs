@@ -442,6 +442,10 @@ internal sealed class ResponseDbWriter {
             // Runs on every exit: marks the source Unknown, removes it from the host and clears
             // workerThread so that StartWorker can start a new run.
             SetState(WorkerState.Stopped);
+            if (connection != null) {
+                CloseConnection(connection);
+                connection = null;
+            }
             // Monitored source deinitialize
             BosMon.Instance.Host.GetMonitoredSources().Sources.Remove(monitoredSource);
             this.workerThread = null;

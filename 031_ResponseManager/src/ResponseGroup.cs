@@ -148,7 +148,7 @@ internal sealed class ResponseSubscription
 		{
 			if (this.Timestamp() >= 0L)
 			{
-				return this.Timestamp() > DateTime.UtcNow.Ticks;
+				return this.Timestamp() < DateTime.UtcNow.Ticks;
 			}
 			return true;
 		}

@@ -281,7 +281,7 @@ internal sealed class TreeCellRenderer : AbstractCellRenderer
 
 	private void ToggleNode(ActivationEventArgs e)
 	{
-		DirtyTracker state = GetNodeState(e.Table());
+		DirtyTracker state = GetNodeState(e.Cell());
 		// The dirty flag marks a collapsed node. PaintForeground draws a plus when it is set and a
 		// minus when it is clear.
 		state.SetDirty(!state.GetDirty());

@@ -13,9 +13,11 @@ class ResponseStatusCollection : IResponseStatuses, IEnumerable<IResponseStatus>
     public ResponseStatusCollection(IEnumerable<ResponseStatusEntry> a) 
     { 
         // ReplaceAll runs before the handler is attached, so filling the collection here raises no
-        // events and hooks no per-item handlers.
+        // events; the per-item handlers are hooked afterwards.
         ReplaceAll(a); 
         GetItems().CollectionChanged += avl;
+        foreach (var s in GetItems().Values)
+            s.ObservableItemModifiedEvent += avm;
     }
 
     public ResponseStatusCollection(int a) 
@@ -26,6 +28,8 @@ class ResponseStatusCollection : IResponseStatuses, IEnumerable<IResponseStatus>
         for (int i = 1; i < a; i++) 
             GetItems().Add(i, new ResponseStatusEntry(i));
         GetItems().CollectionChanged += avl;
+        foreach (var s in GetItems().Values)
+            s.ObservableItemModifiedEvent += avm;
     }
 
     protected LockedObservableDictionary<int, IResponseStatus> GetItems() => avh;

@@ -236,9 +236,10 @@ sealed class PocsagAddressCache : DescriptionCacheBase<PocsagAddressDescription>
 				if (!v.IsEmpty()) OnDescriptionsModified(v, new DescriptionsModifiedEventArgs(DescriptionsModifiedEventArgs.ACTIONS.Add));
 				return;
 			}
+			PocsagAddressDescription existing = GetItems()[k];
 			GetLock().ExitWrite();
 			@lock = false;
-			GetItems()[k].ReplaceBy(v);
+			existing.ReplaceBy(v);
 		} catch (Exception) {
 			if (@lock) GetLock().ExitWrite();
 			throw;
@@ -319,9 +320,10 @@ sealed class FmsOkzCache : DescriptionCacheBase<FmsOkzDescription> {
 				@lock = false;
 				if (!v.IsEmpty()) OnDescriptionsModified(v, new DescriptionsModifiedEventArgs(DescriptionsModifiedEventArgs.ACTIONS.Add));
 			} else if (v != null) {
+				FmsOkzDescription existing = GetItems()[k];
 				GetLock().ExitWrite();
 				@lock = false;
-				GetItems()[k].ReplaceBy(v);
+				existing.ReplaceBy(v);
 			} else {
 				GetLock().ExitWrite();
 				@lock = false;

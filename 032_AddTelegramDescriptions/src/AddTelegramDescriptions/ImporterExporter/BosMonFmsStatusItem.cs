@@ -53,7 +53,11 @@ namespace AddTelegramDescriptions.ImporterExporter
             if (f_match.Success)
             {
                 // Third character read as hex, e.g. "1A3" gives 3, so Location "1"; "1A0" gives
-                // Location "0". A '*' here makes Convert throw FormatException.
+                // Location "0". A '*' here is rejected as an invalid argument.
+                if (!Converter.IsHex(f_match.Groups["n"].Value[2]))
+                {
+                    throw new BosMonArgumentException();
+                }
                 UInt32 num = Convert.ToUInt32(f_match.Groups["n"].Value[2].ToString(), 16);
                 // Address keeps two characters, matching the length check in ValidateAddress.
                 Address = f_match.Groups["n"].Value.Substring(0, 2);

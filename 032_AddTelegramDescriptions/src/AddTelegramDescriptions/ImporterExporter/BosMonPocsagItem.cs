@@ -48,9 +48,8 @@ namespace AddTelegramDescriptions.ImporterExporter
             {
                 if (!string.IsNullOrEmpty(f_match.Groups["f"].Value))
                 {
-                    // With a function letter the digits are not padded, so a RIC shorter than 7
-                    // digits fails the 8-character validation.
-                    Address = f_match.Groups["n"].Value + f_match.Groups["f"].Value;
+                    // With a function letter the digits are padded to 7 and the letter appended.
+                    Address = f_match.Groups["n"].Value.PadLeft(7, '0') + f_match.Groups["f"].Value;
                 }
                 else
                 {

@@ -32,8 +32,6 @@ namespace AddTelegramDescriptions.ImporterExporter
         public void Load(string fileName)
         {
             StreamReader srFile = null;
-            // The buffer is reused, so a short final read leaves characters of the previous record
-            // in its tail.
             char[] buffer = new char[m_datasetLength];
 
             m_failedItemsCount = 0;
@@ -43,9 +41,14 @@ namespace AddTelegramDescriptions.ImporterExporter
                 srFile = new StreamReader(fileName, Encoding.GetEncoding("iso-8859-1"));
                 while (!srFile.EndOfStream)
                 {
-                    // The number of characters read is not checked; the full buffer is always
+                    // A record shorter than the dataset length is counted as failed and not
                     // passed on.
-                    srFile.Read(buffer, 0, m_datasetLength);
+                    int charsRead = srFile.ReadBlock(buffer, 0, m_datasetLength);
+                    if (charsRead < m_datasetLength)
+                    {
+                        m_failedItemsCount++;
+                        continue;
+                    }
                     try
                     {
                         ImportLine(new string(buffer));

@@ -69,7 +69,7 @@ namespace AddTelegramDescriptions.Prefs {
         public T[] ModifiedItems {
             get {
                 m_rwLock.AcquireReaderLock();
-                try { T[] result = new T[m_modifiedItems.Values.Count]; m_modifiedItems.Values.CopyTo(result, 0); return result; } finally { m_rwLock.ReleaseReaderLock(); } 
+                try { lock(m_modifiedItems) { T[] result = new T[m_modifiedItems.Values.Count]; m_modifiedItems.Values.CopyTo(result, 0); return result; } } finally { m_rwLock.ReleaseReaderLock(); } 
             }
         }
 
@@ -89,8 +89,10 @@ namespace AddTelegramDescriptions.Prefs {
                 try {
                     // An item is stored once per key; later changes to the same key keep the first
                     // stored instance.
-                    if(m_modifiedItems.ContainsKey(GetKey(item)) == false) {
-                        m_modifiedItems.Add(GetKey(item), item);
+                    lock(m_modifiedItems) {
+                        if(m_modifiedItems.ContainsKey(GetKey(item)) == false) {
+                            m_modifiedItems.Add(GetKey(item), item);
+                        }
                     }
                 } finally { m_rwLock.ReleaseReaderLock(); }
             }

@@ -115,6 +115,7 @@ namespace AddTelegramDescriptions.Prefs
 
             return new FmsDescription()
             {
+                FmsFzgDescription = _fzg,
                 FmsOkzDescription = _okz,
                 FmsLkzDescription = _lkz,
                 FmsBosDescription = _bos

@@ -121,6 +121,11 @@ namespace AddTelegramDescriptions.Prefs
                         // ReplaceBy runs outside the lock.
                         Items[key].ReplaceBy(r);
                     }
+                    else
+                    {
+                        RWLock.ReleaseWriterLock();
+                        writeLockHeld = false;
+                    }
                 }
             }
             catch (Exception)

@@ -120,6 +120,11 @@ namespace AddTelegramDescriptions.Prefs
 
                         Items[key].ReplaceBy(r);
                     }
+                    else
+                    {
+                        RWLock.ReleaseWriterLock();
+                        writeLockHeld = false;
+                    }
                 }
             }
             catch (Exception)

@@ -160,6 +160,11 @@ namespace AddTelegramDescriptions.Prefs
                         // ReplaceBy runs on the entry already found, outside the lock.
                         ret.ReplaceBy(r);
                     }
+                    else
+                    {
+                        RWLock.ReleaseWriterLock();
+                        writeLockHeld = false;
+                    }
                 }
             }
             catch (Exception)

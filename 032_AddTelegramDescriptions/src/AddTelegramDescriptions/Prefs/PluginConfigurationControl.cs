@@ -61,7 +61,7 @@ namespace AddTelegramDescriptions.Prefs
             {
                 databasesCombo.EndUpdate();
             }
-            databasesCombo.SelectedIndex = selectedItem;
+            databasesCombo.SelectedIndex = (databases.Length > 0) ? selectedItem : -1;
         }
 
         private void LoadDatabaseRefresh()

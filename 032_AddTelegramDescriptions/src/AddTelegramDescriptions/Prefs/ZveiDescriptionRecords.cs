@@ -152,6 +152,8 @@ namespace AddTelegramDescriptions.Prefs
                 {
                     RWLock.ReleaseWriterLock();
                 }
+
+                throw;
             }
         }
 

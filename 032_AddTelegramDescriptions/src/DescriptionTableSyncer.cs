@@ -240,11 +240,14 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
     {
         parameters[1].Value = entry.Value.Address;
         parameters[0].Value = DescriptionSource.Sds;
-        // With no parent, slot 2 keeps whatever value it held before, possibly from the previous
-        // entry in the batch.
+        // With no parent, slot 2 is set to a database null.
         if (entry.Value.Parent != null)
         {
             parameters[2].Value = GetKey(entry.Value.Parent);
+        }
+        else
+        {
+            parameters[2].Value = DBNull.Value;
         }
     }
 
@@ -255,6 +258,10 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
         if (entry.Value.Parent != null)
         {
             parameters[2].Value = GetKey(entry.Value.Parent);
+        }
+        else
+        {
+            parameters[2].Value = DBNull.Value;
         }
     }
 

@@ -348,10 +348,11 @@ internal sealed class FmsLkzStore : DescriptionCache<FmsLkzDescription>
             {
                 // ReplaceBy runs outside the lock, so any OnModified handlers it triggers fire
                 // without the write lock held.
+                FmsLkzDescription existing = this.descriptions[address];
                 this.rwlock.ExitWriteLock();
                 locked = false;
 
-                this.descriptions[address].ReplaceBy(description);
+                existing.ReplaceBy(description);
             }
         }
         finally
@@ -494,10 +495,11 @@ internal sealed class FmsOkzStore : DescriptionCache<FmsOkzDescription>
             {
                 // ReplaceBy runs after the lock is released, so modification handlers fire without
                 // the write lock held.
+                FmsOkzDescription existing = this.descriptions[address];
                 this.rwlock.ExitWriteLock();
                 locked = false;
 
-                this.descriptions[address].ReplaceBy(description);
+                existing.ReplaceBy(description);
             }
         }
         finally

@@ -1093,6 +1093,10 @@ internal sealed partial class DescriptionsForm : Form
 			{
 				error = new BosMonArgumentException(ResourceStrings.GetString(401570382));
 			}
+			catch (ArgumentException)
+			{
+				error = new BosMonArgumentException(ResourceStrings.GetString(401570382));
+			}
 		}
 
 		IDescription[] items = descs.ToArray();

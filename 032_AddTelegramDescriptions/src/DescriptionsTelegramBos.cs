@@ -137,7 +137,7 @@ sealed internal class FmsStatusStore : CacheBase<FmsStatusDescription>
                 xDescription.OnModified += Status_OnModified;
 
                 // The write lock is released before the event fires and before ReplaceBy, so
-                // handlers and modification callbacks run without it. bLocked keeps the catch
+                // handlers and modification callbacks run without it. bLocked keeps the finally
                 // block from releasing the lock a second time.
                 DataStorage.LeaveAccessWrite ( );
                 bLocked = false;
@@ -151,10 +151,9 @@ sealed internal class FmsStatusStore : CacheBase<FmsStatusDescription>
             }
 
         }
-        catch ( Exception )
+        finally
         {
             if ( bLocked ) DataStorage.LeaveAccessWrite ( );
-            throw;
         }
     }
 

@@ -21,10 +21,10 @@ sealed class DirectionRecordParser
         Match matchedLine = _usedLine.Match(line);
         if (matchedLine.Success)
         {
-            SetIdentifier(matchedLine.Groups["DESCSOURCE"].Value);
+            SetIdentifier(matchedLine.Groups["ADDRESS"].Value);
             SetDescription(matchedLine.Groups["DIR"].Value);
             SetComment(matchedLine.Groups["DESC"].Value);
-            SetExtra(matchedLine.Groups["ADDRESS"].Value);
+            SetExtra(matchedLine.Groups["DESCSOURCE"].Value);
         }
         else
         {

@@ -87,11 +87,11 @@ internal sealed class FmsBosCache : DescriptionDictionary< BosMon.Data.Descripti
       throw new BosMonArgumentException();
     }
     
-    // A null description resets the entry to a default text, here the decimal key, e.g. 12 gives
-    // "12", not the hex "C" used at construction.
+    // A null description resets the entry to a default text, here the key as one hex digit, e.g. 12
+    // gives "C", as used at construction.
     if( description == null )
     {
-      description = new BosMon.Data.Descriptions.FmsBosDescription( address.ToString() );
+      description = new BosMon.Data.Descriptions.FmsBosDescription( address.ToString( "X" ) );
     }
     base.Entries[ address ].ReplaceBy( description );
   }

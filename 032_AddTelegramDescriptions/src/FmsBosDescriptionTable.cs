@@ -136,7 +136,7 @@ internal sealed class FmsBosDescriptionTable : DescriptionStore2<FmsBosDescripti
         if (description == null)
         {
             // Replacing by an empty container
-            description = new FmsBosDescription(key.ToString());
+            description = new FmsBosDescription(key.ToString("X"));
         }
         // The existing slot is overwritten in place, keeping its ItemModified subscription; the
         // passed object is not stored.

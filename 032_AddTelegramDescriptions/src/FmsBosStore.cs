@@ -84,8 +84,8 @@ sealed class FmsBosStore : DescriptionStoreBase<FmsBosDescription>
 
 		if (description == null)
 		{
-			// The default name is the decimal index, e.g. 12 gives "12".
-			description = new FmsBosDescription(index.ToString());
+			// The default name is the hex digit of the index, e.g. 12 gives "C".
+			description = new FmsBosDescription(index.ToString("X"));
 		}
 
 		this.uniqueDescriptions[index].ReplaceBy(description);

@@ -157,6 +157,11 @@ sealed class FmsOkzRecords : DescriptionDictionary<FmsOkzDescription>
 
                 GetHash()[key].ReplaceBy( d );
             }
+            else
+            {
+                GetDictionaryLock().WriteUnlock();
+                writeLocked = false;
+            }
         }
         catch( Exception )
         {

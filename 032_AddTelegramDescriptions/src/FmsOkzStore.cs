@@ -120,6 +120,11 @@ sealed class FmsOkzStore : DescriptionStoreBase<FmsOkzDescription>
 
 				this.uniqueDescriptions[index].ReplaceBy(description);
 			}
+			else
+			{
+				this.SynchronisieringEvent.Set();
+				synchronisieringEventBlock = false;
+			}
 		}
 		catch (Exception)
 		{

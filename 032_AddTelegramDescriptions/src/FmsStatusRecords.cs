@@ -189,6 +189,11 @@ sealed class FmsStatusRecords : DescriptionDictionary<FmsStatusDescription>
 
                 original.ReplaceBy( d );
             }
+            else
+            {
+                GetDictionaryLock().WriteUnlock();
+                writeLocked = false;
+            }
         }
         catch( Exception )
         {

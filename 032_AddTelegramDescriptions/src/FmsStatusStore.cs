@@ -118,7 +118,7 @@ sealed class FmsStatusStore : DescriptionStoreBase<FmsStatusDescription>
 
 		FmsStatusDescription tmp = null;
 		bool synchronisieringEventBlock = false;
-		this.SynchronisieringEvent.Reset();
+		this.SynchronisieringEvent.WaitOne();
 		synchronisieringEventBlock = true;
 		try
 		{
@@ -150,6 +150,11 @@ sealed class FmsStatusStore : DescriptionStoreBase<FmsStatusDescription>
 				// Updates the existing instance, so objects already returned by Get see the
 				// change.
 				tmp.ReplaceBy(description);
+			}
+			else
+			{
+				this.SynchronisieringEvent.Set();
+				synchronisieringEventBlock = false;
 			}
 		}
 		catch (Exception)

@@ -136,7 +136,7 @@ sealed class PocsagAddressStore : DescriptionStoreBase<PocsagAddressDescription>
 
 		// add description?
 		bool synchronisieringEventBlock = false;
-		this.SynchronisieringEvent.Reset();
+		this.SynchronisieringEvent.WaitOne();
 		synchronisieringEventBlock = true;
 		try
 		{

@@ -96,7 +96,7 @@ sealed class ScriptHost
                 value7 = values[ResourceStrings.GetString(401554246)];
                 value8 = values[ResourceStrings.GetString(401554303)];
                 value2 = values[ResourceStrings.GetString(401554197)];
-                value3 = values[ResourceStrings.GetString(401554397)];
+                value3 = values[ResourceStrings.GetString(401554202)];
                 value4 = values[ResourceStrings.GetString(401554191)];
                 value5 = values[ResourceStrings.GetString(401554233)];
                 value6 = values[ResourceStrings.GetString(401554216)];
@@ -130,7 +130,7 @@ sealed class ScriptHost
                 value7 = values[ResourceStrings.GetString(401554246)];
                 value8 = values[ResourceStrings.GetString(401554303)];
                 value2 = values[ResourceStrings.GetString(401554197)];
-                value3 = values[ResourceStrings.GetString(401554397)];
+                value3 = values[ResourceStrings.GetString(401554202)];
                 value4 = values[ResourceStrings.GetString(401554191)];
                 value5 = values[ResourceStrings.GetString(401554233)];
                 value6 = values[ResourceStrings.GetString(401554216)];

@@ -7,7 +7,7 @@ sealed class TetraListViewAdapter : DescriptionListController<IDescription>
     /// Columns are address, status, short and long text; the cast fails for any description that is
     /// not a TETRA status description.
     /// </summary>
-    protected override ListViewItem CreateItem( IDescription description )
+    protected override ListViewItem CreateListViewItemFromTelegramDescription( IDescription description )
     {
         TetraStatusDescription d = (TetraStatusDescription) description;
         return new ListViewItem( new string[] { d.GetFormattedAddress(), d.Status, d.ShortDescription, d.LongDescription } ) { Tag = d };

@@ -45,8 +45,22 @@ sealed class TetraStatusStore : DescriptionStore2<TetraStatusDescription>
         return description;
       }
     }
-    // Runs after the guard is released, since SetItem takes its own lock.
-    return SetItem(aKey, new TetraStatusDescription(aKey.ToString()));
+    // Checks again and adds under the write lock, so a concurrently stored entry is kept.
+    TetraStatusDescription created = new TetraStatusDescription(aKey.ToString());
+    Guard.EnterWrite();
+    try {
+      if (GetItems().TryGetValue(aKey, out TetraStatusDescription existing))
+      {
+        return existing;
+      }
+      GetItems().Add(aKey, created);
+      created.ItemModified += OnItemModified;
+    }
+    finally {
+      Guard.ExitWrite();
+    }
+    NotifyModified(created, new DescriptionsModifiedEventArgs(DescriptionsModifiedEventArgs.ACTIONS.Add));
+    return created;
   }
 
   public TetraStatusDescription GetByAddressText(string aString)

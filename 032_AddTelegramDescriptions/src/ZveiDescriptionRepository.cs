@@ -296,9 +296,9 @@ internal sealed class ZveiDescriptionRepository : DatabaseCacheBase
 					{
 						// Prepare our database connection
 						pSQLUpdateParameters = CreateSQLParameters( pSQLDBInsertCommand );
-						CreateSQLStatement( pSQLDBDeleteCommand, sSQLStatementInsert, pSQLUpdateParameters );
-						CreateSQLStatement( pSQLDBInsertCommand, sSQLStatementUpdate, pSQLUpdateParameters );
-						CreateSQLStatement( pSQLDBUpdateCommand, sSQLStatementDelete, pSQLUpdateParameters );
+						CreateSQLStatement( pSQLDBDeleteCommand, sSQLStatementDelete, pSQLUpdateParameters );
+						CreateSQLStatement( pSQLDBInsertCommand, sSQLStatementInsert, pSQLUpdateParameters );
+						CreateSQLStatement( pSQLDBUpdateCommand, sSQLStatementUpdate, pSQLUpdateParameters );
 
 
 						// Process each data element

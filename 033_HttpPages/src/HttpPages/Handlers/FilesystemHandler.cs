@@ -86,7 +86,7 @@ namespace HttpPages.Handlers
             while (++index < context.Request.Url.Segments.Length)
             {
                 // Segments are lowercased, so the local path is built in lowercase.
-                var seg = context.Request.Url.Segments[index].ToLowerInvariant();
+                var seg = Uri.UnescapeDataString(context.Request.Url.Segments[index]).ToLowerInvariant();
                 if (parts.Length >= index && seg.Equals(parts[index - 1] + "/"))
                     continue;
                 if (!localPath.EndsWith("/"))

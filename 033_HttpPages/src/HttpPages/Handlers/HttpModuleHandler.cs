@@ -127,7 +127,7 @@ namespace HttpPages.Handlers
                     return true;
 
                 var index = url.LastIndexOf('/');
-                url = url.Substring(0, index) + "*";
+                url = url.Substring(0, index + 1) + "*";
                 if (_HttpHandlers.TryGetValue(httpVerb.ToString() + "_" + url, out value) ||
                         _HttpHandlers.TryGetValue(HttpVerbs.Any.ToString() + "_" + url, out value))
                     return true;

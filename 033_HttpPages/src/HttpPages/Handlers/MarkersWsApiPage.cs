@@ -54,6 +54,8 @@ namespace HttpPages.Handlers
 		{
 			private int _subscriberCount;
 
+			private readonly object _subscriptionLock = new object();
+
 			private event EventHandler<EventPayload<T>> Raised;
 
 			protected abstract void OnFirstSubscribed();
@@ -64,22 +66,28 @@ namespace HttpPages.Handlers
 			{
 				// Relays are static and shared by every open connection: the first subscriber
 				// hooks the source event and the last one unhooks it, so each source has one
-				// handler no matter how many clients listen. The count is changed atomically, but
-				// the hook and the handler add are separate steps.
-				if (Interlocked.Increment(ref _subscriberCount) == 1)
+				// handler no matter how many clients listen. The count change, the hook and the
+				// handler add run together under one lock.
+				lock (_subscriptionLock)
 				{
-					OnFirstSubscribed();
+					if (Interlocked.Increment(ref _subscriberCount) == 1)
+					{
+						OnFirstSubscribed();
+					}
+					Raised += handler;
 				}
-				Raised += handler;
 			}
 
 			public void Unsubscribe(EventHandler<EventPayload<T>> handler)
 			{
-				if (Interlocked.Decrement(ref _subscriberCount) == 0)
+				lock (_subscriptionLock)
 				{
-					OnLastUnsubscribed();
+					if (Interlocked.Decrement(ref _subscriberCount) == 0)
+					{
+						OnLastUnsubscribed();
+					}
+					Raised -= handler;
 				}
-				Raised -= handler;
 			}
 
 			protected void RaiseEvent(EventPayload<T> payload)

@@ -67,7 +67,7 @@ namespace HttpPages.Menu
 
 				// A null Url means a pure grouping entry with no access check. The Url is decoded
 				// before CheckPath, so encoded paths are compared in their plain form.
-				if (link.Url != null && account.CheckPath(Utils.UrlDecode(link.Url)) != AccessResult.Allowed)
+				if (link.Url != null && (account == null || account.CheckPath(Utils.UrlDecode(link.Url)) != AccessResult.Allowed))
 					continue;
 
 				if (link.Links.Count > 0)

@@ -110,11 +110,23 @@ namespace HttpPages.Pages
 					}
 					var invokeClient = new BosMonChatClient(msg.chan, uri, context) { Account = ((IBosMonHttpListenerContext)context).Account };
 
+					bool added;
+					lock (aggregatedClients)
+					{
+						added = !aggregatedClients.ContainsKey(msg.chan);
+						if (added)
+							aggregatedClients.Add(msg.chan, invokeClient);
+					}
+					if (!added)
+					{
+						await context.WebSocket.SendWebSocketAsync(string.Format("channel {0} already open", msg.chan), ct).ConfigureAwait(false);
+						return;
+					}
+
 					_ = Task.Run(async () =>
 					{
-						// The channel is registered only while its handler runs and is removed in
+						// The channel is registered before its handler starts and is removed in
 						// the finally block however the handler ends.
-						Add_Locked(aggregatedClients, msg.chan, invokeClient);
 						try
 						{
 							await wsp(invokeClient, ct).ConfigureAwait(false);

@@ -67,7 +67,7 @@ namespace HttpPages.Templates {
 				/// </summary>
 				public LoopState(int total) {
 					_first = true;
-					_last = false;
+					_last = total == 1;
 					_index = 0;
 					_iteration = 1;
 					_total = total;
@@ -95,7 +95,7 @@ namespace HttpPages.Templates {
 
 				/// <summary>
 				/// Index never goes past total. Last becomes true on reaching index total-1, e.g.
-				/// total 3 after two advances; a one-item loop never sets it.
+				/// total 3 after two advances; a one-item loop starts with it set.
 				/// </summary>
 				public void Advance() {
 					if(_index < _total) {

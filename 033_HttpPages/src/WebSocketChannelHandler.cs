@@ -246,8 +246,14 @@ internal sealed class WebSocketChannelHandler : BosMonWsControllerBase
                         // Removed before closing so the OnClose callback finds no entry and does
                         // not run WebsocketClosedAsync a second time for this child.
                         RemoveLocked(_childWebSockets, cmd.chan);
-                        await childWs.WebSocketContext.WebSocket.CloseAsync(CloseStatusCode.Normal, null, token).ConfigureAwait(false);
-                        await childWs.WebsocketClosedAsync(token);
+                        try
+                        {
+                            await childWs.WebSocketContext.WebSocket.CloseAsync(CloseStatusCode.Normal, null, token).ConfigureAwait(false);
+                        }
+                        finally
+                        {
+                            await childWs.WebsocketClosedAsync(token);
+                        }
                     }
                     else
                     {

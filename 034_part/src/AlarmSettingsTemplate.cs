@@ -56,6 +56,9 @@ sealed class AlarmSettingsTemplate : TelegramsEvents.Prefs.IActionSettings, IClo
 			throw new BosMon.Exceptions.BosMonArgumentNullException();
 		}
 
+		// Create new UID
+		_uidValue = BosMon.Utils.Misc.CreateUID();
+
 		// Set providers
 		// Action provider
 		_actionProvider = telegramPopup;

@@ -164,7 +164,10 @@ internal sealed class MessageTickerForm : Form
         {
             throw new BosMonInternalException(StringTable.GetString(-275997860));
         }
-        this.pendingMessages.Add(text);
+        lock (this.pendingMessages)
+        {
+            this.pendingMessages.Add(text);
+        }
         // Each new message resets the age and replaces the display time for the whole strip.
         this.messageAge = 0;
         this.displayTime = time;
@@ -203,15 +206,18 @@ internal sealed class MessageTickerForm : Form
         {
             // Takes one pending message per tick. It is appended only while the text is shorter
             // than four form widths past its start. Otherwise it is dropped.
-            if (this.pendingMessages.Count > 0)
+            lock (this.pendingMessages)
             {
-                SizeF textSize = this.graphics.MeasureString(this.tickerText, this.tickerFont);
-                int num = (int) textSize.Width;
-                if (((this.textX + num) < (this.formSize.Width * 4)))
+                if (this.pendingMessages.Count > 0)
                 {
-                    this.tickerText = this.tickerText + this.pendingMessages[0] + StringTable.GetString(-275997828);
+                    SizeF textSize = this.graphics.MeasureString(this.tickerText, this.tickerFont);
+                    int num = (int) textSize.Width;
+                    if (((this.textX + num) < (this.formSize.Width * 4)))
+                    {
+                        this.tickerText = this.tickerText + this.pendingMessages[0] + StringTable.GetString(-275997828);
+                    }
+                    this.pendingMessages.RemoveAt(0);
                 }
-                this.pendingMessages.RemoveAt(0);
             }
             // Once over 100 px has scrolled off the left edge, the hidden leading characters are
             // cut and their width is added back to textX. This keeps the visible position

@@ -498,6 +498,7 @@ internal static class RoundedRectangles
 		/// <summary>
 		/// Native text metrics structure.
 		/// </summary>
+		[StructLayout(LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
 		public struct TextMetrics
 		{
 			public int Height2;

@@ -48,10 +48,10 @@ namespace PelneNor.AddressRewrite
                                 if (int.TryParse(str4, out num))
                                 {
                                     AddressAddressSourceDefinition definition = new AddressAddressSourceDefinition(str2, s, num);
-                                    // Add throws on a repeated original address. The catch below
-                                    // then empties the whole mapping, so a file with one duplicate
-                                    // loads nothing.
-                                    this.dict.Add(str2, definition);
+                                    // Add throws on a repeated original address for the same source.
+                                    // The catch below then empties the whole mapping, so a file with
+                                    // one duplicate loads nothing.
+                                    this.dict.Add(str2 + "|" + num, definition);
                                 }
                             }
                         }
@@ -70,7 +70,7 @@ namespace PelneNor.AddressRewrite
         {
             // A mapping applies only to telegrams from its own source. The same address from
             // another source is kept.
-            if (this.dict.TryGetValue(address, out AddressAddressSourceDefinition definition) && (definition.sourceId == source.Id))
+            if (this.dict.TryGetValue(address + "|" + source.Id, out AddressAddressSourceDefinition definition) && (definition.sourceId == source.Id))
             {
                 return definition.newAddress;
             }
@@ -79,7 +79,7 @@ namespace PelneNor.AddressRewrite
 
         public override PocsagTelegram Rewrite(PocsagTelegram telegram)
         {
-            if (this.dict.TryGetValue(telegram.Address, out AddressAddressSourceDefinition definition) && (definition.sourceId == telegram.SourceId))
+            if (this.dict.TryGetValue(telegram.Address + "|" + telegram.SourceId, out AddressAddressSourceDefinition definition) && (definition.sourceId == telegram.SourceId))
             {
                 // Builds a new telegram rather than changing the received one. All fields except
                 // the address are copied across.

@@ -286,7 +286,8 @@ namespace PelneNor.Gui
             this.CBX_FILLUP_MODE.FormattingEnabled = true;
             this.CBX_FILLUP_MODE.Items.AddRange(new object[] {
             ResourceStrings.GetString(1302169686),
-            ResourceStrings.GetString(1302169705)});
+            ResourceStrings.GetString(1302169705),
+            "Start - Alarm - Stop"});
             this.CBX_FILLUP_MODE.Location = new System.Drawing.Point(81, 55);
             this.CBX_FILLUP_MODE.Name = ResourceStrings.GetString(1302169608);
             this.CBX_FILLUP_MODE.Size = new System.Drawing.Size(177, 21);

@@ -61,12 +61,11 @@ namespace PelneNor.RepeatitionHandling
         public bool IsDuplicate(PocsagTelegram telegram)
         {
             // Pruning first means a repeat arriving after the timeout counts as new again.
-            DeleteOutdated();
-
             bool bFound = false;
 
             lock(this)
             { 
+                DeleteOutdated();
                 foreach (PocsagTelegram t in processed.Values)
                 {
                     if (comparer.Compare(telegram, t) == 0)
@@ -77,7 +76,7 @@ namespace PelneNor.RepeatitionHandling
                 }
                 // Every telegram is recorded, duplicate or not. Each repeat therefore refreshes
                 // the window for later repeats.
-                processed.Add(telegram.Timestamp.Ticks, telegram);
+                processed[telegram.Timestamp.Ticks] = telegram;
             }
 
             return bFound;

@@ -190,6 +190,15 @@ namespace PelneNor
 					{
 					}
 
+					// Unregister input providers from event processors.
+					try
+					{
+						this.UnregisterInputProviders();
+					}
+					catch(Exception)
+					{
+					}
+
 					// Free event handlers.
 					try
 					{
@@ -578,7 +587,7 @@ namespace PelneNor
 						}
 					}
 				}
-				while(session > 0);
+				while(session >= 0);
 			}
 			catch(Exception ex)
 			{

@@ -135,13 +135,16 @@ sealed class ZveiDtmfMonitor : SourceConfiguration
                 case 20:
                     strMessage = DtmfTelegram.CIVIL2ALARM;
                     break;
-                // A frequency outside 16..20, such as 15, gives a null message, and that null is
-                // still passed on.
+                // A frequency outside 16..20, such as 15, gives a null message, and nothing is
+                // passed on for it.
                 default:
                     strMessage = null;
                     break;
             }
-            this.OnDtmfSymbol(strMessage);
+            if (strMessage != null)
+            {
+                this.OnDtmfSymbol(strMessage);
+            }
             this.m_telegramSampleCountStart = sampleCount;
             return;
         }

@@ -129,6 +129,9 @@ internal sealed class WaveSourcePickerControl : UserControl, IPreferencesUserCon
 
 		// Collects selected ids that no longer match any current wave source, so the user can drop
 		// them in one step.
+		if (this.owner.GetWaveProcessor().WaveSources == null)
+			return;
+
 		foreach (int srcId in this.owner.GetSettings().GetSelectedIds()) {
 			found = false;
 			foreach (IWaveSource waveData in this.owner.GetWaveProcessor().WaveSources)

@@ -75,6 +75,7 @@ internal sealed partial class FrameDecoderSettings : DecoderSettings, ConfigSnap
 	public override void WriteConfiguration()
 	{
 		base.WriteConfiguration ();
+		this.Write(StringTable.Get(-1339912600), ToInt32(mode));
 		this.Write(StringTable.Get(-1339912542), StringTable.Get(-1339912577));
 	}
 

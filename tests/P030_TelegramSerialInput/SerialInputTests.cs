@@ -7,6 +7,8 @@ using System.Windows.Forms;
 using BosMon.Data;
 using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
+using PelneNor.Gui;
+using PelneNor.TelegramGrouping;
 using SerialReceiverStandIn;
 using Tests.P036_PelneNor;
 using Xunit;
@@ -60,6 +62,19 @@ namespace Tests.P030_TelegramSerialInput {
 		}
 
 		[Fact]
+		public void StatusSourceTakesATimeStampWithMilliseconds() {
+			using (var host = TestHost.Create(true))
+			using (var receiver = new Receiver()) {
+				List<PocsagTelegram> got = Collect(Processor(host));
+				TSI::TelegramSource source = StatusSource(host, receiver);
+				receiver.SendLines("20261213210000123", "1234567a", "Probealarm");
+				WaitFor(() => got.Count > 0);
+				Delete(source);
+				Assert.Equal("Probealarm", Assert.Single(got).Message);
+			}
+		}
+
+		[Fact]
 		public void RepeatedMessageIsMarkedByTheRepeatFilter() {
 			using (var host = TestHost.Create(true))
 			using (var receiver = new Receiver()) {
@@ -79,7 +94,7 @@ namespace Tests.P030_TelegramSerialInput {
 
 		/// <summary>Adds a receiver source on the host's source list, set up in its options dialog; once the receiver is set
 		/// up (debug on).</summary>
-		private static TSI::PelneNorSource ReceiverSource(StandInHost.HostApplication host, Receiver receiver) {
+		private static TSI::PelneNorSource ReceiverSource(StandInHost.HostApplication host, Receiver receiver, Action<TSI::OptionsForm> more = null) {
 			Ui.Show<StandInHost.SourcesDialog, bool>(() => { host.MainForm.ShowSources(); return true; }, list => {
 				list.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag is TSI::InputProvider).Selected = true;
 				Ui.Show<TSI::OptionsForm, bool>(() => { ((Button)list.Controls.Find("Add", true).Single()).PerformClick(); return true; }, dlg => {
@@ -87,6 +102,7 @@ namespace Tests.P030_TelegramSerialInput {
 					Ui.Get<ComboBox>(dlg, "comboBoxPort").Text = receiver.PortName;
 					Ui.Get<TextBox>(dlg, "textBoxFrequency").Text = (173.255).ToString(); // MHz, in the current culture
 					Ui.Get<ComboBox>(dlg, "comboBoxRate").SelectedIndex = 0; // 512 Bd
+					more?.Invoke(dlg);
 					Ui.Click(dlg, "buttonOk");
 				});
 				list.Close();
@@ -111,6 +127,29 @@ namespace Tests.P030_TelegramSerialInput {
 				Delete(source);
 				PocsagTelegram t = Assert.Single(got);
 				Assert.Equal(new[] { "7654321", "c", "Brand B3" }, new[] { t.Address, t.Func, t.Message });
+			}
+		}
+
+		[Fact]
+		public void ReceiverSourceWithGroupingSetInItsDialogJoinsTheStopTelegramsText() {
+			using (var host = TestHost.Create(true))
+			using (var receiver = new Receiver()) {
+				List<PocsagTelegram> got = Collect(Processor(host));
+				TSI::PelneNorSource source = ReceiverSource(host, receiver, dlg => {
+					Ui.Get<CheckBox>(dlg, "checkBoxGrouping").Checked = true;
+					Ui.Show<TelegramGroupingDlg, bool>(() => { Ui.Click(dlg, "buttonGrouping"); return true; }, g => {
+						var control = Ui.Get<TelegramGroupingControl>(g, "GRP_CONFIG");
+						Ui.Get<TextBox>(control, "FLD_STOP_RICS").Text = "1200001";
+						Ui.Get<ComboBox>(control, "CBX_FILLUP_MODE").SelectedIndex = 1;
+						Ui.Click(g, "BTN_SAVE");
+					});
+					Ui.Get<CheckBox>(dlg, "checkBoxGrouping").Checked = true; // the dialog's OK set it back to the stored flag
+				});
+				receiver.SendRaw("1234567", 'C', '1', "Fire ");
+				receiver.SendRaw("1200001", 'C', '1', "Street 1");
+				WaitFor(() => got.Count > 1);
+				Delete(source);
+				Assert.Equal(new[] { "1234567:Fire Street 1", "1200001:Street 1" }, got.Select(t => t.Address + ":" + t.Message));
 			}
 		}
 
@@ -205,6 +244,40 @@ namespace Tests.P030_TelegramSerialInput {
 				WaitFor(() => got.Count > 0);
 				Delete(source);
 				Assert.Equal("1234567", Assert.Single(got).Address);
+			}
+		}
+
+		[Fact]
+		public void MonitoredSourceParsesTheReceiversLinesThroughTheAlarmList() {
+			using (var host = TestHost.Create(true))
+			using (var receiver = new Receiver()) {
+				List<PocsagTelegram> got = Collect(Processor(host));
+				var source = (TSI::MonitoredTelegramSource)Processor(host).Provider.OfType<TSI::SettingsInputProvider>().Single().CreateSettings();
+				source.GetSourceSettings().HostAddress = receiver.PortName;
+				source.GetSourceSettings().GetAlarmListDictionary().Add("1234567a0", "7654321b"); // the address with a 0 appended
+				((TSI::ISettingsHolder)source).Reload();
+				((TSI::ISettingsHolder)source).Start();
+				Assert.True(receiver.WaitForClient(5000));
+				receiver.SendLines("13.12.26 21:00:00 1234567a".PadRight(60) + "Probealarm"); // date, address at 18, text at 60
+				WaitFor(() => got.Count > 0);
+				Delete(source);
+				PocsagTelegram t = Assert.Single(got);
+				Assert.Equal(new[] { "7654321", "a", "Probealarm" }, new[] { t.Address, t.Func, t.Message });
+			}
+		}
+
+		[Fact]
+		public void LineSourceDecoderTakesATimeStampWithATwoDigitYear() {
+			using (var host = TestHost.Create(true)) {
+				var source = (TSI::MonitoredSourceItem)Processor(host).Provider.OfType<TSI::InputProvider3>().Single().CreateSettings();
+				source.GetConfig().GetAlarmListDictionary().Add("1234567a", "1234567b");
+				TSI::IOutputSink decoder = new TSI::PocsagFrameDecoder(source.GetConfig());
+				var got = new List<TelegramEventArgs>();
+				decoder.Telegram += (s, e) => got.Add(e);
+				foreach (string line in new[] { "2612132100001234", "1234567a", "Probealarm" })
+					decoder.SendTestTelegram(line);
+				Delete(source);
+				Assert.Equal("Probealarm", ((PocsagTelegram)Assert.Single(got).Telegram).Message);
 			}
 		}
 

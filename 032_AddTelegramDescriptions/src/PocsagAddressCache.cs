@@ -117,9 +117,10 @@ internal sealed class PocsagAddressCache : DescriptionStore2<BosMon.Data.Descrip
 			}
 			else
 			{
+				BosMon.Data.Descriptions.PocsagAddressDescription existing = GetItems()[address];
 				Guard.ExitWrite();
 				locked = false;
-				((BosMon.Data.Descriptions.Description<BosMon.Data.Descriptions.PocsagAddressDescription>)GetItems()[address]).ReplaceBy((BosMon.Data.Descriptions.IDescription)description);
+				((BosMon.Data.Descriptions.Description<BosMon.Data.Descriptions.PocsagAddressDescription>)existing).ReplaceBy((BosMon.Data.Descriptions.IDescription)description);
 			}
 		}
 		catch (System.Exception)

@@ -169,11 +169,12 @@ internal sealed class PocsagAddressCache : DescriptionDictionary< BosMon.Data.De
         return;
       }
       
+      BosMon.Data.Descriptions.PocsagAddressDescription existing = base.Entries[ address ];
       Lock.EndWriteExclusive();
       rollback = false;
       
       // Existing entries are updated in place, outside the lock, keeping their subscriptions.
-      base.Entries[ address ].ReplaceBy( description );
+      existing.ReplaceBy( description );
     }
     catch( Exception )
     {

@@ -178,12 +178,13 @@ internal sealed class PocsagAddressCache : DescriptionCache<PocsagAddressDescrip
             }
             else
             {
+                PocsagAddressDescription pOldDescription = agm()[uAddress];
                 agj().yx();
                 bUnlockNecessary = false;
                 
                 // The stored object is updated in place, so instances already returned by Get and
                 // its OnModified subscription stay valid; dDescription itself is not stored.
-                agm()[uAddress].ReplaceBy( dDescription );
+                pOldDescription.ReplaceBy( dDescription );
             }
         }
         catch( Exception )

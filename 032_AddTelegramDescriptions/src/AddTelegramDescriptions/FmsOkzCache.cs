@@ -71,11 +71,12 @@ namespace AddTelegramDescriptions {
 					// notification.
 					if (!description.IsEmpty()) NotifyModified(description, new DescriptionsModifiedEventArgs(DescriptionsModifiedEventArgs.ACTIONS.Add));
 				} else {
+					var existing = GetItems()[key];
 					Guard.ExitWrite();
 					locked = false;
 					// An existing entry keeps its identity and only takes over the new content;
 					// the stored object is returned unchanged.
-					GetItems()[key].ReplaceBy(description);
+					existing.ReplaceBy(description);
 				}
 			} catch (Exception) {
 				if (locked) Guard.ExitWrite();

@@ -83,10 +83,11 @@ internal sealed partial class FmsOkzDescriptionStore : CacheBase<FmsOkzDescripti
                 }
             }
             else {
+                FmsOkzDescription existing = kw()[key];
                 kt().ajp();
                 locked = false;
                 if (description != null) {
-                    kw()[key].ReplaceBy(description);
+                    existing.ReplaceBy(description);
                 }
             }
         }

@@ -123,10 +123,11 @@ sealed class FmsLkzStore : DescriptionStoreBase<FmsLkzDescription>
 			// description already exists, replace it
 			else if (description != null)
 			{
+				FmsLkzDescription existing = this.uniqueDescriptions[index];
 				this.SynchronisieringEvent.Set();
 				synchronisieringEventBlock = false;
 
-				this.uniqueDescriptions[index].ReplaceBy(description);
+				existing.ReplaceBy(description);
 			}
 		}
 		finally

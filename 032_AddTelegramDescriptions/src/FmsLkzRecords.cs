@@ -151,10 +151,11 @@ sealed class FmsLkzRecords : DescriptionDictionary<FmsLkzDescription>
             }
             else if( d != null )
             {
+                FmsLkzDescription existing = GetHash()[key];
                 GetDictionaryLock().WriteUnlock();
                 writeLocked = false;
 
-                GetHash()[key].ReplaceBy( d );
+                existing.ReplaceBy( d );
             }
         }
         finally

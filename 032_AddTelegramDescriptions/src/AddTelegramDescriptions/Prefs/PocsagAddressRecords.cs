@@ -165,10 +165,11 @@ namespace AddTelegramDescriptions.Prefs
                 else
                 {
                     // The lock is released before ReplaceBy, so it runs outside the lock.
+                    PocsagAddressDescription existing = Items[key];
                     RWLock.ReleaseWriterLock();
                     writeLockHeld = false;
 
-                    Items[key].ReplaceBy(val);
+                    existing.ReplaceBy(val);
                 }
             }
             catch (Exception)

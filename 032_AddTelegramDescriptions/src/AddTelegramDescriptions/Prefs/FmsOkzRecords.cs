@@ -115,10 +115,11 @@ namespace AddTelegramDescriptions.Prefs
                 {
                     if (r != null)
                     {
+                        FmsOkzDescription existing = Items[key];
                         RWLock.ReleaseWriterLock();
                         writeLockHeld = false;
 
-                        Items[key].ReplaceBy(r);
+                        existing.ReplaceBy(r);
                     }
                     else
                     {

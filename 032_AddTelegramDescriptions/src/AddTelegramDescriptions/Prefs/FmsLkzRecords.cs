@@ -115,10 +115,11 @@ namespace AddTelegramDescriptions.Prefs
                 {
                     if (r != null)
                     {
+                        FmsLkzDescription existing = Items[_key];
                         RWLock.ReleaseWriterLock();
                         writeLockHeld = false;
 
-                        Items[_key].ReplaceBy(r);
+                        existing.ReplaceBy(r);
                     }
                 }
             }

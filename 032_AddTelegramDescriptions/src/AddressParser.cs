@@ -21,8 +21,10 @@ sealed class AddressParser : RecordBase
         if (_match.Success)
         {
             // Requires the named group to be at least three characters long. Its third character
-            // is parsed as hex, and a non-hex character makes Convert throw.
+            // is parsed as hex; a non-hex character is rejected as an invalid argument.
             char _atChar = _match.Groups[ResourceStrings.GetString(401562420)].Value[2];
+            if (!Converter.IsHex(_atChar))
+                throw new BosMonArgumentException();
             UInt32 _uiFct = Convert.ToUInt32(_atChar.ToString(), 16);
             SetIdentifier(_match.Groups[ResourceStrings.GetString(401562420)].Value.Substring(0, 2));
             // Any non-zero hex digit selects the first description. Only 0 selects the other.

@@ -20,11 +20,11 @@ internal sealed class ParsedAddress : RecordBase
             throw new BosMonArgumentException();
         }
 
-        // With a suffix group present the number is used as captured; without it the number is
-        // padded to seven digits and a default suffix is appended.
+        // The number is padded to seven digits; the suffix group, or without it a default suffix,
+        // is appended.
         if (!String.IsNullOrEmpty(match.Groups[ResourceStrings.GetString(401556659)].Value))
         {
-            SetIdentifier(match.Groups[ResourceStrings.GetString(401562420)].Value + match.Groups[ResourceStrings.GetString(401556659)].Value);
+            SetIdentifier(match.Groups[ResourceStrings.GetString(401562420)].Value.PadLeft(7, '0') + match.Groups[ResourceStrings.GetString(401556659)].Value);
         }
         else
         {

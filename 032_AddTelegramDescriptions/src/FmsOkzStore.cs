@@ -83,7 +83,7 @@ sealed class FmsOkzStore : DescriptionStoreBase<FmsOkzDescription>
 
 		// add description?
 		bool synchronisieringEventBlock = false;
-		this.SynchronisieringEvent.Reset();
+		this.SynchronisieringEvent.WaitOne();
 		synchronisieringEventBlock = true;
 		try
 		{

@@ -94,9 +94,9 @@ sealed class FmsLkzStore : DescriptionStoreBase<FmsLkzDescription>
 
 		// add description?
 		bool synchronisieringEventBlock = false;
-		// The event is reset while the dictionary is changed, which holds back readers waiting in
+		// The event is taken while the dictionary is changed, which holds back readers waiting in
 		// Get. It is set again before notifications or ReplaceBy run.
-		this.SynchronisieringEvent.Reset();
+		this.SynchronisieringEvent.WaitOne();
 		synchronisieringEventBlock = true;
 		try
 		{

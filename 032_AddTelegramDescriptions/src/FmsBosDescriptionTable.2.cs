@@ -97,8 +97,8 @@ internal sealed partial class FmsBosDescriptionTable : DescriptionStore<FmsBosDe
             Entries()[index].ReplaceBy(value);
         else
         {
-            // A null value resets the label to the index in decimal, so 12 becomes "12".
-            value = new FmsBosDescription(index.ToString());
+            // A null value resets the label to the index as one hex digit, so 12 becomes "C".
+            value = new FmsBosDescription(index.ToString("X"));
             Entries()[index].ReplaceBy(value);
         }
     }

@@ -70,7 +70,7 @@ namespace AddTelegramDescriptions.Prefs {
             if(key >= MAX_TIMES || key < 1)
                 throw new BosMonArgumentException();
             if(r == null)
-                r = new FmsBosDescription(key.ToString()); //Surpress NullReference Exceptions, replace Description with empty one
+                r = new FmsBosDescription(key.ToString("X")); //Surpress NullReference Exceptions, replace Description with empty one
             Items[key].ReplaceBy(r);
         }
 

@@ -617,8 +617,8 @@ internal sealed class FmsBosStore : DescriptionCache<FmsBosDescription>
 
         if (description == null)
         {
-            // The default address is the decimal form of the number, so 12 gives "12".
-            description = new FmsBosDescription(address.ToString());
+            // The default address is the number as one hex digit, so 12 gives "C".
+            description = new FmsBosDescription(address.ToString("X"));
         }
 
         this.descriptions[address].ReplaceBy(description);

@@ -177,6 +177,23 @@ namespace Tests.P033_HttpPages {
 		}
 
 		[Fact]
+		public void AFolderRouteServesLocalFilesWithEscapedNames() {
+			Run(false, (host, url) => {
+				string folder = Directory.CreateDirectory(Path.Combine(TestHost.AppData, "fsx")).FullName;
+				File.WriteAllText(Path.Combine(folder, "a b.txt"), "spaced");
+				var module = new HttpModuleHandler("fsx");
+				// registered as ResourceAndFileSystemHandler registers its folder
+				module.Add("/fsx/*", new FilesystemHandler(folder, "fsx").BosMonHttpRequestEventHandlerAsync);
+				module.Register(HttpServerPlugin.GetInstance().PublicWebserver);
+				try {
+					Assert.Equal("spaced", Send("GET", url + "/fsx/a%20b.txt").body);
+				} finally {
+					module.Unregister();
+				}
+			});
+		}
+
+		[Fact]
 		public void MultiplexerOpensAChildChannelPassesItsMessagesAndClosesIt() {
 			Run(false, (host, url) => {
 				var server = HttpServerPlugin.GetInstance().PublicWebserver;

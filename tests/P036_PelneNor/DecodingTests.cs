@@ -150,6 +150,55 @@ namespace Tests.P036_PelneNor {
 			}
 		}
 
+		/// <summary>A DTMF key that is no alarm tone (#) gives no DTMF telegram: the ZVEI passes on without one.</summary>
+		[Fact]
+		public void ZveiSequenceFollowedByHashKeyPassesWithoutDtmf() {
+			using (var host = TestHost.Create(true)) {
+				var c = WaveDemodController.GetInstance();
+				var source = new TestWaveSource { Id = 16 };
+				c.GetWaveEventProcessor().Register(source);
+				var received = new List<ITelegram>();
+				c.GetTelegramEventProcessor().TelegramEvent += (s, e) => { lock (received) received.Add(e.Telegram); };
+				((ZveiReceiver)c.GetNetworkProvider().CreateSettings()).SetDuration(source.Id);
+				c.RefreshSources();
+				var pcm = new List<short>();
+				Pcm.Silence(pcm, 200);
+				Pcm.ZveiSequence(pcm, "23456");
+				Pcm.Silence(pcm, 100);
+				Pcm.Dtmf(pcm, '#', 400);
+				Pcm.Silence(pcm, 200);
+				Feed(c.GetWaveEventProcessor(), source, pcm);
+				ZveiDtmfTelegram t = null;
+				for (int i = 0; i < 80 && t == null; i++) {
+					System.Threading.Thread.Sleep(100);
+					lock (received) t = received.OfType<ZveiDtmfTelegram>().FirstOrDefault();
+				}
+				Assert.Equal("", t.DtmfTone);
+				Assert.False(t.IsFlagSet(4u)); // not Mixed
+				lock (received) Assert.DoesNotContain(received, x => x is DtmfTelegram);
+			}
+		}
+
+		/// <summary>A decoder on wave source 0 does not keep the decoders after it from being bound.</summary>
+		[Fact]
+		public void DecoderAfterOneOnWaveSourceZeroDecodes() {
+			using (var host = TestHost.Create(true)) {
+				var c = WaveDemodController.GetInstance();
+				var source = new TestWaveSource { Id = 17 };
+				c.GetWaveEventProcessor().Register(source);
+				var received = new List<ITelegram>();
+				c.GetTelegramEventProcessor().TelegramEvent += (s, e) => { lock (received) received.Add(e.Telegram); };
+				foreach (int id in new[] { 0, source.Id })
+					((ChannelSettings)c.GetWaveProvider().CreateSettings()).SetDuration(id);
+				c.RefreshSources();
+				var pcm = new List<short>();
+				Pcm.Silence(pcm, 200);
+				Pcm.Fms(pcm, 6, 2, 0x34, 0x1234, 3, 0);
+				Feed(c.GetWaveEventProcessor(), source, pcm);
+				Assert.Equal(3, received.OfType<FmsTelegram>().Single().Status);
+			}
+		}
+
 		[Fact]
 		public void PocsagDecodersAt1200And2400BdShareOneInput() {
 			using (var host = TestHost.Create(true)) {

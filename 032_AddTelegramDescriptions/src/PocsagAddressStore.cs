@@ -154,9 +154,10 @@ sealed class PocsagAddressStore : DescriptionStoreBase<PocsagAddressDescription>
 			}
 			else
 			{
+				var existing = this.uniqueDescriptions[address];
 				this.SynchronisieringEvent.Set();
 				synchronisieringEventBlock = false;
-				this.uniqueDescriptions[address].ReplaceBy(description);
+				existing.ReplaceBy(description);
 			}
 		}
 		catch (Exception)

@@ -115,10 +115,11 @@ sealed class FmsOkzStore : DescriptionStoreBase<FmsOkzDescription>
 			// description already exists, replace it
 			else if (description != null)
 			{
+				var existing = this.uniqueDescriptions[index];
 				this.SynchronisieringEvent.Set();
 				synchronisieringEventBlock = false;
 
-				this.uniqueDescriptions[index].ReplaceBy(description);
+				existing.ReplaceBy(description);
 			}
 			else
 			{

@@ -152,10 +152,11 @@ sealed class FmsOkzRecords : DescriptionDictionary<FmsOkzDescription>
             }
             else if( d != null )
             {
+                var existing = GetHash()[key];
                 GetDictionaryLock().WriteUnlock();
                 writeLocked = false;
 
-                GetHash()[key].ReplaceBy( d );
+                existing.ReplaceBy( d );
             }
             else
             {

@@ -125,11 +125,12 @@ sealed class FmsLkzDescriptionCache : DescriptionStore2<FmsLkzDescription>
             }
             else
             {
+                var existing = GetItems()[key];
                 Guard.ExitWrite();
                 locked = false;
                 // An existing entry keeps its instance and takes over the new values; the returned
                 // value is the argument, not the stored instance.
-                GetItems()[key].ReplaceBy(value);
+                existing.ReplaceBy(value);
             }
         }
         catch (Exception)

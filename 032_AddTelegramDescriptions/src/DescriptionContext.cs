@@ -90,7 +90,7 @@ internal abstract class DescriptionContext : DescriptionStore2<VehicleDescriptio
 	public VehicleDescription CreateVehicleDescription(string address)
 	{
 		VehicleDescription vehicle = new VehicleDescription(address, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default(VehicleDescription.OCCUPANCY), BosMon.Data.Location.GeoCoordinates.Empty, (int[])null, null);
-		return Get(GetKey(vehicle)) ?? SetItem(GetKey(vehicle), vehicle);
+		return Get(GetKey(vehicle)) ?? AddIfMissing(GetKey(vehicle), vehicle);
 	}
 
 	public TetraIssiDescription GetTetraIssiForSds(SdsTelegram telegram)

@@ -62,6 +62,25 @@ abstract partial class DescriptionStore2<T> where T : IDescription
 		return stored;
 	}
 
+	/// <summary>Stores a new description under a key that Get missed, checking again under the write lock: one
+	/// stored meanwhile by another thread is kept and returned. quietIfEmpty: an empty one is added without the Add event.</summary>
+	protected T AddIfMissing(uint key, T item, bool quietIfEmpty = false)
+	{
+		T stored;
+		Guard.EnterWrite();
+		try {
+			if (items.TryGetValue(key, out stored))
+				return stored;
+			items.Add(key, item);
+			item.ItemModified += OnItemModified;
+		} finally {
+			Guard.ExitWrite();
+		}
+		if (!quietIfEmpty || !item.IsEmpty())
+			NotifyModified(item, new DescriptionsModifiedEventArgs(DescriptionsModifiedEventArgs.ACTIONS.Add));
+		return item;
+	}
+
 	public virtual T AddOrUpdate(T item)
 	{
 		return SetItem(GetKey(item), item);

@@ -68,23 +68,7 @@ sealed class FmsLkzDescriptionCache : DescriptionStore2<FmsLkzDescription>
 
         // An unknown key gets a placeholder description named by its one-digit hex key, stored so
         // later lookups find it.
-        descriptor = new FmsLkzDescription( NumericText.FormatHexPaddedUInt( key, 1 ) );
-        Guard.EnterWrite();
-        try
-        {
-            FmsLkzDescription existing;
-            if( GetItems().TryGetValue( key, out existing ) )
-                return existing;
-            GetItems().Add( key, descriptor );
-            descriptor.ItemModified += OnItemModified;
-        }
-        finally
-        {
-            Guard.ExitWrite();
-        }
-        if (descriptor.IsEmpty() == false)
-            NotifyModified(descriptor, new DescriptionsModifiedEventArgs(DescriptionsModifiedEventArgs.ACTIONS.Add));
-        return descriptor;
+        return AddIfMissing( key, new FmsLkzDescription( NumericText.FormatHexPaddedUInt( key, 1 ) ), true );
     }
 
     public FmsLkzDescription GetByAddress(string address)

@@ -56,7 +56,7 @@ sealed class FmsStatusCache : DescriptionStore2<FmsStatusDescription>
         }
         // On a miss a default entry is created and stored, so Get never returns null; the address
         // text is the upper two nibbles, e.g. 0x3A1 gives a 2-digit "3A" with direction 1.
-        return SetItem(l, new FmsStatusDescription(NumericText.FormatHexPaddedUInt(l >> 4, 2), (FmsStatusDescription.DIRECTION)(l & 0x0F), String.Empty, String.Empty));
+        return AddIfMissing(l, new FmsStatusDescription(NumericText.FormatHexPaddedUInt(l >> 4, 2), (FmsStatusDescription.DIRECTION)(l & 0x0F), String.Empty, String.Empty));
     }
     public override FmsStatusDescription SetItem(UInt32 l, FmsStatusDescription d)
     {

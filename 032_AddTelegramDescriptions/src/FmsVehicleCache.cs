@@ -55,8 +55,10 @@ sealed class FmsVehicleCache : DescriptionStore2<FmsFzgDescription>
             }
         }
 
-        // Created outside the lock, so a concurrent creation ends up merged through ReplaceBy.
-        return SetItem(key, new FmsFzgDescription(NumericText.FormatHexPaddedUInt(key, 8)));
+        // The parent entry is made first, as SetItem does for a new key; AddIfMissing keeps an entry
+        // another thread stored meanwhile.
+        authority.GetPrimaryCollection().Get(key >> 16);
+        return AddIfMissing(key, new FmsFzgDescription(NumericText.FormatHexPaddedUInt(key, 8)));
     }
 
     public override FmsFzgDescription SetItem(uint key, FmsFzgDescription item)

@@ -30,7 +30,7 @@ abstract class GenericDescriptionCache : DescriptionStore2<LocatedDescription>
 
         // A missing key creates an entry named by its eight-digit hex form, e.g. 0x1A gives
         // "0000001A".
-        return SetItem(key, new LocatedDescription(NumericText.FormatHexPaddedUInt(key, 8)));
+        return AddIfMissing(key, new LocatedDescription(NumericText.FormatHexPaddedUInt(key, 8)));
     }
 
     public LocatedDescription GetByAddress(string address)

@@ -52,7 +52,7 @@ internal abstract class GssiDescriptionStore : DescriptionStore2<TetraGssiDescri
             }
         }
 
-        return SetItem(address, new TetraGssiDescription(address.ToString().PadLeft(8, '0'), default(TetraGssiDescription.MODE)));
+        return AddIfMissing(address, new TetraGssiDescription(address.ToString().PadLeft(8, '0'), default(TetraGssiDescription.MODE)));
     }
 
     public TetraGssiDescription GetByAddressText(string address)

@@ -77,15 +77,15 @@ internal sealed class PocsagAddressCache : DescriptionStore2<BosMon.Data.Descrip
 				return found;
 			}
 		}
-		// Creation happens after the guarded block, so SetItem can take the guard itself.
+		// Creation happens after the guarded block, so AddIfMissing can take the guard itself.
 		string text;
 		if (controller.GetSettings().bap())
 		{
 			text = FormatAddress(baseAddress);
-			return SetItem(baseAddress, new BosMon.Data.Descriptions.PocsagAddressDescription(text));
+			return AddIfMissing(baseAddress, new BosMon.Data.Descriptions.PocsagAddressDescription(text));
 		}
 		text = FormatAddress(address);
-		return SetItem(address, new BosMon.Data.Descriptions.PocsagAddressDescription(text));
+		return AddIfMissing(address, new BosMon.Data.Descriptions.PocsagAddressDescription(text));
 	}
 
 	public BosMon.Data.Descriptions.PocsagAddressDescription GetByAddressText(string text)

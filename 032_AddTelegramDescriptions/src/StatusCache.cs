@@ -17,7 +17,7 @@ sealed class StatusCache : DescriptionStore2<StatusDescriptionProxy>
         }
         // Bit 31 of the key carries the direction and the lower 31 bits the decimal address, so a
         // miss rebuilds a default entry from the key itself.
-        return SetItem(l, new StatusDescriptionProxy((l & 0x7FFFFFFF).ToString(), (l & 0x80000000) > 0 ? StatusDescription.DIRECTION.Receive : StatusDescription.DIRECTION.Send));
+        return AddIfMissing(l, new StatusDescriptionProxy((l & 0x7FFFFFFF).ToString(), (l & 0x80000000) > 0 ? StatusDescription.DIRECTION.Receive : StatusDescription.DIRECTION.Send));
     }
     public override StatusDescriptionProxy SetItem(UInt32 l, StatusDescriptionProxy d)
     {

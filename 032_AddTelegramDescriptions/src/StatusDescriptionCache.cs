@@ -39,12 +39,12 @@ sealed class StatusDescriptionCache : DescriptionStore2<StatusProxy>
             }
         }
 
-        // Bit 31 holds the direction; the entry is created outside the lock, so SetItem decides
-        // whether it is added or merged.
+        // Bit 31 holds the direction; the entry is created outside the lock, so AddIfMissing keeps
+        // one another thread stored meanwhile.
         StatusDescription.DIRECTION direction = (key & 0x80000000u) > 0 ? StatusDescription.DIRECTION.BACKWARD : StatusDescription.DIRECTION.FORWARD;
         // The name is the two low hex digits, e.g. key 0x8000003A gives "3A".
         string name = NumericText.FormatHexPaddedUInt(key & 0xFFu, 2);
-        return SetItem(key, new StatusProxy (name.ToString(), direction));
+        return AddIfMissing(key, new StatusProxy (name.ToString(), direction));
     }
 
     public override StatusProxy SetItem(uint key, StatusProxy item)

@@ -56,7 +56,7 @@ abstract class StatusDescriptionCacheBase : DescriptionStore2<StatusDescription>
 	/// </summary>
 	public override StatusDescription Get (uint k)
 	{
-		// The guard covers only the lookup. The new empty entry is stored by SetItem after the
+		// The guard covers only the lookup. The new empty entry is stored by AddIfMissing after the
 		// guard is released.
 		using (Guard.AcquireReadLock())
 		{
@@ -73,7 +73,7 @@ abstract class StatusDescriptionCacheBase : DescriptionStore2<StatusDescription>
 		// to "12".
 		string address = (k & 0xFF00u) > 0 ? Encoding.ASCII.GetString (new byte[] { (byte) (k >> 8), (byte) k, }) : Encoding.ASCII.GetString (new byte[] { (byte) k, });
 
-		return SetItem (k, new StatusDescription (address.ToString (), direction, String.Empty, String.Empty, Color.Empty, Color.Empty, null));
+		return AddIfMissing (k, new StatusDescription (address.ToString (), direction, String.Empty, String.Empty, Color.Empty, Color.Empty, null));
 	}
 
 	public uint EncodeKey (ushort k, StatusDescription.DIRECTION dir)

@@ -46,21 +46,7 @@ sealed class TetraStatusStore : DescriptionStore2<TetraStatusDescription>
       }
     }
     // Checks again and adds under the write lock, so a concurrently stored entry is kept.
-    TetraStatusDescription created = new TetraStatusDescription(aKey.ToString());
-    Guard.EnterWrite();
-    try {
-      if (GetItems().TryGetValue(aKey, out TetraStatusDescription existing))
-      {
-        return existing;
-      }
-      GetItems().Add(aKey, created);
-      created.ItemModified += OnItemModified;
-    }
-    finally {
-      Guard.ExitWrite();
-    }
-    NotifyModified(created, new DescriptionsModifiedEventArgs(DescriptionsModifiedEventArgs.ACTIONS.Add));
-    return created;
+    return AddIfMissing(aKey, new TetraStatusDescription(aKey.ToString()));
   }
 
   public TetraStatusDescription GetByAddressText(string aString)

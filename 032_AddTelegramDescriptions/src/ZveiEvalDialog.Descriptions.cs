@@ -65,7 +65,7 @@ internal abstract class ZveiDescriptionRepository : DescriptionStore2<ZveiDescri
 
 	/// <summary>
 	/// An unknown key is never reported as missing: a placeholder description built from the key is
-	/// created, stored through SetItem and returned. The lookup is guarded, but the insert happens
+	/// created, stored through AddIfMissing and returned. The lookup is guarded, but the insert happens
 	/// outside the lock.
 	/// </summary>
 	public override ZveiDescription Get(uint key)
@@ -77,6 +77,6 @@ internal abstract class ZveiDescriptionRepository : DescriptionStore2<ZveiDescri
 				return value;
 			}
 		}
-		return SetItem(key, new ZveiDescription(string.Format(ResourceStrings.GetString(401554934), key)));
+		return AddIfMissing(key, new ZveiDescription(string.Format(ResourceStrings.GetString(401554934), key)));
 	}
 }

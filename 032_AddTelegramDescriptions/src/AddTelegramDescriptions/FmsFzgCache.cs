@@ -29,7 +29,7 @@ namespace AddTelegramDescriptions {
 			}
 
 			// New entries are addressed as eight hex digits derived from the key.
-			return SetItem(key, new FmsFzgDescription(NumericText.FormatHexPaddedUInt(key, 8)));
+			return AddIfMissing(key, new FmsFzgDescription(NumericText.FormatHexPaddedUInt(key, 8)));
 		}
 
 		public FmsFzgDescription GetByVehicleText(string text) {

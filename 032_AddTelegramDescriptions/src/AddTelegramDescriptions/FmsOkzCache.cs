@@ -41,9 +41,10 @@ namespace AddTelegramDescriptions {
 				if (GetItems().TryGetValue(key, out found)) return found;
 			}
 
-			// The read lock is released before the insert, so SetItem re-checks whether another
+			// The read lock is released before the insert, so AddIfMissing re-checks whether another
 			// thread added the key meanwhile.
-			return SetItem(key, new FmsOkzDescription(NumericText.FormatHexPaddedUInt(key, 4)));
+			owner.GetSecondaryCollection().Get(key >> 8);
+			return AddIfMissing(key, new FmsOkzDescription(NumericText.FormatHexPaddedUInt(key, 4)), true);
 		}
 
 		public FmsOkzDescription GetByAddressText(string text) {

@@ -30,7 +30,7 @@ namespace AddTelegramDescriptions {
 
 			// The created entry's address is padded to eight digits, for example key 42 gives
 			// "00000042".
-			return SetItem(key, new TetraIssiDescription(key.ToString().PadLeft(8, '0')));
+			return AddIfMissing(key, new TetraIssiDescription(key.ToString().PadLeft(8, '0')));
 		}
 
 		public TetraIssiDescription GetByIssiText(string text) {

@@ -53,24 +53,14 @@ namespace Tests.P030_TelegramSerialInput {
 				TSI::TelegramSource source = StatusSource(host, receiver);
 				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567c", "not in the list");
 				receiver.SendMessage(new DateTime(2026, 12, 13, 21, 0, 0), "1234567a", "Einsatz Stra~e"); // German 7-bit: ~ is sharp s
-				WaitFor(() => got.Count > 0);
+				receiver.SendLines("20261213210000123", "1234567a", "Probealarm"); // a time stamp with milliseconds
+				WaitFor(() => got.Count > 1);
 				Delete(source);
-				PocsagTelegram t = Assert.Single(got);
+				Assert.Equal(2, got.Count);
+				PocsagTelegram t = got[0];
 				Assert.Equal(new[] { "1234567", "b", "Einsatz Stra\u00dfe" }, new[] { t.Address, t.Func, t.Message });
 				Assert.Equal(source.Id, t.SourceId);
-			}
-		}
-
-		[Fact]
-		public void StatusSourceTakesATimeStampWithMilliseconds() {
-			using (var host = TestHost.Create(true))
-			using (var receiver = new Receiver()) {
-				List<PocsagTelegram> got = Collect(Processor(host));
-				TSI::TelegramSource source = StatusSource(host, receiver);
-				receiver.SendLines("20261213210000123", "1234567a", "Probealarm");
-				WaitFor(() => got.Count > 0);
-				Delete(source);
-				Assert.Equal("Probealarm", Assert.Single(got).Message);
+				Assert.Equal("Probealarm", got[1].Message);
 			}
 		}
 

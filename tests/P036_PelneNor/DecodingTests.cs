@@ -124,40 +124,28 @@ namespace Tests.P036_PelneNor {
 
 		[Fact]
 		public void ZveiSequenceFollowedByDtmfKeyGivesCombinedTelegram() {
-			using (var host = TestHost.Create(true)) {
-				var c = WaveDemodController.GetInstance();
-				var source = new TestWaveSource { Id = 12 };
-				c.GetWaveEventProcessor().Register(source);
-				var received = new List<ITelegram>();
-				c.GetTelegramEventProcessor().TelegramEvent += (s, e) => { lock (received) received.Add(e.Telegram); };
-				((ZveiReceiver)c.GetNetworkProvider().CreateSettings()).SetDuration(source.Id);
-				c.RefreshSources();
-				var pcm = new List<short>();
-				Pcm.Silence(pcm, 200);
-				Pcm.ZveiSequence(pcm, "23456");
-				Pcm.Silence(pcm, 100);
-				Pcm.Dtmf(pcm, 'A', 400);
-				Pcm.Silence(pcm, 200);
-				Feed(c.GetWaveEventProcessor(), source, pcm);
-				ZveiDtmfTelegram t = null;
-				for (int i = 0; i < 50 && t == null; i++) {
-					System.Threading.Thread.Sleep(100);
-					lock (received) t = received.OfType<ZveiDtmfTelegram>().FirstOrDefault();
-				}
-				Assert.NotNull(t);
-				Assert.Equal("23456", t.Address);
-				Assert.Equal(DtmfTelegram.FIREALARM, t.DtmfTone);
-			}
+			var t = ZveiThenDtmfKey(12, 'A', new List<ITelegram>());
+			Assert.NotNull(t);
+			Assert.Equal("23456", t.Address);
+			Assert.Equal(DtmfTelegram.FIREALARM, t.DtmfTone);
 		}
 
 		/// <summary>A DTMF key that is no alarm tone (#) gives no DTMF telegram: the ZVEI passes on without one.</summary>
 		[Fact]
 		public void ZveiSequenceFollowedByHashKeyPassesWithoutDtmf() {
+			var received = new List<ITelegram>();
+			var t = ZveiThenDtmfKey(16, '#', received);
+			Assert.Equal("", t.DtmfTone);
+			Assert.False(t.IsFlagSet(4u)); // not Mixed
+			lock (received) Assert.DoesNotContain(received, x => x is DtmfTelegram);
+		}
+
+		/// <summary>Feeds ZVEI 23456 and then the DTMF key to a ZVEI receiver on a new wave source; answers the combined telegram.</summary>
+		static ZveiDtmfTelegram ZveiThenDtmfKey(int sourceId, char key, List<ITelegram> received) {
 			using (var host = TestHost.Create(true)) {
 				var c = WaveDemodController.GetInstance();
-				var source = new TestWaveSource { Id = 16 };
+				var source = new TestWaveSource { Id = sourceId };
 				c.GetWaveEventProcessor().Register(source);
-				var received = new List<ITelegram>();
 				c.GetTelegramEventProcessor().TelegramEvent += (s, e) => { lock (received) received.Add(e.Telegram); };
 				((ZveiReceiver)c.GetNetworkProvider().CreateSettings()).SetDuration(source.Id);
 				c.RefreshSources();
@@ -165,7 +153,7 @@ namespace Tests.P036_PelneNor {
 				Pcm.Silence(pcm, 200);
 				Pcm.ZveiSequence(pcm, "23456");
 				Pcm.Silence(pcm, 100);
-				Pcm.Dtmf(pcm, '#', 400);
+				Pcm.Dtmf(pcm, key, 400);
 				Pcm.Silence(pcm, 200);
 				Feed(c.GetWaveEventProcessor(), source, pcm);
 				ZveiDtmfTelegram t = null;
@@ -173,9 +161,7 @@ namespace Tests.P036_PelneNor {
 					System.Threading.Thread.Sleep(100);
 					lock (received) t = received.OfType<ZveiDtmfTelegram>().FirstOrDefault();
 				}
-				Assert.Equal("", t.DtmfTone);
-				Assert.False(t.IsFlagSet(4u)); // not Mixed
-				lock (received) Assert.DoesNotContain(received, x => x is DtmfTelegram);
+				return t;
 			}
 		}
 

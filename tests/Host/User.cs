@@ -18,9 +18,12 @@ namespace Tests.Host {
 		public const int Return = 0xff0d, Escape = 0xff1b, Up = 0xff52, Down = 0xff54;
 
 		/// <summary>Clicks the control at <paramref name="at"/> (its client coordinates; by default its middle), its window
-		/// raised first (Xvfb has no window manager: a window of an earlier test may lie above it).</summary>
+		/// raised first (Xvfb has no window manager: a window of an earlier test may lie above it) and moved onto the screen.</summary>
 		public static Task Click(Control control, Point? at = null) {
-			control.FindForm()?.BringToFront(); // a drop-down is a window of its own
+			Form form = control.FindForm();
+			// Mono places each new window a step lower and further right than the last: after many, one reaches past the screen
+			if (form != null && !Screen.PrimaryScreen.Bounds.Contains(form.Bounds)) form.Location = Point.Empty;
+			form?.BringToFront(); // a drop-down is a window of its own
 			Application.DoEvents();
 			Point p = control.PointToScreen(at ?? new Point(control.Width / 2, control.Height / 2));
 			IntPtr display = XOpenDisplay(IntPtr.Zero);

@@ -16,14 +16,14 @@ internal sealed class CsvRecordSet
 		for (List<string> row = reader.ReadRow(); row != null; row = reader.ReadRow())
 		{
 			if (row.Count >= 2 && row[0].Length == 3 && row[0][0] != '#')
-				awd(row[0]).Name = row[1];
+				GetCategory(row[0]).Name = row[1];
 		}
 	}
 
 	/// <summary>
 	/// The category of the key, made (named by its key) where the region list has none.
 	/// </summary>
-	public ConfigCategory awd(string key)
+	public ConfigCategory GetCategory(string key)
 	{
 		ConfigCategory category = categories.Find(c => c.Key == key);
 		if (category == null)
@@ -51,5 +51,5 @@ internal sealed class ConfigCategory
 	public List<CellInfo> Cells { get; } = new List<CellInfo>();
 	public List<ConfigOption> SingleDestinations { get; } = new List<ConfigOption>();
 
-	public void pj(CellInfo cell) => Cells.Add(cell);
+	public void AddCell(CellInfo cell) => Cells.Add(cell);
 }

@@ -77,9 +77,9 @@ internal sealed class LocationTable
 			if (flag2) {
 				// The first three characters of the code select the category.
 				string key = list[0].Substring(0, 3);
-				ConfigCategory category = provider.awd(key);
+				ConfigCategory category = provider.GetCategory(key);
 				CellInfo cellInfo = new CellInfo(list[0], category, list[1]);
-				category.pj(cellInfo);
+				category.AddCell(cellInfo);
 				cells.Add(list[0], cellInfo);
 			}
 		}

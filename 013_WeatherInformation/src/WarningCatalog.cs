@@ -35,7 +35,7 @@ internal sealed class WarningCatalog
 			CellInfo cell = table.FindByCode(row[0].Substring(1, 5));
 			ConfigOption option = new ConfigOption(row[0], row[1], cell);
 			cell?.Destinations.Add(option);
-			(cell?.Category ?? records.awd(row[0].Substring(0, 3))).SingleDestinations.Add(option);
+			(cell?.Category ?? records.GetCategory(row[0].Substring(0, 3))).SingleDestinations.Add(option);
 			options[row[0]] = option;
 		}
 	}

@@ -152,11 +152,11 @@ internal sealed class TelegramActionProvider : IActionProvider, IDisposable
     
     public void Dispose()
     {
-        dar(true);
+        Dispose(true);
         GC.SuppressFinalize(this);
     }
 
-    private void dar(bool disposing)
+    private void Dispose(bool disposing)
     {
         if (!disposed)
         {

@@ -9,7 +9,7 @@ internal sealed partial class ProfileSelectionForm: Form
     /// The profile being edited; it is only written in btnValid_Click, so Cancel leaves it
     /// untouched.
     /// </summary>
-    private ProfileSettings                 devenirContactAab;
+    private ProfileSettings                 profile;
     /// <summary>
     /// Set by either change handler; when still false on confirm, the profile is not written at
     /// all.
@@ -32,7 +32,7 @@ internal sealed partial class ProfileSelectionForm: Form
     {
         // The profile is required up front; every later step reads or writes it without a null
         // check.
-        this.devenirContactAab = contactAab ?? throw new BosMonArgumentNullException(nameof(contactAab));
+        this.profile = contactAab ?? throw new BosMonArgumentNullException(nameof(contactAab));
 
         this.InitializeComponent();
     }
@@ -70,15 +70,15 @@ internal sealed partial class ProfileSelectionForm: Form
             // The combo items wrap each window in a NamedValue, so btnValid_Click must cast
             // SelectedItem back through NamedValue to TelegramForm; changing the item type here
             // breaks that cast.
-            foreach (TelegramForm achw in vectHws)
+            foreach (TelegramForm window in vectHws)
             {
                 // Construction de l'élément lié à la fenêtre
-                var itemCbLines=new NamedValue(achw.Text);
-                itemCbLines.SetValue(achw);
+                var itemCbLines=new NamedValue(window.Text);
+                itemCbLines.SetValue(window);
                 // Ajout de la ligne dans la liste déroulante
                 var indexItem = this.cbLines.Items.Add(itemCbLines);
                 // Si la fenêtre est celle du profil
-                if (achw.Id == this.devenirContactAab.GetPosition())
+                if (window.Id == this.profile.GetPosition())
                 {
                     // On la sélectionne dans la liste
                     this.cbLines.SelectedIndex = indexItem;
@@ -98,7 +98,7 @@ internal sealed partial class ProfileSelectionForm: Form
     {
         // Both assignments fire the change handlers, which set hasChanges; it is cleared
         // afterwards, so this order must stay or the dialog would always count as modified.
-        this.sectOptions.Checked = this.devenirContactAab.Enabled;
+        this.sectOptions.Checked = this.profile.Enabled;
         this.FillWindowList();
         // Les affectations ci-dessus déclenchent les événements de modification,
         // aussi on réinitialise l'indicateur
@@ -123,10 +123,10 @@ internal sealed partial class ProfileSelectionForm: Form
                     return;
                 }
                 // Affectation de la fenêtre choisie
-                this.devenirContactAab.SetPosition(((TelegramForm)((NamedValue)this.cbLines.SelectedItem).GetValue()).Id);
+                this.profile.SetPosition(((TelegramForm)((NamedValue)this.cbLines.SelectedItem).GetValue()).Id);
             }
             // Activation de l'option
-            this.devenirContactAab.Enabled = this.sectOptions.Checked;
+            this.profile.Enabled = this.sectOptions.Checked;
         }
         // On veut fermer la fenêtre après avoir pris en compte les modifications
         DialogResult = DialogResult.OK;

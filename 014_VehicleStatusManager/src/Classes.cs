@@ -275,7 +275,7 @@ internal sealed class StatusForwarder {
     private void _EventProcessor_StatusChangedEvent(object sender, VehicleStatusEventArgs e) {
         // Nothing is forwarded without a set configuration, a positive source id, or while the
         // vehicle registry is still loading, so loading stored states does not flood the bus.
-        if (_service.GetConfigStore().IsConfigSet() && _service.GetConfigStore().GetSourceId() > 0 && _service.GetVehicleRegistry().GetStorageState() != StorageState.Loading) {
+        if (_service.GetConfigStore().IsConfigSet() && _service.GetConfigStore().GetBusSourceId() > 0 && _service.GetVehicleRegistry().GetStorageState() != StorageState.Loading) {
             VehicleWithStatusDescription status = e.Status.Extensions["DescriptionWithStatusExtension"] as VehicleWithStatusDescription;
 
             if (status != null) {
@@ -295,7 +295,7 @@ internal sealed class StatusForwarder {
                         // without telegram.
                         if (byte.TryParse(oldStatDescription.Address, out status_code)) {
                             // Wir müssen einen eigenen Telegramm wegen der MSTime erfinden...
-                            FmsTelegram f = new FmsTelegram(_service.GetTelegramProcessor().GetUniqueTimestamp(), codeOfVehicle.Address, status_code, (byte)0, 0u, _service.GetConfigStore().GetSourceId(), string.Empty, null);
+                            FmsTelegram f = new FmsTelegram(_service.GetTelegramProcessor().GetUniqueTimestamp(), codeOfVehicle.Address, status_code, (byte)0, 0u, _service.GetConfigStore().GetBusSourceId(), string.Empty, null);
                             _service.GetTelegramProcessor().NewEvent(this, new TelegramEventArgs(f));
                         }
                     }
@@ -344,7 +344,7 @@ internal sealed class StatusTelegramRelay {
 
     private void EventProcessor_StatusChangedEvent(object sender, VehicleStatusEventArgs e) {
         // Würde es passen?
-        if (_service.GetConfigStore().IsConfigSet() && _service.GetConfigStore().GetSourceId() > 0 && _service.GetVehicleRegistry().GetStorageState() != StorageState.Loading) {
+        if (_service.GetConfigStore().IsConfigSet() && _service.GetConfigStore().GetBusSourceId() > 0 && _service.GetVehicleRegistry().GetStorageState() != StorageState.Loading) {
             // Die Botschaft wurde gesendet / empfangen?
             bool pass = false;
             if ((e.Status.Flags & FlagSent) > 0) {
@@ -361,7 +361,7 @@ internal sealed class StatusTelegramRelay {
             // Uns interessiert erstmal die Richtung...
             if (pass) {
                 // Wir müssen einen eigenen Telegramm wegen der MSTime erfinden...
-                FmsTelegram f = new FmsTelegram(_service.GetTelegramProcessor().GetUniqueTimestamp(), e.Item.Address, (byte)e.Status.Status, (byte)0, 0u, _service.GetConfigStore().GetSourceId(), string.Empty, null);
+                FmsTelegram f = new FmsTelegram(_service.GetTelegramProcessor().GetUniqueTimestamp(), e.Item.Address, (byte)e.Status.Status, (byte)0, 0u, _service.GetConfigStore().GetBusSourceId(), string.Empty, null);
                 _service.GetTelegramProcessor().NewEvent(this, new TelegramEventArgs(f));
             }
         }

@@ -81,18 +81,18 @@ internal sealed class StatusMonitor
 
     public static void RaiseStaleStatusEvents(IEnumerable<VehicleWithStatus> vehicles, VehicleStatusProcessor processor, int source, MonitorSettings settings)
     {
-        long num = DateTime.Now.Ticks - settings.GetIntervalMs() * 10000L;
+        long num = DateTime.Now.Ticks - settings.GetResetIntervalMs() * 10000L;
         uint num2 = 2u;
         foreach (VehicleWithStatus item in vehicles)
         {
-            if (ShouldReport(settings.GetPriorityPorts(), settings.GetPrimaryPort(), num, item.Status1.Timestamp, item.Status1.Status))
+            if (ShouldReport(settings.GetKeepStatusesFromVehicle(), settings.GetDefaultStatusFromVehicle(), num, item.Status1.Timestamp, item.Status1.Status))
             {
-                StatusTelegram statusTelegram = new StatusTelegram(BosMon.Instance.Host.GetUniqueTimestamp(), item.Status1.Address, item.Status1.Direction, num2, source, settings.GetPrimaryPort(), null);
+                StatusTelegram statusTelegram = new StatusTelegram(BosMon.Instance.Host.GetUniqueTimestamp(), item.Status1.Address, item.Status1.Direction, num2, source, settings.GetDefaultStatusFromVehicle(), null);
                 processor.RaisePreStatusChanged(item, new VehicleStatusEventArgs(item, statusTelegram));
             }
-            if (ShouldReport(settings.GetExcludedPorts(), settings.GetSecondaryPort(), num, item.Status2.Timestamp, item.Status2.Status))
+            if (ShouldReport(settings.GetKeepStatusesToVehicle(), settings.GetDefaultStatusToVehicle(), num, item.Status2.Timestamp, item.Status2.Status))
             {
-                StatusTelegram statusTelegram = new StatusTelegram(BosMon.Instance.Host.GetUniqueTimestamp(), item.Status2.Address, item.Status2.Direction, num2, source, settings.GetSecondaryPort(), null);
+                StatusTelegram statusTelegram = new StatusTelegram(BosMon.Instance.Host.GetUniqueTimestamp(), item.Status2.Address, item.Status2.Direction, num2, source, settings.GetDefaultStatusToVehicle(), null);
                 processor.RaisePreStatusChanged(item, new VehicleStatusEventArgs(item, statusTelegram));
             }
         }
@@ -105,21 +105,21 @@ internal sealed class StatusMonitor
         state.Source = service;
         state.BatchLimit = 10;
         state.LoadingRaised = false;
-        long num = DateTime.Now.Ticks - settings.GetIntervalMs() * 10000L;
+        long num = DateTime.Now.Ticks - settings.GetResetIntervalMs() * 10000L;
         uint num2 = 2u;
         state.Pending = new List<Tuple<VehicleWithStatus, StatusTelegram>>(state.BatchLimit);
         try
         {
             foreach (VehicleWithStatus item in vehicles)
             {
-                if (item.Status1.Status != settings.GetPrimaryPort() && item.Status1.Timestamp < num && (settings.GetPriorityPorts() == null || Array.IndexOf(settings.GetPriorityPorts(), item.Status1.Status) < 0))
+                if (item.Status1.Status != settings.GetDefaultStatusFromVehicle() && item.Status1.Timestamp < num && (settings.GetKeepStatusesFromVehicle() == null || Array.IndexOf(settings.GetKeepStatusesFromVehicle(), item.Status1.Status) < 0))
                 {
-                    StatusTelegram statusTelegram = new StatusTelegram(state.Sink.GetUniqueTimestamp(), item.Status1.Address, item.Status1.Direction, num2, source, settings.GetPrimaryPort(), null);
+                    StatusTelegram statusTelegram = new StatusTelegram(state.Sink.GetUniqueTimestamp(), item.Status1.Address, item.Status1.Direction, num2, source, settings.GetDefaultStatusFromVehicle(), null);
                     QueueOrProcess(item, statusTelegram, ref state);
                 }
-                if (item.Status2.Status != settings.GetSecondaryPort() && item.Status2.Timestamp < num && (settings.GetExcludedPorts() == null || Array.IndexOf(settings.GetExcludedPorts(), item.Status2.Status) < 0))
+                if (item.Status2.Status != settings.GetDefaultStatusToVehicle() && item.Status2.Timestamp < num && (settings.GetKeepStatusesToVehicle() == null || Array.IndexOf(settings.GetKeepStatusesToVehicle(), item.Status2.Status) < 0))
                 {
-                    StatusTelegram statusTelegram2 = new StatusTelegram(state.Sink.GetUniqueTimestamp(), item.Status2.Address, item.Status2.Direction, num2, source, settings.GetSecondaryPort(), null);
+                    StatusTelegram statusTelegram2 = new StatusTelegram(state.Sink.GetUniqueTimestamp(), item.Status2.Address, item.Status2.Direction, num2, source, settings.GetDefaultStatusToVehicle(), null);
                     QueueOrProcess(item, statusTelegram2, ref state);
                 }
             }

@@ -37,7 +37,7 @@ internal sealed partial class TelegramPreferencesControl : UserControl, IPrefere
 		int selectedIndex = -1;
 		var databases = service.GetPluginHost().GetDatabases();
 
-		var databaseId = settings.GetTimeoutOverride();
+		var databaseId = settings.GetDatabaseId();
 
 		databaseComboBox.BeginUpdate();
 		try
@@ -81,7 +81,7 @@ internal sealed partial class TelegramPreferencesControl : UserControl, IPrefere
 
 				// If no stored id matches, the fallback below selects the first source. Saving
 				// then stores that source's id.
-				if (telegramSource.Id != settings.GetRetryLimit())
+				if (telegramSource.Id != settings.GetBusSourceId())
 					continue;
 
 				found = true;
@@ -96,7 +96,7 @@ internal sealed partial class TelegramPreferencesControl : UserControl, IPrefere
 			busSourceComboBox.EndUpdate();
 		}
 
-		busCommunicationSection.Checked = settings.GetAutoStart();
+		busCommunicationSection.Checked = settings.GetBusCommunication();
 
 		// The combo box indexes follow the designer item order "Request Status", "Broadcast",
 		// "Don't Request", which is not the enum order. SaveBusCommunication maps them back with
@@ -148,27 +148,27 @@ internal sealed partial class TelegramPreferencesControl : UserControl, IPrefere
 				if (statusDescription.Direction == StatusDescription.DIRECTION.TRAIN_STATUS)
 				{
 					// A null stored array means nothing is checked.
-					priorityStatusListBox.Items.Add(statusDescription.Address, settings.GetPriorityPorts() != null && Array.IndexOf(settings.GetPriorityPorts(), status) >= 0);
-					allowedStatusListBox.Items.Add(statusDescription.Address, settings.GetAllowedPorts() != null && Array.IndexOf(settings.GetAllowedPorts(), status) >= 0);
+					priorityStatusListBox.Items.Add(statusDescription.Address, settings.GetKeepStatusesFromVehicle() != null && Array.IndexOf(settings.GetKeepStatusesFromVehicle(), status) >= 0);
+					allowedStatusListBox.Items.Add(statusDescription.Address, settings.GetIgnoreStatusesFromVehicle() != null && Array.IndexOf(settings.GetIgnoreStatusesFromVehicle(), status) >= 0);
 					var i = primaryStatusComboBox.Items.Add(statusDescription.Address);
 
-					if (settings.GetPrimaryPort() == status)
+					if (settings.GetDefaultStatusFromVehicle() == status)
 						primaryStatusComboBox.SelectedIndex = i;
 				}
 				else if (statusDescription.Direction == StatusDescription.DIRECTION.VEHICLE_STATUS)
 				{
-					excludedStatusListBox.Items.Add(statusDescription.Address, settings.GetExcludedPorts() != null && Array.IndexOf(settings.GetExcludedPorts(), status) >= 0);
-					blockedStatusListBox.Items.Add(statusDescription.Address, settings.GetBlockedPorts() != null && Array.IndexOf(settings.GetBlockedPorts(), status) >= 0);
+					excludedStatusListBox.Items.Add(statusDescription.Address, settings.GetKeepStatusesToVehicle() != null && Array.IndexOf(settings.GetKeepStatusesToVehicle(), status) >= 0);
+					blockedStatusListBox.Items.Add(statusDescription.Address, settings.GetIgnoreStatusesToVehicle() != null && Array.IndexOf(settings.GetIgnoreStatusesToVehicle(), status) >= 0);
 					var i = secondaryStatusComboBox.Items.Add(statusDescription.Address);
 
-					if (settings.GetSecondaryPort() == status)
+					if (settings.GetDefaultStatusToVehicle() == status)
 						secondaryStatusComboBox.SelectedIndex = i;
 				}
 			}
 		}
 
-		vehicleStatusSection.Checked = settings.GetEnabled();
-		intervalComboBox.Text = FormatInterval(settings.GetIntervalMs());
+		vehicleStatusSection.Checked = settings.GetResetEnabled();
+		intervalComboBox.Text = FormatInterval(settings.GetResetIntervalMs());
 
 		// Filling the controls above raises their change handlers, which set isDirty. Clearing it
 		// last means only later user edits count as changes.
@@ -182,25 +182,25 @@ internal sealed partial class TelegramPreferencesControl : UserControl, IPrefere
 			// The database id is written before the status check below. If that check throws, the
 			// database id is already stored, but nothing after it is.
 			if (databaseComboBox.SelectedItem != null)
-				settings.SetTimeoutOverride(((IBosMonDBConfiguration)databaseComboBox.SelectedItem).Id);
+				settings.SetDatabaseId(((IBosMonDBConfiguration)databaseComboBox.SelectedItem).Id);
 			else
-				settings.SetTimeoutOverride(null);
+				settings.SetDatabaseId(null);
 
 			// Both status boxes are drop-down lists, so their text is empty only when no item is
 			// selected.
 			if (String.IsNullOrEmpty(primaryStatusComboBox.Text) || String.IsNullOrEmpty(secondaryStatusComboBox.Text))
 				throw new BosMonFormatException("error.incomplete_data");
 
-			settings.SetPrimaryPort(StatusTelegram.StatusFromString(primaryStatusComboBox.Text));
-			settings.SetSecondaryPort(StatusTelegram.StatusFromString(secondaryStatusComboBox.Text));
-			settings.SetEnabled(vehicleStatusSection.Checked);
-			settings.SetIntervalMs(ParseInterval(intervalComboBox.Text));
+			settings.SetDefaultStatusFromVehicle(StatusTelegram.StatusFromString(primaryStatusComboBox.Text));
+			settings.SetDefaultStatusToVehicle(StatusTelegram.StatusFromString(secondaryStatusComboBox.Text));
+			settings.SetResetEnabled(vehicleStatusSection.Checked);
+			settings.SetResetIntervalMs(ParseInterval(intervalComboBox.Text));
 
-			settings.SetExcludedPorts(excludedStatusListBox.CheckedItems.Cast<string>().Select(a => StatusTelegram.StatusFromString(a)).ToArray());
-			settings.SetPriorityPorts(priorityStatusListBox.CheckedItems.Cast<string>().Select(a => StatusTelegram.StatusFromString(a)).ToArray());
+			settings.SetKeepStatusesToVehicle(excludedStatusListBox.CheckedItems.Cast<string>().Select(a => StatusTelegram.StatusFromString(a)).ToArray());
+			settings.SetKeepStatusesFromVehicle(priorityStatusListBox.CheckedItems.Cast<string>().Select(a => StatusTelegram.StatusFromString(a)).ToArray());
 
-			settings.SetAllowedPorts(allowedStatusListBox.CheckedItems.Cast<string>().Select(a => StatusTelegram.StatusFromString(a)).ToArray());
-			settings.SetBlockedPorts(blockedStatusListBox.CheckedItems.Cast<string>().Select(a => StatusTelegram.StatusFromString(a)).ToArray());
+			settings.SetIgnoreStatusesFromVehicle(allowedStatusListBox.CheckedItems.Cast<string>().Select(a => StatusTelegram.StatusFromString(a)).ToArray());
+			settings.SetIgnoreStatusesToVehicle(blockedStatusListBox.CheckedItems.Cast<string>().Select(a => StatusTelegram.StatusFromString(a)).ToArray());
 
 			SaveSourceFilter();
 			SaveBusCommunication();
@@ -236,10 +236,10 @@ internal sealed partial class TelegramPreferencesControl : UserControl, IPrefere
 				int itemIndex = sourceFilterListBox.Items.Add(item);
 
 				// With no stored identifiers, sources are listed but none are checked.
-				if (settings.GetIdentifiers() == null)
+				if (settings.GetSourceIds() == null)
 					continue;
 
-				foreach (int telegramSourceTypeId in settings.GetIdentifiers())
+				foreach (int telegramSourceTypeId in settings.GetSourceIds())
 				{
 					if (telegramSourceTypeId == telegramSource.Id)
 						sourceFilterListBox.SetItemChecked(itemIndex, true);
@@ -254,12 +254,12 @@ internal sealed partial class TelegramPreferencesControl : UserControl, IPrefere
 
 	private void SaveBusCommunication()
 	{
-		settings.SetAutoStart(busCommunicationSection.Checked);
+		settings.SetBusCommunication(busCommunicationSection.Checked);
 
 		if (busSourceComboBox.SelectedItem != null)
 		{
 			Wrapper item = (Wrapper)busSourceComboBox.SelectedItem;
-			settings.SetRetryLimit(((ITelegramSource)item.Tag).Id);
+			settings.SetBusSourceId(((ITelegramSource)item.Tag).Id);
 		}
 
 		// This is the reverse of the mapping in LoadBusCommunication. An index of -1 (nothing
@@ -291,7 +291,7 @@ internal sealed partial class TelegramPreferencesControl : UserControl, IPrefere
 			newTelegramSourceTypes[nextAppendPosition++] = telegramSource.Id;
 		}
 
-		settings.SetIdentifiers(newTelegramSourceTypes);
+		settings.SetSourceIds(newTelegramSourceTypes);
 	}
 
 	private void OnDefaultForAllChanged(object sender, EventArgs e)
@@ -340,7 +340,7 @@ internal sealed partial class TelegramPreferencesControl : UserControl, IPrefere
 		// The interval is written to the settings directly, not through the combo box. The page is
 		// marked dirty so that the next save still calls Reload.
 		isDirty = true;
-		settings.SetIntervalMs(1);
+		settings.SetResetIntervalMs(1);
 		service.GetStatusLoader().Reset();
 	}
 

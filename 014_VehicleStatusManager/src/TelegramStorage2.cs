@@ -271,8 +271,8 @@ internal sealed partial class TelegramStorage2 : VehicleStatusTracker
                         // check for wrong TS
                         if (validToLiveMs.HasValue &&
                             StatusMonitor.ShouldReport(
-                                settings.GetPriorityPorts(),
-                                settings.GetPrimaryPort(),
+                                settings.GetKeepStatusesFromVehicle(),
+                                settings.GetDefaultStatusFromVehicle(),
                                 tsValidTicks,
                                 ticksLastSeen,
                                 rssi))
@@ -280,7 +280,7 @@ internal sealed partial class TelegramStorage2 : VehicleStatusTracker
                             // A stale entry is moved forward by the interval and given the primary
                             // port as rssi and status 10, so it reloads as a default status.
                             ticksLastSeen += validToLiveMs.Value * TimeSpan.TicksPerMillisecond;
-                            rssi = settings.GetPrimaryPort();
+                            rssi = settings.GetDefaultStatusFromVehicle();
                             status = 10;
                         }
                         else if (ticksLastSeen > nowTicks)
@@ -308,14 +308,14 @@ internal sealed partial class TelegramStorage2 : VehicleStatusTracker
                         // check for wrong TS
                         if (validToLiveMs.HasValue &&
                             StatusMonitor.ShouldReport(
-                                settings.GetExcludedPorts(),
-                                settings.GetSecondaryPort(),
+                                settings.GetKeepStatusesToVehicle(),
+                                settings.GetDefaultStatusToVehicle(),
                                 tsValidTicks,
                                 ticksLastSeenOut,
                                 rssi_out))
                         {
                             ticksLastSeenOut += validToLiveMs.Value * TimeSpan.TicksPerMillisecond;
-                            rssi_out = settings.GetSecondaryPort();
+                            rssi_out = settings.GetDefaultStatusToVehicle();
                             status_out = 10;
                         }
                         else if (ticksLastSeenOut > nowTicks)
@@ -382,11 +382,11 @@ internal sealed partial class TelegramStorage2 : VehicleStatusTracker
         {
             // Both branches test the same list, so incoming and outgoing statuses are filtered
             // alike: a status found in the list is not stored.
-            canStore = !settings.GetAllowedPorts().Contains(args.Status.Status);
+            canStore = !settings.GetIgnoreStatusesFromVehicle().Contains(args.Status.Status);
         }
         else
         {
-            canStore = !settings.GetAllowedPorts().Contains(args.Status.Status);
+            canStore = !settings.GetIgnoreStatusesFromVehicle().Contains(args.Status.Status);
         }
 
         if (canStore)
@@ -452,12 +452,12 @@ internal sealed partial class TelegramStorage2 : VehicleStatusTracker
                     {
                         // Expiry applies only when enabled and the interval is positive; otherwise
                         // every saved status loads as it is.
-                        if (settings.GetEnabled() && settings.GetIntervalMs() > 0)
+                        if (settings.GetResetEnabled() && settings.GetResetIntervalMs() > 0)
                             DownLoadData(conn,
-                                settings.GetIntervalMs());
+                                settings.GetResetIntervalMs());
                         else
                             DownLoadData(conn, null);
-                        if (settings.GetEnabled())
+                        if (settings.GetResetEnabled())
                             StatusMonitor.RaiseStaleStatusEvents(GetAllVehicles(), plg.GetVehicleStatusProcessor(), 0, settings);
                     }
                     finally
@@ -506,11 +506,11 @@ internal sealed partial class TelegramStorage2 : VehicleStatusTracker
                         suppresError = true;
                         conditionMet = true;
                     }
-                    else if (settings.GetMaxAttempts() > 0) // restart timed
+                    else if (settings.GetReconnectDelayMs() > 0) // restart timed
                     {
-                        // GetMaxAttempts is used as a delay in milliseconds: with 30000, a retry
+                        // GetReconnectDelayMs is a delay in milliseconds: with 30000, a retry
                         // happens only when a wake comes at least 30 s after the last attempt.
-                        if ((lastTimeStampLoadMS + settings.GetMaxAttempts() * TimeSpan.TicksPerMillisecond) < DateTime.Now.Ticks)
+                        if ((lastTimeStampLoadMS + settings.GetReconnectDelayMs() * TimeSpan.TicksPerMillisecond) < DateTime.Now.Ticks)
                         {
                             conditionMet = true;
                         }

@@ -126,12 +126,12 @@ internal sealed class VehicleStatusService : IDisposable
 
         _storageManager.StopWorker();
 
-        if (_configurationStorage.GetEnabled())
+        if (_configurationStorage.GetResetEnabled())
             _storageManager.StartWorker();
 
         _telegramInputProvider.Unsubscribe();
 
-        if (_configurationStorage.GetAutoStart())
+        if (_configurationStorage.GetBusCommunication())
             _telegramInputProvider.Subscribe();
     }
 
@@ -154,12 +154,12 @@ internal sealed class VehicleStatusService : IDisposable
 
         _storageManager = new StatusMonitor(this);
 
-        if (_configurationStorage.GetEnabled())
+        if (_configurationStorage.GetResetEnabled())
             _storageManager.StartWorker();
 
         _telegramInputProvider = new StatusForwarder(this);
 
-        if (_configurationStorage.GetAutoStart())
+        if (_configurationStorage.GetBusCommunication())
             _telegramInputProvider.Subscribe();
 
         foreach (StatusTelegramSource itter in _bindings.GetSources())
@@ -214,7 +214,7 @@ internal sealed class VehicleStatusService : IDisposable
     {
         // After storage finishes loading, the worker is woken only when enabled. The null check
         // covers events that arrive before Start or after Stop.
-        if (e.Action == StorageEventArgs.STORAGE_EVENT.LoadingFinished && _configurationStorage.GetEnabled())
+        if (e.Action == StorageEventArgs.STORAGE_EVENT.LoadingFinished && _configurationStorage.GetResetEnabled())
             _storageManager?.WakeMonitor();
 
         OnStorageChanged(e);
@@ -227,7 +227,7 @@ internal sealed class VehicleStatusService : IDisposable
     private Boolean HasToChangeStorageProvider()
     {
         var bosmonDatabaseChanged       = false;
-        Int32? id                       = _configurationStorage.GetTimeoutOverride();
+        Int32? id                       = _configurationStorage.GetDatabaseId();
         IBosMonDBConfiguration bosmonDB = null;
 
         if (id.HasValue)
@@ -283,12 +283,12 @@ internal sealed class VehicleStatusService : IDisposable
         if (arguments.Telegram.Timestamp < _storageProvider.GetLastTimestamp())
             return;
 
-        Int32[] _sources = _configurationStorage.GetIdentifiers();
+        Int32[] _sources = _configurationStorage.GetSourceIds();
 
         // A null or empty identifier list means every source is accepted. BinarySearch requires
         // the identifiers to be sorted ascending.
         if (_sources != null)
-            if (_configurationStorage.GetIdentifiers().Length != 0)
+            if (_configurationStorage.GetSourceIds().Length != 0)
                 if (Array.BinarySearch(_sources, arguments.Telegram.SourceId) < 0)
                     return;
 

@@ -44,7 +44,7 @@ namespace VehicleStatusManager
                 if (plugin == null)
                     return null;
 
-                return plugin.GetConfigStore().ReadIgnoreState1();
+                return plugin.GetConfigStore().GetIgnoreStatusesFromVehicle();
             }
         }
 
@@ -57,7 +57,7 @@ namespace VehicleStatusManager
                 if (plugin == null)
                     return null;
 
-                return plugin.GetConfigStore().ReadIgnoreState2();
+                return plugin.GetConfigStore().GetIgnoreStatusesToVehicle();
             }
         }
 

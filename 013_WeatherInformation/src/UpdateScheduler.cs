@@ -331,7 +331,7 @@ internal sealed class UpdateScheduler
                 // Service mode 0 shows only location-table area names. Other modes prefer the
                 // catalog's display name and fall back to the table. An id found in neither adds
                 // only its separator.
-                if ((int)this.PluginFoldersConfiguration.GetServiceMode() == 0)
+                if (this.PluginFoldersConfiguration.GetServiceMode() == ServiceMode.Production)
                 {
                     var wwa = WeatherMonitorController.GetInstance().GetLocationTable()[observedIds[i]];
                     if (wwa != null)

@@ -42,7 +42,7 @@ internal sealed class WeatherWindow : BosMonMdiForm
 	/// </summary>
 	public void ConfigureWarnings()
 	{
-		bool flag = this.controller.GetServiceMode() == 0;
+		bool flag = this.controller.GetServiceMode() == ServiceMode.Production;
 		string[] removedCells;
 		string[] addedCells;
 		if (flag) {

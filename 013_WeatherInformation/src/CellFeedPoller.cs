@@ -294,8 +294,7 @@ internal sealed class CellFeedPoller : BackgroundWorkerTask
 
     private bool IsULongOut(string str)
     {
-        bool r = ulong.TryParse(str, out _);
-        return r;
+        return ulong.TryParse(str, out _);
     }
 
 

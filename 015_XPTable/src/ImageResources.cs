@@ -1,7 +1,7 @@
 using System.Drawing;
 
 /// <summary>
-/// The plug-in's images: their resources are not in the source, so each is a blank placeholder bitmap (PLAN.md).
+/// The plug-in's images: their resources are not in the source, so each is a blank placeholder bitmap.
 /// </summary>
 internal static class ImageResources
 {

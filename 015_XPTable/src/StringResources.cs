@@ -14,7 +14,7 @@ internal static partial class StringResources
 	/// </summary>
 	private static ConcurrentDictionary<int, string> cache;
 
-#if HIDDEN_STRING_RESOURCE // the encrypted string resource and its key parts (ResourceFlags, AssemblyIntegrity, the iterators of ce.cs) are not in the source: each id stands for itself (PLAN.md)
+#if HIDDEN_STRING_RESOURCE // the encrypted string resource and its key parts (ResourceFlags, AssemblyIntegrity, the iterators of ce.cs) are not in the source: each id stands for itself
 	private static ResourceFlags flags;
 
 	private static byte[] sharedKey;

@@ -23,33 +23,33 @@ internal sealed class BrowserConfiguration : BosMonMdiFormConfiguration
 	{
 	}
 
-	public string GetDatabasePath() => url;
+	public string GetUrl() => url;
 
-	public void SetDatabasePath(string value)
+	public void SetUrl(string value)
 	{
 		url = value;
 		WriteIfNotNull(CFG_URL, value);
 	}
 
-	public bool GetInactivityTimerEnabled() => reload;
+	public bool GetReload() => reload;
 
-	public void SetInactivityTimerEnabled(bool value)
+	public void SetReload(bool value)
 	{
 		reload = value;
 		WriteIfNotNull(CFG_RELOAD, value);
 	}
 
-	public int GetInactivityTimerSeconds() => reloadSeconds;
+	public int GetReloadSeconds() => reloadSeconds;
 
-	public void SetInactivityTimerSeconds(int value)
+	public void SetReloadSeconds(int value)
 	{
 		reloadSeconds = value;
 		WriteIfNotNull(CFG_RELOAD_SECONDS, value);
 	}
 
-	public bool GetFuzzyAge() => scriptErrorsSuppressed;
+	public bool GetScriptErrorsSuppressed() => scriptErrorsSuppressed;
 
-	public void SetFuzzyAge(bool value)
+	public void SetScriptErrorsSuppressed(bool value)
 	{
 		scriptErrorsSuppressed = value;
 		WriteIfNotNull(CFG_SCRIPT_ERRORS_SUPPRESSED, value);

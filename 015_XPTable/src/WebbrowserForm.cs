@@ -93,7 +93,7 @@ sealed class WebbrowserForm : BosMonMdiForm, IWebbrowserForm
         if (browser.BrowserControl is Webbrowser.Legacy.InternalWebbrowserControl legacyControl)
         {
             // Script error suppression applies only when the legacy browser control is in use.
-            legacyControl.ScriptErrorsSuppressed = configuration.GetFuzzyAge();
+            legacyControl.ScriptErrorsSuppressed = configuration.GetScriptErrorsSuppressed();
         }
 
         if (configuration.GetFixedSize())
@@ -105,18 +105,18 @@ sealed class WebbrowserForm : BosMonMdiForm, IWebbrowserForm
             browserPanel.Dock = DockStyle.Fill;
         }
 
-        if (!string.IsNullOrEmpty(configuration.GetDatabasePath()))
+        if (!string.IsNullOrEmpty(configuration.GetUrl()))
         {
             // Each time settings are applied, the configured start address is loaded again if one
             // is set.
-            browser.Navigate(configuration.GetDatabasePath());
+            browser.Navigate(configuration.GetUrl());
         }
 
         // The interval is configured in seconds and Timer takes milliseconds, e.g. 30 becomes
         // 30000; zero or less leaves the timer off.
-        if (configuration.GetInactivityTimerEnabled() && configuration.GetInactivityTimerSeconds() > 0)
+        if (configuration.GetReload() && configuration.GetReloadSeconds() > 0)
         {
-            refreshTimer.Interval = configuration.GetInactivityTimerSeconds() * 1000;
+            refreshTimer.Interval = configuration.GetReloadSeconds() * 1000;
             refreshTimer.Enabled = true;
         }
         else
@@ -216,9 +216,9 @@ sealed class WebbrowserForm : BosMonMdiForm, IWebbrowserForm
     {
         // The configured address takes precedence on each reload; otherwise the current page is
         // reloaded.
-        if (!string.IsNullOrEmpty(configuration.GetDatabasePath()))
+        if (!string.IsNullOrEmpty(configuration.GetUrl()))
         {
-            NavigateTo(configuration.GetDatabasePath());
+            NavigateTo(configuration.GetUrl());
         }
         else
         {

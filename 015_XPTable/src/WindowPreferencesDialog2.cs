@@ -64,30 +64,30 @@ internal sealed class WindowPreferencesDialog2 : BosMonPreferencesDialog2
     private void LoadForm()
     {
         _windowTitleTextBox.Text = _configuration.WindowTitle;
-        _dataBasePathTextBox.Text = _configuration.GetDatabasePath();
-        inactivityTimerCheckbox.Checked = _configuration.GetInactivityTimerEnabled();
+        _dataBasePathTextBox.Text = _configuration.GetUrl();
+        inactivityTimerCheckbox.Checked = _configuration.GetReload();
         // The configuration keeps seconds but the field shows whole minutes, so 150 seconds shows
         // as 2 and is stored back as 120.
-        _inactivityTimerMinutesTextBox.Text = (_configuration.GetInactivityTimerSeconds() / 60).ToString();
-        _fuzzyAgeCheckBox.Checked = _configuration.GetFuzzyAge();
+        _inactivityTimerMinutesTextBox.Text = (_configuration.GetReloadSeconds() / 60).ToString();
+        _fuzzyAgeCheckBox.Checked = _configuration.GetScriptErrorsSuppressed();
     }
 
     private void StoreFormToConfiguration()
     {
         _configuration.WindowTitle = _windowTitleTextBox.Text;
-        _configuration.SetDatabasePath(_dataBasePathTextBox.Text);
+        _configuration.SetUrl(_dataBasePathTextBox.Text);
         if (inactivityTimerCheckbox.Checked)
         {
-            _configuration.SetInactivityTimerEnabled(true);
+            _configuration.SetReload(true);
             // int.Parse cannot fail here because FormIntegrity ran first; minutes times 60 can
             // overflow for very large input.
-            _configuration.SetInactivityTimerSeconds(int.Parse(_inactivityTimerMinutesTextBox.Text) * 60);
+            _configuration.SetReloadSeconds(int.Parse(_inactivityTimerMinutesTextBox.Text) * 60);
         }
         else
         {
-            _configuration.SetInactivityTimerEnabled(false);
+            _configuration.SetReload(false);
         }
-        _configuration.SetFuzzyAge(_fuzzyAgeCheckBox.Checked);
+        _configuration.SetScriptErrorsSuppressed(_fuzzyAgeCheckBox.Checked);
     }
 
     #region Events

@@ -16,8 +16,7 @@ internal sealed class LocationTable
 
 	public LocationTable(CsvRecordSet provider)
 	{
-		bool flag = provider == null;
-		if (flag) {
+		if (provider == null) {
 			throw new BosMonArgumentNullException();
 		}
 		this.provider = provider;
@@ -33,8 +32,7 @@ internal sealed class LocationTable
 	public CellInfo this[string key] {
 		get {
 			CellInfo result;
-			bool flag = this.cells.TryGetValue(key, out result);
-			if (flag) {
+			if (this.cells.TryGetValue(key, out result)) {
 				return result;
 			}
 			return null;
@@ -48,13 +46,11 @@ internal sealed class LocationTable
 	/// </summary>
 	public CellInfo FindByCode(string code)
 	{
-		bool flag = code.Length != 5;
-		if (flag) {
+		if (code.Length != 5) {
 			throw new BosMonArgumentException();
 		}
 		foreach (KeyValuePair<string, CellInfo> keyValuePair in cells) {
-			bool flag2 = keyValuePair.Key.Substring(1, 5) != code;
-			if (!flag2) {
+			if (keyValuePair.Key.Substring(1, 5) == code) {
 				return keyValuePair.Value;
 			}
 		}
@@ -67,14 +63,12 @@ internal sealed class LocationTable
 		this.cells.Clear();
 		for (;;) {
 			List<string> list = reader.ReadRow();
-			bool flag = list == null;
-			if (flag) {
+			if (list == null) {
 				break;
 			}
 			// A row is kept only with at least two fields, a nine-character code, a non-empty
 			// name, and a code starting with neither '#' nor '8'. Other rows are skipped silently.
-			bool flag2 = list.Count >= 2 && list[0].Length == 9 && list[1].Length > 0 && list[0][0] != '#' && list[0][0] != '8';
-			if (flag2) {
+			if (list.Count >= 2 && list[0].Length == 9 && list[1].Length > 0 && list[0][0] != '#' && list[0][0] != '8') {
 				// The first three characters of the code select the category.
 				string key = list[0].Substring(0, 3);
 				ConfigCategory category = provider.GetCategory(key);

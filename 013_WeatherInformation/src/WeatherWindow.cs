@@ -49,16 +49,13 @@ internal sealed class WeatherWindow : BosMonMdiForm
 			AlertSettingsForm alertSettingsForm = new AlertSettingsForm(this.settings);
 			// Captured before the dialog, since afterwards the settings already hold the new list.
 			string[] previousCells = this.settings.GetSelectedCellIds();
-			bool flag2 = alertSettingsForm.ShowDialog() == DialogResult.OK;
-			if (flag2) {
+			if (alertSettingsForm.ShowDialog() == DialogResult.OK) {
 				ArrayEx.Differences<string>(previousCells, this.settings.GetSelectedCellIds(), out removedCells, out addedCells);
 				// This branch skips only null, so empty arrays are still passed on.
-				bool flag3 = removedCells != null;
-				if (flag3) {
+				if (removedCells != null) {
 					this.controller.GetWarningStore().RemoveObservedIds(removedCells);
 				}
-				bool flag4 = addedCells != null;
-				if (flag4) {
+				if (addedCells != null) {
 					this.controller.GetWarningStore().AddObservedIds(addedCells);
 				}
 				base.Text = this.settings.WindowTitle;
@@ -69,15 +66,12 @@ internal sealed class WeatherWindow : BosMonMdiForm
 		} else {
 			WarningSettingsForm warningSettingsForm = new WarningSettingsForm(this.settings);
 			string[] previousCells = this.settings.GetSelectedCellIds();
-			bool flag5 = warningSettingsForm.ShowDialog() == DialogResult.OK;
-			if (flag5) {
+			if (warningSettingsForm.ShowDialog() == DialogResult.OK) {
 				ArrayEx.Differences<string>(previousCells, this.settings.GetSelectedCellIds(), out removedCells, out addedCells);
-				bool flag6 = removedCells != null && removedCells.Length != 0;
-				if (flag6) {
+				if (removedCells != null && removedCells.Length != 0) {
 					this.controller.GetWarningStore().RemoveObservedIds(removedCells);
 				}
-				bool flag7 = addedCells != null && addedCells.Length != 0;
-				if (flag7) {
+				if (addedCells != null && addedCells.Length != 0) {
 					this.controller.GetWarningStore().AddObservedIds(addedCells);
 				}
 				base.Text = this.settings.WindowTitle;
@@ -100,8 +94,7 @@ internal sealed class WeatherWindow : BosMonMdiForm
 	{
 		// Runs only if no earlier handler cancelled the close. It drops every subscription that
 		// Load added, and a missing store is tolerated here.
-		bool flag = !e.Cancel;
-		if (flag) {
+		if (!e.Cancel) {
 			var warningStore = this.controller.GetWarningStore();
 			warningStore?.RemoveObservedIds(this.settings.GetSelectedCellIds());
 		}
@@ -125,8 +118,7 @@ internal sealed class WeatherWindow : BosMonMdiForm
 
 	protected override void Dispose(bool disposing)
 	{
-		bool flag = disposing && this.components != null;
-		if (flag) {
+		if (disposing && this.components != null) {
 			this.components.Dispose();
 		}
 		base.Dispose(disposing);
@@ -188,8 +180,7 @@ internal sealed class WeatherWindow : BosMonMdiForm
 		base.FormDeleting += this.WeatherWindow_FormDeleting;
 		this.FormClosing += this.WeatherWindow_FormClosing;
 		this.Load += delegate(object sender, EventArgs e) {
-			bool flag = this.settings.GetSelectedCellIds() != null && this.settings.GetSelectedCellIds().Length != 0;
-			if (flag) {
+			if (this.settings.GetSelectedCellIds() != null && this.settings.GetSelectedCellIds().Length != 0) {
 				this.controller.GetWarningStore().AddObservedIds(this.settings.GetSelectedCellIds());
 			}
 		};

@@ -28,12 +28,10 @@ public sealed class MouseMessageFilter : IMessageFilter
 	/// </summary>
 	public bool PreFilterMessage(ref Message message)
 	{
-		bool flag = this.GetTarget() == null;
-		if (flag) {
+		if (this.GetTarget() == null) {
 			return false;
 		}
-		bool flag2 = (message.Msg >= 512 && message.Msg <= 525) || (message.Msg >= 160 && message.Msg <= 172);
-		if (flag2) {
+		if ((message.Msg >= 512 && message.Msg <= 525) || (message.Msg >= 160 && message.Msg <= 172)) {
 			UIPermission permission = new UIPermission(UIPermissionWindow.AllWindows);
 			// Throws a SecurityException when the caller lacks permission for all windows.
 			permission.Demand();

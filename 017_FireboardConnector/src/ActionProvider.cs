@@ -166,8 +166,7 @@ internal sealed class ActionProvider : IActionProvider, IDisposable
 
     private void Dispose(bool disposing)
     {
-        bool flag = !disposed;
-        if (flag)
+        if (!disposed)
         {
             disposed = true;
         }
@@ -192,8 +191,7 @@ internal sealed class MessageEnvelope : IBosMonSerializable
 
     public void GetSerializedData(IBosMonSerializationWriter writer, IBosMonSerializationAdditionalInfo info)
     {
-        bool flag = writer is BosMonXmlSerializationWriter;
-        if (flag)
+        if (writer is BosMonXmlSerializationWriter)
         {
             ((BosMonXmlSerializationWriter)writer).Begin(new BosMonXmlProperty[]
             {
@@ -286,8 +284,7 @@ internal sealed class ProtocolPost : IBosMonSerializable
 
     public async Task SendAsync(CancellationToken cancellationToken)
     {
-        bool flag = string.IsNullOrEmpty(payload);
-        if (!flag)
+        if (!string.IsNullOrEmpty(payload))
         {
             try
             {

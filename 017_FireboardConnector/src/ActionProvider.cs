@@ -297,8 +297,7 @@ internal sealed class ProtocolPost : IBosMonSerializable
                     using (StringContent content = new StringContent(payload, Encoding.UTF8, "application/json"))
                     {
                         HttpResponseMessage httpResponseMessage = await client.PostAsync(requestUri, content, cancellationToken);
-                        bool isSuccessStatusCode = httpResponseMessage.IsSuccessStatusCode;
-                        if (isSuccessStatusCode)
+                        if (httpResponseMessage.IsSuccessStatusCode)
                         {
                             Host.ProtocolMessage("Successful");
                         }

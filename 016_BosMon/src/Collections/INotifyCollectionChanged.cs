@@ -1,23 +1,12 @@
 namespace BosMon.Collections
 {
-    /// <summary>
-    /// Notifies listeners of dynamic changes, such as when items get added and removed
-    /// or the whole list is refreshed.
-    /// </summary>
-    public interface INotifyCollectionChanged<T>
-    {
-        /// <summary>
-        /// Occurs when the collection changes.
-        /// </summary>
-        event NotifyCollectionChangedEventHandler<T> CollectionChanged;
-    }
+	public interface INotifyCollectionChanged
+	{
+		event NotifyCollectionChangedEventHandler CollectionChanged;
+	}
 
-    /// <summary>
-    /// List-level counterpart of INotifyCollectionChanged, using the richer NotifyListChangedAction
-    /// set.
-    /// </summary>
-    public interface INotifyListChanged<T>
-    {
-        event NotifyListChangedEventHandler<T> OnModified;
-    }
+	/// <summary>
+	/// Signature for the handlers of CollectionChanged.
+	/// </summary>
+	public delegate void NotifyCollectionChangedEventHandler(object sender, NotifyCollectionChangedEventArgs e);
 }

@@ -119,8 +119,7 @@ namespace BosMon.Prefs
 
             // A new font is always returned, even when nothing differs from the default, so the
             // caller must dispose it.
-            Font font = new Font(fontFamilyName, sizeInPoints, fontStyle);
-            return font;
+            return new Font(fontFamilyName, sizeInPoints, fontStyle);
 
         }
     }

@@ -590,8 +590,7 @@ namespace BosMon.Data.Descriptions
 			{
 				// Inverse of the int constructor. AGT ≥ 128 sets the sign bit, so the result is
 				// negative but round-trips exactly.
-				int val = (FM | (GF << 8) | (ZF << 16) | (AGT << 24));
-				return val;
+				return (FM | (GF << 8) | (ZF << 16) | (AGT << 24));
 			}
 
 			public override string ToString()

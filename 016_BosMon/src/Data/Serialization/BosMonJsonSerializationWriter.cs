@@ -326,15 +326,15 @@ namespace BosMon.Data.Serialization
             m_stringBuilder.Append('"').Append(FormatKey(key)).Append("\":[");
             if (values != null)
             {
-                bool flag = true;
+                bool first = true;
                 foreach (T value in values)
                 {
-                    if (!flag)
+                    if (!first)
                     {
                         m_stringBuilder.Append(',');
                     }
                     m_stringBuilder.Append(formatElement(value));
-                    flag = false;
+                    first = false;
                 }
             }
             m_stringBuilder.Append(']');
@@ -409,11 +409,11 @@ namespace BosMon.Data.Serialization
             int length = m_stringBuilder.Length;
             bool separatorNeeded = m_separatorNeeded;
             CreateSeparatorIfNeeded();
-            int length2 = m_stringBuilder.Length;
+            int lengthBeforeElement = m_stringBuilder.Length;
             SerializeNested(value, key, withCurlyBraces: false, additionalInfo);
             // Nothing was produced (for example the object never called Begin), so the comma added
             // above is removed.
-            if (m_stringBuilder.Length == length2)
+            if (m_stringBuilder.Length == lengthBeforeElement)
             {
                 m_stringBuilder.Length = length;
                 m_separatorNeeded = separatorNeeded;
@@ -446,7 +446,7 @@ namespace BosMon.Data.Serialization
             m_stringBuilder.Append('"').Append(FormatKey(key)).Append("\":[");
             if (values != null)
             {
-                bool flag = true;
+                bool first = true;
                 foreach (IBosMonSerializable value in values)
                 {
                     // Null entries are skipped, not written as null.
@@ -457,19 +457,19 @@ namespace BosMon.Data.Serialization
                     // Recorded before the comma so an element that writes nothing removes its
                     // comma too.
                     int length = m_stringBuilder.Length;
-                    if (!flag)
+                    if (!first)
                     {
                         m_stringBuilder.Append(',');
                     }
-                    int length2 = m_stringBuilder.Length;
+                    int lengthBeforeElement = m_stringBuilder.Length;
                     SerializeNested(value, withObjectName ? value.GetSerializedObjectName(additionalInfo) : null, withCurlyBraces: true, additionalInfo);
-                    if (m_stringBuilder.Length == length2)
+                    if (m_stringBuilder.Length == lengthBeforeElement)
                     {
                         m_stringBuilder.Length = length;
                     }
                     else
                     {
-                        flag = false;
+                        first = false;
                     }
                 }
             }

@@ -79,8 +79,8 @@ namespace BosMon.Data.Serialization
         {
             // Writers that give no cache key are always passed straight to the item, and nothing
             // is cached.
-            string text = (writer as ISerializationCacheKeyProvider)?.ContextKey;
-            if (text == null)
+            string contextKey = (writer as ISerializationCacheKeyProvider)?.ContextKey;
+            if (contextKey == null)
             {
                 T item = Item;
                 item.GetSerializedData(writer, additionalInfo);
@@ -88,24 +88,24 @@ namespace BosMon.Data.Serialization
             }
             // Lookup without the lock first; on a miss it is repeated under the lock so two
             // threads do not both serialize and add the same entry.
-            string text2 = GetSerializedFromCache(m_cache, text, additionalInfo);
-            if (text2 == null)
+            string serialized = GetSerializedFromCache(m_cache, contextKey, additionalInfo);
+            if (serialized == null)
             {
                 lock (m_lock)
                 {
-                    text2 = GetSerializedFromCache(m_cache, text, additionalInfo);
-                    if (text2 == null)
+                    serialized = GetSerializedFromCache(m_cache, contextKey, additionalInfo);
+                    if (serialized == null)
                     {
                         T item = Item;
                         item.GetSerializedData(writer, additionalInfo);
                         // GetWritten must be read before another object is written, because it
                         // slices the writer's current state.
-                        AddToCache(text, additionalInfo, writer.GetWritten());
+                        AddToCache(contextKey, additionalInfo, writer.GetWritten());
                         return;
                     }
                 }
             }
-            writer.WritePreSerialized(text2);
+            writer.WritePreSerialized(serialized);
         }
 
         public string GetSerializedObjectName(IBosMonSerializationAdditionalInfo additionalInfo)

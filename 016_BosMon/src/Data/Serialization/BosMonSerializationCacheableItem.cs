@@ -82,8 +82,7 @@ namespace BosMon.Data.Serialization
             string contextKey = (writer as ISerializationCacheKeyProvider)?.ContextKey;
             if (contextKey == null)
             {
-                T item = Item;
-                item.GetSerializedData(writer, additionalInfo);
+                Item.GetSerializedData(writer, additionalInfo);
                 return;
             }
             // Lookup without the lock first; on a miss it is repeated under the lock so two
@@ -96,8 +95,7 @@ namespace BosMon.Data.Serialization
                     serialized = GetSerializedFromCache(m_cache, contextKey, additionalInfo);
                     if (serialized == null)
                     {
-                        T item = Item;
-                        item.GetSerializedData(writer, additionalInfo);
+                        Item.GetSerializedData(writer, additionalInfo);
                         // GetWritten must be read before another object is written, because it
                         // slices the writer's current state.
                         AddToCache(contextKey, additionalInfo, writer.GetWritten());
@@ -110,8 +108,7 @@ namespace BosMon.Data.Serialization
 
         public string GetSerializedObjectName(IBosMonSerializationAdditionalInfo additionalInfo)
         {
-            T item = Item;
-            return item.GetSerializedObjectName(additionalInfo);
+            return Item.GetSerializedObjectName(additionalInfo);
         }
     }
 }

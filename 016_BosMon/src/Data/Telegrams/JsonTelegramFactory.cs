@@ -146,16 +146,16 @@ namespace BosMon.Data.Telegrams
 
             switch (type)
             {
-                case 1: telegram = new ZveiTelegram(timestamp, address, flags, sourceId, null); break;
-                case 5: telegram = new ZveiDtmfTelegram(timestamp, address, dtmf, flags, sourceId, null); break;
-                case 2:
+                case ZveiTelegram.TYPE_ZVEI: telegram = new ZveiTelegram(timestamp, address, flags, sourceId, null); break;
+                case ZveiDtmfTelegram.TYPE_ZVEIDTMF: telegram = new ZveiDtmfTelegram(timestamp, address, dtmf, flags, sourceId, null); break;
+                case FmsTelegram.TYPE_FMS:
                     if (!hasStatus || !hasInfo)
                         return false;
                     if (!string.IsNullOrEmpty(message))
                         flags |= 0x00000002;
                     telegram = new FmsTelegram(timestamp, address, status, info, flags, sourceId, message, null);
                     break;
-                case 3:
+                case PocsagTelegram.TYPE_POCSAG:
                     if (!hasFunction)
                         return false;
                     telegram = new PocsagTelegram(timestamp, address, message, function, flags, sourceId, null);

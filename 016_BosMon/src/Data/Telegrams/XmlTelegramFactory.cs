@@ -188,19 +188,19 @@ namespace BosMon.Data.Telegrams
                         {
                             if (sn.Value.Equals("fms"))
                             {
-                                type = 2;
+                                type = FmsTelegram.TYPE_FMS;
                             }
                             else if (sn.Value.Equals("pocsag"))
                             {
-                                type = 3;
+                                type = PocsagTelegram.TYPE_POCSAG;
                             }
                             else if (sn.Value.Equals("zvei"))
                             {
-                                type = 1;
+                                type = ZveiTelegram.TYPE_ZVEI;
                             }
                             else if (sn.Value.Equals("zveidtmf"))
                             {
-                                type = 5;
+                                type = ZveiDtmfTelegram.TYPE_ZVEIDTMF;
                             }
                             else
                             {
@@ -325,7 +325,7 @@ namespace BosMon.Data.Telegrams
 
             switch ( type )
             {
-                case 5: // ZveiDtmf
+                case ZveiDtmfTelegram.TYPE_ZVEIDTMF:
                     // The DTMF variant shares the five-tone requirements; the dtmf tag itself is
                     // optional.
                     if ((foundTags & NEEDED_ZVEI_TAGS) != NEEDED_ZVEI_TAGS)
@@ -336,7 +336,7 @@ namespace BosMon.Data.Telegrams
                     break;
 
 
-                case 1: // Zvei
+                case ZveiTelegram.TYPE_ZVEI:
                     if ((foundTags & NEEDED_ZVEI_TAGS) != NEEDED_ZVEI_TAGS)
                     {
                         return false;
@@ -344,7 +344,7 @@ namespace BosMon.Data.Telegrams
                     telegram = new ZveiTelegram(initTimestamp, address, flags, sourceId, null);
                     break;
 
-                case 2: // Fms
+                case FmsTelegram.TYPE_FMS:
                     if ((foundTags & NEEDED_FMS_TAGS) != NEEDED_FMS_TAGS)
                     {
                         return false;
@@ -358,7 +358,7 @@ namespace BosMon.Data.Telegrams
                     telegram = new FmsTelegram(initTimestamp, address, statBtv, statTei, flags, sourceId, message, null);
                     break;
 
-                case 3: //Pocsag
+                case PocsagTelegram.TYPE_POCSAG:
                     if ((foundTags & NEEDED_POCSAG_TAGS) != NEEDED_POCSAG_TAGS)
                     {
                         return false;

@@ -243,23 +243,23 @@ internal sealed class CommandDispatcher : IDisposable
 
 	private void RegisterParsers()
 	{
-		Registry2().Register(StringTable.GetString2(444647756), typeof(SettingsMessageParser));
-		Registry2().Register(StringTable.GetString2(444647774), typeof(CallIdentityRecord));
-		Registry2().Register(StringTable.GetString2(444647592), typeof(CallStatusRecord));
-		Registry2().Register(StringTable.GetString2(444647611), typeof(IncomingCall));
-		Registry2().Register(StringTable.GetString2(444647562), typeof(ShortLogRecord));
-		Registry2().Register(StringTable.GetString2(444647572), typeof(ResourceLabel));
-		Registry2().Register(StringTable.GetString2(444647654), typeof(TxPermissionParser));
-		Registry2().Register(StringTable.GetString2(444647664), typeof(StatusResponse));
-		Registry2().Register(StringTable.GetString2(444647618), typeof(ValueParser));
-		Registry2().Register(StringTable.GetString2(444647628), typeof(TxPermissionReply));
-		Registry2().Register(StringTable.GetString2(444649953), typeof(ActiveGroupsReport));
-		Registry2().Register(StringTable.GetString2(444651014), typeof(OperationModeRecord));
-		Registry2().Register(StringTable.GetString2(444647647), typeof(CallSetupHandler));
-		Registry2().Register(StringTable.GetString2(444647471), typeof(TxGrantStatus));
-		Registry2().Register(StringTable.GetString2(444647426), typeof(AiModeSetting));
-		Registry2().Register(StringTable.GetString2(444650782), typeof(SdsStatusRecord));
-		Registry2().Register(StringTable.GetString2(444651209), typeof(RegistrationStatusReport));
+		Registry().Register(StringTable.GetString2(444647756), typeof(SettingsMessageParser));
+		Registry().Register(StringTable.GetString2(444647774), typeof(CallIdentityRecord));
+		Registry().Register(StringTable.GetString2(444647592), typeof(CallStatusRecord));
+		Registry().Register(StringTable.GetString2(444647611), typeof(IncomingCall));
+		Registry().Register(StringTable.GetString2(444647562), typeof(ShortLogRecord));
+		Registry().Register(StringTable.GetString2(444647572), typeof(ResourceLabel));
+		Registry().Register(StringTable.GetString2(444647654), typeof(TxPermissionParser));
+		Registry().Register(StringTable.GetString2(444647664), typeof(StatusResponse));
+		Registry().Register(StringTable.GetString2(444647618), typeof(ValueParser));
+		Registry().Register(StringTable.GetString2(444647628), typeof(TxPermissionReply));
+		Registry().Register(StringTable.GetString2(444649953), typeof(ActiveGroupsReport));
+		Registry().Register(StringTable.GetString2(444651014), typeof(OperationModeRecord));
+		Registry().Register(StringTable.GetString2(444647647), typeof(CallSetupHandler));
+		Registry().Register(StringTable.GetString2(444647471), typeof(TxGrantStatus));
+		Registry().Register(StringTable.GetString2(444647426), typeof(AiModeSetting));
+		Registry().Register(StringTable.GetString2(444650782), typeof(SdsStatusRecord));
+		Registry().Register(StringTable.GetString2(444651209), typeof(RegistrationStatusReport));
 	}
 
 	public int GetCommandTimeoutMs()
@@ -294,7 +294,7 @@ internal sealed class CommandDispatcher : IDisposable
 		retryDelayMs = value;
 	}
 
-	public IEnumerable<IDeviceRequest> Sessions2()
+	public IEnumerable<IDeviceRequest> Requests()
 	{
 		using (SafeEnumerator<IDeviceRequest> enumerator = new SafeEnumerator<IDeviceRequest>(requestList.GetEnumerator(), requestList))
 		{
@@ -305,12 +305,12 @@ internal sealed class CommandDispatcher : IDisposable
 		}
 	}
 
-	public TypeRegistry<string, IDeviceRequest> Registry2()
+	public TypeRegistry<string, IDeviceRequest> Registry()
 	{
 		return registry;
 	}
 
-	public IEnumerable<IDeviceSession> Commands2()
+	public IEnumerable<IDeviceSession> Commands()
 	{
 		using (SafeEnumerator<IDeviceSession> enumerator = new SafeEnumerator<IDeviceSession>(sessionList.GetEnumerator(), sessionList))
 		{

@@ -307,7 +307,7 @@ sealed partial class TetraMonitorForm : Form {
     /// Bleibt die Anzahl an Einträgen gleich, werden bestehende Einträge lediglich aktualisiert.
     /// </summary>
     void UpdateCommandList() {
-        var ar=Client.GetDevice().GetTransport().Commands2().ToArray();
+        var ar=Client.GetDevice().GetTransport().Commands().ToArray();
         // A change in count rebuilds the whole list. With an equal count, the rows are matched to
         // the current sessions by position, and only their time, text, icon and tag are refreshed.
         if(ar.Length != lvStatus.Items.Count) {
@@ -318,7 +318,7 @@ sealed partial class TetraMonitorForm : Form {
     }
 
     void UpdateRequestList() {
-        var ar=Client.GetDevice().GetTransport().Sessions2().ToArray();
+        var ar=Client.GetDevice().GetTransport().Requests().ToArray();
         // Unlike the command list, this list is rebuilt only when the count differs. Entries with
         // an unchanged count are left as they are.
         if(ar.Length != lvCalls.Items.Count) {

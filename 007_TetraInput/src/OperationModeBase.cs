@@ -10,7 +10,7 @@ internal abstract class OperationModeBase
 	/// </summary>
 	internal static readonly OperationModeBase DefaultMode = new OperationModeFactory();
 
-	internal static readonly OperationModeBase SepuraMode = new OperationModeFactory2();
+	internal static readonly OperationModeBase SepuraMode = new SepuraOperationModeFactory();
 
 	public abstract string Describe();
 

@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 
 using TetraInput.Models;
 
-internal sealed class OperationModeFactory2 : OperationModeBase
+internal sealed class SepuraOperationModeFactory : OperationModeBase
 {
     public override string Describe()
     {

@@ -1,6 +1,6 @@
 /// <summary>
 /// The part's hidden-string decoder. Its texts are not in the source: each id stands for itself as
-/// "S" + id (PLAN.md, hidden strings), so keys, paths and labels stay distinct.
+/// "S" + id, so keys, paths and labels stay distinct.
 /// </summary>
 internal static class ResourceStringLoader
 {

@@ -156,8 +156,7 @@ internal sealed class BitStream
 	public bool ReadBool()
 	{
 		EnsureBits(1);
-		bool result = bits.Get(position++);
-		return result;
+		return bits.Get(position++);
 	}
 
 	public byte[] ToByteArray()

@@ -22,23 +22,20 @@ internal sealed class DeviceManager
         IEnumerable<TetraSource> devicesList = deviceData.GetSources();
 
         Func<TetraSource, bool> predicate = (TetraSource x) => x.Id == terminalId;
-        TetraSource terminal = System.Linq.Enumerable.FirstOrDefault(devicesList, predicate) ?? throw new BosMonNotFoundException(string.Format("デバイスが見つかりません (ターミナルID: {0})", terminalId));
-        return terminal;
+        return System.Linq.Enumerable.FirstOrDefault(devicesList, predicate) ?? throw new BosMonNotFoundException(string.Format("デバイスが見つかりません (ターミナルID: {0})", terminalId));
     }
 
     private TetraDevice RequireDevice(int terminalId)
     {
         TetraSource terminal = ResolveTerminal(terminalId);
         // A source with no device attached also counts as not found, with the same message.
-        TetraDevice device = terminal.GetDevice() ?? throw new BosMonNotFoundException(string.Format("デバイスが見つかりません (ターミナルID: {0})", terminalId));
-        return device;
+        return terminal.GetDevice() ?? throw new BosMonNotFoundException(string.Format("デバイスが見つかりません (ターミナルID: {0})", terminalId));
     }
 
     public TetraDevice.DeviceState GetDeviceType(int terminalId)
     {
         TetraDevice device = RequireDevice(terminalId);
-        TetraDevice.DeviceState result = device.GetState();
-        return result;
+        return device.GetState();
     }
 
     public DeviceInfoSet GetDeviceInfo(int terminalId)
@@ -63,7 +60,6 @@ internal sealed class DeviceManager
         TetraDevice device = RequireDevice(terminalId);
         // The group switch runs with no cancellation, and faults surface through the returned
         // Task.
-        Task result = device.SwitchGroupAsync(mode, gssi, CancellationToken.None);
-        return result;
+        return device.SwitchGroupAsync(mode, gssi, CancellationToken.None);
     }
 }

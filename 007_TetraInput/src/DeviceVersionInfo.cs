@@ -15,8 +15,7 @@ internal sealed class DeviceVersionInfo : CommandProcessorBase, IDeviceVersion, 
     {
         get
         {
-            string value = version;
-            return value;
+            return version;
         }
     }
 
@@ -58,7 +57,6 @@ internal sealed class DeviceVersionInfo : CommandProcessorBase, IDeviceVersion, 
             return StringTable.GetString2(444652532);
         }
 
-        string text = StringTable.GetString2(444652496) + Version;
-        return text;
+        return StringTable.GetString2(444652496) + Version;
     }
 }

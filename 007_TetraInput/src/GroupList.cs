@@ -24,8 +24,6 @@ internal sealed class GroupList : OperationBase
         // Each group becomes its numeric type and GSSI joined by the same separator that joins the
         // groups, so the text is a flat sequence of pairs.
         string joined = string.Join(StringTable.GetString2(444650334), Groups.Select(delegate(TetraGroup group) { return (((int)group.GroupType).ToString() + StringTable.GetString2(444650334) + group.Gssi).ToString(); }));
-        string groupText = joined;
-        string result = StringTable.GetString2(444651823) + groupText;
-        return result;
+        return StringTable.GetString2(444651823) + joined;
     }
 }

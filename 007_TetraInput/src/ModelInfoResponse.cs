@@ -55,8 +55,6 @@ internal class ModelInfoResponse : CommandProcessorBase, IModelInformation, IATB
             return "Unknown";
         }
         // The prefix matches the text that GetMessageName returns.
-        string vlq = "SDS DATA: ";
-        string result = vlq + ModelName;
-        return result;
+        return "SDS DATA: " + ModelName;
     }
 }

@@ -34,8 +34,7 @@ internal abstract class OperationModeBase
 
 	public virtual int Adjust(int a)
 	{
-		int result = a;
-		return result;
+		return a;
 	}
 
 	public virtual bool DisplayPerformanceInformations()

@@ -879,8 +879,7 @@ internal sealed partial class SdsService: ITetraSdsHandler
     ACCESS_PRIORITY? accessPriorityLevel = ACCESS_PRIORITY.Low;
     END_TO_END_ENCRYPTION? encryption = END_TO_END_ENCRYPTION.Encrypted;
 
-    ServiceRequest deliverySchedule = new ServiceRequest (service, type, slotNumber, accessPriorityLevel, encryption);
-    return deliverySchedule;
+    return new ServiceRequest (service, type, slotNumber, accessPriorityLevel, encryption);
   }
 
   // Determine if the message type uses simple text messaging
@@ -1042,8 +1041,7 @@ internal sealed partial class SdsService: ITetraSdsHandler
 
     MessageFrame frame = new MessageFrame (sdsProtocol, networkPayload);
     SdsMessage message = new SdsMessage (receiver, frame);
-    OutgoingBatch candidate = new OutgoingBatch (receiver, deliverySchedule, message, text);
-    return candidate;
+    return new OutgoingBatch (receiver, deliverySchedule, message, text);
   }
 
   private void BeginProcess (object? state)

@@ -61,9 +61,7 @@ internal sealed class SepuraOperationModeFactory : OperationModeBase
     public override string BuildCommand(string modeDescription, string modeDetails)
     {
         // Only the SSI part of modeDescription is returned, and modeDetails is ignored.
-        string shortString = TetraInput.Utils.TsiUtils.GetSsi(modeDescription);
-
-        return shortString;
+        return TetraInput.Utils.TsiUtils.GetSsi(modeDescription);
     }
 
     public override IDeviceSession CreateOffState()
@@ -76,8 +74,7 @@ internal sealed class SepuraOperationModeFactory : OperationModeBase
     /// </summary>
     public override int Adjust(int window)
     {
-        int value = Math.Min(window, 118);
-        return value;
+        return Math.Min(window, 118);
     }
 
     public override bool DisplayPerformanceInformations()

@@ -51,8 +51,7 @@ internal sealed class TalkingTracker
 
     public ITransmissionGrant GetCurrentGrant()
     {
-        ITransmissionGrant grant = currentGrant;
-        return grant;
+        return currentGrant;
 
     }
 
@@ -147,8 +146,7 @@ internal sealed class TalkingTracker
 
     public LogPublisher GetMonitor()
     {
-        LogPublisher publisher = monitor;
-        return publisher;
+        return monitor;
 
     }
 
@@ -812,8 +810,7 @@ internal sealed class TalkingTracker
 
         public IIncomingCallNotification GetIncomingCall()
         {
-            IIncomingCallNotification value = incomingCall;
-            return value;
+            return incomingCall;
 
         }
 
@@ -825,8 +822,7 @@ internal sealed class TalkingTracker
 
         public CallStatusRecord GetAssignment()
         {
-            CallStatusRecord value = assignment;
-            return value;
+            return assignment;
 
         }
 
@@ -838,8 +834,7 @@ internal sealed class TalkingTracker
 
         public SettingsMessageParser GetBinding()
         {
-            SettingsMessageParser value = binding;
-            return value;
+            return binding;
 
         }
 

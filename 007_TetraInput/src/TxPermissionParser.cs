@@ -64,8 +64,7 @@ internal sealed class TxPermissionParser : BaseMessageHandler
 
         SetRequestId(Int32.Parse(parts[index++]));
         SetPermission(((TX_RQ_PERMISSION)Int32.Parse(parts[index++])));
-        OperationStatus result = FinishWith(false);
-        return result;
+        return FinishWith(false);
     }
 
     #endregion

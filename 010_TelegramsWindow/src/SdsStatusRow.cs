@@ -32,8 +32,7 @@ internal sealed class SdsStatusRow : TelegramDescriptionBase<SdsStatusTelegram, 
     [SpecialName]
     public override string GetTextField03()
     {
-        string recipient = Telegram.To;
-        return recipient;
+        return Telegram.To;
     }
 
     [SpecialName]

@@ -42,8 +42,7 @@ internal sealed class TelegramProcessedNotifier : ITelegramProcessedEventProcess
     {
         get
         {
-            ITelegramProcessedSource[] sources = this.plugin.GetWindows();
-            return sources;
+            return this.plugin.GetWindows();
         }
     }
 

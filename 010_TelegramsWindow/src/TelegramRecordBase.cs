@@ -430,8 +430,7 @@ internal abstract partial class TelegramRecordBase<T0, T1> : ITelegramView, IBos
             // with "12" gives "Main St 12", and without a number just "Main St".
             if (this.Location.HouseNumber.Length > 0)
             {
-                var street = this.Location.StreetName + " " + this.Location.HouseNumber;
-                return street;
+                return this.Location.StreetName + " " + this.Location.HouseNumber;
             }
             else
             {

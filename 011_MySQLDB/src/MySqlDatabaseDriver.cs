@@ -98,15 +98,13 @@ internal sealed class MySqlDatabaseDriver : IBosMonDBDriver, IBosMonConfiguratio
 	public IBosMonDBConfiguration GetDatabase(string name) {
 		foreach (DatabaseConfiguration database in databases) {
 			if (database.Name != name) continue;
-			DatabaseConfiguration r = database;
-			return r;
+			return database;
 		}
 		throw new BosMonNotFoundException();
 	}
 
 	public IBosMonDBConfiguration[] GetDatabases() {
-		IBosMonDBConfiguration[] r = databases.ToArray();
-		return r;
+		return databases.ToArray();
 	}
 
 	public bool CreateDatabase() {
@@ -145,14 +143,11 @@ internal sealed class MySqlDatabaseDriver : IBosMonDBDriver, IBosMonConfiguratio
 	}
 
 	public string ReplacePlaceholder(string command) {
-		string sqlCommand = BosMon.DBManagement.DBManager.ReplacePlaceholder(command, placeholders);
-
-		return sqlCommand;
+		return BosMon.DBManagement.DBManager.ReplacePlaceholder(command, placeholders);
 	}
 
 	public string[] ResolvePlaceholdersInTableStructure(string[] structure) {
-		string[] r = BosMon.DBManagement.DBManager.ResolvePlaceholdersInTableStructure(structure, placeholders);
-		return r;
+		return BosMon.DBManagement.DBManager.ResolvePlaceholdersInTableStructure(structure, placeholders);
 	}
 
 	public TKeyVal<bool>[] BoolVariables => null;

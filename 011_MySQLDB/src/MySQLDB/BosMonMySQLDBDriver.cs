@@ -170,8 +170,7 @@ namespace MySQLDB
 
         public IBosMonDBConfiguration[] GetDatabases()
         {
-            IBosMonDBConfiguration[] buffer = m_configurations.ToArray();
-            return buffer;
+            return m_configurations.ToArray();
         }
 
         public bool CreateDatabase()

@@ -6,9 +6,7 @@ internal static class AiModeHelper
 {
 	public static bool TryParseMode(int par, out AI_MODE mode)
 	{
-		Type typeFromHandle = typeof(AI_MODE);
-		int value = par;
-		if (!Enum.IsDefined(typeFromHandle, value))
+		if (!Enum.IsDefined(typeof(AI_MODE), par))
 		{
 			// On failure mode is set to TMO only to satisfy the out parameter; callers must check
 			// the return value.

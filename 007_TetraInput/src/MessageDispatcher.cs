@@ -433,7 +433,7 @@ internal sealed class MessageDispatcher
         }
         finally
         {
-            ((IDisposable)ctr).Dispose();
+            ctr.Dispose();
         }
     }
 

@@ -516,7 +516,7 @@ internal static class PayloadCipher
             }
             finally
             {
-                ((IDisposable) hmacChck).Dispose();
+                hmacChck.Dispose();
             }
 
             var counter = ReadUInt32BigEndian(messageRaw, 33);

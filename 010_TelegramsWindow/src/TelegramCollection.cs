@@ -323,7 +323,7 @@ internal sealed class TelegramCollection : INotifyCollectionChanged<ITelegramVie
                 for (var i = limit; i < rows.Count; i++)
                 {
                     removed.Add(rows[i]);
-                    ((IDisposable)rows[i]).Dispose();
+                    rows[i].Dispose();
                 }
 
                 rows.RemoveRange(limit, removeCount);
@@ -352,7 +352,7 @@ internal sealed class TelegramCollection : INotifyCollectionChanged<ITelegramVie
             // The reference is kept so the filtered list and the event can still use it after
             // removal.
             row = rows[index];
-            ((IDisposable)rows[index]).Dispose();
+            rows[index].Dispose();
             rows.RemoveAt(index);
             filteredRows.Remove(row);
         }
@@ -373,7 +373,7 @@ internal sealed class TelegramCollection : INotifyCollectionChanged<ITelegramVie
                 return;
 
             filteredRows.Remove(row);
-            ((IDisposable)row).Dispose();
+            row.Dispose();
         }
 
         OnCollectionChanged(new NotifyCollectionChangedEventArgs<ITelegramView>(NotifyCollectionChangedAction.Remove, row));
@@ -397,7 +397,7 @@ internal sealed class TelegramCollection : INotifyCollectionChanged<ITelegramVie
             for (var i = index; i < count + index; i++)
             {
                 removed.Add(rows[i]);
-                ((IDisposable)rows[i]).Dispose();
+                rows[i].Dispose();
             }
 
             rows.RemoveRange(index, count);
@@ -418,12 +418,12 @@ internal sealed class TelegramCollection : INotifyCollectionChanged<ITelegramVie
             // collection's contents.
             while (pendingRows.TryDequeue(out var pending))
             {
-                ((IDisposable)pending).Dispose();
+                pending.Dispose();
             }
 
             foreach (var row in rows)
             {
-                ((IDisposable)row).Dispose();
+                row.Dispose();
             }
 
             // Clearing raises no CollectionChanged event, so views must refresh on their own.

@@ -42,23 +42,23 @@ internal abstract class OperationModeBase
 		return false;
 	}
 
-	public abstract IDeviceSession CreateModeRequest(OPERATION_MODE self);
+	public abstract IDeviceSession CreateModeRequest(OPERATION_MODE mode);
 
-	public abstract Task<IOperationMode> SwitchModeAsync(PendingTransfer self, int timeoutInMiliseconds, CancellationToken token);
+	public abstract Task<IOperationMode> SwitchModeAsync(PendingTransfer transfer, int timeoutMs, CancellationToken cancellationToken);
 
 	/// <summary>
 	/// After a mode request: reads the mode the radio is in and its group list (null where a query fails).
 	/// </summary>
-	public virtual async Task<(IOperationMode, IGroupList)> SwitchModeWithGroupsAsync(PendingTransfer self, int timeoutInMiliseconds, CancellationToken token)
+	public virtual async Task<(IOperationMode, IGroupList)> SwitchModeWithGroupsAsync(PendingTransfer transfer, int timeoutMs, CancellationToken cancellationToken)
 	{
 		IDeviceSession mode = CreatePttState();
 		var groups = new RegionMessageParser();
-		bool modeRead = await self.SendOneAsync(mode, token).ConfigureAwait(false);
-		bool groupsRead = await self.SendOneAsync(groups, token).ConfigureAwait(false);
+		bool modeRead = await transfer.SendOneAsync(mode, cancellationToken).ConfigureAwait(false);
+		bool groupsRead = await transfer.SendOneAsync(groups, cancellationToken).ConfigureAwait(false);
 		return (modeRead ? (IOperationMode)mode : null, groupsRead ? groups : null);
 	}
 
-	public abstract string BuildCommand(string self, string ssi);
+	public abstract string BuildCommand(string ownIssi, string groupId);
 
 	public abstract IDeviceSession CreateOffState();
 

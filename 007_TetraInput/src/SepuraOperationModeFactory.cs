@@ -58,10 +58,10 @@ internal sealed class SepuraOperationModeFactory : OperationModeBase
         return await transfer.SendOneAsync(mode, cancellationToken).ConfigureAwait(false) ? (IOperationMode)mode : null;
     }
 
-    public override string BuildCommand(string modeDescription, string modeDetails)
+    public override string BuildCommand(string ownIssi, string groupId)
     {
-        // Only the SSI part of modeDescription is returned, and modeDetails is ignored.
-        return TetraInput.Utils.TsiUtils.GetSsi(modeDescription);
+        // Only the SSI part of ownIssi is returned, and groupId is ignored.
+        return TetraInput.Utils.TsiUtils.GetSsi(ownIssi);
     }
 
     public override IDeviceSession CreateOffState()

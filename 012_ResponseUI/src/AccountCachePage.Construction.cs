@@ -22,7 +22,7 @@ internal sealed partial class AccountCachePage
         : base(url, contentType, context => new CacheSession(context))
     {
         this.controller = controller;
-        this.cur = group;
+        this.group = group;
         this.writerFactory = writerFactory;
         this.statusWrapper = new GroupSnapshot(group, this);
         group.OnModified += AccountsModified;

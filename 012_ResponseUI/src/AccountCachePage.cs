@@ -19,7 +19,7 @@ using ResponseManager;
 internal sealed partial class AccountCachePage : HttpWsChannelPage<AccountCachePage.CacheSession>
 {
     private readonly IBosMonSerializationWriterFactory writerFactory;
-    private readonly IResponseGroup cur;
+    private readonly IResponseGroup group;
     private readonly AccessTagConfiguration controller;
     private readonly GroupSnapshot statusWrapper;
 
@@ -94,7 +94,7 @@ internal sealed partial class AccountCachePage : HttpWsChannelPage<AccountCacheP
         // Timestamp is in ticks; dividing by TicksPerMillisecond compares it with the client's
         // millisecond "since" value. Example: 15,000,000,000 ticks gives 1,500,000 ms, and a
         // client with Since at or above that gets nothing.
-        if (cur.UtcTimestamp / TimeSpan.TicksPerMillisecond <= bmIChannelCtx.Arugments.Since) return;
+        if (group.UtcTimestamp / TimeSpan.TicksPerMillisecond <= bmIChannelCtx.Arugments.Since) return;
 
         string data = Serialize(bmIChannelCtx, statusWrapper);
         await sendCacheCallback(data, cancelToken).ConfigureAwait(false);

@@ -19,6 +19,6 @@ internal sealed partial class SerializingApiPage
     {
         this.format = format;
         this.writerProvider = writerProvider;
-        this.audioSource = data;
+        this.pageData = data;
     }
 }

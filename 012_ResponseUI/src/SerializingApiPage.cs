@@ -15,7 +15,7 @@ internal sealed partial class SerializingApiPage : ApiPage<SerializingApiPage.Ap
 {
 	readonly IBosMonSerializationWriterFactory writerProvider;
 	readonly string format;
-	readonly TaggedSerializable audioSource;
+	readonly TaggedSerializable pageData;
 
 	protected void SerializeInto (IBosMonSerializable serializable, StringBuilder sb)
 	{
@@ -25,21 +25,21 @@ internal sealed partial class SerializingApiPage : ApiPage<SerializingApiPage.Ap
 
 	protected TaggedSerializable GetPageData ()
 	{
-		return audioSource;
+		return pageData;
 	}
 
 	public override async Task<HttpStatusCode?> HandleGet (IBosMonHttpListenerContext context, ApiRequest args, CancellationToken cancellationToken)
 	{
 		var headers = new NameValueCollection();
 		var sb = new StringBuilder();
-		var audioSource = GetPageData();
+		var pageData = GetPageData();
 
 		// For the JSON writer an opening brace is written before the payload; the writer is
 		// expected to continue from it, so other formats get no prefix.
 		if (writerProvider?.Name == JSONSerializer.Name)
 			sb.Append('{');
 
-		SerializeInto(audioSource, sb);
+		SerializeInto(pageData, sb);
 
 		// Responses carry live data, so caching is turned off for every GET.
 		headers.Add("Cache-Control", "no-store");

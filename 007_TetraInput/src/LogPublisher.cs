@@ -111,7 +111,7 @@ internal sealed class LogPublisher
             }
             catch(Exception ex)
             {
-                BosMonLog.WriteException((LogSeverity) 5, StringTable.GetString2(444650262),
+                BosMonLog.WriteException(LogSeverity.Error, StringTable.GetString2(444650262),
                     StringTable.GetString2(444657053), ex);
             }
         }

@@ -30,11 +30,11 @@ internal sealed partial class SdsService: ITetraSdsHandler
   private const int MSG_TYPE_AND_SDS_ID_LENGTH = 24;
   private const int MAX_SENT_RECORDS = 16;
 
-  private const LogSeverity LOG_EXCEPTION = (LogSeverity) 5;
-  private const LogSeverity LOG_NOTICE = (LogSeverity) 6;
-  private const LogSeverity LOG_FAILURE = (LogSeverity) 7;
-  private const LogSeverity LOG_WARNING = (LogSeverity) 9;
-  private const BosMon.Utils.MessageType USER_MESSAGE = (BosMon.Utils.MessageType) 2;
+  private const LogSeverity LOG_EXCEPTION = LogSeverity.Error;
+  private const LogSeverity LOG_NOTICE = LogSeverity.Warning;
+  private const LogSeverity LOG_FAILURE = LogSeverity.Info;
+  private const LogSeverity LOG_WARNING = LogSeverity.Debug;
+  private const BosMon.Utils.MessageType USER_MESSAGE = BosMon.Utils.MessageType.Message;
 
   private static string NamespaceName => StringTable.GetString2 (444650262);
 

@@ -85,10 +85,10 @@ internal sealed partial class TelegramsForm : BosMonMdiForm, ITelegramsWindow, I
     };
 
     /// <summary>
-    /// The two cast values that the primary filter check accepts alongside MATCH.TRUE.
+    /// The two values that the primary filter check accepts alongside MATCH.TRUE.
     /// </summary>
-    private const FilterList.MATCH MatchNone = (FilterList.MATCH)0;
-    private const FilterList.MATCH MatchForced = (FilterList.MATCH)17;
+    private const FilterList.MATCH MatchNone = FilterList.MATCH.Empty;
+    private const FilterList.MATCH MatchForced = FilterList.MATCH.NothingWithOnlyNegated;
 
     private readonly TelegramCollection telegramCollection;
     private readonly MainFormConfiguration configuration;

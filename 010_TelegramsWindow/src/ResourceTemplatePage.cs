@@ -54,9 +54,9 @@ internal sealed class ResourceTemplatePage : TemplateFromResourceOrLocalPage
         variables.Add("PARAM_MENU_RECEIVE", menu.GetLinksForUser("Empfang", request.Account));
         variables.Add("PARAM_LOGON", request.Account?.UserName);
         variables.Add("PARAM_TITLE", PageTitle);
-        // Only the exact value CLNP001 selects it; a missing or different value falls back to
-        // CLNP000.
-        variables.Add("PARAM_TEMPLATERENDERID", request.QueryString["PARAM_TEMPLATERENDERID"] != null && request.QueryString["PARAM_TEMPLATERENDERID"] == UUIDs.CLNP001 ? UUIDs.CLNP001 : UUIDs.CLNP000);
+        // Only the exact value On selects it; a missing or different value falls back to
+        // Off.
+        variables.Add("PARAM_TEMPLATERENDERID", request.QueryString["PARAM_TEMPLATERENDERID"] != null && request.QueryString["PARAM_TEMPLATERENDERID"] == QueryFlag.On ? QueryFlag.On : QueryFlag.Off);
         // This first run exists only to produce text that the named sections are cut from; its
         // full output is not returned.
         var tmp = base.GetCompiledTemplate(request, cancel).RunTemplate(variables);
@@ -66,7 +66,7 @@ internal sealed class ResourceTemplatePage : TemplateFromResourceOrLocalPage
         variables.Add("FOOTER.CONTENT", "LEER");
         // The fs flag adds the auto-print script; otherwise the key is set to an empty string so
         // the template always finds it.
-        if (request.QueryString["fs"] != null && request.QueryString["fs"] == UUIDs.CLNP001)
+        if (request.QueryString["fs"] != null && request.QueryString["fs"] == QueryFlag.On)
         {
             variables.Add("AP.AUTOPRINT", "window.print();");
         }
@@ -86,24 +86,24 @@ internal sealed class ResourceTemplatePage : TemplateFromResourceOrLocalPage
     {
         // Dark only affects the blank and wm branches; fullscreen and the menu templates ignore
         // it.
-        bool dark = request.QueryString["dark"] != null && request.QueryString["dark"] == UUIDs.CLNP001;
+        bool dark = request.QueryString["dark"] != null && request.QueryString["dark"] == QueryFlag.On;
 
-        if (request.QueryString["PARAM_TEMPLATERENDERID"] != null && request.QueryString["PARAM_TEMPLATERENDERID"] == UUIDs.CLNP001)
+        if (request.QueryString["PARAM_TEMPLATERENDERID"] != null && request.QueryString["PARAM_TEMPLATERENDERID"] == QueryFlag.On)
         {
             return dark ? Global.BlankBlackTemplate : Global.BlankTemplate;
         }
 
-        if (request.QueryString["fs"] != null && request.QueryString["fs"] == UUIDs.CLNP001)
+        if (request.QueryString["fs"] != null && request.QueryString["fs"] == QueryFlag.On)
         {
             return Global.FullscreenTemplate;
         }
 
-        if (request.QueryString["wm"] != null && request.QueryString["wm"] == UUIDs.CLNP001)
+        if (request.QueryString["wm"] != null && request.QueryString["wm"] == QueryFlag.On)
         {
             return dark ? Global.BlackTemplate : Global.WhiteTemplate;
         }
 
-        if (request.QueryString["e.navi"] != null && request.QueryString["e.navi"] == UUIDs.CLNP001)
+        if (request.QueryString["e.navi"] != null && request.QueryString["e.navi"] == QueryFlag.On)
         {
             return Global.IFrameTemplateLeftMenu;
         }

@@ -395,7 +395,7 @@ internal abstract partial class TelegramRecordBase<T0, T1> : ITelegramView, IBos
     /// Sets source to be shown for the telegram
     /// </summary>
     /// <param name="value">Telegram source</param>
-    protected virtual void set_SourceName(string value)
+    protected virtual void SetSourceName(string value)
     {
         this._telegramSource = value;
     }

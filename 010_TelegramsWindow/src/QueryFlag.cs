@@ -1,6 +1,6 @@
 /// <summary>The values of the pages' on/off query flags (fs, wm, dark, e.navi, PARAM_TEMPLATERENDERID).</summary>
-internal static class UUIDs
+internal static class QueryFlag
 {
-    public const string CLNP000 = "0";
-    public const string CLNP001 = "1";
+    public const string Off = "0";
+    public const string On = "1";
 }

@@ -188,48 +188,48 @@ internal sealed class IncomingCall : BaseMessageHandler, IIncomingCallNotificati
 
 	protected override OperationStatus ParseText(string a)
 	{
-		string[] array = AtResponseBase.SplitTrimmed(a);
+		string[] fields = AtResponseBase.SplitTrimmed(a);
 		// Fewer than three fields cannot fill the mandatory instance, status and service, so the
 		// response is reported as failed.
-		if (array.Length < 3)
+		if (fields.Length < 3)
 		{
 			return FinishWith(true);
 		}
-		int num = 0;
+		int index = 0;
 		// int.Parse throws on a non-numeric field instead of returning a failed status.
-		CallConnectInstance = int.Parse(array[num++]);
-		CallStatus = (CALL_STATUS)int.Parse(array[num++]);
-		AIService = (AI_SERVICE)int.Parse(array[num++]);
+		CallConnectInstance = int.Parse(fields[index++]);
+		CallStatus = (CALL_STATUS)int.Parse(fields[index++]);
+		AIService = (AI_SERVICE)int.Parse(fields[index++]);
 		// Each optional field is read only when the one before it is present; a short response
 		// leaves the rest null rather than shifting values.
-		if (array.Length > 4)
+		if (fields.Length > 4)
 		{
-			CallingPartyType = (CALLING_PARTY_IDENTITY_TYPE)int.Parse(array[num++]);
-			CallingParty = TsiUtils.GetSsi(array[num++], CallingPartyType.Value);
-			if (array.Length > 5)
+			CallingPartyType = (CALLING_PARTY_IDENTITY_TYPE)int.Parse(fields[index++]);
+			CallingParty = TsiUtils.GetSsi(fields[index++], CallingPartyType.Value);
+			if (fields.Length > 5)
 			{
-				Hook = (HOOK)int.Parse(array[num++]);
-				if (array.Length > 6)
+				Hook = (HOOK)int.Parse(fields[index++]);
+				if (fields.Length > 6)
 				{
-					Simplex = (SIMPLEX)int.Parse(array[num++]);
-					if (array.Length > 7)
+					Simplex = (SIMPLEX)int.Parse(fields[index++]);
+					if (fields.Length > 7)
 					{
-						EndToEndEncryption = (END_TO_END_ENCRYPTION)int.Parse(array[num++]);
-						if (array.Length > 8)
+						EndToEndEncryption = (END_TO_END_ENCRYPTION)int.Parse(fields[index++]);
+						if (fields.Length > 8)
 						{
-							CommsType = (COMMS_TYPE)int.Parse(array[num++]);
-							if (array.Length > 9)
+							CommsType = (COMMS_TYPE)int.Parse(fields[index++]);
+							if (fields.Length > 9)
 							{
-								SlotsCodec = int.Parse(array[num++]);
+								SlotsCodec = int.Parse(fields[index++]);
 								// Called party type and number are a pair, so both need two fields
 								// beyond the codec; with exactly eleven fields neither is read.
-								if (array.Length > 11)
+								if (fields.Length > 11)
 								{
-									CalledPartyType = (CALLED_PARTY_IDENTITY_TYPE)int.Parse(array[num++]);
-									CalledParty = TsiUtils.GetSsi(array[num++], CalledPartyType.Value);
-									if (array.Length > 12)
+									CalledPartyType = (CALLED_PARTY_IDENTITY_TYPE)int.Parse(fields[index++]);
+									CalledParty = TsiUtils.GetSsi(fields[index++], CalledPartyType.Value);
+									if (fields.Length > 12)
 									{
-										Priority = int.Parse(array[num++]);
+										Priority = int.Parse(fields[index++]);
 									}
 								}
 							}

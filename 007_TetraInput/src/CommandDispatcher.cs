@@ -346,7 +346,7 @@ internal sealed class CommandDispatcher : IDisposable
 
 	private void OnFailed(IDeviceSession session)
 	{
-		GetSink()?.LogEventTen(session);
+		GetSink()?.LogFailed(session);
 		Raise(failed, delegate(DeviceSessionHandler handler)
 		{
 			handler(this, session);
@@ -355,7 +355,7 @@ internal sealed class CommandDispatcher : IDisposable
 
 	private void OnExecuted(IDeviceSession session)
 	{
-		GetSink()?.LogEventNine(session);
+		GetSink()?.LogExecuted(session);
 		Raise(executed, delegate(DeviceSessionHandler handler)
 		{
 			handler(this, session);
@@ -364,7 +364,7 @@ internal sealed class CommandDispatcher : IDisposable
 
 	private void OnExpired(IDeviceSession session)
 	{
-		GetSink()?.LogEventEight(session);
+		GetSink()?.LogExpired(session);
 		Raise(expired, delegate(DeviceSessionHandler handler)
 		{
 			handler(this, session);
@@ -373,7 +373,7 @@ internal sealed class CommandDispatcher : IDisposable
 
 	private void OnSessionClosed(IDeviceRequest request)
 	{
-		GetSink()?.LogEventEleven(request);
+		GetSink()?.LogSessionClosed(request);
 		Raise(sessionClosed, delegate(SessionEventHandler handler)
 		{
 			handler(this, request);

@@ -268,31 +268,31 @@ internal sealed class LogPublisher
         Publish(entry);
     }
 
-    public void LogEventSeven(IDeviceSession session)
+    public void LogDropped(IDeviceSession session)
     {
         DetailedRecord entry = new DetailedRecord(CurrentTimeMs(), 7, session);
         Publish(entry);
     }
 
-    public void LogEventEight(IDeviceSession session)
+    public void LogExpired(IDeviceSession session)
     {
         DetailedRecord entry = new DetailedRecord(CurrentTimeMs(), 8, session);
         Publish(entry);
     }
 
-    public void LogEventNine(IDeviceSession session)
+    public void LogExecuted(IDeviceSession session)
     {
         DetailedRecord entry = new DetailedRecord(CurrentTimeMs(), 9, session);
         Publish(entry);
     }
 
-    public void LogEventTen(IDeviceSession session)
+    public void LogFailed(IDeviceSession session)
     {
         DetailedRecord entry = new DetailedRecord(CurrentTimeMs(), 10, session);
         Publish(entry);
     }
 
-    public void LogEventEleven(IDeviceRequest request)
+    public void LogSessionClosed(IDeviceRequest request)
     {
         ListingRecord entry = new ListingRecord(CurrentTimeMs(), 11, request);
         Publish(entry);

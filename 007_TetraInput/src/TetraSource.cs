@@ -384,11 +384,10 @@ internal sealed class TetraSource : ConnectionBase, ITetraPort, ITelegramSource,
     {
         try
         {
-            LogPublisher syncWork = this.GetTrace();
-            if (syncWork != null)
+            LogPublisher trace = this.GetTrace();
+            if (trace != null)
             {
-                IDeviceSession e1 = e;
-                syncWork.LogEventSeven(e1);
+                trace.LogDropped(e);
             }
 
             // A dropped command is sent again over the raw connection: SDS messages as SDS text,

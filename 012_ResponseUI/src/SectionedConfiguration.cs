@@ -38,7 +38,7 @@ internal sealed class SectionedConfiguration : BosMonConfiguration
 		return nonDeletedCount;
 	}
 
-	private void EmitPersistantCouner()
+	private void WriteSectionCounter()
 	{
 		int nonDeletedCount = CleanSections(Storage, 0, Storage.ReadInteger(IConstants.SectionCounter), IConstants.SectionBaseName);
 		Storage.Write(IConstants.SectionCounter, nonDeletedCount);
@@ -102,7 +102,7 @@ internal sealed class SectionedConfiguration : BosMonConfiguration
 		// the counter rewritten to match.
 		if (this.items.Count != items)
 		{
-			EmitPersistantCouner();
+			WriteSectionCounter();
 		}
 	}
 

@@ -91,7 +91,7 @@ internal sealed class MessageForm : Form
         InitializeComponent();
     }
 
-    private void Form2_Load(object sender, EventArgs e)
+    private void MessageForm_Load(object sender, EventArgs e)
     {
     }
 
@@ -170,7 +170,7 @@ internal sealed class MessageForm : Form
         this.button_bpk.TabIndex = 0;
         this.button_bpk.Text = "BPK-Update";
         this.button_bpk.UseVisualStyleBackColor = true;
-        this.button_bpk.Click += new System.EventHandler(this.button1_Click);
+        this.button_bpk.Click += new System.EventHandler(this.button_bpk_Click);
         // 
         // textBox_command
         // 
@@ -242,7 +242,7 @@ internal sealed class MessageForm : Form
         this.button_keyRenew.TabIndex = 7;
         this.button_keyRenew.Text = "Key Renew Procedure";
         this.button_keyRenew.UseVisualStyleBackColor = true;
-        this.button_keyRenew.Click += new System.EventHandler(this.button5_Click);
+        this.button_keyRenew.Click += new System.EventHandler(this.button_keyRenewProcedure_Click);
         // 
         // label_textBoxTelegram
         // 
@@ -306,7 +306,7 @@ internal sealed class MessageForm : Form
         this.Controls.Add(this.groupBox_input);
         this.Name = "Form2";
         this.Text = "Form2";
-        this.Load += new System.EventHandler(this.Form2_Load);
+        this.Load += new System.EventHandler(this.MessageForm_Load);
         this.groupBox_input.ResumeLayout(false);
         this.groupBox_input.PerformLayout();
         this.groupBox_macros.ResumeLayout(false);
@@ -316,7 +316,7 @@ internal sealed class MessageForm : Form
 
     #endregion
 
-    private void button1_Click(object sender, EventArgs e)
+    private void button_bpk_Click(object sender, EventArgs e)
     {
         // Bound to the BPK-Update button.
         m_command.Reset();
@@ -326,7 +326,7 @@ internal sealed class MessageForm : Form
     /// Bound to the Key Renew Procedure button; reads the management text box, not the telegram
     /// box.
     /// </summary>
-    private void button5_Click(object sender, EventArgs e)
+    private void button_keyRenewProcedure_Click(object sender, EventArgs e)
     {
         string[] lines = textBox_command.Text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
 

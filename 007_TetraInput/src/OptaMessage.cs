@@ -45,7 +45,7 @@ internal sealed class OptaMessage : CommandProcessorBase, IOptaInformation, IATB
         if (fields[0] == Id.ToString())
         {
             // A reply with only the id clears the OPTA to null.
-            SetOpta(fields.Length > 1 ? AtResponseBase.NormalizeField(fields[1]) : (string)null);
+            SetOpta(fields.Length > 1 ? AtResponseBase.NormalizeField(fields[1]) : null);
         }
         return MarkProcessed();
     }

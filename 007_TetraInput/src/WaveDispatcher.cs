@@ -10,8 +10,7 @@ internal sealed class WaveDispatcher
 {
 	public void Attach(WavRecorder telIn)
 	{
-		object obj = this.syncRoot;
-		lock (obj)
+		lock (this.syncRoot)
 		{
 			WavRecorder[] handlers = this.Handlers;
 			if (System.Array.IndexOf<WavRecorder>(handlers, telIn) < 0)
@@ -38,8 +37,7 @@ internal sealed class WaveDispatcher
 
 	public void Detach(WavRecorder telIn)
 	{
-		object obj = this.syncRoot;
-		lock (obj)
+		lock (this.syncRoot)
 		{
 			WavRecorder[] handlers = BosMon.Utils.ArrayEx.RemoveItem<WavRecorder>(this.Handlers, telIn);
 			BosMon.Instance.Host.ProtocolMessage(StringTable.GetString2(444656801) + telIn.GetFilePath() + StringTable.GetString2(444656868));

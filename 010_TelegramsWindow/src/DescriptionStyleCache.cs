@@ -21,9 +21,8 @@ internal static class DescriptionStyleCache
 
 	public static DataGridViewCellStyle GetCellStyle(IDescriptionWithColors descr)
 	{
-		ConditionalWeakTable<IDescriptionWithColors, DataGridViewCellStyle> obj = cellStyles;
 		DataGridViewCellStyle value;
-		lock (obj)
+		lock (cellStyles)
 		{
 			// The style is built once, from the colours at first request; later colour changes
 			// reach it only through UpdateCellStyle.
@@ -108,9 +107,8 @@ internal static class DescriptionStyleCache
 
 	private static void UpdateCellStyle(IDescriptionWithColors descr)
 	{
-		ConditionalWeakTable<IDescriptionWithColors, DataGridViewCellStyle> obj = cellStyles;
 		DataGridViewCellStyle value;
-		lock (obj)
+		lock (cellStyles)
 		{
 			// Only styles already handed out are updated; descriptions never shown get a fresh
 			// style on first request.

@@ -74,38 +74,38 @@ internal sealed class WaveDispatcher
 	/// For mono packets the original buffer is returned uncopied; otherwise one channel is copied
 	/// out. Example: 16-bit stereo, channel 1, starts at byte 2 and steps 4 bytes.
 	/// </summary>
-	private static byte[] ExtractChannel(WavePacket wp, out int cnt)
+	private static byte[] ExtractChannel(WavePacket packet, out int length)
 	{
-		if (wp.NumChannels == 1)
+		if (packet.NumChannels == 1)
 		{
-			cnt = wp.Length;
-			return wp.Data;
+			length = packet.Length;
+			return packet.Data;
 		}
-		int num = wp.BitsPerSample / 8 * wp.NumChannels;
+		int frameSize = packet.BitsPerSample / 8 * packet.NumChannels;
 		// Output size assumes Length is a whole number of frames; bit depths other than 8 or 16
 		// leave the array zero-filled.
-		byte[] array = new byte[wp.Length / wp.NumChannels];
-		int num2 = 0;
-		for (int i = wp.Channel * wp.BitsPerSample / 8; i < wp.Length; i += num)
+		byte[] channel = new byte[packet.Length / packet.NumChannels];
+		int outIndex = 0;
+		for (int i = packet.Channel * packet.BitsPerSample / 8; i < packet.Length; i += frameSize)
 		{
-			if (wp.BitsPerSample == 16)
+			if (packet.BitsPerSample == 16)
 			{
-				array[num2++] = wp.Data[i];
-				array[num2++] = wp.Data[i + 1];
+				channel[outIndex++] = packet.Data[i];
+				channel[outIndex++] = packet.Data[i + 1];
 			}
-			else if (wp.BitsPerSample == 8)
+			else if (packet.BitsPerSample == 8)
 			{
-				array[num2++] = wp.Data[i];
+				channel[outIndex++] = packet.Data[i];
 			}
 		}
-		cnt = array.Length;
-		return array;
+		length = channel.Length;
+		return channel;
 	}
 
 	private void OnWaveEvent(object sender, WaveEventArgs e)
 	{
-		int num = 0;
-		byte[] array = null;
+		int length = 0;
+		byte[] samples = null;
 		foreach (WavRecorder recorder in this.Handlers)
 		{
 			// Only recorders that completed, were not aborted and whose Index matches the packet
@@ -114,13 +114,13 @@ internal sealed class WaveDispatcher
 			{
 				// Extraction is lazy and shared, so it runs at most once per packet and never when
 				// no recorder matches.
-				if (array == null)
+				if (samples == null)
 				{
-					array = WaveDispatcher.ExtractChannel(e.Packet, out num);
+					samples = WaveDispatcher.ExtractChannel(e.Packet, out length);
 				}
 				try
 				{
-					recorder.Write(array, num);
+					recorder.Write(samples, length);
 				}
 				catch (System.Exception ex)
 				{

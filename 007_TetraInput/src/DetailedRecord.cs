@@ -4,8 +4,8 @@ internal sealed class DetailedRecord : NumberPair
 {
     public readonly IDeviceSession detail;
 
-    public DetailedRecord(long first, int second, IDeviceSession detail)
-        : base(first, second)
+    public DetailedRecord(long time, int type, IDeviceSession detail)
+        : base(time, type)
     {
         this.detail = detail;
     }

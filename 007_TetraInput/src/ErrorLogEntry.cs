@@ -10,8 +10,8 @@ internal sealed class ErrorLogEntry : NumberPair
     /// <summary>
     /// The error must not be null, because ToStringList calls ToString on it.
     /// </summary>
-    public ErrorLogEntry(long sqid, int retryCount, string caption, Exception error)
-        : base(sqid, retryCount)
+    public ErrorLogEntry(long time, int type, string caption, Exception error)
+        : base(time, type)
     {
         Caption = caption;
         Error = error;

@@ -4,8 +4,8 @@ internal class LabeledEntry : NumberPair
 {
     public readonly string Label;
 
-    public LabeledEntry(long sqid, int retryCount, string label)
-        : base(sqid, retryCount)
+    public LabeledEntry(long time, int type, string label)
+        : base(time, type)
     {
         Label = label;
     }

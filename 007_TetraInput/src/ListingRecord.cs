@@ -4,9 +4,9 @@ internal sealed class ListingRecord : NumberPair
 {
     public readonly IDeviceRequest detailRecord;
 
-    public ListingRecord(long frequency, int carrierNumber, IDeviceRequest location) : base(frequency, carrierNumber)
+    public ListingRecord(long time, int type, IDeviceRequest request) : base(time, type)
     {
-        detailRecord = location;
+        detailRecord = request;
     }
 
     /// <summary>

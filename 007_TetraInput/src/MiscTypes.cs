@@ -212,10 +212,10 @@ internal sealed class SerializedHeader : IDataReceiver
 
 internal class NumberPair
 {
-	public NumberPair(long a, int b)
+	public NumberPair(long time, int type)
 	{
-		this.first = a;
-		this.second = b;
+		this.time = time;
+		this.type = type;
 	}
 
 	public virtual List<string> ToStringList()
@@ -223,8 +223,8 @@ internal class NumberPair
 		// The capacity of 5 lets overrides append more entries without resizing; the base list
 		// holds only two.
 		List<string> list = new List<string>(5);
-		list.Add(this.first.ToString());
-		list.Add(this.second.ToString());
+		list.Add(this.time.ToString());
+		list.Add(this.type.ToString());
 		return list;
 	}
 
@@ -233,9 +233,9 @@ internal class NumberPair
 		return StringTable.GetString2(444657138) + a.ToString(CultureInfo.InvariantCulture);
 	}
 
-	public readonly long first;
+	public readonly long time;
 
-	public readonly int second;
+	public readonly int type;
 }
 
 internal sealed class TelegramInputProvider : ITelegramInputProvider

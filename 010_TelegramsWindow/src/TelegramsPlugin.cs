@@ -129,9 +129,9 @@ internal sealed class TelegramListBox : ListBox
 
 internal sealed class TelegramsPlugin : IDisposable
 {
-    private readonly ConfigurationTemplate _configurationFile;
-    private readonly WebHost _apiFunctions;
-    private readonly TelegramProcessedNotifier _getLoggedIssisController;
+    private readonly ConfigurationTemplate _configStorage;
+    private readonly WebHost _webModule;
+    private readonly TelegramProcessedNotifier _eventProcessor;
     private PreferencesPanel _configPage;
 
     private TelegramsForm[] _outputWindows = Array.Empty<TelegramsForm>();
@@ -152,9 +152,9 @@ internal sealed class TelegramsPlugin : IDisposable
         // Only the null check uses the argument itself. Its ConfigurationStorage is read below.
         _ = plugin ?? throw new BosMonArgumentNullException();
 
-        _getLoggedIssisController = new TelegramProcessedNotifier(this);
-        _configurationFile = new ConfigurationTemplate(plugin.ConfigurationStorage);
-        _apiFunctions = new WebHost();
+        _eventProcessor = new TelegramProcessedNotifier(this);
+        _configStorage = new ConfigurationTemplate(plugin.ConfigurationStorage);
+        _webModule = new WebHost();
         _apiControllerFactory = new BosMonApiControllerFactory<ApiController>(() => new ApiController(this));
 
         // The static instance is set before the config page and host registration run, so code
@@ -167,13 +167,13 @@ internal sealed class TelegramsPlugin : IDisposable
 
     public static TelegramsPlugin GetInstance() => _instance;
 
-    public TelegramProcessedNotifier GetEventProcessor() => _getLoggedIssisController;
+    public TelegramProcessedNotifier GetEventProcessor() => _eventProcessor;
 
     public TelegramsForm[] GetWindows() => _outputWindows;
 
-    public ConfigurationTemplate GetConfigStorage() => _configurationFile;
+    public ConfigurationTemplate GetConfigStorage() => _configStorage;
 
-    public WebHost GetWebModule() => _apiFunctions;
+    public WebHost GetWebModule() => _webModule;
 
     public IAccessRule GetAccessRule() => _accessRule;
 
@@ -219,12 +219,12 @@ internal sealed class TelegramsPlugin : IDisposable
 
     private void RegisterPluginToHost()
     {
-        Instance.Host.RegisterEventProcessor(_getLoggedIssisController.Name, _getLoggedIssisController);
+        Instance.Host.RegisterEventProcessor(_eventProcessor.Name, _eventProcessor);
     }
 
     private void UnregisterPluginFromHost()
     {
-        Instance.Host.UnregisterEventProcessor(_getLoggedIssisController);
+        Instance.Host.UnregisterEventProcessor(_eventProcessor);
     }
 
     private void RegisterMenuItem()
@@ -244,14 +244,14 @@ internal sealed class TelegramsPlugin : IDisposable
 
     private void RegisterHttpController()
     {
-        _apiControllerFactory.RegisterHttpHandler(_apiFunctions, ResourceStrings.GetString(-2076580445));
-        _apiFunctions.Register(HttpServerPlugin.GetInstance().PublicWebserver);
+        _apiControllerFactory.RegisterHttpHandler(_webModule, ResourceStrings.GetString(-2076580445));
+        _webModule.Register(HttpServerPlugin.GetInstance().PublicWebserver);
     }
 
     private void UnregisterHttpController()
     {
         _apiControllerFactory.UnregisterHttpHandler();
-        _apiFunctions.Unregister();
+        _webModule.Unregister();
     }
 
     private void RegisterAccessRule()
@@ -304,7 +304,7 @@ internal sealed class TelegramsPlugin : IDisposable
         {
             // The new section is added to the configuration before the window is built. If
             // building the window throws, the section has already been added.
-            config = _configurationFile.AddSection();
+            config = _configStorage.AddSection();
             AddNewWindow(config, true);
         }
         catch (Exception ex)
@@ -336,9 +336,9 @@ internal sealed class TelegramsPlugin : IDisposable
     {
         Form mostInUse = null;
 
-        if (_configurationFile.GetSections() != null)
+        if (_configStorage.GetSections() != null)
         {
-            foreach (MainFormConfiguration config in _configurationFile.GetSections())
+            foreach (MainFormConfiguration config in _configStorage.GetSections())
             {
                 try
                 {

@@ -11,12 +11,12 @@ internal sealed class BrowserMdiForm : global::BosMon.Gui.BosMonMdiForm
 {
     private global::Webbrowser.WebbrowserControl wb;
 	private AccessTagConfiguration conf;
-	private WebBrowserPlugin settingsObserver;
+	private WebBrowserPlugin plugin;
 	private global::HttpPages.Menu.MenuLink filesystemMenuLink;
-	private LocalTemplatePage textEditorPage;
+	private LocalTemplatePage windowPage;
 	private SerializingApiPage settingsHttpPage;
-	private AccountCachePage textEditorWsHttpPage;
-	private AccountCachePage filesystemHttpWsPage;
+	private AccountCachePage xmlStatusChannel;
+	private AccountCachePage jsonStatusChannel;
     private global::BosMon.UserManagement.AccessRule accessRule;
     private global::BosMon.UserManagement.TagMapping tagMapping;
     private bool isAlreadyRunning;
@@ -32,12 +32,12 @@ internal sealed class BrowserMdiForm : global::BosMon.Gui.BosMonMdiForm
 
     public BrowserMdiForm(WebBrowserPlugin s, AccessTagConfiguration c) : base(ResourceStringLoader.DecodeString(-151792054), c)
     {
-        // Both arguments are required, because every later method uses conf and settingsObserver
+        // Both arguments are required, because every later method uses conf and plugin
         // without checking them again.
         if (c == null || s == null) throw new global::BosMon.Exceptions.BosMonArgumentNullException();
 
         this.conf = c;
-		this.settingsObserver = s;
+		this.plugin = s;
         this.InitializeComponent();
         // The browser is only created here and joins the form once SetContent finds the server
         // running, so at first only the notice label is shown.
@@ -149,33 +149,33 @@ internal sealed class BrowserMdiForm : global::BosMon.Gui.BosMonMdiForm
     /// </summary>
     public void UnregisterPages()
     {
-        this.settingsObserver.GetHandlerRegistry().RemoveMenuLink(this.filesystemMenuLink);
+        this.plugin.GetHandlerRegistry().RemoveMenuLink(this.filesystemMenuLink);
         // Each page field is cleared after removal so a later call skips it. CloseAllContexts runs
         // after both handlers are gone, so no new connection arrives while open ones are being
         // closed.
-        if (this.textEditorWsHttpPage != null)
+        if (this.xmlStatusChannel != null)
         {
-            this.textEditorWsHttpPage.UnregisterHttpHandler();
-            this.textEditorWsHttpPage.UnregisterWsHandler();
-            this.textEditorWsHttpPage.CloseAllContexts();
-            this.textEditorWsHttpPage = null;
+            this.xmlStatusChannel.UnregisterHttpHandler();
+            this.xmlStatusChannel.UnregisterWsHandler();
+            this.xmlStatusChannel.CloseAllContexts();
+            this.xmlStatusChannel = null;
         }
-        if (this.filesystemHttpWsPage != null)
+        if (this.jsonStatusChannel != null)
         {
-            this.filesystemHttpWsPage.UnregisterHttpHandler();
-            this.filesystemHttpWsPage.UnregisterWsHandler();
-            this.filesystemHttpWsPage.CloseAllContexts();
-            this.filesystemHttpWsPage = null;
+            this.jsonStatusChannel.UnregisterHttpHandler();
+            this.jsonStatusChannel.UnregisterWsHandler();
+            this.jsonStatusChannel.CloseAllContexts();
+            this.jsonStatusChannel = null;
         }
         if (this.settingsHttpPage != null)
         {
             this.settingsHttpPage.Unregister();
             this.settingsHttpPage = null;
         }
-        if (this.textEditorPage != null)
+        if (this.windowPage != null)
         {
-            this.textEditorPage.Unregister();
-            this.textEditorPage = null;
+            this.windowPage.Unregister();
+            this.windowPage = null;
         }
         // The tag mapping exists only when the configuration has report tags.
         if (this.tagMapping != null) this.tagMapping.Unregister();
@@ -196,7 +196,7 @@ internal sealed class BrowserMdiForm : global::BosMon.Gui.BosMonMdiForm
         var menuData = new Dictionary<string, object> {
             { ResourceStringLoader.DecodeString(-151792008), string.Empty }
         };
-        this.filesystemMenuLink = this.settingsObserver.GetHandlerRegistry().AddMenuLink(
+        this.filesystemMenuLink = this.plugin.GetHandlerRegistry().AddMenuLink(
             pageUrl + ResourceStringLoader.DecodeString(-151792118),
             this.conf.WindowTitle,
             ResourceStringLoader.DecodeString(-151792104));
@@ -207,32 +207,32 @@ internal sealed class BrowserMdiForm : global::BosMon.Gui.BosMonMdiForm
             ResourceStringLoader.DecodeString(-151792079),
             menuData,
             ResourceStringLoader.DecodeString(-151791903));
-        editorPage.RegisterAsPage(this.settingsObserver.GetHandlerRegistry(), pageUrl + ResourceStringLoader.DecodeString(-151792118));
-        this.textEditorPage = editorPage;
+        editorPage.RegisterAsPage(this.plugin.GetHandlerRegistry(), pageUrl + ResourceStringLoader.DecodeString(-151792118));
+        this.windowPage = editorPage;
 
         SerializingApiPage settingsPage = new SerializingApiPage(
             ResourceStringLoader.DecodeString(-151791887),
             new global::BosMon.Data.Serialization.BosMonJsonSerializationWriterFactory(true, 0),
             new AccountSerializable(this.conf));
-        settingsPage.RegisterAsPage(this.settingsObserver.GetHandlerRegistry(), pageUrl + ResourceStringLoader.DecodeString(-151791973));
+        settingsPage.RegisterAsPage(this.plugin.GetHandlerRegistry(), pageUrl + ResourceStringLoader.DecodeString(-151791973));
         this.settingsHttpPage = settingsPage;
 
-        this.textEditorWsHttpPage = new AccountCachePage(
+        this.xmlStatusChannel = new AccountCachePage(
             this.conf,
-            this.settingsObserver.GetEventProcessor().DefaultGroup,
+            this.plugin.GetEventProcessor().DefaultGroup,
             new global::BosMon.Data.Serialization.BosMonXmlSerializationWriterFactory(global::BosMon.Data.Serialization.BosMonXmlSerializationWriter.EMPTY_ELEMENT_OPTIONS.SELF_CLOSING_TAG_INCLUDED_IN_START_TAG),
             pageUrl + ResourceStringLoader.DecodeString(-151791962),
             ResourceStringLoader.DecodeString(-151791946));
 
-        this.filesystemHttpWsPage = new AccountCachePage(
+        this.jsonStatusChannel = new AccountCachePage(
             this.conf,
-            this.settingsObserver.GetEventProcessor().DefaultGroup,
+            this.plugin.GetEventProcessor().DefaultGroup,
             new global::BosMon.Data.Serialization.BosMonJsonSerializationWriterFactory(false, 0),
             pageUrl + ResourceStringLoader.DecodeString(-151791799),
             ResourceStringLoader.DecodeString(-151791784));
-        this.filesystemHttpWsPage.RegisterHttpHandler(this.settingsObserver.GetHandlerRegistry());
+        this.jsonStatusChannel.RegisterHttpHandler(this.plugin.GetHandlerRegistry());
         // The JSON channel is served on both the public and the private web server.
-        this.filesystemHttpWsPage.RegisterWsHandler(new global::HttpServer.IBosMonWebServer[] { global::HttpServer.HttpServerPlugin.GetInstance().PublicWebserver, global::HttpServer.HttpServerPlugin.GetInstance().PrivateWebserver });
+        this.jsonStatusChannel.RegisterWsHandler(new global::HttpServer.IBosMonWebServer[] { global::HttpServer.HttpServerPlugin.GetInstance().PublicWebserver, global::HttpServer.HttpServerPlugin.GetInstance().PrivateWebserver });
 
         // The rule is keyed by the configuration id and nested under the plugin's rule, so rights
         // for each window are set beneath the common entry. The last right in the list carries the
@@ -240,7 +240,7 @@ internal sealed class BrowserMdiForm : global::BosMon.Gui.BosMonMdiForm
         this.accessRule = new global::BosMon.UserManagement.AccessRule(this.conf.Id, ResourceStringLoader.DecodeString(-151791773) + this.conf.WindowTitle + ResourceStringLoader.DecodeString(-151791861),
             new string[] { ResourceStringLoader.DecodeString(-151791845), ResourceStringLoader.DecodeString(-151791834), ResourceStringLoader.DecodeString(-151791818), ResourceStringLoader.DecodeString(-151791670), ResourceStringLoader.DecodeString(-151791652), ResourceStringLoader.DecodeString(-151791639), ResourceStringLoader.DecodeString(-151791632), ResourceStringLoader.DecodeString(-151791719), ResourceStringLoader.DecodeString(-151791706), ResourceStringLoader.DecodeString(-151792563), ResourceStringLoader.DecodeString(-151791719) + this.conf.WindowTitle + ResourceStringLoader.DecodeString(-151792557) },
             global::BosMon.UserManagement.AccountType.ADMIN | global::BosMon.UserManagement.AccountType.USER)
-            { Parent = this.settingsObserver.GetAccessRule() };
+            { Parent = this.plugin.GetAccessRule() };
         this.accessRule.Register();
 
         // A null or empty tag array registers no mapping. Otherwise the tags are bound to this
@@ -346,7 +346,7 @@ internal sealed class BrowserMdiForm : global::BosMon.Gui.BosMonMdiForm
     /// </summary>
     private void EditorForm_FormDeleting(object sender, EventArgs e)
     {
-        this.settingsObserver.GetConfigStorage().RemoveConfiguration(this.conf);
+        this.plugin.GetConfigStorage().RemoveConfiguration(this.conf);
     }
 
     protected override void Dispose(bool disposing)

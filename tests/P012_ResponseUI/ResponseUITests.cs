@@ -95,8 +95,8 @@ namespace Tests.P012_ResponseUI {
 				var account = processor.GetResponseAccount(AddAccount(host, 12001, "firefighter"));
 				account.Update(new Response(Statuses[2]));
 				var window = OpenWindow(host, AddProfile("Engine"), "Lage");
-				var page = Field<RUI::AccountCachePage>(window, "filesystemHttpWsPage");
-				Field<RUI::WebBrowserPlugin>(window, "settingsObserver").GetHandlerRegistry().Add("/" + page.Urls[0], page.HandleHttpRequestAsync);
+				var page = Field<RUI::AccountCachePage>(window, "jsonStatusChannel");
+				Field<RUI::WebBrowserPlugin>(window, "plugin").GetHandlerRegistry().Add("/" + page.Urls[0], page.HandleHttpRequestAsync);
 				Alias(page.Urls[0], "{ResponsePageName}");
 				var server = HttpServerPlugin.GetInstance().PublicWebserver;
 				Assert.True(server.TryGetWebSocketHandler(page.Urls[0], out var handler, out var router));
@@ -139,9 +139,9 @@ namespace Tests.P012_ResponseUI {
 		public void TheWindowPageShowsItsTitle() {
 			WithAccountPage((host, url, page, account) => {
 				var window = Windows(host).Single();
-				var own = Field<RUI::LocalTemplatePage>(window, "textEditorPage");
+				var own = Field<RUI::LocalTemplatePage>(window, "windowPage");
 				string path = "/" + own.AbsolutePaths[0];
-				Field<RUI::WebBrowserPlugin>(window, "settingsObserver").GetHandlerRegistry().Add(path, own.HttpRequestEventHandlerAsync);
+				Field<RUI::WebBrowserPlugin>(window, "plugin").GetHandlerRegistry().Add(path, own.HttpRequestEventHandlerAsync);
 				Alias(own.AbsolutePaths[0], "{ResponsePageName}");
 				Assert.Contains("S-151792086Lage", Send("GET", url.Substring(0, url.IndexOf('/', 8)) + path + "?fullscreen=true", null).body);
 			});

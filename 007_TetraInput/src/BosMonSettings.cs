@@ -379,8 +379,7 @@ internal sealed class BosMonSettings : BosMon.Prefs.BosMonConfiguration
 
     private static IEnumerable<GssiAndMode> ReadGssiAndModesInternal(string[] parts)
     {
-        string[] array = parts;
-        foreach (string item in array)
+        foreach (string item in parts)
         {
             // Empty fields are removed before counting. So "DMO:" or ":123" has one field and is
             // skipped, and "DMO:1:2" has three fields and is skipped too. A mode other than "DMO"

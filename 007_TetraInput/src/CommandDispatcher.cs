@@ -438,7 +438,7 @@ internal sealed class CommandDispatcher : IDisposable
 		// Rounds up so the worker never wakes just before the deadline and spins. For example, at
 		// Frequency 10,000,000 a remaining 15,000 ticks gives (15,000,000 + 9,999,999) /
 		// 10,000,000 = 2 ms. The result is clamped to int.MaxValue.
-		return (int)Math.Min(2147483647L, (num2 * 1000L + Stopwatch.Frequency - 1) / Stopwatch.Frequency);
+		return (int)Math.Min(int.MaxValue, (num2 * 1000L + Stopwatch.Frequency - 1) / Stopwatch.Frequency);
 	}
 
 	/// <summary>

@@ -260,7 +260,7 @@ internal abstract class ConnectionBase : IDisposable
         string[] parts = endpoint.Split(new[] { ':' }, 2);
         if (parts == null || parts.Length != 2 || parts[0].Length == 0
             || !int.TryParse(parts[1], NumberStyles.None, CultureInfo.InvariantCulture, out port)
-            || port < 1 || port > 65535)
+            || port < 1 || port > System.Net.IPEndPoint.MaxPort)
         {
             host = string.Empty;
             port = 0;

@@ -100,7 +100,7 @@ internal sealed partial class ConnectionSettingsDialog
 
             // Only 1 to 65535 is accepted; 0 is rejected even though the message names 0 as the
             // lower bound.
-            if ((iPort > 0) && (iPort <= 65535))
+            if ((iPort > 0) && (iPort <= System.Net.IPEndPoint.MaxPort))
             {
                 return true;
             }

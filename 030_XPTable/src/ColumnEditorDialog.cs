@@ -64,7 +64,7 @@ internal sealed partial class ColumnEditorDialog : Form
 			row.Cells.Add(cell);
 			table.TableModel.Rows.Add(row);
 		}
-		table.SelectionChanged += new SelectionEventHandler(chr);
+		table.SelectionChanged += new SelectionEventHandler(OnSelectionChanged);
 		table.CellPropertyChanged += new CellEventHandler(OnCellDataChanged);
 		if (table.VScroll)
 		{
@@ -98,11 +98,11 @@ internal sealed partial class ColumnEditorDialog : Form
 	// kept in its cell), OK ("Close") hands the shown state and the widths to the columns.
 	private Cell shownCell;
 
-	private void cho(object sender, EventArgs e) => shownCell.Checked = true;
+	private void OnShowClick(object sender, EventArgs e) => shownCell.Checked = true;
 
-	private void chp(object sender, EventArgs e) => shownCell.Checked = false;
+	private void OnHideClick(object sender, EventArgs e) => shownCell.Checked = false;
 
-	private void chr(object sender, SelectionEventArgs e)
+	private void OnSelectionChanged(object sender, SelectionEventArgs e)
 	{
 		KeepWidth();
 		if (e.NewSelectedRows.Length == 0)
@@ -122,7 +122,7 @@ internal sealed partial class ColumnEditorDialog : Form
 		}
 	}
 
-	private void chq(object sender, EventArgs e)
+	private void OnOkClick(object sender, EventArgs e)
 	{
 		KeepWidth();
 		for (int i = 0; i < table.TableModel.Rows.Count; i++)
@@ -206,13 +206,13 @@ internal sealed partial class ColumnEditorDialog : Form
 		moveRightButton.Name = "buttonMoveRight";
 		moveRightButton.TabIndex = 4;
 		moveRightButton.Text = ">";
-		moveRightButton.Click += new EventHandler(cho);
+		moveRightButton.Click += new EventHandler(OnShowClick);
 		moveLeftButton.FlatStyle = FlatStyle.System;
 		moveLeftButton.Location = new Point(253, 81);
 		moveLeftButton.Name = "buttonMoveLeft";
 		moveLeftButton.TabIndex = 5;
 		moveLeftButton.Text = "<";
-		moveLeftButton.Click += new EventHandler(chp);
+		moveLeftButton.Click += new EventHandler(OnHideClick);
 		columnWidthLabel.Location = new Point(12, 300);
 		columnWidthLabel.Name = "LabelColumnWidth";
 		columnWidthLabel.Size = new Size(192, 21);
@@ -243,7 +243,7 @@ internal sealed partial class ColumnEditorDialog : Form
 		okButton.Name = "ButtonOK";
 		okButton.TabIndex = 10;
 		okButton.Text = Strings.Close;
-		okButton.Click += new EventHandler(chq);
+		okButton.Click += new EventHandler(OnOkClick);
 		cancelButton.DialogResult = DialogResult.Cancel;
 		cancelButton.FlatStyle = FlatStyle.System;
 		cancelButton.Location = new Point(253, 372);

@@ -14,7 +14,7 @@ internal sealed class FileSetting : DecoderSettings
 	}
 
 	/// <summary>Takes over the settings that the dialog edited.</summary>
-	public void cfe(FileSetting other)
+	public void TakeOver(FileSetting other)
 	{
 		CopyFrom(other);
 	}

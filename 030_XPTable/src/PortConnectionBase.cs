@@ -512,7 +512,7 @@ internal abstract class PortConnectionBase : IDisposable
 				}
 				else if (portType == PORT_TYPE.Com)
 				{
-					PortAccess.bwr(portString);
+					PortAccess.ValidatePortName(portString);
 					//create and open the real serial port
 					ComPort = new SerialPort(portString,
 											_baudRate,

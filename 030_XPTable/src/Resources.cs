@@ -68,7 +68,7 @@ internal static class BosMonProtocol
 /// <summary>The serial port check before a COM port is opened (written from its caller): the name must be a COM port's.</summary>
 internal static class PortAccess
 {
-	public static void bwr(string portName)
+	public static void ValidatePortName(string portName)
 	{
 		if (!PortConnectionBase.IsValidPortName(portName))
 			throw new BosMon.Exceptions.BosMonArgumentException(portName);

@@ -56,7 +56,7 @@ internal sealed class SettingsInputProvider : ITelegramInputProvider
 		{
 			// Changes are copied into the existing settings object only on OK, so cancelling
 			// leaves the source's settings untouched.
-			editSettings.cfe((FileSetting)editor.GetTarget());
+			editSettings.TakeOver((FileSetting)editor.GetTarget());
 
 			// The source is disposed after its settings are updated; the returned OK result is the
 			// caller's only sign of this.

@@ -7,17 +7,17 @@ using System.Linq;
 
 class ResponseStatusCollection : IResponseStatuses, IEnumerable<IResponseStatus>, INotifyListChanged<IResponseStatus>, IObservableItem<IResponseStatus>, IAvailableResponseStatuses
 {
-    protected ResponseStatusCollection() => GetItems().CollectionChanged += avl;
-    private readonly LockedObservableDictionary<int, IResponseStatus> avh = new LockedObservableDictionary<int, IResponseStatus>();
+    protected ResponseStatusCollection() => GetItems().CollectionChanged += OnCollectionChanged;
+    private readonly LockedObservableDictionary<int, IResponseStatus> items = new LockedObservableDictionary<int, IResponseStatus>();
     
     public ResponseStatusCollection(IEnumerable<ResponseStatusEntry> a) 
     { 
         // ReplaceAll runs before the handler is attached, so filling the collection here raises no
         // events; the per-item handlers are hooked afterwards.
         ReplaceAll(a); 
-        GetItems().CollectionChanged += avl;
+        GetItems().CollectionChanged += OnCollectionChanged;
         foreach (var s in GetItems().Values)
-            s.ObservableItemModifiedEvent += avm;
+            s.ObservableItemModifiedEvent += OnItemModified;
     }
 
     public ResponseStatusCollection(int a) 
@@ -27,12 +27,12 @@ class ResponseStatusCollection : IResponseStatuses, IEnumerable<IResponseStatus>
         GetItems()[0] = new ResponseStatusEntry(0, RESPONSE_STATUS_TYPE.None, StringTable.bhu(1770926012), Color.Transparent);
         for (int i = 1; i < a; i++) 
             GetItems().Add(i, new ResponseStatusEntry(i));
-        GetItems().CollectionChanged += avl;
+        GetItems().CollectionChanged += OnCollectionChanged;
         foreach (var s in GetItems().Values)
-            s.ObservableItemModifiedEvent += avm;
+            s.ObservableItemModifiedEvent += OnItemModified;
     }
 
-    protected LockedObservableDictionary<int, IResponseStatus> GetItems() => avh;
+    protected LockedObservableDictionary<int, IResponseStatus> GetItems() => items;
 
     public event NotifyListChangedEventHandler<IResponseStatus> OnModified;
     public event ItemModifiedEventHandler<IResponseStatus> ObservableItemModifiedEvent;
@@ -43,18 +43,18 @@ class ResponseStatusCollection : IResponseStatuses, IEnumerable<IResponseStatus>
 
     public int Count => GetItems().Count;
 
-    private void avl(object a, NotifyCollectionChangedEventArgs<KeyValuePair<int, IResponseStatus>> i)
+    private void OnCollectionChanged(object a, NotifyCollectionChangedEventArgs<KeyValuePair<int, IResponseStatus>> i)
     {
         // Item handlers are unhooked before new ones are hooked, so on Replace the outgoing entry
         // stops forwarding edits before the incoming one starts.
         if (i.Action == NotifyCollectionChangedAction.Remove || i.Action == NotifyCollectionChangedAction.Reset || i.Action == NotifyCollectionChangedAction.Replace)
             if (i.OldItems != null)
                 foreach(KeyValuePair<int, IResponseStatus> c in i.OldItems)
-                    c.Value.ObservableItemModifiedEvent -= avm;
+                    c.Value.ObservableItemModifiedEvent -= OnItemModified;
         if (i.Action == NotifyCollectionChangedAction.Add || i.Action == NotifyCollectionChangedAction.Replace)
             if (i.NewItems != null)
                 foreach (KeyValuePair<int, IResponseStatus> c in i.NewItems)
-                    c.Value.ObservableItemModifiedEvent += avm;
+                    c.Value.ObservableItemModifiedEvent += OnItemModified;
         // Only the first old or new item is reported for Remove, Add and Replace, so a change
         // event carrying several items reaches OnModified as a single entry.
         if (i.Action == NotifyCollectionChangedAction.Remove)
@@ -70,7 +70,7 @@ class ResponseStatusCollection : IResponseStatuses, IEnumerable<IResponseStatus>
     /// <summary>
     /// Edits to a single entry are passed on with this collection as the sender.
     /// </summary>
-    private void avm(object a, ItemModifiedEventArgs<IResponseStatus> i) => ObservableItemModifiedEvent?.Invoke(this, i);
+    private void OnItemModified(object a, ItemModifiedEventArgs<IResponseStatus> i) => ObservableItemModifiedEvent?.Invoke(this, i);
 
     public IEnumerable<IResponseStatus> Get(IEnumerable<int> a)
     {

@@ -46,7 +46,7 @@ internal sealed class PluginContext : IDisposable
 		// 024 looks the processor up as "Response"
 		BosMon.Instance.Host.RegisterEventProcessor("Response", processor);
 		ActionProviders.Add(new ResponseActionProvider(this));
-		EventProviders.Add(new aw(this));
+		EventProviders.Add(new ResponseEventSourceProvider(this));
 	}
 
 	public void Start()

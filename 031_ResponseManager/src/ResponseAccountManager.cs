@@ -15,7 +15,7 @@ internal sealed class ResponseProcessor : ResponseManager.IResponseEventProcesso
 
     private ResponseManager.IResponseGroup defaultGroup = new ResponseAccountGroup(0, StringTable.bhu(1770925654));
 
-    private readonly ResponseManager.IResponseAccountConnectorCollection connectorAccounts = new ga();
+    private readonly ResponseManager.IResponseAccountConnectorCollection connectorAccounts = new ResponseAccountConnectorCollection();
 
     private readonly ResponseManager.IResponseGroupCollection groups = new ResponseGroupStore();
 

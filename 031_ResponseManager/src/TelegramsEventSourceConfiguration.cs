@@ -13,7 +13,7 @@ using TelegramsEvents.Prefs;
 /// </summary>
 internal sealed class TelegramsEventSourceConfiguration : BosMonConfiguration, IEventSourceSettings, ICloneable
 {
-    private aw eventSourceProvider;
+    private ResponseEventSourceProvider eventSourceProvider;
 
     private int[] eventSourceIds;
 
@@ -24,7 +24,7 @@ internal sealed class TelegramsEventSourceConfiguration : BosMonConfiguration, I
     /// <summary>
     /// Both arguments are required; a null throws before the object is usable.
     /// </summary>
-    public TelegramsEventSourceConfiguration(aw eventSourceProvider, IAlarmSettings alarmSettings)
+    public TelegramsEventSourceConfiguration(ResponseEventSourceProvider eventSourceProvider, IAlarmSettings alarmSettings)
     {
         if (eventSourceProvider == null)
         {
@@ -38,7 +38,7 @@ internal sealed class TelegramsEventSourceConfiguration : BosMonConfiguration, I
         this.alarmSettings = alarmSettings;
     }
 
-    public TelegramsEventSourceConfiguration(aw eventSourceProvider, IAlarmSettings alarmSettings, IBosMonConfigurationStorage storage) : base(storage)
+    public TelegramsEventSourceConfiguration(ResponseEventSourceProvider eventSourceProvider, IAlarmSettings alarmSettings, IBosMonConfigurationStorage storage) : base(storage)
     {
         if (eventSourceProvider == null)
         {
@@ -83,7 +83,7 @@ internal sealed class TelegramsEventSourceConfiguration : BosMonConfiguration, I
     {
         get
         {
-            return aw.xy;
+            return ResponseEventSourceProvider.ProviderUid;
         }
     }
 

@@ -44,7 +44,7 @@ namespace Tests.P031_ResponseManager {
 		public void AResponseRaisesTheAlarmsWhoseResponseSourceNamesItsStatusWithItsVariables() {
 			using (var host = CountingProvider.Start(out var counting)) {
 				var crew = ResponseTests.AddAccount(host, 31013, "crew");
-				var source = Alarms.Controller.GetEventSourceProviders().OfType<aw>().Single();
+				var source = Alarms.Controller.GetEventSourceProviders().OfType<ResponseEventSourceProvider>().Single();
 				var alarm = Alarms.Create(counting, "On response", 0);
 				var settings = (TelegramsEventSourceConfiguration)source.CreateEventSource(alarm);
 				settings.SetEventSourceIds(new[] { 2 });

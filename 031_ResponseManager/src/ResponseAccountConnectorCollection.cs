@@ -6,7 +6,7 @@ using ResponseManager;
 /// <summary>
 /// The processor's response-account connectors, looked up by their id (other parts add them).
 /// </summary>
-internal sealed class ga : List<IResponseAccountConnector>, IResponseAccountConnectorCollection
+internal sealed class ResponseAccountConnectorCollection : List<IResponseAccountConnector>, IResponseAccountConnectorCollection
 {
 	public bool TryGetValue(int id, out IResponseAccountConnector value)
 	{

@@ -18,14 +18,14 @@ using TelegramsEvents.Prefs;
 /// of the account's tags (or none) and the response's status (or none); the alarm gets the response's variables.
 /// The source has no dialog of its own: its settings are edited in the settings file.
 /// </summary>
-internal sealed class aw : IEventSourceProvider
+internal sealed class ResponseEventSourceProvider : IEventSourceProvider
 {
-	public static readonly int xy = Misc.CreateUID("ResponseEventSource");
+	public static readonly int ProviderUid = Misc.CreateUID("ResponseEventSource");
 
 	private readonly PluginContext context;
 	private readonly List<TelegramsEventSourceConfiguration> settings = new List<TelegramsEventSourceConfiguration>();
 
-	public aw(PluginContext context)
+	public ResponseEventSourceProvider(PluginContext context)
 	{
 		this.context = context;
 	}
@@ -37,7 +37,7 @@ internal sealed class aw : IEventSourceProvider
 	/// <summary>The icon's resource is not in the source: a blank bitmap.</summary>
 	public Image Image { get; } = new Bitmap(16, 16);
 
-	public int SourceId => xy;
+	public int SourceId => ProviderUid;
 
 	public void Init(IBosMonConfigurationStorage storage, TelegramsEventsPlugin plugin)
 	{

@@ -1,6 +1,6 @@
 using System.Drawing;
 
-// The part's resource texts and images are not in the source (PLAN.md, "Hidden strings"): each hidden text stands in as
+// The part's resource texts and images are not in the source: each hidden text stands in as
 // "S" + its id, each named text as its own name, the image as a blank bitmap.
 internal static class StringTable
 {

@@ -1,7 +1,7 @@
 using System.Drawing;
 
 /// <summary>
-/// The part's button images: their resources are not in the source, so each is a blank placeholder bitmap (PLAN.md).
+/// The part's button images: their resources are not in the source, so each is a blank placeholder bitmap.
 /// </summary>
 internal static class ResourceImages
 {

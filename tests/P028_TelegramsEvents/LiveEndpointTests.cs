@@ -10,7 +10,7 @@ using Xunit;
 using static Tests.P003_HttpServer.HttpServerTests;
 
 namespace Tests.P028_TelegramsEvents {
-	/// <summary>The live alarm endpoints (issue 19 job 5) and the action that publishes to them (id 6, issue 25 job 5).</summary>
+	/// <summary>The live alarm endpoints and the action that publishes to them (id 6).</summary>
 	public class LiveEndpointTests {
 		/// <summary>A started host whose public server listens on loopback, an alarm "Fire" with the publish action saved as
 		/// the editor saves it, and a WebSocket client at the alarm's endpoint <paramref name="path"/>; <paramref name="test"/> gets the client's messages.</summary>

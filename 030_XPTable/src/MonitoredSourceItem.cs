@@ -331,7 +331,7 @@ internal sealed class MonitoredSourceItem : PortConnectionBase, BosMon.Data.ITel
 
     public BosMon.Data.ITelegramInputProvider Provider {
         get {
-            InputProvider3 provider = manager.GetTelegramInputProvider();
+            SerialLineInputProvider provider = manager.GetTelegramInputProvider();
             return provider;
         }
     }

@@ -20,12 +20,12 @@ internal sealed class TelegramSourceManager
     private IBosMonHost pluginHost;
     private bool running;
     private ITelegramEventProcessor eventProcessor;
-    private InputProvider3 telegramSerialInputProvider;
+    private SerialLineInputProvider telegramSerialInputProvider;
     private SettingsInputProvider telegramTestInputProvider;
-    private InputProvider replayInputProvider;
+    private ReceiverInputProvider replayInputProvider;
     private ExtensionProvider extensionProvider;
-    private InputProvider2 statusProvider;
-    private InputProvider4 outputProvider;
+    private StatusInputProvider statusProvider;
+    private DecoderInputProvider outputProvider;
 
     /// <summary>
     /// Telegram sources.
@@ -55,12 +55,12 @@ internal sealed class TelegramSourceManager
 
         // All providers must exist before addEventProviders runs, since it registers these fields
         // with the processor.
-        telegramSerialInputProvider = new InputProvider3(this);
+        telegramSerialInputProvider = new SerialLineInputProvider(this);
         telegramTestInputProvider = new SettingsInputProvider(this);
-        replayInputProvider = new InputProvider(this);
+        replayInputProvider = new ReceiverInputProvider(this);
         extensionProvider = new ExtensionProvider(this);
-        statusProvider = new InputProvider2(this);
-        outputProvider = new InputProvider4(this);
+        statusProvider = new StatusInputProvider(this);
+        outputProvider = new DecoderInputProvider(this);
 
         // Add event providers
         this.addEventProviders();
@@ -96,7 +96,7 @@ internal sealed class TelegramSourceManager
 
     /// <summary>
     /// </summary>
-    public InputProvider3 GetTelegramInputProvider()
+    public SerialLineInputProvider GetTelegramInputProvider()
     {
         return this.telegramSerialInputProvider;
     }
@@ -110,21 +110,21 @@ internal sealed class TelegramSourceManager
 
     /// <summary>
     /// </summary>
-    public InputProvider GetReplayInputProvider()
+    public ReceiverInputProvider GetReplayInputProvider()
     {
         return this.replayInputProvider;
     }
 
     /// <summary>
     /// </summary>
-    public InputProvider2 GetStatusProvider()
+    public StatusInputProvider GetStatusProvider()
     {
         return this.statusProvider;
     }
 
     /// <summary>
     /// </summary>
-    public InputProvider4 GetOutputProvider()
+    public DecoderInputProvider GetOutputProvider()
     {
         return this.outputProvider;
     }

@@ -37,7 +37,7 @@ namespace Tests.Host {
 		public void AMistakeThrownInADialogsClickIsReportedAndTheDialogAndTheMainWindowStay() {
 			using (var host = TestHost.Create(true)) {
 				Ui.Show<StandInHost.SourcesDialog, bool>(() => { host.MainForm.ShowSources(); return true; }, list => {
-					list.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag is TSI::InputProvider).Selected = true;
+					list.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag is TSI::ReceiverInputProvider).Selected = true;
 					Ui.Show<TSI::OptionsForm, bool>(() => { ((Button)list.Controls.Find("Add", true).Single()).PerformClick(); return true; }, dlg => {
 						Ui.Get<ComboBox>(dlg, "comboBoxPort").Text = "";
 						bool reported = false;

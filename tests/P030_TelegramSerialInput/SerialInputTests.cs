@@ -35,7 +35,7 @@ namespace Tests.P030_TelegramSerialInput {
 
 		/// <summary>A status source (its provider's new source) on the receiver, with one alarm list entry; started.</summary>
 		private static TSI::TelegramSource StatusSource(StandInHost.HostApplication host, Receiver receiver) {
-			var source = (TSI::TelegramSource)Processor(host).Provider.OfType<TSI::InputProvider2>().Single().CreateSettings();
+			var source = (TSI::TelegramSource)Processor(host).Provider.OfType<TSI::StatusInputProvider>().Single().CreateSettings();
 			TSI::BasicSettings settings = source.GetSourceConfig();
 			settings.HostAddress = receiver.PortName;
 			settings.GetAlarmListDictionary().Add("1234567a", "1234567b");
@@ -86,7 +86,7 @@ namespace Tests.P030_TelegramSerialInput {
 		/// up (debug on).</summary>
 		private static TSI::PelneNorSource ReceiverSource(StandInHost.HostApplication host, Receiver receiver, Action<TSI::OptionsForm> more = null) {
 			Ui.Show<StandInHost.SourcesDialog, bool>(() => { host.MainForm.ShowSources(); return true; }, list => {
-				list.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag is TSI::InputProvider).Selected = true;
+				list.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag is TSI::ReceiverInputProvider).Selected = true;
 				Ui.Show<TSI::OptionsForm, bool>(() => { ((Button)list.Controls.Find("Add", true).Single()).PerformClick(); return true; }, dlg => {
 					Ui.Get<TextBox>(dlg, "textBoxName").Text = "Empfaenger";
 					Ui.Get<ComboBox>(dlg, "comboBoxPort").Text = receiver.PortName;
@@ -189,7 +189,7 @@ namespace Tests.P030_TelegramSerialInput {
 		/// <paramref name="more"/> done in the dialog before OK).</summary>
 		private static TSI::TelegramSource AddInSourceList(StandInHost.HostApplication host, Receiver receiver, Action<TSI::GroupingSettingsForm> more = null) {
 			Ui.Show<StandInHost.SourcesDialog, bool>(() => { host.MainForm.ShowSources(); return true; }, list => {
-				list.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag is TSI::InputProvider2).Selected = true;
+				list.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag is TSI::StatusInputProvider).Selected = true;
 				Ui.Show<TSI::GroupingSettingsForm, bool>(() => { ((Button)list.Controls.Find("Add", true).Single()).PerformClick(); return true; }, dlg => {
 					Ui.Get<TextBox>(dlg, "textBoxName").Text = "Leitstelle";
 					Ui.Get<ComboBox>(dlg, "comboBoxPort").Text = receiver.PortName;
@@ -224,7 +224,7 @@ namespace Tests.P030_TelegramSerialInput {
 			using (var host = TestHost.Create(true))
 			using (var receiver = new Receiver()) {
 				List<PocsagTelegram> got = Collect(Processor(host));
-				var source = (TSI::MonitoredSourceItem)Processor(host).Provider.OfType<TSI::InputProvider3>().Single().CreateSettings();
+				var source = (TSI::MonitoredSourceItem)Processor(host).Provider.OfType<TSI::SerialLineInputProvider>().Single().CreateSettings();
 				source.GetConfig().HostAddress = receiver.PortName;
 				source.GetConfig().GetAlarmListDictionary().Add("1234567a", "1234567b");
 				((TSI::ISettingsHolder)source).Reload();
@@ -259,7 +259,7 @@ namespace Tests.P030_TelegramSerialInput {
 		[Fact]
 		public void LineSourceDecoderTakesATimeStampWithATwoDigitYear() {
 			using (var host = TestHost.Create(true)) {
-				var source = (TSI::MonitoredSourceItem)Processor(host).Provider.OfType<TSI::InputProvider3>().Single().CreateSettings();
+				var source = (TSI::MonitoredSourceItem)Processor(host).Provider.OfType<TSI::SerialLineInputProvider>().Single().CreateSettings();
 				source.GetConfig().GetAlarmListDictionary().Add("1234567a", "1234567b");
 				TSI::IOutputSink decoder = new TSI::PocsagFrameDecoder(source.GetConfig());
 				var got = new List<TelegramEventArgs>();
@@ -288,7 +288,7 @@ namespace Tests.P030_TelegramSerialInput {
 		public void LineSourceDialogEditsTheAlarmListAndTheEntryAndItsTestDialogDecodesTelegramsTypedByHand() {
 			using (var host = TestHost.Create(true)) {
 				Ui.Show<StandInHost.SourcesDialog, bool>(() => { host.MainForm.ShowSources(); return true; }, list => {
-					list.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag is TSI::InputProvider3).Selected = true;
+					list.Providers.Items.Cast<ListViewItem>().Single(i => i.Tag is TSI::SerialLineInputProvider).Selected = true;
 					Ui.Show<TSI::DemodSettingsDialog, bool>(() => { ((Button)list.Controls.Find("Add", true).Single()).PerformClick(); return true; }, dlg => {
 						Ui.Get<CheckBox>(dlg, "enabledCheckBox").Checked = true;
 						Ui.Show<TSI::AlarmViewerDlg, bool>(() => { Ui.Click(dlg, "alarmsButton"); return true; }, viewer => {
@@ -321,7 +321,7 @@ namespace Tests.P030_TelegramSerialInput {
 		public void SourcesAreMadeAgainFromTheSettingsAtTheNextStart() {
 			using (var receiver = new Receiver()) {
 				using (var host = TestHost.Create(true)) {
-					var source = (TSI::TelegramSource)Processor(host).Provider.OfType<TSI::InputProvider2>().Single().CreateSettings();
+					var source = (TSI::TelegramSource)Processor(host).Provider.OfType<TSI::StatusInputProvider>().Single().CreateSettings();
 					source.GetSourceConfig().HostAddress = receiver.PortName;
 					source.GetSourceConfig().DeviceName = "Leitstelle";
 					((IDisposable)source).Dispose(); // out of the host's monitored sources; its settings stay

@@ -6,11 +6,11 @@ using BosMon.Data;
 /// Input provider of the receiver sources (PelneNorSource, over SerialSettings), written from its callers like its
 /// siblings: the options dialog edits the source's settings; on OK the source is restarted with them.
 /// </summary>
-internal sealed class InputProvider : ITelegramInputProvider
+internal sealed class ReceiverInputProvider : ITelegramInputProvider
 {
 	private readonly TelegramSourceManager sourceManager;
 
-	public InputProvider(TelegramSourceManager manager)
+	public ReceiverInputProvider(TelegramSourceManager manager)
 	{
 		sourceManager = manager;
 	}

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using BosMon.Data;
 using BosMon.Exceptions;
 
-internal sealed class InputProvider2 : ITelegramInputProvider
+internal sealed class StatusInputProvider : ITelegramInputProvider
 {
 	private TelegramSourceManager sourceManager;
 
@@ -15,7 +15,7 @@ internal sealed class InputProvider2 : ITelegramInputProvider
 
 	public string Description => Strings.TelegramSerialInputProviderName;
 
-	public InputProvider2(TelegramSourceManager manager)
+	public StatusInputProvider(TelegramSourceManager manager)
 	{
 		sourceManager = manager;
 	}

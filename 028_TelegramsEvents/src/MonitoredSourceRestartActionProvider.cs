@@ -42,7 +42,7 @@ internal sealed class MonitoredSourceRestartActionProvider : ActionProvider, IAc
     public DialogResult EditAction(IActionSettings a)
     {
         // The cast throws if the settings are not TimeoutActionSettings.
-        SettingsDialog2 form = new SettingsDialog2((TimeoutActionSettings)a);
+        RestartChannelSettingsDialog form = new RestartChannelSettingsDialog((TimeoutActionSettings)a);
         return form.ShowDialog();
     }
 

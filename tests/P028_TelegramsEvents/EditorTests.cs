@@ -168,7 +168,7 @@ namespace Tests.P028_TelegramsEvents {
 					f => NewAlarmAddingAnAction(f, "Fire North"),
 					f => f is ActionPickerDialog && Pick(f, 12),
 					f => {
-						if (f.GetType().Name != "SettingsDialog2") return false;
+						if (f.GetType().Name != "RestartChannelSettingsDialog") return false;
 						var enabled = Ui.Get<BosMon.Gui.BosMonSectionCheckBox>(f, "m_sectionTimeStamps");
 						enabled.Checked = !enabled.Checked; // the dialog answers OK only after a change
 						enabled.Checked = !enabled.Checked;

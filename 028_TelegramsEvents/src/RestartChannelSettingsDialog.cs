@@ -8,7 +8,7 @@ using BosMon.Gui;
 /// <summary>
 /// Dialog to enable the action and choose the monitored source, or all sources, it applies to.
 /// </summary>
-internal sealed class SettingsDialog2 : Form
+internal sealed class RestartChannelSettingsDialog : Form
 {
     private bool m_changed = false;
     private readonly TimeoutActionSettings m_settings;
@@ -21,7 +21,7 @@ internal sealed class SettingsDialog2 : Form
     private Label m_groupLabel;
     private BosMonSectionCheckBox m_sectionTimeStamps;
 
-    public SettingsDialog2(TimeoutActionSettings a)
+    public RestartChannelSettingsDialog(TimeoutActionSettings a)
     {
         // Settings are required because the load and OK handlers read and write them.
         m_settings = a ?? throw new BosMonArgumentNullException("a_DataCore");

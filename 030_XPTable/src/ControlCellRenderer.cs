@@ -62,11 +62,11 @@ public sealed class ControlCellRenderer : CellRenderer {
     /// one.
     /// </summary>
     protected ControlHolder SyncControl(Cell cell) {
-        var obj = cell.RendererData;
+        var rendererData = cell.RendererData;
 
         if (GetHost() != null) {
 
-            if (obj == null || !(obj is ControlHolder)) {
+            if (rendererData == null || !(rendererData is ControlHolder)) {
                 var Control = GetHost().GetControl(cell);
                 if (Control != null) {
                     // The control must belong to the table view's Controls collection to be shown.
@@ -74,28 +74,28 @@ public sealed class ControlCellRenderer : CellRenderer {
                     cell.Row.TableModel.Table.Controls.Add(Control);
 
                     Control.BringToFront();
-                    var temp3 = new ControlHolder(Control);
-                    cell.RendererData = temp3;
-                    obj = temp3;
+                    var newHolder = new ControlHolder(Control);
+                    cell.RendererData = newHolder;
+                    rendererData = newHolder;
                 }
             }
             else {
-                var temp2 = (ControlHolder)obj;
-                Control oldControl = temp2.GetControl();
-                var newControl = GetHost().UpdateControl(cell, temp2.GetControl());
+                var holder = (ControlHolder)rendererData;
+                Control oldControl = holder.GetControl();
+                var newControl = GetHost().UpdateControl(cell, holder.GetControl());
                 if (newControl != null) {
                     // The old control is removed before the new one is added, so the table view
                     // never holds both.
                     cell.Row.TableModel.Table.Controls.Remove(oldControl);
                     cell.Row.TableModel.Table.Controls.Add(newControl);
 
-                    temp2.SetControl(newControl);
+                    holder.SetControl(newControl);
 
                     newControl.BringToFront();
                 }
             }
         }
-        return (ControlHolder)obj;
+        return (ControlHolder)rendererData;
     }
 
     protected Size GetIconSize() {

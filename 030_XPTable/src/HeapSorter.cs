@@ -21,11 +21,11 @@ public sealed class HeapSorter : SorterBase
 		}
 		int count = this.GetTableModel().Rows.Count;
 		// Builds a max-heap bottom-up from the last parent node down to the root, node 1.
-		int num = count / 2;
-		while (num > 0)
+		int parent = count / 2;
+		while (parent > 0)
 		{
-			this.SiftDown(num, count);
-			num--;
+			this.SiftDown(parent, count);
+			parent--;
 		}
 		// Moves the largest item to the end of the unsorted part and shrinks it by one; with one
 		// item or none this still swaps index 0 with count - 1.
@@ -40,23 +40,23 @@ public sealed class HeapSorter : SorterBase
 	
 	private void SiftDown(int node, int size)
 	{
-		bool flag = true;
-		while (node <= size / 2 & flag)
+		bool sifting = true;
+		while (node <= size / 2 & sifting)
 		{
 			// Left child of node n is 2n; for node 3 that is 6, held at index 5.
-			int num = node + node;
-			if (num < size && this.CompareRows(this.GetTableModel().Rows[num - 1], this.GetTableModel().Rows[num]) < 0)
+			int child = node + node;
+			if (child < size && this.CompareRows(this.GetTableModel().Rows[child - 1], this.GetTableModel().Rows[child]) < 0)
 			{
-				num++;
+				child++;
 			}
-			if (this.CompareRows(this.GetTableModel().Rows[node - 1], this.GetTableModel().Rows[num - 1]) >= 0)
+			if (this.CompareRows(this.GetTableModel().Rows[node - 1], this.GetTableModel().Rows[child - 1]) >= 0)
 			{
-				flag = false;
+				sifting = false;
 			}
 			else
 			{
-				this.SwapRows(node - 1, num - 1);
-				node = num;
+				this.SwapRows(node - 1, child - 1);
+				node = child;
 			}
 		}
 	}

@@ -10,11 +10,11 @@ class ResponseStatusCollection : IResponseStatuses, IEnumerable<IResponseStatus>
     protected ResponseStatusCollection() => GetItems().CollectionChanged += OnCollectionChanged;
     private readonly LockedObservableDictionary<int, IResponseStatus> items = new LockedObservableDictionary<int, IResponseStatus>();
     
-    public ResponseStatusCollection(IEnumerable<ResponseStatusEntry> a) 
+    public ResponseStatusCollection(IEnumerable<ResponseStatusEntry> entries) 
     { 
         // ReplaceAll runs before the handler is attached, so filling the collection here raises no
         // events; the per-item handlers are hooked afterwards.
-        ReplaceAll(a); 
+        ReplaceAll(entries); 
         GetItems().CollectionChanged += OnCollectionChanged;
         foreach (var s in GetItems().Values)
             s.ObservableItemModifiedEvent += OnItemModified;
@@ -43,34 +43,34 @@ class ResponseStatusCollection : IResponseStatuses, IEnumerable<IResponseStatus>
 
     public int Count => GetItems().Count;
 
-    private void OnCollectionChanged(object a, NotifyCollectionChangedEventArgs<KeyValuePair<int, IResponseStatus>> i)
+    private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs<KeyValuePair<int, IResponseStatus>> e)
     {
         // Item handlers are unhooked before new ones are hooked, so on Replace the outgoing entry
         // stops forwarding edits before the incoming one starts.
-        if (i.Action == NotifyCollectionChangedAction.Remove || i.Action == NotifyCollectionChangedAction.Reset || i.Action == NotifyCollectionChangedAction.Replace)
-            if (i.OldItems != null)
-                foreach(KeyValuePair<int, IResponseStatus> c in i.OldItems)
+        if (e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Reset || e.Action == NotifyCollectionChangedAction.Replace)
+            if (e.OldItems != null)
+                foreach(KeyValuePair<int, IResponseStatus> c in e.OldItems)
                     c.Value.ObservableItemModifiedEvent -= OnItemModified;
-        if (i.Action == NotifyCollectionChangedAction.Add || i.Action == NotifyCollectionChangedAction.Replace)
-            if (i.NewItems != null)
-                foreach (KeyValuePair<int, IResponseStatus> c in i.NewItems)
+        if (e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
+            if (e.NewItems != null)
+                foreach (KeyValuePair<int, IResponseStatus> c in e.NewItems)
                     c.Value.ObservableItemModifiedEvent += OnItemModified;
         // Only the first old or new item is reported for Remove, Add and Replace, so a change
         // event carrying several items reaches OnModified as a single entry.
-        if (i.Action == NotifyCollectionChangedAction.Remove)
-            OnModified?.Invoke(this, new NotifyListChangedEventArgs<IResponseStatus>(NotifyListChangedAction.Remove, i.OldItems[0].Value));
-        else if (i.Action == NotifyCollectionChangedAction.Add)
-            OnModified?.Invoke(this, new NotifyListChangedEventArgs<IResponseStatus>(NotifyListChangedAction.Add, i.NewItems[0].Value));
-        else if (i.Action == NotifyCollectionChangedAction.Reset)
-            OnModified?.Invoke(this, new NotifyListChangedEventArgs<IResponseStatus>(NotifyListChangedAction.Reset, i.OldItems.Select(x => x.Value).ToArray()));
-        else if (i.Action == NotifyCollectionChangedAction.Replace)
-            OnModified?.Invoke(this, new NotifyListChangedEventArgs<IResponseStatus>(NotifyListChangedAction.Replace, i.OldItems[0].Value, i.NewItems[0].Value));
+        if (e.Action == NotifyCollectionChangedAction.Remove)
+            OnModified?.Invoke(this, new NotifyListChangedEventArgs<IResponseStatus>(NotifyListChangedAction.Remove, e.OldItems[0].Value));
+        else if (e.Action == NotifyCollectionChangedAction.Add)
+            OnModified?.Invoke(this, new NotifyListChangedEventArgs<IResponseStatus>(NotifyListChangedAction.Add, e.NewItems[0].Value));
+        else if (e.Action == NotifyCollectionChangedAction.Reset)
+            OnModified?.Invoke(this, new NotifyListChangedEventArgs<IResponseStatus>(NotifyListChangedAction.Reset, e.OldItems.Select(x => x.Value).ToArray()));
+        else if (e.Action == NotifyCollectionChangedAction.Replace)
+            OnModified?.Invoke(this, new NotifyListChangedEventArgs<IResponseStatus>(NotifyListChangedAction.Replace, e.OldItems[0].Value, e.NewItems[0].Value));
     }
 
     /// <summary>
     /// Edits to a single entry are passed on with this collection as the sender.
     /// </summary>
-    private void OnItemModified(object a, ItemModifiedEventArgs<IResponseStatus> i) => ObservableItemModifiedEvent?.Invoke(this, i);
+    private void OnItemModified(object sender, ItemModifiedEventArgs<IResponseStatus> e) => ObservableItemModifiedEvent?.Invoke(this, e);
 
     public IEnumerable<IResponseStatus> Get(IEnumerable<int> a)
     {

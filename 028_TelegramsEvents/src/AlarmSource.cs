@@ -319,8 +319,7 @@ sealed class AlarmSource : TelegramsEvents.Prefs.ActionSettings, TelegramsEvents
     /// </summary>
     public object Clone()
     {
-        object clone = this.MemberwiseClone();
-        return clone;
+        return this.MemberwiseClone();
     }
 
     #endregion

@@ -96,8 +96,7 @@ internal sealed class TelegramHandlerActionProvider : ActionProvider, IActionPro
     public DialogResult ShowActionEditor(AlarmActionSettings action)
     {
         AlarmSettingsDialog form = new AlarmSettingsDialog(this, action);
-        DialogResult result = form.ShowDialog();
-        return result;
+        return form.ShowDialog();
     }
 
     /// <summary>

@@ -61,8 +61,7 @@ internal sealed class ConfigurationDictionary : IDictionary<string, string>, IBo
     
     public IBosMonConfigurationStorage GetStorage()
     {
-        var storageFile = this.StorageFile;
-        return storageFile;
+        return this.StorageFile;
     }
     
     /// <summary>

@@ -331,8 +331,7 @@ internal sealed class MonitoredSourceItem : PortConnectionBase, BosMon.Data.ITel
 
     public BosMon.Data.ITelegramInputProvider Provider {
         get {
-            SerialLineInputProvider provider = manager.GetTelegramInputProvider();
-            return provider;
+            return manager.GetTelegramInputProvider();
         }
     }
 

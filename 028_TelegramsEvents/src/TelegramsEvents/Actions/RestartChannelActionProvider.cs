@@ -53,14 +53,12 @@ namespace TelegramsEvents.Actions
 
         public IActionSettings CreateAction(IAlarmSettings alarmSettings)
         {
-            RestartChannelActionSettings settings = new RestartChannelActionSettings(this, alarmSettings);
-            return settings;
+            return new RestartChannelActionSettings(this, alarmSettings);
         }
 
         public IActionSettings ReadAction(IAlarmSettings alarmSettings, IBosMonConfigurationStorage storage)
         {
-            RestartChannelActionSettings settings = new RestartChannelActionSettings(this, alarmSettings, storage);
-            return settings;
+            return new RestartChannelActionSettings(this, alarmSettings, storage);
         }
 
         public void ExecuteAction(IActionSettings actionSettings, AlarmEvent alarmEvent, string description, AlarmEventArgs args)

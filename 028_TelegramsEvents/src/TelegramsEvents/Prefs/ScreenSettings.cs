@@ -87,7 +87,7 @@ namespace TelegramsEvents.Prefs
                 // m_configBackend is null after the first constructor or after Storage is set to
                 // null. The field is assigned before the write, so the in-memory value holds
                 // either way.
-                m_configBackend.WriteIfNotNull(CFG_ENABLED, (bool)value);
+                m_configBackend.WriteIfNotNull(CFG_ENABLED, value);
             }
             get { return m_enabled; }
         }
@@ -97,7 +97,7 @@ namespace TelegramsEvents.Prefs
             set
             {
                 m_waitTime = value;
-                m_configBackend.WriteIfNotNull(CFG_WAIT_TIME, (int)value);
+                m_configBackend.WriteIfNotNull(CFG_WAIT_TIME, value);
             }
             get { return m_waitTime; }
         }
@@ -107,7 +107,7 @@ namespace TelegramsEvents.Prefs
             set
             {
                 m_enableStartWindowState = value;
-                m_configBackend.WriteIfNotNull(CFG_ENABLE_START_WINDOWSTATE, (bool)value);
+                m_configBackend.WriteIfNotNull(CFG_ENABLE_START_WINDOWSTATE, value);
             }
             get { return m_enableStartWindowState; }
         }
@@ -129,7 +129,7 @@ namespace TelegramsEvents.Prefs
             set
             {
                 m_enableStopWindowState = value;
-                m_configBackend.WriteIfNotNull(CFG_ENABLE_STOP_WINDOWSTATE, (bool)value);
+                m_configBackend.WriteIfNotNull(CFG_ENABLE_STOP_WINDOWSTATE, value);
             }
             get { return m_enableStopWindowState; }
         }
@@ -149,7 +149,7 @@ namespace TelegramsEvents.Prefs
             set
             {
                 m_enableStartMonitorEvent = value;
-                m_configBackend.WriteIfNotNull(CFG_ENABLE_START_ALARMMONITOREVENT, (bool)value);
+                m_configBackend.WriteIfNotNull(CFG_ENABLE_START_ALARMMONITOREVENT, value);
             }
             get { return m_enableStartMonitorEvent; }
         }
@@ -159,7 +159,7 @@ namespace TelegramsEvents.Prefs
             set
             {
                 m_enableStopMonitorEvent = value;
-                m_configBackend.WriteIfNotNull(CFG_ENABLE_STOP_ALARMMONITOREVENT, (bool)value);
+                m_configBackend.WriteIfNotNull(CFG_ENABLE_STOP_ALARMMONITOREVENT, value);
             }
             get { return m_enableStopMonitorEvent; }
         }
@@ -169,7 +169,7 @@ namespace TelegramsEvents.Prefs
             set
             {
                 m_startPerspectiveId = value;
-                m_configBackend.WriteIfNotNull(CFG_START_PERSPECTIVE_ID, (int)value);
+                m_configBackend.WriteIfNotNull(CFG_START_PERSPECTIVE_ID, value);
             }
             get { return m_startPerspectiveId; }
         }
@@ -179,7 +179,7 @@ namespace TelegramsEvents.Prefs
             set
             {
                 m_stopPerspectiveId = value;
-                m_configBackend.WriteIfNotNull(CFG_STOP_PERSPECTIVE_ID, (int)value);
+                m_configBackend.WriteIfNotNull(CFG_STOP_PERSPECTIVE_ID, value);
             }
             get { return m_stopPerspectiveId; }
         }
@@ -189,7 +189,7 @@ namespace TelegramsEvents.Prefs
             set
             {
                 m_enableStartPerspective = value;
-                m_configBackend.WriteIfNotNull(CFG_ENABLE_START_PERSPECTVIE, (bool)value);
+                m_configBackend.WriteIfNotNull(CFG_ENABLE_START_PERSPECTVIE, value);
             }
             get { return m_enableStartPerspective; }
         }
@@ -199,7 +199,7 @@ namespace TelegramsEvents.Prefs
             set
             {
                 m_enableStopPerspective = value;
-                m_configBackend.WriteIfNotNull(CFG_ENABLE_STOP_PERSPECTVIE, (bool)value);
+                m_configBackend.WriteIfNotNull(CFG_ENABLE_STOP_PERSPECTVIE, value);
             }
             get { return m_enableStopPerspective; }
         }
@@ -209,7 +209,7 @@ namespace TelegramsEvents.Prefs
             set
             {
                 m_startDisableScreensaver = value;
-                m_configBackend.WriteIfNotNull(CFG_START_DISABLE_SCREENSAVER, (bool)value);
+                m_configBackend.WriteIfNotNull(CFG_START_DISABLE_SCREENSAVER, value);
             }
             get { return m_startDisableScreensaver; }
         }
@@ -219,7 +219,7 @@ namespace TelegramsEvents.Prefs
             set
             {
                 m_disableScreensaverTime = value;
-                m_configBackend.WriteIfNotNull(CFG_DISABLE_SCREENSAVER_TIME, (int)value);
+                m_configBackend.WriteIfNotNull(CFG_DISABLE_SCREENSAVER_TIME, value);
             }
             get { return m_disableScreensaverTime; }
         }
@@ -229,7 +229,7 @@ namespace TelegramsEvents.Prefs
             set
             {
                 m_stopEnableScreensaver = value;
-                m_configBackend.WriteIfNotNull(CFG_STOP_ENABLE_SCREENSAVER, (bool)value);
+                m_configBackend.WriteIfNotNull(CFG_STOP_ENABLE_SCREENSAVER, value);
             }
             get { return m_stopEnableScreensaver; }
         }

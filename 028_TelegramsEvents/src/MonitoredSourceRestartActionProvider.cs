@@ -32,7 +32,7 @@ internal sealed class MonitoredSourceRestartActionProvider : ActionProvider, IAc
     /// <summary>
     /// Action id
     /// </summary>
-    public int ActionId => 12;
+    public int ActionId => EventIds.RESTART_CHANNEL_ID;
 
     /// <summary>
     /// Edit Action

@@ -44,7 +44,7 @@ internal sealed class TelegramHandlerActionProvider : ActionProvider, IActionPro
     /// <summary>
     /// Aktions-ID. Wird verwendet um zu unterscheiden um welche Aktion es sich handelt
     /// </summary>
-    public int ActionId => 6;
+    public int ActionId => EventIds.WEBSERVER_ID;
 
     /// <summary>
     /// Der Name, der in der GUI angezeigt wird.

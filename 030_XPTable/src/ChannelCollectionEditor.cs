@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 internal sealed class ChannelCollectionEditor : ObjectEditorBase
 {
-    private SectionCollection collection;
+    private RowCollection collection;
 
     public ChannelCollectionEditor( Type type ) : base(type)
     {
@@ -17,7 +17,7 @@ internal sealed class ChannelCollectionEditor : ObjectEditorBase
     public override object EditValue( ITypeDescriptorContext context, IServiceProvider provider, object value )
     {
         EditorHost host;
-        collection = (SectionCollection)value;
+        collection = (RowCollection)value;
         object result = base.EditValue(context, provider, value);
         try
         {

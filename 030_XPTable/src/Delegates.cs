@@ -44,7 +44,7 @@ internal delegate void EditEventHandler(object sender, EditEventArgs e);
 
 internal delegate void NodeChangeEventHandler(object sender, MouseArgs e);
 
-internal delegate void ScrollEventHandler(object sender, TileView view);
+internal delegate void ScrollEventHandler(object sender, CellEditEventArgs view);
 
 internal delegate void ItemChangedHandler(object sender, SectionChangeEventArgs e);
 

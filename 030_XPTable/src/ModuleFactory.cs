@@ -18,10 +18,10 @@ internal sealed class ModuleFactory : ModuleBase {
     }
 
     public override CellEditor CreateDescriptor() {
-        return new TextBoxCellEditor();
+        return new TextCellEditor();
     }
 
     public override Type GetSettingsType() {
-        return typeof(ItemTextComparer);
+        return typeof(TextComparer);
     }
 }

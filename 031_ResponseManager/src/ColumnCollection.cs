@@ -31,7 +31,7 @@ internal sealed class ColumnCollection : System.Collections.CollectionBase {
 
     /// <summary>
     /// Widths are recalculated before the owner is notified, so handlers already see the new X
-    /// positions. The returned list index is passed as both indices of the CellInfo.
+    /// positions. The returned list index is passed as both indices of the ColumnModelEventArgs.
     /// </summary>
     public int AddColumn(Column c) {
         if (c == null) {
@@ -40,7 +40,7 @@ internal sealed class ColumnCollection : System.Collections.CollectionBase {
 
         int i = List.Add(c);
         RecalculateWidths(); // Recalculate Positions
-        OnColumnAdded(new CellInfo(columnModel, c, i, i));
+        OnColumnAdded(new ColumnModelEventArgs(columnModel, c, i, i));
 
         return i;
     }
@@ -86,7 +86,7 @@ internal sealed class ColumnCollection : System.Collections.CollectionBase {
 
             List.RemoveAt(i);
             RecalculateWidths(); // Recalculate Positions
-            OnColumnRemoved(new CellInfo(columnModel, c, i, i)); // Notify parent ColumnModel and Table
+            OnColumnRemoved(new ColumnModelEventArgs(columnModel, c, i, i)); // Notify parent ColumnModel and Table
         }
     }
 
@@ -110,7 +110,7 @@ internal sealed class ColumnCollection : System.Collections.CollectionBase {
         // Explicitly set the InnerList's capacity to zero
         this.InnerList.Capacity = 0;
         RecalculateWidths(); // Recalculate Positions
-        OnColumnRemoved(new CellInfo(columnModel, null, -1, -1));
+        OnColumnRemoved(new ColumnModelEventArgs(columnModel, null, -1, -1));
     }
 
     /// <summary>
@@ -213,11 +213,11 @@ internal sealed class ColumnCollection : System.Collections.CollectionBase {
     #endregion Accessors
     #region Events
 
-    protected void OnColumnAdded(CellInfo cme) {
+    protected void OnColumnAdded(ColumnModelEventArgs cme) {
         columnModel.__nbd6583da9e645dee3e6b5d5e(cme);
     }
 
-    protected void OnColumnRemoved(CellInfo cme) {
+    protected void OnColumnRemoved(ColumnModelEventArgs cme) {
         columnModel.__na97737c56a751b30bfeedb1b(cme);
     }
 

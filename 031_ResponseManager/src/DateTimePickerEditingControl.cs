@@ -50,7 +50,7 @@ internal sealed class ComboBoxStateTracker
 	private int lastY;
 }
 
-internal class RowEventArgs : CellEventArgs2
+internal class RowEventArgs : CellEventArgsBase
 {
 	/// <summary>
 	/// The base constructor takes column before row. Hot starts false and visible keeps its default

@@ -31,9 +31,9 @@ internal interface IEditorProvider
 
 internal interface IItemEventSink
 {
-	void OnItemEnter(object sender, ActivationEventArgs e);
+	void OnItemEnter(object sender, CellMouseEventArgs e);
 
-	void OnItemLeave(object sender, ActivationEventArgs e);
+	void OnItemLeave(object sender, CellMouseEventArgs e);
 }
 
 

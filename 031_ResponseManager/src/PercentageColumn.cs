@@ -109,12 +109,12 @@ internal sealed class PercentageColumn : Column
 	/// <summary>
 	/// Creates the view used for the column's cells
 	/// </summary>
-	/// <returns>A new ProgressBarRenderer</returns>
+	/// <returns>A new ProgressBarCellRenderer</returns>
 	public override ITableView CreateEditor()
 	{
-		// Cells of this column are shown through a ProgressBarRenderer from here, because
+		// Cells of this column are shown through a ProgressBarCellRenderer from here, because
 		// CreateRenderer returns null.
-		return new ProgressBarRenderer();
+		return new ProgressBarCellRenderer();
 	}
 
 	/// <summary>

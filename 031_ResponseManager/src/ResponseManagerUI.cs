@@ -83,7 +83,7 @@ internal sealed class ItemCollectionEditor : CollectionEditorWithGrid
 /// <summary>
 /// Paints a cell as a tree node with an expand/collapse box, connector lines and optional text.
 /// </summary>
-internal sealed class TreeCellRenderer : AbstractCellRenderer
+internal sealed class TreeCellRenderer : CellRenderer
 {
 	private Size glyphSize;
 	private bool showText;
@@ -258,7 +258,7 @@ internal sealed class TreeCellRenderer : AbstractCellRenderer
 		return linePen;
 	}
 
-	public override void AddCellKeyHandler(ActivationEventArgs e)
+	public override void AddCellKeyHandler(CellMouseEventArgs e)
 	{
 		base.AddCellKeyHandler(e);
 
@@ -269,7 +269,7 @@ internal sealed class TreeCellRenderer : AbstractCellRenderer
 		}
 	}
 
-	public override void RemoveCellDoubleClickHandler(ActivationEventArgs e)
+	public override void RemoveCellDoubleClickHandler(CellMouseEventArgs e)
 	{
 		base.RemoveCellDoubleClickHandler(e);
 
@@ -279,7 +279,7 @@ internal sealed class TreeCellRenderer : AbstractCellRenderer
 		}
 	}
 
-	private void ToggleNode(ActivationEventArgs e)
+	private void ToggleNode(CellMouseEventArgs e)
 	{
 		DirtyTracker state = GetNodeState(e.Cell());
 		// The dirty flag marks a collapsed node. PaintForeground draws a plus when it is set and a

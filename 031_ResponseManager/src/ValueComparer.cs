@@ -4,7 +4,7 @@ using System;
 /// Nulls sort first; values of different types, or types that are not IComparable, always compare
 /// as greater, so the order between them depends on argument order.
 /// </summary>
-internal sealed class ValueComparer : ItemComparer
+internal sealed class ValueComparer : ComparerBase
 {
     protected override int CompareItems(GridCell x, GridCell y)
     {

@@ -22,7 +22,7 @@ internal sealed class ConnectionEntry : BosMonConfiguration, IMessageLookup
     public string GetIdentifier() => m_identifier;
 
     /// <summary>Sets the group's identifier.</summary>
-    public void mn(string value)
+    public void SetIdentifier(string value)
     {
         m_identifier = value;
         WriteIfNotNull(KeyIdentifier, value);

@@ -247,14 +247,14 @@ internal sealed partial class GroupSelectionDialog : Form
         if (combobox_existingGroup.SelectedItem is ComboBoxItem selectedItem &&
             selectedItem.Tag is GetGroupData tagGroup)
         {
-            connectionEntry.mn(tagGroup.Identifier);
+            connectionEntry.SetIdentifier(tagGroup.Identifier);
             connectionEntry.SetName(tagGroup.Name);
         }
         else if (combobox_existingGroup.Text.Length > 0)
         {
             // Typed text is stored as the identifier with an empty name, because nothing here
             // knows which name belongs to it.
-            connectionEntry.mn(combobox_existingGroup.Text);
+            connectionEntry.SetIdentifier(combobox_existingGroup.Text);
             connectionEntry.SetName(string.Empty);
         }
         else

@@ -22,7 +22,7 @@ namespace Tests.P005_TalteLio {
 			IActionProvider provider = ActionProviders.GetProviders().Single(p => p is TL::ActionProvider);
 			var action = (TL::ActionSettings)provider.CreateAction(alarm);
 			action.SetApiKey("key1");
-			action.SetCommands(groups.Select(g => { var entry = new ConnectionEntry(); entry.mn(g); return entry; }).ToArray());
+			action.SetCommands(groups.Select(g => { var entry = new ConnectionEntry(); entry.SetIdentifier(g); return entry; }).ToArray());
 			return action;
 		}
 

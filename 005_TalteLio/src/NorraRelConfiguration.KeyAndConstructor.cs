@@ -6,10 +6,10 @@ using BosMon.Prefs;
 internal sealed partial class NorraRelConfiguration
 {
     /// <summary>The key of the service address (plug-in section).</summary>
-    private const string KeyDmeDefaultGroupIdentifier = "ServerUrl";
+    private const string KeyServerUrl = "ServerUrl";
 
     /// <summary>No address until one is set: the service's own address is not in the source.</summary>
-    private const string DefValDmeDefaultGroupIdentifier = "";
+    private const string DefValServerUrl = "";
 
     public NorraRelConfiguration(IBosMonConfigurationStorage storage) : base(storage)
     {

@@ -8,8 +8,8 @@ internal sealed partial class NorraRelConfiguration : BosMonConfiguration
     /// </summary>
     public override BosMon.Prefs.TKeyVal<string>[] StringVariables =>
         Merge(base.StringVariables, [
-                                           new TKeyVal<string>(KeyDmeDefaultGroupIdentifier,
-                                                               DefValDmeDefaultGroupIdentifier)
+                                           new TKeyVal<string>(KeyServerUrl,
+                                                               DefValServerUrl)
                                        ]);
 
     private string _serverUrl;
@@ -25,7 +25,7 @@ internal sealed partial class NorraRelConfiguration : BosMonConfiguration
     public void SetServerUrl(string serverUrl)
     {
         _serverUrl = serverUrl;
-        WriteIfNotNull(KeyDmeDefaultGroupIdentifier, serverUrl);
+        WriteIfNotNull(KeyServerUrl, serverUrl);
     }
 
     public override void ReadConfiguration()
@@ -34,13 +34,13 @@ internal sealed partial class NorraRelConfiguration : BosMonConfiguration
 
         // Reads the base settings first, then loads the server address from the same key that
         // SetServerUrl writes.
-        _serverUrl = ReadString(KeyDmeDefaultGroupIdentifier);
+        _serverUrl = ReadString(KeyServerUrl);
     }
 
     public override void WriteConfiguration()
     {
         base.WriteConfiguration();
 
-        Write(KeyDmeDefaultGroupIdentifier, _serverUrl);
+        Write(KeyServerUrl, _serverUrl);
     }
 }

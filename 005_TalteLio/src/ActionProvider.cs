@@ -62,7 +62,7 @@ internal sealed partial class ActionProvider : IActionProvider, IDisposable {
                 foreach (var abonent in groupsettings) {
                     // A fresh connection is created for every recipient group, from the same
                     // connect id.
-                    var dme = ConnectionFactory.CreateGroupsClient(settings.GetApiKey());
+                    var client = ConnectionFactory.CreateGroupsClient(settings.GetApiKey());
                     PostMessageData body = new PostMessageData {
                         GroupIdentifier = abonent.GetIdentifier(),
                         Text = variables.ReplaceVariables(settings.GetNotificationFormatString()),
@@ -85,7 +85,7 @@ internal sealed partial class ActionProvider : IActionProvider, IDisposable {
                     // A failure for one group is logged and the loop goes on, so the other groups
                     // are still messaged. Cancellation is caught and logged here as well.
                     try {
-                        await dme.PostMessageAsync(body, cancellationToken).ConfigureAwait(false);
+                        await client.PostMessageAsync(body, cancellationToken).ConfigureAwait(false);
                         Host.ProtocolMessage($"Зробили дзвінок на {abonent.GetIdentifier()}.");
                     } catch (Exception ex) {
                         Host.ProtocolMessage($"Не вдалося здійснити дзвінок на {abonent.GetIdentifier()}. {ex.Message}");

@@ -92,8 +92,7 @@ internal abstract class FmsStatusStoreBase
         {
             // The first 8 characters of the signature are read as a hexadecimal unit number, so
             // "0000A1F3..." gives 0xA1F3 = 41459; a shorter signature or non-hex text fails here.
-            uint num = Convert.ToUInt32(signature.Substring(0, 8), 16);
-            return num;
+            return Convert.ToUInt32(signature.Substring(0, 8), 16);
         }
         catch (Exception ex)
         {
@@ -156,11 +155,11 @@ internal abstract class FmsStatusStoreBase
         // ParseSerialNumber reads.
         result = new FmsStatus(a_serialNumber.ToString("X8"), fmsStatusElementDescription);
         ((FmsStatus) result).Append(new FmsStatusItem(DateTime.Now.Ticks,
-            (byte) host.GetConfiguration().GetPrimaryLevel(), 0,
-            134217730u, null));
+            (byte) host.GetConfiguration().GetPrimaryLevel(), FmsStatusItem.INFO_DIRECTION_FROM_VEHICLE,
+            FmsStatusItem.FLAG_IS_INITIAL_STATUS | FmsStatusItem.FLAG_IS_AUTO_GENERATED, null));
         ((FmsStatus) result).Append(new FmsStatusItem(DateTime.Now.Ticks,
-            (byte) host.GetConfiguration().GetSecondaryLevel(), 2,
-            134217730u, null));
+            (byte) host.GetConfiguration().GetSecondaryLevel(), FmsStatusItem.INFO_DIRECTION_TO_VEHICLE,
+            FmsStatusItem.FLAG_IS_INITIAL_STATUS | FmsStatusItem.FLAG_IS_AUTO_GENERATED, null));
         dictionary = statuses;
         lock (dictionary)
         {

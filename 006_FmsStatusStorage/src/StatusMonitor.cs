@@ -56,24 +56,24 @@ internal sealed class StatusMonitor
 	public static void ApplyTimeouts(IFmsStatus[] fmsStatuses, ConfigurationSettings config)
 	{
 		FmsStatus fmsStatus = null;
-		long num = DateTime.Now.Ticks;
+		long now = DateTime.Now.Ticks;
 		// The interval is in milliseconds; one millisecond is 10,000 ticks, so 30000 ms moves the
 		// cutoff back 300,000,000 ticks.
-		long num2 = num - config.GetRefreshInterval() * TimeSpan.TicksPerMillisecond;
+		long cutoff = now - config.GetRefreshInterval() * TimeSpan.TicksPerMillisecond;
 		uint flags = FmsStatusItem.FLAG_IS_AUTO_GENERATED;
 		for (int i = 0; i < fmsStatuses.Length; i++)
 		{
 			fmsStatus = (FmsStatus)fmsStatuses[i];
 			// Skipping units already at the no-response level keeps the same status from being
 			// added again on every pass.
-			if (fmsStatus.Status1.Status != (byte)config.GetPrimaryLevel() && fmsStatus.Status1.Timestamp < num2 && (config.GetIgnoredCodes() == null || Array.IndexOf(config.GetIgnoredCodes(), (int)fmsStatus.Status1.Status) < 0))
+			if (fmsStatus.Status1.Status != (byte)config.GetPrimaryLevel() && fmsStatus.Status1.Timestamp < cutoff && (config.GetIgnoredCodes() == null || Array.IndexOf(config.GetIgnoredCodes(), (int)fmsStatus.Status1.Status) < 0))
 			{
 				// Slot 0 is the primary status; the secondary check below uses slot 2.
-				fmsStatus.Append(new FmsStatusItem(num, (byte)config.GetPrimaryLevel(), FmsStatusItem.INFO_DIRECTION_FROM_VEHICLE, flags, null));
+				fmsStatus.Append(new FmsStatusItem(now, (byte)config.GetPrimaryLevel(), FmsStatusItem.INFO_DIRECTION_FROM_VEHICLE, flags, null));
 			}
-			if (fmsStatus.Status2.Status != (byte)config.GetSecondaryLevel() && fmsStatus.Status2.Timestamp < num2 && (config.GetMutedCodes() == null || Array.IndexOf(config.GetMutedCodes(), (int)fmsStatus.Status2.Status) < 0))
+			if (fmsStatus.Status2.Status != (byte)config.GetSecondaryLevel() && fmsStatus.Status2.Timestamp < cutoff && (config.GetMutedCodes() == null || Array.IndexOf(config.GetMutedCodes(), (int)fmsStatus.Status2.Status) < 0))
 			{
-				fmsStatus.Append(new FmsStatusItem(num, (byte)config.GetSecondaryLevel(), FmsStatusItem.INFO_DIRECTION_TO_VEHICLE, flags, null));
+				fmsStatus.Append(new FmsStatusItem(now, (byte)config.GetSecondaryLevel(), FmsStatusItem.INFO_DIRECTION_TO_VEHICLE, flags, null));
 			}
 		}
 	}
@@ -82,16 +82,16 @@ internal sealed class StatusMonitor
 	{
 		IFmsStatus[] all = _cache.GetStatusRecorder().GetAllStatuses();
 		DateTime @new = DateTime.Now;
-		long num = @new.Ticks - _config.GetRefreshInterval() * TimeSpan.TicksPerMillisecond;
+		long cutoff = @new.Ticks - _config.GetRefreshInterval() * TimeSpan.TicksPerMillisecond;
 		uint flags = FmsStatusItem.FLAG_IS_AUTO_GENERATED;
 		for (int i = 0; i < all.Length; i++)
 		{
 			IFmsStatus status = all[i];
-			if (status.Status1.Status != (byte)_config.GetPrimaryLevel() && status.Status1.Timestamp < num && (_config.GetIgnoredCodes() == null || Array.IndexOf(_config.GetIgnoredCodes(), (int)status.Status1.Status) < 0))
+			if (status.Status1.Status != (byte)_config.GetPrimaryLevel() && status.Status1.Timestamp < cutoff && (_config.GetIgnoredCodes() == null || Array.IndexOf(_config.GetIgnoredCodes(), (int)status.Status1.Status) < 0))
 			{
 				_noResponseTest.NewEvent(null, status.Address, new FmsStatusItem(@new.Ticks, (byte)_config.GetPrimaryLevel(), FmsStatusItem.INFO_DIRECTION_FROM_VEHICLE, flags, null));
 			}
-			if (status.Status2.Status != (byte)_config.GetSecondaryLevel() && status.Status2.Timestamp < num && (_config.GetMutedCodes() == null || Array.IndexOf(_config.GetMutedCodes(), (int)status.Status2.Status) < 0))
+			if (status.Status2.Status != (byte)_config.GetSecondaryLevel() && status.Status2.Timestamp < cutoff && (_config.GetMutedCodes() == null || Array.IndexOf(_config.GetMutedCodes(), (int)status.Status2.Status) < 0))
 			{
 				_noResponseTest.NewEvent(null, status.Address, new FmsStatusItem(@new.Ticks, (byte)_config.GetSecondaryLevel(), FmsStatusItem.INFO_DIRECTION_TO_VEHICLE, flags, null));
 			}

@@ -76,7 +76,7 @@ internal static class StringResolver
 #endif
 	}
 
-#if HIDDEN_STRING_RESOURCE // the encrypted string resource and its key parts (AssemblyVerifier, SequenceFactory) are not in the source: each id stands for itself (PLAN.md)
+#if HIDDEN_STRING_RESOURCE // the encrypted string resource and its key parts (AssemblyVerifier, SequenceFactory) are not in the source: each id stands for itself
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private static string ResolveCore(int id, bool cacheResult)

@@ -21,7 +21,7 @@ namespace Tests.P006_FmsStatusStorage {
 			Telegrams(host).NewEvent(host, new TelegramEventArgs(new FmsTelegram(timestamp, "12345678", status, info, 0u, 0, string.Empty)));
 		}
 
-		/// <summary>Job 2: FMS telegrams set the vehicle's status in their direction (info 0 from, 2 to the vehicle) and raise the
+		/// <summary>FMS telegrams set the vehicle's status in their direction (info 0 from, 2 to the vehicle) and raise the
 		/// change event; a repeat of the same status raises nothing.</summary>
 		[Fact]
 		public void FmsTelegramsSetTheStatusPerVehicleAndDirection() {
@@ -41,7 +41,7 @@ namespace Tests.P006_FmsStatusStorage {
 			}
 		}
 
-		/// <summary>Job 2: with the no-response check and the report on (settings file), a status older than the interval falls back
+		/// <summary>With the no-response check and the report on (settings file), a status older than the interval falls back
 		/// to the no-response status (the page's hidden test button wakes the check), and that change is sent on as an FMS
 		/// telegram of the configured source. A vehicle whose status is on the exempt list keeps it.</summary>
 		[Fact]

@@ -4,6 +4,7 @@ using FmsStatusStorage;
 using BosMon.Data;
 using BosMon.Data.Telegrams;
 using FmsStatusStorage.Events;
+using FmsStatusStorage.Core;
 
 /// <summary>
 /// Класс, транслирующий события изменения статусов в хранилище в виде телеграмм.
@@ -67,11 +68,11 @@ sealed class TelegramForwarder
         if( m_Coordinator.GetConfiguration().IsReportEnabled() && m_Coordinator.GetConfiguration().GetActiveStatus() > 0 && m_Coordinator.GetStatusRecorder().GetState() != FmsStatusStorage.StorageState.Loading )
         {
             bool bIsDataValid = false;
-            if( ( e.Status.Flags & 4u ) > 0 && ( (int)m_Coordinator.GetConfiguration().GetNotificationMode() & 2 ) > 0 )
+            if( ( e.Status.Flags & FmsStatusItem.FLAG_IS_MANUAL_GENERATED ) > 0 && ( m_Coordinator.GetConfiguration().GetNotificationMode() & ConfigurationSettings.NotificationMode.NewEventsOnly ) > 0 )
             {
                 bIsDataValid = true;
             }
-            else if( ( e.Status.Flags & 2u ) > 0 && ( (int)m_Coordinator.GetConfiguration().GetNotificationMode() & 1 ) > 0 )
+            else if( ( e.Status.Flags & FmsStatusItem.FLAG_IS_AUTO_GENERATED ) > 0 && ( m_Coordinator.GetConfiguration().GetNotificationMode() & ConfigurationSettings.NotificationMode.MissedEventsOnly ) > 0 )
             {
                 bIsDataValid = true;
             }

@@ -56,11 +56,11 @@ sealed class CookieAuthHandler : LookupScope
             Cookie session = req.Cookies[CustomHtmlErrorWebserver.CookieNameSession];
             if(session != null)
             {
-                BosMon.UserManagement.IAccountSettings cus;
-                lookup(this, session.Value, null, null, out cus);
-                if(cus != null)
+                BosMon.UserManagement.IAccountSettings account;
+                lookup(this, session.Value, null, null, out account);
+                if(account != null)
                 {
-                    sink.Set(Name, new AccountContext(AccountContext.AuthEventKind.Authorized, cus));
+                    sink.Set(Name, new AccountContext(AccountContext.AuthEventKind.Authorized, account));
                     return true;
                 }
             }
@@ -71,11 +71,11 @@ sealed class CookieAuthHandler : LookupScope
                 var sp = s.Split(new[] { ':' }, 2);
                 if (sp.Length == 2)
                 {
-                    BosMon.UserManagement.IAccountSettings cus;
-                    lookup(this, string.Empty, sp[0], sp[1], out cus);
-                    if (cus != null)
+                    BosMon.UserManagement.IAccountSettings account;
+                    lookup(this, string.Empty, sp[0], sp[1], out account);
+                    if (account != null)
                     {
-                        sink.Set(Name, new AccountContext(AccountContext.AuthEventKind.Authorized, cus));
+                        sink.Set(Name, new AccountContext(AccountContext.AuthEventKind.Authorized, account));
                         return true;
                     }
                 }

@@ -11,7 +11,7 @@ using Telegram.Bot.Types;
 /// </summary>
 internal abstract class CommandHandler
 {
-	public abstract Task<CacheItem> HandleAsync(TelegramBotSource cnt, IDeviceAccountSettings cnfg, Message tmpMsg, CancellationToken cancelWatchdog);
+	public abstract Task<CacheItem> HandleAsync(TelegramBotSource source, IDeviceAccountSettings settings, Message message, CancellationToken cancellationToken);
 
 	public CommandHandler(string msg)
 	{

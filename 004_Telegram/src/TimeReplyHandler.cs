@@ -16,7 +16,7 @@ internal sealed partial class TimeReplyHandler : CommandHandler
 	/// Replies with the current date and time as plain text; it always marks the command completed
 	/// and returns no cache item.
 	/// </summary>
-	public override async Task<CacheItem> HandleAsync(TelegramBotSource cnt, IDeviceAccountSettings settings, Message message, CancellationToken cancellationToken)
+	public override async Task<CacheItem> HandleAsync(TelegramBotSource source, IDeviceAccountSettings settings, Message message, CancellationToken cancellationToken)
 	{
 		string prefix = ResourceStrings2.GetString(694528451);
 		DateTime dateTime = DateTime.Now;
@@ -34,7 +34,7 @@ internal sealed partial class TimeReplyHandler : CommandHandler
 		});
 		this.SetDefaultResponse();
 		// The response is set before sending, so it reads completed even if sending throws.
-		await cnt.GetBotClient().SendMessage(message.Chat.Id, text, ParseMode.None).ConfigureAwait(false);
+		await source.GetBotClient().SendMessage(message.Chat.Id, text, ParseMode.None).ConfigureAwait(false);
 		return null;
 	}
 }

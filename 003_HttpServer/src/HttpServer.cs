@@ -328,7 +328,7 @@ sealed class PortAuthModule : WebModuleBase
         AddHandler(ModuleMap.AnyPath, HttpVerbs.Any, async (context, cancel) =>
         {
             var c = SessionLookup.Find(context.Request.RemoteEndPoint.Port, null);
-            if (c == null || c.GetASettings()?.Id != id)
+            if (c == null || c.GetAccountSettings()?.Id != id)
             {
                 context.Response.StatusCode = (int)HttpStatusCode.Unauthorized;
                 return true;

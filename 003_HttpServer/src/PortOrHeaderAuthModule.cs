@@ -20,7 +20,7 @@ internal sealed class PortOrHeaderAuthModule : WebModuleBase
             // Lê o cabeçalho de autenticação
             string headerValue = context.Request.Headers[headerName];
             // Conexão local/servidor, liberada!
-            if (session != null && session.GetASettings()?.Id == exemptPort)
+            if (session != null && session.GetAccountSettings()?.Id == exemptPort)
                 return false;
 
             // Verifica se o token esta inválido

@@ -29,7 +29,7 @@ internal static class SessionLookup
 			this.owner = owner;
 		}
 
-		public IAccountSettings GetASettings()
+		public IAccountSettings GetAccountSettings()
 		{
 			return account;
 		}

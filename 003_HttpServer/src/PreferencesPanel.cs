@@ -228,7 +228,7 @@ internal sealed class PreferencesPanel : UserControl, IPreferencesUserControl
             if (!sectionHttps.Checked && !sectionHttp.Checked)
             {
                 lblScore.Text = string.Empty;
-                ModifyProgressBarColor.SetState2(securityStrength, ModifyProgressBarColor.Color.Green, 0);
+                ModifyProgressBarColor.SetState(securityStrength, ModifyProgressBarColor.Color.Green, 0);
                 return;
             }
         }
@@ -247,17 +247,17 @@ internal sealed class PreferencesPanel : UserControl, IPreferencesUserControl
         if (score >= 90)
         {
             lblScore.Text = StringResolver.Resolve(-712208143);
-            ModifyProgressBarColor.SetState2(securityStrength, ModifyProgressBarColor.Color.Green, 100);
+            ModifyProgressBarColor.SetState(securityStrength, ModifyProgressBarColor.Color.Green, 100);
             return;
         }
         if (score >= 50)
         {
             lblScore.Text = StringResolver.Resolve(-712208134);
-            ModifyProgressBarColor.SetState2(securityStrength, ModifyProgressBarColor.Color.Yellow, 60);
+            ModifyProgressBarColor.SetState(securityStrength, ModifyProgressBarColor.Color.Yellow, 60);
             return;
         }
         lblScore.Text = StringResolver.Resolve(-712208151);
-        ModifyProgressBarColor.SetState2(securityStrength, ModifyProgressBarColor.Color.Red, 10);
+        ModifyProgressBarColor.SetState(securityStrength, ModifyProgressBarColor.Color.Red, 10);
     }
 
     private void LoadDatabaseSettings()

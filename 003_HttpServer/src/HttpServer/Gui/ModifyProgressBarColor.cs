@@ -16,14 +16,14 @@ namespace HttpServer.Gui
         /// Sends PBM_SETSTATE (WM_USER + 16) to the native progress bar. Calling Handle creates the
         /// window if it does not exist yet.
         /// </summary>
-        public static void SetState1(this ProgressBar pBar, Color newColor)
+        public static void SetState(this ProgressBar pBar, Color newColor)
         {
             uint WM_USER = 0x400;
             uint PBM_SETSTATE = WM_USER + 16;
             SendMessage(pBar.Handle, PBM_SETSTATE, (IntPtr)(int)newColor, IntPtr.Zero);
         }
 
-        public static void SetState2(this ProgressBar pBar, Color newColor, int newValue)
+        public static void SetState(this ProgressBar pBar, Color newColor, int newValue)
         {
             uint WM_USER = 0x400;
             uint PBM_SETSTATE = WM_USER + 16;

@@ -19,7 +19,7 @@ internal sealed class CallbackQueryHandler : BackgroundJob, IBotHandler, IExpira
 	/// Ticks / 10000 gives milliseconds, so 900000 means 15 minutes since lastUpdate, which must be
 	/// kept in the same unit.
 	/// </summary>
-	public bool IsExpired => DateTime.Now.Ticks / 10000 - lastUpdate > 900000;
+	public bool IsExpired => DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - lastUpdate > 900000;
 
 	public CallbackQueryHandler(TelegramBotSource source, long chatId, DateTime deadline) : base(source, chatId, deadline)
 	{

@@ -58,8 +58,8 @@ sealed class AccountEditDialog : Form
 
     private void SetDisplayConfiguration(AccountPrefsConfiguration displayConfiguration)
     {
-        TextBoxName.Text = displayConfiguration.GetPrimaryValue();
-        TextBoxPath.Text = displayConfiguration.GetSecondaryValue();
+        TextBoxName.Text = displayConfiguration.GetCommandName();
+        TextBoxPath.Text = displayConfiguration.GetTemplate();
         mTagsControlTagsConnector.Items = displayConfiguration.GetAccountTags();
     }
 
@@ -71,8 +71,8 @@ sealed class AccountEditDialog : Form
     {
         AccountPrefsConfiguration displayConfiguration = new AccountPrefsConfiguration();
 
-        displayConfiguration.SetPrimaryValue(TextBoxName.Text);
-        displayConfiguration.SetSecondaryValue(TextBoxPath.Text);
+        displayConfiguration.SetCommandName(TextBoxName.Text);
+        displayConfiguration.SetTemplate(TextBoxPath.Text);
         displayConfiguration.SetAccountTags(mTagsControlTagsConnector.Items);
 
         return displayConfiguration;

@@ -64,8 +64,8 @@ internal sealed class AccountListForm : Form
                 string tagsStr = ArrayEx.Concat(ResourceStrings2.GetString(694528568), setting.GetAccountTags(), true);
 
                 ListViewItem item = new ListViewItem(new string[] { 
-                        setting.GetPrimaryValue(), 
-                        setting.GetSecondaryValue(),
+                        setting.GetCommandName(), 
+                        setting.GetTemplate(),
                         tagsStr}) { Tag = setting };
 				view.Items.Add(item);
 			}
@@ -98,8 +98,8 @@ internal sealed class AccountListForm : Form
             string tagsStr = ArrayEx.Concat(ResourceStrings2.GetString(694528568), obj.GetAccountTags(), true);
 
             ListViewItem item = new ListViewItem(new string[] {
-                        obj.GetPrimaryValue(),
-                        obj.GetSecondaryValue(),
+                        obj.GetCommandName(),
+                        obj.GetTemplate(),
                         tagsStr}) { Tag = obj };
             view.Items.Add(item);
             dirty = true;
@@ -116,8 +116,8 @@ internal sealed class AccountListForm : Form
         {
             var obj = editAccForm.Account();
             item.Tag = obj;
-            item.SubItems[0].Text = obj.GetPrimaryValue();
-            item.SubItems[1].Text = obj.GetSecondaryValue();
+            item.SubItems[0].Text = obj.GetCommandName();
+            item.SubItems[1].Text = obj.GetTemplate();
             dirty = true;
         }
     }

@@ -22,23 +22,23 @@ internal sealed class AccountPrefsConfiguration : BosMonConfiguration
     {
     }
 
-    public string GetPrimaryValue()
+    public string GetCommandName()
     {
         return primaryValue;
     }
 
-    public void SetPrimaryValue(string value)
+    public void SetCommandName(string value)
     {
         primaryValue = value;
         WriteIfNotNull(ResourceStrings2.GetString(694527918), value);
     }
 
-    public string GetSecondaryValue()
+    public string GetTemplate()
     {
         return secondaryValue;
     }
 
-    public void SetSecondaryValue(string value)
+    public void SetTemplate(string value)
     {
         secondaryValue = value;
         WriteIfNotNull(ResourceStrings2.GetString(694527930), value);

@@ -68,7 +68,7 @@ internal sealed class TelegramBotSource : MonitoredSource
 
 		foreach (AccountPrefsConfiguration accessData in TelegramBotIntegration.GetInstance().Configuration.GetLoadedItems())
 		{
-			TelegramConsoleCommand command = new TelegramConsoleCommand(accessData.GetPrimaryValue(), accessData.GetSecondaryValue(), accessData.GetAccountTags());
+			TelegramConsoleCommand command = new TelegramConsoleCommand(accessData.GetCommandName(), accessData.GetTemplate(), accessData.GetAccountTags());
 			CommandsStore.Register(command);
 		}
 	}

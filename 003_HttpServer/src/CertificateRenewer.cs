@@ -185,12 +185,12 @@ internal sealed class CertificateRenewer
                     _settings.GetItems(),
                     DateTime.UtcNow,
                     DateTime.UtcNow.AddYears(1),
-                    _settings.GetPrimaryValue(),
-                    _settings.GetQuinaryValue(),
-                    _settings.GetQuaternaryValue(),
-                    _settings.GetSecondaryValue(),
-                    _settings.GetTertiaryValue(),
-                    _settings.GetSenaryValue());
+                    _settings.GetCommonName(),
+                    _settings.GetOrganization(),
+                    _settings.GetOrganizationalUnit(),
+                    _settings.GetLocality(),
+                    _settings.GetState(),
+                    _settings.GetCountry());
                 InformStatus("Certificate ok");
 
                 byte[] pfx = CertificateFactory.CreatePkcs12("Certificate", string.Empty, bundle.Certificate, bundle.KeyPair.Private);

@@ -205,56 +205,56 @@ sealed class ApplicationSettings : BosMonConfiguration
         httpUserList = value;
         WriteIfNotNull("HttpUserList", ArrayEx.Concat(",", value, true));
     }
-    public string GetPrimaryValue()
+    public string GetCommonName()
     {
         return httpListener;
     }
-    public void SetPrimaryValue(string value)
+    public void SetCommonName(string value)
     {
         httpListener = value;
         WriteIfNotNull("HttpListener", value);
     }
-    public string GetSecondaryValue()
+    public string GetLocality()
     {
         return httpUser;
     }
-    public void SetSecondaryValue(string value)
+    public void SetLocality(string value)
     {
         httpUser = value;
         WriteIfNotNull("HttpUser", value);
     }
-    public string GetTertiaryValue()
+    public string GetState()
     {
         return httpPwd;
     }
-    public void SetTertiaryValue(string value)
+    public void SetState(string value)
     {
         httpPwd = value;
         WriteIfNotNull("HttpPwd", value);
     }
-    public string GetQuaternaryValue()
+    public string GetOrganizationalUnit()
     {
         return httpPort;
     }
-    public void SetQuaternaryValue(string value)
+    public void SetOrganizationalUnit(string value)
     {
         httpPort = value;
         WriteIfNotNull("HttpPort", value);
     }
-    public string GetQuinaryValue()
+    public string GetOrganization()
     {
         return httpIPPort;
     }
-    public void SetQuinaryValue(string value)
+    public void SetOrganization(string value)
     {
         httpIPPort = value;
         WriteIfNotNull("HttpIPPort", value);
     }
-    public string GetSenaryValue()
+    public string GetCountry()
     {
         return httpRoot;
     }
-    public void SetSenaryValue(string value)
+    public void SetCountry(string value)
     {
         httpRoot = value;
         WriteIfNotNull("HttpRoot", value);
@@ -293,12 +293,12 @@ sealed class ApplicationSettings : BosMonConfiguration
         try
         {
             SetItems(s.GetItems());
-            SetPrimaryValue(s.GetPrimaryValue());
-            SetQuinaryValue(s.GetQuinaryValue());
-            SetQuaternaryValue(s.GetQuaternaryValue());
-            SetSecondaryValue(s.GetSecondaryValue());
-            SetTertiaryValue(s.GetTertiaryValue());
-            SetSenaryValue(s.GetSenaryValue());
+            SetCommonName(s.GetCommonName());
+            SetOrganization(s.GetOrganization());
+            SetOrganizationalUnit(s.GetOrganizationalUnit());
+            SetLocality(s.GetLocality());
+            SetState(s.GetState());
+            SetCountry(s.GetCountry());
         }
         finally
         {

@@ -19,8 +19,8 @@ internal sealed class SettingsForm : Form
 		MinimizeBox = MaximizeBox = false;
 		ClientSize = new System.Drawing.Size(360, 7 * 28 + 50);
 		string[] labels = { "Names", "Common name", "Locality", "State", "Organizational unit", "Organization", "Country" };
-		string[] values = { string.Join(",", settings.GetItems()), settings.GetPrimaryValue(), settings.GetSecondaryValue(), settings.GetTertiaryValue(),
-			settings.GetQuaternaryValue(), settings.GetQuinaryValue(), settings.GetSenaryValue() };
+		string[] values = { string.Join(",", settings.GetItems()), settings.GetCommonName(), settings.GetLocality(), settings.GetState(),
+			settings.GetOrganizationalUnit(), settings.GetOrganization(), settings.GetCountry() };
 		for (int i = 0; i < boxes.Length; i++)
 		{
 			Controls.Add(new Label { Text = labels[i], Left = 8, Top = 12 + i * 28, Width = 120 });
@@ -40,12 +40,12 @@ internal sealed class SettingsForm : Form
 	{
 		ApplicationSettings edited = new ApplicationSettings();
 		edited.SetItems(boxes[0].Text.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
-		edited.SetPrimaryValue(boxes[1].Text);
-		edited.SetSecondaryValue(boxes[2].Text);
-		edited.SetTertiaryValue(boxes[3].Text);
-		edited.SetQuaternaryValue(boxes[4].Text);
-		edited.SetQuinaryValue(boxes[5].Text);
-		edited.SetSenaryValue(boxes[6].Text);
+		edited.SetCommonName(boxes[1].Text);
+		edited.SetLocality(boxes[2].Text);
+		edited.SetState(boxes[3].Text);
+		edited.SetOrganizationalUnit(boxes[4].Text);
+		edited.SetOrganization(boxes[5].Text);
+		edited.SetCountry(boxes[6].Text);
 		settings.CopyFrom(edited);
 	}
 }

@@ -79,7 +79,7 @@ internal sealed class BasicAuthModule : LookupScope
 					throw new Exception(StringResolver.Resolve(-712197751));
 				}
 				this.accountLookup(this, this.authRealm, accountId, accountPassword, out getAccountSettings);
-				if (getAccountSettings != (IAccountSettings)null)
+				if (getAccountSettings != null)
 				{
 					this.itemHolder.Set(StringResolver.Resolve(-712197672), new AccountContext(AccountContext.AuthEventKind.Success, getAccountSettings));
 					result = new bool?(true);

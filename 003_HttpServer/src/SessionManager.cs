@@ -268,7 +268,7 @@ internal sealed class SessionManager : SessionStoreBase
 	{
 		if (commandText == null || command == null) throw new BosMonArgumentNullException();
 		command.CommandText = commandText;
-		command.Connection = (IDbConnection) connection.InnerConnection;
+		command.Connection = connection.InnerConnection;
 		command.Transaction = transaction;
 		command.Parameters.Clear();
 		if (parameters != null)

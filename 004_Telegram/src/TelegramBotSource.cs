@@ -230,7 +230,7 @@ internal sealed class TelegramBotSource : MonitoredSource
 				case CommandResult.Deferred:
 
 					// Deferred sessions are parked in the expirable list and stop reporting here.
-					this.accountActivationResponses.Add((IExpirable)e.Session);
+					this.accountActivationResponses.Add(e.Session);
 					e.Session.RemoveStateChangedHandler(this.responseEventHandler);
 					break;
 

@@ -66,12 +66,12 @@ internal sealed class StatusMonitor
 			fmsStatus = (FmsStatus)fmsStatuses[i];
 			// Skipping units already at the no-response level keeps the same status from being
 			// added again on every pass.
-			if (fmsStatus.Status1.Status != (byte)config.GetPrimaryLevel() && fmsStatus.Status1.Timestamp < cutoff && (config.GetIgnoredCodes() == null || Array.IndexOf(config.GetIgnoredCodes(), (int)fmsStatus.Status1.Status) < 0))
+			if (fmsStatus.Status1.Status != (byte)config.GetPrimaryLevel() && fmsStatus.Status1.Timestamp < cutoff && (config.GetIgnoredCodes() == null || Array.IndexOf(config.GetIgnoredCodes(), fmsStatus.Status1.Status) < 0))
 			{
 				// Slot 0 is the primary status; the secondary check below uses slot 2.
 				fmsStatus.Append(new FmsStatusItem(now, (byte)config.GetPrimaryLevel(), FmsStatusItem.INFO_DIRECTION_FROM_VEHICLE, flags, null));
 			}
-			if (fmsStatus.Status2.Status != (byte)config.GetSecondaryLevel() && fmsStatus.Status2.Timestamp < cutoff && (config.GetMutedCodes() == null || Array.IndexOf(config.GetMutedCodes(), (int)fmsStatus.Status2.Status) < 0))
+			if (fmsStatus.Status2.Status != (byte)config.GetSecondaryLevel() && fmsStatus.Status2.Timestamp < cutoff && (config.GetMutedCodes() == null || Array.IndexOf(config.GetMutedCodes(), fmsStatus.Status2.Status) < 0))
 			{
 				fmsStatus.Append(new FmsStatusItem(now, (byte)config.GetSecondaryLevel(), FmsStatusItem.INFO_DIRECTION_TO_VEHICLE, flags, null));
 			}
@@ -87,11 +87,11 @@ internal sealed class StatusMonitor
 		for (int i = 0; i < all.Length; i++)
 		{
 			IFmsStatus status = all[i];
-			if (status.Status1.Status != (byte)_config.GetPrimaryLevel() && status.Status1.Timestamp < cutoff && (_config.GetIgnoredCodes() == null || Array.IndexOf(_config.GetIgnoredCodes(), (int)status.Status1.Status) < 0))
+			if (status.Status1.Status != (byte)_config.GetPrimaryLevel() && status.Status1.Timestamp < cutoff && (_config.GetIgnoredCodes() == null || Array.IndexOf(_config.GetIgnoredCodes(), status.Status1.Status) < 0))
 			{
 				_noResponseTest.NewEvent(null, status.Address, new FmsStatusItem(@new.Ticks, (byte)_config.GetPrimaryLevel(), FmsStatusItem.INFO_DIRECTION_FROM_VEHICLE, flags, null));
 			}
-			if (status.Status2.Status != (byte)_config.GetSecondaryLevel() && status.Status2.Timestamp < cutoff && (_config.GetMutedCodes() == null || Array.IndexOf(_config.GetMutedCodes(), (int)status.Status2.Status) < 0))
+			if (status.Status2.Status != (byte)_config.GetSecondaryLevel() && status.Status2.Timestamp < cutoff && (_config.GetMutedCodes() == null || Array.IndexOf(_config.GetMutedCodes(), status.Status2.Status) < 0))
 			{
 				_noResponseTest.NewEvent(null, status.Address, new FmsStatusItem(@new.Ticks, (byte)_config.GetSecondaryLevel(), FmsStatusItem.INFO_DIRECTION_TO_VEHICLE, flags, null));
 			}

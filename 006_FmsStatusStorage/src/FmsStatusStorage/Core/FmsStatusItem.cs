@@ -25,8 +25,8 @@ namespace FmsStatusStorage.Core
         /// <summary>
         /// Only bit 1 of Info carries direction. 0x2 sets it and 0x0 clears it.
         /// </summary>
-        public const byte INFO_DIRECTION_FROM_VEHICLE = (byte)0x0;
-        public const byte INFO_DIRECTION_TO_VEHICLE = (byte)0x2;
+        public const byte INFO_DIRECTION_FROM_VEHICLE = 0x0;
+        public const byte INFO_DIRECTION_TO_VEHICLE = 0x2;
 
         /// <summary>
         /// Creates the fms status transaction.

@@ -26,16 +26,16 @@ internal sealed class SqliteConnectionWrapper : DbConnection, IBosMonDbConnectio
         this.connection.BusyTimeout = busyTimeout;
     }
     public System.Data.Common.DbConnection InnerConnection => connection; public IBosMonDBDriver Driver => driver;
-    public override string ConnectionString { get => ((System.Data.Common.DbConnection)connection).ConnectionString; set => ((System.Data.Common.DbConnection)connection).ConnectionString = value; }
-    public override int ConnectionTimeout => ((System.Data.Common.DbConnection)connection).ConnectionTimeout;
-    public override string Database => ((System.Data.Common.DbConnection)connection).Database;
-    public override string DataSource => ((System.Data.Common.DbConnection)connection).DataSource;
-    public override string ServerVersion => ((System.Data.Common.DbConnection)connection).ServerVersion; public override System.Data.ConnectionState State => ((System.Data.Common.DbConnection)connection).State;
+    public override string ConnectionString { get => connection.ConnectionString; set => connection.ConnectionString = value; }
+    public override int ConnectionTimeout => connection.ConnectionTimeout;
+    public override string Database => connection.Database;
+    public override string DataSource => connection.DataSource;
+    public override string ServerVersion => connection.ServerVersion; public override System.Data.ConnectionState State => connection.State;
     #region Overrides: DbConnection
-    public override void ChangeDatabase(string databaseName) => ((System.Data.Common.DbConnection)connection).ChangeDatabase(databaseName);
-    public override void Close() => ((System.Data.Common.DbConnection)connection).Close();
+    public override void ChangeDatabase(string databaseName) => connection.ChangeDatabase(databaseName);
+    public override void Close() => connection.Close();
     protected override System.Data.Common.DbCommand CreateDbCommand() => connection.CreateCommand();
-    public override void Open() => ((System.Data.Common.DbConnection)connection).Open();
+    public override void Open() => connection.Open();
     #endregion 
     #region IConnection Members
 

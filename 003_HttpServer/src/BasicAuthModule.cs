@@ -111,22 +111,22 @@ internal sealed class BasicAuthModule : LookupScope
 	private static bool TryParseAuthorization(string header, out string scheme, out string user, out string password)
 	{
 		scheme = (user = (password = string.Empty));
-		int num = header.IndexOf(' ');
-		if (num == -1)
+		int separator = header.IndexOf(' ');
+		if (separator == -1)
 		{
 			return false;
 		}
-		scheme = header.Substring(0, num).ToLower();
-		string @string = Encoding.UTF8.GetString(Convert.FromBase64String(header.Substring(num + 1)));
+		scheme = header.Substring(0, separator).ToLower();
+		string credentials = Encoding.UTF8.GetString(Convert.FromBase64String(header.Substring(separator + 1)));
 		// Splits at the first colon only, so a password may contain colons, while the user name
 		// cannot.
-		num = @string.IndexOf(':');
-		if (num == -1)
+		separator = credentials.IndexOf(':');
+		if (separator == -1)
 		{
 			return false;
 		}
-		user = @string.Substring(0, num);
-		password = @string.Substring(num + 1);
+		user = credentials.Substring(0, separator);
+		password = credentials.Substring(separator + 1);
 		return true;
 	}
 }

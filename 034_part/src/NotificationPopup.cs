@@ -128,8 +128,8 @@ internal class NotificationPopup : Form
         // Starts almost transparent; the timer raises opacity by 0.05 every 30 ms, about 19 ticks
         // or roughly 0.6 s to reach 0.95.
         Opacity = 0.04;
-        ba.ml(Handle, 4);
-        ba.mk(Handle, -1, Location.X, Location.Y, Size.Width, Size.Height, 16u);
+        WindowCalls.ShowWindow(Handle, 4);
+        WindowCalls.SetWindowPos(Handle, -1, Location.X, Location.Y, Size.Width, Size.Height, 16u);
         animationTimer.Interval = 30;
         animationTimer.Enabled = true;
     }

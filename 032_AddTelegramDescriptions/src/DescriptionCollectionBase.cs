@@ -7,9 +7,9 @@ abstract class DescriptionCollectionBase
     private readonly DirectionDescriptions _directions;
     private readonly AddTelegramDescriptionsController _controller;
 
-    public abstract int GetColumnIndex();
-    public abstract int GetSortIndex();
-    public abstract int GetGroupIndex();
+    public abstract int LoadAll();
+    public abstract int ReloadAll();
+    public abstract int SaveChanges();
 
     /// <summary>
     /// Each collection is handed this instance while the base constructor runs, so a derived

@@ -7,8 +7,8 @@ using BosMon.Data.Telegrams;
 /// <summary>
 /// Base of the vehicle store: vehicles by address, with their FMS vehicle ids
 /// (<see cref="Descriptions"/>) and TETRA ISSIs (<see cref="LocationDescriptions"/>); the subclass
-/// loads (GetDescriptionKind), reloads after saving (GetDescriptionCount) and saves
-/// (GetDescriptionLimit) them.
+/// loads (LoadAll), reloads after saving (ReloadAll) and saves
+/// (SaveChanges) them.
 /// </summary>
 internal abstract class DescriptionContext : DescriptionStore2<VehicleDescription>
 {
@@ -63,11 +63,11 @@ internal abstract class DescriptionContext : DescriptionStore2<VehicleDescriptio
 		return true;
 	}
 
-	public abstract int GetDescriptionCount();
+	public abstract int ReloadAll();
 
-	public abstract int GetDescriptionKind();
+	public abstract int LoadAll();
 
-	public abstract int GetDescriptionLimit();
+	public abstract int SaveChanges();
 
 	/// <summary>Vehicle addresses are free text; each gets the next key when first seen.</summary>
 	public override uint GetKey(VehicleDescription description)

@@ -17,7 +17,7 @@ sealed partial class DescriptionStore : PocsagDescriptionResolver
 
     /// <summary>
     /// Set only after a full verify and read has succeeded, and reset when that fails.
-    /// CountAddresses writes back changes only while this is true.
+    /// SaveChanges writes back changes only while this is true.
     /// </summary>
     bool _dataRead;
 
@@ -232,7 +232,7 @@ sealed partial class DescriptionStore : PocsagDescriptionResolver
             DbHelper.ExecuteBatch<PocsagAddressDescription>(_connection, sTabname, sInsrt, sUpdt, sQuery, _pocsagAddrDescriptions, _desc => _desc.IsEmpty(), PocsagAddressDescriptionInsertParameters, SavePocsagAddressDescriptionInsertOrUpdateTo);
 
             // Cleared only after ExecuteBatch returns. If it throws, the flag stays set and a
-            // later CountAddresses tries again.
+            // later SaveChanges tries again.
             GetAddressCache().Modified = false;
         }
     }
@@ -266,7 +266,7 @@ sealed partial class DescriptionStore : PocsagDescriptionResolver
     /// Saves pending edits before reloading both books, so they are written before the reread.
     /// Always returns 0 on success.
     /// </summary>
-    public override int CountFunctions()
+    public override int ReloadAll()
     {
         if (_dbInstance == null)
             return 0;
@@ -293,9 +293,9 @@ sealed partial class DescriptionStore : PocsagDescriptionResolver
     }
 
     /// <summary>
-    /// Reload only: pending cache edits are not written here, unlike CountFunctions.
+    /// Reload only: pending cache edits are not written here, unlike ReloadAll.
     /// </summary>
-    public override int CountItems()
+    public override int LoadAll()
     {
         if (_dbInstance == null)
             return 0;
@@ -322,7 +322,7 @@ sealed partial class DescriptionStore : PocsagDescriptionResolver
     /// <summary>
     /// Flushes modified caches, but only after a successful read. Always returns 0.
     /// </summary>
-    public override int CountAddresses()
+    public override int SaveChanges()
     {
         if (_dataRead)
         {

@@ -100,10 +100,10 @@ sealed class DescriptionsStateManager
 			this.Raise(DescriptionsActionEventArgs.ACTIONS.Loading);
 			try {
 				Step(() => merge ? this.controller.GetZveiProvider().ReloadAll() : this.controller.GetZveiProvider().LoadAll());
-				Step(() => merge ? this.controller.GetViewModel().GetSortIndex() : this.controller.GetViewModel().GetColumnIndex());
-				Step(() => merge ? this.controller.GetPocsagProvider().CountFunctions() : this.controller.GetPocsagProvider().CountItems());
-				Step(() => merge ? this.controller.GetTetraGssiProvider().GetMinAddress() : this.controller.GetTetraGssiProvider().GetAddressLength());
-				Step(() => merge ? this.controller.GetTetraIssiProvider().GetDescriptionCount() : this.controller.GetTetraIssiProvider().GetDescriptionKind());
+				Step(() => merge ? this.controller.GetViewModel().ReloadAll() : this.controller.GetViewModel().LoadAll());
+				Step(() => merge ? this.controller.GetPocsagProvider().ReloadAll() : this.controller.GetPocsagProvider().LoadAll());
+				Step(() => merge ? this.controller.GetTetraGssiProvider().ReloadAll() : this.controller.GetTetraGssiProvider().LoadAll());
+				Step(() => merge ? this.controller.GetTetraIssiProvider().ReloadAll() : this.controller.GetTetraIssiProvider().LoadAll());
 				Step(() => merge ? this.controller.GetDescriptionRegistry().LoadFromDatabase() : this.controller.GetDescriptionRegistry().Reload());
 			} finally {
 				this.SetState(AddTelegramDescriptionsState.Running);
@@ -120,10 +120,10 @@ sealed class DescriptionsStateManager
 			this.SetState(AddTelegramDescriptionsState.Storing);
 			try {
 				Step(() => this.controller.GetZveiProvider().SaveChanges());
-				Step(() => this.controller.GetViewModel().GetGroupIndex());
-				Step(() => this.controller.GetPocsagProvider().CountAddresses());
-				Step(() => this.controller.GetTetraGssiProvider().GetMaxAddress());
-				Step(() => this.controller.GetTetraIssiProvider().GetDescriptionLimit());
+				Step(() => this.controller.GetViewModel().SaveChanges());
+				Step(() => this.controller.GetPocsagProvider().SaveChanges());
+				Step(() => this.controller.GetTetraGssiProvider().SaveChanges());
+				Step(() => this.controller.GetTetraIssiProvider().SaveChanges());
 				Step(() => this.controller.GetDescriptionRegistry().Save());
 			} finally {
 				this.SetState(previous);

@@ -536,7 +536,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 	/// Merge reload: existing entries are updated in place and entries missing from the tables are
 	/// removed. If there is no configuration it does nothing and returns 0.
 	/// </summary>
-	public override int GetSortIndex()
+	public override int ReloadAll()
 	{
 		if (_configuration == null)
 		{
@@ -547,7 +547,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 			using (IBosMonDbConnection connection = DbHelper.OpenConnection(_configuration))
 			{
 				VerifyTables(connection);
-				// After any failure _loaded stays false, which blocks GetGroupIndex from saving a
+				// After any failure _loaded stays false, which blocks SaveChanges from saving a
 				// partial load over the database.
 				LoadDirectionDescriptions(connection, true);
 				LoadBosDescriptions(connection, true);
@@ -567,7 +567,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 	/// <summary>
 	/// Full reload: every collection is cleared and then refilled from the tables.
 	/// </summary>
-	public override int GetColumnIndex()
+	public override int LoadAll()
 	{
 		if (_configuration == null)
 		{
@@ -597,7 +597,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 	/// Saves only after a successful load and only when one of the three collections changed. The
 	/// direction collection is never saved.
 	/// </summary>
-	public override int GetGroupIndex()
+	public override int SaveChanges()
 	{
 		if (_configuration == null)
 		{

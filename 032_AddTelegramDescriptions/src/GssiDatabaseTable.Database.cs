@@ -6,7 +6,7 @@ partial class GssiDatabaseTable
 	/// Prüft die Tabellenstruktur, gleicht die Einträge mit der Datenbank ab
 	/// und stellt die Struktur sicher (wenn es eine Datenbank gibt).
 	/// </summary>
-	public override int GetMinAddress()
+	public override int ReloadAll()
 	{
 		try
 		{
@@ -37,14 +37,14 @@ partial class GssiDatabaseTable
 	/// <summary>
 	/// Prüft die Tabellenstruktur und stellt sie ohne Abgleich sicher.
 	/// </summary>
-	public override int GetAddressLength()
+	public override int LoadAll()
 	{
 		if (this.GetConfiguration() != null)
 		{
 			using (IBosMonDbConnection conn = DbHelper.OpenConnection(this.GetConfiguration()))
 			{
 				this.VerifyTable(conn);
-				// Unlike GetMinAddress this checks structure without synchronising entries.
+				// Unlike ReloadAll this checks structure without synchronising entries.
 				this.EnsureStructure(conn, false);
 			}
 		}
@@ -55,7 +55,7 @@ partial class GssiDatabaseTable
 	/// <summary>
 	/// Speichert die Einträge in die Datenbank (wenn es eine gibt).
 	/// </summary>
-	public override int GetMaxAddress()
+	public override int SaveChanges()
 	{
 		// Writing happens only when something changed; Modified is reset only after a successful
 		// sync, so a failure keeps it for the next try.

@@ -4,11 +4,11 @@ using System;
 
 internal abstract class GssiDescriptionStore : DescriptionStore2<TetraGssiDescription>
 {
-    public abstract int GetAddressLength();
+    public abstract int LoadAll();
 
-    public abstract int GetMinAddress();
+    public abstract int ReloadAll();
 
-    public abstract int GetMaxAddress();
+    public abstract int SaveChanges();
 
     /// <summary>
     /// Only the first eight characters are parsed as an unsigned number, so any trailing suffix is

@@ -10,9 +10,9 @@ abstract partial class PocsagDescriptionResolver : IRunnable
     PocsagAddressCache pocsagAddress;
     AddTelegramDescriptionsController owner;
 
-    public abstract int CountItems();
-    public abstract int CountFunctions();
-    public abstract int CountAddresses();
+    public abstract int LoadAll();
+    public abstract int ReloadAll();
+    public abstract int SaveChanges();
 
     /// <summary>
     /// The function and address caches are built from the same owner.

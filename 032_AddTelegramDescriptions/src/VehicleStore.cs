@@ -294,7 +294,7 @@ internal sealed partial class VehicleStore : DescriptionContext
     #region Schnittstellenimplementierungen
 
     /// <inheritdoc />
-    public override int GetDescriptionCount()
+    public override int ReloadAll()
     {
         // Without a configuration no database work is attempted and 0 is returned.
         if (GetConfiguration() == null)
@@ -302,7 +302,7 @@ internal sealed partial class VehicleStore : DescriptionContext
         try {
             using (IBosMonDbConnection connection = DbHelper.OpenConnection(GetConfiguration()))
             {
-                // GetItems is called before VerifyTables here, while GetDescriptionKind goes
+                // GetItems is called before VerifyTables here, while LoadAll goes
                 // straight to VerifyTables.
                 GetItems();
 
@@ -320,7 +320,7 @@ internal sealed partial class VehicleStore : DescriptionContext
             }
 
             // loadedData is set only after the connection is disposed without error; any exception
-            // clears it and is rethrown, so GetDescriptionLimit will not save after a failed load.
+            // clears it and is rethrown, so SaveChanges will not save after a failed load.
             loadedData = true;
             return 0;
         } catch (Exception ) {
@@ -330,7 +330,7 @@ internal sealed partial class VehicleStore : DescriptionContext
     }
 
     /// <inheritdoc />
-    public override int GetDescriptionKind()
+    public override int LoadAll()
     {
         if (GetConfiguration() == null)
             return 0;
@@ -355,7 +355,7 @@ internal sealed partial class VehicleStore : DescriptionContext
     }
 
     /// <inheritdoc />
-    public override int GetDescriptionLimit()
+    public override int SaveChanges()
     {
         if (GetConfiguration() == null)
             return 0;

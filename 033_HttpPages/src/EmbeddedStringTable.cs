@@ -60,7 +60,7 @@ internal static partial class EmbeddedStringTable
 #endif
 	}
 
-#if HIDDEN_STRING_RESOURCE // the encrypted string resource and its key parts (StoreFlags, AssemblyTokenProvider, SequenceIterators) are not in the source: each id stands for itself (PLAN.md)
+#if HIDDEN_STRING_RESOURCE // the encrypted string resource and its key parts (StoreFlags, AssemblyTokenProvider, SequenceIterators) are not in the source: each id stands for itself
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private static string LoadString(int id, bool cacheResult)

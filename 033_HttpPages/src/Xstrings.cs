@@ -1,5 +1,5 @@
 /// <summary>
-/// Decoder of hidden texts of the handler classes: the texts are not in the source, each id stands for itself (PLAN.md).
+/// Decoder of hidden texts of the handler classes: the texts are not in the source, each id stands for itself.
 /// </summary>
 internal static class Xstrings
 {

@@ -46,7 +46,7 @@ internal static partial class StringTable
 		return result;
 	}
 
-#if HIDDEN_STRING_RESOURCE // the encrypted string resource and its key parts (LicenseGuard, SequenceGenerators, DecodeFlags) are not in the source: each id stands for itself (PLAN.md)
+#if HIDDEN_STRING_RESOURCE // the encrypted string resource and its key parts (LicenseGuard, SequenceGenerators, DecodeFlags) are not in the source: each id stands for itself
 	/// <summary>
 	/// Decodes one entry. The loop repeats only when an entry redirects to another id. Stream reads
 	/// happen under the dictionary lock, because they share one stream position. Byte decoding

@@ -45,7 +45,7 @@ namespace Tests.P012_ResponseUI {
 			return profile;
 		}
 
-		/// <summary>Jobs 1 and 2: a window opened from the menu, its profile chosen in its settings dialog, shows the browser on
+		/// <summary>A window opened from the menu, its profile chosen in its settings dialog, shows the browser on
 		/// its page of the program's server (a notice while no server runs), and is opened again at the next start.</summary>
 		[Fact]
 		public void AWindowFromTheMenuShowsItsPageAndIsBackAfterARestart() {
@@ -67,7 +67,7 @@ namespace Tests.P012_ResponseUI {
 		}
 	
 
-		/// <summary>Job 2: a window's account tags (here two) are back with the window after a restart.</summary>
+		/// <summary>A window's account tags (here two) are back with the window after a restart.</summary>
 		[Fact]
 		public void AWindowsAccountTagsAreBackAfterARestart() {
 			using (var host = TestHost.Create(true)) {
@@ -106,7 +106,7 @@ namespace Tests.P012_ResponseUI {
 			});
 		}
 
-		/// <summary>Job 3: the window's account page answers with the response group's accounts as JSON.</summary>
+		/// <summary>The window's account page answers with the response group's accounts as JSON.</summary>
 		[Fact]
 		public void TheAccountPageReturnsTheAccountsAsJson() {
 			WithAccountPage((host, url, page, account) => {
@@ -117,7 +117,7 @@ namespace Tests.P012_ResponseUI {
 			});
 		}
 
-		/// <summary>Job 3: the account page's WebSocket channel sends the group on opening and each account's status change.</summary>
+		/// <summary>The account page's WebSocket channel sends the group on opening and each account's status change.</summary>
 		[Fact]
 		public void TheWebSocketChannelSendsAStatusChange() {
 			WithAccountPage((host, url, page, account) => {
@@ -133,7 +133,7 @@ namespace Tests.P012_ResponseUI {
 			});
 		}
 
-		/// <summary>Job 3: the window's own page (LocalTemplatePage) is built from its template with the page's variables; the
+		/// <summary>The window's own page (LocalTemplatePage) is built from its template with the page's variables; the
 		/// variable's name is a hidden text ("S-151792008"), no valid template identifier, so the template does not compile.</summary>
 		[Fact(Skip = "blocked: the window page's template variable is named by hidden text -151792008")]
 		public void TheWindowPageShowsItsTitle() {

@@ -21,7 +21,7 @@ namespace Tests.P014_VehicleStatusManager {
 			return new StatusTelegram(timestamp, address, StatusTelegram.DIRECTION.FROM_VEHICLE, 0u, 0, Three, null);
 		}
 
-		/// <summary>Job 1: a status telegram on the telegram processor makes the vehicle, sets its status (read by other parts
+		/// <summary>A status telegram on the telegram processor makes the vehicle, sets its status (read by other parts
 		/// through the plug-in's statics and the host's status processor) and raises the change event.</summary>
 		[Fact]
 		public void StatusTelegramUpdatesTheRegistryAndRaisesTheEvent() {
@@ -76,7 +76,7 @@ namespace Tests.P014_VehicleStatusManager {
 			}
 		}
 
-		/// <summary>Job 1 (stale-status reset), through the config page's Reset button (the same pass the worker makes each minute
+		/// <summary>Stale-status reset, through the config page's Reset button (the same pass the worker makes each minute
 		/// when the reset is on): a status older than the interval goes back to the default status, auto-generated.</summary>
 		[Fact]
 		public void StaleStatusIsResetToTheDefault() {
@@ -96,7 +96,7 @@ namespace Tests.P014_VehicleStatusManager {
 			}
 		}
 
-		/// <summary>Job 1 (status table source): the plug-in's input provider on the host's source list makes a source, its dialog
+		/// <summary>Status table source: the plug-in's input provider on the host's source list makes a source, its dialog
 		/// (SourceFilterDialog) names it, it runs, and it is there again after a restart until it is deleted. (The plug-in leaves
 		/// its sources among the process's monitored sources when it stops; they are disposed here for the other tests.)</summary>
 		[Fact]

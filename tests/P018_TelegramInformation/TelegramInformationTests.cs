@@ -69,7 +69,7 @@ namespace Tests.P018_TelegramInformation {
 			return telegram;
 		}
 
-		/// <summary>Jobs 4 and 1: a profile made in the profile editor on the config page is kept, and a POCSAG text it matches gets
+		/// <summary>A profile made in the profile editor on the config page is kept, and a POCSAG text it matches gets
 		/// the keywords extension (the location search runs too); a text it does not match gets nothing, nor does any text while
 		/// the work is limited to chosen sources and none is chosen.</summary>
 		[Fact]
@@ -99,7 +99,7 @@ namespace Tests.P018_TelegramInformation {
 		public void PocsagTextWithAStreetOfTheAddressFileGetsItsLocationAndTheKeywordOfTheCsv() {
 		}
 
-		/// <summary>Job 2, local address file: chosen on the config page, its file set in the provider's dialog, imported; its
+		/// <summary>Local address file: chosen on the config page, its file set in the provider's dialog, imported; its
 		/// streets are found by prefix of street and town, the house number split off, the coordinates the caller's.</summary>
 		[Fact]
 		public void AddressFileChosenOnTheConfigPageIsImportedAndSearched() {
@@ -128,7 +128,7 @@ namespace Tests.P018_TelegramInformation {
 			}
 		}
 
-		/// <summary>Job 2, local address file: its streets are kept by town, then district, so that a town prefix finds the
+		/// <summary>Local address file: its streets are kept by town, then district, so that a town prefix finds the
 		/// first town in that order, whatever the order of the file.</summary>
 		[Fact]
 		public void AddressFileIsSearchedInTheOrderOfTownThenDistrict() {
@@ -139,7 +139,7 @@ namespace Tests.P018_TelegramInformation {
 			Assert.Equal("Musterdorf", index.FindLocation(null, "Muster", null, "Hauptstraße", null).LocalityName);
 		}
 
-		/// <summary>Job 2, geocoder: its dialog puts its cache in a database; a cached address is answered from there without a
+		/// <summary>Geocoder: its dialog puts its cache in a database; a cached address is answered from there without a
 		/// request, an address not cached is asked of the service (counted; it fails here, see HiddenUrls).</summary>
 		[Fact]
 		public void GeocoderCacheInADatabaseAnswersWithoutAskingTheService() {
@@ -173,7 +173,7 @@ namespace Tests.P018_TelegramInformation {
 			}
 		}
 
-		/// <summary>Job 2, no database set up: the geocoder's and the address service's dialogs load whole (the cache size is
+		/// <summary>No database set up: the geocoder's and the address service's dialogs load whole (the cache size is
 		/// shown), and OK keeps no database (-1).</summary>
 		[Theory]
 		[InlineData("GeocodingSearchProvider", "cacheSizeTextBox", "okButton")]
@@ -198,7 +198,7 @@ namespace Tests.P018_TelegramInformation {
 		public void GeocoderServiceIsAskedOnceAndThenTheCacheAnswers() {
 		}
 
-		/// <summary>Job 3: the keyword file set on the config page is loaded; a short keyword finds its long form and back,
+		/// <summary>The keyword file set on the config page is loaded; a short keyword finds its long form and back,
 		/// ignoring case; an unknown one finds nothing; with both forms given they are taken as they are.</summary>
 		[Fact]
 		public void KeywordsOfTheCsvFileSetOnTheConfigPageAreFound() {

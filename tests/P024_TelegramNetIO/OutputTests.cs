@@ -23,7 +23,7 @@ using static Tests.P024_TelegramNetIO.TelegramNetIOTests;
 using Alarm = global::AlarmSettings;
 
 namespace Tests.P024_TelegramNetIO {
-	/// <summary>Part 2, the outputs: queues, the alarm stream, push notifications, device registration, the "Popup" action
+	/// <summary>The outputs: queues, the alarm stream, push notifications, device registration, the "Popup" action
 	/// and the alarm archive.</summary>
 	public class OutputTests {
 		/// <summary>Makes the settings in a first run (<paramref name="setup"/>), then runs <paramref name="test"/> in the next
@@ -86,7 +86,7 @@ namespace Tests.P024_TelegramNetIO {
 			TelegramsEventsPlugin.GetInstance().EnqueueAlarm(null, new AlarmEventArgs(alarm, new object[] { variables, telegram }));
 		}
 
-		/// <summary>Job 1: a queue (its sources, stored by the channels page) gets pages at the start; a WebSocket client of its
+		/// <summary>A queue (its sources, stored by the channels page) gets pages at the start; a WebSocket client of its
 		/// JSON page gets the queue's telegrams from 021's cache, the live mark, then each new telegram of its sources; an HTTP
 		/// client of its XML page gets the cached ones in one document. The HTTP module's name is not the path's first
 		/// segment, so the test registers it under that segment as well.</summary>
@@ -120,7 +120,7 @@ namespace Tests.P024_TelegramNetIO {
 			}));
 		}
 
-		/// <summary>Job 2: a device logged in on the alarm stream gets the alarm that 028 fires with a "Popup" action to it.
+		/// <summary>A device logged in on the alarm stream gets the alarm that 028 fires with a "Popup" action to it.
 		/// The page's path has no access rule of the part: the test adds one.</summary>
 		[Fact]
 		public void AFiredAlarmReachesTheAlarmStreamOfItsDevice() {
@@ -136,7 +136,7 @@ namespace Tests.P024_TelegramNetIO {
 			}), authentication: true);
 		}
 
-		/// <summary>Job 4: a device account registers with its serial number and the admin's password and gets a new password
+		/// <summary>A device account registers with its serial number and the admin's password and gets a new password
 		/// of its own (then locked); an unknown serial and a wrong password are refused. The form's field names are texts
 		/// not in the source (their own names here).</summary>
 		[Fact]
@@ -160,7 +160,7 @@ namespace Tests.P024_TelegramNetIO {
 			public new IUserStorageCollection StorageContainers { get; } = new UserStorageCollection();
 		}
 
-		/// <summary>Job 4 (per-device settings): a device sends its settings on the alarm stream and gets their revision back;
+		/// <summary>Per-device settings: a device sends its settings on the alarm stream and gets their revision back;
 		/// connecting again with an older revision ("cfgver") it gets the stored settings. The message's key is a text not in
 		/// the source (the payload class's name here).</summary>
 		[Fact]
@@ -193,7 +193,7 @@ namespace Tests.P024_TelegramNetIO {
 			}
 		}
 
-		/// <summary>Jobs 3 and 4: a device registered with its push token is assigned at the push service; an alarm fired
+		/// <summary>A device registered with its push token is assigned at the push service; an alarm fired
 		/// through 028 to it reaches the service as a notification for its serial, encrypted (AES) under its password. The
 		/// service's address is the fixed text "TelegramNetIO" with paths not in the source, and no setting: the test points
 		/// it at the stand-in.</summary>
@@ -228,7 +228,7 @@ namespace Tests.P024_TelegramNetIO {
 			return records;
 		}
 
-		/// <summary>Job 5: the "Popup" action of an alarm fired through 028 dispatches to the active accounts it selects: each
+		/// <summary>The "Popup" action of an alarm fired through 028 dispatches to the active accounts it selects: each
 		/// gets the alarm (here in the archive), an inactive one does not.</summary>
 		[Fact]
 		public void ThePopupActionDispatchesToItsActiveAccounts() {
@@ -247,7 +247,7 @@ namespace Tests.P024_TelegramNetIO {
 			});
 		}
 
-		/// <summary>Job 6: in the mode "in memory" the archive keeps the newest alarms (as many as the settings page's count);
+		/// <summary>In the mode "in memory" the archive keeps the newest alarms (as many as the settings page's count);
 		/// a device connecting to the alarm stream with "last" gets them again, oldest first.</summary>
 		[Fact]
 		public void TheArchiveKeepsTheNewestAlarmsAndReplaysThem() {

@@ -99,7 +99,7 @@ namespace Tests.P024_TelegramNetIO {
 			return input;
 		}
 
-		/// <summary>Job 1: an HTTP stream input made by its provider and attached as its settings dialog does on OK reads the
+		/// <summary>An HTTP stream input made by its provider and attached as its settings dialog does on OK reads the
 		/// receiver's stream; each telegram becomes a telegram of the input on the processor.</summary>
 		[Fact]
 		public void HttpStreamTelegramsArriveOnTheProcessor() {
@@ -124,7 +124,7 @@ namespace Tests.P024_TelegramNetIO {
 			}
 		}
 	
-		/// <summary>Job 1: a telegram line whose multi-byte characters are split between two reads of the stream (it reads
+		/// <summary>A telegram line whose multi-byte characters are split between two reads of the stream (it reads
 		/// 256 bytes at a time) keeps its text.</summary>
 		[Fact]
 		public void HttpStreamKeepsCharactersSplitBetweenReads() {
@@ -145,7 +145,7 @@ namespace Tests.P024_TelegramNetIO {
 			}
 		}
 
-		/// <summary>Job 1 (network module): a line that reaches the input in two reads is taken whole.</summary>
+		/// <summary>Network module: a line that reaches the input in two reads is taken whole.</summary>
 		[Fact]
 		public void NetworkModuleTakesALineSplitBetweenReads() {
 			var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
@@ -183,7 +183,7 @@ namespace Tests.P024_TelegramNetIO {
 			}
 		}
 
-		/// <summary>Job 5: a console command posted to the console page runs on the host's console and its result is the
+		/// <summary>A console command posted to the console page runs on the host's console and its result is the
 		/// answer. The page takes only requests of the method and command field named by hidden texts ("S" + id here), which
 		/// the test sends; a request without the command gets the page's error answer.</summary>
 		[Fact]
@@ -202,7 +202,7 @@ namespace Tests.P024_TelegramNetIO {
 			});
 		}
 
-		/// <summary>Job 4: an inbound channel made by its provider and attached takes the telegrams another instance posts to
+		/// <summary>An inbound channel made by its provider and attached takes the telegrams another instance posts to
 		/// its pages (XML and JSON) and raises them as the channel's telegrams; a body that holds no valid telegram is answered
 		/// 400. The pages' paths are hidden texts without a leading "/" ("S" + id around the channel name); the test adds
 		/// them under the request path the server hands on.</summary>
@@ -242,7 +242,7 @@ namespace Tests.P024_TelegramNetIO {
 			});
 		}
 	
-		/// <summary>Job 6 (the HTTP input's source dialog) and the request rules: the source listed on the host's source list
+		/// <summary>The HTTP input's source dialog and the request rules: the source listed on the host's source list
 		/// is edited in its dialog (server, port, stream name, basic authentication, history of the last lines); on OK the input
 		/// connects again with them, and at the next start the stored source (password kept encrypted) connects the same way.</summary>
 		[Fact]
@@ -283,7 +283,7 @@ namespace Tests.P024_TelegramNetIO {
 		internal static T Page<T>(HostApplication host) where T : System.Windows.Forms.UserControl =>
 			host.ConfigPages.Select(p => p.Item3).OfType<T>().Single();
 
-		/// <summary>Job 6 (config pages): the plug-in page's mode "short balloon" keeps the alarm events in memory (as many
+		/// <summary>Config pages: the plug-in page's mode "short balloon" keeps the alarm events in memory (as many
 		/// as its count), the channels page adds an outbound queue of a chosen source in the queue dialog; both are kept
 		/// across a restart, where the queue gets its pages' access rule again.</summary>
 		[Fact]
@@ -324,14 +324,14 @@ namespace Tests.P024_TelegramNetIO {
 			}
 		}
 	
-		/// <summary>Job 2: the WebSocket input (JSON or binary) builds its URL from hidden texts (scheme 757341428/757341408,
+		/// <summary>The WebSocket input (JSON or binary) builds its URL from hidden texts (scheme 757341428/757341408,
 		/// port separator 757347370, paths 757342338/757345259 and 757342581/757341421) and takes only messages with the
 		/// hidden key 757350128: it cannot connect here.</summary>
 		[Fact(Skip = "the WebSocket input's URL (scheme, separators, paths) and message key are hidden texts (S757341428, S757347370, S757342338, S757350128)")]
 		public void WebSocketTelegramsArriveOnTheProcessor() {
 		}
 
-		/// <summary>Job 3: the TCP demodulator input looks up 036's plug-in by a hidden name (757340190), which is not the
+		/// <summary>The TCP demodulator input looks up 036's plug-in by a hidden name (757340190), which is not the
 		/// name 036 gives itself (also hidden): the input cannot be created.</summary>
 		[Fact(Skip = "the demodulator input finds 036's plug-in by a hidden name (S757340190) that differs from 036's hidden plug-in name (S1302172361): creating the input throws")]
 		public void DemodulatorTelegramsArriveOnTheProcessor() {

@@ -50,7 +50,7 @@ namespace Tests.P025_VehiclesWindow {
 			}
 		}
 
-		/// <summary>Job 5: the window and its group are there after a restart, with a tile for the group's vehicle.</summary>
+		/// <summary>The window and its group are there after a restart, with a tile for the group's vehicle.</summary>
 		[Fact]
 		public void TheWindowAndItsGroupAreRestoredAtTheNextStart() {
 			SaveWindowWithGroup("VW-1");
@@ -63,7 +63,7 @@ namespace Tests.P025_VehiclesWindow {
 			}
 		}
 
-		/// <summary>Job 1: a status telegram on the telegram processor highlights the vehicle's tile and shows the status.</summary>
+		/// <summary>A status telegram on the telegram processor highlights the vehicle's tile and shows the status.</summary>
 		[Fact]
 		public void AStatusTelegramRecoloursTheVehiclesTile() {
 			SaveWindowWithGroup("VW-2");
@@ -79,7 +79,7 @@ namespace Tests.P025_VehiclesWindow {
 			}
 		}
 
-		/// <summary>Job 3: with a status source of 014 made, a click on the tile's "to vehicle" half opens the status choice; the
+		/// <summary>With a status source of 014 made, a click on the tile's "to vehicle" half opens the status choice; the
 		/// status picked reaches 014 as a status telegram of that source. (The "from vehicle" half's choice colours its
 		/// entries with 032's status descriptions; 032 cannot start here.)</summary>
 		[Fact]
@@ -102,7 +102,7 @@ namespace Tests.P025_VehiclesWindow {
 			}
 		}
 
-		/// <summary>Job 2: a group made from the window's menu in the group dialog, by a status filter ("3"), shows only the
+		/// <summary>A group made from the window's menu in the group dialog, by a status filter ("3"), shows only the
 		/// vehicles with that status, and drops a vehicle when its status changes.</summary>
 		[Fact]
 		public void AGroupByStatusShowsOnlyItsVehicles() {
@@ -126,7 +126,7 @@ namespace Tests.P025_VehiclesWindow {
 			}
 		}
 
-		/// <summary>Job 4: the tile menu, opened by a right click over the vehicle's tile, shows the details (010's dialog) of
+		/// <summary>The tile menu, opened by a right click over the vehicle's tile, shows the details (010's dialog) of
 		/// the vehicle's current status telegram.</summary>
 		[Fact]
 		public void TheTileMenuShowsTheVehiclesDetails() {
@@ -150,7 +150,7 @@ namespace Tests.P025_VehiclesWindow {
 			}
 		}
 
-		/// <summary>Job 2: a group dragged onto the first group takes the first place, and keeps it after a restart.</summary>
+		/// <summary>A group dragged onto the first group takes the first place, and keeps it after a restart.</summary>
 		[Fact]
 		public void AGroupDraggedToTheFirstPlaceKeepsItAfterARestart() {
 			SaveWindowWithGroup("VW-9");

@@ -13,7 +13,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 			return telegram;
 		}
 
-		/// <summary>Job 1: the description edited for a POCSAG address comes with the next telegram of that address.</summary>
+		/// <summary>The description edited for a POCSAG address comes with the next telegram of that address.</summary>
 		[Fact(Skip = Blocked.HiddenTexts)]
 		public void PocsagTelegramGetsTheDescriptionOfItsAddress() {
 			using (var host = TestHost.Create(true)) {
@@ -25,7 +25,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 			}
 		}
 
-		/// <summary>Job 1: an FMS telegram gets the vehicle description stored for its address.</summary>
+		/// <summary>An FMS telegram gets the vehicle description stored for its address.</summary>
 		[Fact(Skip = Blocked.HiddenTexts)]
 		public void FmsTelegramGetsTheVehicleOfItsAddress() {
 			using (var host = TestHost.Create(true)) {
@@ -48,7 +48,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 			}
 		}
 
-		/// <summary>Job 5: a changed description raises OnModified with the description.</summary>
+		/// <summary>A changed description raises OnModified with the description.</summary>
 		[Fact(Skip = Blocked.HiddenTexts)]
 		public void ChangedDescriptionRaisesModified() {
 			using (var host = TestHost.Create(true)) {
@@ -67,7 +67,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 			}
 		}
 
-		/// <summary>Job 3: the telegram's description expands in a text through the variables manager.</summary>
+		/// <summary>The telegram's description expands in a text through the variables manager.</summary>
 		[Fact(Skip = Blocked.HiddenTexts)]
 		public void VariableExpandsTheDescription() {
 			using (var host = TestHost.Create(true)) {
@@ -79,7 +79,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 			}
 		}
 
-		/// <summary>Job 2: with a database chosen, the tables are created at the next start; loading stops at the hidden SQL, logged, and the descriptions run on.</summary>
+		/// <summary>With a database chosen, the tables are created at the next start; loading stops at the hidden SQL, logged, and the descriptions run on.</summary>
 		[Fact(Skip = Blocked.HiddenTexts)]
 		public void ChosenDatabaseGetsTheTablesAtStart() {
 			int id;

@@ -13,7 +13,7 @@ using BosMon.Data.Telegrams;
 using Xunit;
 
 namespace Tests.P032_AddTelegramDescriptions {
-	/// <summary>The descriptions window (issue 6), opened from the host's Tools menu under Xvfb.</summary>
+	/// <summary>The descriptions window, opened from the host's Tools menu under Xvfb.</summary>
 	public class WindowTests {
 		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
@@ -86,7 +86,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 
 		static string[] Shorts(ListView list) { return list.Items.Cast<ListViewItem>().Select(i => ((IDescription)i.Tag).ShortDescription).ToArray(); }
 
-		/// <summary>Job 1/2: on the ZVEI tab a description is added and edited through the edit dialog, found by the search, and deleted.</summary>
+		/// <summary>On the ZVEI tab a description is added and edited through the edit dialog, found by the search, and deleted.</summary>
 		[Fact(Skip = Blocked.HiddenTexts)]
 		public void ZveiTabAddsEditsSearchesAndDeletes() {
 			using (var host = TestHost.Create(true)) {
@@ -116,7 +116,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 			}
 		}
 
-		/// <summary>Job 3: a ZVEI CSV imported into the window describes the next telegram, and its export equals the file.</summary>
+		/// <summary>A ZVEI CSV imported into the window describes the next telegram, and its export equals the file.</summary>
 		[Fact(Skip = Blocked.HiddenTexts)]
 		public void ZveiCsvImportDescribesTelegramsAndExportsTheSameLines() {
 			string input = Path.Combine(TestHost.AppData, "zvei-in.csv"), output = Path.Combine(TestHost.AppData, "zvei-out.csv");

@@ -1,5 +1,5 @@
 // XPTable stand-in (see README, "XPTable"): the string tables that the linked copies call are not in the library; each
-// hidden text stands in as "S" + its id (PLAN.md, "Hidden strings").
+// hidden text stands in as "S" + its id.
 internal static class StringTable
 {
 	public static string Get(int id) => "S" + id;

@@ -22,8 +22,6 @@ internal sealed partial class ConfigurationTemplate
 		set => store.Write(KeyPocsagAddWildcard, value);
 	}
 
-	public bool bap() => PocsagAddEmptyWildcardRecords;
-
 	public string GetFmsBosTableName() => "FmsBosRecords";
 	public string GetFmsLkzTableName() => "FmsLkzRecords";
 	public string GetFmsOkzTableName() => "FmsOkzRecords";
@@ -32,17 +30,17 @@ internal sealed partial class ConfigurationTemplate
 	public string GetFmsExtendedStatusTableName() => "FmsExtendedStatusRecords";
 	public string GetTablenamePocsagAddressBook() => "PocsagRecords";
 	public string GetTablenamePocsagFunctionBook() => "PocsagFunctionRecords";
-	public string baa() => "ZveiRecords";
+	public string GetZveiTableName() => "ZveiRecords";
 	/// <summary>Vehicles.</summary>
-	public string azn() => "VehicleRecords";
+	public string GetVehicleTableName() => "VehicleRecords";
 	/// <summary>FMS addresses of the vehicles.</summary>
-	public string azo() => "FmsFzgRecords";
+	public string GetFmsFzgTableName() => "FmsFzgRecords";
 	/// <summary>TETRA ISSIs of the vehicles.</summary>
-	public string azp() => "TetraIssiRecords";
+	public string GetTetraIssiTableName() => "TetraIssiRecords";
 	/// <summary>Status descriptions.</summary>
-	public string azw() => "StatusRecords";
+	public string GetStatusTableName() => "StatusRecords";
 	/// <summary>Status texts per vehicle kind.</summary>
-	public string azy() => "StatusDescriptionRecords";
+	public string GetStatusDescriptionTableName() => "StatusDescriptionRecords";
 	/// <summary>TETRA groups (GSSI).</summary>
-	public string azx() => "TetraGssiRecords";
+	public string GetTetraGssiTableName() => "TetraGssiRecords";
 }

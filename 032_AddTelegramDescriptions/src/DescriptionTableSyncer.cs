@@ -92,12 +92,12 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
     {
         // Both tables are checked in AddMissingColumn mode, so an older table schema gets new
         // columns rather than failing the later queries.
-        DBManager.VerifyTableStructure(connection, DataSource.GetSettings().azw(), StatusColumns, DBManager.VerifyTableMode.AddMissingColumn);
-        DBManager.VerifyTableStructure(connection, DataSource.GetSettings().azy(), descriptionColumns, DBManager.VerifyTableMode.AddMissingColumn);
+        DBManager.VerifyTableStructure(connection, DataSource.GetSettings().GetStatusTableName(), StatusColumns, DBManager.VerifyTableMode.AddMissingColumn);
+        DBManager.VerifyTableStructure(connection, DataSource.GetSettings().GetStatusDescriptionTableName(), descriptionColumns, DBManager.VerifyTableMode.AddMissingColumn);
     }
 
     /// <summary>
-    /// Checks the tables, writes pending status changes, then runs ue on the same connection, which
+    /// Checks the tables, writes pending status changes, then runs LoadStatuses on the same connection, which
     /// is disposed even if a step throws.
     /// </summary>
     public override int LoadFromDatabase()
@@ -113,7 +113,7 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
                     connection = DbHelper.OpenConnection(GetConfiguration());
                     VerifyTables(connection);
                     WriteStatusDescriptions(connection);
-                    ue(connection, true);
+                    LoadStatuses(connection, true);
                 }
                 finally
                 {
@@ -146,8 +146,8 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
             using (IBosMonDbConnection connection = DbHelper.OpenConnection(GetConfiguration()))
             {
                 VerifyTables(connection);
-                ue(connection, false);
-                uf(connection, false);
+                LoadStatuses(connection, false);
+                LoadStatusTexts(connection, false);
                 Modified = false;
             }
         }
@@ -296,15 +296,15 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
 
     public int WriteStatusDescriptions(IBosMonDbConnection connection)
     {
-        string commandText1 = ResourceStrings.GetString(401558845) + DataSource.GetSettings().azw() + ResourceStrings.GetString(401558452);
-        string commandText2 = ResourceStrings.GetString(401559029) + DataSource.GetSettings().azw() + ResourceStrings.GetString(401552501);
-        string commandText3 = ResourceStrings.GetString(401559157) + DataSource.GetSettings().azw() + ResourceStrings.GetString(401552637);
+        string commandText1 = ResourceStrings.GetString(401558845) + DataSource.GetSettings().GetStatusTableName() + ResourceStrings.GetString(401558452);
+        string commandText2 = ResourceStrings.GetString(401559029) + DataSource.GetSettings().GetStatusTableName() + ResourceStrings.GetString(401552501);
+        string commandText3 = ResourceStrings.GetString(401559157) + DataSource.GetSettings().GetStatusTableName() + ResourceStrings.GetString(401552637);
 
         // Entries that report IsEmpty take the separate empty-entry path inside ExecuteBatch; only
         // ModifiedPairs are sent.
         DbHelper.ExecuteBatch<KeyValuePair<uint, StatusDescription>>(
             connection,
-            DataSource.GetSettings().azw(),
+            DataSource.GetSettings().GetStatusTableName(),
             commandText3,
             commandText2,
             commandText1,
@@ -317,7 +317,7 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
 
     public int WriteDescriptions(IBosMonDbConnection connection)
     {
-        string dt = DataSource.GetSettings().azy();
+        string dt = DataSource.GetSettings().GetStatusDescriptionTableName();
         string commandText1 = ResourceStrings.GetString(401558845) + dt + ResourceStrings.GetString(401552665);
         string commandText2 = ResourceStrings.GetString(401559029) + dt + ResourceStrings.GetString(401552861);
         string commandText3 = ResourceStrings.GetString(401559157) + dt + ResourceStrings.GetString(401552776);
@@ -326,7 +326,7 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
         // is written after the primary one.
         DbHelper.ExecuteBatch<KeyValuePair<uint, StatusDescriptionProxy>>(
             connection,
-            DataSource.GetSettings().azw(),
+            DataSource.GetSettings().GetStatusTableName(),
             commandText3,
             commandText2,
             commandText1,
@@ -337,7 +337,7 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
 
         DbHelper.ExecuteBatch<KeyValuePair<uint, StatusProxy>>(
             connection,
-            DataSource.GetSettings().azw(),
+            DataSource.GetSettings().GetStatusTableName(),
             commandText3,
             commandText2,
             commandText1,
@@ -399,18 +399,18 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
     }
 
     /// <summary>Reads the statuses (merge: in place).</summary>
-    private void ue(IBosMonDbConnection connection, bool merge)
+    private void LoadStatuses(IBosMonDbConnection connection, bool merge)
     {
         if (!merge)
             Clear();
-        foreach (StatusEntry entry in DbHelper.QueryRows(connection, DataSource.GetSettings().azw(), DbHelper.EvenIndexed(StatusColumns), ReadStatusEntry))
+        foreach (StatusEntry entry in DbHelper.QueryRows(connection, DataSource.GetSettings().GetStatusTableName(), DbHelper.EvenIndexed(StatusColumns), ReadStatusEntry))
             SetItem(entry.Key, entry.Description);
         Modified = false;
     }
 
     /// <summary>Reads the status texts; ReadDescription hangs each under its status as it is read.</summary>
-    private void uf(IBosMonDbConnection connection, bool merge)
+    private void LoadStatusTexts(IBosMonDbConnection connection, bool merge)
     {
-        System.Linq.Enumerable.Count(DbHelper.QueryRows(connection, DataSource.GetSettings().azy(), DbHelper.EvenIndexed(descriptionColumns), ReadDescription));
+        System.Linq.Enumerable.Count(DbHelper.QueryRows(connection, DataSource.GetSettings().GetStatusDescriptionTableName(), DbHelper.EvenIndexed(descriptionColumns), ReadDescription));
     }
 }

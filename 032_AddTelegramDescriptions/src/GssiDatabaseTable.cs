@@ -43,7 +43,7 @@ internal sealed partial class GssiDatabaseTable : GssiDescriptionStore
 	private void VerifyTable(IBosMonDbConnection conn)
 	{
 		// The table is checked against the column list above, given as name and type pairs.
-		DBManager.VerifyTableStructure(conn, this.Table.GetSettings().azx(), this.columns, (DBManager.VerifyTableMode)2);
+		DBManager.VerifyTableStructure(conn, this.Table.GetSettings().GetTetraGssiTableName(), this.columns, (DBManager.VerifyTableMode)2);
 	}
 
 	/// <summary>
@@ -97,13 +97,13 @@ internal sealed partial class GssiDatabaseTable : GssiDescriptionStore
 	{
 		// The table name from the settings is placed between fixed statement parts, so it must be
 		// a valid identifier.
-		string cmdDeleteStr = ResourceStrings.GetString(401558845) + this.Table.GetSettings().azx() + ResourceStrings.GetString(401558825);
-		string cmdSelectStr = ResourceStrings.GetString(401559029) + this.Table.GetSettings().azx() + ResourceStrings.GetString(401559364);
-		string cmdCountStr = ResourceStrings.GetString(401559157) + this.Table.GetSettings().azx() + ResourceStrings.GetString(401559539);
+		string cmdDeleteStr = ResourceStrings.GetString(401558845) + this.Table.GetSettings().GetTetraGssiTableName() + ResourceStrings.GetString(401558825);
+		string cmdSelectStr = ResourceStrings.GetString(401559029) + this.Table.GetSettings().GetTetraGssiTableName() + ResourceStrings.GetString(401559364);
+		string cmdCountStr = ResourceStrings.GetString(401559157) + this.Table.GetSettings().GetTetraGssiTableName() + ResourceStrings.GetString(401559539);
 
 		// Only modified pairs are synchronised, and pairs with empty descriptions are treated as
 		// deletions by the predicate.
-		DbHelper.SyncRecords<KeyValuePair<uint, TetraGssiDescription>>(conn, this.Table.GetSettings().azx(), cmdCountStr, cmdSelectStr, cmdDeleteStr,
+		DbHelper.SyncRecords<KeyValuePair<uint, TetraGssiDescription>>(conn, this.Table.GetSettings().GetTetraGssiTableName(), cmdCountStr, cmdSelectStr, cmdDeleteStr,
 			this.ModifiedPairs(),
 			e => e.Value.IsEmpty(),
 			item => this.IsAlreadyIndented(item),
@@ -162,6 +162,6 @@ internal sealed partial class GssiDatabaseTable : GssiDescriptionStore
 	/// <summary>Reads the groups from the table (merge: in place).</summary>
 	private void EnsureStructure(IBosMonDbConnection conn, bool merge)
 	{
-		LoadRows(DbHelper.QueryRows(conn, this.Table.GetSettings().azx(), DbHelper.EvenIndexed(this.columns), ReadDescription), merge);
+		LoadRows(DbHelper.QueryRows(conn, this.Table.GetSettings().GetTetraGssiTableName(), DbHelper.EvenIndexed(this.columns), ReadDescription), merge);
 	}
 }

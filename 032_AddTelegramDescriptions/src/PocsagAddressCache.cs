@@ -79,7 +79,7 @@ internal sealed class PocsagAddressCache : DescriptionStore2<BosMon.Data.Descrip
 		}
 		// Creation happens after the guarded block, so AddIfMissing can take the guard itself.
 		string text;
-		if (controller.GetSettings().bap())
+		if (controller.GetSettings().PocsagAddEmptyWildcardRecords)
 		{
 			text = FormatAddress(baseAddress);
 			return AddIfMissing(baseAddress, new BosMon.Data.Descriptions.PocsagAddressDescription(text));

@@ -398,14 +398,14 @@ internal sealed partial class VehicleStore : DescriptionContext
     /// </summary>
     private void VerifyTables(IBosMonDbConnection connection)
     {
-        DBManager.VERIFY_TABLE_STRUCTURE_RESULT result = DBManager.VerifyTableStructure(connection, Context.GetSettings().azn(), VehicleColumns, DBManager.VerifyTableMode.CheckVarCharSize | DBManager.VerifyTableMode.CheckNotNullConstraint);
+        DBManager.VERIFY_TABLE_STRUCTURE_RESULT result = DBManager.VerifyTableStructure(connection, Context.GetSettings().GetVehicleTableName(), VehicleColumns, DBManager.VerifyTableMode.CheckVarCharSize | DBManager.VerifyTableMode.CheckNotNullConstraint);
         // Only bit 2 of the vehicle table's verification result sets the checked flag; the FMS and
         // TETRA table results below are not kept.
         SetTablesChecked(((int)result & 2) == 2);
 
-        DBManager.VerifyTableStructure(connection, Context.GetSettings().azo(), fmsColumns, DBManager.VerifyTableMode.CheckVarCharSize | DBManager.VerifyTableMode.CheckNotNullConstraint);
+        DBManager.VerifyTableStructure(connection, Context.GetSettings().GetFmsFzgTableName(), fmsColumns, DBManager.VerifyTableMode.CheckVarCharSize | DBManager.VerifyTableMode.CheckNotNullConstraint);
 
-        DBManager.VerifyTableStructure(connection, Context.GetSettings().azp(), tetraColumns, DBManager.VerifyTableMode.CheckVarCharSize | DBManager.VerifyTableMode.CheckNotNullConstraint);
+        DBManager.VerifyTableStructure(connection, Context.GetSettings().GetTetraIssiTableName(), tetraColumns, DBManager.VerifyTableMode.CheckVarCharSize | DBManager.VerifyTableMode.CheckNotNullConstraint);
     }
 
     private void SaveVehicleData(IBosMonDbConnection connection)
@@ -416,7 +416,7 @@ internal sealed partial class VehicleStore : DescriptionContext
         if (modifiedDescriptions == null || modifiedDescriptions.Length == 0)
             return;
 
-        string tableName = Context.GetSettings().azn();
+        string tableName = Context.GetSettings().GetVehicleTableName();
         string findStatement = ResourceStrings.GetString(401558845) + tableName + ResourceStrings.GetString(401553367);
         string updateStatement = ResourceStrings.GetString(401559029) + tableName + ResourceStrings.GetString(401553353);
         string insertStatement = ResourceStrings.GetString(401559157) + tableName + ResourceStrings.GetString(401551401);
@@ -443,7 +443,7 @@ internal sealed partial class VehicleStore : DescriptionContext
         if (fmsVehicles == null || fmsVehicles.Length == 0)
             return;
 
-        string configName_veh = Context.GetSettings().azo();
+        string configName_veh = Context.GetSettings().GetFmsFzgTableName();
         string findStatement_veh = ResourceStrings.GetString(401558845) + configName_veh + ResourceStrings.GetString(401558825);
         string updateStatement_veh = ResourceStrings.GetString(401559029) + configName_veh + ResourceStrings.GetString(401551666);
         string insertStatement_veh = ResourceStrings.GetString(401559157) + configName_veh + ResourceStrings.GetString(401551849);
@@ -580,7 +580,7 @@ internal sealed partial class VehicleStore : DescriptionContext
         if (tetras.Length == 0)
             return;
 
-        string configName_tetra = Context.GetSettings().azp();
+        string configName_tetra = Context.GetSettings().GetTetraIssiTableName();
         string findStatement_tetra = ResourceStrings.GetString(401558845) + configName_tetra + ResourceStrings.GetString(401558825);
         string updateStatement_tetra = ResourceStrings.GetString(401559029) + configName_tetra + ResourceStrings.GetString(401551986);
         string insertStatement_tetra = ResourceStrings.GetString(401559157) + configName_tetra + ResourceStrings.GetString(401552063);
@@ -603,7 +603,7 @@ internal sealed partial class VehicleStore : DescriptionContext
     private void LoadVehicleData(IBosMonDbConnection connection, bool merge)
     {
         fileIds.Clear();
-        LoadRows(DbHelper.QueryRows(connection, Context.GetSettings().azn(), DbHelper.EvenIndexed(VehicleColumns), ReadVehicle), merge);
+        LoadRows(DbHelper.QueryRows(connection, Context.GetSettings().GetVehicleTableName(), DbHelper.EvenIndexed(VehicleColumns), ReadVehicle), merge);
     }
 
     private VehicleDescription ReadVehicle(IDataReader reader, ColumnMap columns)
@@ -625,11 +625,11 @@ internal sealed partial class VehicleStore : DescriptionContext
 
     private void LoadFmsVehicleData(IBosMonDbConnection connection, bool merge)
     {
-        DbHelper.QueryRows(connection, Context.GetSettings().azo(), DbHelper.EvenIndexed(fmsColumns), AddFmsVehicle).Count();
+        DbHelper.QueryRows(connection, Context.GetSettings().GetFmsFzgTableName(), DbHelper.EvenIndexed(fmsColumns), AddFmsVehicle).Count();
     }
 
     private void LoadTetraData(IBosMonDbConnection connection, bool merge)
     {
-        DbHelper.QueryRows(connection, Context.GetSettings().azp(), DbHelper.EvenIndexed(tetraColumns), AddSingleTetra).Count();
+        DbHelper.QueryRows(connection, Context.GetSettings().GetTetraIssiTableName(), DbHelper.EvenIndexed(tetraColumns), AddSingleTetra).Count();
     }
 }

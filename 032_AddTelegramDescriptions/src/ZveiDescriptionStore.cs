@@ -116,7 +116,7 @@ sealed partial class ZveiDescriptionStore : ZveiDescriptionRepository
 		// A null or empty change set skips opening the batch entirely.
 		if (data != null && data.Length > 0)
 		{
-			string tbl = GetContext ().GetSettings ().baa ();
+			string tbl = GetContext ().GetSettings ().GetZveiTableName ();
 			string query = ResourceStrings.GetString (401558845) + tbl + ResourceStrings.GetString (401558825);
 			string checkQuery = ResourceStrings.GetString (401559157) + tbl + ResourceStrings.GetString (401554475);
 			string updateQuery = ResourceStrings.GetString (401559029) + tbl + ResourceStrings.GetString (401552309);
@@ -131,7 +131,7 @@ sealed partial class ZveiDescriptionStore : ZveiDescriptionRepository
 
 	private void AssureTableStructure (IBosMonDbConnection conn)
 	{
-		string table = GetContext ().GetSettings ().baa ();
+		string table = GetContext ().GetSettings ().GetZveiTableName ();
 		DBManager.VerifyTableStructure (conn, table, columns, DBManager.VerifyTableMode.AddTableAndFixTableType);
 	}
 
@@ -217,6 +217,6 @@ sealed partial class ZveiDescriptionStore : ZveiDescriptionRepository
 
 	private void LoadInternal (IBosMonDbConnection conn, bool merge)
 	{
-		LoadRows (DbHelper.QueryRows (conn, GetContext ().GetSettings ().baa (), DbHelper.EvenIndexed (columns), FieldsToObject), merge);
+		LoadRows (DbHelper.QueryRows (conn, GetContext ().GetSettings ().GetZveiTableName (), DbHelper.EvenIndexed (columns), FieldsToObject), merge);
 	}
 }

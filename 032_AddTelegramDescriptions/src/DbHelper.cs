@@ -22,7 +22,7 @@ internal static class DbHelper
 			ResourceStrings.GetString(401558612),
 			tableName,
 			ResourceStrings.GetString(401556414));
-		using (System.Data.IDbCommand command = ((System.Data.IDbConnection)connection).CreateCommand())
+		using (System.Data.IDbCommand command = connection.CreateCommand())
 		{
 			command.CommandText = commandText;
 			command.CommandType = System.Data.CommandType.Text;
@@ -56,15 +56,15 @@ internal static class DbHelper
 	/// </summary>
 	public static void SyncRecords<T>(BosMon.DBManagement.IBosMonDbConnection connection, string selectSql, string insertSql, string updateSql, string deleteSql, System.Collections.Generic.IEnumerable<T> items, System.Func<T, bool> isDeleted, System.Func<T, bool> isNew, System.Action<uint, T> onInserted, System.Action<T> onDeleted, System.Func<System.Data.IDbCommand, System.Data.IDbDataParameter[]> createParameters, System.Action<System.Data.IDbDataParameter[], T> setParameters)
 	{
-		using (System.Data.IDbTransaction transaction = ((System.Data.IDbConnection)connection).BeginTransaction())
+		using (System.Data.IDbTransaction transaction = connection.BeginTransaction())
 		{
-			System.Data.IDbCommand deleteCommand = ((System.Data.IDbConnection)connection).CreateCommand();
+			System.Data.IDbCommand deleteCommand = connection.CreateCommand();
 			try
 			{
-				System.Data.IDbCommand updateCommand = ((System.Data.IDbConnection)connection).CreateCommand();
+				System.Data.IDbCommand updateCommand = connection.CreateCommand();
 				try
 				{
-					System.Data.IDbCommand insertCommand = ((System.Data.IDbConnection)connection).CreateCommand();
+					System.Data.IDbCommand insertCommand = connection.CreateCommand();
 					try
 					{
 						// One parameter array is shared by all three commands, so setting the
@@ -136,15 +136,15 @@ internal static class DbHelper
 	/// </summary>
 	public static void ExecuteBatch<T>(BosMon.DBManagement.IBosMonDbConnection connection, string selectSql, string insertSql, string updateSql, string deleteSql, System.Collections.Generic.IEnumerable<T> items, System.Func<T, bool> isDeleted, System.Func<System.Data.IDbCommand, System.Data.IDbDataParameter[]> createParameters, System.Action<System.Data.IDbDataParameter[], T> setParameters)
 	{
-		using (System.Data.IDbTransaction transaction = ((System.Data.IDbConnection)connection).BeginTransaction())
+		using (System.Data.IDbTransaction transaction = connection.BeginTransaction())
 		{
-			System.Data.IDbCommand deleteCommand = ((System.Data.IDbConnection)connection).CreateCommand();
+			System.Data.IDbCommand deleteCommand = connection.CreateCommand();
 			try
 			{
-				System.Data.IDbCommand updateCommand = ((System.Data.IDbConnection)connection).CreateCommand();
+				System.Data.IDbCommand updateCommand = connection.CreateCommand();
 				try
 				{
-					using (System.Data.IDbCommand insertCommand = ((System.Data.IDbConnection)connection).CreateCommand())
+					using (System.Data.IDbCommand insertCommand = connection.CreateCommand())
 					{
 						System.Data.IDbDataParameter[] parameters = createParameters(updateCommand);
 						PrepareCommand(deleteCommand, connection, transaction, deleteSql, parameters);
@@ -181,7 +181,7 @@ internal static class DbHelper
 		command.CommandText = commandText;
 		// The inner connection is assigned here, so the caller's wrapper is not what runs the
 		// command.
-		command.Connection = (System.Data.IDbConnection)connection.InnerConnection;
+		command.Connection = connection.InnerConnection;
 		command.Transaction = transaction;
 		// Clearing first keeps a reused command from collecting the same parameters twice.
 		command.Parameters.Clear();
@@ -198,13 +198,13 @@ internal static class DbHelper
 			throw new BosMon.Exceptions.BosMonArgumentNullException();
 		}
 		BosMon.DBManagement.IBosMonDbConnection connection = configuration.GetConnection();
-		((System.Data.IDbConnection)connection).Open();
+		connection.Open();
 		return connection;
 	}
 
 	public static void ExecuteInTransaction(BosMon.DBManagement.IBosMonDbConnection connection, System.Data.IDbTransaction transaction, string sql)
 	{
-		using (System.Data.IDbCommand command = ((System.Data.IDbConnection)connection).CreateCommand())
+		using (System.Data.IDbCommand command = connection.CreateCommand())
 		{
 			command.Transaction = transaction;
 			ExecuteText(command, sql);
@@ -223,7 +223,7 @@ internal static class DbHelper
 	/// </summary>
 	public static void ExecuteInTransactionWithFallback(BosMon.DBManagement.IBosMonDbConnection connection, System.Data.IDbTransaction transaction, string insertSql, string updateSql)
 	{
-		using (System.Data.IDbCommand command = ((System.Data.IDbConnection)connection).CreateCommand())
+		using (System.Data.IDbCommand command = connection.CreateCommand())
 		{
 			command.Transaction = transaction;
 			ExecuteWithFallback(command, insertSql, updateSql);
@@ -290,7 +290,7 @@ internal static class DbHelper
 		{
 			throw new BosMon.Exceptions.BosMonArgumentNullException();
 		}
-		((System.Data.IDbConnection)connection).Close();
-		((System.IDisposable)connection).Dispose();
+		connection.Close();
+		connection.Dispose();
 	}
 }

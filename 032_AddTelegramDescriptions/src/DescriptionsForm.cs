@@ -369,7 +369,7 @@ internal sealed partial class DescriptionsForm : Form
 	{
 		if (aDlg.ShowDialog() == DialogResult.OK)
 		{
-			VehicleDescription d = (VehicleDescription)aDlg.Control.Item;
+			VehicleDescription d = aDlg.Control.Item;
 			foreach (IDescriptionWithParent child in ((EditVehicleDescriptionControl)aDlg.Control).Children)
 				d.AddDescription(child, true);
 

@@ -139,7 +139,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 				// A full reload starts from an empty collection, so no snapshot is needed.
 				GetTertiaryCollection().Clear();
 			}
-			using (IDbCommand dbCommand = ((IDbConnection)connection).CreateCommand())
+			using (IDbCommand dbCommand = connection.CreateCommand())
 			{
 				dbCommand.CommandText = commandText;
 				dbCommand.CommandType = CommandType.Text;
@@ -211,7 +211,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 			{
 				GetSecondaryCollection().Clear();
 			}
-			using (IDbCommand dbCommand = ((IDbConnection)connection).CreateCommand())
+			using (IDbCommand dbCommand = connection.CreateCommand())
 			{
 				dbCommand.CommandText = commandText;
 				dbCommand.CommandType = CommandType.Text;
@@ -274,7 +274,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 			{
 				GetPrimaryCollection().Clear();
 			}
-			using (IDbCommand dbCommand = ((IDbConnection)connection).CreateCommand())
+			using (IDbCommand dbCommand = connection.CreateCommand())
 			{
 				dbCommand.CommandText = commandText;
 				dbCommand.CommandType = CommandType.Text;
@@ -330,7 +330,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 		}
 		try
 		{
-			using (IDbCommand dbCommand = ((IDbConnection)connection).CreateCommand())
+			using (IDbCommand dbCommand = connection.CreateCommand())
 			{
 				dbCommand.CommandText = commandText;
 				dbCommand.CommandType = CommandType.Text;
@@ -411,7 +411,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 		command.CommandText = commandText;
 		// The command is bound to the inner connection so that it matches the transaction started
 		// on the wrapper.
-		command.Connection = (IDbConnection)connection.InnerConnection;
+		command.Connection = connection.InnerConnection;
 		command.Transaction = transaction;
 		command.Parameters.Clear();
 		foreach (IDbDataParameter dataParameter in parameters)
@@ -428,13 +428,13 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 		string text4 = ResourceStrings.GetString(401559157) + text + ResourceStrings.GetString(401559137);
 		// The three statements per entry run in one transaction; an exception disposes the
 		// transaction before Commit, and the Modified flag is not cleared.
-		using (IDbTransaction dbTransaction = ((IDbConnection)connection).BeginTransaction())
+		using (IDbTransaction dbTransaction = connection.BeginTransaction())
 		{
-			using (IDbCommand command1 = ((IDbConnection)connection).CreateCommand())
+			using (IDbCommand command1 = connection.CreateCommand())
 			{
-				using (IDbCommand command2 = ((IDbConnection)connection).CreateCommand())
+				using (IDbCommand command2 = connection.CreateCommand())
 				{
-					using (IDbCommand dbCommand = ((IDbConnection)connection).CreateCommand())
+					using (IDbCommand dbCommand = connection.CreateCommand())
 					{
 						IDbDataParameter[] parameters = CreateParameters(command2);
 						PrepareCommand(command1, connection, dbTransaction, text2, parameters);
@@ -442,7 +442,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 						PrepareCommand(dbCommand, connection, dbTransaction, text4, parameters);
 						foreach (FmsBosDescription fmsBosDescription in GetTertiaryCollection().ModifiedValues())
 						{
-							FillParameters(parameters, (IDescription)fmsBosDescription);
+							FillParameters(parameters, fmsBosDescription);
 							// The IsEmpty flag is passed through so the helper can pick which of
 							// the three statements to run for this entry.
 							DbHelper.ExecuteUpsertSimple(dbCommand, command2, command1, fmsBosDescription.IsEmpty());
@@ -462,13 +462,13 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 		string text2 = ResourceStrings.GetString(401558845) + text + ResourceStrings.GetString(401558825);
 		string text3 = ResourceStrings.GetString(401559029) + text + ResourceStrings.GetString(401559034);
 		string text4 = ResourceStrings.GetString(401559157) + text + ResourceStrings.GetString(401559137);
-		using (IDbTransaction dbTransaction = ((IDbConnection)connection).BeginTransaction())
+		using (IDbTransaction dbTransaction = connection.BeginTransaction())
 		{
-			using (IDbCommand command1 = ((IDbConnection)connection).CreateCommand())
+			using (IDbCommand command1 = connection.CreateCommand())
 			{
-				using (IDbCommand command2 = ((IDbConnection)connection).CreateCommand())
+				using (IDbCommand command2 = connection.CreateCommand())
 				{
-					using (IDbCommand dbCommand = ((IDbConnection)connection).CreateCommand())
+					using (IDbCommand dbCommand = connection.CreateCommand())
 					{
 						IDbDataParameter[] parameters = CreateParameters(command2);
 						PrepareCommand(command1, connection, dbTransaction, text2, parameters);
@@ -476,7 +476,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 						PrepareCommand(dbCommand, connection, dbTransaction, text4, parameters);
 						foreach (FmsOkzDescription fmsOkzDescription in GetPrimaryCollection().ModifiedValues())
 						{
-							FillParameters(parameters, (IDescription)fmsOkzDescription);
+							FillParameters(parameters, fmsOkzDescription);
 							DbHelper.ExecuteUpsertSimple(dbCommand, command2, command1, fmsOkzDescription.IsEmpty());
 						}
 					}
@@ -493,13 +493,13 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 		string text2 = ResourceStrings.GetString(401558845) + text + ResourceStrings.GetString(401558825);
 		string text3 = ResourceStrings.GetString(401559029) + text + ResourceStrings.GetString(401559034);
 		string text4 = ResourceStrings.GetString(401559157) + text + ResourceStrings.GetString(401559137);
-		using (IDbTransaction dbTransaction = ((IDbConnection)connection).BeginTransaction())
+		using (IDbTransaction dbTransaction = connection.BeginTransaction())
 		{
-			using (IDbCommand command1 = ((IDbConnection)connection).CreateCommand())
+			using (IDbCommand command1 = connection.CreateCommand())
 			{
-				using (IDbCommand command2 = ((IDbConnection)connection).CreateCommand())
+				using (IDbCommand command2 = connection.CreateCommand())
 				{
-					using (IDbCommand dbCommand = ((IDbConnection)connection).CreateCommand())
+					using (IDbCommand dbCommand = connection.CreateCommand())
 					{
 						IDbDataParameter[] parameters = CreateParameters(command2);
 						PrepareCommand(command1, connection, dbTransaction, text2, parameters);
@@ -507,7 +507,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 						PrepareCommand(dbCommand, connection, dbTransaction, text4, parameters);
 						foreach (FmsLkzDescription fmsLkzDescription in GetSecondaryCollection().ModifiedValues())
 						{
-							FillParameters(parameters, (IDescription)fmsLkzDescription);
+							FillParameters(parameters, fmsLkzDescription);
 							DbHelper.ExecuteUpsertSimple(dbCommand, command2, command1, fmsLkzDescription.IsEmpty());
 						}
 					}

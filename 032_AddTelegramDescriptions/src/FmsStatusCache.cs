@@ -114,7 +114,7 @@ sealed class FmsStatusCache : DescriptionStore2<FmsStatusDescription>
         // 0x3A1, "*A" gives 0x0A1.
         UInt32 iRet = (sAddress[0] != '*' ? (Convert.ToUInt32(sAddress[0].ToString(), 16) << 8) : 0);
         iRet += (Convert.ToUInt32(sAddress[1].ToString(), 16) << 4);
-        iRet += (UInt32)(l & 0x0F);
+        iRet += l & 0x0F;
 
         return iRet;
     }

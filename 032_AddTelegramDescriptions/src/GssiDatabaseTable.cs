@@ -43,7 +43,7 @@ internal sealed partial class GssiDatabaseTable : GssiDescriptionStore
 	private void VerifyTable(IBosMonDbConnection conn)
 	{
 		// The table is checked against the column list above, given as name and type pairs.
-		DBManager.VerifyTableStructure(conn, this.Table.GetSettings().GetTetraGssiTableName(), this.columns, (DBManager.VerifyTableMode)2);
+		DBManager.VerifyTableStructure(conn, this.Table.GetSettings().GetTetraGssiTableName(), this.columns, DBManager.VerifyTableMode.CreateNonExistant);
 	}
 
 	/// <summary>

@@ -229,7 +229,7 @@ static class NumericText
       aNumber >>= 0x4;
       char digitChar;
       if (digit < 0xA)
-        digitChar = (char) (digit + (int) '0');
+        digitChar = (char) (digit + '0');
       else
         digitChar = (char) ((digit + 'A') - 0xA);
       result = digitChar + result;
@@ -255,7 +255,7 @@ static class NumericText
       aNumber >>= 0x4;
       char digitChar;
       if (digit < 0xA)
-        digitChar = (char) (digit + (int) '0');
+        digitChar = (char) (digit + '0');
       else
         digitChar = (char) ((digit + 'A') - 0xA);
       result = digitChar + result;

@@ -39,7 +39,7 @@ internal sealed class PocsagAddressCache : DescriptionStore2<BosMon.Data.Descrip
 			{
 				function = 0u;
 			}
-			return ((uint)(System.Convert.ToUInt32(text.Substring(0, text.Length - 1)) << 4) + (function & 0xFu));
+			return ((System.Convert.ToUInt32(text.Substring(0, text.Length - 1)) << 4) + (function & 0xFu));
 		}
 		catch (System.Exception ex)
 		{
@@ -53,7 +53,7 @@ internal sealed class PocsagAddressCache : DescriptionStore2<BosMon.Data.Descrip
 
 	public override uint GetKey(BosMon.Data.Descriptions.PocsagAddressDescription description)
 	{
-		uint result = ParseAddress(((BosMon.Data.Descriptions.Description<BosMon.Data.Descriptions.PocsagAddressDescription>)description).Address);
+		uint result = ParseAddress(description.Address);
 		return result;
 	}
 
@@ -110,7 +110,7 @@ internal sealed class PocsagAddressCache : DescriptionStore2<BosMon.Data.Descrip
 			if (!GetItems().ContainsKey(address))
 			{
 				GetItems().Add(address, description);
-				((BosMon.Data.Descriptions.Description<BosMon.Data.Descriptions.PocsagAddressDescription>)description).ItemModified += new System.EventHandler<BosMon.Data.Descriptions.DescriptionItemModifiedEventArgs>(OnItemModified);
+				description.ItemModified += new System.EventHandler<BosMon.Data.Descriptions.DescriptionItemModifiedEventArgs>(OnItemModified);
 				Guard.ExitWrite();
 				locked = false;
 				NotifyModified(description, new AddTelegramDescriptions.DescriptionsModifiedEventArgs(AddTelegramDescriptions.DescriptionsModifiedEventArgs.ACTIONS.Add));
@@ -120,7 +120,7 @@ internal sealed class PocsagAddressCache : DescriptionStore2<BosMon.Data.Descrip
 				BosMon.Data.Descriptions.PocsagAddressDescription existing = GetItems()[address];
 				Guard.ExitWrite();
 				locked = false;
-				((BosMon.Data.Descriptions.Description<BosMon.Data.Descriptions.PocsagAddressDescription>)existing).ReplaceBy((BosMon.Data.Descriptions.IDescription)description);
+				existing.ReplaceBy(description);
 			}
 		}
 		catch (System.Exception)

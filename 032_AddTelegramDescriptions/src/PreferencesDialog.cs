@@ -414,7 +414,7 @@ internal sealed class PreferencesDialog : BosMonPreferencesDialog2
     {
       ListViewItem item = this.accountTagsListView.SelectedItems[0];
 
-      IAccountTag newTag = (IAccountTag)((ICloneable)this.accountTagsShadowCopy.Get(item)).Clone();
+      IAccountTag newTag = (IAccountTag)this.accountTagsShadowCopy.Get(item).Clone();
 
       EditTagDlg dlg = new EditTagDlg() { AccountTag = newTag };
 

@@ -61,12 +61,12 @@ sealed class StatusCache : DescriptionStore2<StatusDescriptionProxy>
     {
         // A null or empty address counts as 0; non-numeric text or a value above UInt32 range
         // throws from Parse.
-        UInt32 iRet = String.IsNullOrEmpty(sAddress) ? (UInt32)0 : UInt32.Parse(sAddress);
+        UInt32 iRet = String.IsNullOrEmpty(sAddress) ? 0 : UInt32.Parse(sAddress);
         if (eDir == StatusDescription.DIRECTION.Receive)
         {
             // Receive sets bit 31 and Send clears it, e.g. "5" with Receive gives 0x80000005,
             // matching the decoding in Get.
-            iRet |= (UInt32)0x80000000;
+            iRet |= 0x80000000;
         }
         else
         {

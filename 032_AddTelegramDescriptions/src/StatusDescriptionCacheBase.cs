@@ -101,7 +101,7 @@ abstract class StatusDescriptionCacheBase : DescriptionStore2<StatusDescription>
 		{
 			// The first character goes into bits 8 to 15 and the second into bits 0 to 7, matching
 			// how Get decodes the key.
-			a = ((uint) k[0] << 8) + (uint) k[1];
+			a = ((uint) k[0] << 8) + k[1];
 		}
 		else
 		{

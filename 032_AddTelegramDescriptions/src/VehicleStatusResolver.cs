@@ -25,7 +25,7 @@ sealed class VehicleStatusResolver
         var vehicle = Source.Descriptions.GetByVehicleText( telegram.Address );
         // The FMS status key combines address, status and direction, so the same status number can
         // carry different texts per vehicle and per direction.
-        var status = Statuses.secondaryCache.Get( Statuses.secondaryCache.BuildKey( telegram.Address, (uint) telegram.Status, telegram.GetDirection() == FmsTelegram.Direction.In? StatusDescription.DIRECTION.In: StatusDescription.DIRECTION.Out ) );         
+        var status = Statuses.secondaryCache.Get( Statuses.secondaryCache.BuildKey( telegram.Address, telegram.Status, telegram.GetDirection() == FmsTelegram.Direction.In? StatusDescription.DIRECTION.In: StatusDescription.DIRECTION.Out ) );         
         VehicleWithStatusDescription description = new VehicleWithStatusDescription( vehicle, status );
         return description;	
     }

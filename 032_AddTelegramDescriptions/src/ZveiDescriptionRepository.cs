@@ -45,17 +45,17 @@ internal abstract class ZveiDescriptionRepository : DescriptionStore2<ZveiDescri
 
 	public override uint GetKey(ZveiDescription description)
 	{
-		return ParseAddress(((Description<ZveiDescription>)description).Address);
+		return ParseAddress(description.Address);
 	}
 
 	public ZveiDescription FindByTelegram(ZveiTelegram telegram)
 	{
-		return FindByAddress(((Telegram)telegram).Address);
+		return FindByAddress(telegram.Address);
 	}
 
 	public ZveiDescription FindByDtmfTelegram(ZveiDtmfTelegram telegram)
 	{
-		return FindByAddress(((Telegram)telegram).Address);
+		return FindByAddress(telegram.Address);
 	}
 
 	public ZveiDescription FindByAddress(string address)

@@ -224,7 +224,7 @@ internal sealed class WebSocketChannelHandler : BosMonWsControllerBase
                                     // The child runs with the parent's account, so its own checks
                                     // apply to the same user.
                                     session.Account = HttpContext.Account;
-                                    await RunChildWebSocketAsync(cmd.chan, session, () => factory.CreateController((IBosMonWebSocketListenerContext)session), token).ConfigureAwait(false);
+                                    await RunChildWebSocketAsync(cmd.chan, session, () => factory.CreateController(session), token).ConfigureAwait(false);
                                 }
                                 else
                                 {

@@ -13,7 +13,7 @@ internal sealed class WebSocketRequestContext : BmHttpListenerContext, IBosMonWe
 	public readonly IBosMonWebSocketListenerContext listenerContext;
 	private ManagedWebSocket socket;
 
-	public WebSocketRequestContext(int connectionId, Uri requestUri, IBosMonWebSocketListenerContext context) : base(((IBosMonHttpListenerContext)context).Context)
+	public WebSocketRequestContext(int connectionId, Uri requestUri, IBosMonWebSocketListenerContext context) : base(context.Context)
 	{
 		this.listenerContext = context;
 		this.ConnectionId = connectionId;
@@ -67,7 +67,7 @@ internal sealed class WebSocketRequestContext : BmHttpListenerContext, IBosMonWe
 			{
 				// A part without '=' is stored under a null key with its decoded text as the
 				// value.
-				valueCollection.Add((string) null, WebUtility.UrlDecode(str1));
+				valueCollection.Add(null, WebUtility.UrlDecode(str1));
 			}
 			else
 			{

@@ -171,9 +171,9 @@ internal sealed class MessageTickerForm : Form
         // Each new message resets the age and replaces the display time for the whole strip.
         this.messageAge = 0;
         this.displayTime = time;
-        if (((BosMonPlugin) this.actionProvider.GetTelegramsPlugin()).PluginHost.InvokeRequired)
+        if (this.actionProvider.GetTelegramsPlugin().PluginHost.InvokeRequired)
         {
-            ((BosMonPlugin) this.actionProvider.GetTelegramsPlugin()).PluginHost.BeginInvoke(new StartTimerHandler(this.scrollTimer.Start));
+            this.actionProvider.GetTelegramsPlugin().PluginHost.BeginInvoke(new StartTimerHandler(this.scrollTimer.Start));
         }
         else
         {
@@ -226,7 +226,7 @@ internal sealed class MessageTickerForm : Form
             {
                 int num4;
                 int num5;
-                this.graphics.MeasureString(this.tickerText, this.tickerFont, new SizeF((float) (-1 * this.textX), (float) this.tickerFont.Height), new StringFormat(), out num4, out num5);
+                this.graphics.MeasureString(this.tickerText, this.tickerFont, new SizeF(-1 * this.textX, this.tickerFont.Height), new StringFormat(), out num4, out num5);
                 // One character fewer than fits is cut, so a partly visible character stays.
                 num4--;
                 if ((num4 > 0))
@@ -249,7 +249,7 @@ internal sealed class MessageTickerForm : Form
         }
         catch (Exception ex)
         {
-            BosMonLog.WriteLine((LogSeverity) 5, StringTable.GetString(-275997835), StringTable.GetString(-275997855), StringTable.GetString(-275997548) + ex.Message);
+            BosMonLog.WriteLine(LogSeverity.Error, StringTable.GetString(-275997835), StringTable.GetString(-275997855), StringTable.GetString(-275997548) + ex.Message);
             // Any drawing error is logged and the strip is closed. A failure while closing is
             // ignored so the timer handler never throws.
             try

@@ -103,10 +103,10 @@ internal struct Address24 : System.IEquatable<Address24>
     {
         // Bitbefehle sind immer etwas schneller, als
         // immer alle Bytes einzeln zu vergleichen.
-        int Ric1 = ((int)tRic1.HighByte) << 16 | ((int)tRic1.MiddleByte) << 8 | ((int)tRic1.LowByte);
+        int Ric1 = tRic1.HighByte << 16 | tRic1.MiddleByte << 8 | tRic1.LowByte;
         // Packing the bytes gives a number from 0 to 16777215, so int cannot overflow and bytes
         // 1.0.0 (65536) sort above 0.255.255 (65535).
-        int Ric2 = ((int)tRic2.HighByte) << 16 | ((int)tRic2.MiddleByte) << 8 | ((int)tRic2.LowByte);
+        int Ric2 = tRic2.HighByte << 16 | tRic2.MiddleByte << 8 | tRic2.LowByte;
 
         return Ric1 < Ric2;
     }

@@ -131,11 +131,11 @@ sealed class PocsagRepeatFilter : IPocsagRepeatitionHandler
             // cache until it times out. Otherwise it is emitted at once, and in BestTelegram mode
             // it also releases the pending telegrams with the same key.
             if (repeatitionMode == REPEATITION_MODE.BestTelegram
-                && !((Telegram)telegram).IsFlagSet((uint)TelegramFlags.RepeatRequestHint))
+                && !telegram.IsFlagSet((uint)TelegramFlags.RepeatRequestHint))
             {
                 if (telegramIsARepeat)
                 {
-                    ((Telegram)telegram).SetFlag((uint)TelegramFlags.Forwarded);
+                    telegram.SetFlag((uint)TelegramFlags.Forwarded);
                 }
                 AddTelegramIntoOldestCache(telegram, currentTime);
             }
@@ -145,7 +145,7 @@ sealed class PocsagRepeatFilter : IPocsagRepeatitionHandler
                 // already emitted.
                 if (telegramIsARepeat && def.emitted)
                 {
-                    ((Telegram)telegram).SetFlag((uint)TelegramFlags.Forwarded);
+                    telegram.SetFlag((uint)TelegramFlags.Forwarded);
                 }
                 def.emitted = true;
                 telegramsToFire.Add(telegram);
@@ -185,8 +185,8 @@ sealed class PocsagRepeatFilter : IPocsagRepeatitionHandler
                 PocsagRepeatFilter.RepeatState def;
                 // An unforwarded released telegram marks its key as emitted, so later repeats get
                 // flagged Forwarded.
-                if (!((Telegram)telegram).IsFlagSet((uint)TelegramFlags.Forwarded)
-                    && this.m_repeatitionCache.TryGetValue(((Telegram)telegram).Address + telegram.Func, out def))
+                if (!telegram.IsFlagSet((uint)TelegramFlags.Forwarded)
+                    && this.m_repeatitionCache.TryGetValue(telegram.Address + telegram.Func, out def))
                 {
                     def.emitted = true;
                 }
@@ -223,10 +223,10 @@ sealed class PocsagRepeatFilter : IPocsagRepeatitionHandler
     private bool HandleRepeatitions(PocsagTelegram telegram, long currentTime, REPEATITION_MODE repeatitionMode, out PocsagRepeatFilter.RepeatState def)
     {
         // The key is the address concatenated with the func value.
-        string address = ((Telegram)telegram).Address + telegram.Func;
+        string address = telegram.Address + telegram.Func;
         string message = telegram.Message.Trim();
-        bool requestHintIsSet = ((Telegram)telegram).IsFlagSet((uint)TelegramFlags.RepeatRequestHint);
-        bool repeatHintIsSet = ((Telegram)telegram).IsFlagSet((uint)TelegramFlags.Repeat);
+        bool requestHintIsSet = telegram.IsFlagSet((uint)TelegramFlags.RepeatRequestHint);
+        bool repeatHintIsSet = telegram.IsFlagSet((uint)TelegramFlags.Repeat);
         // A cached state counts as expired when it was last seen at or before now minus the
         // timeout.
         long inactivityTime = currentTime - this.TimeoutMs;
@@ -321,7 +321,7 @@ sealed class PocsagRepeatFilter : IPocsagRepeatitionHandler
     }
     private static bool AddressAndFuncEqual(PocsagTelegram telegram1, PocsagTelegram telegram2)
     {
-        if (((Telegram)telegram1).Address == ((Telegram)telegram2).Address)
+        if (telegram1.Address == telegram2.Address)
             return telegram1.Func == telegram2.Func;
 
         return false;
@@ -340,11 +340,11 @@ sealed class PocsagRepeatFilter : IPocsagRepeatitionHandler
             // On equal length, the new telegram is flagged and the earlier one stays unflagged.
             if (e.telegram.Message.Length < telegram.Message.Length)
             {
-                ((Telegram)e.telegram).SetFlag((uint)TelegramFlags.Forwarded);
+                e.telegram.SetFlag((uint)TelegramFlags.Forwarded);
             }
             else
             {
-                ((Telegram)telegram).SetFlag((uint)TelegramFlags.Forwarded);
+                telegram.SetFlag((uint)TelegramFlags.Forwarded);
             }
         }
 
@@ -399,7 +399,7 @@ sealed class PocsagRepeatFilter : IPocsagRepeatitionHandler
             }
 
             // Add to output callection
-            ((Telegram)currentTelegram).SetFlag((uint)TelegramFlags.Forwarded);
+            currentTelegram.SetFlag((uint)TelegramFlags.Forwarded);
             cachedTelegrams.Add(currentTelegram);
             // Remove from cache
             this.m_oldestTelegramsCache.RemoveAt(idx);

@@ -241,7 +241,7 @@ internal sealed partial class PocsagWaveDecoder : SourceConfiguration
 			throw new BosMonInternalException("IQDemodPlugin.GetSpecificSoundcardStatistics: Error while querying the correlation level, status=" + num);
 		}
 		// The level comes back in hundredths, e.g. 85 becomes 0.85.
-		return (float)pvValue / 100f;
+		return pvValue / 100f;
 	}
 
 	public override string GetStringValue()

@@ -220,7 +220,7 @@ internal sealed class ReceiverContext
         try
         {
             // Only telegram types 1, 2, 3 and 5 are forwarded; others are dropped.
-            switch ((int)e.Telegram.Type)
+            switch (e.Telegram.Type)
             {
                 case 1:
                 case 2:

@@ -359,7 +359,7 @@ internal sealed class TelegramGroupingHandler : ITelegramGroupingHandler
 		// For example, with a 3000 ms timeout the deadline is now + 30,000,000 ticks.
 		if (delayedTelegrams.Count == 0)
 		{
-			delayedTelegramsTimeoutInTicks = Clock.ElapsedTicks() + (long)delayedTelegramsTimeoutInMs * 10000L;
+			delayedTelegramsTimeoutInTicks = Clock.ElapsedTicks() + delayedTelegramsTimeoutInMs * 10000L;
 		}
 		delayedTelegrams.Add(tgNow);
 	}

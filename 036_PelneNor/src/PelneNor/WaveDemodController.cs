@@ -763,9 +763,9 @@ namespace PelneNor
 
 			// Set internal values.
 			identifier = ((uint)(bcb2) << 8) | bcb | ((uint)(bcb1) << 16) | ((uint)(ebsb) << 24) | ((uint)(bb) << 28);
-			status = (uint)(ebb1);
-			direction = (uint)(ebb2);
-			tacticalInfo = (uint)(sts0);
+			status = ebb1;
+			direction = ebb2;
+			tacticalInfo = sts0;
 		}
 
 		private void EmitTelegram()

@@ -13,7 +13,7 @@ namespace HttpPages.Serializable
             var telegramInfo = additionalInfo as ITelegramSerializationAdditionalInfo;
             // Numeric output is chosen only when the additional info is telegram info with Numeric
             // set; any other or null info falls back to TRX.
-            var numeric = telegramInfo != null && ((IBosMonSerializationAdditionalInfo)telegramInfo).Numeric;
+            var numeric = telegramInfo != null && telegramInfo.Numeric;
             writer.Begin();
             writer.Write(numeric ? "KOD" : "TRX", 0);
             writer.End();

@@ -23,8 +23,7 @@ sealed class FmsVehicleCache : DescriptionStore2<FmsFzgDescription>
         {
             // Only the first eight characters count; shorter strings throw
             // ArgumentOutOfRangeException, which is wrapped.
-            uint result = System.Convert.ToUInt32(s.Substring(0, 8), 16);
-            return result;
+            return System.Convert.ToUInt32(s.Substring(0, 8), 16);
         }
         catch (Exception e)
         {

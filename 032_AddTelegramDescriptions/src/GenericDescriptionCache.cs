@@ -45,8 +45,7 @@ abstract class GenericDescriptionCache : DescriptionStore2<LocatedDescription>
     {
         try
         {
-            uint result = System.Convert.ToUInt32(s, 16);
-            return result;
+            return System.Convert.ToUInt32(s, 16);
         }
         catch (Exception e)
         {

@@ -53,8 +53,7 @@ internal sealed class PocsagAddressCache : DescriptionStore2<BosMon.Data.Descrip
 
 	public override uint GetKey(BosMon.Data.Descriptions.PocsagAddressDescription description)
 	{
-		uint result = ParseAddress(description.Address);
-		return result;
+		return ParseAddress(description.Address);
 	}
 
 	/// <summary>
@@ -90,8 +89,7 @@ internal sealed class PocsagAddressCache : DescriptionStore2<BosMon.Data.Descrip
 
 	public BosMon.Data.Descriptions.PocsagAddressDescription GetByAddressText(string text)
 	{
-		BosMon.Data.Descriptions.PocsagAddressDescription result = Get(ParseAddress(text));
-		return result;
+		return Get(ParseAddress(text));
 	}
 
 	public override BosMon.Data.Descriptions.PocsagAddressDescription SetItem(uint address, BosMon.Data.Descriptions.PocsagAddressDescription description)

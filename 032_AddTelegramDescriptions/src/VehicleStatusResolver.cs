@@ -26,8 +26,7 @@ sealed class VehicleStatusResolver
         // The FMS status key combines address, status and direction, so the same status number can
         // carry different texts per vehicle and per direction.
         var status = Statuses.secondaryCache.Get( Statuses.secondaryCache.BuildKey( telegram.Address, telegram.Status, telegram.GetDirection() == FmsTelegram.Direction.In? StatusDescription.DIRECTION.In: StatusDescription.DIRECTION.Out ) );         
-        VehicleWithStatusDescription description = new VehicleWithStatusDescription( vehicle, status );
-        return description;	
+        return new VehicleWithStatusDescription( vehicle, status );	
     }
 
     public VehicleWithStatusDescription ResolveVehicleStatus( SdsStatusTelegram telegram )
@@ -35,8 +34,7 @@ sealed class VehicleStatusResolver
         var vehicle = Source.LocationDescriptions.GetByIssiText( telegram.Address );
         // SDS statuses are keyed by status text only and always looked up as incoming.
         var status = Statuses.primaryCache.Get( Statuses.primaryCache.ComputeKey( telegram.Status.ToString(), StatusDescription.DIRECTION.In ) );
-        VehicleWithStatusDescription description = new VehicleWithStatusDescription ( vehicle, status );        
-        return description;	
+        return new VehicleWithStatusDescription ( vehicle, status );	
     }
     
     public VehicleWithStatusDescription ResolveVehicleStatus( StatusTelegram telegram )
@@ -44,7 +42,6 @@ sealed class VehicleStatusResolver
         // A vehicle description is created from the address rather than looked up.
         var vehicle = Source.CreateVehicleDescription( telegram.Address );
         var status = Statuses.Get( Statuses.EncodeKey( telegram.Status, telegram.Direction == StatusTelegram.DIRECTION.In?  StatusDescription.DIRECTION.In: StatusDescription.DIRECTION.Out ) );
-        VehicleWithStatusDescription description = new VehicleWithStatusDescription( vehicle, status );
-        return description;	
+        return new VehicleWithStatusDescription( vehicle, status );	
     }
 }

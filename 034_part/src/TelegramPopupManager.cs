@@ -156,8 +156,7 @@ internal sealed class TelegramPopupManager : IDisposable
 	private string GetDescriptionText(ITelegram telegram)
 	{
 		IDescription description = telegram.Extensions[AddTelegramDescriptionsPlugin.TelegramDescriptionIndex] as IDescription;
-		string result = (description == null) ? telegram.GetFormattedValue() : ((!string.IsNullOrEmpty(description.ShortDescription)) ? description.ShortDescription : ((!string.IsNullOrEmpty(description.LongDescription)) ? description.LongDescription : telegram.GetFormattedValue()));
-		return result;
+		return (description == null) ? telegram.GetFormattedValue() : ((!string.IsNullOrEmpty(description.ShortDescription)) ? description.ShortDescription : ((!string.IsNullOrEmpty(description.LongDescription)) ? description.LongDescription : telegram.GetFormattedValue()));
 	}
 
 	private void ShowTelegram(TelegramPopup.Gui.NotifyFrm2 popup, Point location, ITelegram telegram)

@@ -392,8 +392,7 @@ sealed class RangeAlarmMonitor : IRangeAlarmHandler
     public IMonitoredSource GetMonitoredSource()
     {
         var sources = MonitoredSourcesManager.GetInstance().Sources;
-        var monitoredSource = sources[m_monitoredSourceId];
-        return monitoredSource;
+        return sources[m_monitoredSourceId];
     }
 
     struct TimedTelegram

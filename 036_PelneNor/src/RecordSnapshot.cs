@@ -18,7 +18,6 @@ internal sealed class RecordSnapshot
 
     public object Clone()
     {
-        RecordSnapshot cloneObj = new RecordSnapshot(kind, mask, timestamp);
-        return cloneObj;
+        return new RecordSnapshot(kind, mask, timestamp);
     }
 }

@@ -22,8 +22,7 @@ namespace HttpPages.Templates {
 		/// gets the next integer.
 		/// </summary>
 		public static int CreateTemplateId() {
-			int templateId = System.Threading.Interlocked.Increment(ref _templateId) - 1;
-			return templateId;
+			return System.Threading.Interlocked.Increment(ref _templateId) - 1;
 		}
 	}
 }

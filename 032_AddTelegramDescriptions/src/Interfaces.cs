@@ -26,10 +26,6 @@ internal interface IExtendedEntry : IDescribedEntry, INamedEntry, IRecord {
   string GetLabel();
 }
 
-internal interface IRecordSource {
-  IValueHolder GetValueEnumerator();
-}
-
 internal interface INamedEntry : IRecord {
   string GetAddress();
   string GetCode();
@@ -45,36 +41,14 @@ internal interface ICounter {
   int GetLastIndex();
 }
 
-internal interface IResettable {
-  void Reset();
-}
-
-internal interface IEnumerableSource<T> : IRecordSource {
-  IValueEnumerator<T> GetEnumerator();
-}
-
 internal interface IItemStore {
   List<IRecord> GetItems();
   int GetItemCount2();
   void SetTableName(string tableName);
 }
 
-internal interface IValueHolder {
-  bool HasValue();
-  object GetValue();
-  void Release();
-}
-
 internal interface IRunnable {
   void Start();
   void Stop();
   bool IsRunning();
-}
-
-internal interface IValueEnumerator<T> : IValueHolder, IResettable {
-  /// <summary>
-  /// new hides the object-typed IValueHolder.GetValue. Calls through IValueHolder get object and
-  /// calls through this interface get T, so an implementer must provide both.
-  /// </summary>
-  new T GetValue();
 }

@@ -23,13 +23,13 @@ internal abstract class ChunkedFileReader : IItemStore
 		return items;
 	}
 
-	public int GetItemCount2()
+	public int GetSkippedCount()
 	{
 		return failedChunks;
 	}
 
 	/// <summary>Loads the file of that name.</summary>
-	public void SetTableName(string fileName)
+	public void ReadFile(string fileName)
 	{
 		items.Clear();
 		failedChunks = 0;

@@ -58,7 +58,7 @@ abstract class CsvRecordFile
     /// Liest den Inhalt einer Beschreibungsdatei ein.
     /// </summary>
     /// <param name="fileName">Dateiname</param>
-    public void SetTableName(string fileName)
+    public void ReadFile(string fileName)
     {
         // Building a FileInfo first makes an invalid path throw before the encoding is detected.
         new FileInfo(fileName);
@@ -135,7 +135,7 @@ abstract class CsvRecordFile
     /// <summary>
     /// Liefert die Anzahl der ignorierten Beschreibungen.
     /// </summary>
-    public int GetItemCount2()
+    public int GetSkippedCount()
     {
         return _ignoredLines;
     }

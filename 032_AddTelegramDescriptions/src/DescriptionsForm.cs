@@ -965,7 +965,7 @@ internal sealed partial class DescriptionsForm : Form
 	{
 		if (aDialog.ShowDialog() == DialogResult.OK)
 		{
-			aStore.SetTableName(aDialog.FileName);
+			aStore.ReadFile(aDialog.FileName);
 
 			ItemPickerForm picker = new ItemPickerForm();
 			picker.SetItems(aStore.GetItems());

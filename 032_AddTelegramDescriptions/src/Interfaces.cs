@@ -43,8 +43,8 @@ internal interface ICounter {
 
 internal interface IItemStore {
   List<IRecord> GetItems();
-  int GetItemCount2();
-  void SetTableName(string tableName);
+  int GetSkippedCount();
+  void ReadFile(string fileName);
 }
 
 internal interface IRunnable {

@@ -33,16 +33,16 @@ internal abstract class SectionFileParser : IItemStore
     /// Returns the number of lines that failed with BosMonArgumentException during the last read,
     /// not the number of items.
     /// </summary>
-    public int GetItemCount2()
+    public int GetSkippedCount()
     {
         return errorCount;
     }
 
     /// <summary>
-    /// Despite its name, this reads the file at path; the section name must be set beforehand,
+    /// Reads the file at path; the section name must be set beforehand,
     /// otherwise it throws.
     /// </summary>
-    public void SetTableName(string path)
+    public void ReadFile(string path)
     {
         StreamReader reader = null;
         string section = sectionName;

@@ -127,7 +127,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 				WithWindow(host, form => {
 					ListView list = ShowZveiTab(form);
 					var file = DescriptionCollection<IDescriptionWithLocation>.FromLocatedDescriptions(null);
-					file.SetTableName(input);
+					file.ReadFile(input);
 					Call(form, "HandleZveiImport", file.GetRecords().Cast<LocatedRecord>());
 					Assert.Equal(new[] { "HLF", "RTW" }, Shorts(list).OrderBy(s => s));
 
@@ -152,7 +152,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 				WithWindow(host, form => {
 					ListView list = ShowZveiTab(form);
 					var file = DescriptionCollection<IDescriptionWithLocation>.FromLocatedDescriptions(null);
-					file.SetTableName(input);
+					file.ReadFile(input);
 					Assert.Throws<BosMon.Exceptions.BosMonArgumentException>(() => Call(form, "HandleZveiImport", file.GetRecords().Cast<LocatedRecord>()));
 					Assert.Contains("A", Shorts(list));
 					Assert.DoesNotContain("B", Shorts(list));

@@ -24,7 +24,7 @@ sealed class AddTelegramDescriptionsController : IDisposable
 
     ZveiDescriptionRepository zveiProvider;
 
-    DescriptionCollectionBase viewModel;
+    DescriptionCollectionBase fmsProvider;
 
     VehicleStatusResolver vehicleProvider;
 
@@ -46,7 +46,7 @@ sealed class AddTelegramDescriptionsController : IDisposable
 
     ITelegramExtensionManager extensionManager;
 
-    ScriptHost descriptionDatabase;
+    ScriptHost scriptHost;
 
     /// <summary>Singleton instance.</summary>
     static AddTelegramDescriptionsController instance;
@@ -108,7 +108,7 @@ sealed class AddTelegramDescriptionsController : IDisposable
     void InitializeProviders()
     {
         this.zveiProvider = new ZveiDescriptionStore(this);
-        this.viewModel = new FmsDescriptionRepository(this);
+        this.fmsProvider = new FmsDescriptionRepository(this);
         this.pocsagProvider = new DescriptionStore(this);
         this.tetraGssiProvider = new GssiDatabaseTable(this);
         this.tetraIssiProvider = new VehicleStore(this);
@@ -162,7 +162,7 @@ sealed class AddTelegramDescriptionsController : IDisposable
     {
         this.pocsagProvider.AddModifiedHandler(modified);
         this.zveiProvider.AddModifiedHandler(modified);
-        this.viewModel.AddDescriptionsModifiedHandler(modified);
+        this.fmsProvider.AddDescriptionsModifiedHandler(modified);
         this.tetraGssiProvider.AddModifiedHandler(modified);
         this.tetraIssiProvider.AddModifiedHandler(modified);
     }
@@ -171,19 +171,19 @@ sealed class AddTelegramDescriptionsController : IDisposable
     {
         this.pocsagProvider.RemoveModifiedHandler(modified);
         this.zveiProvider.RemoveModifiedHandler(modified);
-        this.viewModel.RemoveDescriptionsModifiedHandler(modified);
+        this.fmsProvider.RemoveDescriptionsModifiedHandler(modified);
         this.tetraGssiProvider.RemoveModifiedHandler(modified);
         this.tetraIssiProvider.RemoveModifiedHandler(modified);
     }
 
-    public ScriptHost GetDescriptionDatabase()
+    public ScriptHost GetScriptHost()
     {
-        return this.descriptionDatabase;
+        return this.scriptHost;
     }
 
-    public void SetDescriptionDatabase(ScriptHost database)
+    public void SetScriptHost(ScriptHost host)
     {
-        this.descriptionDatabase = database;
+        this.scriptHost = host;
     }
 
     /// <summary>
@@ -244,9 +244,9 @@ sealed class AddTelegramDescriptionsController : IDisposable
         return this.vehicleProvider;
     }
 
-    public DescriptionCollectionBase GetViewModel()
+    public DescriptionCollectionBase GetFmsProvider()
     {
-        return this.viewModel;
+        return this.fmsProvider;
     }
 
     public PocsagDescriptionResolver GetPocsagProvider()
@@ -278,7 +278,7 @@ sealed class AddTelegramDescriptionsController : IDisposable
         {
             try
             {
-                this.descriptionDatabase = new ScriptHost(this.settings.Label);
+                this.scriptHost = new ScriptHost(this.settings.Label);
             }
             catch (Exception ex)
             {

@@ -75,11 +75,11 @@ namespace AddTelegramDescriptions {
 			if (Controller == null)
 				return null;
 			FmsDescription description = new FmsDescription();
-			description.FmsBosDescription = Controller.GetViewModel().GetTertiaryCollection().Get(key >> 28);
-			description.FmsLkzDescription = Controller.GetViewModel().GetSecondaryCollection().Get(key >> 24);
-			description.FmsOkzDescription = Controller.GetViewModel().GetPrimaryCollection().Get(key >> 16);
+			description.FmsBosDescription = Controller.GetFmsProvider().GetTertiaryCollection().Get(key >> 28);
+			description.FmsLkzDescription = Controller.GetFmsProvider().GetSecondaryCollection().Get(key >> 24);
+			description.FmsOkzDescription = Controller.GetFmsProvider().GetPrimaryCollection().Get(key >> 16);
 			description.FmsFzgDescription = Controller.GetTetraIssiProvider().Descriptions.Get(key);
-			description.FmsDirectionDescription = Controller.GetViewModel().GetQuaternaryCollection().Get(info);
+			description.FmsDirectionDescription = Controller.GetFmsProvider().GetQuaternaryCollection().Get(info);
 			return description;
 		}
 

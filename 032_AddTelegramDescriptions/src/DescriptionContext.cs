@@ -43,7 +43,7 @@ internal abstract class DescriptionContext : DescriptionStore2<VehicleDescriptio
 	/// </summary>
 	public bool ApplyTetraIssiDescription(TetraIssiDescription issi, bool overwrite, bool unknownOnly)
 	{
-		ScriptHost script = controller.GetDescriptionDatabase();
+		ScriptHost script = controller.GetScriptHost();
 		ConfigurationTemplate.DisplayMode mode = controller.GetSettings().Mode;
 		if (script == null || mode == ConfigurationTemplate.DisplayMode.None)
 			return false;

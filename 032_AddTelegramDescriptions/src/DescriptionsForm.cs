@@ -201,7 +201,7 @@ internal sealed partial class DescriptionsForm : Form
 				this.DeleteSelected<StatusDescription>(mDescriptionControls[sSelectedIndex], mParent.GetDescriptionRegistry());
 			},
 			false));
-		mDescriptionControls.Insert(2, new DescriptionListController<IDescription>(this.FmsBosListView, mParent.GetViewModel().GetTertiaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.EDIT,
+		mDescriptionControls.Insert(2, new DescriptionListController<IDescription>(this.FmsBosListView, mParent.GetFmsProvider().GetTertiaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.EDIT,
 			delegate ()
 			{
 				this.EditFmsBos(null);
@@ -213,10 +213,10 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetTertiaryCollection());
+				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetTertiaryCollection());
 			},
 			true, false));
-		mDescriptionControls.Insert(3, new DescriptionListController<IDescription>(this.FmsLkzListView, mParent.GetViewModel().GetSecondaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
+		mDescriptionControls.Insert(3, new DescriptionListController<IDescription>(this.FmsLkzListView, mParent.GetFmsProvider().GetSecondaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
 			delegate ()
 			{
 				this.EditFmsLkz(null);
@@ -228,10 +228,10 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetSecondaryCollection());
+				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetSecondaryCollection());
 			},
 			false, false));
-		mDescriptionControls.Insert(4, new DescriptionListController<IDescription>(this.FmsOkzListView, mParent.GetViewModel().GetPrimaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
+		mDescriptionControls.Insert(4, new DescriptionListController<IDescription>(this.FmsOkzListView, mParent.GetFmsProvider().GetPrimaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
 			delegate ()
 			{
 				this.EditFmsOkz(null);
@@ -243,7 +243,7 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetPrimaryCollection());
+				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetPrimaryCollection());
 			},
 			false, false));
 		mDescriptionControls.Insert(5, new DescriptionListController<IDescription>(this.PocsagAddressListView, mParent.GetPocsagProvider().GetAddressCache(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
@@ -642,13 +642,13 @@ internal sealed partial class DescriptionsForm : Form
 				this.DeleteSelected<ZveiDescription>(mDescriptionControls[sSelectedIndex], mParent.GetZveiProvider());
 				return;
 			case 2:
-				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetTertiaryCollection());
+				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetTertiaryCollection());
 				return;
 			case 3:
-				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetSecondaryCollection());
+				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetSecondaryCollection());
 				return;
 			case 4:
-				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetViewModel().GetPrimaryCollection());
+				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetPrimaryCollection());
 				return;
 			case 5:
 				this.DeleteSelected<PocsagAddressDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetAddressCache());
@@ -851,13 +851,13 @@ internal sealed partial class DescriptionsForm : Form
 		switch (aIndex)
 		{
 			case 2:
-				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetTertiaryCollection().ToArray()));
+				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetFmsProvider().GetTertiaryCollection().ToArray()));
 				return;
 			case 3:
-				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetSecondaryCollection().ToArray()));
+				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetFmsProvider().GetSecondaryCollection().ToArray()));
 				return;
 			case 4:
-				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetViewModel().GetPrimaryCollection().ToArray()));
+				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetFmsProvider().GetPrimaryCollection().ToArray()));
 				return;
 			case 5:
 				this.HandleFileExport(sfd, DescriptionCollection<IDescriptionWithLocation>.FromLocatedDescriptions(mParent.GetPocsagProvider().GetAddressCache().ToArray()));

@@ -63,7 +63,7 @@ sealed class DescriptionsStateManager
 		}
 		IBosMonDBConfiguration database = this.GetDatabase();
 		((ZveiDescriptionStore)this.controller.GetZveiProvider()).SetConfiguration(database);
-		((FmsDescriptionRepository)this.controller.GetViewModel()).SetConfiguration(database);
+		((FmsDescriptionRepository)this.controller.GetFmsProvider()).SetConfiguration(database);
 		((DescriptionStore)this.controller.GetPocsagProvider()).SetConfiguration(database);
 		((GssiDatabaseTable)this.controller.GetTetraGssiProvider()).SetConfiguration(database);
 		((VehicleStore)this.controller.GetTetraIssiProvider()).SetConfiguration(database);
@@ -100,7 +100,7 @@ sealed class DescriptionsStateManager
 			this.Raise(DescriptionsActionEventArgs.ACTIONS.Loading);
 			try {
 				Step(() => merge ? this.controller.GetZveiProvider().ReloadAll() : this.controller.GetZveiProvider().LoadAll());
-				Step(() => merge ? this.controller.GetViewModel().ReloadAll() : this.controller.GetViewModel().LoadAll());
+				Step(() => merge ? this.controller.GetFmsProvider().ReloadAll() : this.controller.GetFmsProvider().LoadAll());
 				Step(() => merge ? this.controller.GetPocsagProvider().ReloadAll() : this.controller.GetPocsagProvider().LoadAll());
 				Step(() => merge ? this.controller.GetTetraGssiProvider().ReloadAll() : this.controller.GetTetraGssiProvider().LoadAll());
 				Step(() => merge ? this.controller.GetTetraIssiProvider().ReloadAll() : this.controller.GetTetraIssiProvider().LoadAll());
@@ -120,7 +120,7 @@ sealed class DescriptionsStateManager
 			this.SetState(AddTelegramDescriptionsState.Storing);
 			try {
 				Step(() => this.controller.GetZveiProvider().SaveChanges());
-				Step(() => this.controller.GetViewModel().SaveChanges());
+				Step(() => this.controller.GetFmsProvider().SaveChanges());
 				Step(() => this.controller.GetPocsagProvider().SaveChanges());
 				Step(() => this.controller.GetTetraGssiProvider().SaveChanges());
 				Step(() => this.controller.GetTetraIssiProvider().SaveChanges());

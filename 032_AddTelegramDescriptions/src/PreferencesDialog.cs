@@ -134,11 +134,11 @@ internal sealed class PreferencesDialog : BosMonPreferencesDialog2
     if (this.descriptionRichTextBox.Text.Length > 0)
     {
       ScriptHost descriptions = new ScriptHost(this.descriptionRichTextBox.Text);
-      this.app.SetDescriptionDatabase(descriptions);
+      this.app.SetScriptHost(descriptions);
     }
     else
     {
-      this.app.SetDescriptionDatabase(null);
+      this.app.SetScriptHost(null);
     }
 
     // The raw text is stored as well, so InitControls_ can show it again the next time the dialog

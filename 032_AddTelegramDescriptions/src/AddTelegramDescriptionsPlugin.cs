@@ -75,11 +75,11 @@ namespace AddTelegramDescriptions {
 			if (Controller == null)
 				return null;
 			FmsDescription description = new FmsDescription();
-			description.FmsBosDescription = Controller.GetFmsProvider().GetTertiaryCollection().Get(key >> 28);
-			description.FmsLkzDescription = Controller.GetFmsProvider().GetSecondaryCollection().Get(key >> 24);
-			description.FmsOkzDescription = Controller.GetFmsProvider().GetPrimaryCollection().Get(key >> 16);
+			description.FmsBosDescription = Controller.GetFmsProvider().GetBosTable().Get(key >> 28);
+			description.FmsLkzDescription = Controller.GetFmsProvider().GetLkzCache().Get(key >> 24);
+			description.FmsOkzDescription = Controller.GetFmsProvider().GetOkzCache().Get(key >> 16);
 			description.FmsFzgDescription = Controller.GetTetraIssiProvider().Descriptions.Get(key);
-			description.FmsDirectionDescription = Controller.GetFmsProvider().GetQuaternaryCollection().Get(info);
+			description.FmsDirectionDescription = Controller.GetFmsProvider().GetDirections().Get(info);
 			return description;
 		}
 

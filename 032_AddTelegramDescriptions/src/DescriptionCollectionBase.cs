@@ -29,22 +29,22 @@ abstract class DescriptionCollectionBase
         return _controller;
     }
 
-    public virtual FmsOkzCache GetPrimaryCollection()
+    public virtual FmsOkzCache GetOkzCache()
     {
         return _okzCache;
     }
 
-    public virtual FmsLkzDescriptionCache GetSecondaryCollection()
+    public virtual FmsLkzDescriptionCache GetLkzCache()
     {
         return _lkzCache;
     }
 
-    public virtual FmsBosDescriptionTable GetTertiaryCollection()
+    public virtual FmsBosDescriptionTable GetBosTable()
     {
         return _bosTable;
     }
 
-    public virtual DirectionDescriptions GetQuaternaryCollection()
+    public virtual DirectionDescriptions GetDirections()
     {
         return _directions;
     }

@@ -48,19 +48,19 @@ internal sealed partial class DescriptionsForm
 
 	private void EditFmsBos(ListViewItem aItem)
 	{
-		this.EditDescription<FmsBosDescription>(2, aItem, mParent.GetFmsProvider().GetTertiaryCollection(),
+		this.EditDescription<FmsBosDescription>(2, aItem, mParent.GetFmsProvider().GetBosTable(),
 			d => new EditDescriptionGenericControl<FmsBosDescription>(d, d != null, false, (a, l, s, t) => new FmsBosDescription(a, s, t)));
 	}
 
 	private void EditFmsLkz(ListViewItem aItem)
 	{
-		this.EditDescription<FmsLkzDescription>(3, aItem, mParent.GetFmsProvider().GetSecondaryCollection(),
+		this.EditDescription<FmsLkzDescription>(3, aItem, mParent.GetFmsProvider().GetLkzCache(),
 			d => new EditDescriptionGenericControl<FmsLkzDescription>(d, false, false, (a, l, s, t) => new FmsLkzDescription(a, s, t)));
 	}
 
 	private void EditFmsOkz(ListViewItem aItem)
 	{
-		this.EditDescription<FmsOkzDescription>(4, aItem, mParent.GetFmsProvider().GetPrimaryCollection(),
+		this.EditDescription<FmsOkzDescription>(4, aItem, mParent.GetFmsProvider().GetOkzCache(),
 			d => new EditDescriptionGenericControl<FmsOkzDescription>(d, false, false, (a, l, s, t) => new FmsOkzDescription(a, s, t)));
 	}
 

@@ -201,7 +201,7 @@ internal sealed partial class DescriptionsForm : Form
 				this.DeleteSelected<StatusDescription>(mDescriptionControls[sSelectedIndex], mParent.GetDescriptionRegistry());
 			},
 			false));
-		mDescriptionControls.Insert(2, new DescriptionListController<IDescription>(this.FmsBosListView, mParent.GetFmsProvider().GetTertiaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.EDIT,
+		mDescriptionControls.Insert(2, new DescriptionListController<IDescription>(this.FmsBosListView, mParent.GetFmsProvider().GetBosTable(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.EDIT,
 			delegate ()
 			{
 				this.EditFmsBos(null);
@@ -213,10 +213,10 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetTertiaryCollection());
+				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetBosTable());
 			},
 			true, false));
-		mDescriptionControls.Insert(3, new DescriptionListController<IDescription>(this.FmsLkzListView, mParent.GetFmsProvider().GetSecondaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
+		mDescriptionControls.Insert(3, new DescriptionListController<IDescription>(this.FmsLkzListView, mParent.GetFmsProvider().GetLkzCache(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
 			delegate ()
 			{
 				this.EditFmsLkz(null);
@@ -228,10 +228,10 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetSecondaryCollection());
+				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetLkzCache());
 			},
 			false, false));
-		mDescriptionControls.Insert(4, new DescriptionListController<IDescription>(this.FmsOkzListView, mParent.GetFmsProvider().GetPrimaryCollection(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
+		mDescriptionControls.Insert(4, new DescriptionListController<IDescription>(this.FmsOkzListView, mParent.GetFmsProvider().GetOkzCache(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
 			delegate ()
 			{
 				this.EditFmsOkz(null);
@@ -243,7 +243,7 @@ internal sealed partial class DescriptionsForm : Form
 			},
 			delegate ()
 			{
-				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetPrimaryCollection());
+				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetOkzCache());
 			},
 			false, false));
 		mDescriptionControls.Insert(5, new DescriptionListController<IDescription>(this.PocsagAddressListView, mParent.GetPocsagProvider().GetAddressCache(), DescriptionListController<IDescription>.DESCRIPTION_PARTS.ADD_EDIT_COPY_DELETE,
@@ -642,13 +642,13 @@ internal sealed partial class DescriptionsForm : Form
 				this.DeleteSelected<ZveiDescription>(mDescriptionControls[sSelectedIndex], mParent.GetZveiProvider());
 				return;
 			case 2:
-				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetTertiaryCollection());
+				this.DeleteSelected<FmsBosDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetBosTable());
 				return;
 			case 3:
-				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetSecondaryCollection());
+				this.DeleteSelected<FmsLkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetLkzCache());
 				return;
 			case 4:
-				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetPrimaryCollection());
+				this.DeleteSelected<FmsOkzDescription>(mDescriptionControls[sSelectedIndex], mParent.GetFmsProvider().GetOkzCache());
 				return;
 			case 5:
 				this.DeleteSelected<PocsagAddressDescription>(mDescriptionControls[sSelectedIndex], mParent.GetPocsagProvider().GetAddressCache());
@@ -851,13 +851,13 @@ internal sealed partial class DescriptionsForm : Form
 		switch (aIndex)
 		{
 			case 2:
-				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetFmsProvider().GetTertiaryCollection().ToArray()));
+				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetFmsProvider().GetBosTable().ToArray()));
 				return;
 			case 3:
-				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetFmsProvider().GetSecondaryCollection().ToArray()));
+				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetFmsProvider().GetLkzCache().ToArray()));
 				return;
 			case 4:
-				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetFmsProvider().GetPrimaryCollection().ToArray()));
+				this.HandleFileExport(sfd, DescriptionCollection<IDescription>.FromDescriptions(mParent.GetFmsProvider().GetOkzCache().ToArray()));
 				return;
 			case 5:
 				this.HandleFileExport(sfd, DescriptionCollection<IDescriptionWithLocation>.FromLocatedDescriptions(mParent.GetPocsagProvider().GetAddressCache().ToArray()));

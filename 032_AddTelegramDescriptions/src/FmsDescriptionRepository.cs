@@ -126,18 +126,18 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 		// finally block, even when the query throws.
 		if (merge)
 		{
-			GetTertiaryCollection().Stop();
+			GetBosTable().Stop();
 		}
 		try
 		{
 			if (merge)
 			{
-				array = GetTertiaryCollection().ToArray();
+				array = GetBosTable().ToArray();
 			}
 			else
 			{
 				// A full reload starts from an empty collection, so no snapshot is needed.
-				GetTertiaryCollection().Clear();
+				GetBosTable().Clear();
 			}
 			using (IDbCommand dbCommand = connection.CreateCommand())
 			{
@@ -161,7 +161,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 						if (FmsBosDescription.IsAddressValid(text))
 						{
 							FmsBosDescription fmsBosDescription = new FmsBosDescription(text, shortDescription, longDescription);
-							GetTertiaryCollection().AddOrUpdate(fmsBosDescription);
+							GetBosTable().AddOrUpdate(fmsBosDescription);
 							ClearMatching(array, fmsBosDescription);
 						}
 					}
@@ -175,19 +175,19 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 				{
 					if (fmsBosDescription2 != null)
 					{
-						GetTertiaryCollection().Remove(fmsBosDescription2);
+						GetBosTable().Remove(fmsBosDescription2);
 					}
 				}
 			}
 			// Loading counts as in sync with the database, so nothing loaded here is written back
 			// on the next save.
-			GetTertiaryCollection().Modified = false;
+			GetBosTable().Modified = false;
 		}
 		finally
 		{
 			if (merge)
 			{
-				GetTertiaryCollection().Start();
+				GetBosTable().Start();
 			}
 		}
 	}
@@ -199,17 +199,17 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 		string commandText = ResourceStrings.GetString(401558681) + tableName + ResourceStrings.GetString(401558852);
 		if (merge)
 		{
-			GetSecondaryCollection().Stop();
+			GetLkzCache().Stop();
 		}
 		try
 		{
 			if (merge)
 			{
-				array = GetSecondaryCollection().ToArray();
+				array = GetLkzCache().ToArray();
 			}
 			else
 			{
-				GetSecondaryCollection().Clear();
+				GetLkzCache().Clear();
 			}
 			using (IDbCommand dbCommand = connection.CreateCommand())
 			{
@@ -228,7 +228,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 						if (FmsLkzDescription.IsAddressValid(text))
 						{
 							FmsLkzDescription fmsLkzDescription = new FmsLkzDescription(text, shortDescription, longDescription);
-							GetSecondaryCollection().AddOrUpdate(fmsLkzDescription);
+							GetLkzCache().AddOrUpdate(fmsLkzDescription);
 							ClearMatching(array, fmsLkzDescription);
 						}
 					}
@@ -240,17 +240,17 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 				{
 					if (fmsLkzDescription2 != null)
 					{
-						GetSecondaryCollection().Remove(fmsLkzDescription2);
+						GetLkzCache().Remove(fmsLkzDescription2);
 					}
 				}
 			}
-			GetSecondaryCollection().Modified = false;
+			GetLkzCache().Modified = false;
 		}
 		finally
 		{
 			if (merge)
 			{
-				GetSecondaryCollection().Start();
+				GetLkzCache().Start();
 			}
 		}
 	}
@@ -262,17 +262,17 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 		string commandText = ResourceStrings.GetString(401558681) + tableName + ResourceStrings.GetString(401558852);
 		if (merge)
 		{
-			GetPrimaryCollection().Stop();
+			GetOkzCache().Stop();
 		}
 		try
 		{
 			if (merge)
 			{
-				array = GetPrimaryCollection().ToArray();
+				array = GetOkzCache().ToArray();
 			}
 			else
 			{
-				GetPrimaryCollection().Clear();
+				GetOkzCache().Clear();
 			}
 			using (IDbCommand dbCommand = connection.CreateCommand())
 			{
@@ -291,7 +291,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 						if (FmsOkzDescription.IsAddressValid(text))
 						{
 							FmsOkzDescription fmsOkzDescription = new FmsOkzDescription(text, shortDescription, longDescription);
-							GetPrimaryCollection().AddOrUpdate(fmsOkzDescription);
+							GetOkzCache().AddOrUpdate(fmsOkzDescription);
 							ClearMatching(array, fmsOkzDescription);
 						}
 					}
@@ -303,17 +303,17 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 				{
 					if (fmsOkzDescription2 != null)
 					{
-						GetPrimaryCollection().Remove(fmsOkzDescription2);
+						GetOkzCache().Remove(fmsOkzDescription2);
 					}
 				}
 			}
-			GetPrimaryCollection().Modified = false;
+			GetOkzCache().Modified = false;
 		}
 		finally
 		{
 			if (merge)
 			{
-				GetPrimaryCollection().Start();
+				GetOkzCache().Start();
 			}
 		}
 	}
@@ -326,7 +326,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 		string commandText = ResourceStrings.GetString(401558681) + tableName + ResourceStrings.GetString(401558852);
 		if (merge)
 		{
-			GetQuaternaryCollection().Stop();
+			GetDirections().Stop();
 		}
 		try
 		{
@@ -347,18 +347,18 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 						if (FmsDirectionDescription.IsAddressValid(text))
 						{
 							FmsDirectionDescription description = new FmsDirectionDescription(text, shortDescription, longDescription);
-							GetQuaternaryCollection().AddOrUpdate(description);
+							GetDirections().AddOrUpdate(description);
 						}
 					}
 				}
 			}
-			GetQuaternaryCollection().Modified = false;
+			GetDirections().Modified = false;
 		}
 		finally
 		{
 			if (merge)
 			{
-				GetQuaternaryCollection().Start();
+				GetDirections().Start();
 			}
 		}
 	}
@@ -440,7 +440,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 						PrepareCommand(command1, connection, dbTransaction, text2, parameters);
 						PrepareCommand(command2, connection, dbTransaction, text3, parameters);
 						PrepareCommand(dbCommand, connection, dbTransaction, text4, parameters);
-						foreach (FmsBosDescription fmsBosDescription in GetTertiaryCollection().ModifiedValues())
+						foreach (FmsBosDescription fmsBosDescription in GetBosTable().ModifiedValues())
 						{
 							FillParameters(parameters, fmsBosDescription);
 							// The IsEmpty flag is passed through so the helper can pick which of
@@ -453,7 +453,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 			dbTransaction.Commit();
 		}
 		// Cleared only after a successful commit, so a failed save is retried on the next call.
-		GetTertiaryCollection().Modified = false;
+		GetBosTable().Modified = false;
 	}
 
 	private void SaveOkzDescriptions(IBosMonDbConnection connection)
@@ -474,7 +474,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 						PrepareCommand(command1, connection, dbTransaction, text2, parameters);
 						PrepareCommand(command2, connection, dbTransaction, text3, parameters);
 						PrepareCommand(dbCommand, connection, dbTransaction, text4, parameters);
-						foreach (FmsOkzDescription fmsOkzDescription in GetPrimaryCollection().ModifiedValues())
+						foreach (FmsOkzDescription fmsOkzDescription in GetOkzCache().ModifiedValues())
 						{
 							FillParameters(parameters, fmsOkzDescription);
 							DbHelper.ExecuteUpsertSimple(dbCommand, command2, command1, fmsOkzDescription.IsEmpty());
@@ -484,7 +484,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 			}
 			dbTransaction.Commit();
 		}
-		GetPrimaryCollection().Modified = false;
+		GetOkzCache().Modified = false;
 	}
 
 	private void SaveLkzDescriptions(IBosMonDbConnection connection)
@@ -505,7 +505,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 						PrepareCommand(command1, connection, dbTransaction, text2, parameters);
 						PrepareCommand(command2, connection, dbTransaction, text3, parameters);
 						PrepareCommand(dbCommand, connection, dbTransaction, text4, parameters);
-						foreach (FmsLkzDescription fmsLkzDescription in GetSecondaryCollection().ModifiedValues())
+						foreach (FmsLkzDescription fmsLkzDescription in GetLkzCache().ModifiedValues())
 						{
 							FillParameters(parameters, fmsLkzDescription);
 							DbHelper.ExecuteUpsertSimple(dbCommand, command2, command1, fmsLkzDescription.IsEmpty());
@@ -515,7 +515,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 			}
 			dbTransaction.Commit();
 		}
-		GetSecondaryCollection().Modified = false;
+		GetLkzCache().Modified = false;
 	}
 
 	/// <summary>
@@ -603,7 +603,7 @@ internal sealed class FmsDescriptionRepository : DescriptionCollectionBase
 		{
 			return 0;
 		}
-		if (_loaded && (GetTertiaryCollection().Modified || GetSecondaryCollection().Modified || GetPrimaryCollection().Modified))
+		if (_loaded && (GetBosTable().Modified || GetLkzCache().Modified || GetOkzCache().Modified))
 		{
 			using (IBosMonDbConnection connection = DbHelper.OpenConnection(_configuration))
 			{

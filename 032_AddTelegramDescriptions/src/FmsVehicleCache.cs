@@ -56,7 +56,7 @@ sealed class FmsVehicleCache : DescriptionStore2<FmsFzgDescription>
 
         // The parent entry is made first, as SetItem does for a new key; AddIfMissing keeps an entry
         // another thread stored meanwhile.
-        authority.GetPrimaryCollection().Get(key >> 16);
+        authority.GetOkzCache().Get(key >> 16);
         return AddIfMissing(key, new FmsFzgDescription(NumericText.FormatHexPaddedUInt(key, 8)));
     }
 
@@ -75,7 +75,7 @@ sealed class FmsVehicleCache : DescriptionStore2<FmsFzgDescription>
             {
                 // Looking up the upper 16 bits in the primary collection creates the parent entry
                 // there first, if missing.
-                authority.GetPrimaryCollection().Get(key >> 16);
+                authority.GetOkzCache().Get(key >> 16);
                 GetItems().Add(key, item);
                 item.ItemModified += OnItemModified;
                 // The lock is dropped before notifying, so listeners can reenter.

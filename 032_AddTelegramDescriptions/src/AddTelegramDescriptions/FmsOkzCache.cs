@@ -43,7 +43,7 @@ namespace AddTelegramDescriptions {
 
 			// The read lock is released before the insert, so AddIfMissing re-checks whether another
 			// thread added the key meanwhile.
-			owner.GetSecondaryCollection().Get(key >> 8);
+			owner.GetLkzCache().Get(key >> 8);
 			return AddIfMissing(key, new FmsOkzDescription(NumericText.FormatHexPaddedUInt(key, 4)), true);
 		}
 
@@ -61,7 +61,7 @@ namespace AddTelegramDescriptions {
 				if (!GetItems().ContainsKey(key)) {
 					// Makes sure the parent entry keyed by the high byte exists first, for example
 					// key 0x1A2B looks up 0x1A.
-					owner.GetSecondaryCollection().Get(key >> 8);
+					owner.GetLkzCache().Get(key >> 8);
 					GetItems().Add(key, description);
 					description.ItemModified += OnItemModified;
 					// The write lock is released before notifying so handlers can re-enter the

@@ -166,17 +166,17 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
         // same happens for a type other than 1 or 2.
         if (GetItems().TryGetValue((uint)parentId, out status))
         {
-            // Type 1 matches DescriptionSource.Sds and goes to primaryCache; type 2 matches
-            // DescriptionSource.Fms and goes to secondaryCache.
+            // Type 1 matches DescriptionSource.Sds and goes to statusCache; type 2 matches
+            // DescriptionSource.Fms and goes to statusDescriptionCache.
             if (type == 1)
             {
-                StatusDescriptionProxy description = primaryCache.Get(primaryCache.ComputeKey(address, status.Direction));
+                StatusDescriptionProxy description = statusCache.Get(statusCache.ComputeKey(address, status.Direction));
                 status.AddDescription(description, true);
                 return description;
             }
             if (type == 2)
             {
-                StatusProxy description = secondaryCache.Get(secondaryCache.BuildKey(address, status.Direction));
+                StatusProxy description = statusDescriptionCache.Get(statusDescriptionCache.BuildKey(address, status.Direction));
                 status.AddDescription(description, true);
                 return description;
             }
@@ -330,7 +330,7 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
             commandText3,
             commandText2,
             commandText1,
-            primaryCache.ModifiedPairs(),
+            statusCache.ModifiedPairs(),
             kv => kv.Value.IsEmpty(),
             CreateDescriptionParameters,
             SetDescriptionParameters);
@@ -341,7 +341,7 @@ internal sealed class DescriptionTableSyncer : StatusDescriptionCacheBase
             commandText3,
             commandText2,
             commandText1,
-            secondaryCache.ModifiedPairs(),
+            statusDescriptionCache.ModifiedPairs(),
             kv => kv.Value.IsEmpty(),
             CreateDescriptionParameters,
             SetDescriptionParameters);

@@ -1151,8 +1151,8 @@ internal sealed partial class DescriptionsForm : Form
 				// The Select is deferred and only runs at children.ToArray() below. Lookup
 				// failures are therefore raised inside this try block. Empty entries between
 				// commas are dropped, and a null column gives no children.
-				IEnumerable<StatusDescriptionProxy> issis = r.SeventhText()?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)?.Select(aKey => mParent.GetDescriptionRegistry().primaryCache.Get(mParent.GetDescriptionRegistry().primaryCache.ComputeKey(aKey, direction)));
-				IEnumerable<StatusProxy> gssis = r.SixthText()?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)?.Select(aKey => mParent.GetDescriptionRegistry().secondaryCache.Get(mParent.GetDescriptionRegistry().secondaryCache.BuildKey(aKey, direction)));
+				IEnumerable<StatusDescriptionProxy> issis = r.SeventhText()?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)?.Select(aKey => mParent.GetDescriptionRegistry().statusCache.Get(mParent.GetDescriptionRegistry().statusCache.ComputeKey(aKey, direction)));
+				IEnumerable<StatusProxy> gssis = r.SixthText()?.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)?.Select(aKey => mParent.GetDescriptionRegistry().statusDescriptionCache.Get(mParent.GetDescriptionRegistry().statusDescriptionCache.BuildKey(aKey, direction)));
 
 				// The ?? Empty fallbacks turn missing ISSI or GSSI columns into an empty child
 				// list instead of a null reference.

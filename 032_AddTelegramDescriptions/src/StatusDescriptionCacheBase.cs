@@ -9,8 +9,8 @@ abstract class StatusDescriptionCacheBase : DescriptionStore2<StatusDescription>
 {
 	#region Public properties
 
-	public readonly StatusCache primaryCache = new StatusCache ();
-	public readonly StatusDescriptionCache secondaryCache = new StatusDescriptionCache ();
+	public readonly StatusCache statusCache = new StatusCache ();
+	public readonly StatusDescriptionCache statusDescriptionCache = new StatusDescriptionCache ();
 
 	#endregion
 
@@ -41,14 +41,14 @@ abstract class StatusDescriptionCacheBase : DescriptionStore2<StatusDescription>
 
 	#region Public methods
 
-	public StatusDescriptionProxy GetFromPrimaryCache (uint k)
+	public StatusDescriptionProxy GetFromStatusCache (uint k)
 	{
-		return primaryCache.Get (k);
+		return statusCache.Get (k);
 	}
 
-	public StatusProxy GetFromSecondaryCache (uint k)
+	public StatusProxy GetFromStatusDescriptionCache (uint k)
 	{
-		return secondaryCache.Get (k);
+		return statusDescriptionCache.Get (k);
 	}
 
 	/// <summary>

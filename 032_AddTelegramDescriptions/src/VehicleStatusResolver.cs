@@ -25,7 +25,7 @@ sealed class VehicleStatusResolver
         var vehicle = Source.Descriptions.GetByVehicleText( telegram.Address );
         // The FMS status key combines address, status and direction, so the same status number can
         // carry different texts per vehicle and per direction.
-        var status = Statuses.secondaryCache.Get( Statuses.secondaryCache.BuildKey( telegram.Address, telegram.Status, telegram.GetDirection() == FmsTelegram.Direction.In? StatusDescription.DIRECTION.In: StatusDescription.DIRECTION.Out ) );         
+        var status = Statuses.statusDescriptionCache.Get( Statuses.statusDescriptionCache.BuildKey( telegram.Address, telegram.Status, telegram.GetDirection() == FmsTelegram.Direction.In? StatusDescription.DIRECTION.In: StatusDescription.DIRECTION.Out ) );         
         return new VehicleWithStatusDescription( vehicle, status );	
     }
 
@@ -33,7 +33,7 @@ sealed class VehicleStatusResolver
     {
         var vehicle = Source.LocationDescriptions.GetByIssiText( telegram.Address );
         // SDS statuses are keyed by status text only and always looked up as incoming.
-        var status = Statuses.primaryCache.Get( Statuses.primaryCache.ComputeKey( telegram.Status.ToString(), StatusDescription.DIRECTION.In ) );
+        var status = Statuses.statusCache.Get( Statuses.statusCache.ComputeKey( telegram.Status.ToString(), StatusDescription.DIRECTION.In ) );
         return new VehicleWithStatusDescription ( vehicle, status );	
     }
     

@@ -7,17 +7,11 @@ using PelneNor.RepeatitionHandling;
 /// </summary>
 internal sealed partial class SettingsTemplate
 {
-	public long GetRepetitionInterval() { return GetSecondaryTimeout(); }
-	public void SetRepetitionInterval(long a) { SetSecondaryTimeout(a); }
-	public long GetDtmfDelayMilliseconds() { return GetSecondaryTimeout(); }
+	public long GetDtmfDelayMilliseconds() { return GetRepetitionInterval(); }
 
-	public long GetRepetitionTimeout() { return GetRepeatTimeout(); }
-	public void SetRepetitionTimeout(long a) { SetRepeatTimeout(a); }
-	public long GetRepeatitionTimeoutMilliseconds() { return GetRepeatTimeout(); }
+	public long GetRepeatitionTimeoutMilliseconds() { return GetRepetitionTimeout(); }
 
-	public REPEATITION_MODE GetRepetitionMode() { return GetRepeatMode(); }
-	public void SetRepetitionMode(REPEATITION_MODE a) { SetRepeatMode(a); }
-	public REPEATITION_MODE GetRepeatitionMode() { return GetRepeatMode(); }
+	public REPEATITION_MODE GetRepeatitionMode() { return GetRepetitionMode(); }
 
 	public int GetSweepFilterMaxMatchings() { return GetSelectedSourceId(); }
 	public void SetSweepFilterMaxMatchings(int a) { SetSelectedSourceId(a); }

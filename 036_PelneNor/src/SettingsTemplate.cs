@@ -55,34 +55,34 @@ internal sealed partial class SettingsTemplate : IBosMonConfigurationTemplate
 		storage.Write("HostName", hostName);
 	}
 
-	public long GetSecondaryTimeout()
+	public long GetRepetitionInterval()
 	{
 		return repeatInterval;
 	}
 
-	public void SetSecondaryTimeout(long a)
+	public void SetRepetitionInterval(long a)
 	{
 		repeatInterval = a;
 		storage.Write("lonRepeatInterval", repeatInterval);
 	}
 
-	public REPEATITION_MODE GetRepeatMode()
+	public REPEATITION_MODE GetRepetitionMode()
 	{
 		return sameEventMode;
 	}
 
-	public void SetRepeatMode(REPEATITION_MODE a)
+	public void SetRepetitionMode(REPEATITION_MODE a)
 	{
 		sameEventMode = a;
 		storage.Write("eSameEventMode", ConvertMode(a));
 	}
 
-	public long GetRepeatTimeout()
+	public long GetRepetitionTimeout()
 	{
 		return sameEventDistance;
 	}
 
-	public void SetRepeatTimeout(long a)
+	public void SetRepetitionTimeout(long a)
 	{
 		sameEventDistance = a;
 		storage.Write("lonSameEventDistance", sameEventDistance);

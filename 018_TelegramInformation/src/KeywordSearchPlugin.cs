@@ -102,7 +102,7 @@ internal sealed class KeywordSearchPlugin : PluginBase, IKeywordSearchProvider, 
 
 	public override DialogResult EditSettings()
 	{
-		d dialog = new d( this );
+		KeywordFileDialog dialog = new KeywordFileDialog( this );
 		if( dialog.ShowDialog() == DialogResult.OK )
 		{
 			if( this.isStarted )

@@ -384,7 +384,7 @@ sealed class ProfileEditorForm : System.Windows.Forms.Form
 
 	private void AddTextButton_Click(object sender, EventArgs e)
 	{
-		InputDialog2 dialog = new InputDialog2();
+		TextRuleInputDialog dialog = new TextRuleInputDialog();
 		dialog.Location = Cursor.Position;
 		if (dialog.ShowDialog() == DialogResult.OK)
 		{

@@ -5,12 +5,12 @@ using System.Windows.Forms;
 /// Settings dialog of the keyword provider: the CSV file of keywords (short form, long form per row).
 /// OK sets the path on the provider, which loads it when started.
 /// </summary>
-internal sealed class d : Form
+internal sealed class KeywordFileDialog : Form
 {
     private readonly KeywordSearchPlugin m_plugin;
     private readonly TextBox m_path = new TextBox { Left = 8, Top = 8, Width = 280 };
 
-    public d(KeywordSearchPlugin plugin)
+    public KeywordFileDialog(KeywordSearchPlugin plugin)
     {
         m_plugin = plugin;
         Text = "Keywords";

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-internal sealed class InputDialog2 : System.Windows.Forms.Form
+internal sealed class TextRuleInputDialog : System.Windows.Forms.Form
 {
     /// <summary>
     /// Static, so the value is shared by all instances and survives closing the dialog; the next
@@ -14,7 +14,7 @@ internal sealed class InputDialog2 : System.Windows.Forms.Form
     private Label _lblLookupRadius = null;
     private Button _btnOk = null;
 
-    public InputDialog2()
+    public TextRuleInputDialog()
     {
         InitializeComponent();
     }
@@ -82,7 +82,7 @@ internal sealed class InputDialog2 : System.Windows.Forms.Form
         this._btnOk.Text = "Ok";
         this._btnOk.UseVisualStyleBackColor = true;
         this._btnOk.Click += new System.EventHandler(this.btnOk_Click);
-        // InputDialog2
+        // TextRuleInputDialog
         this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
         this.ClientSize = new System.Drawing.Size(150, 38);

@@ -1,16 +1,16 @@
 /// <summary>
-/// One street of the address file: town (mp), district (mo) and street (mq), trimmed.
+/// One street of the address file: town, district and street, trimmed.
 /// </summary>
 internal sealed class AddressEntry
 {
-    public string mp;
-    public string mo;
-    public string mq;
+    public string Locality;
+    public string SubLocality;
+    public string Street;
 
     public AddressEntry(string locality, string subLocality, string street)
     {
-        mp = locality.TrimNotNull();
-        mo = subLocality.TrimNotNull();
-        mq = street.TrimNotNull();
+        Locality = locality.TrimNotNull();
+        SubLocality = subLocality.TrimNotNull();
+        Street = street.TrimNotNull();
     }
 }

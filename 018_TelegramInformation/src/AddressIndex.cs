@@ -35,20 +35,20 @@ internal abstract class AddressIndex
         // Entries only match on both street and town prefixes; street is compared ignoring case,
         // town is compared with the current culture and case-sensitive.
         if (street.Length > 0 && locality.Length > 0)
-            foreach (AddressEntry loadDataRecord in entries)
-                if (loadDataRecord.mq.StartsWith(street, StringComparison.OrdinalIgnoreCase) && loadDataRecord.mp.StartsWith(locality))
+            foreach (AddressEntry entry in entries)
+                if (entry.Street.StartsWith(street, StringComparison.OrdinalIgnoreCase) && entry.Locality.StartsWith(locality))
                 {
                     if (subLocality != null)
                         subLocality = subLocality.Trim();
                     // An empty or missing district accepts the first street and town match;
                     // otherwise the district must also be a prefix match ignoring case.
-                    if (subLocality == null || subLocality.Length == 0 || loadDataRecord.mo.StartsWith(subLocality, StringComparison.OrdinalIgnoreCase))
+                    if (subLocality == null || subLocality.Length == 0 || entry.SubLocality.StartsWith(subLocality, StringComparison.OrdinalIgnoreCase))
                         return new Location()
                         {
-                            LocalityName = loadDataRecord.mp,
-                            SubLocalityName = loadDataRecord.mo,
+                            LocalityName = entry.Locality,
+                            SubLocalityName = entry.SubLocality,
                             Country = country == null ? (string)null : country.Trim(),
-                            StreetName = loadDataRecord.mq,
+                            StreetName = entry.Street,
                             HouseNumber = houseNumber == null ? (string)null : houseNumber.Trim()
                         };
                 }
@@ -68,7 +68,7 @@ internal abstract class AddressIndex
     {
         for (int index = 0; index < GetEntries().Count; ++index)
         {
-            if (entry.mp != null && GetEntries()[index].mp != null && string.Compare(GetEntries()[index].mp, entry.mp) > 0)
+            if (entry.Locality != null && GetEntries()[index].Locality != null && string.Compare(GetEntries()[index].Locality, entry.Locality) > 0)
             {
                 GetEntries().Insert(index, entry);
                 // Clearing the reference marks the entry as placed, so the append after the loop
@@ -76,7 +76,7 @@ internal abstract class AddressIndex
                 entry = (AddressEntry)null;
                 break;
             }
-            if ((entry.mp == null || GetEntries()[index].mp == null || string.Compare(GetEntries()[index].mp, entry.mp) == 0) && string.Compare(GetEntries()[index].mo, entry.mo) > 0)
+            if ((entry.Locality == null || GetEntries()[index].Locality == null || string.Compare(GetEntries()[index].Locality, entry.Locality) == 0) && string.Compare(GetEntries()[index].SubLocality, entry.SubLocality) > 0)
             {
                 GetEntries().Insert(index, entry);
                 entry = (AddressEntry)null;

@@ -7,7 +7,7 @@ internal static class AssemblyLocator
 {
     public static class CodeCompiler
     {
-        public static CompilerResults km(CodeDomProvider provider, CompilerParameters parameters, string[] sources)
+        public static CompilerResults CompileAssemblyFromSource(CodeDomProvider provider, CompilerParameters parameters, string[] sources)
         {
             return provider.CompileAssemblyFromSource(parameters, sources);
         }

@@ -39,7 +39,7 @@ internal sealed class ScriptRunner {
         string fullSource = StringLookup.GetString(-1907459607).Replace(StringLookup.GetString(-1907473144), scriptSource);
         CompilerResults results;
         using (CodeDomProvider provider = CodeDomProvider.CreateProvider(StringLookup.GetString(-1907459386))) {
-            results = AssemblyLocator.CodeCompiler.km(provider, compilerParameters, new[] { fullSource });
+            results = AssemblyLocator.CodeCompiler.CompileAssemblyFromSource(provider, compilerParameters, new[] { fullSource });
         }
         // Every compiler error is logged, one "number + separator + text" line each, and the same
         // text is thrown so the caller can show it.

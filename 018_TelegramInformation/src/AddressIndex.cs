@@ -47,9 +47,9 @@ internal abstract class AddressIndex
                         {
                             LocalityName = entry.Locality,
                             SubLocalityName = entry.SubLocality,
-                            Country = country == null ? (string)null : country.Trim(),
+                            Country = country == null ? null : country.Trim(),
                             StreetName = entry.Street,
-                            HouseNumber = houseNumber == null ? (string)null : houseNumber.Trim()
+                            HouseNumber = houseNumber == null ? null : houseNumber.Trim()
                         };
                 }
         return null;
@@ -73,13 +73,13 @@ internal abstract class AddressIndex
                 GetEntries().Insert(index, entry);
                 // Clearing the reference marks the entry as placed, so the append after the loop
                 // is skipped.
-                entry = (AddressEntry)null;
+                entry = null;
                 break;
             }
             if ((entry.Locality == null || GetEntries()[index].Locality == null || string.Compare(GetEntries()[index].Locality, entry.Locality) == 0) && string.Compare(GetEntries()[index].SubLocality, entry.SubLocality) > 0)
             {
                 GetEntries().Insert(index, entry);
-                entry = (AddressEntry)null;
+                entry = null;
                 break;
             }
         }

@@ -41,7 +41,7 @@ internal sealed class ItemRegistry
                 return true;
             }
         }
-        provider = (IKeywordSearchProvider)null;
+        provider = null;
         return false;
     }
 

@@ -11,7 +11,7 @@ using AddTelegramDescriptions;
 
 namespace TetraUI.Gui
 {
-    public class VehiclesTreeView2 : UserControl
+    public class VehiclesTreeViewStaticFilter : UserControl
     {
         #region Static Fields
 
@@ -49,7 +49,7 @@ namespace TetraUI.Gui
 
         #region Constructors
 
-        public VehiclesTreeView2()
+        public VehiclesTreeViewStaticFilter()
         {
             InitializeComponent();
 
@@ -572,7 +572,7 @@ namespace TetraUI.Gui
             this.scrLists.SplitterDistance = 141;
             this.scrLists.TabIndex = 45;
             // 
-            // VehiclesTreeView2
+            // VehiclesTreeViewStaticFilter
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;

@@ -1226,8 +1226,7 @@ internal sealed class ConfigurationSetting : BosMonConfiguration
     {
         get
         {
-            TKeyVal<int>[] intVariables = base.IntVariables;
-            return intVariables;
+            return base.IntVariables;
         }
     }
 
@@ -1249,8 +1248,7 @@ internal sealed class ConfigurationSetting : BosMonConfiguration
             new TKeyVal<string>(StringLookup.GetString(-1907458543), string.Empty),
             new TKeyVal<string>(StringLookup.GetString(-1907458549), string.Empty)
             };
-            TKeyVal<string>[] result = Merge(array, base.StringVariables);
-            return result;
+            return Merge(array, base.StringVariables);
         }
     }
 }

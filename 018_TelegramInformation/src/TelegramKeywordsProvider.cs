@@ -37,8 +37,7 @@ internal sealed class TelegramKeywordsProvider : ITelegramExtensionProvider
     {
         ITelegramExtension telegramExtension = controlled;
         // The cast throws InvalidCastException if the extension does not implement IAlarmKeywords.
-        TelegramInformation.Gui.KeywordsControl keywordsControl = new TelegramInformation.Gui.KeywordsControl((IAlarmKeywords)telegramExtension);
-        return keywordsControl;
+        return new TelegramInformation.Gui.KeywordsControl((IAlarmKeywords)telegramExtension);
     }
 
     /// <summary>
@@ -75,8 +74,7 @@ internal sealed class TelegramKeywordsProvider : ITelegramExtensionProvider
         string alarmCommand = (fastXMLNode5 != null) ? fastXMLNode5.Value : null;
         FastXMLNode fastXMLNode6 = data["AlarmTemplateId"];
         string single = (fastXMLNode6 != null) ? fastXMLNode6.Value : null;
-        TelegramAlarmKeywords telegramAlarmKeywords = new TelegramAlarmKeywords(alarmKeywordVariable, alarmTypeVariable, alarmCommand, single);
-        return telegramAlarmKeywords;
+        return new TelegramAlarmKeywords(alarmKeywordVariable, alarmTypeVariable, alarmCommand, single);
     }
 
     public ITelegramExtension FromJson(string data)
@@ -110,8 +108,7 @@ internal sealed class TelegramKeywordsProvider : ITelegramExtensionProvider
         string alarmCommand = (item1 != null) ? item1.ToString() : null;
         object item2 = data["AlarmTemplateId"];
         string str = (item2 != null) ? item2.ToString() : null;
-        TelegramAlarmKeywords telegramAlarmKeywords = new TelegramAlarmKeywords(alarmKeywordVariable, alarmTypeVariable, alarmCommand, str);
-        return telegramAlarmKeywords;
+        return new TelegramAlarmKeywords(alarmKeywordVariable, alarmTypeVariable, alarmCommand, str);
     }
 
     /// <summary>

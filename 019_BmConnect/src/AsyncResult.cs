@@ -31,16 +31,14 @@ internal class AsyncResult : IAsyncResult
 
   public ManualResetEvent GetWaitHandle()
   {
-    ManualResetEvent result = waitHandle;
-    return result;
+    return waitHandle;
   }
 
   WaitHandle IAsyncResult.AsyncWaitHandle
   {
     get
     {
-      ManualResetEvent result = waitHandle;
-      return result;
+      return waitHandle;
     }
   }
 
@@ -48,8 +46,7 @@ internal class AsyncResult : IAsyncResult
   {
     get
     {
-      bool result = completedSynchronously;
-      return result;
+      return completedSynchronously;
     }
   }
 
@@ -62,8 +59,7 @@ internal class AsyncResult : IAsyncResult
   {
     get
     {
-      bool result = isCompleted;
-      return result;
+      return isCompleted;
     }
   }
 
@@ -74,8 +70,7 @@ internal class AsyncResult : IAsyncResult
 
   public Exception GetException()
   {
-    Exception result = exception;
-    return result;
+    return exception;
   }
 
   /// <summary>

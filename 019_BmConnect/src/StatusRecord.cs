@@ -10,8 +10,7 @@ internal sealed class StatusRecord : DeviceDescriptor
   {
     get
     {
-      int result = id;
-      return result;
+      return id;
     }
     set
     {
@@ -23,8 +22,7 @@ internal sealed class StatusRecord : DeviceDescriptor
   {
     get
     {
-      string result = label;
-      return result;
+      return label;
     }
     set
     {
@@ -36,8 +34,7 @@ internal sealed class StatusRecord : DeviceDescriptor
   {
     get
     {
-      object result = payload;
-      return result;
+      return payload;
     }
     set
     {
@@ -49,8 +46,7 @@ internal sealed class StatusRecord : DeviceDescriptor
   {
     get
     {
-      object result = context;
-      return result;
+      return context;
     }
     set
     {

@@ -25,8 +25,7 @@ internal sealed class WebSocketClient : IDisposable
 
     public X509Chain GetCertificateChain() 
     {
-        var chain = certificateChain;
-        return chain;
+        return certificateChain;
     }
 
     public void SetCertificateChain(X509Chain chain) 

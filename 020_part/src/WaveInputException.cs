@@ -19,8 +19,7 @@ internal sealed class WaveInputException : Exception
     private static string FormatMessage(WaveErrorCode errorCode, string detail)
     {
         string format = TextResources.GetText(1754065845);
-        string message = string.Format(format, errorCode, detail);
-        return message;
+        return string.Format(format, errorCode, detail);
     }
 
     /// <summary>
@@ -37,7 +36,6 @@ internal sealed class WaveInputException : Exception
     public WaveErrorCode GetProcessor()
     {
         var exception = this;
-        WaveErrorCode result = exception.errorCode;
-        return result;
+        return exception.errorCode;
     }
 }

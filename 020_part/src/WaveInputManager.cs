@@ -70,8 +70,7 @@ internal sealed class WaveInputManager : IDisposable
         {
             if (task.IsCapturing())
             {
-                bool active = true;
-                return active;
+                return true;
             }
         }
 
@@ -81,29 +80,25 @@ internal sealed class WaveInputManager : IDisposable
     public ScanItem[] GetTasks()
     {
         var manager = this;
-        ScanItem[] result = manager.tasks.ToArray();
-        return result;
+        return manager.tasks.ToArray();
     }
 
     public IWaveEventProcessor GetEventProcessor()
     {
         var manager = this;
-        IWaveEventProcessor result = manager.eventProcessor;
-        return result;
+        return manager.eventProcessor;
     }
 
     public IMonitoredSourceCollection GetMonitoredSources()
     {
         var manager = this;
-        IMonitoredSourceCollection result = manager.monitoredSources;
-        return result;
+        return manager.monitoredSources;
     }
 
     public IBosMonHost GetPluginHost()
     {
         var manager = this;
-        IBosMonHost result = manager.plugin.PluginHost;
-        return result;
+        return manager.plugin.PluginHost;
     }
 
     /// <summary>

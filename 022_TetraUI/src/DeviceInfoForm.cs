@@ -155,8 +155,7 @@ internal sealed partial class DeviceInfoForm : Form
 	internal static int ToSignalPercent(int ldBm)
 	{
 		int ldBmValue = ldBm + 111;
-		int percentValue = ldBmValue * 100 / 58;
-		return percentValue;
+		return ldBmValue * 100 / 58;
 	}
 
 

@@ -228,14 +228,14 @@ internal partial class BaseHeader
 	{
 		// The length prefix counts 18 header bytes plus ExtraSize, but this method writes only the
 		// header. An override must append exactly ExtraSize bytes.
-		writer.Write((int)(18+ExtraSize));
+		writer.Write(18+ExtraSize);
 		writer.Write((short)GetEncoding());
 		writer.Write((short)GetChannels());
-		writer.Write((int)GetSampleRate());
-		writer.Write((int)GetAverageBytesPerSecond());
+		writer.Write(GetSampleRate());
+		writer.Write(GetAverageBytesPerSecond());
 		writer.Write((short)GetBlockAlign());
 		writer.Write((short)GetBitsPerSample());
-		writer.Write((short)ExtraSize);
+		writer.Write(ExtraSize);
 	}
 }
 /////////////////////////////////////////////////////////////////////////////////////////////

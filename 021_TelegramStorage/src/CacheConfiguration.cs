@@ -467,19 +467,19 @@ internal sealed class CacheConfiguration : IBosMonConfigurationTemplate
                     (int)CACHE_MODES.MEMORY),
                 new TKeyVal<Int32>(
                     StringTable.kv(1490390365),
-                    (int)1000),
+                    1000),
                 new TKeyVal<Int32>(
                     StringTable.kv(1490389708),
                     (int)LOAD_MODES.ALL),
                 new TKeyVal<Int32>(
                     StringTable.kv(1490390429),
-                    (int)24),
+                    24),
                 new TKeyVal<Int32>(
                     StringTable.kv(1490390415),
-                    (int)1000),
+                    1000),
                 new TKeyVal<Int32>(
                     StringTable.kv(1490390489),
-                    (int)300)
+                    300)
             };
         }
     }

@@ -291,7 +291,7 @@ internal sealed class DeviceSessionManager : IBmConnectHandler, IDisposable
 
 	public void Dispose()
 	{
-		Dispose3(true);
+		Dispose(true);
 		GC.SuppressFinalize((object)this);
 	}
 
@@ -299,7 +299,7 @@ internal sealed class DeviceSessionManager : IBmConnectHandler, IDisposable
 	/// Runs only once. The session is stopped before the source is unregistered, so the host sees
 	/// the source as Disabled before it is removed.
 	/// </summary>
-	protected void Dispose3(bool disposing)
+	protected void Dispose(bool disposing)
 	{
 		if (!disposed)
 		{

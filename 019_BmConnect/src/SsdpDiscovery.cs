@@ -23,7 +23,7 @@ internal sealed class SsdpDiscovery : DiscoveryServiceBase
     public SsdpDiscovery() : base()
     {
         // fixed multicast udpclients for each interface
-        m_Clients = UpdClientCreate();
+        m_Clients = CreateUdpClients();
 
         // empty events
         m_UpnpDeviceAvailableHandler = new EventHandler<DeviceEventArgs>(delegate (object sender, DeviceEventArgs args) { return; });
@@ -68,7 +68,7 @@ internal sealed class SsdpDiscovery : DiscoveryServiceBase
     /// Binding to port 0 on each address sends the search out through every interface. If there is
     /// no IPv4 address the list stays empty; the fallback runs only when enumeration throws.
     /// </summary>
-    private static List<UdpClient> UpdClientCreate()
+    private static List<UdpClient> CreateUdpClients()
     {
         List<UdpClient> clients = new List<UdpClient>();
 

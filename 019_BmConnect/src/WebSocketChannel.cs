@@ -75,7 +75,7 @@ internal sealed class WebSocketChannel : IDisposable
         this.websocket = w;
         // The message handler is attached here, so replies can arrive as soon as Connect is
         // called; Dispose detaches it again.
-        this.strtRegWsConImpl();
+        this.RegisterMessageHandler();
     }
 
     /// <summary>
@@ -289,7 +289,7 @@ internal sealed class WebSocketChannel : IDisposable
 
     public void Dispose()
     {
-        this.Dispose2(true);
+        this.Dispose(true);
         GC.SuppressFinalize(this);
     }
 
@@ -297,7 +297,7 @@ internal sealed class WebSocketChannel : IDisposable
     /// IDisposableインタフェースのDispose()の具体実装メソッド.
     /// </summary>
     /// <param name="disposing">パラメータが指定された場合はtrue、指定されていない場合はfalse</param>
-    protected void Dispose2(bool disposing)
+    protected void Dispose(bool disposing)
     {
         // Only the first call detaches the message handler; repeated Dispose calls do nothing
         // more.
@@ -305,7 +305,7 @@ internal sealed class WebSocketChannel : IDisposable
         {
             if (disposing)
             {
-                this.unregWsConImpl();
+                this.UnregisterMessageHandler();
             }
         }
 
@@ -488,7 +488,7 @@ internal sealed class WebSocketChannel : IDisposable
     /// <summary>
     /// <see cref="WebSocketClient"/> のメッセージ受信イベントハンドラを登録する.
     /// </summary>
-    private void strtRegWsConImpl()
+    private void RegisterMessageHandler()
     {
         this.websocket.AddOnMessage(this.onMessageReceived);
     }
@@ -496,7 +496,7 @@ internal sealed class WebSocketChannel : IDisposable
     /// <summary>
     /// <see cref="WebSocketClient"/> のメッセージ受信イベントハンドラの登録を解除する.
     /// </summary>
-    private void unregWsConImpl()
+    private void UnregisterMessageHandler()
     {
         this.websocket.RemoveOnMessage(this.onMessageReceived);
     }

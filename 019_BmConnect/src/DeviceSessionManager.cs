@@ -292,7 +292,7 @@ internal sealed class DeviceSessionManager : IBmConnectHandler, IDisposable
 	public void Dispose()
 	{
 		Dispose(true);
-		GC.SuppressFinalize((object)this);
+		GC.SuppressFinalize(this);
 	}
 
 	/// <summary>

@@ -8,9 +8,9 @@ internal sealed class BinaryMessageEventArgs : System.EventArgs
     /// </summary>
     public readonly Packet Data;
 
-    public BinaryMessageEventArgs(Packet a)
+    public BinaryMessageEventArgs(Packet data)
     {
         // The packet is stored as given, so handlers share the same instance.
-        this.Data = a;
+        this.Data = data;
     }
 }

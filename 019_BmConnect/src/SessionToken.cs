@@ -20,18 +20,18 @@ internal sealed class SessionToken
     private SessionOwner owner;
     private int slot;
 
-    public SessionToken(SessionOwner a, int c, int i, int r)
+    public SessionToken(SessionOwner owner, int rank, int slot, int lifetimeSeconds)
     {
-        this.owner = a;
-        this.rank = c;
-        this.slot = i;
-        this.lifetimeSeconds = r;
+        this.owner = owner;
+        this.rank = rank;
+        this.slot = slot;
+        this.lifetimeSeconds = lifetimeSeconds;
         // int.MaxValue means the token never expires.
-        if (r == int.MaxValue)
+        if (lifetimeSeconds == int.MaxValue)
         {
             this.expiry = DateTime.MaxValue;
         }
-        else if (r == 0)
+        else if (lifetimeSeconds == 0)
         {
             // Zero sets the expiry to now, so IsExpired becomes true almost at once.
             this.expiry = DateTime.Now;
@@ -40,7 +40,7 @@ internal sealed class SessionToken
         {
             // Any other value, including negative ones, is added as seconds; a negative value
             // gives an expiry already in the past.
-            this.expiry = DateTime.Now.AddSeconds((double)r);
+            this.expiry = DateTime.Now.AddSeconds((double)lifetimeSeconds);
         }
     }
 

@@ -65,14 +65,14 @@ internal sealed class WebSocketChannel : IDisposable
     /// <summary>
     /// Initializes a new instance of the <see cref="WebSocketChannel"/>.
     /// </summary>
-    /// <param name="w"><see cref="WebSocketClient"/> interface from which a new instance to be created.</param>
-    public WebSocketChannel(WebSocketClient w)
+    /// <param name="websocket"><see cref="WebSocketClient"/> interface from which a new instance to be created.</param>
+    public WebSocketChannel(WebSocketClient websocket)
     {
         // Default reply wait is 120 s; the same value also sets the idle period after which
         // CheckIdle sends a Ping.
         this.waitingMillisecondsForTermInspResponse = 120 * 1000;
         this.waitingForResponseMessages = new LockedObservableList<PendingRequest>();
-        this.websocket = w;
+        this.websocket = websocket;
         // The message handler is attached here, so replies can arrive as soon as Connect is
         // called; Dispose detaches it again.
         this.RegisterMessageHandler();

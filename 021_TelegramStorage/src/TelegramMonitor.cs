@@ -302,7 +302,7 @@ sealed partial class TelegramMonitor : IDisposable
                     // so the original exception is the one reported.
                     try
                     {
-                        tStore.Close2();
+                        tStore.Close();
                     }
                     catch (Exception) { }
 
@@ -341,7 +341,7 @@ sealed partial class TelegramMonitor : IDisposable
                     {
                         if (tDbState == RequestState.Stop)
                         {
-                            tStore.Close2();
+                            tStore.Close();
                         }
                     }
                     else if (!tStore.GetConnected() && tDbState != RequestState.Stop)
@@ -453,7 +453,7 @@ sealed partial class TelegramMonitor : IDisposable
                             {
                                 // Close the connection after a store error. The periodic guard or
                                 // a start request reopens it later.
-                                tStore.Close2();
+                                tStore.Close();
                             }
                             catch (Exception) { }
                         }
@@ -470,7 +470,7 @@ sealed partial class TelegramMonitor : IDisposable
             }
             if (tStore != null && tStore.GetConnected())
             {
-                tStore.Close2();
+                tStore.Close();
             }
         }
         catch (Exception ex)

@@ -138,7 +138,7 @@ sealed class TelegramStore : IDisposable
     {
       if (disposing)
       {
-        Close2();
+        Close();
       }
       disposed = true;
     }
@@ -148,7 +148,7 @@ sealed class TelegramStore : IDisposable
   /// Closing an uninitialized store does nothing. Otherwise it raises Disconnected and allows a
   /// later EnsureOpen to reconnect with the current dbCfg.
   /// </summary>
-  public void Close2()
+  public void Close()
   {
     lock (lockObject)
     {
@@ -182,7 +182,7 @@ sealed class TelegramStore : IDisposable
 
   /// <summary>
   /// The database configuration is updated. This does not affect an already open connection.
-  /// In order to establish a new DB connection with the new settings you must Close2() and then EnsureOpen() the 
+  /// In order to establish a new DB connection with the new settings you must Close() and then EnsureOpen() the 
   /// TelegramStore object
   /// </summary>
   public void SetDbConfiguration(IBosMonDBConfiguration databaseConfiguration)

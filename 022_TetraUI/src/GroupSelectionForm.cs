@@ -47,9 +47,9 @@ internal sealed partial class GroupSelectionForm : Form
     {
         FillActiveGroups();
         FillHistoryGroups();
-        FillAvailableGroups();
+        FillAvailableGroupsTMO();
         grouppedSelectableTextBoxTMO.ExpandAllNodes();
-        FillAvailableGroups2();
+        FillAvailableGroupsDMO();
         grouppedSelectableTextBoxDMO.ExpandAllNodes();
         timerAutoUpdate.Start();
     }
@@ -59,12 +59,12 @@ internal sealed partial class GroupSelectionForm : Form
         textBoxActiveGroups.Text = GetActiveGroupsString();
     }
 
-    private void FillAvailableGroups()
+    private void FillAvailableGroupsTMO()
     {
         grouppedSelectableTextBoxTMO.SetRegions(Port.Device.GroupListTMO?.GroupsTree);
     }
 
-    private void FillAvailableGroups2()
+    private void FillAvailableGroupsDMO()
     {
         grouppedSelectableTextBoxDMO.SetRegions(Port.Device.GroupListDMO?.GroupsTree);
     }

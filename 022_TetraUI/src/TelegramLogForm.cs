@@ -1165,7 +1165,7 @@ internal sealed class TelegramLogForm : BosMonMdiForm
 
         public void Dispose()
         {
-            Dispose2(true);
+            Dispose(true);
             GC.SuppressFinalize(this);
         }
 
@@ -1173,7 +1173,7 @@ internal sealed class TelegramLogForm : BosMonMdiForm
         /// The disposed flag makes repeated Dispose calls do nothing, so the handlers are removed
         /// only once.
         /// </summary>
-        protected void Dispose2(bool disposing)
+        protected void Dispose(bool disposing)
         {
             if (!disposed)
             {

@@ -242,7 +242,7 @@ internal partial class BaseHeader
 
 /////////////////////////////////////////////////////////////////////////////////////////////
 [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
-internal struct ListItem
+internal struct WaveInCapabilities
 {
 	/// <summary>
 	/// Field order, the 32-character name and CharSet.Auto fix the marshalled layout, and changing

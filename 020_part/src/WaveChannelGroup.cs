@@ -54,8 +54,8 @@ internal sealed class WaveChannelGroup : ScanItem
         string[] names = new string[WaveInInterop.WaveInGetNumDevs()];
         for (int i = 0; i < names.Length; i++)
         {
-            ListItem caps;
-            WaveInputException.ThrowIfUnset(WaveInInterop.WaveInGetDevCaps(i, out caps, Marshal.SizeOf(typeof(ListItem))), "waveInGetDevCaps");
+            WaveInCapabilities caps;
+            WaveInputException.ThrowIfUnset(WaveInInterop.WaveInGetDevCaps(i, out caps, Marshal.SizeOf(typeof(WaveInCapabilities))), "waveInGetDevCaps");
             names[i] = caps.GetProductName();
         }
         return names;

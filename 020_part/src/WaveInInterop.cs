@@ -15,10 +15,10 @@ internal sealed partial class WaveInInterop
   public static extern int WaveInGetNumDevs();
 
   /// <summary>
-  /// p2 is the byte size of p1, and ListItem must match the wide layout CharSet.Auto selects.
+  /// p2 is the byte size of p1, and WaveInCapabilities must match the wide layout CharSet.Auto selects.
   /// </summary>
   [DllImport("winmm.dll", EntryPoint = "waveInGetDevCaps", CharSet = CharSet.Auto)]
-  public static extern MmResult WaveInGetDevCaps(int p0, out ListItem p1, int p2);
+  public static extern MmResult WaveInGetDevCaps(int p0, out WaveInCapabilities p1, int p2);
 
   /// <summary>
   /// A header must be prepared on the same handle before being queued.

@@ -54,7 +54,7 @@ internal sealed class CacheConfiguration : IBosMonConfigurationTemplate
     Int32 _limit;
 
     CACHE_MODES _cacheMode;
-    Boolean _flag;
+    Boolean _filterSources;
     Int32[] _ids;
     Int32 _timeout;
     String _hostName;
@@ -95,7 +95,7 @@ internal sealed class CacheConfiguration : IBosMonConfigurationTemplate
 
         _retryCount = _tmpl.ReadInteger(StringTable.kv(1490390365));
 
-        _flag = _tmpl.ReadBoolean(StringTable.kv(1490390339));
+        _filterSources = _tmpl.ReadBoolean(StringTable.kv(1490390339));
 
 
         // The ids are stored as one comma-separated string. Entries that are not integers are
@@ -181,13 +181,13 @@ internal sealed class CacheConfiguration : IBosMonConfigurationTemplate
     #endregion
 
     #region N: Public Methods.
-    public bool GetFlag()
+    public bool GetFilterSources()
     {
-        return _flag;
+        return _filterSources;
     }
-    public void SetFlag(bool value)
+    public void SetFilterSources(bool value)
     {
-        _flag = value;
+        _filterSources = value;
         _tmpl.Write(StringTable.kv(1490390339), value);
     }
 

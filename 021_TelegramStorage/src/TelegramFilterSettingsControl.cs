@@ -189,7 +189,7 @@ internal sealed class TelegramFilterSettingsControl : UserControl, IPreferencesU
 	private void LoadGeneralSettings() {
 		chkNotify.Checked = mPluginSettings.GetNotifyEnabled();
 		chkAutoReload.Checked = mPluginSettings.GetAutoReload();
-		chkFilterSources.Checked = mPluginSettings.GetFlag();
+		chkFilterSources.Checked = mPluginSettings.GetFilterSources();
 
 		lstSources.BeginUpdate();
 		try {
@@ -242,7 +242,7 @@ internal sealed class TelegramFilterSettingsControl : UserControl, IPreferencesU
 			ITelegramSource source = (ITelegramSource)( (SourceListItem)item ).Tag;
 			ids[n++] = source.Id;
 		}
-		mPluginSettings.SetFlag( chkFilterSources.Checked );
+		mPluginSettings.SetFilterSources( chkFilterSources.Checked );
 		mPluginSettings.SetIds( ids );
 
 		SaveDatabaseSettings();

@@ -429,7 +429,7 @@ sealed partial class TelegramMonitor : IDisposable
                         {
                             if (tStore.GetConnected())
                             {
-                                if (fConfigurationStorage.GetFlag())
+                                if (fConfigurationStorage.GetFilterSources())
                                 {
                                     int[] tIds = fConfigurationStorage.GetIds();
                                     // BinarySearch needs GetIds() to be sorted ascending. With an

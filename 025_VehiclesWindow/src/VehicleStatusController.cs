@@ -152,15 +152,15 @@ internal sealed class VehicleStatusController : ControlHolder
 
     private bool HasTagFilter()
     {
-        IAccountTag[] tags = this.settings.nc();
+        IAccountTag[] tags = this.settings.GetAccountTags();
         return (tags != null) && (tags.Length > 0);
     }
 
     private bool MatchesFilter(IVehicleWithStatus vehicle)
     {
-        // When my() is false, vehicles whose description is empty are excluded before any other
+        // When GetEnabled() is false, vehicles whose description is empty are excluded before any other
         // test.
-        if (!this.settings.my())
+        if (!this.settings.GetEnabled())
         {
             if (vehicle.Description.IsEmpty())
             {
@@ -168,7 +168,7 @@ internal sealed class VehicleStatusController : ControlHolder
             }
         }
 
-        IAccountTag[] filterTags = this.settings.nc();
+        IAccountTag[] filterTags = this.settings.GetAccountTags();
 
         if (filterTags != null && filterTags.Length != 0)
         {
@@ -186,7 +186,7 @@ internal sealed class VehicleStatusController : ControlHolder
             filterTags = null;
         }
 
-        FilterList filters = this.settings.na();
+        FilterList filters = this.settings.GetPrimaryFilters();
 
         if ((filters != null) && (filters.Count > 0))
         {
@@ -206,7 +206,7 @@ internal sealed class VehicleStatusController : ControlHolder
             filters = null;
         }
 
-        // A vehicle counts as matching only if at least one tag filter or one entry in na() is
+        // A vehicle counts as matching only if at least one tag filter or one entry in GetPrimaryFilters() is
         // configured and it passed them. With neither configured, nothing matches, and status mode
         // shows no tiles.
         return (filterTags != null) || (filters != null);
@@ -214,12 +214,12 @@ internal sealed class VehicleStatusController : ControlHolder
 
     private bool UsesStatusFilter()
     {
-        // The status check runs only when both mw() holds and the alert mode is Status.
-        if (this.settings.mw() && (this.settings.mu() == AlertSettings.AlertMode.Status))
+        // The status check runs only when both GetIsActive() holds and the alert mode is Status.
+        if (this.settings.GetIsActive() && (this.settings.GetMode() == AlertSettings.AlertMode.Status))
         {
-            if (this.settings.na().Count > 0)
+            if (this.settings.GetPrimaryFilters().Count > 0)
             {
-                foreach (FilterItem item in this.settings.na())
+                foreach (FilterItem item in this.settings.GetPrimaryFilters())
                 {
                     VehicleStatusFilterItem statusItem = item as VehicleStatusFilterItem;
 
@@ -261,7 +261,7 @@ internal sealed class VehicleStatusController : ControlHolder
 
     private FilterItem FindMatchingFilter(VehicleDescription description)
     {
-        foreach (FilterItem item in this.settings.na())
+        foreach (FilterItem item in this.settings.GetPrimaryFilters())
         {
             if (ReferenceEquals(item, null))
             {
@@ -279,7 +279,7 @@ internal sealed class VehicleStatusController : ControlHolder
 
     private FilterItem FindMatchingFilter(IVehicleWithStatus vehicle)
     {
-        foreach (FilterItem item in this.settings.na())
+        foreach (FilterItem item in this.settings.GetPrimaryFilters())
         {
             VehicleStatusFilterItem statusItem = item as VehicleStatusFilterItem;
 
@@ -301,7 +301,7 @@ internal sealed class VehicleStatusController : ControlHolder
     {
         if (!this.descriptionsImporting && !this.storageImporting)
         {
-            if (this.settings.mu() == AlertSettings.AlertMode.Status)
+            if (this.settings.GetMode() == AlertSettings.AlertMode.Status)
             {
                 VehicleDescription description = sender as VehicleDescription;
 
@@ -350,9 +350,9 @@ internal sealed class VehicleStatusController : ControlHolder
         }
         else
         {
-            // A tile is looked for only when the address was actually in mp(). An address that is
+            // A tile is looked for only when the address was actually in GetEntries(). An address that is
             // not listed leaves the tiles unchanged.
-            if (this.settings.mp().Remove(address))
+            if (this.settings.GetEntries().Remove(address))
             {
                 for (int index = 0; index < this.views.Count; index++)
                 {
@@ -386,11 +386,11 @@ internal sealed class VehicleStatusController : ControlHolder
         }
         else
         {
-            // mp() gets each address at most once, even when AddVehicle is called again for a
+            // GetEntries() gets each address at most once, even when AddVehicle is called again for a
             // listed vehicle.
-            if (!this.settings.mp().Contains(address))
+            if (!this.settings.GetEntries().Contains(address))
             {
-                this.settings.mp().Add(address);
+                this.settings.GetEntries().Add(address);
             }
 
             bool exists = false;
@@ -418,16 +418,16 @@ internal sealed class VehicleStatusController : ControlHolder
     {
         VehicleStatusView view = (VehicleStatusView) sender;
 
-        if ((this.settings.ms() == OrderMode.Title) || (this.settings.ms() == OrderMode.Content))
+        if ((this.settings.GetLevel() == OrderMode.Title) || (this.settings.GetLevel() == OrderMode.Content))
         {
             // In Title mode a tile already first is left alone, and in Content mode a tile already
             // last is left alone. This avoids a needless remove and add.
-            if ((this.settings.ms() == OrderMode.Title) && (this.panel.GetItemCollection()[0] == view.GetView()))
+            if ((this.settings.GetLevel() == OrderMode.Title) && (this.panel.GetItemCollection()[0] == view.GetView()))
             {
                 return;
             }
 
-            if ((this.settings.ms() == OrderMode.Content) && (this.panel.GetItemCollection()[this.panel.GetItemCollection().Count - 1] == view.GetView()))
+            if ((this.settings.GetLevel() == OrderMode.Content) && (this.panel.GetItemCollection()[this.panel.GetItemCollection().Count - 1] == view.GetView()))
             {
                 return;
             }
@@ -521,7 +521,7 @@ internal sealed class VehicleStatusController : ControlHolder
 
             if (this.formSettings.GetAutoScroll())
             {
-                this.panel.SetHeaderText(this.settings.mq());
+                this.panel.SetHeaderText(this.settings.GetLabel());
                 this.panel.SetBackgroundColor(this.formSettings.GetForeColor());
                 this.panel.SetShowHeader(true);
             }
@@ -533,11 +533,11 @@ internal sealed class VehicleStatusController : ControlHolder
 
             TelegramComparer sorter = this.panel.GetSorter() as TelegramComparer;
 
-            // The sorter is replaced only when it is missing or its mode differs from ms(), so an
+            // The sorter is replaced only when it is missing or its mode differs from GetLevel(), so an
             // unchanged layout keeps the existing comparer.
-            if ((sorter == null) || (sorter.sortMode != this.settings.ms()))
+            if ((sorter == null) || (sorter.sortMode != this.settings.GetLevel()))
             {
-                this.panel.SetSorter(new TelegramComparer(this.settings.ms()));
+                this.panel.SetSorter(new TelegramComparer(this.settings.GetLevel()));
             }
 
             this.panel.SuspendLayoutUpdates();
@@ -591,7 +591,7 @@ internal sealed class VehicleStatusController : ControlHolder
             {
                 this.ClearViews();
 
-                if (this.settings.mu() == AlertSettings.AlertMode.Vehicle)
+                if (this.settings.GetMode() == AlertSettings.AlertMode.Vehicle)
                 {
                     try
                     {
@@ -608,9 +608,9 @@ internal sealed class VehicleStatusController : ControlHolder
 
                             try
                             {
-                                // Vehicle mode shows exactly the addresses stored in mp(), with no
+                                // Vehicle mode shows exactly the addresses stored in GetEntries(), with no
                                 // filtering.
-                                foreach (string address in this.settings.mp())
+                                foreach (string address in this.settings.GetEntries())
                                 {
                                     if (this.IsBusy())
                                     {
@@ -641,15 +641,15 @@ internal sealed class VehicleStatusController : ControlHolder
                     }
                 }
 
-                if (this.settings.mu() == AlertSettings.AlertMode.Status)
+                if (this.settings.GetMode() == AlertSettings.AlertMode.Status)
                 {
                     this.cancelRequested = false;
                     int index;
                     List<string> matching = new List<string>();
 
-                    // The my() setting is passed through, so the descriptions offered here follow
+                    // The GetEnabled() setting is passed through, so the descriptions offered here follow
                     // the same setting MatchesFilter checks.
-                    foreach (VehicleDescription description in AddTelegramDescriptions.AddTelegramDescriptionsPlugin.GetVehicleDescriptions(this.settings.my()))
+                    foreach (VehicleDescription description in AddTelegramDescriptions.AddTelegramDescriptionsPlugin.GetVehicleDescriptions(this.settings.GetEnabled()))
                     {
                         if (this.IsBusy())
                         {
@@ -675,19 +675,19 @@ internal sealed class VehicleStatusController : ControlHolder
                         {
                             // Listed addresses that no longer match are removed, and those that
                             // still match keep their tiles. The list keeps its order.
-                            for (index = 0; index < this.settings.mp().Count; index++)
+                            for (index = 0; index < this.settings.GetEntries().Count; index++)
                             {
                                 if (this.IsBusy())
                                 {
                                     break;
                                 }
 
-                                if (!matching.Contains(this.settings.mp()[index]))
+                                if (!matching.Contains(this.settings.GetEntries()[index]))
                                 {
-                                    // RemoveVehicle also deletes this address from mp(), so the
+                                    // RemoveVehicle also deletes this address from GetEntries(), so the
                                     // next entry slides into this slot. Stepping index back makes
                                     // the loop test that slot again instead of skipping an entry.
-                                    this.RemoveVehicle(this.settings.mp()[index--]);
+                                    this.RemoveVehicle(this.settings.GetEntries()[index--]);
                                 }
                                 else
                                 {
@@ -695,8 +695,8 @@ internal sealed class VehicleStatusController : ControlHolder
                                     // leaves only new vehicles for the loop below. Without it,
                                     // those tiles would be added and counted twice against the
                                     // limit.
-                                    matching.Remove(this.settings.mp()[index]);
-                                    this.AddVehicle(this.settings.mp()[index]);
+                                    matching.Remove(this.settings.GetEntries()[index]);
+                                    this.AddVehicle(this.settings.GetEntries()[index]);
 
                                     // The prompt appears only when the tile count equals the limit
                                     // exactly. Answering Yes sets cancelRequested, and IsBusy then

@@ -23,21 +23,13 @@ namespace VehiclesWindow
             All = Status
         }
 
-        public IList<string> mp() => GetEntries();
-
         public IList<string> Controllers => GetEntries();
 
-        public AlertMode mu() => GetMode();
-
         public AlertMode Mode => GetMode();
-
-        public OrderMode ms() => GetLevel();
 
         public OrderMode NewStatusPickMode => GetLevel();
 
         public void SetNewStatusPickMode(OrderMode value) => SetLevel(value);
-
-        public string mq() => GetLabel();
 
         public string RadioName
         {
@@ -45,19 +37,13 @@ namespace VehiclesWindow
             set => SetLabel(value);
         }
 
-        public FilterList na() => GetPrimaryFilters();
-
         public FilterList FilterList => GetPrimaryFilters();
-
-        public IAccountTag[] nc() => GetAccountTags();
 
         public IAccountTag[] Tags => GetAccountTags();
 
         public void SetTags(IAccountTag[] value) => SetAccountTags(value);
 
         /// <summary>Whether the group's status filters are applied.</summary>
-        public bool mw() => GetIsActive();
-
         public bool ShowDetailVehicles
         {
             get => GetIsActive();
@@ -65,8 +51,6 @@ namespace VehiclesWindow
         }
 
         /// <summary>Whether vehicles without a description are shown too.</summary>
-        public bool my() => GetEnabled();
-
         public bool ShowWithoutFilters
         {
             get => GetEnabled();

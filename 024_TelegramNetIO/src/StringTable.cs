@@ -1,5 +1,5 @@
-// Hidden texts of this part: its string table is not in the source. Each id stands for itself as "S" + id
-// (PLAN.md, "Hidden strings"); the two accessor names are the ones the files call.
+// Hidden texts of this part: its string table is not in the source. Each id stands for itself as "S" + id.
+// The two accessor names are the ones the files call.
 internal static class StringTable
 {
 	public static string Get(int id) => "S" + id;

@@ -49,8 +49,7 @@ sealed class AlarmActionProvider : ActionProvider, IActionProvider, IDisposable
     public DialogResult ShowEditor(TagActionSettings settings)
     {
         MonitorSettingsDialog editActionPopup = new MonitorSettingsDialog(this, settings);
-        DialogResult res = editActionPopup.ShowDialog();
-        return res;
+        return editActionPopup.ShowDialog();
     }
 
     public DialogResult EditAction(IActionSettings settings)

@@ -67,8 +67,7 @@ internal sealed class ConsoleApiPage : ApiPage<ConsoleApiPage.ConsoleRequestArgu
 
     private async Task<IBosMonSerializable> ExecuteAsync(ConsoleRequestArguments request, CancellationToken cancellationToken)
     {
-        ConsoleResult result = await Host.GetConsoleHandler().ExecuteMethodAsync(request.command, request.arguments, request.argumentList, cancellationToken).ConfigureAwait(false);
-        return result;
+        return await Host.GetConsoleHandler().ExecuteMethodAsync(request.command, request.arguments, request.argumentList, cancellationToken).ConfigureAwait(false);
     }
 
     protected void SerializeResult(IBosMonSerializable result, StringBuilder builder)

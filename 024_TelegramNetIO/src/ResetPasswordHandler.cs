@@ -47,8 +47,7 @@ sealed class ResetPasswordHandler : HttpTelegramPageBase
             sb.Append(validChars[b % validChars.Length]);
         }
 
-        string result = sb.ToString();
-        return result;
+        return sb.ToString();
     }
 
     bool TryGetValue<T>(T? value, out T result) where T: struct

@@ -222,8 +222,7 @@ internal sealed class SettingsDialog : Form {
 	private bool ValidateInfo() {
 		// The checks short-circuit: only the first failing check shows its message and takes
 		// focus.
-		bool result = ValidateAutoLoad() && ValidateMain() && ValidateProxyAuth();
-		return result;
+		return ValidateAutoLoad() && ValidateMain() && ValidateProxyAuth();
 	}
 
 	// Проверка выбора заголовка

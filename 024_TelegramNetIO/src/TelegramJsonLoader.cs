@@ -60,7 +60,6 @@ internal sealed class TelegramJsonLoader
 
     private static void AddDescription(ITelegram telegram)
     {
-        ITelegram IActtelegram = telegram;
-        bool flag = AddTelegramDescriptionsPlugin.AddDescription(IActtelegram);
+        AddTelegramDescriptionsPlugin.AddDescription(telegram);
     }
 }

@@ -14,8 +14,7 @@ internal static class VehicleDescriptionExtensions
     public static System.Collections.Generic.IEnumerable<string> GetDescriptionTexts(this VehicleStatusView bagage)
     {
         var d = bagage?.GetVehicle()?.Description?.GetDescriptions<TetraIssiDescription>();
-        var addresses = d?.Select(x => x.Address);
-        return addresses;
+        return d?.Select(x => x.Address);
     }
 
     /// <summary>

@@ -271,7 +271,7 @@ internal sealed class WebSocketMonitoredSource : IMonitoredSource
     public void Dispose4()
     {
       this.Dispose3(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     /// <summary>

@@ -82,7 +82,7 @@ internal sealed class AlarmActionProvider : IActionProvider, IDisposable
   public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
+    GC.SuppressFinalize(this);
   }
 
   private void Dispose(bool disposing)

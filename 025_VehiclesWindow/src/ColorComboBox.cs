@@ -15,8 +15,7 @@ internal sealed class ColorComboBox : ComboBox
 		// BeginUpdate and EndUpdate wrap the loop so the list redraws once; a null array adds
 		// nothing.
 		base.BeginUpdate();
-		bool flag = colors != null;
-		if (flag)
+		if (colors != null)
 		{
 			foreach (byte color in colors)
 			{
@@ -58,8 +57,7 @@ internal sealed class ColorComboBox : ComboBox
 			// Every item must be a ColorItem; any other object throws an InvalidCastException
 			// here.
 			ColorComboBox.ColorItem item = (ColorComboBox.ColorItem)obj;
-			bool flag = item.ColorValue == x;
-			if (flag)
+			if (item.ColorValue == x)
 			{
 				base.SelectedItem = item;
 				break;

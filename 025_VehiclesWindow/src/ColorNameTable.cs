@@ -12,8 +12,7 @@ internal static class ColorNameTable
 
 	public static KnownColor GetKnownColorAt(int index)
 	{
-		bool flag = index >= ColorNameTable.ColorIndexTable.Length;
-		if (flag)
+		if (index >= ColorNameTable.ColorIndexTable.Length)
 		{
 			throw new ArgumentOutOfRangeException();
 		}
@@ -24,8 +23,7 @@ internal static class ColorNameTable
 	{
 		for (int i = 0; i < ColorNameTable.ColorIndexTable.Length; i++)
 		{
-			bool flag = (byte)color == ColorNameTable.ColorIndexTable[i];
-			if (flag)
+			if ((byte)color == ColorNameTable.ColorIndexTable[i])
 			{
 				return i;
 			}

@@ -68,8 +68,7 @@ internal sealed class ResizableBorderPanel : UserControl
 	private void SnapWidth(int width)
 	{
 		int num = width;
-		bool flag = num < this.minimumWidth;
-		if (flag)
+		if (num < this.minimumWidth)
 		{
 			// Any width below the minimum resets to exactly the minimum and one unit, whatever the
 			// step.
@@ -80,8 +79,7 @@ internal sealed class ResizableBorderPanel : UserControl
 		{
 			// A step of zero or less leaves the width as given, so widthUnits keeps its previous
 			// value.
-			bool flag2 = this.widthStep > 0;
-			if (flag2)
+			if (this.widthStep > 0)
 			{
 				// The +20 rounds a drag up to the next step once it comes within 20 pixels of it.
 				// Example: minimum 100, step 50, width 130 gives (130-100+20)/50 = 1, so width 150
@@ -151,8 +149,7 @@ internal sealed class ResizableBorderPanel : UserControl
 	{
 		this.borderless = value;
 		// Showing the border always shows the grip, even when neither edge is resizable.
-		bool flag = this.borderless;
-		if (flag)
+		if (this.borderless)
 		{
 			base.BorderStyle = BorderStyle.None;
 			this.gripPictureBox.Visible = false;
@@ -188,14 +185,12 @@ internal sealed class ResizableBorderPanel : UserControl
 		{
 			num = this.gripPictureBox.Height;
 		}
-		bool flag = num < 10;
-		if (flag)
+		if (num < 10)
 		{
 			num = 10;
 		}
 		this.minimumHeight = num;
-		bool flag2 = base.Height < num;
-		if (flag2)
+		if (base.Height < num)
 		{
 			base.Height = num;
 		}
@@ -215,24 +210,20 @@ internal sealed class ResizableBorderPanel : UserControl
 
 	private void Grip_MouseMove(object sender, MouseEventArgs e)
 	{
-		bool flag = this.isDragging;
-		if (flag)
+		if (this.isDragging)
 		{
-			bool flag2 = this.heightResizable;
-			if (flag2)
+			if (this.heightResizable)
 			{
 				// The grip is anchored bottom-right, so its top or left edge plus the mouse offset
 				// gives the new outer size.
 				int num = this.gripPictureBox.Top + e.Y;
-				bool flag3 = num < this.minimumHeight;
-				if (flag3)
+				if (num < this.minimumHeight)
 				{
 					num = this.minimumHeight;
 				}
 				base.Height = num;
 			}
-			bool flag4 = this.widthResizable;
-			if (flag4)
+			if (this.widthResizable)
 			{
 				this.SnapWidth(this.gripPictureBox.Left + e.X);
 			}
@@ -254,8 +245,7 @@ internal sealed class ResizableBorderPanel : UserControl
 	private void Panel_MouseEnter(object sender, EventArgs e)
 	{
 		this.borderTimer.Stop();
-		bool flag = this.borderless;
-		if (flag)
+		if (this.borderless)
 		{
 			this.borderTimer.Start();
 		}
@@ -268,8 +258,7 @@ internal sealed class ResizableBorderPanel : UserControl
 	private void BorderTimer_Tick(object sender, EventArgs e)
 	{
 		this.borderTimer.Stop();
-		bool flag = !base.ClientRectangle.Contains(base.PointToClient(Control.MousePosition));
-		if (flag)
+		if (!base.ClientRectangle.Contains(base.PointToClient(Control.MousePosition)))
 		{
 			this.SetBorderless(true);
 		}
@@ -282,8 +271,7 @@ internal sealed class ResizableBorderPanel : UserControl
 	private void Grip_MouseEnter(object sender, EventArgs e)
 	{
 		this.borderTimer.Stop();
-		bool flag = this.borderless;
-		if (flag)
+		if (this.borderless)
 		{
 			this.borderTimer.Start();
 		}
@@ -292,8 +280,7 @@ internal sealed class ResizableBorderPanel : UserControl
 	private void Grip_MouseLeave(object sender, EventArgs e)
 	{
 		// Leaving a bordered grip arms the timer so the border can hide again.
-		bool flag = !this.borderless;
-		if (flag)
+		if (!this.borderless)
 		{
 			this.borderTimer.Start();
 		}
@@ -301,8 +288,7 @@ internal sealed class ResizableBorderPanel : UserControl
 
 	protected override void Dispose(bool disposing)
 	{
-		bool flag = disposing && this.components != null;
-		if (flag)
+		if (disposing && this.components != null)
 		{
 			this.components.Dispose();
 		}
@@ -341,8 +327,7 @@ internal sealed class ResizableBorderPanel : UserControl
 		base.DoubleClick += this.Panel_DoubleClick;
 		base.MouseLeave += delegate(object sender, EventArgs e)
 		{
-			bool flag = !this.borderless;
-			if (flag)
+			if (!this.borderless)
 			{
 				this.borderTimer.Start();
 			}

@@ -382,7 +382,7 @@ internal sealed class HttpTelegramInput : TelegramSourceBase, IConnectionControl
 
     public override void Open()
     {
-        Close2();
+        Close();
         if (GetEnabled())
         {
             if (_settings.GetRangeAlarmConfiguration().Enabled)
@@ -396,7 +396,7 @@ internal sealed class HttpTelegramInput : TelegramSourceBase, IConnectionControl
         }
     }
 
-    public override void Close2()
+    public override void Close()
     {
         if(_alarmHandler != null)
             _alarmHandler.Stop();

@@ -4,7 +4,7 @@
 internal interface IConnectionController
 {
     void Open();
-    void Close2();
+    void Close();
     /// <summary>
     /// Each Add has a matching Remove; unsubscribe with the same handler instance to detach it.
     /// </summary>
@@ -13,7 +13,7 @@ internal interface IConnectionController
     void AddStatusChangedHandler(global::System.EventHandler<global::InChannelStateEventArgs> handler);
     void RemoveStatusChangedHandler(global::System.EventHandler<global::InChannelStateEventArgs> handler);
     /// <summary>
-    /// Pause and Resume are separate from Open and Close2, so a paused connection is still open.
+    /// Pause and Resume are separate from Open and Close, so a paused connection is still open.
     /// </summary>
     void Pause();
     void Resume();

@@ -89,9 +89,9 @@ internal sealed class MonitoredChannel : TelegramSourceBase, IConnectionControll
             handler(this, e);
     }
 
-    public override void Close2()
+    public override void Close()
     {
-        // Close2 may run without a prior Open, when no pages exist yet.
+        // Close may run without a prior Open, when no pages exist yet.
         if (_httphandlers != null)
         {
             foreach (TelegramChannelPage httphandler in _httphandlers)

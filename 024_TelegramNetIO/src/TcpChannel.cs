@@ -266,7 +266,7 @@ internal abstract class TcpChannel : TelegramSourceBase
         }
     }
 
-    public override void Close2() => StopWorker();
+    public override void Close() => StopWorker();
 
     public override void Open()
     {

@@ -472,7 +472,7 @@ internal sealed class TelegramBridge : IDisposable
 	/// </summary>
 	public void AttachModule(IConnectionController module)
 	{
-		module.Close2();
+		module.Close();
 
 		module.RemoveItemChangedHandler (	OnTelegramReceived );
 
@@ -547,7 +547,7 @@ internal sealed class TelegramBridge : IDisposable
 	}
 
 	/// <summary>
-	/// The module is resumed before Close2, undoing the Pause that AddModule and LoadModules apply.
+	/// The module is resumed before Close, undoing the Pause that AddModule and LoadModules apply.
 	/// Removing a module that is not in the list still resumes and closes it.
 	/// </summary>
 	public void RemoveModule ( IConnectionController module )
@@ -557,7 +557,7 @@ internal sealed class TelegramBridge : IDisposable
 
 		module.Resume ();
 
-		module.Close2 ();
+		module.Close ();
 
 		List<ConfigItem> items	=	new List<ConfigItem> ();
 
@@ -772,7 +772,7 @@ internal sealed class TelegramBridge : IDisposable
 	}
 
 	/// <summary>
-	/// The item handler is removed before Close2 so no telegram reaches the processor during
+	/// The item handler is removed before Close so no telegram reaches the processor during
 	/// closing. The state handler is removed afterwards, so a state change raised by closing is
 	/// still logged.
 	/// </summary>
@@ -790,7 +790,7 @@ internal sealed class TelegramBridge : IDisposable
 			{
 				module.RemoveItemChangedHandler(OnTelegramReceived);
 
-				module.Close2 ();
+				module.Close ();
 
 				module.RemoveStatusChangedHandler(OnChannelStateChanged);
 			}

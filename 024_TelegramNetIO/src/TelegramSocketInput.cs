@@ -17,7 +17,7 @@ using MessageEventArgs = WebSocketSharp.MessageEventArgs;
 
 /// <summary>
 /// This is an input channel backed by a websocket. It reports Connecting, Connected and
-/// Disconnected states and forwards each decoded telegram to stateChangedHandler. Open and Close2
+/// Disconnected states and forwards each decoded telegram to stateChangedHandler. Open and Close
 /// are serialized through _syncObj.
 /// </summary>
 sealed class TelegramSocketInput : TelegramSourceBase, IConnectionController, IDisposable
@@ -123,7 +123,7 @@ sealed class TelegramSocketInput : TelegramSourceBase, IConnectionController, ID
         {
             lock (_syncObj)
             {
-                // A second Open while a session exists does nothing. Close2 must run first to
+                // A second Open while a session exists does nothing. Close must run first to
                 // clear the session.
                 if (_webSocketContext == null)
                 {
@@ -139,7 +139,7 @@ sealed class TelegramSocketInput : TelegramSourceBase, IConnectionController, ID
                     _webSocketContext.AddErrorHandler(new EventHandler<ErrorEventArgs>(WebSocket_OnError));
 
                     // A range alarm handler exists only while the channel is open with range
-                    // alarms enabled. Close2 stops it and clears it.
+                    // alarms enabled. Close stops it and clears it.
                     if (_configuration.GetRangeAlarmConfig().Enabled)
                     {
                         _rangeAlarmHandler = RangeAlarmManager.CreateHandler(_configuration.GetUid(), _configuration.GetUid(), _configuration.GetRangeAlarmConfig());
@@ -162,7 +162,7 @@ sealed class TelegramSocketInput : TelegramSourceBase, IConnectionController, ID
         _webSocketContext?.Socket?.Close();
     }
 
-    public override void Close2()
+    public override void Close()
     {
         lock (_syncObj)
         {
@@ -281,7 +281,7 @@ sealed class TelegramSocketInput : TelegramSourceBase, IConnectionController, ID
             if (webSocketContext.ShouldReconnect())
             {
                 // The session and its token are captured here, so the delayed reconnect acts on
-                // the session that closed, even if Close2 later clears or replaces
+                // the session that closed, even if Close later clears or replaces
                 // _webSocketContext. The delay of 60000 ms means one reconnect attempt per minute
                 // after each drop.
                 WebSocket_Expire(60000, webSocketContext, webSocketContext.cancellation.Token);
@@ -311,7 +311,7 @@ sealed class TelegramSocketInput : TelegramSourceBase, IConnectionController, ID
         }
 
         // The delay continues on a thread-pool thread because of ConfigureAwait(false). The flag
-        // is therefore checked again under the same lock Close2 takes, since Close2 may have
+        // is therefore checked again under the same lock Close takes, since Close may have
         // cleared it while the delay was running.
         lock (_syncObj)
         {
@@ -500,7 +500,7 @@ sealed class TelegramSocketInput : TelegramSourceBase, IConnectionController, ID
         if (!this._disposed)
         {
             // Dispose closes the socket without detaching handlers or stopping the range alarm
-            // handler. Those steps belong to Close2.
+            // handler. Those steps belong to Close.
             if (disposing && _webSocketContext != null)
             {
                 WebSocket_Close();

@@ -39,7 +39,7 @@ internal abstract class TelegramSourceBase : ITelegramSource, IMonitoredSource
 	public abstract int MonitoredSourceId { get; }
 
 	public abstract void Open();
-	public abstract void Close2();
+	public abstract void Close();
 
 	public virtual bool GetEnabled() => true;
 
@@ -107,6 +107,6 @@ internal abstract class TelegramSourceBase : ITelegramSource, IMonitoredSource
 	public void SourceStop()
 	{
 		SetEnabled(false);
-		Close2();
+		Close();
 	}
 }

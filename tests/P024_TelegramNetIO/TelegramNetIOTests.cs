@@ -119,7 +119,7 @@ namespace Tests.P024_TelegramNetIO {
 					Assert.Equal(settings.GetUid(), telegram.SourceId);
 					Assert.Equal(new DateTime(2023, 11, 14, 22, 13, 20), new DateTime(telegram.Timestamp));
 				} finally {
-					input.Close2();
+					input.Close();
 				}
 			}
 		}
@@ -140,7 +140,7 @@ namespace Tests.P024_TelegramNetIO {
 					Until(() => { lock (received) return received.Count == 1; });
 					Assert.Equal(message, Assert.IsType<PocsagTelegram>(received[0]).Message);
 				} finally {
-					input.Close2();
+					input.Close();
 				}
 			}
 		}
@@ -175,7 +175,7 @@ namespace Tests.P024_TelegramNetIO {
 							Assert.Equal("12345", Assert.IsType<ZveiTelegram>(received[0]).Address);
 						}
 					} finally {
-						input.Close2();
+						input.Close();
 					}
 				}
 			} finally {
@@ -237,7 +237,7 @@ namespace Tests.P024_TelegramNetIO {
 					Assert.Equal(400, Send("POST", url + "/" + pages[1].Urls[0], "[{\"type\":9,\"address\":\"1\"}]", "application/json").status);
 					Assert.Equal(2, received.Count);
 				} finally {
-					channel.Close2();
+					channel.Close();
 				}
 			});
 		}

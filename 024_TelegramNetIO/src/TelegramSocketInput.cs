@@ -489,11 +489,11 @@ sealed class TelegramSocketInput : TelegramSourceBase, IConnectionController, ID
 
     public void Dispose()
     {
-        Dispose2(true);
+        Dispose(true);
         GC.SuppressFinalize(this);
     }
 
-    protected void Dispose2(bool disposing)
+    protected void Dispose(bool disposing)
     {
         // Only the first call closes the socket. Repeated calls do nothing, because _disposed is
         // set at the end either way.

@@ -53,7 +53,7 @@ internal sealed class VehicleStatusController : ControlHolder
         this.mainForm = mainForm;
         this.formSettings = formSettings ?? throw new BosMonArgumentNullException(ResourceStrings.pe(-1305855663));
         this.settings = settings ?? throw new BosMonArgumentNullException(ResourceStrings.pe(-1305855914));
-        // These static plugin events keep a reference to this controller until Dispose2 removes
+        // These static plugin events keep a reference to this controller until Dispose removes
         // the handlers.
         AddTelegramDescriptions.AddTelegramDescriptionsPlugin.OnVehicleModified += this.OnVehicleModified;
         AddTelegramDescriptions.AddTelegramDescriptionsPlugin.OnAction += this.OnDescriptionsAction;
@@ -762,11 +762,11 @@ internal sealed class VehicleStatusController : ControlHolder
     public override void Dispose()
     {
         base.Dispose();
-        this.Dispose2(true);
+        this.Dispose(true);
         GC.SuppressFinalize(this);
     }
 
-    protected void Dispose2(bool disposing)
+    protected void Dispose(bool disposing)
     {
         // The disposed flag makes repeated Dispose calls unsubscribe and clear only once.
         if (!this.disposed)

@@ -62,7 +62,7 @@ internal sealed partial class AlarmChannelPage : HttpWsChannelPage<GenericChanne
     return activity;
   }
 
-  protected bool TryGetAlarmActivity2(int id, out AccountAlarmActivity activity) { return GetAlarmProcessor().TryGetAlarmActivity(id, out activity); }
+  protected bool TryGetAlarmActivity(int id, out AccountAlarmActivity activity) { return GetAlarmProcessor().TryGetAlarmActivity(id, out activity); }
 
   public void SendToSubscribers(IEnumerable<AccountAlarmActivity> activities, IBosMonSerializable data)
   {
@@ -254,7 +254,7 @@ internal sealed partial class AlarmChannelPage : HttpWsChannelPage<GenericChanne
         } else if (result is IdPayload idPayload) {
           // The lookup key is the client's id plus Misc.CreateUID of this connection's login name,
           // not the raw id. An id with no match is ignored.
-          if (TryGetAlarmActivity2(idPayload.id + Misc.CreateUID(listenerContext.Account.LoginName), out AccountAlarmActivity activity)) {
+          if (TryGetAlarmActivity(idPayload.id + Misc.CreateUID(listenerContext.Account.LoginName), out AccountAlarmActivity activity)) {
             activity.SetState(STATES.GENERATED);
           }
         } else if (result is SettingsPayload deviceSettings) {

@@ -204,7 +204,7 @@ internal sealed class HttpTelegramInput : TelegramSourceBase, IConnectionControl
             "Загрузка телеграмм с КАРТЭ " + _settings.GetLabel() + " по адресу " + errStr + " должна автоматически начаться после соединения с сервером.");
     }
 
-    private void ConnectingState1()
+    private void ConnectingState()
     {
         RaiseChannelStateChanged(this, InChannelState.Connecting);
     }
@@ -302,7 +302,7 @@ internal sealed class HttpTelegramInput : TelegramSourceBase, IConnectionControl
                     }
                     if (_destroying)
                         break;
-                    ConnectingState1();
+                    ConnectingState();
                 }
                 else
                 {

@@ -27,10 +27,10 @@ internal sealed class SettingsForm : Form
     /// The caller's settings object is kept until OK with changes replaces it in SaveSettings.
     /// Every edit sets isDirty, so OK can tell whether anything changed.
     /// </summary>
-    public SettingsForm(ConfigurationTemplate3 a)
+    public SettingsForm(ConfigurationTemplate3 settings)
     {
         this.InitializeComponent();
-        this.data = a;
+        this.data = settings;
         this.sessionTextBox.TextChanged += new EventHandler(this.OnSettingChanged);
         this.useProxyCheckBox.CheckedChanged += new EventHandler(this.OnSettingChanged);
         this.proxyAddressTextBox.TextChanged += new EventHandler(this.OnSettingChanged);

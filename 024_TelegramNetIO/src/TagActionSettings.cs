@@ -55,14 +55,14 @@ internal sealed partial class TagActionSettings : ActionSettings, IBosMonConfigu
     }
 
     // Получим настройки:
-    public TagActionSettings(AlarmActionProvider action, IAlarmSettings settings, IBosMonConfigurationStorage bMS)
+    public TagActionSettings(AlarmActionProvider action, IAlarmSettings settings, IBosMonConfigurationStorage storage)
     : base (StringTable.wa(757349939), settings)
     {
-        if (action == null || bMS == null)
+        if (action == null || storage == null)
             throw new BosMonArgumentNullException();
 
         m_provider = action;
-        m_storage = bMS;
+        m_storage = storage;
 
         // Applying this template fills in defaults for missing keys and sections before ReadConfig
         // runs.

@@ -297,9 +297,9 @@ internal sealed class VehicleStatusView : IDisposable
 	/// <summary>
 	/// Determines the correct textual representation for the specified row
 	/// </summary>
-	private string GetRowText(MdiFormSettings.ROWS clpvls)
+	private string GetRowText(MdiFormSettings.ROWS row)
     {
-        switch (clpvls)
+        switch (row)
         {
             case MdiFormSettings.ROWS.Address:
                 return vehicle.Address;

@@ -345,9 +345,9 @@ sealed internal class TileGridPanel : UserControl
         int margin = 0;
         // The clear button shows only when the header is on and, if it hides until hover, the
         // mouse is over the control. A non-empty caption shows the title strip alone.
-        bool flag1 = this.m_showCaption && (!this.m_hideCaption || this.m_captionMouseOver);
-        bool flag2 = !string.IsNullOrEmpty(this.m_caption);
-        if (flag1 || flag2)
+        bool showClearButton = this.m_showCaption && (!this.m_hideCaption || this.m_captionMouseOver);
+        bool showTitle = !string.IsNullOrEmpty(this.m_caption);
+        if (showClearButton || showTitle)
         {
             this.panel1.Visible = true;
             margin = margin + this.panel1.Height;
@@ -362,8 +362,8 @@ sealed internal class TileGridPanel : UserControl
         }
         else
             this.panel1.Visible = false;
-        this.btn_Clear.Visible = flag1;
-        this.lbl_Titre.Visible = flag2;
+        this.btn_Clear.Visible = showClearButton;
+        this.lbl_Titre.Visible = showTitle;
         this.pnl_main.Location = new Point(0, margin);
         this.pnl_main.Size = new Size(this.Width, y);
     }
@@ -437,15 +437,15 @@ sealed internal class TileGridPanel : UserControl
                 int count = this.portItems.Count;
                 // Rows are the item count divided by columns, rounded up. Example: 7 items in 3
                 // columns gives 3 rows; with no items the result is 0 rows.
-                int num1 = (int)Math.Ceiling((double)count / (double)this.maximumColumnCount);
-                float num2 = this.pnl_Container.RowStyles.Count == 0 ? 0f : this.pnl_Container.RowStyles[0].Height;
+                int rowCount = (int)Math.Ceiling((double)count / (double)this.maximumColumnCount);
+                float firstRowHeight = this.pnl_Container.RowStyles.Count == 0 ? 0f : this.pnl_Container.RowStyles[0].Height;
                 // Integer division happens before the cast, so 3 columns give 33 percent each and
                 // the columns do not quite reach 100 percent.
-                float num3 = (float)(100 / this.maximumColumnCount);
+                float columnWidth = (float)(100 / this.maximumColumnCount);
                 // Column and row styles are rebuilt only when the column count, row count or the
                 // height of the first row style differ from the wanted values, so an unchanged
                 // layout skips this work.
-                if (this.pnl_Container.ColumnCount != this.maximumColumnCount || this.pnl_Container.RowCount != num1 || num2 != this.m_rowHeight)
+                if (this.pnl_Container.ColumnCount != this.maximumColumnCount || this.pnl_Container.RowCount != rowCount || firstRowHeight != this.m_rowHeight)
                 {
                     if (this.pnl_Container.ColumnCount != this.maximumColumnCount)
                     {
@@ -454,16 +454,16 @@ sealed internal class TileGridPanel : UserControl
                         int index = 0;
                         while (index < this.pnl_Container.ColumnStyles.Count)
                         {
-                            this.pnl_Container.ColumnStyles[index].Width = num3;
+                            this.pnl_Container.ColumnStyles[index].Width = columnWidth;
                             ++index;
                         }
                         while (this.pnl_Container.ColumnStyles.Count < this.maximumColumnCount)
-                            this.pnl_Container.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, num3));
+                            this.pnl_Container.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, columnWidth));
                         this.pnl_Container.ColumnCount = this.maximumColumnCount;
                     }
-                    if (this.pnl_Container.RowCount != num1 || num2 != this.m_rowHeight)
+                    if (this.pnl_Container.RowCount != rowCount || firstRowHeight != this.m_rowHeight)
                     {
-                        while (this.pnl_Container.RowStyles.Count > num1)
+                        while (this.pnl_Container.RowStyles.Count > rowCount)
                             this.pnl_Container.RowStyles.RemoveAt(this.pnl_Container.RowStyles.Count - 1);
                         int index = 0;
                         while (index < this.pnl_Container.RowStyles.Count)
@@ -471,9 +471,9 @@ sealed internal class TileGridPanel : UserControl
                             this.pnl_Container.RowStyles[index].Height = (float)this.m_rowHeight;
                             ++index;
                         }
-                        while (this.pnl_Container.RowStyles.Count < num1)
+                        while (this.pnl_Container.RowStyles.Count < rowCount)
                             this.pnl_Container.RowStyles.Add(new RowStyle(SizeType.Absolute, (float)this.m_rowHeight));
-                        this.pnl_Container.RowCount = num1;
+                        this.pnl_Container.RowCount = rowCount;
                         this.pnl_Container.Height = this.m_rowHeight * this.pnl_Container.RowCount;
                     }
                 }
@@ -481,7 +481,7 @@ sealed internal class TileGridPanel : UserControl
                 // controls than there are items.
                 while (this.portItems.Count < this.pnl_Container.Controls.Count)
                     this.pnl_Container.Controls.RemoveAt(this.pnl_Container.Controls.Count - 1);
-                int num4 = 0;
+                int itemIndex = 0;
                 // Items fill the grid column by column: the outer loop walks columns and the inner
                 // loop walks rows, so item order runs down the first column before the next.
                 for (int column = 0; column < this.maximumColumnCount; ++column)
@@ -489,16 +489,16 @@ sealed internal class TileGridPanel : UserControl
                     // The item index advances on every pass and the row is advanced at the end of
                     // the body; the loop stops once every item is placed even if the grid has
                     // spare cells.
-                    for (int row = 0; row < num1 && num4 < count; ++num4)
+                    for (int row = 0; row < rowCount && itemIndex < count; ++itemIndex)
                     {
                         this.pnl_Container.GetControlFromPosition(99, row);
                         Control child = this.pnl_Container.GetControlFromPosition(column, row);
                         // An item is only added again when the cell holds a different control,
                         // which avoids re-parenting tiles already in place.
-                        if (child != this.portItems[num4])
+                        if (child != this.portItems[itemIndex])
                         {
-                            this.pnl_Container.Controls.Add(this.portItems[num4], column, row);
-                            this.portItems[num4].Dock = DockStyle.Fill;
+                            this.pnl_Container.Controls.Add(this.portItems[itemIndex], column, row);
+                            this.portItems[itemIndex].Dock = DockStyle.Fill;
                         }
                         ++row;
                     }
@@ -550,15 +550,15 @@ sealed internal class TileGridPanel : UserControl
             // with 20 pixels of slack so a nearly fitting tile still counts. Example: width 330,
             // fixed 100, tile 80 gives (330-100+20)/80 = 3, so 4 columns and the width snaps to
             // 100+3*80 = 340.
-            int num1 = (width1 - this.m_fixedWidth + 20) / this.m_tileWidth;
-            int num2 = 1 + num1;
+            int wholeTiles = (width1 - this.m_fixedWidth + 20) / this.m_tileWidth;
+            int columnCount = 1 + wholeTiles;
             // The control width is snapped to the fixed part plus whole tiles, so a drag never
             // leaves a partial column.
-            width1 = this.m_fixedWidth + num1 * this.m_tileWidth;
-            if (num2 != this.maximumColumnCount)
+            width1 = this.m_fixedWidth + wholeTiles * this.m_tileWidth;
+            if (columnCount != this.maximumColumnCount)
             {
                 this.needRearrange = true;
-                this.maximumColumnCount = num2;
+                this.maximumColumnCount = columnCount;
             }
         }
         this.Width = width1;

@@ -72,8 +72,8 @@ internal sealed class DefaultTelegramInputProvider : ITelegramInputProvider {
     /// </summary>
     /// <returns></returns>
     public ITelegramSource CreateSettings() {
-        ConfigurationTemplate2 Object = new ConfigurationTemplate2();
-        HttpTelegramInput input = new HttpTelegramInput(m_bridge, Object);
+        ConfigurationTemplate2 settings = new ConfigurationTemplate2();
+        HttpTelegramInput input = new HttpTelegramInput(m_bridge, settings);
         // The new input is added with false as the second argument and returned to the caller,
         // which owns the new source.
         m_bridge.AddModule(input, false);

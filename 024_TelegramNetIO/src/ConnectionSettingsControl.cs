@@ -127,11 +127,11 @@ internal sealed class ConnectionSettingsControl : UserControl, IPreferencesUserC
         {
             // Filling the combo boxes fires the change handlers and sets save, so it is reset to
             // false only after all fields are filled.
-            FillDbsComboBox(server.GetConfigStore().GetRetryCount(), dbsBox);
+            FillDbsComboBox(server.GetConfigStore().GetDatabaseId(), dbsBox);
 
             SetNotify(server.GetConfigStore().GetMode(), cbNotification);
 
-            numPort.Text = server.GetConfigStore().GetTimeoutMs().ToString();
+            numPort.Text = server.GetConfigStore().GetArchiveCount().ToString();
 
             save = false;
 
@@ -152,10 +152,10 @@ internal sealed class ConnectionSettingsControl : UserControl, IPreferencesUserC
         {
             ProfileConfiguration.ConfigMode mode = GetNotify(cbNotification);
 
-            server.GetConfigStore().SetRetryCount(GetSelectedDb(dbsBox));
+            server.GetConfigStore().SetDatabaseId(GetSelectedDb(dbsBox));
             // int.Parse throws on non-numeric text in the port box, leaving the database and mode
             // values already written above.
-            server.GetConfigStore().SetTimeoutMs(int.Parse(numPort.Text));
+            server.GetConfigStore().SetArchiveCount(int.Parse(numPort.Text));
             server.GetConfigStore().SetMode(mode);
 
             // The restart runs off the UI thread, so the dialog does not wait for StartAsync and
@@ -224,10 +224,10 @@ internal sealed class ConnectionSettingsControl : UserControl, IPreferencesUserC
         {
             // The label is updated only when the returned object is a DatabaseFailure; otherwise
             // it keeps its last text.
-            DatabaseFailure failure = server.GetLoadedPages() as DatabaseFailure;
+            DatabaseFailure buffer = server.GetLoadedPages() as DatabaseFailure;
 
-            if (failure != null)
-                labelCmTrenutno.Text = failure.GetCount().ToString();
+            if (buffer != null)
+                labelCmTrenutno.Text = buffer.GetCount().ToString();
         }
         catch (Exception ex)
         {

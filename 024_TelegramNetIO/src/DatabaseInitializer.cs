@@ -14,20 +14,20 @@ internal sealed class DatabaseInitializer
 {
     public static async Task<IAlarmEventSender> InitializeDatabaseAsync(ProfileConfiguration configuration, CancellationToken cancellation)
     {
-        // Fallback mode never touches the database and returns a failure sender that carries the
-        // configured timeout.
+        // Fallback mode never touches the database and returns an in-memory buffer that holds the
+        // configured count of events.
         if (configuration.GetMode() == ProfileConfiguration.ConfigMode.Fallback)
-            return new DatabaseFailure(configuration.GetTimeoutMs());
+            return new DatabaseFailure(configuration.GetArchiveCount());
 
         if (configuration.GetMode() != ProfileConfiguration.ConfigMode.Database)
             return null;
 
         IBosMonHost host = BosMonClasses.Host;
         // Without this check GetDatabase would be asked for a database that does not exist.
-        if (!host.ExistsDatabase(configuration.GetRetryCount()))
+        if (!host.ExistsDatabase(configuration.GetDatabaseId()))
             return null;
 
-        IBosMonDBConfiguration db = host.GetDatabase(configuration.GetRetryCount());
+        IBosMonDBConfiguration db = host.GetDatabase(configuration.GetDatabaseId());
 
         try
         {

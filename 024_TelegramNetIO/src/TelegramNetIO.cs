@@ -18,11 +18,11 @@ internal sealed partial class ProfileConfiguration : BosMonConfiguration
 
 	private bool enabled;
 
-	private int retryCount;
+	private int databaseId;
 
 	private string label;
 
-	private int timeoutMs;
+	private int archiveCount;
 
 	private ConfigMode mode;
 
@@ -39,25 +39,25 @@ internal sealed partial class ProfileConfiguration : BosMonConfiguration
 		base.Write(StringTable.Get(757337881), value);
 	}
 
-	public int GetRetryCount()
+	public int GetDatabaseId()
 	{
-		return this.retryCount;
+		return this.databaseId;
 	}
 
-	public void SetRetryCount(int value)
+	public void SetDatabaseId(int value)
 	{
-		this.retryCount = value;
+		this.databaseId = value;
 		base.Write(StringTable.Get(757338097), value);
 	}
 
-	public int GetTimeoutMs()
+	public int GetArchiveCount()
 	{
-		return this.timeoutMs;
+		return this.archiveCount;
 	}
 
-	public void SetTimeoutMs(int value)
+	public void SetArchiveCount(int value)
 	{
-		this.timeoutMs = value;
+		this.archiveCount = value;
 		base.Write(StringTable.Get(757338087), value);
 	}
 
@@ -290,9 +290,9 @@ internal sealed partial class ProfileConfiguration : BosMonConfiguration
 			}
 		}
 		this.items = itemList.ToArray();
-		this.retryCount = base.ReadInteger(StringTable.Get(757338097));
+		this.databaseId = base.ReadInteger(StringTable.Get(757338097));
 		this.label = base.ReadString(StringTable.Get(757338061));
-		this.timeoutMs = base.ReadInteger(StringTable.Get(757338087));
+		this.archiveCount = base.ReadInteger(StringTable.Get(757338087));
 		this.mode = this.ValidateMode(ConfigMode.Line, base.ReadInteger(StringTable.Get(757338077)));
 		// Tags are stored as one comma-joined string. Empty entries are dropped on read, so an
 		// empty stored value gives an empty array, not null.
@@ -308,9 +308,9 @@ internal sealed partial class ProfileConfiguration : BosMonConfiguration
 		base.Write(StringTable.Get(757337996), this.sections != null ? this.sections.Length : 0);
 		base.Write(StringTable.Get(757337169), this.items != null ? this.items.Length : 0);
 		base.Write(StringTable.Get(757337881), this.enabled);
-		base.Write(StringTable.Get(757338097), this.retryCount);
+		base.Write(StringTable.Get(757338097), this.databaseId);
 		base.Write(StringTable.Get(757338061), this.label);
-		base.Write(StringTable.Get(757338087), this.timeoutMs);
+		base.Write(StringTable.Get(757338087), this.archiveCount);
 		base.Write(StringTable.Get(757338077), (int)this.mode);
 		base.Write(StringTable.Get(757338000), ArrayEx.Concat(StringTable.Get(757338363), this.tags));
 	}

@@ -234,7 +234,7 @@ namespace Tests.P024_TelegramNetIO {
 		public void ThePopupActionDispatchesToItsActiveAccounts() {
 			AfterRestart((host, bridge) => {
 				bridge.GetConfigStore().SetMode(NIO::ProfileConfiguration.ConfigMode.Fallback);
-				bridge.GetConfigStore().SetTimeoutMs(5);
+				bridge.GetConfigStore().SetArchiveCount(5);
 			}, (host, url) => {
 				var bridge = Bridge(host);
 				var device = Device(host, "pw");
@@ -253,7 +253,7 @@ namespace Tests.P024_TelegramNetIO {
 		public void TheArchiveKeepsTheNewestAlarmsAndReplaysThem() {
 			AfterRestart((host, bridge) => {
 				bridge.GetConfigStore().SetMode(NIO::ProfileConfiguration.ConfigMode.Fallback);
-				bridge.GetConfigStore().SetTimeoutMs(2);
+				bridge.GetConfigStore().SetArchiveCount(2);
 			}, (host, url) => WithDescriptionSlots(() => {
 				var bridge = Bridge(host);
 				var device = Device(host, "pw");

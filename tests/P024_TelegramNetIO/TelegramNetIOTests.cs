@@ -315,7 +315,7 @@ namespace Tests.P024_TelegramNetIO {
 			using (var host = TestHost.Create(true, keepSettings: true)) {
 				var bridge = Bridge(host);
 				Assert.Equal(NIO::ProfileConfiguration.ConfigMode.Fallback, bridge.GetConfigStore().GetMode());
-				Assert.Equal(5, bridge.GetConfigStore().GetTimeoutMs());
+				Assert.Equal(5, bridge.GetConfigStore().GetArchiveCount());
 				Assert.IsType<NIO::DatabaseFailure>(bridge.GetLoadedPages());
 				var queue = Assert.Single(bridge.GetConfigStore().GetSections());
 				Assert.Equal("Fire", queue.GetLabel());

@@ -90,10 +90,10 @@ internal sealed class HistoryForm : global::System.Windows.Forms.Form
     private System.ComponentModel.IContainer components;
     private TelegramListView last;
     private static Size? size;
-    private readonly VehicleStatusView bagage;
+    private readonly VehicleStatusView vehicleView;
 
 
-    public HistoryForm(MdiFormSettings owner, VehicleStatusView bagage)
+    public HistoryForm(MdiFormSettings owner, VehicleStatusView vehicleView)
     {
         //
         // Required for Windows Form Designer support
@@ -102,13 +102,13 @@ internal sealed class HistoryForm : global::System.Windows.Forms.Form
         if (size.HasValue)
             this.Size = size.Value;
         this.last.dateFormatter = owner;
-        this.bagage = bagage;
+        this.vehicleView = vehicleView;
     }
 
     private async Task<List<StatusTelegram>> RetrieveStatusTelegramsAsync()
     {
         var telegrams = new List<StatusTelegram>();
-        await bagage.GetVehicle().RetrieveHistoryAsync(100, TelegramCache.ORDER.FROM_BEGIN, delegate (ITelegram x, System.Threading.CancellationToken c)
+        await vehicleView.GetVehicle().RetrieveHistoryAsync(100, TelegramCache.ORDER.FROM_BEGIN, delegate (ITelegram x, System.Threading.CancellationToken c)
     {
         StatusTelegram tx; if ((tx = x as StatusTelegram) != null)
         {

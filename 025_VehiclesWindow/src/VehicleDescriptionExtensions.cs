@@ -11,9 +11,9 @@ internal static class VehicleDescriptionExtensions
     /// Returns null when the view, vehicle or description is missing; otherwise one address per
     /// TetraIssiDescription, evaluated lazily.
     /// </summary>
-    public static System.Collections.Generic.IEnumerable<string> GetDescriptionTexts(this VehicleStatusView bagage)
+    public static System.Collections.Generic.IEnumerable<string> GetDescriptionTexts(this VehicleStatusView vehicleView)
     {
-        var d = bagage?.GetVehicle()?.Description?.GetDescriptions<TetraIssiDescription>();
+        var d = vehicleView?.GetVehicle()?.Description?.GetDescriptions<TetraIssiDescription>();
         return d?.Select(x => x.Address);
     }
 
@@ -22,9 +22,9 @@ internal static class VehicleDescriptionExtensions
     /// then the lowest digit 0-9, else the first entry. Example: endings 'C','B','3' yield the 'B'
     /// address.
     /// </summary>
-    public static string GetPreferredAddress(this VehicleStatusView bagage)
+    public static string GetPreferredAddress(this VehicleStatusView vehicleView)
     {
-        var d = bagage?.GetVehicle()?.Description?.GetDescriptions<TetraIssiDescription>();
+        var d = vehicleView?.GetVehicle()?.Description?.GetDescriptions<TetraIssiDescription>();
         if (d != null)
         {
             char minLetter = char.MaxValue, minDigit = char.MaxValue;

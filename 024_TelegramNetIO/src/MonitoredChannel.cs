@@ -84,7 +84,7 @@ internal sealed class MonitoredChannel : TelegramSourceBase, IConnectionControll
     {
         // The handler is copied to a local so a concurrent unsubscribe cannot null it between the
         // check and the call.
-        EventHandler<TelegramEventArgs2> handler = stateChangedHandler;
+        EventHandler<TelegramEventArgs2> handler = telegramHandler;
         if (handler != null)
             handler(this, e);
     }

@@ -60,7 +60,7 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 		{
 			// Exceptions from downstream handlers are logged here so that they do not propagate
 			// back into the repetition handler.
-			stateChangedHandler.Invoke(this, new TelegramEventArgs2(e.Telegram));
+			telegramHandler.Invoke(this, new TelegramEventArgs2(e.Telegram));
 		}
 		catch (Exception ex)
 		{
@@ -223,7 +223,7 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 							tg = new FmsTelegram(TelegramBridge.GetEventProcessor().GetUniqueTimestamp(), lines[1], status, flags, alarmflags, GetConfiguration().GetUid(), text2, null);
 
 							//Telgramm-Eventhandler
-							stateChangedHandler.Invoke(this, new TelegramEventArgs2(tg));
+							telegramHandler.Invoke(this, new TelegramEventArgs2(tg));
 						}
 					}
 					else if (lines[0].Equals("PocsagTelegram", StringComparison.OrdinalIgnoreCase) && lines.Length >= 5)
@@ -242,7 +242,7 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 							if (mRepeatitionHandler != null)
 								mRepeatitionHandler.AddTelegram(tgPocsag);
 							else
-								stateChangedHandler.Invoke(this, new TelegramEventArgs2(tgPocsag));
+								telegramHandler.Invoke(this, new TelegramEventArgs2(tgPocsag));
 						}
 					}
 					else if (lines[0].Equals("TwoToneZveiTelegram", StringComparison.OrdinalIgnoreCase) && lines.Length >= 3)
@@ -271,7 +271,7 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 							Context.LastZveiTelegram = (ZveiTelegram)tg;
 
 							//ZVEI-Telgramm-Eventhandler
-							stateChangedHandler.Invoke(this, new TelegramEventArgs2(tg));
+							telegramHandler.Invoke(this, new TelegramEventArgs2(tg));
 
 
 
@@ -279,7 +279,7 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 							tg = new ZveiDtmfTelegram(TelegramBridge.GetEventProcessor().GetUniqueTimestamp(), lines[1], null, alarmflags, GetConfiguration().GetUid(), null);
 
 							//ZVEI-DTMF-Telgramm-Eventhandler
-							stateChangedHandler.Invoke(this, new TelegramEventArgs2(tg));
+							telegramHandler.Invoke(this, new TelegramEventArgs2(tg));
 						}
 					}
 				}

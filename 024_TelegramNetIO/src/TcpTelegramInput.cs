@@ -54,7 +54,7 @@ internal sealed class TcpTelegramInput : TcpChannel, IConnectionController
     {
         try
         {
-            stateChangedHandler.Invoke(this, new TelegramEventArgs2(e.Telegram));
+            telegramHandler.Invoke(this, new TelegramEventArgs2(e.Telegram));
         }
         catch (Exception ex)
         {
@@ -75,7 +75,7 @@ internal sealed class TcpTelegramInput : TcpChannel, IConnectionController
             }
             else
             {
-                stateChangedHandler.Invoke(this, new TelegramEventArgs2(e.Telegram));
+                telegramHandler.Invoke(this, new TelegramEventArgs2(e.Telegram));
             }
         }
         catch (Exception ex)
@@ -547,7 +547,7 @@ internal sealed class TcpTelegramInput : TcpChannel, IConnectionController
                     }
                     else
                     {
-                        stateChangedHandler.Invoke(this, new TelegramEventArgs2(pt));
+                        telegramHandler.Invoke(this, new TelegramEventArgs2(pt));
                     }
                 }
             }

@@ -17,7 +17,7 @@ using MessageEventArgs = WebSocketSharp.MessageEventArgs;
 
 /// <summary>
 /// This is an input channel backed by a websocket. It reports Connecting, Connected and
-/// Disconnected states and forwards each decoded telegram to stateChangedHandler. Open and Close
+/// Disconnected states and forwards each decoded telegram to telegramHandler. Open and Close
 /// are serialized through _syncObj.
 /// </summary>
 sealed class TelegramSocketInput : TelegramSourceBase, IConnectionController, IDisposable
@@ -364,10 +364,10 @@ sealed class TelegramSocketInput : TelegramSourceBase, IConnectionController, ID
                     {
                         ITelegram tlg;
                         // A message that fails to convert is dropped silently. Only telegrams that
-                        // convert successfully reach stateChangedHandler.
+                        // convert successfully reach telegramHandler.
                         if (JsonTelegramFactory.TryFromJson(jo, _configuration.GetUid(), out tlg, null, null, false))
                         {
-                            stateChangedHandler?.Invoke(this, new TelegramEventArgs2(tlg));
+                            telegramHandler?.Invoke(this, new TelegramEventArgs2(tlg));
                         }
                     }
                 }

@@ -5,7 +5,7 @@ using TelegramNetIO.InChannel;
 
 /// <summary>
 /// Base of the part's telegram inputs: a source on the host's source list and a monitored source,
-/// bound to the bridge. Telegrams go to the item handlers (<see cref="stateChangedHandler"/>),
+/// bound to the bridge. Telegrams go to the item handlers (<see cref="telegramHandler"/>),
 /// channel states to the status handlers; the host's start/stop opens and closes the input.
 /// </summary>
 internal abstract class TelegramSourceBase : ITelegramSource, IMonitoredSource
@@ -15,7 +15,7 @@ internal abstract class TelegramSourceBase : ITelegramSource, IMonitoredSource
 	private DateTime stateModifiedUtc = DateTime.UtcNow;
 
 	/// <summary>Receivers of the input's telegrams.</summary>
-	protected EventHandler<TelegramEventArgs2> stateChangedHandler;
+	protected EventHandler<TelegramEventArgs2> telegramHandler;
 
 	private EventHandler<InChannelStateEventArgs> statusChangedHandler;
 
@@ -45,9 +45,9 @@ internal abstract class TelegramSourceBase : ITelegramSource, IMonitoredSource
 
 	protected virtual void SetEnabled(bool value) { }
 
-	public virtual void AddItemChangedHandler(EventHandler<TelegramEventArgs2> handler) => stateChangedHandler += handler;
+	public virtual void AddItemChangedHandler(EventHandler<TelegramEventArgs2> handler) => telegramHandler += handler;
 
-	public virtual void RemoveItemChangedHandler(EventHandler<TelegramEventArgs2> handler) => stateChangedHandler -= handler;
+	public virtual void RemoveItemChangedHandler(EventHandler<TelegramEventArgs2> handler) => telegramHandler -= handler;
 
 	public void AddStatusChangedHandler(EventHandler<InChannelStateEventArgs> handler) => statusChangedHandler += handler;
 

@@ -224,7 +224,7 @@ internal sealed class ConnectionSettingsControl : UserControl, IPreferencesUserC
         {
             // The label is updated only when the returned object is a DatabaseFailure; otherwise
             // it keeps its last text.
-            DatabaseFailure buffer = server.GetLoadedPages() as DatabaseFailure;
+            DatabaseFailure buffer = server.GetAlarmEventSender() as DatabaseFailure;
 
             if (buffer != null)
                 labelCmTrenutno.Text = buffer.GetCount().ToString();

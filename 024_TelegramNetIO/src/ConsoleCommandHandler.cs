@@ -17,7 +17,7 @@ internal sealed class ConsoleCommandHandler : ConsoleBase
     /// </summary>
     private async Task<ConsoleResult> ExecuteAsync(string[] args, CancellationToken cancellationToken)
     {
-        this.engine.GetLoadedPages();
+        this.engine.GetAlarmEventSender();
         return new ConsoleResultAsString(true, string.Empty);
     }
 

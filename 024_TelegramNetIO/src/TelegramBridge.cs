@@ -183,7 +183,7 @@ internal sealed class TelegramBridge : IDisposable
 		return mainHttpHandler;
 	}
 
-	public IAlarmEventSender	GetLoadedPages ( )
+	public IAlarmEventSender	GetAlarmEventSender ( )
 	{
 		return alarmEventSender;
 	}

@@ -221,7 +221,7 @@ namespace Tests.P024_TelegramNetIO {
 		/// <summary>The archive's records for the login name, oldest first.</summary>
 		private static List<string> Archived(NIO::TelegramBridge bridge, string login) {
 			var records = new List<string>();
-			bridge.GetLoadedPages().SendRecords(login, 10, default(NIO::ChannelSession), (data, ct) => {
+			bridge.GetAlarmEventSender().SendRecords(login, 10, default(NIO::ChannelSession), (data, ct) => {
 				records.Add(new BosMonJsonSerializationWriterFactory(false, 0).CreateInstance().Serialize(data));
 				return Task.FromResult(true);
 			}, CancellationToken.None).Wait();

@@ -298,7 +298,7 @@ namespace Tests.P024_TelegramNetIO {
 				P036_PelneNor.Ui.Get<System.Windows.Forms.ComboBox>(settingsPage, "cbNotification").SelectedIndex = 2;
 				P036_PelneNor.Ui.Get<System.Windows.Forms.TextBox>(settingsPage, "numPort").Text = "5";
 				Assert.True(settingsPage.SaveSettings());
-				Until(() => bridge.GetLoadedPages() is NIO::DatabaseFailure);
+				Until(() => bridge.GetAlarmEventSender() is NIO::DatabaseFailure);
 
 				// the page is not shown, so its add button's handler is called
 				var channels = Page<NIO::ChannelMappingPanel>(host);
@@ -316,7 +316,7 @@ namespace Tests.P024_TelegramNetIO {
 				var bridge = Bridge(host);
 				Assert.Equal(NIO::ProfileConfiguration.ConfigMode.Fallback, bridge.GetConfigStore().GetMode());
 				Assert.Equal(5, bridge.GetConfigStore().GetArchiveCount());
-				Assert.IsType<NIO::DatabaseFailure>(bridge.GetLoadedPages());
+				Assert.IsType<NIO::DatabaseFailure>(bridge.GetAlarmEventSender());
 				var queue = Assert.Single(bridge.GetConfigStore().GetSections());
 				Assert.Equal("Fire", queue.GetLabel());
 				Assert.Equal(new[] { sourceId }, queue.GetIdList());

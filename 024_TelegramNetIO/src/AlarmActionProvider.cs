@@ -108,7 +108,7 @@ sealed class AlarmActionProvider : ActionProvider, IActionProvider, IDisposable
         }
 
         _telegramBridge.GetPageGroup().Publish(alarm.Id, timestamp, activities, notification);
-        _telegramBridge.GetChannelRegistry().SendBatch(alarm.Id, timestamp, activities, notification);
+        _telegramBridge.GetBatchSender().SendBatch(alarm.Id, timestamp, activities, notification);
     }
 
     IEnumerable<AccountAlarmActivity> CreateActivities(int baseId, AlarmEvent alarm, TagActionSettings settings)

@@ -98,7 +98,7 @@ internal sealed class HttpTelegramInput : TelegramSourceBase, IConnectionControl
     {
         get
         {
-            return base.GetBridge().GetPrimaryInputProvider();
+            return base.GetBridge().GetDefaultInputProvider();
         }
     }
 

@@ -514,7 +514,7 @@ internal sealed class SocketTelegramInput : TcpChannel, IConnectionController
 
 	public override BosMon.Data.ITelegramInputProvider Provider
 	{
-		get { return base.GetBridge().GetTertiaryInputProvider(); }
+		get { return base.GetBridge().GetChannelInputProvider(); }
 	}
 
 

@@ -148,17 +148,17 @@ internal sealed class TelegramBridge : IDisposable
 	}
 
 
-	public DefaultTelegramInputProvider	GetPrimaryInputProvider ( )
+	public DefaultTelegramInputProvider	GetDefaultInputProvider ( )
 	{
 		return primaryInputProvider;
 	}
 
-	public ManagedTelegramInputProvider	GetSecondaryInputProvider ( )
+	public ManagedTelegramInputProvider	GetManagedInputProvider ( )
 	{
 		return secondaryInputProvider;
 	}
 
-	public ChannelInputProvider	GetTertiaryInputProvider ( )
+	public ChannelInputProvider	GetChannelInputProvider ( )
 	{
 		return tertiaryInputProvider;
 	}
@@ -193,7 +193,7 @@ internal sealed class TelegramBridge : IDisposable
 		return modules;
 	}
 
-	public TelegramBatchSender	GetChannelRegistry ( )
+	public TelegramBatchSender	GetBatchSender ( )
 	{
 		return batchSender;
 	}

@@ -90,7 +90,7 @@ namespace Tests.P024_TelegramNetIO {
 		/// <summary>An HTTP stream input made by its provider for the receiver, attached as its settings dialog does on OK.</summary>
 		static NIO::HttpTelegramInput AttachHttpInput(HostApplication host, TelegramStreamServer receiver) {
 			var bridge = Bridge(host);
-			var input = (NIO::HttpTelegramInput)bridge.GetPrimaryInputProvider().CreateSettings();
+			var input = (NIO::HttpTelegramInput)bridge.GetDefaultInputProvider().CreateSettings();
 			var settings = input.GetCurrentSettings();
 			settings.SetStoredText("127.0.0.1");
 			settings.SetTimeoutSeconds(receiver.Port);
@@ -251,7 +251,7 @@ namespace Tests.P024_TelegramNetIO {
 				string request = "GET /kap/rx2/debugInf?reset_buf_02_sAKfb3ypdubNcO&GetLastLines=100 HTTP/1.1";
 				string auth = "Basic " + Convert.ToBase64String(Encoding.Default.GetBytes("user:pw"));
 				using (var host = TestHost.Create(true)) {
-					var input = (NIO::HttpTelegramInput)Bridge(host).GetPrimaryInputProvider().CreateSettings();
+					var input = (NIO::HttpTelegramInput)Bridge(host).GetDefaultInputProvider().CreateSettings();
 					Assert.Contains(input, NIO::TelegramBridge.GetEventProcessor().Sources);
 					var result = P036_PelneNor.Ui.Show<NIO::SettingsDialog, System.Windows.Forms.DialogResult>(() => input.Provider.EditSettings(input), dlg => {
 						P036_PelneNor.Ui.Get<System.Windows.Forms.TextBox>(dlg, "textBoxName").Text = "Station";
@@ -291,7 +291,7 @@ namespace Tests.P024_TelegramNetIO {
 			int sourceId;
 			using (var host = TestHost.Create(true)) {
 				var bridge = Bridge(host);
-				var input = (NIO::HttpTelegramInput)bridge.GetPrimaryInputProvider().CreateSettings();
+				var input = (NIO::HttpTelegramInput)bridge.GetDefaultInputProvider().CreateSettings();
 				sourceId = input.Id;
 				var settingsPage = Page<NIO::ConnectionSettingsControl>(host);
 				settingsPage.LoadSettings();

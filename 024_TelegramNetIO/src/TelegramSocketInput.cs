@@ -80,7 +80,7 @@ sealed class TelegramSocketInput : TelegramSourceBase, IConnectionController, ID
 
     public override BosMon.Data.ITelegramInputProvider Provider
     {
-        get { return base.GetNetwork().GetManagedInputProvider(); }
+        get { return base.GetBridge().GetManagedInputProvider(); }
     }
 
     public override string MonitoredSourceGroupName

@@ -28,8 +28,6 @@ internal abstract class TelegramSourceBase : ITelegramSource, IMonitoredSource
 
 	public TelegramBridge GetBridge() => bridge;
 
-	public TelegramBridge GetNetwork() => bridge;
-
 	public abstract int Id { get; }
 	public abstract string Description { get; }
 	public abstract string SourceDescription { get; }

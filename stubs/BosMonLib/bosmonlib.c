@@ -1,5 +1,5 @@
 /*
- * Stand-in for the native signal-decoder library BosMonLib32.dll / BosMonLib64.dll that 036_PelneNor imports
+ * Stand-in for the native signal-decoder library BosMonLib32.dll / BosMonLib64.dll that PelneNor imports
  * (GALSALIX_* functions; the original is not to be had). Built by the .NET build as libBosMonLib.so; Mono finds it
  * through the dllmap in PelneNor.dll.config. It decodes 16-bit PCM at 22050 Hz in the plainest way:
  *   module 1      ZVEI tones (kinds 0-9 digits, 10: 2800 Hz, 11: 810 Hz, 12: 2600 Hz repeat, 13: 970 Hz) and DTMF

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the wave-in functions of winmm.dll (the Windows sound-card input API) that 020_part imports
+ * Stand-in for the wave-in functions of winmm.dll (the Windows sound-card input API) that WaveInput imports
  * (WaveInInterop). There is no sound card here: the one input device, "WAV file", plays the WAV file named by the
  * environment variable WAVEIN_FILE (16-bit PCM) as if captured, in real time, through the same buffer protocol:
  * open (callback function), prepare, add buffers, start, one MM_WIM_DATA callback per filled buffer, stop, reset

@@ -1,4 +1,4 @@
-// Stand-in for the group-alarm messaging web service of 005_TalteLio: one account (its API key) with its groups.
+// Stand-in for the group-alarm messaging web service of TalteLio: one account (its API key) with its groups.
 // GET api/v3/groups lists the groups as JSON; POST api/v3/messages/list takes a message (form fields) for one of
 // the groups and keeps it. A wrong key is refused (401), a message for an unknown group too (404).
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the operations-board server of 017_FireboardConnector: takes every POST (the alarm queue with its
+// Stand-in for the operations-board server of FireboardConnector: takes every POST (the alarm queue with its
 // API key in the query, the vehicle statuses) and keeps its path, query and body; other methods get 405.
 using System.Collections.Generic;
 

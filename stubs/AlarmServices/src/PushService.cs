@@ -1,4 +1,4 @@
-// Stand-in for the remote push service of 024_TelegramNetIO: a device is assigned by its serial and token (POST to
+// Stand-in for the remote push service of TelegramNetIO: a device is assigned by its serial and token (POST to
 // the assign path), a notification (POST to the push path: serials, type, body, ...) is kept for each assigned serial
 // it names; an unknown serial is answered "unknown", other paths 404, other methods 405.
 using System.Collections.Generic;

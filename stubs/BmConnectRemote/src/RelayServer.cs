@@ -1,4 +1,4 @@
-// Stand-in for the remote relay server of 019_BmConnect: accepts the client's WebSocket, answers
+// Stand-in for the remote relay server of BmConnect: accepts the client's WebSocket, answers
 // each request with "ACK", and relays each TCP client of its public port to it (ERD, binary
 // frames: kind 1, 4-byte id, payload). Given certificates, it serves wss and admits only the client
 // that presents the expected client certificate.

@@ -1,4 +1,4 @@
-// Stand-in for the router (UPnP Internet gateway) and for the public-address page that 019_BmConnect
+// Stand-in for the router (UPnP Internet gateway) and for the public-address page that BmConnect
 // asks: answers any SSDP datagram on 127.0.0.1:1900 with its description URL, serves the
 // description, takes SOAP control requests, and serves /ip with a fixed documentation address.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for the remote weather-warnings feed that 013_WeatherInformation's CellFeedPoller polls (the real
+// Stand-in for the remote weather-warnings feed that WeatherInformation's CellFeedPoller polls (the real
 // service and its address are not to be had). A plain HTTP server on loopback: it answers every GET with an
 // XML document built as the poller's parser reads it: a root element holding one element per warning (each
 // warning's fields as child elements) and a change mark (a number that grows with every change). The element

@@ -162,8 +162,12 @@ namespace Tests.P022_TetraUI {
 				string path = "/" + TU::StringTable.Get(831894143) + "Cells/";
 				server.RegisterHttpHandler(path.Trim('/').ToLower(), server.GetHttpHandlers()["s831890812"].Handler);
 				map.RegisterAtHttpServer(handler, path);
-				using (var client = new WebClient())
-					Assert.Contains("<iframe id=\"map\"", client.DownloadString("http://127.0.0.1:" + port + path + "iframe_content.html"));
+				string page = "http://127.0.0.1:" + port + path + "iframe_content.html";
+				using (var client = new WebClient()) {
+					// the server starts listening on a task of its own
+					Tests.P003_HttpServer.HttpServerTests.Until(() => { try { client.DownloadString(page); return true; } catch (WebException) { return false; } });
+					Assert.Contains("<iframe id=\"map\"", client.DownloadString(page));
+				}
 				handler.Unregister();
 			}
 		}

@@ -211,20 +211,21 @@ internal sealed class SessionManager : SessionStoreBase
 
 		using var insertCommand = connection.CreateCommand();
 
-		// One parameter array is shared by all three commands, so the values set before each
-		// ExecuteNonQuery decide what that command sends. The delete binds only @SessionId but
-		// still carries all four.
+		// Each command gets its own parameter array, since a parameter belongs to one command's
+		// collection. The delete binds only @SessionId but still carries all four.
+		var deleteParameters = CreatePramaters(deleteCommand);
 		var parameters = CreatePramaters(updateCommand);
+		var insertParameters = CreatePramaters(insertCommand);
 
-		PrepareCommand(deleteCommand, connection, transaction, deleteCommandText, parameters);
+		PrepareCommand(deleteCommand, connection, transaction, deleteCommandText, deleteParameters);
 		PrepareCommand(updateCommand, connection, transaction, updateCommandText, parameters);
-		PrepareCommand(insertCommand, connection, transaction, insertCommandText, parameters);
+		PrepareCommand(insertCommand, connection, transaction, insertCommandText, insertParameters);
 
 		// perform all deletions
 		foreach (var removedSession in removed)
 		{
 			if (removedSession == null) continue;
-			SetKeyParameter(parameters, removedSession);
+			SetKeyParameter(deleteParameters, removedSession);
 			deleteCommand.ExecuteNonQuery();
 		}
 
@@ -241,6 +242,7 @@ internal sealed class SessionManager : SessionStoreBase
 			// newly generated id as its revision.
 			if (updateCommand.ExecuteNonQuery() == 0)
 			{
+				SetSessionParameters(insertParameters, updateSession);
 				insertCommand.ExecuteNonQuery();
 				var newId = connection.GetLastInsertedId(transaction);
 				updateSession.SetRevision(newId);
@@ -253,7 +255,7 @@ internal sealed class SessionManager : SessionStoreBase
 		foreach (var newSession in added)
 		{
 			if (newSession == null) continue;
-			SetSessionParameters(parameters, newSession);
+			SetSessionParameters(insertParameters, newSession);
 			insertCommand.ExecuteNonQuery();
 			newSession.SetRevision(connection.GetLastInsertedId(transaction));
 			// A session inserted here must not be updated again by a later save.

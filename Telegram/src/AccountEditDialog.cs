@@ -38,10 +38,10 @@ sealed class AccountEditDialog : Form
         InitializeComponent();
 
         mTagsControlTagsConnector = new TagsControlConnector<AccountTag>(mTagsControlTags);
-        // The handler is attached and then removed at once, so TagsAdded never sets the modified
-        // flag; tag changes count only through the edit-tags button.
+        // Tags added to the tags control or closed in it set the modified flag, as the edit-tags
+        // button does.
         mTagsControlTagsConnector.TagsAdded += TagsAdded;
-        mTagsControlTagsConnector.TagsAdded -= TagsAdded;
+        mTagsControlTagsConnector.TagsRemoved += TagsAdded;
 
     }
 
@@ -128,8 +128,7 @@ sealed class AccountEditDialog : Form
     {
         BosMon.Gui.EditTagsDlg dlg = new EditTagsDlg();
         dlg.Tags = mTagsControlTagsConnector.Items;
-        // Tags replace the connector's items only when the editor returns OK; that is the only
-        // place that marks tag changes as modified.
+        // Tags replace the connector's items only when the editor returns OK.
         if (dlg.ShowDialog() == DialogResult.OK)
         {
             mTagsControlTagsConnector.Items = dlg.Tags;

@@ -121,6 +121,35 @@ namespace Tests.P004_Telegram {
 		}
 
 		[Fact]
+		public void ATagClosedInTheAccountDialogIsDroppedFromTheAccountAtOk() {
+			using (HostApplication host = TestHost.Create(true)) {
+				var tag = new BosMon.UserManagement.AccountTag(0, "Crew");
+				((System.Collections.Generic.ICollection<BosMon.UserManagement.AccountTag>)host.AccessManager.AccountTags).Add(tag);
+				var account = new TB::AccountPrefsConfiguration();
+				account.SetCommandName("/pump");
+				account.SetTemplate("pump start");
+				account.SetAccountTags(new[] { tag });
+				var settings = TelegramBotIntegration.GetInstance().Configuration;
+				settings.SaveItems(new[] { account });
+				var page = host.ConfigPages.Select(p => p.Item3).OfType<TB::TelegramBotSettingsControl>().Single();
+				Ui.Show<TB::AccountListForm, int>(() => { page.GetType().GetMethod("m_cmdSendCode_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { null, null }); return 0; }, list => {
+					Ui.Get<ListView>(list, "devicesListView").Items[0].Selected = true;
+					Ui.Show<TB::AccountEditDialog, int>(() => { Ui.Click(list, "editButton"); return 0; }, edit => {
+						var tags = Ui.Get<TagsControl>(edit, "mTagsControlTags");
+						var item = tags.Items.Single();
+						var close = (System.Drawing.Rectangle)typeof(TagsControl).GetMethod("GetCloseButtonBounds", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tags, new object[] { item });
+						Tests.Host.User.Click(tags, new System.Drawing.Point(close.X + close.Width / 2, close.Y + close.Height / 2));
+						for (int i = 0; i < 100 && tags.Items.Count > 0; i++) { Application.DoEvents(); Thread.Sleep(20); }
+						Assert.Empty(tags.Items);
+						Ui.Click(edit, "ButtonOk");
+					});
+					Ui.Click(list, "okButton");
+				});
+				Assert.Empty(settings.GetLoadedItems().Single().GetAccountTags());
+			}
+		}
+
+		[Fact]
 		public void TheConsoleProgramRefusesAMadeUpLicenceAndItsSendingPostsTheMessageAsHtml() {
 			Assert.False(new TelegramBot.LicenseClass().LicensOK(new string('7', 45), "123456789", "@SampleVendor", DateTime.Now.AddDays(1), "0000", "mail=user@example.org"));
 			using (var server = new BotApiServer()) {

@@ -108,7 +108,7 @@ internal sealed class MessageForm : Form
     private void button_sendBosCommand_Click(object sender, EventArgs e)
     {
         // Lines are sent one telegram each in input order, empty lines included.
-        foreach (var line in textBox_command.Text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None))
+        foreach (var line in textBox_telegram.Text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None))
         {
             m_command.GetDevice().SendCommand(new SourceFileLogEntry(line));
         }

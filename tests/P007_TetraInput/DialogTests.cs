@@ -31,7 +31,7 @@ namespace Tests.P007_TetraInput {
 			}
 		}
 
-		/// <summary>The monitor window and the communication dialog send command lines to the radio; a click on the
+		/// <summary>The monitor window and the communication dialog (its telegram box) send command lines to the radio; a click on the
 		/// source's status-bar icon raises the plug-in's StatusIconClick with the port.</summary>
 		[Fact]
 		public void MonitorAndCommunicationDialogSendCommandsAndStatusIconClickNamesThePort() {
@@ -45,7 +45,7 @@ namespace Tests.P007_TetraInput {
 					Ui.Click(monitor, "bSendRaw");
 					Assert.True(radio.WaitFor("AT+CSQ?"));
 					Ui.Show<MessageForm, DialogResult>(() => TetraInputPlugin.ShowCommunicationDialog(source), d => {
-						Ui.Get<TextBox>(d, "textBox_command").Text = "AT+CBC?";
+						Ui.Get<TextBox>(d, "textBox_telegram").Text = "AT+CBC?";
 						Ui.Click(d, "button_sendBosCommand");
 						Assert.True(radio.WaitFor("AT+CBC?"));
 						Ui.Click(d, "button_close");

@@ -56,7 +56,7 @@ sealed partial class EditSourceForm : Form
 
 		this.RefreshGpsItemsList();
 
-		this._efc.FilterList = this._dataSource.GetFilterList();
+		this._efc.FilterList = (TelegramFilter.Filter.FilterList)this._dataSource.GetFilterList().Clone();
 
 		// Setting control values above fires their change handlers, so the flag is cleared only
 		// after loading to count user edits alone.
@@ -82,6 +82,8 @@ sealed partial class EditSourceForm : Form
 			this._dataSource.SetSources(this._lvTelegramFilter.CheckedItems.Cast<ListViewItem>().Select(x => x.Tag as BosMon.Data.ITelegramSource).ToArray());
 
 			this._dataSource.SetUseSourceFilter(this.bosMonSectionCheckBox2.Checked);
+
+			this._dataSource.GetFilterList().Import((TelegramFilter.Filter.FilterList)this._efc.FilterList);
 
 			// Pressing OK without any change reports Cancel, so callers skip restarting the
 			// source.

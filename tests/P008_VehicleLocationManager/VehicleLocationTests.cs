@@ -166,6 +166,30 @@ namespace Tests.P008_VehicleLocationManager {
 			}
 		}
 
+		/// <summary>In the source's dialog, adds a filter item by the filter editor's add button, then presses OK or Cancel.</summary>
+		private static DialogResult EditFilter(ITelegramInputProvider provider, ITelegramSource source, string address, string button) {
+			return WithDialog(() => provider.EditSettings(source), f => {
+				object editor = Find<TelegramFilter.Gui.EditFilterListControl2>(f, "_efc");
+				Tests.P036_PelneNor.Ui.Show<TelegramFilter.Gui.EditFilterItemDlg, bool>(() => { Tests.P036_PelneNor.Ui.Click(editor, "m_add"); return true; }, d => {
+					Tests.P036_PelneNor.Ui.Get<TextBox>(d, "m_address").Text = address;
+					d.AcceptButton.PerformClick();
+				});
+				Find<Button>(f, button).PerformClick();
+			});
+		}
+
+		[Fact]
+		public void TheSourceDialogKeepsAFilterEditOnOkAndDropsItOnCancel() {
+			using (var host = TestHost.Create(true)) {
+				ITelegramInputProvider provider = AddSource(host, out ITelegramSource source);
+				TelegramFilter.Filter.FilterList filters = ((LocationTelegramSource)source).configuration.GetFilterList();
+				Assert.Equal(DialogResult.Cancel, EditFilter(provider, source, "^1", "_btnCancel"));
+				Assert.Empty(filters);
+				Assert.Equal(DialogResult.OK, EditFilter(provider, source, "^2", "_btnOk"));
+				Assert.Equal(new[] { "^2" }, filters.ConvertAll(x => x.Address).ToArray());
+			}
+		}
+
 		private static SourceSettingsControl Page(StandInHost.HostApplication host) {
 			SourceSettingsControl page = host.ConfigPages.Select(c => c.Item3).OfType<SourceSettingsControl>().Single();
 			page.LoadSettings();

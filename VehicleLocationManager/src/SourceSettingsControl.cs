@@ -280,7 +280,7 @@ internal sealed class SourceSettingsControl : UserControl, BosMon.Gui.IPreferenc
         seconds = seconds.ToLower();
 
         // The plural endings are tested first, because " minuter" and " timmar" do not end with
-        // the singular forms, and their cut length is one more.
+        // the singular forms.
         if (seconds.EndsWith(" minuter"))
         {
             seconds = seconds.Substring(0, seconds.Length - 8);
@@ -293,7 +293,7 @@ internal sealed class SourceSettingsControl : UserControl, BosMon.Gui.IPreferenc
         }
         else if (seconds.EndsWith(" timmar"))
         {
-            seconds = seconds.Substring(0, seconds.Length - 8);
+            seconds = seconds.Substring(0, seconds.Length - 7);
             multiplyer = 60 * 60;
         }
         else if (seconds.EndsWith(" timma"))

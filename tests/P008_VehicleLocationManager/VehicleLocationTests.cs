@@ -229,6 +229,23 @@ namespace Tests.P008_VehicleLocationManager {
 			}
 		}
 
+		[Fact]
+		public void TheConfigPageSavesEveryHourInterval() {
+			using (var host = TestHost.Create(true)) {
+				Assert.True(((IBosMonSQLiteDbDriver)host.GetDBDriver("SQLite")).CreateDatabase("vlm4", "vlm4.db"));
+				SourceSettingsControl page = Page(host);
+				Find<ComboBox>(page, "cb_dbServer").SelectedItem = host.GetDatabases().Single(d => d.Name == "vlm4");
+				Find<BosMonSectionCheckBox>(page, "cb_enabled").Checked = true;
+				ComboBox interval = Find<ComboBox>(page, "cb_interval");
+				foreach (string text in new[] { "12 timmar", "2 timmar" }) {
+					interval.SelectedItem = text;
+					Assert.True(page.SaveSettings());
+					page.LoadSettings();
+					Assert.Equal(text, interval.Text);
+				}
+			}
+		}
+
 		[Fact(Skip = BlockedColumns)]
 		public void PositionsAreStoredInTheDatabaseAndReloadedAtTheNextStart() {
 			using (var host = TestHost.Create(true)) {

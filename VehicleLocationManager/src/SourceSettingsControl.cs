@@ -298,7 +298,8 @@ internal sealed class SourceSettingsControl : UserControl, BosMon.Gui.IPreferenc
         }
         else if (seconds.EndsWith(" timma"))
         {
-            seconds = seconds.Substring(0, seconds.Length - 7);
+            // The only singular item, "En (1) timma", is one hour.
+            seconds = "1";
             multiplyer = 60 * 60;
         }
         else

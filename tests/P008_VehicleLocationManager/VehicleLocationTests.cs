@@ -229,6 +229,7 @@ namespace Tests.P008_VehicleLocationManager {
 			}
 		}
 
+		/// <summary>Every hours item (plural and the singular "En (1) timma") reads back as saved.</summary>
 		[Fact]
 		public void TheConfigPageSavesEveryHourInterval() {
 			using (var host = TestHost.Create(true)) {
@@ -237,7 +238,7 @@ namespace Tests.P008_VehicleLocationManager {
 				Find<ComboBox>(page, "cb_dbServer").SelectedItem = host.GetDatabases().Single(d => d.Name == "vlm4");
 				Find<BosMonSectionCheckBox>(page, "cb_enabled").Checked = true;
 				ComboBox interval = Find<ComboBox>(page, "cb_interval");
-				foreach (string text in new[] { "12 timmar", "2 timmar" }) {
+				foreach (string text in new[] { "12 timmar", "2 timmar", "En (1) timma" }) {
 					interval.SelectedItem = text;
 					Assert.True(page.SaveSettings());
 					page.LoadSettings();

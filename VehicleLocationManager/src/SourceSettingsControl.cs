@@ -211,12 +211,16 @@ internal sealed class SourceSettingsControl : UserControl, BosMon.Gui.IPreferenc
 
     private void SaveVariables()
     {
-        // The interval and the enabled flag are written only when the box is checked; unchecking
-        // it saves nothing for either value.
+        // The interval is written only when the box is checked; unchecking it saves only the
+        // cleared flag.
         if (cb_enabled.Checked)
         {
             config.SetRetentionSeconds(ComboStringToTimespan(cb_interval.Text));
             config.SetAlertsEnabled(true);
+        }
+        else
+        {
+            config.SetAlertsEnabled(false);
         }
     }
 

@@ -229,9 +229,9 @@ namespace Tests.P008_VehicleLocationManager {
 			}
 		}
 
-		/// <summary>Every hours item (plural and the singular "En (1) timma") reads back as saved.</summary>
+		/// <summary>Every hours item (plural and the singular "En (1) timma") reads back as saved, and so does an unchecked reset.</summary>
 		[Fact]
-		public void TheConfigPageSavesEveryHourInterval() {
+		public void TheConfigPageSavesEveryHourIntervalAndAnUncheckedReset() {
 			using (var host = TestHost.Create(true)) {
 				Assert.True(((IBosMonSQLiteDbDriver)host.GetDBDriver("SQLite")).CreateDatabase("vlm4", "vlm4.db"));
 				SourceSettingsControl page = Page(host);
@@ -244,6 +244,10 @@ namespace Tests.P008_VehicleLocationManager {
 					page.LoadSettings();
 					Assert.Equal(text, interval.Text);
 				}
+				Find<BosMonSectionCheckBox>(page, "cb_enabled").Checked = false;
+				Assert.True(page.SaveSettings());
+				page.LoadSettings();
+				Assert.False(Find<BosMonSectionCheckBox>(page, "cb_enabled").Checked);
 			}
 		}
 

@@ -34,9 +34,8 @@ internal sealed class WarningVariables : NamedVariablesCollection
             value = (this.warning == null ? string.Empty : this.warning.UtcOnset.ToLocalTime().ToString("M/d/yyyy"));
             return true;
         case "ONSET_TIME":
-            // Only the hour and AM/PM, e.g. 3 PM; minutes are dropped, so 15:45 also shows as 3
-            // PM.
-            value = (this.warning == null ? string.Empty : this.warning.UtcOnset.ToLocalTime().ToString("h tt"));
+            // The hour, minutes and AM/PM, e.g. 3:45 PM for 15:45.
+            value = (this.warning == null ? string.Empty : this.warning.UtcOnset.ToLocalTime().ToString("h:mm tt"));
             return true;
         case "ONSET_SECONDS":
             // Whole seconds since 1/1/0001 in local time: ticks are 100 ns, so dividing by
@@ -48,7 +47,7 @@ internal sealed class WarningVariables : NamedVariablesCollection
             value = (this.warning == null ? string.Empty : this.warning.UtcExpires.ToLocalTime().ToString("M/d/yyyy"));
             return true;
         case "EXPIRES_TIME":
-            value = (this.warning == null ? string.Empty : this.warning.UtcExpires.ToLocalTime().ToString("h tt"));
+            value = (this.warning == null ? string.Empty : this.warning.UtcExpires.ToLocalTime().ToString("h:mm tt"));
             return true;
         case "EXPIRES_SECONDS":
             value = (this.warning == null ? string.Empty : (this.warning.UtcExpires.ToLocalTime().Ticks / 10000000L).ToString());

@@ -166,6 +166,10 @@ namespace Tests.P013_WeatherInformation {
 				Assert.Equal(1, provider.Count);
 				var variables = provider.Runs[0].GetAdditionalData<RootContainerVariablesCollection>();
 				Assert.Equal(record.Headline + " " + record.GetSeverity(), variables.ReplaceVariables("%S549078444.HEADLINE% %S549078444.SEVERITY%"));
+				// the times keep their minutes (e.g. 3:45 PM, not 3 PM)
+				Assert.True(variables.TryGetValue("S549078444", "ONSET_TIME", out string onset));
+				Assert.True(variables.TryGetValue("S549078444", "EXPIRES_TIME", out string expires));
+				Assert.Equal(record.UtcOnset.ToLocalTime().ToString("h:mm tt") + " " + record.UtcExpires.ToLocalTime().ToString("h:mm tt"), onset + " " + expires);
 				Assert.Equal("Meteo: Küste Nord", selection.Name);
 			}
 		}

@@ -117,7 +117,8 @@ namespace WeatherInformation.Gui
             // Install it
             System.Runtime.InteropServices.Marshal.Copy(font4embed, 0, block_of_memory, font4embed.Length);
             collection.AddMemoryFont(block_of_memory, font4embed.Length);
-            System.Runtime.InteropServices.Marshal.FreeCoTaskMem(block_of_memory);
+            // The collection reads the font from this memory for as long as it lives (the whole
+            // process, as it is static), so the memory is not freed.
         }
         // An asbinary method that gets the resource from our assembly regardless of who is calling us
         private static byte[] GetResourceAsBinary(System.Reflection.Assembly assembly, string resourceName)

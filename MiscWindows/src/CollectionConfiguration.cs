@@ -75,8 +75,8 @@ internal sealed class CollectionConfiguration : BosMonConfiguration
 
 
     /// <summary>
-    /// Removing leaves a gap in the numbering, so the count is written and the rest renamed to
-    /// close it.
+    /// Removing leaves a gap in the numbering, so the rest are renamed to close it (scanning the
+    /// old count) and the new count is written.
     /// </summary>
     public void RemoveSection(AppPreferences column)
     {
@@ -84,8 +84,8 @@ internal sealed class CollectionConfiguration : BosMonConfiguration
             throw new ArgumentNullException();
         Storage.RemoveSection(column.Storage.Name);
         _columns.Remove(column);
-        Storage.Write(StringResources.GetString(835312163), _columns.Count);
         RewriteColumns();
+        Storage.Write(StringResources.GetString(835312163), _columns.Count);
     }
 
     /// <summary>
@@ -146,8 +146,8 @@ internal sealed class CollectionConfiguration : BosMonConfiguration
             throw new ArgumentNullException();
         Storage.RemoveSection(view.Storage.Name);
         _views.Remove(view);
-        Storage.Write(StringResources.GetString(835312298), _views.Count);
         RewriteViews();
+        Storage.Write(StringResources.GetString(835312298), _views.Count);
     }
 
     public BrowserConfiguration[] GetEntries()
@@ -195,8 +195,8 @@ internal sealed class CollectionConfiguration : BosMonConfiguration
             throw new ArgumentNullException();
         Storage.RemoveSection(logDisplay.Storage.Name);
         _logDisplays.Remove(logDisplay);
-        Storage.Write(StringResources.GetString(835312258), _logDisplays.Count);
         RewriteLogDisplays();
+        Storage.Write(StringResources.GetString(835312258), _logDisplays.Count);
     }
 
     public MapConfiguration[] GetLinks()
@@ -263,9 +263,9 @@ internal sealed class CollectionConfiguration : BosMonConfiguration
 
         Storage.RemoveSection(configuration.Storage.Name);
         _summaries.Remove(configuration);
-        Storage.Write(StringResources.GetString(835312273), _summaries.Count);
 
         RewriteSummary();
+        Storage.Write(StringResources.GetString(835312273), _summaries.Count);
     }
 
     private void RewriteSummary()

@@ -92,6 +92,29 @@ namespace Tests.P015_XPTable {
 			}
 		}
 
+		/// <summary>Of three clocks the middle one is closed by its own menu item: the other two are there after a restart.</summary>
+		[Fact]
+		public void TheClocksLeftAfterClosingTheMiddleOneAreThereAfterARestart() {
+			using (var host = TestHost.Create(true))
+			using (new Windows()) {
+				host.GetMainFrm().Show();
+				foreach (string title in new[] { "Clock A", "Clock B", "Clock C" })
+					Ui.Show<Form, bool>(() => { Item(host, "MiscWindowsPluginForm.Title").PerformClick(); return true; }, dlg => {
+						Ui.Get<TextBox>(dlg, "titleTextBox").Text = title;
+						((Button)dlg.AcceptButton).PerformClick();
+					}, f => f.GetType().Name == "WindowPreferencesDialog");
+				Form middle = Open("MainClockForm").Single(f => Ui.Get<MW::MdiFormSettings>(f, "_clockConfig").GetTitleText() == "Clock B");
+				Ui.Get<ToolStripMenuItem>(middle, "MenuClose").PerformClick();
+				Assert.True(Alarms.Until(() => middle.IsDisposed));
+			}
+			using (var host = TestHost.Create(true, true))
+			using (new Windows()) {
+				host.GetMainFrm().Show();
+				Assert.True(Alarms.Until(() => Open("MainClockForm").Length == 2));
+				Assert.Equal(new[] { "Clock A", "Clock C" }, Open("MainClockForm").Select(f => Ui.Get<MW::MdiFormSettings>(f, "_clockConfig").GetTitleText()).OrderBy(t => t));
+			}
+		}
+
 		/// <summary>Opens the host's Window menu and chooses the item, by the user's mouse.</summary>
 		private static void ChooseInWindowMenu(StandInHost.HostApplication host, ToolStripItem item) {
 			ToolStripMenuItem window = host.MainForm.MenuBar.MdiWindowListItem;

@@ -16,5 +16,12 @@ namespace Tests.P016_BosMon {
 			Assert.Contains("12345", xml);
 			Assert.Contains("long text", xml);
 		}
+
+		[Fact]
+		public void AnIssiDescriptionWritesItsOpta() {
+			var description = new TetraIssiDescription("00001234", "FL KWS 1-44", "Town", "short", "long text");
+			Assert.Contains("FL KWS 1-44", new BosMonJsonSerializationWriter().Serialize(description));
+			Assert.Contains("FL KWS 1-44", new BosMonXmlSerializationWriter().Serialize(description));
+		}
 	}
 }

@@ -61,6 +61,9 @@ namespace BosMon.Data.Descriptions
 		{
 			base.InternalSerializeData(writer, additionalInfo);
 
+			if (m_opta.Length > 0)
+				writer.Write("opta", m_opta);
+
 			// The parent vehicle is written nested inside this entry under the parent's own object
 			// name.
 			if (Parent != null)

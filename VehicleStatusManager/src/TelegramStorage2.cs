@@ -298,9 +298,9 @@ internal sealed partial class TelegramStorage2 : VehicleStatusTracker
                         !rdr.IsDBNull(timestamp_out_ord) &&
                         !rdr.IsDBNull(timestamp_rssi_out))
                     {
-                        // Outgoing timestamps are converted with false, incoming ones with true,
-                        // matching how StoreData writes incoming ones.
-                        DateTime unixDT = Misc.ConvertFromUnixTimestamp(rdr.GetInt32(timestamp_out_ord), false);
+                        // Outgoing timestamps are converted with true like incoming ones, matching
+                        // how StoreData writes both.
+                        DateTime unixDT = Misc.ConvertFromUnixTimestamp(rdr.GetInt32(timestamp_out_ord), true);
                         ticksLastSeenOut = unixDT.Ticks;
                         status_out = (uint)rdr.GetInt32(status_out_ord);
                         rssi_out = (ushort)rdr.GetInt32(timestamp_rssi_out);

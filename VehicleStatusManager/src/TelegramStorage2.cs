@@ -380,13 +380,13 @@ internal sealed partial class TelegramStorage2 : VehicleStatusTracker
         bool canStore = false;
         if (args.Status.Direction == StatusTelegram.DIRECTION.IN)
         {
-            // Both branches test the same list, so incoming and outgoing statuses are filtered
-            // alike: a status found in the list is not stored.
+            // Each direction tests its own list, as VehicleWithStatus does: a status found in the
+            // list is not stored.
             canStore = !settings.GetIgnoreStatusesFromVehicle().Contains(args.Status.Status);
         }
         else
         {
-            canStore = !settings.GetIgnoreStatusesFromVehicle().Contains(args.Status.Status);
+            canStore = !settings.GetIgnoreStatusesToVehicle().Contains(args.Status.Status);
         }
 
         if (canStore)

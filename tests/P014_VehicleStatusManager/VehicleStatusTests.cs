@@ -130,6 +130,45 @@ namespace Tests.P014_VehicleStatusManager {
 			}
 		}
 
+		private sealed class NoDatabase : BosMon.DBManagement.IBosMonDBConfiguration {
+			public int Id => 1;
+			public string Name => "none";
+			public string Description => "";
+			public BosMon.DBManagement.IBosMonDBDriver Driver => null;
+			public BosMon.DBManagement.IBosMonDbConnection GetConnection() { throw new InvalidOperationException(); }
+			public bool Edit() { return false; }
+			public event BosMon.Collections.ItemModifiedEventHandler<BosMon.DBManagement.IBosMonDBConfiguration> ItemModifiedEvent { add { } remove { } }
+		}
+
+		/// <summary>The database store (its worker not started: the table's SQL is hidden) queues a status change for writing
+		/// unless the status is on the ignore list of its own direction (settings), as the vehicle does.</summary>
+		[Fact]
+		public void TheDatabaseStoreLeavesOutStatusesOnTheIgnoreListOfTheirDirection() {
+			ushort five = StatusTelegram.StatusFromString("5"), six = StatusTelegram.StatusFromString("6");
+			using (var first = TestHost.Create(true)) {
+				var settings = first.Plugins.OfType<VehicleStatusManagerPlugin>().Single().ConfigurationStorage;
+				settings.Write("ignoreStatusesFromVehicle", new int[] { five });
+				settings.Write("ignoreStatusesToVehicle", new int[] { six });
+			}
+			using (var host = TestHost.Create(true, true)) {
+				Assembly plugin = typeof(VehicleStatusManagerPlugin).Assembly;
+				object service = plugin.GetType("VehicleStatusService").GetMethod("GetInstance").Invoke(null, null);
+				object store = Activator.CreateInstance(plugin.GetType("TelegramStorage2"), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
+					null, new object[] { service, new NoDatabase() }, null);
+				MethodInfo changed = store.GetType().GetMethod("OnStatusChanged", BindingFlags.Instance | BindingFlags.NonPublic);
+				object queue = Field<object>(store, "storeInDataQueue");
+				IVehicleWithStatus vehicle = VehicleStatusManagerPlugin.GetVehicle("FL-5");
+				Func<StatusTelegram.DIRECTION, ushort, bool> queued = (direction, status) => {
+					changed.Invoke(store, new object[] { null, new VehicleStatusEventArgs(vehicle, new StatusTelegram(DateTime.Now.Ticks, "FL-5", direction, 0u, 0, status, null)) });
+					return (bool)queue.GetType().GetMethod("Dequeue").Invoke(queue, new object[1]);
+				};
+				Assert.False(queued(StatusTelegram.DIRECTION.FROM_VEHICLE, five));
+				Assert.True(queued(StatusTelegram.DIRECTION.FROM_VEHICLE, six));
+				Assert.False(queued(StatusTelegram.DIRECTION.TO_VEHICLE, six));
+				Assert.True(queued(StatusTelegram.DIRECTION.TO_VEHICLE, five));
+			}
+		}
+
 		private static T Field<T>(object o, string name) {
 			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 		}

@@ -113,9 +113,16 @@ internal sealed class DatabaseSelectionForm : Form
     {
         if (_somethingChanged)
         {
-            // int.Parse throws on empty or non-numeric text before any setting is written, so the
-            // configuration is left unchanged.
-            _config.SetCacheSize(int.Parse(_scriptsTimeouts.Text));
+            // Empty or non-numeric text is rejected before any setting is written, so the
+            // configuration is left unchanged and the dialog stays open.
+            int cacheSize;
+            if (!int.TryParse(_scriptsTimeouts.Text, out cacheSize))
+            {
+                BosMonMessageBox.Show("Bitte eine ganze Zahl eingeben!");
+                _scriptsTimeouts.Focus();
+                return;
+            }
+            _config.SetCacheSize(cacheSize);
             _config.SetSourceKind(InverseUpdater());
             _config.SetDatabaseId(GetSelectedDatabaseId(_ignoreDatabases));
             _config.ResetProvider();

@@ -111,9 +111,15 @@ internal sealed class SettingsDialog : Form {
     /// </summary>
     private void OkButton_Click(object sender, System.EventArgs e) {
         if (isDirty) {
+            // Empty or non-numeric text is rejected before any setting is written, and the dialog
+            // then stays open.
+            if (!int.TryParse(cacheSizeTextBox.Text, out int cacheSize)) {
+                BosMon.Gui.BosMonMessageBox.Show("Bitte eine ganze Zahl eingeben!");
+                cacheSizeTextBox.Focus();
+                return;
+            }
             provider.SetApiKey(apiKeyTextBox.Text);
-            // int.Parse throws on empty or non-numeric text, and the dialog then stays open.
-            provider.SetCacheSize(int.Parse(cacheSizeTextBox.Text));
+            provider.SetCacheSize(cacheSize);
             provider.SetProviderMode(GetSelectedProviderMode());
             provider.SetDatabaseId(GetSelectedDatabaseId(databaseComboBox));
             // ApplyProvider runs after all the setters, so the provider is rebuilt once from the

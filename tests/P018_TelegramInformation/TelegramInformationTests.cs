@@ -34,12 +34,12 @@ namespace Tests.P018_TelegramInformation {
 			return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 		}
 
-		/// <summary>Clicks <paramref name="button"/>, which opens a modal dialog, and runs <paramref name="step"/> on that dialog.</summary>
-		private static void OnDialog(Button button, Action<Form> step) {
+		/// <summary>Clicks <paramref name="button"/>, which opens a modal dialog (that <paramref name="match"/>es), and runs <paramref name="step"/> on that dialog.</summary>
+		private static void OnDialog(Button button, Action<Form> step, Func<Form, bool> match = null) {
 			List<Exception> errors = new List<Exception>();
 			Timer timer = new Timer { Interval = 50 };
 			timer.Tick += (s, e) => {
-				Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+				Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal && (match == null || match(f)));
 				if (top == null)
 					return;
 				timer.Stop();
@@ -52,8 +52,11 @@ namespace Tests.P018_TelegramInformation {
 				}
 			};
 			timer.Start();
-			button.PerformClick();
-			timer.Stop();
+			try {
+				button.PerformClick();
+			} finally {
+				timer.Stop();
+			}
 			Assert.Empty(errors);
 		}
 
@@ -191,6 +194,36 @@ namespace Tests.P018_TelegramInformation {
 					F<Button>(f, ok).PerformClick();
 				});
 				Assert.Equal(-1, call("GetDatabaseId"));
+			}
+		}
+
+		/// <summary>A cache size that is cleared or not a number is refused on OK with a message: the dialog stays open and
+		/// the cache size and the API key are kept.</summary>
+		[Theory]
+		[InlineData("GeocodingSearchProvider", "cacheSizeTextBox", "okButton", "cancelButton")]
+		[InlineData("AddressSearchProvider", "_scriptsTimeouts", "_ok", "_cancel")]
+		public void ProviderDialogRefusesACacheSizeThatIsNoNumber(string provider, string cacheSizeBox, string ok, string cancel) {
+			using (var host = TestHost.Create(true)) {
+				UserControl page = Page(host);
+				ComboBox providers = F<ComboBox>(page, "cbSearchProvider");
+				providers.SelectedItem = providers.Items.Cast<object>().First(p => p.GetType().Name == provider);
+				((BosMon.Gui.IPreferencesUserControl)page).SaveSettings();
+				object chosen = Controller.GetInstance().GetLocationSearchProvider();
+				Func<string, object> call = name => chosen.GetType().GetMethod(name).Invoke(chosen, null);
+				object size = call("GetCacheSize");
+				foreach (string text in new[] { "", "zehn" }) {
+					OnDialog(F<Button>(page, "bSelectProperties"), f => {
+						F<TextBox>(f, cacheSizeBox).Text = text;
+						if (provider == "GeocodingSearchProvider")
+							F<TextBox>(f, "apiKeyTextBox").Text = "neu";
+						OnDialog(F<Button>(f, ok), box => box.Close(), box => box.GetType().Name.Contains("MessageBox"));
+						Assert.True(f.Visible);
+						F<Button>(f, cancel).PerformClick();
+					});
+					Assert.Equal(size, call("GetCacheSize"));
+					if (provider == "GeocodingSearchProvider")
+						Assert.NotEqual("neu", call("GetApiKey"));
+				}
 			}
 		}
 

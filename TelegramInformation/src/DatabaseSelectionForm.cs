@@ -308,7 +308,7 @@ internal sealed class DatabaseSelectionForm : Form
         _clearCommand.Click += new EventHandler(delegate(object sender, EventArgs e)
         {
             _config.SetFailureCount(0);
-            _alarmTemplateId.Text = _config.GetProvider().Count().ToString();
+            _databaseId.Text = _config.GetFailureCount().ToString();
         });
         _databaseId.AutoSize = true;
         _databaseId.Location = new Point(94, 6);

@@ -300,7 +300,7 @@ internal sealed class SettingsDialog : Form {
         resetButton.UseVisualStyleBackColor = true;
         resetButton.Click += new System.EventHandler((sender, e) => {
             provider.SetRetryCount(0);
-            cacheCountValueLabel.Text = provider.GetActiveStore().Count().ToString();
+            retryCountValueLabel.Text = provider.GetRetryCount().ToString();
         });
         retryCountValueLabel.AutoSize = true;
         retryCountValueLabel.Location = new System.Drawing.Point(121, 4);

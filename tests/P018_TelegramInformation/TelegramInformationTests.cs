@@ -227,6 +227,52 @@ namespace Tests.P018_TelegramInformation {
 			}
 		}
 
+		/// <summary>With no store (the provider's mode keeps none), the dialog's reset button zeroes the count of failed
+		/// requests and shows it in that count's label.</summary>
+		[Fact]
+		public void ResetButtonWithoutAStoreZeroesTheShownFailureCount() {
+			using (var host = TestHost.Create(true)) {
+				UserControl page = Page(host);
+				ComboBox providers = F<ComboBox>(page, "cbSearchProvider");
+				providers.SelectedItem = providers.Items.Cast<object>().First(p => p.GetType().Name == "GeocodingSearchProvider");
+				((BosMon.Gui.IPreferencesUserControl)page).SaveSettings();
+				var geocoder = (TI::GeocodingSearchProvider)Controller.GetInstance().GetLocationSearchProvider();
+				try {
+					geocoder.SetProviderMode(TI::GeocodingSearchProvider.ProviderMode2.None);
+					geocoder.ApplyProvider();
+					geocoder.SetRetryCount(5);
+					OnDialog(F<Button>(page, "bSelectProperties"), f => {
+						F<Button>(f, "resetButton").PerformClick();
+						Assert.Equal("0", F<Label>(f, "retryCountValueLabel").Text);
+						F<Button>(f, "cancelButton").PerformClick();
+					});
+					Assert.Equal(0, geocoder.GetRetryCount());
+				} finally {
+					geocoder.SetProviderMode(TI::GeocodingSearchProvider.ProviderMode2.Cache);
+					geocoder.ApplyProvider();
+				}
+
+				providers.SelectedItem = providers.Items.Cast<object>().First(p => p.GetType().Name == "AddressSearchProvider");
+				((BosMon.Gui.IPreferencesUserControl)page).SaveSettings();
+				var service = (TI::AddressSearchProvider)Controller.GetInstance().GetLocationSearchProvider();
+				var kind = service.GetSourceKind();
+				try {
+					service.SetSourceKind(0);
+					service.ResetProvider();
+					service.SetFailureCount(5);
+					OnDialog(F<Button>(page, "bSelectProperties"), f => {
+						F<Button>(f, "_clearCommand").PerformClick();
+						Assert.Equal("0", F<Label>(f, "_databaseId").Text);
+						F<Button>(f, "_cancel").PerformClick();
+					});
+					Assert.Equal(0, service.GetFailureCount());
+				} finally {
+					service.SetSourceKind(kind);
+					service.ResetProvider();
+				}
+			}
+		}
+
 		[Fact(Skip = HiddenUrls)]
 		public void GeocoderServiceIsAskedOnceAndThenTheCacheAnswers() {
 		}

@@ -78,13 +78,16 @@ namespace BmConnect
 				// Unsubscribing with a new delegate works because delegate equality compares the
 				// target and the method.
 				BmConnectPlugin.GetInstance().Helper.BackgroundWorker.TenSecondTick -= new EventHandler<EventArgs>(OnTenSecondTick);
-				// m_connectors is cleared here without taking its lock. Connectors are
-				// disconnected, but their event handlers are not detached.
-				foreach(var connector in m_connectors)
+				// m_connectors is cleared under its lock. Connectors are disconnected, but
+				// their event handlers are not detached.
+				lock(m_connectors)
 				{
-					connector.Disconnect();
+					foreach(var connector in m_connectors)
+					{
+						connector.Disconnect();
+					}
+					m_connectors.Clear();
 				}
-				m_connectors.Clear();
 			}
 		}
 		/// <summary>
@@ -161,8 +164,15 @@ namespace BmConnect
 							BosMon.Log.BosMonLog.WriteLine(LogSeverity.Debug, "BmConnect", "Dispatcher", "Host "+val.Item1+" Resolved to localhost, ignorig");
 							return;
 						}
-						var connector = AddBmConnectHost(val.Item1, val.Item2);
-						connector.Connect();
+						// A host resolved after Stop gets no connector.
+						lock(m_connectors)
+						{
+							if(m_isStarted)
+							{
+								var connector = AddBmConnectHost(val.Item1, val.Item2);
+								connector.Connect();
+							}
+						}
 						return;
 					}
 				}
@@ -386,11 +396,14 @@ namespace BmConnect
 			    {
 			        return BosMon.Data.SourceState.Disabled;
 			    }
-			    foreach(var c in m_connectors)
+			    lock(m_connectors)
 			    {
-			        if(c.ConnectionState == BmConnectConnector.BmConnectConnectorState.Connected)
+			        foreach(var c in m_connectors)
 			        {
-			            return BosMon.Data.SourceState.OK;
+			            if(c.ConnectionState == BmConnectConnector.BmConnectConnectorState.Connected)
+			            {
+			                return BosMon.Data.SourceState.OK;
+			            }
 			        }
 			    }
 			    return BosMon.Data.SourceState.Error;

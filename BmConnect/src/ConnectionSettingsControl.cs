@@ -97,10 +97,10 @@ internal sealed class ConnectionSettingsControl : UserControl, BosMon.Gui.IPrefe
         {
             // The check is lazy and runs only while the caller enumerates, so the exception is
             // raised inside SaveSettings, not when this method is called.
-            if (!this.IsEmailAddress(commandLine))
+            if (!this.IsEmailAddress(commandLine.Trim()))
                 throw new BosMon.Exceptions.BosMonFormatException(@"Not an e-mail address.");
 
-            yield return commandLine;
+            yield return commandLine.Trim();
         }
     }
 

@@ -194,5 +194,18 @@ namespace Tests.P019_BmConnect {
 				page.SaveSettings();
 			}
 		}
+
+		[Fact]
+		public void SettingsPageSavesRecipientsTypedWithASpaceAfterEachComma() {
+			using (var host = TestHost.Create(true)) {
+				var page = (ConnectionSettingsControl)host.ConfigPages.Single(p => p.Item3 is ConnectionSettingsControl).Item3;
+				Func<string, object> field = name => page.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
+				page.LoadSettings();
+				((CheckBox)field("emailOnCheckBox")).Checked = true;
+				((TextBox)field("emailRecipientsTextBox")).Text = "a@example.org, b@example.org";
+				Assert.True(page.SaveSettings());
+				Assert.Equal("a@example.org,b@example.org", host.Settings.GetSection("BmConnect").ReadString("Aliases"));
+			}
+		}
 	}
 }

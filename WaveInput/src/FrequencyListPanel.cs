@@ -106,6 +106,7 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 
         // A stored entry that still appears in the list, matched by Id, gets the edited values. A
         // stored entry with no match is removed.
+        List<FrequencyEntry> written = new List<FrequencyEntry>();
         foreach (FrequencyEntry pollingDevice in this.pluginRef.GetConfigurationStorage().GetProfiles())
 		{
 			FrequencyEntry pollingDevice2 = null;
@@ -119,9 +120,9 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 					pollingDevice.SetKind(pollingDevice2.GetKind());
 					pollingDevice.SetName(pollingDevice2.GetName());
 					pollingDevice.SetEnabled(pollingDevice2.IsEnabled());
-					// Clearing the Tag marks the item as already written, so the loop below skips
-					// it and adds only entries that are not yet stored.
-					listViewItem.Tag = null;
+					// Noting the entry as already written makes the loop below skip it and add
+					// only entries that are not yet stored.
+					written.Add(pollingDevice2);
 					flag = false;
 					break;
 				}
@@ -134,7 +135,7 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 		foreach (object obj in this.deviceList.Items)
 		{
 			FrequencyEntry pollingDevice3 = ((ListViewItem)obj).Tag as FrequencyEntry;
-			if (pollingDevice3 != null)
+			if (pollingDevice3 != null && !written.Contains(pollingDevice3))
 			{
 				this.pluginRef.GetConfigurationStorage().AddProfile(pollingDevice3);
 			}

@@ -57,7 +57,7 @@ namespace Tests.P020_part {
 		}
 
 		[Fact]
-		public void ConfigPageAddsAnInputWithChannelGaugeAndTimeout() {
+		public void ConfigPageAddsAnInputWithChannelGaugeAndTimeoutAndKeepsItOnLaterSaves() {
 			using (var host = TestHost.Create(true))
 			using (var form = new Form()) {
 				var page = host.ConfigPages.Select(p => p.Item3).OfType<FrequencyListPanel>().Single();
@@ -92,6 +92,14 @@ namespace Tests.P020_part {
 					IWaveSource source = host.GetEventProcessor<IWaveEventProcessor>("WaveEventProcessor").WaveSources.Single(s => s.Id == entry.GetId());
 					Assert.Equal(SourceState.Running, source.SourceState);
 					Assert.Contains(host.MainForm.Status.Items.OfType<ToolStripProgressBar>(), b => (int)b.Tag == entry.GetId());
+					// saving again while the page stays open keeps the input
+					foreach (string timeout in new[] { "6", "7" }) {
+						Sound.Field<TextBox>(page, "textBoxTimeout").Text = timeout;
+						Assert.True(page.SaveSettings());
+					}
+					storage = new WaveInputConfigurationStorage(host.Settings.GetSection("WaveInput"));
+					Assert.Equal(entry.GetId(), storage.GetProfiles().Single().GetId());
+					Assert.Equal(7000, storage.GetPollInterval());
 				} finally {
 					Remove(host, entry.GetId());
 				}

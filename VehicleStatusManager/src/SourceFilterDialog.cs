@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using TelegramFilter.Filter;
 using TelegramFilter.Gui;
 
 internal sealed class SourceFilterDialog : System.Windows.Forms.Form
@@ -59,7 +60,7 @@ internal sealed class SourceFilterDialog : System.Windows.Forms.Form
         this.enabledCheckBox.Checked = this.configuration.IsEnabled();
         this.sourcesCheckBox.Checked = this.configuration.IsFilterEnabled();
         this.LoadSources();
-        this.filterListControl.FilterList = this.configuration.GetFilter();
+        this.filterListControl.FilterList = (FilterList)this.configuration.GetFilter().Clone();
         // This must stay the last step, because setting the text, check boxes and filter list
         // above fires handlers that set the modified flag.
         this.modified = false;
@@ -92,6 +93,7 @@ internal sealed class SourceFilterDialog : System.Windows.Forms.Form
             // Each item's Tag holds the source object that CreateSourceItem stored there.
             this.configuration.SetSources(this.sourcesListView.CheckedItems.Cast<ListViewItem>().Select(item => (ITelegramSource)item.Tag).ToArray());
             this.configuration.SetFilterEnabled(this.sourcesCheckBox.Checked);
+            this.configuration.GetFilter().Import((FilterList)this.filterListControl.FilterList);
             this.DialogResult = DialogResult.OK;
         }
         else

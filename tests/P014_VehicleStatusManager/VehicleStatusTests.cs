@@ -130,6 +130,33 @@ namespace Tests.P014_VehicleStatusManager {
 			}
 		}
 
+		/// <summary>The status table dialog edits a copy of the source's filter list: a filter added and cancelled is gone, one added
+		/// and confirmed with OK is the source's.</summary>
+		[Fact]
+		public void StatusTableDialogKeepsAFilterEditOnOkAndDropsItOnCancel() {
+			using (var host = TestHost.Create(true)) {
+				ITelegramEventProcessor telegrams = host.GetEventProcessor<ITelegramEventProcessor>("TelegramEventProcessor");
+				ITelegramInputProvider provider = telegrams.Provider.Single(p => p.GetType().Name == "TelegramSourceProvider" && p.GetType().Assembly.GetName().Name == "VehicleStatusManager");
+				ITelegramSource source = provider.CreateSettings();
+				Func<string, string, DialogResult> edit = (address, button) => Tests.P036_PelneNor.Ui.Show<Form, DialogResult>(() => provider.EditSettings(source), dialog => {
+					object editor = Field<object>(dialog, "filterListControl");
+					Tests.P036_PelneNor.Ui.Show<TelegramFilter.Gui.EditFilterItemDlg, bool>(() => { Tests.P036_PelneNor.Ui.Click(editor, "m_add"); return true; }, d => {
+						Tests.P036_PelneNor.Ui.Get<TextBox>(d, "m_address").Text = address;
+						d.AcceptButton.PerformClick();
+					});
+					Field<TextBox>(dialog, "descriptionTextBox").Text = "Table 2";
+					Field<Button>(dialog, button).PerformClick();
+				}, f => f.Modal);
+				object configuration = source.GetType().GetField("configuration").GetValue(source);
+				var filters = (TelegramFilter.Filter.FilterList)configuration.GetType().GetMethod("GetFilter").Invoke(configuration, null);
+				Assert.Equal(DialogResult.Cancel, edit("^1", "cancelButton"));
+				Assert.Empty(filters);
+				Assert.Equal(DialogResult.OK, edit("^2", "okButton"));
+				Assert.Equal(new[] { "^2" }, filters.ConvertAll(x => x.Address).ToArray());
+				source.Provider.DeleteSettings(source);
+			}
+		}
+
 		private sealed class NoDatabase : BosMon.DBManagement.IBosMonDBConfiguration {
 			public int Id => 1;
 			public string Name => "none";

@@ -171,9 +171,13 @@ namespace Tests.P015_XPTable {
 				var action = (MW::ProfileSettings)provider.CreateAction(alarm);
 				action.Enabled = true;
 				action.SetPosition(window.Id);
+				// no telegram yet: the window's first tick stops its clock
+				var clock = Ui.Get<Timer>(window, "m_UpdateTimer");
+				Assert.True(Alarms.Until(() => !clock.Enabled));
 				Fire(host, action, alarm, "Fire at the station");
-				// the idle view: the message, and the time since the alarm
-				Assert.True(Alarms.Until(() => Ui.Get<string>(window, "m_Text3") == "Fire at the station" && Ui.Get<string>(window, "m_Text1") == "00:00:00"));
+				// the idle view: the message, and the time since the alarm; the clock is started again on the window's thread,
+				// so no start is left pending when the window goes (under Mono it would then tick on in later tests)
+				Assert.True(Alarms.Until(() => Ui.Get<string>(window, "m_Text3") == "Fire at the station" && Ui.Get<string>(window, "m_Text1") == "00:00:00" && clock.Enabled));
 			}
 		}
 

@@ -265,12 +265,12 @@ namespace Tests.P024_TelegramNetIO {
 				}
 				Assert.Equal(2, Archived(bridge, "device_SN1").Count);
 				var received = new ConcurrentQueue<string>();
+				Func<string[]> alarms = () => received.Where(m => new[] { "first", "second", "third" }.Any(m.Contains)).ToArray();
 				using (Client(url + "/telegramjson?last=5", received, "device_SN1:pw"))
-					Until(() => received.Any(m => m.IndexOf("timestamp", StringComparison.OrdinalIgnoreCase) >= 0));
-				string[] alarms = received.Where(m => new[] { "first", "second", "third" }.Any(m.Contains)).ToArray();
-				Assert.Equal(2, alarms.Length);
-				Assert.Contains("second", alarms[0]);
-				Assert.Contains("third", alarms[1]);
+					Until(() => alarms().Length >= 2);
+				Assert.Equal(2, alarms().Length);
+				Assert.Contains("second", alarms()[0]);
+				Assert.Contains("third", alarms()[1]);
 			}), authentication: true);
 		}
 	}

@@ -268,9 +268,10 @@ namespace Tests.P024_TelegramNetIO {
 				Func<string[]> alarms = () => received.Where(m => new[] { "first", "second", "third" }.Any(m.Contains)).ToArray();
 				using (Client(url + "/telegramjson?last=5", received, "device_SN1:pw"))
 					Until(() => alarms().Length >= 2);
-				Assert.Equal(2, alarms().Length);
-				Assert.Contains("second", alarms()[0]);
-				Assert.Contains("third", alarms()[1]);
+				string[] replayed = alarms();
+				Assert.Equal(2, replayed.Length);
+				Assert.Contains("second", replayed[0]);
+				Assert.Contains("third", replayed[1]);
 			}), authentication: true);
 		}
 	}

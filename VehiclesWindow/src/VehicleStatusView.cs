@@ -697,7 +697,7 @@ internal sealed class ColoredStatusItem : NamedValue
             throw new BosMonArgumentException();
 
 #pragma warning disable IDE0017 // Simplify object initialization
-        var obj = new ColoredStatusItem(tokens[0], Color.FromName(tokens[1]), Color.FromName(tokens[2]));
+        var obj = new ColoredStatusItem(tokens[0], Color.FromName(tokens[2]), Color.FromName(tokens[1]));
 #pragma warning restore IDE0017 // Simplify object initialization
 
         return obj;
@@ -706,9 +706,9 @@ internal sealed class ColoredStatusItem : NamedValue
     public string ToString2()
     {
         string[] values = new string[5];
-        // Writes the name, then the fore colour, then the back colour. Color.ToString produces
-        // "Color [Name]" text, not the bare name.
-        values[0] = this.Name; values[1] = ":"; values[2] = this.foreColor.ToString(); values[3] = ":"; values[4] = this.backColor.ToString();
+        // Writes the name, then the fore colour, then the back colour, each by its bare name as
+        // Parse reads it.
+        values[0] = this.Name; values[1] = ":"; values[2] = this.foreColor.Name; values[3] = ":"; values[4] = this.backColor.Name;
 
         return string.Concat(values);
     }

@@ -51,10 +51,6 @@ sealed partial class MdiFormSettings
 
         public void RemoveAt(int index)
         {
-            // SuspendSave is called twice here but ResumeSave only once, and the first call
-            // happens before the try block.
-            m_Storage.SuspendSave();
-
             VersionedSettings bm = m_BookmarkList[index];
 
             m_BookmarkList.RemoveAt(index);

@@ -183,6 +183,24 @@ namespace Tests.P025_VehiclesWindow {
 			}
 		}
 
+		/// <summary>A status colour entry written as text (ToString2) and read back (Parse) keeps its two colours.</summary>
+		[Fact]
+		public void AStatusColourEntryKeepsItsColoursThroughItsText() {
+			VW::ColoredStatusItem item = VW::ColoredStatusItem.Parse(new VW::ColoredStatusItem("1", Color.Red, Color.Blue).ToString2());
+			Assert.Equal(new[] { Color.Red, Color.Blue }, new[] { item.GetBackColor(), item.GetForeColor() });
+		}
+
+		/// <summary>An entry removed by its index (after a wrong index) leaves saving on: the new count is in the file.</summary>
+		[Fact]
+		public void AnEntryRemovedByItsIndexIsSaved() {
+			string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".xml");
+			var entries = new VW::MdiFormSettings.EntryList(new StandInHost.XmlConfigurationStorage(file));
+			entries.CreateEntry(); entries.CreateEntry();
+			Assert.Throws<ArgumentOutOfRangeException>(() => entries.RemoveAt(2));
+			entries.RemoveAt(0);
+			Assert.Equal(1, new StandInHost.XmlConfigurationStorage(file).ReadInteger("EntryCount"));
+		}
+
 		[Fact(Skip = "blocked: the history window (tile menu) fills its rows through the telegram extension named by a hidden text (ResourceStrings.pe(-1305860098)); the vehicle's telegrams from 021's cache reach it, no row shows")]
 		public void TheTileMenuShowsTheVehiclesHistory() {
 		}

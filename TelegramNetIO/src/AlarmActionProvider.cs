@@ -153,6 +153,6 @@ sealed class AlarmActionProvider : ActionProvider, IActionProvider, IDisposable
             timestamp = DateTime.Now.Ticks;
         }
 
-        _telegramBridge.GetPageGroup().Publish(1, timestamp, activities, notification);
+        _telegramBridge.GetPageGroup().Publish(alarm, timestamp, activities, notification);
     }
 }

@@ -121,15 +121,23 @@ internal sealed class AlarmEventStore : IAlarmEventSender
 
     private static IDbDataParameter[] CreateParameters(IDbCommand command)
     {
-        var parameters = new IDbDataParameter[4];
+        // One parameter per placeholder of the insert, in its column order: UTC, DTC, Priority,
+        // RawTelegram, Addresses, Telegram, TelegramShort.
+        var parameters = new IDbDataParameter[7];
         parameters[0] = command.CreateParameter();
-        parameters[0].ParameterName = "rev";
+        parameters[0].ParameterName = "UTC";
         parameters[1] = command.CreateParameter();
-        parameters[1].ParameterName = "UTC";
+        parameters[1].ParameterName = "DTC";
         parameters[2] = command.CreateParameter();
-        parameters[2].ParameterName = "partic";
+        parameters[2].ParameterName = "rev";
         parameters[3] = command.CreateParameter();
-        parameters[3].ParameterName = "telegram";
+        parameters[3].ParameterName = "raw";
+        parameters[4] = command.CreateParameter();
+        parameters[4].ParameterName = "partic";
+        parameters[5] = command.CreateParameter();
+        parameters[5].ParameterName = "telegram";
+        parameters[6] = command.CreateParameter();
+        parameters[6].ParameterName = "short";
         return parameters;
     }
 
@@ -223,10 +231,13 @@ internal sealed class AlarmEventStore : IAlarmEventSender
                 var parameters = CreateParameters(command);
                 SetCommand(command, sql, parameters);
                 // The serialized content is produced on every call, before the statement runs.
-                parameters[0].Value = 0;
-                parameters[1].Value = Misc.ConvertToUnixTimestamp(timestamp, false);
-                parameters[2].Value = GetParticipantName(activities);
-                parameters[3].Value = SerializeEvent(serializable);
+                parameters[0].Value = Misc.ConvertToUnixTimestamp(timestamp, false);
+                parameters[1].Value = DBNull.Value;
+                parameters[2].Value = 0;
+                parameters[3].Value = DBNull.Value;
+                parameters[4].Value = GetParticipantName(activities);
+                parameters[5].Value = SerializeEvent(serializable);
+                parameters[6].Value = DBNull.Value;
                 // A failing insert is swallowed, so callers get no error when the event is not
                 // stored.
                 try { command.ExecuteNonQuery(); }

@@ -47,6 +47,16 @@ namespace Tests.P028_TelegramsEvents {
 			}
 		}
 
+		[Fact]
+		public void CreateTelegramKeepsTheZveiTelegramsDtmfToneAcrossRestart() {
+			using (var host = CountingProvider.Start(out _))
+				Alarm<CreateTelegramSettings>(7, a => a.Telegram = new ZveiDtmfTelegram(0, "12345", "a", 2, 0, null));
+			using (var host = CountingProvider.Start(out _, keepSettings: true)) {
+				var action = (CreateTelegramSettings)Alarms.Controller.GetAlarmSettingsStore().GetSections().Single().GetActions().Single();
+				Assert.Equal("a", ((ZveiDtmfTelegram)action.Telegram).DtmfTone);
+			}
+		}
+
 		private static string TempFile(string name) => System.IO.Path.Combine(System.IO.Directory.CreateDirectory(TestHost.AppData).FullName, name + "-" + System.Guid.NewGuid().ToString("N"));
 
 		[Fact]

@@ -280,6 +280,7 @@ namespace TelegramsEvents.Prefs
                             m_configBackend.Write(CFG_TELEGRAM_MESSAGE, "");
                             m_configBackend.Write(CFG_TELEGRAM_STATUS, 0);
                             m_configBackend.Write(CFG_TELEGRAM_INFO, 0);
+                            m_configBackend.Write(CFG_TELEGRAM_DTMF, osc.DtmfTone);
                             break;
                         }
                     default:

@@ -126,7 +126,7 @@ public sealed class ProgressBarCellRenderer : CellRenderer
 		// paint the bar
 		if(e.GetIsEnabled())
 			ThemeManager.DrawProgressChunks(e.Graphics, r);
-		else
+		else if(r.Width > 0)
 		{
 			bmp = new Bitmap(r.Width, r.Height);
 			try

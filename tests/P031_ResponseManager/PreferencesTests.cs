@@ -53,6 +53,21 @@ namespace Tests.P031_ResponseManager {
 		}
 
 		[Fact]
+		public void DisabledProgressCellAtZeroPercentPaints() {
+			using (var form = new Form()) {
+				var table = new Table { ColumnModel = new ColumnModel(), TableModel = new TableModel(), Size = new Size(200, 60) };
+				table.ColumnModel.Columns.Add(new ProgressBarColumn("Done", 100));
+				table.TableModel.Rows.Add(new Row(new Cell(0) { Enabled = false }));
+				form.Controls.Add(table);
+				form.Show();
+				using (var bitmap = new Bitmap(table.Width, table.Height))
+				using (var g = Graphics.FromImage(bitmap))
+					typeof(Control).GetMethod("OnPaint", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+						.Invoke(table, new object[] { new PaintEventArgs(g, table.ClientRectangle) });
+			}
+		}
+
+		[Fact]
 		public void ResponsesOfTheStatusChosenForDeletionGoBackToNoResponseAfterTheChosenTime() {
 			using (var host = TestHost.Create(true)) {
 				var page = host.ConfigPages.Select(p => p.Item3).OfType<ResponseStatusPreferences>().Single();

@@ -244,8 +244,7 @@ internal static class DbHelper
 	}
 
 	/// <summary>
-	/// A deleted item that is also new falls through to the insert branch below instead of being
-	/// skipped.
+	/// A deleted item that is also new was never stored, so it is skipped, as in SyncRecords.
 	/// </summary>
 	public static void ExecuteUpsert(System.Data.IDbCommand insertCommand, System.Data.IDbCommand updateCommand, System.Data.IDbCommand deleteCommand, bool isDeleted, bool isNew)
 	{
@@ -254,8 +253,8 @@ internal static class DbHelper
 			if (!isNew)
 			{
 				deleteCommand.ExecuteNonQuery();
-				return;
 			}
+			return;
 		}
 		if (isNew)
 		{

@@ -79,6 +79,18 @@ namespace Tests.P032_AddTelegramDescriptions {
 			}
 		}
 
+		/// <summary>A deleted item that was never stored is skipped, not inserted.</summary>
+		[Fact]
+		public void DeletedNewItemIsNotInserted() {
+			using (var conn = new System.Data.SQLite.SQLiteConnection("Data Source=:memory:")) {
+				conn.Open();
+				System.Data.IDbCommand Command(string sql) { var c = conn.CreateCommand(); c.CommandText = sql; return c; }
+				Command("CREATE TABLE t (id INTEGER)").ExecuteNonQuery();
+				DbHelper.ExecuteUpsert(Command("INSERT INTO t VALUES (1)"), Command("UPDATE t SET id = 1"), Command("DELETE FROM t"), true, true);
+				Assert.Equal(0L, Command("SELECT COUNT(*) FROM t").ExecuteScalar());
+			}
+		}
+
 		/// <summary>With a database chosen, the tables are created at the next start; loading stops at the hidden SQL, logged, and the descriptions run on.</summary>
 		[Fact(Skip = Blocked.HiddenTexts)]
 		public void ChosenDatabaseGetsTheTablesAtStart() {

@@ -51,6 +51,15 @@ namespace Tests.P033_HttpPages {
 			}
 		}
 
+		/// <summary>An inbound channel page that ends its WebSocket session with a footer.</summary>
+		private sealed class InChannel : HttpWsInChannelPage {
+			public InChannel() : base("/chan/in", null) { }
+			protected override WsChannelContext<GenericChannelArguments> CreateWsContext(IBosMonWebSocketListenerContext c)
+				=> new WsChannelContext<GenericChannelArguments>(c, x => new LiveArguments(x));
+			protected override string GetWsFooter(IBosMonHttpListenerContext c, IWsChannelContext w) => "footer";
+			public IList<IHttpChannelContext> Clients => ChannelContexts;
+		}
+
 		/// <summary>Runs the test with 003's public server listening on loopback (024's tests share it).</summary>
 		private static void Run(bool authentication, Action<HostApplication, string> test) {
 			NetIOTests.Run(test, authentication: authentication);
@@ -248,6 +257,26 @@ namespace Tests.P033_HttpPages {
 				}
 				Until(() => page.Clients == 0);
 				module.Unregister();
+				page.UnregisterWsHandler();
+			});
+		}
+
+		[Fact]
+		public void InChannelPageSendsItsFooterBeforeTheCloseFrame() {
+			Run(false, (host, url) => {
+				var page = new InChannel();
+				page.RegisterWsHandler(HttpServerPlugin.GetInstance().PublicWebserver);
+				var received = new System.Collections.Concurrent.ConcurrentQueue<string>();
+				bool closed = false;
+				using (var ws = new WebSocketSharp.WebSocket(url.Replace("http", "ws") + "/chan/in")) {
+					ws.OnMessage += (s, e) => received.Enqueue(e.Data);
+					ws.OnClose += (s, e) => closed = true;
+					var connect = Task.Run(() => ws.Connect());
+					Until(() => connect.IsCompleted && page.Clients.Count == 1);
+					page.Clients[0].Close();
+					Until(() => closed);
+					Assert.Contains("footer", received);
+				}
 				page.UnregisterWsHandler();
 			});
 		}

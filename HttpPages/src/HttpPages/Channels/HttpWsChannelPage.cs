@@ -368,6 +368,15 @@ namespace HttpPages.Channels
                     // close are dropped.
                     if (wsContext.DoClose)
                     {
+                        // The footer goes out before the close frame and Response.Close, while
+                        // the socket is still open.
+                        var data = GetWsFooter(context, wsContext);
+
+                        if (!String.IsNullOrEmpty(data))
+                        {
+                            await context.SendWebSocketAsync(data, ct).ConfigureAwait(false);
+                        }
+
                         await context.SendWebSocketCloseAsync(ct).ConfigureAwait(false);
                         context.Response.Close();
 
@@ -389,15 +398,6 @@ namespace HttpPages.Channels
                 // is never left in the channel list.
                 RemoveChannelContext(wsContext);
                 UnregisterListeners(wsContext);
-            }
-
-            // The footer is sent only after a normal break, and after the close frame and
-            // Response.Close, so it can arrive on a socket that is already closing.
-            var data = GetWsFooter(context, wsContext);
-            
-            if (!String.IsNullOrEmpty(data))
-            {
-                await context.SendWebSocketAsync(data, ct).ConfigureAwait(false);
             }
 
             return null;

@@ -126,6 +126,10 @@ namespace HttpPages.Channels
                     // close is requested are not sent.
                     if (wsCtx.DoClose)
                     {
+                        //Then send footer if any
+                        string footerStr = GetWsFooter(context, wsCtx);
+                        if (footerStr != null) await context.SendWebSocketAsync(footerStr, ct).ConfigureAwait(false);
+
                         await context.SendWebSocketCloseAsync(ct).ConfigureAwait(false);
                         context.Response.Close();
                         break;
@@ -152,10 +156,6 @@ namespace HttpPages.Channels
                 RemoveChannelContext(wsCtx);
                 UnregisterListeners(wsCtx);
             }
-
-            //Then send footer if any
-            string footerStr = GetWsFooter(context, wsCtx);
-            if (footerStr != null) await context.SendWebSocketAsync(footerStr, ct).ConfigureAwait(false);
 
             // Every socket session that completes returns BadRequest, whatever the reason it
             // ended.
@@ -276,7 +276,7 @@ namespace HttpPages.Channels
         }
         protected virtual WsChannelContext<GenericChannelArguments> CreateWsContext(IBosMonWebSocketListenerContext context)
         {
-            return new WsChannelContext<GenericChannelArguments>(context, null);
+            return new WsChannelContext<GenericChannelArguments>(context, c => new GenericChannelArguments(c));
         }
         protected void CheckWsRequest(IBosMonHttpListenerContext context, CancellationToken ct)
         {

@@ -196,6 +196,11 @@ namespace Tests.P033_HttpPages {
 				module.Register(HttpServerPlugin.GetInstance().PublicWebserver);
 				try {
 					Assert.Equal("spaced", Send("GET", url + "/fsx/a%20b.txt").body);
+					// the resources asked first know no such file: the folder answers
+					var both = new ResourceAndFileSystemHandler(new ResourceFilesOrLocalHandler(typeof(HttpModuleHandler).Assembly), new FilesystemHandler(folder, "fsx"), "fsx") { ResourceFirst = true };
+					module.Remove("/fsx/*");
+					module.Add("/fsx/*", both.BosMonHttpRequestEventHandlerAsync);
+					Assert.Equal("spaced", Send("GET", url + "/fsx/a%20b.txt").body);
 				} finally {
 					module.Unregister();
 				}

@@ -90,14 +90,14 @@ namespace HttpPages.Handlers
 		/// </summary>
 		public async Task<HttpStatusCode?> BosMonHttpRequestEventHandlerAsync(IBosMonHttpListenerContext context, CancellationToken ct)
 		{
-			// Whichever source is asked first wins; a null status means not handled and passes the
-			// request to the other source.
+			// Whichever source is asked first wins; a null or NotFound status means not handled and
+			// passes the request to the other source.
 			if (firstResource)
 			{
-				// The second source is awaited only when the first returns null.
-				return (await resourceFilesHandler.BosMonHttpRequestEventHandlerAsync(context, ct).ConfigureAwait(continueOnCapturedContext: false)) ?? (await filesystem.BosMonHttpRequestEventHandlerAsync(context, ct).ConfigureAwait(continueOnCapturedContext: false));
+				// The second source is awaited only when the first returns null or NotFound.
+				return (await resourceFilesHandler.BosMonHttpRequestEventHandlerAsync(context, ct).ConfigureAwait(continueOnCapturedContext: false)) is HttpStatusCode code && code != HttpStatusCode.NotFound ? code : (await filesystem.BosMonHttpRequestEventHandlerAsync(context, ct).ConfigureAwait(continueOnCapturedContext: false));
 			}
-			return (await filesystem.BosMonHttpRequestEventHandlerAsync(context, ct).ConfigureAwait(continueOnCapturedContext: false)) ?? (await resourceFilesHandler.BosMonHttpRequestEventHandlerAsync(context, ct).ConfigureAwait(continueOnCapturedContext: false));
+			return (await filesystem.BosMonHttpRequestEventHandlerAsync(context, ct).ConfigureAwait(continueOnCapturedContext: false)) is HttpStatusCode status && status != HttpStatusCode.NotFound ? status : (await resourceFilesHandler.BosMonHttpRequestEventHandlerAsync(context, ct).ConfigureAwait(continueOnCapturedContext: false));
 		}
 	}
 }

@@ -60,6 +60,11 @@ namespace Tests.P033_HttpPages {
 			public IList<IHttpChannelContext> Clients => ChannelContexts;
 		}
 
+		/// <summary>An API page that handles each request with the status Accepted.</summary>
+		private sealed class AcceptingApi : ApiPage {
+			public override Task<HttpStatusCode?> HandleGet(IBosMonHttpListenerContext c, CancellationToken ct) => Task.FromResult<HttpStatusCode?>(HttpStatusCode.Accepted);
+		}
+
 		/// <summary>Runs the test with 003's public server listening on loopback (024's tests share it).</summary>
 		private static void Run(bool authentication, Action<HostApplication, string> test) {
 			NetIOTests.Run(test, authentication: authentication);
@@ -201,6 +206,8 @@ namespace Tests.P033_HttpPages {
 					module.Remove("/fsx/*");
 					module.Add("/fsx/*", both.BosMonHttpRequestEventHandlerAsync);
 					Assert.Equal("spaced", Send("GET", url + "/fsx/a%20b.txt").body);
+					new AcceptingApi().RegisterAsPage(module, "/fsx/api.json");
+					Assert.Equal(202, Send("GET", url + "/fsx/api.json").status);
 				} finally {
 					module.Unregister();
 				}

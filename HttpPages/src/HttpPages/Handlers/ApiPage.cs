@@ -15,7 +15,7 @@ namespace HttpPages.Handlers
         public const string XML_HELLO = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>\r\n";
 
         /// <summary>
-        /// Subclasses write the response here; any status it returns is discarded by the request
+        /// Subclasses write the response here; the status it returns is passed on by the request
         /// handler below.
         /// </summary>
         public abstract Task<HttpStatusCode?> HandleGet(IBosMonHttpListenerContext context, CancellationToken ct);
@@ -26,14 +26,13 @@ namespace HttpPages.Handlers
         }
 
         /// <summary>
-        /// Always reports NotFound once HandleGet completes, whatever HandleGet itself produced.
+        /// Reports the status HandleGet produced once it completes.
         /// </summary>
         public override async Task<HttpStatusCode?> HttpRequestEventHandlerAsync(IBosMonHttpListenerContext context, CancellationToken ct)
         {
             // ConfigureAwait(false) keeps the continuation off the caller's synchronization
             // context.
-            await HandleGet(context, ct).ConfigureAwait(continueOnCapturedContext: false);
-            return HttpStatusCode.NotFound;
+            return await HandleGet(context, ct).ConfigureAwait(continueOnCapturedContext: false);
         }
     }
     /// <summary>
@@ -62,7 +61,7 @@ namespace HttpPages.Handlers
         }
 
         /// <summary>
-        /// Unlike the non-generic class, the status from HandleGet is returned unchanged.
+        /// As in the non-generic class, the status from HandleGet is returned unchanged.
         /// </summary>
         public override async Task<HttpStatusCode?> HttpRequestEventHandlerAsync(IBosMonHttpListenerContext context, CancellationToken ct)
         {

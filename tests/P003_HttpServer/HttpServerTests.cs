@@ -75,6 +75,12 @@ namespace Tests.P003_HttpServer {
 				local.Start("http://127.0.0.1:" + port + "/", port);
 				Until(() => { try { return Get("http://127.0.0.1:" + port + "/probe/a.htm").status == 200; } catch (WebException) { return false; } });
 				Assert.Equal("probe:/probe/a.htm", Get("http://127.0.0.1:" + port + "/Probe/a.htm").body);
+				plugin.PrivateWebserver.RegisterHttpHandler("cookie", async (ctx, ct) => {
+					await ctx.RespondAsync("c", "text/plain", new[] { new Cookie("sid", "1", "/") }, null, ct);
+					return null;
+				});
+				Assert.Contains("sid=1", Get("http://127.0.0.1:" + port + "/cookie/a.htm").headers["Set-Cookie"]);
+				plugin.PrivateWebserver.UnregisterHttpHandler("cookie");
 				Assert.Equal(404, Get("http://127.0.0.1:" + port + "/nothing/here").status);
 				local.Stop();
 			}

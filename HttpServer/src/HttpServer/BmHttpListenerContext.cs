@@ -307,8 +307,9 @@ namespace HttpServer
             this.parent.Response.StatusDescription = statusDescription;
             this.parent.Response.ContentType = contentType;
             this.parent.Response.ContentLength64 = buffer.Length;
-            // The cookie argument is accepted but never applied to the response in any Respond
-            // overload; only headers are added.
+            // The cookies and headers go out with the response headers.
+            if (cookie != null)
+                foreach (System.Net.Cookie c in cookie) this.parent.Response.SetCookie(c);
             if (headers != null)
                 this.parent.Response.Headers.Add(headers);
             // This overload sets status and headers without checking HeadersSent, so calling it
@@ -335,6 +336,8 @@ namespace HttpServer
                 this.parent.Response.ContentType = contentType;
                 if (!this.parent.Response.SendChunked)
                     this.parent.Response.ContentLength64 = buffer.Length;
+                if (cookie != null)
+                    foreach (System.Net.Cookie c in cookie) this.parent.Response.SetCookie(c);
                 if (headers != null)
                     this.parent.Response.Headers.Add(headers);
             }
@@ -372,6 +375,8 @@ namespace HttpServer
             this.Response.StatusDescription = statusDescription;
             this.parent!.Response.ContentType = contentType;
             this.parent.Response.ContentLength64 = buf.Length;
+            if (cookie != null)
+                foreach (System.Net.Cookie c in cookie) this.parent.Response.SetCookie(c);
             if (headers != null)
                 this.parent.Response.Headers.Add(headers);
             this.parent.Response.OutputStream.Write(buf, 0, buf.Length);
@@ -393,6 +398,8 @@ namespace HttpServer
                 this.parent.Response.ContentType = contentType;
                 if (!this.parent.Response.SendChunked)
                     this.parent.Response.ContentLength64 = buf.Length;
+                if (cookie != null)
+                    foreach (System.Net.Cookie c in cookie) this.parent.Response.SetCookie(c);
                 if (headers != null)
                     this.parent.Response.Headers.Add(headers);
             }

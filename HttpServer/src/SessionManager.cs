@@ -229,11 +229,9 @@ internal sealed class SessionManager : SessionStoreBase
 			deleteCommand.ExecuteNonQuery();
 		}
 
-		removed.Clear();
-
 		// Deletes run first, then updates, then inserts, all inside one transaction. The lists are
-		// cleared only after their loop has finished. If any command throws, the transaction is
-		// never committed and the lists already cleared stay empty.
+		// cleared only after the commit. If any command throws, the transaction is never committed
+		// and the lists keep their sessions for the next save.
 		foreach (var updateSession in updated)
 		{
 			if (updateSession == null) continue;
@@ -249,8 +247,6 @@ internal sealed class SessionManager : SessionStoreBase
 			}
 		}
 
-		updated.Clear();
-
 		// perform all inserts
 		foreach (var newSession in added)
 		{
@@ -262,9 +258,11 @@ internal sealed class SessionManager : SessionStoreBase
 			dirtySessions.Remove(newSession);
 		}
 
-		added.Clear();
-
 		transaction.Commit();
+
+		removed.Clear();
+		updated.Clear();
+		added.Clear();
 	}
 	private void PrepareCommand(IDbCommand command, IBosMonDbConnection connection, IDbTransaction transaction, string commandText, IDbDataParameter [] parameters)
 	{

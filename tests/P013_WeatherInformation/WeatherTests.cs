@@ -127,6 +127,21 @@ namespace Tests.P013_WeatherInformation {
 		}
 
 		[Fact]
+		public void WithoutAHostTheLoadedWarningsListTakesANewLeastSeverity() {
+			var host = BosMon.BosMonClasses.Host;
+			BosMon.BosMonClasses.Host = null;
+			try {
+				using (var form = new Form()) {
+					var control = new WI::WeatherInformation.Gui.WeatherWarningsControl();
+					form.Controls.Add(control);
+					form.Show();
+					control.MinSeverity = WeatherWarningSeverity.Severe;
+					Assert.Empty(All(control).OfType<Table>().Single().TableModel.Rows);
+				}
+			} finally { BosMon.BosMonClasses.Host = host; }
+		}
+
+		[Fact]
 		public void TheStatusItemShowsOnceACellIsObservedAndOpensThePopup() {
 			using (var host = TestHost.Create(true)) {
 				int before = host.MainForm.Status.Items.Count;

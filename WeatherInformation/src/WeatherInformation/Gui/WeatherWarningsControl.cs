@@ -45,8 +45,8 @@ namespace WeatherInformation.Gui
         private static Font m_heading2;
 
         /// <summary>
-        /// Setting this before Load only stores the value; after Load it refilters at once. Null
-        /// shows warnings from every cell.
+        /// Setting this before Load, or without an event processor, only stores the value; after
+        /// Load it refilters at once. Null shows warnings from every cell.
         /// </summary>
         public string[] CellIds
         {
@@ -274,7 +274,7 @@ namespace WeatherInformation.Gui
 
         /// <summary>
         /// The handler is subscribed after the first fill, and m_readyToPopulate is set last, so
-        /// property setters refilter only once the model exists.
+        /// property setters refilter only once the model exists, and only with an event processor.
         /// </summary>
         private void WeatherWarningsControl_Load(object sender, EventArgs e)
         {
@@ -285,7 +285,7 @@ namespace WeatherInformation.Gui
                 UpdateWarnings();
                 m_eventProcessor.WarningsModifiedEvent += WarningsEventHandler;
             }
-            m_readyToPopulate = true;
+            m_readyToPopulate = m_eventProcessor != null;
         }
 
         private void m_mainLV_Resize(object sender, EventArgs e)

@@ -20,11 +20,10 @@ public abstract class ComparerBase : IComparer
 
   public virtual int Compare(object invar1, object invar2)
   {
-    // A non-Cell argument throws, so a null argument also lands here, in GetType, before the
-    // null checks below.
-    if (!(invar1 is Cell))
+    // A non-Cell argument throws; a null argument passes on to the null checks below.
+    if (invar1 != null && !(invar1 is Cell))
       throw new ArgumentException("Недопустимый тип объекта (" + invar1.GetType().FullName + ")", "invar1");
-    if (!(invar2 is Cell))
+    if (invar2 != null && !(invar2 is Cell))
       throw new ArgumentException("Недопустимый тип объекта (" + invar2.GetType().FullName + ")", "invar2");
     Cell objL = (Cell) invar1;
     Cell objR = (Cell) invar2;

@@ -68,6 +68,13 @@ namespace Tests.P031_ResponseManager {
 		}
 
 		[Fact]
+		public void TheColumnComparerSortsANullCellFirst() {
+			var comparer = new XPTable.Sorting.TextComparer(new TableModel(), 0, SortOrder.Ascending);
+			Assert.Equal(-1, comparer.Compare(null, new Cell("Crew")));
+			Assert.Equal(0, comparer.Compare(null, null));
+		}
+
+		[Fact]
 		public void ResponsesOfTheStatusChosenForDeletionGoBackToNoResponseAfterTheChosenTime() {
 			using (var host = TestHost.Create(true)) {
 				var page = host.ConfigPages.Select(p => p.Item3).OfType<ResponseStatusPreferences>().Single();

@@ -17,13 +17,13 @@ internal abstract class ItemComparerBase : IComparer
 
 	public virtual int Compare(object x, object y)
 	{
-		// Both arguments must be Cell2. Anything else is rejected with an ArgumentException naming
-		// its runtime type and the argument.
-		if (!(x is Cell2))
+		// Both arguments must be Cell2 or null. Anything else is rejected with an ArgumentException
+		// naming its runtime type and the argument; null passes on to the null checks below.
+		if (x != null && !(x is Cell2))
 		{
 			throw new ArgumentException(StringResources.Resolve(835318126) + x.GetType().FullName + StringResources.Resolve(835318131), StringResources.Resolve(835318107));
 		}
-		if (!(y is Cell2))
+		if (y != null && !(y is Cell2))
 		{
 			throw new ArgumentException(StringResources.Resolve(835318126) + y.GetType().FullName + StringResources.Resolve(835318131), StringResources.Resolve(835318102));
 		}

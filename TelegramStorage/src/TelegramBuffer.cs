@@ -281,15 +281,15 @@ internal sealed class TelegramBuffer : ICachedMessageLoader
 
             if (Order == ORDER.ASCENDING)
             {
-                // ASCENDING here starts at the tail, so it returns the oldest Count cached
-                // messages, oldest first. DESCENDING returns the newest Count, newest first.
-                var itm = TelegramList.Last;
+                // ASCENDING takes the newest Count from the head and fills the array from its end,
+                // so they come oldest first. DESCENDING returns the newest Count, newest first.
+                var itm = TelegramList.First;
 
                 while (itm != null && current < Count)
                 {
-                    telegramList[current++] = itm.Value;
+                    telegramList[telegramList.Length - ++current] = itm.Value;
 
-                    itm = itm.Previous;
+                    itm = itm.Next;
                 }
             }
             else

@@ -270,6 +270,17 @@ namespace Tests.P021_TelegramStorage {
 			}
 		}
 
+		[Fact]
+		public void CachePageShowsTheTimeOfTheNewestCachedTelegram() {
+			using (var host = TestHost.Create(true)) {
+				var page = Page<CacheSettingsControl>(host);
+				ITelegram newest = Pocsag(1, "5000002", "new");
+				Raise(host, Pocsag(2, "5000001", "old"), newest);
+				typeof(CacheSettingsControl).GetMethod("tTimerDBCount_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, EventArgs.Empty });
+				Assert.EndsWith(new DateTime(newest.Timestamp).ToString("dd.MM.yyyy HH:mm:ss:fffffff"), Field<Label>(page, "lblLastMonddate").Text);
+			}
+		}
+
 		[Fact(Skip = "the database cache's SQL (SqlTelegramStore, StringTable.Get(1490388546) and the others) is a hidden text")]
 		public void DatabaseCacheReadsTheStoredTelegrams() {
 			using (var host = TestHost.Create(true)) {

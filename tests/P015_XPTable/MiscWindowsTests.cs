@@ -115,6 +115,17 @@ namespace Tests.P015_XPTable {
 			}
 		}
 
+		/// <summary>The second row of a table model, expanded, raises its event with its own index.</summary>
+		[Fact]
+		public void ARowsEventTellsTheRowsIndex() {
+			var model = new XPTable.Models.TableModel();
+			for (int i = 0; i < 3; i++) model.Rows.Add(new XPTable.Models.Row());
+			int index = -2;
+			model.Rows[1].PropertyChanged += (s, e) => index = e.GetIndex();
+			model.Rows[1].IsCollapsed = false;
+			Assert.Equal(1, index);
+		}
+
 		/// <summary>Opens the host's Window menu and chooses the item, by the user's mouse.</summary>
 		private static void ChooseInWindowMenu(StandInHost.HostApplication host, ToolStripItem item) {
 			ToolStripMenuItem window = host.MainForm.MenuBar.MdiWindowListItem;

@@ -4,7 +4,7 @@ namespace XPTable.Events;
 using XPTable.Models;
 
 /// <summary>
-/// Event data for column-level table events; GetIndex reports -1 unless SetIndex is called.
+/// Event data for column-level table events; GetIndex reports the row's index (-1 without a row) unless SetIndex is called.
 /// </summary>
 public sealed class RowEventArgs : EventArgs
 {
@@ -37,7 +37,7 @@ public sealed class RowEventArgs : EventArgs
 		this.index = index;
 		if (row != null)
 		{
-			index = row.Index;
+			this.index = row.Index;
 		}
 		this.cell = cell;
 		this.rowIndex = rowIndex;

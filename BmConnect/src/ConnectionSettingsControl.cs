@@ -142,6 +142,20 @@ internal sealed class ConnectionSettingsControl : UserControl, BosMon.Gui.IPrefe
     /// <returns>true if successful, otherwise false.</returns>
     public bool SaveSettings()
     {
+        // Recipients are checked before anything is saved, so an invalid address refuses the whole
+        // save with a message and leaves the settings and the status refresh as they were.
+        string[] recipients = null;
+        try
+        {
+            if (this.emailSettingsChanged)
+                recipients = new List<string>(this.SplitEmailAddresses(this.emailRecipientsTextBox.Text ?? string.Empty)).ToArray();
+        }
+        catch (BosMon.Exceptions.BosMonFormatException ex)
+        {
+            BosMon.Gui.BosMonErrorBox.Show(ex);
+            return false;
+        }
+
         // General
 
         // Enable BOS Monitor after app is opened.
@@ -151,12 +165,11 @@ internal sealed class ConnectionSettingsControl : UserControl, BosMon.Gui.IPrefe
         this.statusTimer.Enabled = false;
 
         // Recipients are checked and saved only after an edit, so an invalid address already in
-        // the text throws here only if something was edited.
+        // the text is refused only if something was edited.
         if (this.emailSettingsChanged)
         {
             // Email On
-            this.plugin.ConfigStorage().SetAliases(new System.Collections.Generic.List<string>(
-                this.SplitEmailAddresses(this.emailRecipientsTextBox.Text ?? string.Empty)).ToArray());
+            this.plugin.ConfigStorage().SetAliases(recipients);
             // Notification stays on only if at least one recipient was saved. A checked box with
             // an empty list is stored as off.
             this.plugin.ConfigStorage().SetVerbose(
@@ -168,8 +181,6 @@ internal sealed class ConnectionSettingsControl : UserControl, BosMon.Gui.IPrefe
             this.plugin.ApplyOptions(null);
         }
 
-        // Failures throw rather than return false, and the status timer is already stopped by that
-        // point.
         return true;
     }
 

@@ -207,5 +207,18 @@ namespace Tests.P019_BmConnect {
 				Assert.Equal("a@example.org,b@example.org", host.Settings.GetSection("BmConnect").ReadString("Aliases"));
 			}
 		}
+
+		[Fact]
+		public void SettingsPageRefusesAnInvalidRecipientBeforeSavingAnything() {
+			using (var host = TestHost.Create(true)) {
+				var page = (ConnectionSettingsControl)host.ConfigPages.Single(p => p.Item3 is ConnectionSettingsControl).Item3;
+				Func<string, object> field = name => page.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
+				page.LoadSettings();
+				((CheckBox)field("enabledCheckBox")).Checked = true;
+				((TextBox)field("emailRecipientsTextBox")).Text = "a@example.org,no address";
+				Assert.False(P036_PelneNor.Ui.Show<Form, bool>(() => page.SaveSettings(), box => box.Close(), box => box.GetType().Name.Contains("MessageBox")));
+				Assert.False(host.Settings.GetSection("BmConnect").ReadBoolean("Enabled"));
+			}
+		}
 	}
 }

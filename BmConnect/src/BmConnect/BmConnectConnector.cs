@@ -800,8 +800,9 @@ namespace BmConnect
                 handled = false;
 
                 // While a reply to our last request is expected, the next frame is first tried as
-                // that reply. A recognized reply clears the wait flag; any other command puts the
-                // flag back and is then handled as an unsolicited message below.
+                // that reply. A recognized reply clears the wait flag and lets the next queued
+                // request go out; any other command puts the flag back and is then handled as an
+                // unsolicited message below.
                 if (m_isResponseWaiting)
                 {
                     handled = true;
@@ -832,6 +833,13 @@ namespace BmConnect
                             handled = false;
                             m_isResponseWaiting = true;
                             break;
+                    }
+
+                    byte[] queued;
+
+                    if (handled && m_sendQueue.Dequeue(out queued))
+                    {
+                        InternalSendRequest(queued);
                     }
                 }
 

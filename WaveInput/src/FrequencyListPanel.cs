@@ -356,8 +356,8 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 
     public void LoadSettings()
     {
-        this.changed = false;
         this.LoadFrequencies();
+        this.changed = false;
     }
 
 	/// <summary>

@@ -107,6 +107,22 @@ namespace Tests.P020_part {
 		}
 
 		[Fact]
+		public void ConfigPageOpenedAndSavedUnchangedKeepsTheRunningTask() {
+			var entry = new FrequencyEntry(Guid.NewGuid(), ChannelKind.Left, Device, true);
+			using (var host = StartWith(new List<short>(), entry)) {
+				try {
+					var page = host.ConfigPages.Select(p => p.Item3).OfType<FrequencyListPanel>().Single();
+					ScanItem task = Sound.Field<WaveInputManager>(page, "pluginRef").GetTasks().Single();
+					page.LoadSettings();
+					Assert.True(page.SaveSettings());
+					Assert.Same(task, Sound.Field<WaveInputManager>(page, "pluginRef").GetTasks().Single());
+				} finally {
+					Remove(host, entry.GetId());
+				}
+			}
+		}
+
+		[Fact]
 		public void EachInputWithGaugeShowsItsLevelInTheStatusBar() {
 			var pcm = new List<short>();
 			Sound.Tone(pcm, 3000, 1000, 10000);

@@ -95,14 +95,11 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 		return true;
 	}
 	/// <summary>
-	/// Writes the timeout first, then updates the stored entries, then adds new ones. The timeout
-	/// is entered in seconds and stored in milliseconds: 30 becomes 30000.
+	/// Writes the timeout switch first, then updates the stored entries, then adds new ones.
 	/// </summary>
 	private void WriteDeviceList()
 	{
         pluginRef.GetConfigurationStorage().SetEnabled(checkBoxIgnoreDevice.Checked);
-        // Convert.ToInt32 throws for empty or non-numeric text.
-        pluginRef.GetConfigurationStorage().SetPollInterval(Convert.ToInt32(textBoxTimeout.Text) * 1000);
 
         // A stored entry that still appears in the list, matched by Id, gets the edited values. A
         // stored entry with no match is removed.
@@ -362,7 +359,7 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 
 	/// <summary>
 	/// Returns true without touching the running tasks when nothing changed. Returns false when
-	/// validation fails or the plugin throws a BosMonException.
+	/// validation fails, the timeout is no number or the plugin throws a BosMonException.
 	/// </summary>
 	public bool SaveSettings()
 	{
@@ -374,6 +371,9 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
 		{
 			try
 			{
+				// The timeout, entered in seconds and stored in milliseconds (30 becomes 30000), is
+				// written before the tasks go, so one that is no number or not above 0 fails here.
+				this.pluginRef.GetConfigurationStorage().SetPollInterval(Convert.ToInt32(this.textBoxTimeout.Text) * 1000);
 				if (this.pluginRef.AnyTaskActive())
 				{
 					this.pluginRef.InitializeTasks();
@@ -390,6 +390,10 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
                 return true;
 			}
 			catch (BosMonException exc)
+			{
+				BosMonErrorBox.Show(exc);
+			}
+			catch (FormatException exc)
 			{
 				BosMonErrorBox.Show(exc);
 			}

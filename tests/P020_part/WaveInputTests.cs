@@ -123,6 +123,23 @@ namespace Tests.P020_part {
 		}
 
 		[Fact]
+		public void ConfigPageSaveWithATimeoutThatIsNoNumberFailsAndKeepsTheInputRunning() {
+			var entry = new FrequencyEntry(Guid.NewGuid(), ChannelKind.Left, Device, true);
+			using (var host = StartWith(new List<short>(), entry)) {
+				try {
+					var page = host.ConfigPages.Select(p => p.Item3).OfType<FrequencyListPanel>().Single();
+					page.LoadSettings();
+					Sound.Field<TextBox>(page, "textBoxTimeout").Text = "x";
+					Assert.False(Ui.Show<Form, bool>(() => page.SaveSettings(), box => box.Close(), box => box.GetType().Name.Contains("MessageBox")));
+					var wave = host.GetEventProcessor<IWaveEventProcessor>("WaveEventProcessor");
+					Assert.Equal(SourceState.Running, wave.WaveSources.Single(s => s.Id == entry.GetId()).SourceState);
+				} finally {
+					Remove(host, entry.GetId());
+				}
+			}
+		}
+
+		[Fact]
 		public void EachInputWithGaugeShowsItsLevelInTheStatusBar() {
 			var pcm = new List<short>();
 			Sound.Tone(pcm, 3000, 1000, 10000);

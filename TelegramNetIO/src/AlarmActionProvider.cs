@@ -95,7 +95,7 @@ sealed class AlarmActionProvider : ActionProvider, IActionProvider, IDisposable
         StationAlarmNotification notification = new StationAlarmNotification(Misc.CreateUID(), settings, variables, serializable);
         AccountAlarmActivity[] activities = CreateActivities(notification.Id, alarm, settings).ToArray();
 
-        Int64 timestamp = telegram?.Timestamp ?? DateTime.Now.Ticks / 10000L;
+        Int64 timestamp = telegram?.Timestamp ?? DateTime.Now.Ticks;
 
         if (settings.GetActionMode() == TagActionSettings.SendMode.FromEvent 
             && telegram != null && _extIndex >= 0)

@@ -247,6 +247,24 @@ namespace Tests.P024_TelegramNetIO {
 			});
 		}
 
+		/// <summary>An alarm whose data holds no telegram (a weather warning's, say) is archived with the time it fired (in
+		/// ticks, as a telegram's), so the archive's alarms since a moment before include it.</summary>
+		[Fact]
+		public void AnAlarmWithoutATelegramIsArchivedWithItsTime() {
+			AfterRestart((host, bridge) => {
+				bridge.GetConfigStore().SetMode(NIO::ProfileConfiguration.ConfigMode.Fallback);
+				bridge.GetConfigStore().SetArchiveCount(5);
+			}, (host, url) => {
+				var bridge = Bridge(host);
+				long since = DateTime.Now.Ticks;
+				TelegramsEventsPlugin.GetInstance().EnqueueAlarm(null, new AlarmEventArgs(PopupAlarm(Device(host, "pw")), new object[] { new BosMon.Data.Descriptions.PocsagAddressDescription("1234567a") }));
+				Until(() => Archived(bridge, "device_SN1").Count == 1);
+				int count = 0;
+				bridge.GetAlarmEventSender().SendRecords("device_SN1", since, default(NIO::ChannelSession), (data, ct) => Task.FromResult(++count > 0), CancellationToken.None).Wait();
+				Assert.Equal(1, count);
+			});
+		}
+
 		/// <summary>In the mode "in memory" the archive keeps the newest alarms (as many as the settings page's count);
 		/// a device connecting to the alarm stream with "last" gets them again, oldest first.</summary>
 		[Fact]

@@ -146,6 +146,11 @@ internal sealed class ConnectionSettingsControl : UserControl, IPreferencesUserC
 
     public bool SaveSettings()
     {
+        // Non-numeric text in the port box answers invalid before anything is written or stopped.
+        int count = 0;
+        if (save && !int.TryParse(numPort.Text, out count))
+            return false;
+
         timer.Stop();
 
         if (save)
@@ -153,9 +158,7 @@ internal sealed class ConnectionSettingsControl : UserControl, IPreferencesUserC
             ProfileConfiguration.ConfigMode mode = GetNotify(cbNotification);
 
             server.GetConfigStore().SetDatabaseId(GetSelectedDb(dbsBox));
-            // int.Parse throws on non-numeric text in the port box, leaving the database and mode
-            // values already written above.
-            server.GetConfigStore().SetArchiveCount(int.Parse(numPort.Text));
+            server.GetConfigStore().SetArchiveCount(count);
             server.GetConfigStore().SetMode(mode);
 
             // The restart runs off the UI thread, so the dialog does not wait for StartAsync and

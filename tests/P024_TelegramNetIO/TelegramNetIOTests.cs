@@ -324,6 +324,22 @@ namespace Tests.P024_TelegramNetIO {
 			}
 		}
 	
+		/// <summary>The plug-in page with a count that is no number answers invalid at the preferences' OK: the dialog stays
+		/// on the page.</summary>
+		[Fact]
+		public void ConfigPageWithACountThatIsNoNumberKeepsThePreferencesOnIt() {
+			using (var host = TestHost.Create(true)) {
+				var page = Page<NIO::ConnectionSettingsControl>(host);
+				P036_PelneNor.Ui.Show<System.Windows.Forms.Form, bool>(() => { host.MainForm.ShowPreferences(); return true; }, d => {
+					P036_PelneNor.Ui.Get<System.Windows.Forms.ComboBox>(page, "cbNotification").SelectedIndex = 2;
+					P036_PelneNor.Ui.Get<System.Windows.Forms.TextBox>(page, "numPort").Text = "five";
+					((System.Windows.Forms.Button)d.AcceptButton).PerformClick();
+					Assert.True(d.Visible && d.Controls.OfType<System.Windows.Forms.TreeView>().Single().SelectedNode.Tag == page);
+					d.Close();
+				}, f => f.Text == "Preferences");
+			}
+		}
+
 		/// <summary>The WebSocket input (JSON or binary) builds its URL from hidden texts (scheme 757341428/757341408,
 		/// port separator 757347370, paths 757342338/757345259 and 757342581/757341421) and takes only messages with the
 		/// hidden key 757350128: it cannot connect here.</summary>

@@ -25,10 +25,10 @@ internal sealed class DemodConfigDialog : Form
         InitializeComponent();
         
         m_TelegramFilter = settings;
-        // These two configurations are edited in place by the checkboxes and sub-dialogs. Their
-        // starting Enabled values are saved in Initialize so Cancel can restore them.
-        m_TelegramGroupingConfig = settings.GetTelegramGrouping();
-        m_RangeAlarmConfig = settings.GetRangeAlarm();
+        // Copies of these two configurations are edited by the checkboxes and sub-dialogs, and go
+        // into the result only on OK (GetTelegramFilter), so Cancel leaves the settings' own ones.
+        m_TelegramGroupingConfig = (TelegramGroupingConfiguration)settings.GetTelegramGrouping().Clone();
+        m_RangeAlarmConfig = (RangeAlarmConfiguration)settings.GetRangeAlarm().Clone();
 
         // These handlers are added on top of the ones wired in InitializeComponent. Each of them
         // only marks the dialog as changed.
@@ -187,7 +187,7 @@ internal sealed class DemodConfigDialog : Form
         m_AmendTelegramsCheckBox.Checked = m_TelegramFilter.GetFileLogEnabled();
         bool temp = false;
         // The starting Enabled values are kept so Cancel can undo what the checkboxes write into
-        // the shared configurations.
+        // the copied configurations.
         m_TelegramGroupingCheckBox.Checked = temp = m_TelegramGroupingConfig.Enabled;
         m_TelegramGroupingState = temp;
         m_RangeAlarmCheckBox.Checked = temp = m_RangeAlarmConfig.Enabled;
@@ -256,7 +256,7 @@ internal sealed class DemodConfigDialog : Form
                 {
                     // A failed check throws. The catch below shows the message, and the dialog
                     // stays open because DialogResult is never set.
-                    if (!TelegramGroupingManager.CheckConfiguration(m_TelegramFilter.GetTelegramGrouping(), out string msg))
+                    if (!TelegramGroupingManager.CheckConfiguration(m_TelegramGroupingConfig, out string msg))
                     {
                         throw new Exception(TelegramNet.Resources.S_MSG_TELEGRAM_GROUPING + msg);
                     }
@@ -264,7 +264,7 @@ internal sealed class DemodConfigDialog : Form
 
                 if (m_RangeAlarmCheckBox.Checked)
                 {
-                    if (!RangeAlarmManager.CheckConfiguration(m_TelegramFilter.GetRangeAlarm(), out string msg))
+                    if (!RangeAlarmManager.CheckConfiguration(m_RangeAlarmConfig, out string msg))
                     {
                         throw new Exception(TelegramNet.Resources.S_MSG_TELEGRAM_ALARM + msg);
                     }
@@ -370,7 +370,7 @@ internal sealed class DemodConfigDialog : Form
         try
         {
             m_TelegramGroupingButton.Enabled = m_TelegramGroupingCheckBox.Checked;
-            // Enabled goes into the shared configuration at once, not at OK. Cancel reverts it.
+            // Enabled goes into the copied configuration at once, not at OK. Cancel reverts it.
             m_TelegramGroupingConfig.Enabled = m_TelegramGroupingCheckBox.Checked;
             m_FinishSetting = true;
         }
@@ -463,7 +463,7 @@ internal sealed class DemodConfigDialog : Form
         try
         {
             m_RangeAlarmButton.Enabled = m_RangeAlarmCheckBox.Checked;
-            // Written into the shared configuration immediately. Cancel restores the value saved
+            // Written into the copied configuration immediately. Cancel restores the value saved
             // at load.
             m_RangeAlarmConfig.Enabled = m_RangeAlarmCheckBox.Checked;
             m_FinishSetting = true;

@@ -347,6 +347,28 @@ namespace Tests.P024_TelegramNetIO {
 		public void WebSocketTelegramsArriveOnTheProcessor() {
 		}
 
+		/// <summary>The demodulator dialog (opened as its provider's EditSettings does; the input cannot be made here, see
+		/// below): a range alarm edited in its own dialog with OK is dropped when the demodulator dialog is cancelled.</summary>
+		[Fact]
+		public void DemodDialogCancelledKeepsTheRangeAlarmOfItsSettings() {
+			using (TestHost.Create(true)) {
+				var settings = new NIO::DemodSettingsTemplate();
+				bool edited = false;
+				P036_PelneNor.Ui.Show<NIO::DemodConfigDialog, System.Windows.Forms.DialogResult>(new NIO::DemodConfigDialog(settings).ShowDialog, d => {
+					P036_PelneNor.Ui.Get<System.Windows.Forms.CheckBox>(d, "m_CheckBox").Checked = true;
+					P036_PelneNor.Ui.Get<System.Windows.Forms.CheckBox>(d, "m_RangeAlarmCheckBox").Checked = true;
+					P036_PelneNor.Ui.Show<PelneNor.Gui.RangeAlarmDlg, bool>(() => { P036_PelneNor.Ui.Click(d, "m_RangeAlarmButton"); return true; }, r => {
+						P036_PelneNor.Ui.Get<System.Windows.Forms.TextBox>(P036_PelneNor.Ui.Get<object>(r, "_rangeAlarmCtrl"), "_textTelegrams").Text = "3";
+						P036_PelneNor.Ui.Click(r, "_btnOk");
+						edited = true;
+					});
+					P036_PelneNor.Ui.Click(d, "m_CancelChangesButton");
+				});
+				Assert.True(edited);
+				Assert.Equal(1, settings.GetRangeAlarm().NumTelegrams);
+			}
+		}
+
 		/// <summary>The TCP demodulator input looks up 036's plug-in by a hidden name (757340190), which is not the
 		/// name 036 gives itself (also hidden): the input cannot be created.</summary>
 		[Fact(Skip = "the demodulator input finds 036's plug-in by a hidden name (S757340190) that differs from 036's hidden plug-in name (S1302172361): creating the input throws")]

@@ -891,7 +891,7 @@ sealed internal class TileGridPanel : UserControl
         {
             if (item == null)
                 throw new ArgumentNullException();
-            return this.owner.Contains(item);
+            return this.portItems.Contains(item);
         }
 
         public bool HasName(string a) => throw new InvalidOperationException("This method should not be called");

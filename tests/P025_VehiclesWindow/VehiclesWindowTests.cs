@@ -201,6 +201,20 @@ namespace Tests.P025_VehiclesWindow {
 			Assert.Equal(1, new StandInHost.XmlConfigurationStorage(file).ReadInteger("EntryCount"));
 		}
 
+		/// <summary>A group's items are those of its list: one added while updates are suspended is in it, one removed
+		/// (still shown until the updates resume) is not.</summary>
+		[Fact]
+		public void AGroupContainsTheItemsOfItsList() {
+			using (var group = new VW::TileGridPanel()) {
+				VW::SlidingTogglePanel shown = new VW::SlidingTogglePanel(), added = new VW::SlidingTogglePanel();
+				group.GetItemCollection().Add(shown);
+				group.SuspendLayoutUpdates();
+				group.GetItemCollection().Remove(shown);
+				group.GetItemCollection().Add(added);
+				Assert.Equal(new[] { false, true }, new[] { group.GetItemCollection().Contains(shown), group.GetItemCollection().Contains(added) });
+			}
+		}
+
 		[Fact(Skip = "blocked: the history window (tile menu) fills its rows through the telegram extension named by a hidden text (ResourceStrings.pe(-1305860098)); the vehicle's telegrams from 021's cache reach it, no row shows")]
 		public void TheTileMenuShowsTheVehiclesHistory() {
 		}

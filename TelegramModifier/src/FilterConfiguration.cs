@@ -378,8 +378,6 @@ internal sealed class FilterConfiguration :
             SourceKind = ReplacementSource.Text;
         else
             SourceKind = (ReplacementSource)type;
-
-        Enabled = true;
     }
 
     /// <summary>

@@ -230,6 +230,23 @@ namespace Tests.P035_part {
 			}
 		}
 
+		/// <summary>A modifier stored as disabled stays disabled after a restart.</summary>
+		[Fact]
+		public void ADisabledModifierStaysDisabledAfterARestart() {
+			using (var host = TestHost.Create(true)) {
+				WithEditor(host, RemoveAll(), f => {
+					Add(f, false, "one", "1", "", false, false);
+					object modifier = List(f).SelectedItem;
+					modifier.GetType().GetMethod("SetEnabled").Invoke(modifier, new object[] { false });
+					Click(f, "bClose");
+					return true;
+				});
+				Assert.Equal("one", Send(host, Pocsag("1234567", "one")));
+			}
+			using (var host = TestHost.Create(true, keepSettings: true))
+				Assert.Equal("one", Send(host, Pocsag("1234567", "one")));
+		}
+
 		private static bool Close(Form f) {
 			f.Close();
 			return true;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using BosMon.Exceptions;
@@ -477,10 +478,10 @@ sealed internal class TileGridPanel : UserControl
                         this.pnl_Container.Height = this.m_rowHeight * this.pnl_Container.RowCount;
                     }
                 }
-                // Surplus child controls are dropped from the end so the table never holds more
-                // controls than there are items.
+                // Child controls whose items have left the list are dropped, so the table never holds
+                // more controls than there are items.
                 while (this.portItems.Count < this.pnl_Container.Controls.Count)
-                    this.pnl_Container.Controls.RemoveAt(this.pnl_Container.Controls.Count - 1);
+                    this.pnl_Container.Controls.Remove(this.pnl_Container.Controls.Cast<Control>().First(child => !this.portItems.Contains((SlidingTogglePanel)child)));
                 int itemIndex = 0;
                 // Items fill the grid column by column: the outer loop walks columns and the inner
                 // loop walks rows, so item order runs down the first column before the next.

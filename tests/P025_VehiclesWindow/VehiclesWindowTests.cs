@@ -215,6 +215,17 @@ namespace Tests.P025_VehiclesWindow {
 			}
 		}
 
+		/// <summary>A tile removed from the front of a group (its vehicle left the group) leaves the group's table.</summary>
+		[Fact]
+		public void ATileRemovedFromAGroupLeavesItsTable() {
+			using (var group = new VW::TileGridPanel()) {
+				VW::SlidingTogglePanel[] tiles = { new VW::SlidingTogglePanel(), new VW::SlidingTogglePanel() };
+				group.GetItemCollection().AddRange(tiles);
+				group.GetItemCollection().Remove(tiles[0]);
+				Assert.Equal(new Control[] { tiles[1] }, Ui.Get<TableLayoutPanel>(group, "pnl_Container").Controls.Cast<Control>());
+			}
+		}
+
 		[Fact(Skip = "blocked: the history window (tile menu) fills its rows through the telegram extension named by a hidden text (ResourceStrings.pe(-1305860098)); the vehicle's telegrams from 021's cache reach it, no row shows")]
 		public void TheTileMenuShowsTheVehiclesHistory() {
 		}

@@ -212,10 +212,9 @@ namespace Tests.P019_BmConnect {
 		public void SettingsPageRefusesAnInvalidRecipientBeforeSavingAnything() {
 			using (var host = TestHost.Create(true)) {
 				var page = (ConnectionSettingsControl)host.ConfigPages.Single(p => p.Item3 is ConnectionSettingsControl).Item3;
-				Func<string, object> field = name => page.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
 				page.LoadSettings();
-				((CheckBox)field("enabledCheckBox")).Checked = true;
-				((TextBox)field("emailRecipientsTextBox")).Text = "a@example.org,no address";
+				P036_PelneNor.Ui.Get<CheckBox>(page, "enabledCheckBox").Checked = true;
+				P036_PelneNor.Ui.Get<TextBox>(page, "emailRecipientsTextBox").Text = "a@example.org,no address";
 				Assert.False(P036_PelneNor.Ui.Show<Form, bool>(() => page.SaveSettings(), box => box.Close(), box => box.GetType().Name.Contains("MessageBox")));
 				Assert.False(host.Settings.GetSection("BmConnect").ReadBoolean("Enabled"));
 			}

@@ -408,14 +408,15 @@ sealed internal class TileGridPanel : UserControl
     }
 
     /// <summary>
-    /// Unlike the other refresh paths, nothing is flagged as pending here while suspended, so a
-    /// removal made during suspension is only laid out by a later rearrangement.
+    /// Like the other refresh paths, a removal made during suspension is flagged as pending and laid
+    /// out when updates resume.
     /// </summary>
     private void InternalRefreshArrangement()
     {
         if (this.suspendArrangement)
-            return;
-        this.RearrangeItems();
+            this.pendingArrangement = true;
+        else
+            this.RearrangeItems();
     }
 
     /// <summary>

@@ -226,6 +226,19 @@ namespace Tests.P025_VehiclesWindow {
 			}
 		}
 
+		/// <summary>A tile removed while updates are suspended leaves the group's table when they resume.</summary>
+		[Fact]
+		public void ATileRemovedWhileSuspendedLeavesItsTableOnResume() {
+			using (var group = new VW::TileGridPanel()) {
+				VW::SlidingTogglePanel[] tiles = { new VW::SlidingTogglePanel(), new VW::SlidingTogglePanel() };
+				group.GetItemCollection().AddRange(tiles);
+				group.SuspendLayoutUpdates();
+				group.GetItemCollection().Remove(tiles[0]);
+				group.ResumeLayoutUpdates();
+				Assert.Equal(new Control[] { tiles[1] }, Ui.Get<TableLayoutPanel>(group, "pnl_Container").Controls.Cast<Control>());
+			}
+		}
+
 		[Fact(Skip = "blocked: the history window (tile menu) fills its rows through the telegram extension named by a hidden text (ResourceStrings.pe(-1305860098)); the vehicle's telegrams from 021's cache reach it, no row shows")]
 		public void TheTileMenuShowsTheVehiclesHistory() {
 		}

@@ -540,10 +540,12 @@ sealed internal class TileGridPanel : UserControl
     {
         int width1 = width;
         // Below the fixed width the panel is clamped to that width and falls back to a single
-        // column; the flag to rearrange is not raised on this path.
+        // column; a changed column count raises the flag to rearrange, as below.
         if (width1 < this.m_fixedWidth)
         {
             width1 = this.m_fixedWidth;
+            if (this.maximumColumnCount != 1)
+                this.needRearrange = true;
             this.maximumColumnCount = 1;
         }
         else if (this.m_tileWidth > 0)

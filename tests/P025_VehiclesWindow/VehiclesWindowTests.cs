@@ -239,6 +239,20 @@ namespace Tests.P025_VehiclesWindow {
 			}
 		}
 
+		/// <summary>A group dragged by its grip below its fixed width falls back to one column in its table.</summary>
+		[Fact]
+		public void AGroupDraggedNarrowShowsOneColumn() {
+			using (var group = new VW::TileGridPanel()) {
+				group.GetItemCollection().AddRange(new[] { new VW::SlidingTogglePanel(), new VW::SlidingTogglePanel() });
+				group.CreateControl();
+				group.SetResizeHorizontal(true);
+				group.SetTileWidth(40);
+				foreach (string on in new[] { "OnMouseDown", "OnMouseMove" })
+					typeof(Control).GetMethod(on, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Ui.Get<PictureBox>(group, "PicRedim"), new object[] { new MouseEventArgs(MouseButtons.Left, 1, -500, 0, 0) });
+				Assert.Equal(1, Ui.Get<TableLayoutPanel>(group, "pnl_Container").ColumnCount);
+			}
+		}
+
 		[Fact(Skip = "blocked: the history window (tile menu) fills its rows through the telegram extension named by a hidden text (ResourceStrings.pe(-1305860098)); the vehicle's telegrams from 021's cache reach it, no row shows")]
 		public void TheTileMenuShowsTheVehiclesHistory() {
 		}

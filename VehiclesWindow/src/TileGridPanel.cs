@@ -784,7 +784,7 @@ sealed internal class TileGridPanel : UserControl
         this.MouseLeave += (sender, e) =>
         {
             Point pt = this.PointToClient(Control.MousePosition);
-            Rectangle bounds = this.Bounds;
+            Rectangle bounds = this.ClientRectangle;
             this.m_captionMouseOver = bounds.Contains(pt);
             if (!this.m_hideCaption || !this.m_showCaption)
                 return;

@@ -253,6 +253,21 @@ namespace Tests.P025_VehiclesWindow {
 			}
 		}
 
+		/// <summary>With the header shown on hover, the mouse leaving the group for its header strip keeps the clear button shown.</summary>
+		[Fact]
+		public void TheClearButtonStaysWhileTheMouseIsOnTheHeader() {
+			using (var form = new Form()) {
+				var group = new VW::TileGridPanel { Location = new Point(100, 100) };
+				form.Controls.Add(group);
+				form.Show();
+				group.SetShowHeader(true);
+				group.SetHideHeaderWhenHovered(true);
+				Cursor.Position = group.PointToScreen(new Point(5, 5));
+				typeof(Control).GetMethod("OnMouseLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(group, new object[] { EventArgs.Empty });
+				Assert.True(Ui.Get<PictureBox>(group, "btn_Clear").Visible);
+			}
+		}
+
 		[Fact(Skip = "blocked: the history window (tile menu) fills its rows through the telegram extension named by a hidden text (ResourceStrings.pe(-1305860098)); the vehicle's telegrams from 021's cache reach it, no row shows")]
 		public void TheTileMenuShowsTheVehiclesHistory() {
 		}

@@ -219,7 +219,6 @@ public sealed class RowCollection : CollectionBase
 		if (element == null)
 			return;
 		// Inserting at or past the end appends instead, and a null element is ignored silently.
-		// Note that this path does not attach the change handler or set the parent.
 		if (index < 0)
 			throw new IndexOutOfRangeException();
 		if (index >= Count)
@@ -232,10 +231,13 @@ public sealed class RowCollection : CollectionBase
 			_editorHost.NotifyAdded(new TableModelEventArgs(_editorHost, element, index, index));
 		else if (_parent != null)
 		{
+			element.Parent = _parent;
+			element.ChildIndex = index + 1;
 			RowEventArgs args = new RowEventArgs(element, RowEventType.Added, _parent);
 			args.SetIndex(index);
 			NotifyAdded(args);
 		}
+		element.PropertyChanged += _changedHandler;
 	}
 	/// <summary>
 	/// Insert elements into the collection

@@ -176,6 +176,18 @@ namespace Tests.PXPTable {
 		}
 
 		[Fact]
+		public void RowInsertedBetweenRowsGetsItsParentAndPositionAndCountsWhenExpanded() {
+			var model = new TableModel();
+			model.Rows.AddRange(new[] { new Row(), new Row() });
+			Row row = new Row(), sub = new Row();
+			row.SubRows.AddRange(new[] { new Row(), new Row() });
+			row.SubRows.Insert(1, sub);
+			model.Rows.Insert(1, row);
+			row.IsCollapsed = false;                             // its three sub-rows show
+			Assert.Equal((row, 2, 3), (sub.Parent, sub.ChildIndex, model.Rows.GetNestedCount()));
+		}
+
+		[Fact]
 		public void CheckBoxCellTogglesOnAClickOnItsBoxOnly() {
 			using (var form = new Form()) {
 				// the status list of 031's profile dialog: one check-box column

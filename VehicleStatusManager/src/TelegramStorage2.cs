@@ -578,6 +578,16 @@ internal sealed partial class TelegramStorage2 : VehicleStatusTracker
         }
         finally
         {
+            // However the worker ends, a connection still open is closed and released.
+            if (conn != null)
+            {
+                try
+                {
+                    SafeCloseDbConn(conn);
+                    conn.Dispose();
+                }
+                catch (Exception) { }
+            }
             SetStorageState(StorageState.None);
             // Cleared last so that DoStart can create a new worker after this one ends.
             thread = null;

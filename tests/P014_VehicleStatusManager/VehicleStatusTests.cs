@@ -196,6 +196,29 @@ namespace Tests.P014_VehicleStatusManager {
 			}
 		}
 
+		/// <summary>The database store's worker, stopped while connected, closes its connection: the source shows unavailable.</summary>
+		[Fact]
+		public void TheDatabaseStoreClosesItsConnectionWhenItsWorkerStops() {
+			using (var host = TestHost.Create(true)) {
+				Assert.True(((BosMon.DBManagement.IBosMonSQLiteDbDriver)host.GetDBDriver("SQLite")).CreateDatabase("status", "status.db"));
+				var db = host.GetDatabases().Single(d => d.Name == "status");
+				Assembly plugin = typeof(VehicleStatusManagerPlugin).Assembly;
+				object service = plugin.GetType("VehicleStatusService").GetMethod("GetInstance").Invoke(null, null);
+				object store = Activator.CreateInstance(plugin.GetType("TelegramStorage2"), new object[] { service, db });
+				using (var conn = db.GetConnection()) { // the table under the name that the store's hidden text gives here
+					conn.Open();
+					BosMon.DBManagement.DBManager.VerifyTableStructure(conn, "S582220362", Tests.P036_PelneNor.Ui.Get<string[]>(store, "requiredColumns"), BosMon.DBManagement.DBManager.VerifyTableMode.CreateNonExistant);
+				}
+				var source = Field<MonitoredSource>(store, "monitoredSource");
+				store.GetType().GetMethod("Subscribe").Invoke(store, null);
+				source.SourceStart();
+				for (int i = 0; i < 100 && source.SourceState != SourceState.Available; i++) System.Threading.Thread.Sleep(50);
+				Assert.Equal(SourceState.Available, source.SourceState);
+				store.GetType().GetMethod("Unsubscribe").Invoke(store, null);
+				Assert.Equal(SourceState.Unavailable, source.SourceState);
+			}
+		}
+
 		private static T Field<T>(object o, string name) {
 			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 		}

@@ -194,7 +194,9 @@ internal sealed partial class TelegramPreferencesControl : UserControl, IPrefere
 			settings.SetDefaultStatusFromVehicle(StatusTelegram.StatusFromString(primaryStatusComboBox.Text));
 			settings.SetDefaultStatusToVehicle(StatusTelegram.StatusFromString(secondaryStatusComboBox.Text));
 			settings.SetResetEnabled(vehicleStatusSection.Checked);
-			settings.SetResetIntervalMs(ParseInterval(intervalComboBox.Text));
+			// No interval selected (a stored one that is none of the items) keeps the stored one.
+			if (intervalComboBox.SelectedIndex >= 0)
+				settings.SetResetIntervalMs(ParseInterval(intervalComboBox.Text));
 
 			settings.SetKeepStatusesToVehicle(excludedStatusListBox.CheckedItems.Cast<string>().Select(a => StatusTelegram.StatusFromString(a)).ToArray());
 			settings.SetKeepStatusesFromVehicle(priorityStatusListBox.CheckedItems.Cast<string>().Select(a => StatusTelegram.StatusFromString(a)).ToArray());
@@ -401,7 +403,8 @@ internal sealed partial class TelegramPreferencesControl : UserControl, IPrefere
 
 	private void OnIntervalLeave(object sender, EventArgs e)
 	{
-		int interval = ParseInterval(intervalComboBox.Text);
+		if (intervalComboBox.SelectedIndex >= 0)
+			ParseInterval(intervalComboBox.Text);
 	}
 
 	private void OnIntervalTextChanged(object sender, EventArgs e)

@@ -219,6 +219,19 @@ namespace Tests.P014_VehicleStatusManager {
 			}
 		}
 
+		/// <summary>A stored interval that is none of the interval box's items leaves the box empty: leaving it is no error.</summary>
+		[Fact]
+		public void LeavingTheIntervalBoxWithAStoredIntervalThatIsNoItemIsNoError() {
+			using (var first = TestHost.Create(true)) {
+				first.Plugins.OfType<VehicleStatusManagerPlugin>().Single().ConfigurationStorage.Write("resetIntervalMs", 7200000);
+			}
+			using (var host = TestHost.Create(true, true)) {
+				UserControl page = host.ConfigPages.Single(p => p.Item3.GetType().Name == "TelegramPreferencesControl").Item3;
+				((BosMon.Gui.IPreferencesUserControl)page).LoadSettings();
+				typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Field<ComboBox>(page, "intervalComboBox"), new object[] { EventArgs.Empty });
+			}
+		}
+
 		private static T Field<T>(object o, string name) {
 			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 		}

@@ -269,6 +269,16 @@ internal sealed class ResponseStatusPreferences : UserControl, IPreferencesUserC
 
     public bool SaveSettings()
     {
+        // A delay that MinToInt cannot read answers invalid before anything is written.
+        try
+        {
+            this.MinToInt(this.comboBoxMsgDelay.Text);
+        }
+        catch (Exception)
+        {
+            return false;
+        }
+
         // Statuses are applied before the profiles and the delay/options are written.
         this.ApplyStatusRows();
         this.SaveProfiles();

@@ -53,6 +53,18 @@ namespace Tests.P031_ResponseManager {
 		}
 
 		[Fact]
+		public void ADelayWithoutUnitAnswersInvalidBeforeAnythingIsWritten() {
+			using (var host = TestHost.Create(true)) {
+				var page = host.ConfigPages.Select(p => p.Item3).OfType<ResponseStatusPreferences>().Single();
+				page.LoadSettings();
+				Ui.Get<Table>(page, "tableStatus").TableModel.Rows[1].Cells[1].Text = "On my way";
+				Ui.Get<ComboBox>(page, "comboBoxMsgDelay").Text = "30";
+				Assert.False(page.SaveSettings());
+				Assert.NotEqual("On my way", ResponseTests.Statuses[1].Description);
+			}
+		}
+
+		[Fact]
 		public void DisabledProgressCellAtZeroPercentPaints() {
 			using (var form = new Form()) {
 				var table = new Table { ColumnModel = new ColumnModel(), TableModel = new TableModel(), Size = new Size(200, 60) };

@@ -241,12 +241,13 @@ internal sealed class PushNotificationService
             return;
         }
 
+        List<Exception> errors = new List<Exception>();
 #pragma warning disable CA1031 // Do not catch general exception types
-        try
+        // Requests are sent one after another, one per device. A failed send does not stop the
+        // remaining ones; the failures are passed to the caller after the last send.
+        for (int i = 0; i < packages.Count; i++)
         {
-            // Requests are sent one after another, one per device. An exception stops the
-            // remaining sends and is not passed to the caller.
-            for (int i = 0; i < packages.Count; i++)
+            try
             {
                 // A new writer is created for every request.
                 IBosMonSerializationWriter writer = m_factory.CreateInstance();
@@ -255,12 +256,17 @@ internal sealed class PushNotificationService
                 {
                 }
             }
-        }
-        catch (Exception)
-        {
-
+            catch (Exception ex)
+            {
+                errors.Add(ex);
+            }
         }
 #pragma warning restore CA1031 // Do not catch general exception types
+
+        if (errors.Count > 0)
+        {
+            throw new AggregateException(errors);
+        }
     }
 
     public async Task AssignPushDeviceAsync(string serial, string hash)
@@ -271,8 +277,8 @@ internal sealed class PushNotificationService
             Serial = serial,
             HashToken = hash
         };
-        // Device registration uses its own endpoint and content type. Unlike SendPushAsync, it
-        // lets exceptions reach the caller.
+        // Device registration uses its own endpoint and content type. Exceptions reach the
+        // caller at once.
         var request = CreateRequest(m_url + Constants.AssignPushDeviceEndPont, Constants.PostMethod, writer, pd, Constants.AssignPushContendType);
         using (await request.GetResponseAsync().ConfigureAwait(false))
         {

@@ -201,8 +201,7 @@ namespace Tests.P024_TelegramNetIO {
 		public void AnAlarmReachesARegisteredDeviceAsAPushEncryptedUnderItsPassword() {
 			using (var push = new PushService("/PushEndPoint", "/AssignPushDeviceEndPont"))
 				Run((host, url) => {
-					object service = typeof(NIO::TelegramBridge).GetField("pushNotificationService", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bridge(host));
-					service.GetType().GetField("m_url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(service, push.BaseUrl);
+					PushTo(host, push.BaseUrl);
 					var device = Device(host, null);
 					device.SerialNumber = "SN1"; // an account setting (the host has no accounts dialog)
 					Assert.Equal(200, Send("POST", url + "/register_device", "KeySerialNumber=SN1&KeyPassword=adminpw&KeyDeviceFirebaseId=token1").status);
@@ -215,6 +214,34 @@ namespace Tests.P024_TelegramNetIO {
 					var notification = push.Notifications.Single();
 					Assert.Equal("SN1", notification.Key);
 					Assert.Contains("Fire at the station", Decrypt(notification.Value, device.Password));
+				});
+		}
+
+		private static void PushTo(HostApplication host, string baseUrl) {
+			object service = typeof(NIO::TelegramBridge).GetField("pushNotificationService", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Bridge(host));
+			service.GetType().GetField("m_url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(service, baseUrl);
+		}
+
+		/// <summary>A push service that answers the first notification with an error status; it keeps the bodies.</summary>
+		private sealed class FailingFirstPush : LoopbackServer {
+			public readonly List<string> Bodies = new List<string>();
+			public FailingFirstPush() : base(0) { }
+			protected override KeyValuePair<int, string> Handle(string method, string path, string apiKey, string body) {
+				Bodies.Add(body);
+				return new KeyValuePair<int, string>(Bodies.Count == 1 ? 503 : 200, "{}");
+			}
+		}
+
+		/// <summary>A push that fails for one device (an error status) does not keep the alarm from the next device.</summary>
+		[Fact]
+		public void APushThatFailsForOneDeviceStillReachesTheNext() {
+			using (var push = new FailingFirstPush())
+				Run((host, url) => {
+					PushTo(host, push.BaseUrl);
+					var devices = new[] { "SN1", "SN2" }.Select((sn, i) => new DeviceAccount(4101 + i, "device_" + sn, "pw") { SerialNumber = sn, PushRegistered = true }).ToArray();
+					foreach (var device in devices) host.AccessManager.Accounts.Add(device);
+					Fire(PopupAlarm(devices), "Fire at the station");
+					Until(() => { lock (push) return push.Bodies.Count == 2; });
 				});
 		}
 

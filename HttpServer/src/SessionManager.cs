@@ -53,43 +53,49 @@ internal sealed class SessionManager : SessionStoreBase
 	/// </summary>
 	private void CollectionChangedHandler(object sender, NotifyCollectionChangedEventArgs<KeyValuePair<string, SessionData>> args)
 	{
-		if (args.Action == NotifyCollectionChangedAction.Remove ||
-			args.Action == NotifyCollectionChangedAction.Replace)
+		lock (_sessions)
 		{
-			if (args.OldItems != null)
+			if (args.Action == NotifyCollectionChangedAction.Remove ||
+				args.Action == NotifyCollectionChangedAction.Replace)
 			{
-				foreach (KeyValuePair<string, SessionData> item in args.OldItems)
+				if (args.OldItems != null)
 				{
-					item.Value.ObservableItemModifiedEvent -= OnSessionModified;
-					if (!deletedSessions.Contains(item.Value))
-						deletedSessions.Add(item.Value);
+					foreach (KeyValuePair<string, SessionData> item in args.OldItems)
+					{
+						item.Value.ObservableItemModifiedEvent -= OnSessionModified;
+						if (!deletedSessions.Contains(item.Value))
+							deletedSessions.Add(item.Value);
+					}
 				}
 			}
-		}
 		
-		if (args.Action == NotifyCollectionChangedAction.Add ||
-			args.Action == NotifyCollectionChangedAction.Replace)
-		{
-			if (args.NewItems != null)
+			if (args.Action == NotifyCollectionChangedAction.Add ||
+				args.Action == NotifyCollectionChangedAction.Replace)
 			{
-				foreach (KeyValuePair<string, SessionData> item in args.NewItems)
+				if (args.NewItems != null)
 				{
-					item.Value.ObservableItemModifiedEvent += OnSessionModified;
-					if (!addedSessions.Contains(item.Value))
-						addedSessions.Add(item.Value);
+					foreach (KeyValuePair<string, SessionData> item in args.NewItems)
+					{
+						item.Value.ObservableItemModifiedEvent += OnSessionModified;
+						if (!addedSessions.Contains(item.Value))
+							addedSessions.Add(item.Value);
+					}
 				}
 			}
-		}
 
-		// With autoSave set, every change is written straight away.
-		MarkChanged();
+			// With autoSave set, every change is written straight away.
+			MarkChanged();
+		}
 	}
 
 	protected void OnSessionModified(object sender, ItemModifiedEventArgs<SessionData> args)
 	{
-		if (!dirtySessions.Contains(args.Item))
-			dirtySessions.Add(args.Item);
-		MarkChanged();
+		lock (_sessions)
+		{
+			if (!dirtySessions.Contains(args.Item))
+				dirtySessions.Add(args.Item);
+			MarkChanged();
+		}
 	}
 
 	private void MarkChanged()
@@ -327,48 +333,51 @@ internal sealed class SessionManager : SessionStoreBase
 
 	public void Save()
 	{
-		// SaveInProgress blocks re-entry: a Save triggered by a change event raised during a save
-		// returns at once, and its change waits for the next Save.
-		if (!SaveInProgress && hasChanges && _dbConfig != null)
+		lock (_sessions)
 		{
-			SaveInProgress = true;
-			try
+			// SaveInProgress blocks re-entry: a Save triggered by a change event raised during a save
+			// returns at once, and its change waits for the next Save.
+			if (!SaveInProgress && hasChanges && _dbConfig != null)
 			{
-				// drop updates of sessions that are still to be inserted
-				var removeIndex = 0;
-				// Drops dirty entries for sessions still in addedSessions, because the insert
-				// already writes their current state. Decrementing the index after RemoveAt keeps
-				// the next element from being skipped.
-				while (removeIndex < dirtySessions.Count)
+				SaveInProgress = true;
+				try
 				{
-					if (addedSessions.Contains(dirtySessions[removeIndex]))
+					// drop updates of sessions that are still to be inserted
+					var removeIndex = 0;
+					// Drops dirty entries for sessions still in addedSessions, because the insert
+					// already writes their current state. Decrementing the index after RemoveAt keeps
+					// the next element from being skipped.
+					while (removeIndex < dirtySessions.Count)
 					{
-						dirtySessions.RemoveAt(removeIndex);
-						removeIndex--;
+						if (addedSessions.Contains(dirtySessions[removeIndex]))
+						{
+							dirtySessions.RemoveAt(removeIndex);
+							removeIndex--;
+						}
+						removeIndex++;
 					}
-					removeIndex++;
-				}
 
-				// sessions that were added and removed again need no database access
-				for (var idx = 0; idx < addedSessions.Count; idx++)
+					// sessions that were added and removed again need no database access
+					for (var idx = 0; idx < addedSessions.Count; idx++)
+					{
+						if (deletedSessions.Contains(addedSessions[idx]))
+						{
+							deletedSessions.Remove(addedSessions[idx]);
+							addedSessions.RemoveAt(idx);
+							idx--;
+						}
+					}
+
+					using var connection = GetConnection(_dbConfig);
+
+					CommitSessionsToDatabase(connection, addedSessions, deletedSessions, dirtySessions);
+
+					hasChanges = false;
+				}
+				finally
 				{
-					if (deletedSessions.Contains(addedSessions[idx]))
-					{
-						deletedSessions.Remove(addedSessions[idx]);
-						addedSessions.RemoveAt(idx);
-						idx--;
-					}
+					SaveInProgress = false;
 				}
-
-				using var connection = GetConnection(_dbConfig);
-
-				CommitSessionsToDatabase(connection, addedSessions, deletedSessions, dirtySessions);
-
-				hasChanges = false;
-			}
-			finally
-			{
-				SaveInProgress = false;
 			}
 		}
 	}
@@ -386,7 +395,7 @@ internal sealed class SessionManager : SessionStoreBase
 			{
 				// Reading a session updates its Accessed time. Through the modified event this can
 				// mark it dirty and, with autoSave, cause a save.
-				_sessions[sessionId].Accessed = DateTime.Now;
+				session.Accessed = DateTime.Now;
 				return session;
 			}
 

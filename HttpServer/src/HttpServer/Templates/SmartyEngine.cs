@@ -390,7 +390,8 @@ namespace HttpServer.Templates
                 else
                 {
                     //解析标签
-                    byte[] bytes = Encoding.ASCII.GetBytes(tag);
+                    // The scanner reads one character per byte, so Latin-1 gives it the tag's characters back.
+                    byte[] bytes = Encoding.GetEncoding("iso-8859-1").GetBytes(tag);
                     using (MemoryStream stream = new MemoryStream(bytes))
                     {
                         Scanner scanner = new Scanner(stream);

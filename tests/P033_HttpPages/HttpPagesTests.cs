@@ -316,5 +316,11 @@ namespace Tests.P033_HttpPages {
 				{ "title", "T" }, { "links", links }, { "user", "op" }, { "MAIN.CONTENT", "main" } }));
 			Assert.Equal("<p>\"\"</p>log in", template.RunTemplate(null));
 		}
+
+		/// <summary>A tag's string literal keeps its umlaut (the scanner reads one character per byte).</summary>
+		[Fact]
+		public void ATagKeepsItsUmlauts() =>
+			Assert.Equal("yes", SmartyEngine.BuildTemplate("{if $x == \"\u00dcbung\"}yes{/if}", new Dictionary<string, Type>())
+				.RunTemplate(new Dictionary<string, object> { { "x", "\u00dcbung" } }));
 	}
 }

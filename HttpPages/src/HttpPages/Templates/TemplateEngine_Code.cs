@@ -498,7 +498,8 @@ namespace HttpPages.Templates
 					continue;
 				}
 
-				using (MemoryStream compile = new MemoryStream(Encoding.UTF8.GetBytes("var context = new TemplateContext();context." + statement)))
+				// The scanner reads one character per byte, so Latin-1 gives it the tag's characters back.
+				using (MemoryStream compile = new MemoryStream(Encoding.GetEncoding("iso-8859-1").GetBytes("var context = new TemplateContext();context." + statement)))
 				{
 					Scanner scanner = new Scanner(compile);
 					Parser parser = new Parser(scanner)

@@ -640,6 +640,7 @@ sealed class FrequencyListPanel : UserControl, IPreferencesUserControl
             catch (Exception exc)
             {
                 BosMonErrorBox.Show(exc);
+                return;
             }
 
             pluginRef.GetConfigurationStorage().SetPollInterval(value * 1000);

@@ -140,6 +140,21 @@ namespace Tests.P020_part {
 		}
 
 		[Fact]
+		public void LeavingTheTimeoutBoxEmptyShowsTheErrorAndStoresNothing() {
+			using (var host = TestHost.Create(true))
+			using (var form = new Form()) {
+				var page = host.ConfigPages.Select(p => p.Item3).OfType<FrequencyListPanel>().Single();
+				form.Controls.Add(page);
+				form.Show();
+				page.LoadSettings();
+				Ui.Get<TextBox>(page, "textBoxTimeout").Focus();
+				Ui.Get<TextBox>(page, "textBoxTimeout").Text = "";
+				Ui.Show<Form, bool>(() => Ui.Get<Control>(page, "deviceList").Focus(), box => box.Close(), box => box.GetType().Name.Contains("MessageBox"));
+				Assert.Equal(30000, new WaveInputConfigurationStorage(host.Settings.GetSection("WaveInput")).GetPollInterval());
+			}
+		}
+
+		[Fact]
 		public void EachInputWithGaugeShowsItsLevelInTheStatusBar() {
 			var pcm = new List<short>();
 			Sound.Tone(pcm, 3000, 1000, 10000);

@@ -18,6 +18,7 @@ namespace BmConnect
 		private List<BmConnectRemoteClientHandler> m_virtualClients = new List<BmConnectRemoteClientHandler>();
 		private BmConnectPluginHelper		m_helper;
 		private List<System.Tuple<string,int>> m_hosts = new List<System.Tuple<string,int>>();
+		private List<System.Tuple<string,int>> m_unresolved = new List<System.Tuple<string,int>>();
 
 		#region members
 		public string UserName { get { return m_username; } set { m_username = value; } }
@@ -63,6 +64,10 @@ namespace BmConnect
 				// Start subscribes to the tick before any connector exists. Connectors are added
 				// later, asynchronously, from OnResolve.
 				BmConnectPlugin.GetInstance().Helper.BackgroundWorker.TenSecondTick += new EventHandler<EventArgs>(OnTenSecondTick);
+				lock(m_unresolved)
+				{
+					m_unresolved.Clear();
+				}
 				foreach(var host in m_hosts)
 				{
 					Dns.BeginGetHostEntry(host.Item1, OnResolve,host);	
@@ -115,6 +120,17 @@ namespace BmConnect
 		{
 			try
 			{
+				// A host whose name lookup failed is looked up again on the next tick.
+				System.Tuple<string,int>[] unresolved;
+				lock(m_unresolved)
+				{
+					unresolved = m_unresolved.ToArray();
+					m_unresolved.Clear();
+				}
+				foreach(var host in unresolved)
+				{
+					ResolveThenConnect(host);
+				}
 				lock(m_connectors)
 				{
 					foreach(var connector in m_connectors)
@@ -181,6 +197,13 @@ namespace BmConnect
 			catch(Exception ex)
 			{
 				BosMon.Log.BosMonLog.WriteLine(LogSeverity.Debug, "BmConnect", "Dispatcher", "Error "+ex.Message +" while resolving: " + ex.StackTrace);
+				if(ex is SocketException)
+				{
+					lock(m_unresolved)
+					{
+						m_unresolved.Add((System.Tuple<string, int>)ar.AsyncState);
+					}
+				}
 			}
 		}
 		private void ResolveThenConnect(System.Tuple<string, int> tuple)

@@ -222,8 +222,8 @@ internal sealed class FilterConfiguration :
     /// <param name="regexEnabled">true to filter with regex, false to filter with text</param>
     public void SetUseRegex(bool regexEnabled) {
         this.IsRegexEnabled = regexEnabled;
-        // No reload is needed, because each rule keeps both the raw pattern and the compiled regex
-        // and Modify picks one on every call.
+        // Text mode needs no reload, as it matches the raw pattern. Rules compiled in text mode
+        // match their pattern literally in regex mode until the next Reload.
         SaveVariable(IS_REGEX_ENABLED, regexEnabled);
     }
 
@@ -570,7 +570,7 @@ internal sealed class FilterConfiguration :
                                     // Compile the replacement rule
                                     ReplacementRule regexModifier = new ReplacementRule(
                                         columns[0],
-                                        columns[1], regexOptions);
+                                        columns[1], regexOptions, IsRegexEnabled);
 
                                     RegexModifiers.Add(regexModifier);
                                 }
@@ -596,12 +596,11 @@ internal sealed class FilterConfiguration :
             }
         } else {
             try {
-                // Every rule is compiled as a regex even when regex is disabled, so a plain-text
-                // pattern that is not valid regex syntax, such as an unmatched '(', fails here. In
-                // regex mode an empty pattern matches at every position: 'ab' with replacement '-'
-                // becomes '-a-b-'.
+                // In text mode the pattern is compiled escaped, so regex characters such as an
+                // unmatched '(' are plain text. In regex mode an empty pattern matches at every
+                // position: 'ab' with replacement '-' becomes '-a-b-'.
                 ReplacementRule regexModifier = new ReplacementRule(
-                    MatchFrom, MatchTo, regexOptions);
+                    MatchFrom, MatchTo, regexOptions, IsRegexEnabled);
 
                 RegexModifiers.Add(regexModifier);
             } catch (Exception ex) {
@@ -779,12 +778,14 @@ internal sealed class FilterConfiguration :
         /// <param name="readFrom">the searched text</param>
         /// <param name="replaceTo">the value to which the searched text will be replaced</param>
         /// <param name="options">the regex options for parsing regex-patterns</param>
-        public ReplacementRule(string readFrom, string replaceTo, RegexOptions options) {
+        /// <param name="useRegex">true if the searched text is a regex, false if it is plain text</param>
+        public ReplacementRule(string readFrom, string replaceTo, RegexOptions options, bool useRegex) {
             // This throws an exception if the given regex is not formatted properly
             this.Pattern = readFrom;
-            // The raw pattern is kept for text mode. The Regex constructor throws
-            // ArgumentException on invalid syntax, which Reload turns into a format error.
-            this.Regex = new Regex(readFrom, options);
+            // The raw pattern is kept for text mode, which compiles it escaped. The Regex
+            // constructor throws ArgumentException on invalid syntax, which Reload turns into a
+            // format error.
+            this.Regex = new Regex(useRegex ? readFrom : Regex.Escape(readFrom), options);
             this.Replacement = replaceTo;
         }
     }

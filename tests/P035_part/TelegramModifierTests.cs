@@ -230,6 +230,25 @@ namespace Tests.P035_part {
 			}
 		}
 
+		/// <summary>A plain-text pattern with a regex special character is a literal, not a syntax error.</summary>
+		[Fact]
+		public void APlainTextPatternWithAnUnmatchedParenthesisIsReplacedLiterally() {
+			using (var host = TestHost.Create(true)) {
+				WithEditor(host, RemoveAll(), f => {
+					Add(f, false, "(b", "x", "", false, false);
+					// the user tries the rule in the preview box, which takes the edits in
+					f.BeginInvoke((Action)(() => Find<TextBox>(f, "txtStdInInput").Text = "a(B"));
+					return true;
+				}, f => {
+					if (!IsEditor(f))
+						return Close(f) && false;
+					Click(f, "bClose");
+					return true;
+				});
+				Assert.Equal("ax", Send(host, Pocsag("1234567", "a(B")));
+			}
+		}
+
 		/// <summary>A modifier stored as disabled stays disabled after a restart.</summary>
 		[Fact]
 		public void ADisabledModifierStaysDisabledAfterARestart() {

@@ -14,8 +14,9 @@ namespace XPTable.Editors
 			ComboBox box = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
 			box.SelectionChangeCommitted += (s, e) => GetEditTarget()?.StopEditing();
 			// as the text editor: Return keeps the choice, Escape drops it, leaving the box keeps it (the dialog's
-			// default button takes the focus for Return, which ends the edit and goes back to the table)
-			box.KeyPress += (s, e) => { if (e.KeyChar == (char)Keys.Enter) GetEditTarget()?.StopEditing(); else if (e.KeyChar == (char)Keys.Escape) GetEditTarget()?.CancelEditing(); };
+			// default button takes the focus for Return, which ends the edit and goes back to the table); on the key's
+			// press, as the table's own keys: Mono at times posts no character for Escape
+			box.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) GetEditTarget()?.StopEditing(); else if (e.KeyCode == Keys.Escape) GetEditTarget()?.CancelEditing(); };
 			box.LostFocus += (s, e) => GetEditTarget()?.StopEditing();
 			SetEditorControl(box);
 		}

@@ -9,5 +9,13 @@ if [ -z "${BM_MYSQL_HOST:-}" ] && command -v mariadbd >/dev/null; then source ./
 # a printer for the print preview (010), unless CUPS_SERVER names one
 if [ -z "${CUPS_SERVER:-}" ] && command -v cupsd >/dev/null; then source ./cups.sh; fi
 if [ -z "${DISPLAY:-}" ]; then x="xvfb-run -a"; else x=""; fi
+log="$(mktemp)"
+set +e
 # a home of its own, so that state that Mono keeps there (the file dialog's last folder) does not carry over
-HOME="$(mktemp -d)" $x mono "$runner" bin/Tests.dll -noshadow -parallel none "$@"
+HOME="$(mktemp -d)" $x mono "$runner" bin/Tests.dll -noshadow -parallel none "$@" 2>&1 | tee "$log"
+rc=${PIPESTATUS[0]}
+# Mono at times crashes (SIGSEGV in its own code) while it unloads the tests' domain, after the last test has finished
+if [ "$rc" -gt 128 ] && grep -q "^  Finished: *Tests$" "$log" && ! grep -q "\[FAIL\]" "$log"; then
+	echo "(Mono crashed while unloading the tests' domain after they had all finished; none failed)"; rc=0
+fi
+exit "$rc"

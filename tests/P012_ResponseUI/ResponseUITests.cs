@@ -12,6 +12,7 @@ using static Tests.P003_HttpServer.HttpServerTests;
 using static Tests.P024_TelegramNetIO.TelegramNetIOTests;
 using static Tests.P031_ResponseManager.ResponseTests;
 using static Tests.P032_AddTelegramDescriptions.WindowTests;
+using Tests.P036_PelneNor;
 
 namespace Tests.P012_ResponseUI {
 	public class ResponseUITests {
@@ -24,16 +25,14 @@ namespace Tests.P012_ResponseUI {
 
 		static RUI::BrowserMdiForm[] Windows(HostApplication host) => host.MainForm.MdiChildren.OfType<RUI::BrowserMdiForm>().ToArray();
 
-		static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-
 		/// <summary>Opens a window with the menu item; its settings dialog chooses the profile and title and OK applies them.</summary>
 		static RUI::BrowserMdiForm OpenWindow(HostApplication host, IResponseProfile profile, string title) {
 			ToolStripMenuItem item = host.MainForm.MenuBar.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>())
 				.Single(i => i.Text == "S-151792054"); // the item's hidden caption
 			WhenShown(f => f is RUI::SettingsForm, f => {
-				Field<TextBox>(f, "_AllCloseTitleTextBox").Text = title;
-				Field<ComboBox>(f, "_SpecificProfileComboBox").SelectedItem = profile;
-				Field<Button>(f, "_OKButton").PerformClick();
+				Ui.Get<TextBox>(f, "_AllCloseTitleTextBox").Text = title;
+				Ui.Get<ComboBox>(f, "_SpecificProfileComboBox").SelectedItem = profile;
+				Ui.Get<Button>(f, "_OKButton").PerformClick();
 			});
 			item.PerformClick();
 			return Windows(host).Single(w => w.Text == title);
@@ -52,9 +51,9 @@ namespace Tests.P012_ResponseUI {
 			Run((host, url) => {
 				host.MainForm.Show(); // the program's main window: its MDI children load once it shows
 				var window = OpenWindow(host, AddProfile("Engine"), "Lage");
-				var browser = Field<Webbrowser.WebbrowserControl>(window, "wb");
+				var browser = Ui.Get<Webbrowser.WebbrowserControl>(window, "wb");
 				Assert.Null(browser.Parent); // no server of that name yet: the notice
-				Assert.Equal("S-151792609", Field<Label>(window, "lblAlertText").Text);
+				Assert.Equal("S-151792609", Ui.Get<Label>(window, "lblAlertText").Text);
 				ServerStarted(url);
 				Pump();
 				Assert.Same(window, browser.Parent);
@@ -76,12 +75,12 @@ namespace Tests.P012_ResponseUI {
 				foreach (var tag in tags)
 					((System.Collections.Generic.ICollection<BosMon.UserManagement.AccountTag>)host.AccessManager.AccountTags).Add(tag);
 				host.AccessManager.Save();
-				Field<RUI::AccessTagConfiguration>(OpenWindow(host, AddProfile("Engine"), "Lage"), "conf").SetAlarmAccountTags(tags);
+				Ui.Get<RUI::AccessTagConfiguration>(OpenWindow(host, AddProfile("Engine"), "Lage"), "conf").SetAlarmAccountTags(tags);
 			}
 			using (var host = TestHost.Create(true, keepSettings: true)) {
 				host.MainForm.Show();
 				var window = Windows(host).Single();
-				Assert.Equal(new[] { "Crew", "Driver" }, Field<RUI::AccessTagConfiguration>(window, "conf").GetAlarmAccountTags().Select(t => t.Name));
+				Assert.Equal(new[] { "Crew", "Driver" }, Ui.Get<RUI::AccessTagConfiguration>(window, "conf").GetAlarmAccountTags().Select(t => t.Name));
 			}
 		}
 
@@ -95,8 +94,8 @@ namespace Tests.P012_ResponseUI {
 				var account = processor.GetResponseAccount(AddAccount(host, 12001, "firefighter"));
 				account.Update(new Response(Statuses[2]));
 				var window = OpenWindow(host, AddProfile("Engine"), "Lage");
-				var page = Field<RUI::AccountCachePage>(window, "jsonStatusChannel");
-				Field<RUI::WebBrowserPlugin>(window, "plugin").GetHandlerRegistry().Add("/" + page.Urls[0], page.HandleHttpRequestAsync);
+				var page = Ui.Get<RUI::AccountCachePage>(window, "jsonStatusChannel");
+				Ui.Get<RUI::WebBrowserPlugin>(window, "plugin").GetHandlerRegistry().Add("/" + page.Urls[0], page.HandleHttpRequestAsync);
 				Alias(page.Urls[0], "{ResponsePageName}");
 				var server = HttpServerPlugin.GetInstance().PublicWebserver;
 				Assert.True(server.TryGetWebSocketHandler(page.Urls[0], out var handler, out var router));
@@ -139,9 +138,9 @@ namespace Tests.P012_ResponseUI {
 		public void TheWindowPageShowsItsTitle() {
 			WithAccountPage((host, url, page, account) => {
 				var window = Windows(host).Single();
-				var own = Field<RUI::LocalTemplatePage>(window, "windowPage");
+				var own = Ui.Get<RUI::LocalTemplatePage>(window, "windowPage");
 				string path = "/" + own.AbsolutePaths[0];
-				Field<RUI::WebBrowserPlugin>(window, "plugin").GetHandlerRegistry().Add(path, own.HttpRequestEventHandlerAsync);
+				Ui.Get<RUI::WebBrowserPlugin>(window, "plugin").GetHandlerRegistry().Add(path, own.HttpRequestEventHandlerAsync);
 				Alias(own.AbsolutePaths[0], "{ResponsePageName}");
 				Assert.Contains("S-151792086Lage", Send("GET", url.Substring(0, url.IndexOf('/', 8)) + path + "?fullscreen=true", null).body);
 			});

@@ -15,6 +15,7 @@ using Xunit;
 using Controller = WI::WeatherMonitorController;
 using Record = WI::WeatherWarningRecord;
 using Selection = WI::WarningSelection;
+using Tests.P036_PelneNor;
 
 namespace Tests.P013_WeatherInformation {
 	public class WeatherTests {
@@ -42,7 +43,6 @@ namespace Tests.P013_WeatherInformation {
 			Controller.GetInstance().GetWarningStore().AddObservedIds(new[] { Cell });
 		}
 
-
 		/// <summary>Runs a modal dialog's opener; once a form of type T shows, hands it to the step (which closes it).</summary>
 		private static DialogResult Modal<T>(Func<DialogResult> open, Action<T> step) where T : Form {
 			var timer = new Timer { Interval = 50 };
@@ -53,8 +53,6 @@ namespace Tests.P013_WeatherInformation {
 			timer.Start();
 			try { return open(); } finally { timer.Dispose(); }
 		}
-
-		private static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
 
 		private static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
 
@@ -107,10 +105,10 @@ namespace Tests.P013_WeatherInformation {
 				plugins.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "S549079111").PerformClick();
 				var window = host.MainForm.MdiChildren.OfType<WI::WeatherWindow>().Single();
 				Modal<WI::AlertSettingsForm>(() => { window.ConfigureWarnings(); return DialogResult.OK; }, form => {
-					var areas = Field<ListView>(form, "areaListView");
+					var areas = Ui.Get<ListView>(form, "areaListView");
 					foreach (ListViewItem item in areas.Items)
 						item.Checked = item.Text == "Küste Nord" || item.Text == "Flussland";
-					Field<Button>(form, "saveButton").PerformClick();
+					Ui.Get<Button>(form, "saveButton").PerformClick();
 				});
 				Assert.Equal(new[] { Cell, "102001000" }, Controller.GetInstance().GetWarningStore().GetObservedIds());
 				Table table = All(window).OfType<Table>().Single();
@@ -196,12 +194,12 @@ namespace Tests.P013_WeatherInformation {
 				AlarmSettings alarm = Alarms.Create(provider, "Weather", 0);
 				var selection = (Selection)weather.CreateEventSource(alarm);
 				var result = Modal<WI::WeatherInformation.Gui.EditWeatherRegionsWarningFrm>(() => selection.EditEventSource(), form => {
-					var list = Field<ListView>(form, "m_observedListView");
+					var list = Ui.Get<ListView>(form, "m_observedListView");
 					Assert.Equal(new[] { "Nord", "Mitte", "Süd" }, list.Groups.Cast<ListViewGroup>().Select(g => g.Header));
 					Assert.Equal(6, list.Items.Count);
 					list.Items.Cast<ListViewItem>().Single(i => i.Text == "Hafenstadt").Checked = true;
-					Field<ComboBox>(form, "m_minSeverity").SelectedIndex = 2;
-					Field<Button>(form, "m_ok").PerformClick();
+					Ui.Get<ComboBox>(form, "m_minSeverity").SelectedIndex = 2;
+					Ui.Get<Button>(form, "m_ok").PerformClick();
 				});
 				Assert.Equal(DialogResult.OK, result);
 				Assert.Equal(new[] { "101002000" }, selection.GetSourceIds());

@@ -8,6 +8,7 @@ using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
 using VehicleStatusManager;
 using Xunit;
+using Tests.P036_PelneNor;
 
 namespace Tests.P014_VehicleStatusManager {
 	public class VehicleStatusTests {
@@ -88,7 +89,7 @@ namespace Tests.P014_VehicleStatusManager {
 				// the page keeps its Reset button hidden: its click is raised directly
 				UserControl page = host.ConfigPages.Single(p => p.Item3.GetType().Name == "TelegramPreferencesControl").Item3;
 				((BosMon.Gui.IPreferencesUserControl)page).LoadSettings();
-				Button reset = Field<Button>(page, "resetButton");
+				Button reset = Ui.Get<Button>(page, "resetButton");
 				typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(reset, new object[] { EventArgs.Empty });
 
 				Assert.Equal(0, vehicle.Status1.Status);
@@ -111,8 +112,8 @@ namespace Tests.P014_VehicleStatusManager {
 					Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
 					if (dialog != null) {
 						timer.Stop();
-						Field<TextBox>(dialog, "descriptionTextBox").Text = "Table 1";
-						Field<Button>(dialog, "okButton").PerformClick();
+						Ui.Get<TextBox>(dialog, "descriptionTextBox").Text = "Table 1";
+						Ui.Get<Button>(dialog, "okButton").PerformClick();
 					}
 				};
 				timer.Start();
@@ -139,13 +140,13 @@ namespace Tests.P014_VehicleStatusManager {
 				ITelegramInputProvider provider = telegrams.Provider.Single(p => p.GetType().Name == "TelegramSourceProvider" && p.GetType().Assembly.GetName().Name == "VehicleStatusManager");
 				ITelegramSource source = provider.CreateSettings();
 				Func<string, string, DialogResult> edit = (address, button) => Tests.P036_PelneNor.Ui.Show<Form, DialogResult>(() => provider.EditSettings(source), dialog => {
-					object editor = Field<object>(dialog, "filterListControl");
+					object editor = Ui.Get<object>(dialog, "filterListControl");
 					Tests.P036_PelneNor.Ui.Show<TelegramFilter.Gui.EditFilterItemDlg, bool>(() => { Tests.P036_PelneNor.Ui.Click(editor, "m_add"); return true; }, d => {
 						Tests.P036_PelneNor.Ui.Get<TextBox>(d, "m_address").Text = address;
 						d.AcceptButton.PerformClick();
 					});
-					Field<TextBox>(dialog, "descriptionTextBox").Text = "Table 2";
-					Field<Button>(dialog, button).PerformClick();
+					Ui.Get<TextBox>(dialog, "descriptionTextBox").Text = "Table 2";
+					Ui.Get<Button>(dialog, button).PerformClick();
 				}, f => f.Modal);
 				object configuration = source.GetType().GetField("configuration").GetValue(source);
 				var filters = (TelegramFilter.Filter.FilterList)configuration.GetType().GetMethod("GetFilter").Invoke(configuration, null);
@@ -183,7 +184,7 @@ namespace Tests.P014_VehicleStatusManager {
 				object store = Activator.CreateInstance(plugin.GetType("TelegramStorage2"), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
 					null, new object[] { service, new NoDatabase() }, null);
 				MethodInfo changed = store.GetType().GetMethod("OnStatusChanged", BindingFlags.Instance | BindingFlags.NonPublic);
-				object queue = Field<object>(store, "storeInDataQueue");
+				object queue = Ui.Get<object>(store, "storeInDataQueue");
 				IVehicleWithStatus vehicle = VehicleStatusManagerPlugin.GetVehicle("FL-5");
 				Func<StatusTelegram.DIRECTION, ushort, bool> queued = (direction, status) => {
 					changed.Invoke(store, new object[] { null, new VehicleStatusEventArgs(vehicle, new StatusTelegram(DateTime.Now.Ticks, "FL-5", direction, 0u, 0, status, null)) });
@@ -209,7 +210,7 @@ namespace Tests.P014_VehicleStatusManager {
 					conn.Open();
 					BosMon.DBManagement.DBManager.VerifyTableStructure(conn, "S582220362", Tests.P036_PelneNor.Ui.Get<string[]>(store, "requiredColumns"), BosMon.DBManagement.DBManager.VerifyTableMode.CreateNonExistant);
 				}
-				var source = Field<MonitoredSource>(store, "monitoredSource");
+				var source = Ui.Get<MonitoredSource>(store, "monitoredSource");
 				store.GetType().GetMethod("Subscribe").Invoke(store, null);
 				source.SourceStart();
 				for (int i = 0; i < 100 && source.SourceState != SourceState.Available; i++) System.Threading.Thread.Sleep(50);
@@ -228,12 +229,8 @@ namespace Tests.P014_VehicleStatusManager {
 			using (var host = TestHost.Create(true, true)) {
 				UserControl page = host.ConfigPages.Single(p => p.Item3.GetType().Name == "TelegramPreferencesControl").Item3;
 				((BosMon.Gui.IPreferencesUserControl)page).LoadSettings();
-				typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Field<ComboBox>(page, "intervalComboBox"), new object[] { EventArgs.Empty });
+				typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Ui.Get<ComboBox>(page, "intervalComboBox"), new object[] { EventArgs.Empty });
 			}
-		}
-
-		private static T Field<T>(object o, string name) {
-			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 		}
 
 		[Fact(Skip = "blocked: the status table's SQL (insert/update S582220390, S582220144, S582220525, S582219799, select S582221599) and its table and column names (S582220362, S582220546 ...) are hidden texts")]

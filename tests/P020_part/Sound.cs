@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -30,10 +29,6 @@ namespace Tests.P020_part {
 			var watch = Stopwatch.StartNew();
 			while (!condition() && watch.ElapsedMilliseconds < ms) { Application.DoEvents(); Thread.Sleep(20); }
 			return condition();
-		}
-
-		public static T Field<T>(object owner, string name) {
-			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}
 	}
 }

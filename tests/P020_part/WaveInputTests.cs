@@ -76,9 +76,9 @@ namespace Tests.P020_part {
 					((Button)dialog.Controls["buttonOk"]).PerformClick();
 				};
 				timer.Start();
-				Sound.Field<Button>(page, "buttonAdd").PerformClick();
-				Sound.Field<CheckBox>(page, "checkBoxIgnoreDevice").Checked = true;
-				Sound.Field<TextBox>(page, "textBoxTimeout").Text = "5";
+				Ui.Get<Button>(page, "buttonAdd").PerformClick();
+				Ui.Get<CheckBox>(page, "checkBoxIgnoreDevice").Checked = true;
+				Ui.Get<TextBox>(page, "textBoxTimeout").Text = "5";
 				Assert.True(page.SaveSettings());
 
 				var storage = new WaveInputConfigurationStorage(host.Settings.GetSection("WaveInput"));
@@ -94,7 +94,7 @@ namespace Tests.P020_part {
 					Assert.Contains(host.MainForm.Status.Items.OfType<ToolStripProgressBar>(), b => (int)b.Tag == entry.GetId());
 					// saving again while the page stays open keeps the input
 					foreach (string timeout in new[] { "6", "7" }) {
-						Sound.Field<TextBox>(page, "textBoxTimeout").Text = timeout;
+						Ui.Get<TextBox>(page, "textBoxTimeout").Text = timeout;
 						Assert.True(page.SaveSettings());
 					}
 					storage = new WaveInputConfigurationStorage(host.Settings.GetSection("WaveInput"));
@@ -112,10 +112,10 @@ namespace Tests.P020_part {
 			using (var host = StartWith(new List<short>(), entry)) {
 				try {
 					var page = host.ConfigPages.Select(p => p.Item3).OfType<FrequencyListPanel>().Single();
-					ScanItem task = Sound.Field<WaveInputManager>(page, "pluginRef").GetTasks().Single();
+					ScanItem task = Ui.Get<WaveInputManager>(page, "pluginRef").GetTasks().Single();
 					page.LoadSettings();
 					Assert.True(page.SaveSettings());
-					Assert.Same(task, Sound.Field<WaveInputManager>(page, "pluginRef").GetTasks().Single());
+					Assert.Same(task, Ui.Get<WaveInputManager>(page, "pluginRef").GetTasks().Single());
 				} finally {
 					Remove(host, entry.GetId());
 				}
@@ -129,7 +129,7 @@ namespace Tests.P020_part {
 				try {
 					var page = host.ConfigPages.Select(p => p.Item3).OfType<FrequencyListPanel>().Single();
 					page.LoadSettings();
-					Sound.Field<TextBox>(page, "textBoxTimeout").Text = "x";
+					Ui.Get<TextBox>(page, "textBoxTimeout").Text = "x";
 					Assert.False(Ui.Show<Form, bool>(() => page.SaveSettings(), box => box.Close(), box => box.GetType().Name.Contains("MessageBox")));
 					var wave = host.GetEventProcessor<IWaveEventProcessor>("WaveEventProcessor");
 					Assert.Equal(SourceState.Running, wave.WaveSources.Single(s => s.Id == entry.GetId()).SourceState);

@@ -16,13 +16,10 @@ using BosMon.Plugins;
 using StandInHost;
 using TelegramStorage.Cache;
 using Xunit;
+using Tests.P036_PelneNor;
 
 namespace Tests.P021_TelegramStorage {
 	public class TelegramStorageTests {
-		private static T Field<T>(object o, string name) {
-			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-		}
-
 		private static T Page<T>(HostApplication host) where T : UserControl, BosMon.Gui.IPreferencesUserControl {
 			T page = host.ConfigPages.Select(p => p.Item3).OfType<T>().Single();
 			page.LoadSettings();
@@ -32,10 +29,10 @@ namespace Tests.P021_TelegramStorage {
 		/// <summary>On the storage page, as a user: the database, storing on, reloading on (all), saved.</summary>
 		private static void ChooseDatabase(HostApplication host, IBosMonDBConfiguration db, Action<TelegramFilterSettingsControl> more = null) {
 			var page = Page<TelegramFilterSettingsControl>(host);
-			Field<ComboBox>(page, "cbDatabases").SelectedItem = db;
-			Field<CheckBox>(page, "chkNotify").Checked = true;
-			Field<CheckBox>(page, "chkAutoReload").Checked = true;
-			Field<RadioButton>(page, "radLoadAll").Checked = true;
+			Ui.Get<ComboBox>(page, "cbDatabases").SelectedItem = db;
+			Ui.Get<CheckBox>(page, "chkNotify").Checked = true;
+			Ui.Get<CheckBox>(page, "chkAutoReload").Checked = true;
+			Ui.Get<RadioButton>(page, "radLoadAll").Checked = true;
 			more?.Invoke(page);
 			Assert.True(page.SaveSettings());
 			WaitForThread(true);
@@ -44,13 +41,13 @@ namespace Tests.P021_TelegramStorage {
 		/// <summary>Until the database thread (connected to the database) waits for telegrams: it drops those queued before.</summary>
 		private static void WaitForThread(bool connected) {
 			TelegramMonitor monitor = TelegramMonitor.GetInstance();
-			WaitFor(() => (!connected || monitor.GetWorker()?.GetConnected() == true) && (Field<Thread>(monitor, "fDbThread").ThreadState & ThreadState.WaitSleepJoin) != 0);
+			WaitFor(() => (!connected || monitor.GetWorker()?.GetConnected() == true) && (Ui.Get<Thread>(monitor, "fDbThread").ThreadState & ThreadState.WaitSleepJoin) != 0);
 		}
 
 		/// <summary>Until the database thread has taken every queued telegram and waits again.</summary>
 		private static void WaitForQueue() {
-			var queue = Field<BosMon.Collections.LockFreeQueue<ITelegram>>(TelegramMonitor.GetInstance(), "fTelegramQueue");
-			WaitFor(() => queue.Count == 0 && (Field<Thread>(TelegramMonitor.GetInstance(), "fDbThread").ThreadState & ThreadState.WaitSleepJoin) != 0);
+			var queue = Ui.Get<BosMon.Collections.LockFreeQueue<ITelegram>>(TelegramMonitor.GetInstance(), "fTelegramQueue");
+			WaitFor(() => queue.Count == 0 && (Ui.Get<Thread>(TelegramMonitor.GetInstance(), "fDbThread").ThreadState & ThreadState.WaitSleepJoin) != 0);
 		}
 
 		private static void Raise(HostApplication host, params ITelegram[] telegrams) {
@@ -106,8 +103,8 @@ namespace Tests.P021_TelegramStorage {
 				Assert.All(reloaded, t => Assert.True((t.Flags & 0x10000000u) != 0));
 				Assert.Equal(3, Count(host.GetDatabase(db.Id), "S1490389661"));
 				ChooseDatabase(host, host.GetDatabase(db.Id), page => {
-					Field<RadioButton>(page, "radLoadLines").Checked = true;
-					Field<TextBox>(page, "txtBatchSize").Text = "2";
+					Ui.Get<RadioButton>(page, "radLoadLines").Checked = true;
+					Ui.Get<TextBox>(page, "txtBatchSize").Text = "2";
 				});
 			}
 			using (var host = TestHost.Create(true, keepSettings: true)) {
@@ -192,7 +189,7 @@ namespace Tests.P021_TelegramStorage {
 			using (var host = TestHost.Create(true)) {
 				IBosMonDBConfiguration db = Sqlite(host, "storage-source");
 				ChooseDatabase(host, db);
-				var source = Field<BosMon.Data.MonitoredSource>(TelegramMonitor.GetInstance(), "fMonitoredSource");
+				var source = Ui.Get<BosMon.Data.MonitoredSource>(TelegramMonitor.GetInstance(), "fMonitoredSource");
 				Assert.Equal(BosMon.Data.SourceState.IN_SYNC, source.SourceState);
 
 				source.SourceStop();
@@ -232,8 +229,8 @@ namespace Tests.P021_TelegramStorage {
 			File.Delete(file);
 			using (var host = TestHost.Create(true)) {
 				var page = Page<TelegramFilterSettingsControl>(host);
-				Field<TextBox>(page, "txtExportPath").Text = file;
-				Field<CheckBox>(page, "chkLogging").Checked = true;
+				Ui.Get<TextBox>(page, "txtExportPath").Text = file;
+				Ui.Get<CheckBox>(page, "chkLogging").Checked = true;
 				Assert.True(page.SaveSettings());
 				WaitForThread(false);
 				Raise(host, Pocsag(2, "4000001", "logged"), new FmsTelegram(DateTime.Now.Ticks, "12345678", 10, 5, 0, 3, "fms text", null));
@@ -254,7 +251,7 @@ namespace Tests.P021_TelegramStorage {
 		public void CachePageSetsTheMemoryCacheSizeAndTurnsTheCacheOff() {
 			using (var host = TestHost.Create(true)) {
 				var page = Page<CacheSettingsControl>(host);
-				Field<TextBox>(page, "txtBufferSize").Text = "2";
+				Ui.Get<TextBox>(page, "txtBufferSize").Text = "2";
 				Assert.True(page.SaveSettings());
 				Raise(host, Pocsag(3, "5000001", "a"), Pocsag(1, "5000002", "c"), Pocsag(2, "5000003", "b"));
 				Assert.Equal(new[] { "b", "c" }, Texts(Cached(10, TelegramCache.ORDER.ASCENDING)));
@@ -263,7 +260,7 @@ namespace Tests.P021_TelegramStorage {
 				Assert.Equal(new[] { "c" }, Texts(since));
 
 				page.LoadSettings();
-				Field<ComboBox>(page, "cmbCacheMode").SelectedIndex = 0;
+				Ui.Get<ComboBox>(page, "cmbCacheMode").SelectedIndex = 0;
 				Assert.True(page.SaveSettings());
 				Raise(host, Pocsag(0, "5000004", "d"));
 				Assert.Empty(Cached(10, TelegramCache.ORDER.DESC));
@@ -277,7 +274,7 @@ namespace Tests.P021_TelegramStorage {
 				ITelegram newest = Pocsag(1, "5000002", "new");
 				Raise(host, Pocsag(2, "5000001", "old"), newest);
 				typeof(CacheSettingsControl).GetMethod("tTimerDBCount_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, EventArgs.Empty });
-				Assert.EndsWith(new DateTime(newest.Timestamp).ToString("dd.MM.yyyy HH:mm:ss:fffffff"), Field<Label>(page, "lblLastMonddate").Text);
+				Assert.EndsWith(new DateTime(newest.Timestamp).ToString("dd.MM.yyyy HH:mm:ss:fffffff"), Ui.Get<Label>(page, "lblLastMonddate").Text);
 			}
 		}
 
@@ -287,8 +284,8 @@ namespace Tests.P021_TelegramStorage {
 				IBosMonDBConfiguration db = Sqlite(host, "storage-cache");
 				ChooseDatabase(host, db);
 				var page = Page<CacheSettingsControl>(host);
-				Field<ComboBox>(page, "cmbCacheMode").SelectedIndex = 1;
-				Field<ComboBox>(page, "cmbDatase").SelectedItem = db;
+				Ui.Get<ComboBox>(page, "cmbCacheMode").SelectedIndex = 1;
+				Ui.Get<ComboBox>(page, "cmbDatase").SelectedItem = db;
 				Assert.True(page.SaveSettings());
 				Raise(host, Pocsag(2, "6000001", "one"), Pocsag(1, "6000002", "two"));
 				WaitFor(() => Count(db, "S1490389661") == 2);
@@ -301,8 +298,8 @@ namespace Tests.P021_TelegramStorage {
 			string file = Path.Combine(TestHost.AppData, "blocked.log");
 			using (var host = TestHost.Create(true)) {
 				var page = Page<TelegramFilterSettingsControl>(host);
-				Field<TextBox>(page, "txtExportPath").Text = file;
-				Field<CheckBox>(page, "chkLogging").Checked = true;
+				Ui.Get<TextBox>(page, "txtExportPath").Text = file;
+				Ui.Get<CheckBox>(page, "chkLogging").Checked = true;
 				TelegramMonitor.GetInstance().GetSettings().GetBlockList().Add(new TelegramFilter.Filter.PocsagFilterItem(false, "7000001", null, null, null)); // show off: negated
 				Assert.True(page.SaveSettings());
 				WaitForThread(false);
@@ -320,8 +317,8 @@ namespace Tests.P021_TelegramStorage {
 				((TelegramSourceCollection)processor.Sources).Add(new TelegramSource(7, "radio 7", null));
 				IBosMonDBConfiguration db = Sqlite(host, "storage-sources");
 				ChooseDatabase(host, db, page => {
-					Field<CheckBox>(page, "chkFilterSources").Checked = true;
-					var list = Field<CheckedListBox>(page, "lstSources");
+					Ui.Get<CheckBox>(page, "chkFilterSources").Checked = true;
+					var list = Ui.Get<CheckedListBox>(page, "lstSources");
 					list.SetItemChecked(list.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf("radio 7"), true);
 				});
 				Raise(host, new PocsagTelegram(DateTime.Now.Ticks, "8000003", "from 3", "a", 0, 3, null), new PocsagTelegram(DateTime.Now.Ticks, "8000007", "from 7", "a", 0, 7, null));
@@ -385,10 +382,10 @@ namespace Tests.P021_TelegramStorage {
 				IBosMonDBConfiguration db = Sqlite(host, "storage-failed-save");
 				ChooseDatabase(host, db);
 				var page = Page<TelegramFilterSettingsControl>(host);
-				Field<TextBox>(page, "txtBatchSize").Text = "many";
+				Ui.Get<TextBox>(page, "txtBatchSize").Text = "many";
 				Assert.False(SaveWithError(page));
 				var cachePage = Page<CacheSettingsControl>(host);
-				Field<TextBox>(cachePage, "txtBufferSize").Text = "many";
+				Ui.Get<TextBox>(cachePage, "txtBufferSize").Text = "many";
 				Assert.False(SaveWithError(cachePage));
 				WaitForThread(true);
 				Raise(host, Pocsag(1, "1300001", "kept"));

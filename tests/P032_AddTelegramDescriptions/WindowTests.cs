@@ -11,13 +11,12 @@ using BosMon.Data.Descriptions;
 using BosMon.Data.Processors;
 using BosMon.Data.Telegrams;
 using Xunit;
+using Tests.P036_PelneNor;
 
 namespace Tests.P032_AddTelegramDescriptions {
 	/// <summary>The descriptions window, opened from the host's Tools menu under Xvfb.</summary>
 	public class WindowTests {
 		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-
-		static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, Private).GetValue(o); }
 
 		static object Call(object o, string name, params object[] args) {
 			try {
@@ -80,8 +79,8 @@ namespace Tests.P032_AddTelegramDescriptions {
 		}
 
 		static ListView ShowZveiTab(DescriptionsForm form) {
-			Field<ListView>(form, "LstContainerObjects").Items[9].Selected = true;
-			return Field<ListView>(form, "ZveiListView");
+			Ui.Get<ListView>(form, "LstContainerObjects").Items[9].Selected = true;
+			return Ui.Get<ListView>(form, "ZveiListView");
 		}
 
 		static string[] Shorts(ListView list) { return list.Items.Cast<ListViewItem>().Select(i => ((IDescription)i.Tag).ShortDescription).ToArray(); }
@@ -101,7 +100,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 					Call(form, "BTN_EDIT_Click", null, EventArgs.Empty);
 					Assert.Equal(new[] { "Wache Nord" }, Shorts(list));
 
-					TextBox search = Field<TextBox>(form, "SearchBox");
+					TextBox search = Ui.Get<TextBox>(form, "SearchBox");
 					search.Text = "Süd";
 					Assert.Empty(list.Items);
 					search.Text = "Nord";
@@ -131,7 +130,7 @@ namespace Tests.P032_AddTelegramDescriptions {
 					Call(form, "HandleZveiImport", file.GetRecords().Cast<LocatedRecord>());
 					Assert.Equal(new[] { "HLF", "RTW" }, Shorts(list).OrderBy(s => s));
 
-					var store = Field<AddTelegramDescriptionsController>(form, "mParent").GetZveiProvider();
+					var store = Ui.Get<AddTelegramDescriptionsController>(form, "mParent").GetZveiProvider();
 					DescriptionCollection<IDescriptionWithLocation>.FromLocatedDescriptions(store.ToArray()).WriteFile(output, Encoding.UTF8);
 				});
 				Assert.Equal(lines.OrderBy(l => l), File.ReadAllLines(output, Encoding.UTF8).OrderBy(l => l));

@@ -4,6 +4,7 @@ using BosMon.Data;
 using BosMon.Data.Processors;
 using Tests.P020_part;
 using Xunit;
+using Tests.P036_PelneNor;
 
 namespace Tests.P037_WaveVisualisation {
 	public class WaveVisualisationTests {
@@ -33,9 +34,9 @@ namespace Tests.P037_WaveVisualisation {
 				form.Controls.Add(page);
 				form.Show();
 				page.LoadSettings();
-				var check = Sound.Field<CheckBox>(page, "enableWaveWindowCheckBox");
+				var check = Ui.Get<CheckBox>(page, "enableWaveWindowCheckBox");
 				try {
-					Sound.Field<ListView>(page, "waveSourcesListView").Items.Cast<ListViewItem>().Single(i => i.Tag == source).Selected = true;
+					Ui.Get<ListView>(page, "waveSourcesListView").Items.Cast<ListViewItem>().Single(i => i.Tag == source).Selected = true;
 					Application.DoEvents();
 					check.Checked = true;
 					Assert.True(page.SaveSettings());
